@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+using C1.Win.Input.Base.Views;
+
+/// <summary>
+/// Text box element used by drop-down editors.
+/// </summary>
+internal class DropDownTextBoxElement2 : InputTextBoxElement
+{
+    internal DropDownTextBoxElement2(IDropDownEditorViewBase owner)
+        : base(owner)
+    {
+    }
+
+    protected override TextBox CreateTextBoxControl()
+    {
+        return new DropDownTextEditor();
+    }
+}

@@ -1,0 +1,8 @@
+namespace C1.Win.Ribbon
+{
+    public enum AppMenuAppearance
+    {
+        Default = 0,
+        Compact = 1,
+    }
+}

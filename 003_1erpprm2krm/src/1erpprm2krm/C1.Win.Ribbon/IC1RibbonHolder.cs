@@ -1,0 +1,7 @@
+namespace C1.Win.Ribbon
+{
+    public interface IC1RibbonHolder
+    {
+        C1Ribbon GetRibbonControl();
+    }
+}

@@ -1,0 +1,7 @@
+namespace C1.Win.Ribbon
+{
+    public interface IC1StatusBarHolder
+    {
+        C1StatusBar GetStatusBarControl();
+    }
+}

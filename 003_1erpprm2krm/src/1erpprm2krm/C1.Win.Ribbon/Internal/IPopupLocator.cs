@@ -1,0 +1,10 @@
+using System.Drawing;
+
+internal interface IPopupLocator
+{
+    string GetDisplayName();
+
+    Point ComputePopupLocation(Size size, Rectangle bounds);
+
+    IPopupManager GetOwner();
+}

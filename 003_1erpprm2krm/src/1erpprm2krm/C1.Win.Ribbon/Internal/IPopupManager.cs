@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+internal interface IPopupManager
+{
+    void RegisterPopups(List<IPopupLocator> popups);
+
+    void ClosePopups();
+}

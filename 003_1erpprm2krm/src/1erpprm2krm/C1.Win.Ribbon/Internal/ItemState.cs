@@ -1,0 +1,6 @@
+internal enum ItemState
+{
+    Normal = 0,
+    Hover = 1,
+    Pressed = 2,
+}

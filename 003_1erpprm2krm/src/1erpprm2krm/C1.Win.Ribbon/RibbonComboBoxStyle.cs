@@ -1,0 +1,8 @@
+namespace C1.Win.Ribbon
+{
+    public enum RibbonComboBoxStyle
+    {
+        DropDown = 0,
+        DropDownList = 1,
+    }
+}

@@ -1,0 +1,6 @@
+[assembly: System.Reflection.AssemblyDescriptionAttribute("C1.Win.Ribbon for .NET")]
+[assembly: System.Reflection.AssemblyProductAttribute("VelteNor Studio for WinForms")]
+[assembly: System.Reflection.AssemblyVersionAttribute("8.0.20242.688")]
+[assembly: System.Reflection.AssemblyFileVersionAttribute("8.0.20242.688")]
+[assembly: System.CLSCompliantAttribute(true)]
+[assembly: System.Resources.SatelliteContractVersionAttribute("8.0.20242.688")]

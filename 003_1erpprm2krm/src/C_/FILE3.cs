@@ -1,0 +1,71 @@
+using System.Drawing;
+using C1.Framework;
+using C1.Win.Ribbon;
+
+internal class MenuHeaderElement : XRibbonElement
+{
+    private TextElement _textLine1;
+
+    internal MenuHeaderElement(IRibbonItem ribbonItem) : base(ribbonItem)
+    {
+    }
+
+    protected override void Initialize()
+    {
+        base.Initialize();
+
+        _textLine1 = new TextElement();
+        Children.Add(_textLine1);
+    }
+
+    internal string Text
+    {
+        get
+        {
+            return _textLine1.Text;
+        }
+        set
+        {
+            _textLine1.Text = value;
+            _textLine1.Visible = value.Length > 0;
+        }
+    }
+
+    public override Rectangle GetTextRect(XView xView)
+    {
+        return xView.GetBounds(_textLine1);
+    }
+
+    protected override bool UpdateStyle(DynamicStyle ds, Element te)
+    {
+        var rs = ((XStyleSet)ds.Owner).CurrentRibbonStyle;
+        var csetah = rs.ColorSet;
+        var pname = ds.Name;
+
+        switch (pname)
+        {
+            case "HeaderPanel":
+                ds.BackBrushProvider = rs.BrushSet.BrushProvider(StyleBrush.MenuHeader);
+                if (Parent != null && Parent.Children.IndexOf(this) != 0 && csetah[StyleColor.DropDownBackground].Equals(ds.BackBrushProvider.GetBrushColor()))
+                {
+                    ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 1, 0, 0);
+                    ds.BorderBrush = csetah.GetBrush(StyleColor.DropDownItemSeparator);
+                }
+                break;
+            case "HeaderText":
+                ds.ForeColor = csetah[StyleColor.MenuHeaderText];
+                break;
+            default:
+                return false;
+        }
+
+        return true;
+    }
+
+    internal override void ApplyStyles(XStyleSet xss)
+    {
+        Style = xss[XMenuStyles.HeaderPanel];
+        _textLine1.Style = xss[XMenuStyles.HeaderText];
+        _textLine1.Height = _textLine1.Style.InflateHeight(xss.MenuHeaderRowHeight);
+    }
+}

@@ -1,0 +1,620 @@
+using System.Windows.Forms;
+using System.Drawing;
+using System.Collections;
+using C1.Win.Ribbon;
+namespace C1.Win.Ribbon
+{
+  [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+  public class XRibbonQat
+    : XRibbonElement
+  {
+    private bool qatShown;
+
+    internal XRibbonQat(IRibbonItem maOwner) : 
+      base(maOwner)
+    {
+      base.Visible = false;
+    }
+
+    public override bool IsDraggable
+    {
+      get
+      {
+        return false;
+      }
+    }
+
+    internal bool IsQatShown
+    {
+      get
+      {
+        return qatShown;
+      }
+      set
+      {
+        qatShown = value;
+      }
+    }
+
+    internal void SetQatShown(bool value)
+    {
+      if (IsQatShown != value)
+      {
+        if (RibbonItem.Initializing)
+        {
+          IsQatShown = value;
+          return;
+        }
+        fr_.CloseQatDropDown();
+        IsQatShown = value;
+        if (fr_.IsExpanded)
+        {
+          fr_.UpdateMinimizedState(false, false);
+        }
+        NotifyQatChanged();
+      }
+    }
+
+    internal void RefreshChildren()
+    {
+      if (base.Visible)
+      {
+        foreach (object obj2 in (ArrayList)Children)
+        {
+          object obj = obj2 is XRibbonElement ? obj2 : (XRibbonElement)null;
+          if (obj != null)
+          {
+            ((XRibbonElement)obj).an();
+          }
+        }
+      }
+    }
+
+    public override bool CanAcceptDrop(XRibbonElement xElement)
+    {
+      return false;
+    }
+
+    public override C1.Framework.Element HitTest(Point pt)
+    {
+      if (!h())
+      {
+        return base.HitTest(pt);
+      }
+      if (!base.Visible)
+      {
+        return null;
+      }
+      pt.Offset(-Bounds.X, -Bounds.Y);
+      int count = Children.Count;
+      while (--count >= 0)
+      {
+        C1.Framework.Element element = ((C1.Framework.Element)Children[count]);
+        if (element is XRibbonElement)
+        {
+          C1.Framework.Element element2 = element.HitTest(pt);
+          if (element2 != null)
+          {
+            return element2;
+          }
+        }
+      }
+      return null;
+    }
+
+    internal override void ApplyStyle(XStyleSet styleSet)
+    {
+      RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
+      RibbonLayoutPanel layoutPanel = fr_;
+      Height = fr_.Ribbon.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+      if (!IsQatShown)
+      {
+        base.Style = styleSet[XQatStyles.QatOuter];
+        C1.Framework.Style style = ((C1.Framework.Style)styleSet[XQatStyles.QatLeftRightCell]);
+        Size size = new Size(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatIndent]), -1);
+        C1.Framework.RowPanel rowPanel = layoutPanel.QatIndentRight;
+        rowPanel.Size = size;
+        rowPanel.Style = style;
+        rowPanel = layoutPanel.QatIndentLeft;
+        if (layoutPanel.co)
+        {
+          size.Width /= 2;
+        }
+        if (!layoutPanel.co && !layoutPanel.FormIconRow.Visible)
+        {
+          rowPanel.Visible = false;
+        }
+        else
+        {
+          rowPanel.Size = size;
+          rowPanel.Visible = true;
+          rowPanel.Style = style;
+        }
+      }
+      else
+      {
+        base.Style = ((C1.Framework.Style)styleSet[XQatStyles.BottomQat]);
+      }
+      base.ApplyStyle(styleSet);
+    }
+
+    protected override void OnStateChanged(C1.Framework.Element.ElementFlags oldFlags)
+    {
+      base.OnStateChanged(oldFlags);
+      if (IsHot ^ (((int)oldFlags & 512) == 512))
+      {
+        aq();
+      }
+    }
+
+    internal void NotifyQatChanged()
+    {
+      RibbonQat ribbonQat = RibbonItem as RibbonQat;
+      if (ribbonQat != null)
+      {
+        ribbonQat.c();
+      }
+    }
+  }
+}
+
+internal class RadioButtonItem
+  : XRibbonToggleButton
+{
+  private C1.Framework.RowPanel radioPanel;
+  private C1.Framework.Element radioMark;
+
+  internal RadioButtonItem(IRibbonItem maOwner) : 
+    base(maOwner)
+  {
+    radioPanel = new C1.Framework.RowPanel();
+    radioMark = new C1.Framework.Element();
+    radioPanel.Children.Add(radioMark);
+    CheckButton.Children.Insert(0, radioPanel);
+  }
+
+  internal override bool SupportsTextWrap()
+  {
+    return false;
+  }
+
+  internal override bool ShowsIcon
+  {
+    get
+    {
+      return true;
+    }
+  }
+
+  internal override bool ApplyGroupSizing(GroupSizing sizing, XStyleSet styleSet)
+  {
+    if (fg_)
+    {
+      ToolTip = string.Empty;
+      fg_ = false;
+    }
+    if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || (int)fv_ != 0)
+    {
+      _textElement.Visible = true;
+    }
+    else
+    {
+      _textElement.Visible = false;
+      if (ToolTip.Length == 0)
+      {
+        ToolTip = UiHelper.RemoveMnemonics(Text);
+        fg_ = true;
+      }
+    }
+    return true;
+  }
+
+  protected override bool UpdateStyle(C1.Framework.DynamicStyle style, C1.Framework.Element element)
+  {
+    UpdatingItemStyleEventArgs e = new UpdatingItemStyleEventArgs(RibbonItem as RibbonItem)
+    {
+      IsEnabled = IsEnabled
+    };
+    RibbonStyle ribbonStyle = ((XStyleSet)style.Owner).CurrentRibbonStyle;
+    StyleColorSet colorSet = ribbonStyle.ColorSet;
+    switch (style.Name)
+    {
+      case "ButtonImage":
+      case "ButtonImageFlip":
+      case "InnerButtonImage":
+      case "InnerButtonImageFlip":
+        style.ForeColor = colorSet[StyleColor.Text];
+        return true;
+      case "RadioInnerImage":
+        if (CheckButton.Checked)
+        {
+          if (!CheckButton.IsEnabled)
+          {
+            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMarkDisabled);
+          }
+          else if (CheckButton.IsPressed)
+          {
+            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMarkPressed);
+          }
+          else if (CheckButton.IsHot)
+          {
+            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMarkHot);
+          }
+          else
+          {
+            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMark);
+          }
+        }
+        return true;
+      case "QatButtonImage":
+      case "QatButtonImageFlip":
+        if (ax)
+        {
+          style.ForeColor = colorSet[StyleColor.FormActiveTitleText];
+        }
+        else
+        {
+          style.ForeColor = colorSet[fz_ ? StyleColor.AppMenuGalleryText : StyleColor.RibbonGroupButtonText];
+        }
+        return true;
+      case "RadioButtonImage":
+        style.Border = (C1.Framework.Thickness)RibbonItem.LogicalToDeviceUnits(1);
+        if (!IsEnabled)
+        {
+          style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxDisabledBorder);
+          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxDisabled);
+        }
+        else if (base.IsPressed)
+        {
+          style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxHotBorder);
+          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxPressed);
+        }
+        else if (base.IsHot)
+        {
+          style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxHotBorder);
+          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxHot);
+        }
+        else
+        {
+          style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxBorder);
+          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBox);
+        }
+        return true;
+      case "SmallButton":
+        return true;
+      case "NormalText":
+        if (!IsEnabled)
+        {
+          e.ForeColor = colorSet[StyleColor.DisabledText];
+        }
+        else
+        {
+          e.ForeColor = colorSet[StyleColor.Text];
+        }
+        RibbonItem.RibbonControl.RaiseUpdatingItemStyle(e);
+        style.ForeColor = e.ForeColor;
+        return true;
+      case "ConfigText":
+        e.ForeColor = colorSet[IsEnabled ? StyleColor.DefaultText : StyleColor.DisabledText];
+        RibbonItem.RibbonControl.RaiseUpdatingItemStyle(e);
+        style.ForeColor = e.ForeColor;
+        return true;
+      case "QatText":
+        if (fz_)
+        {
+          e.ForeColor = colorSet[IsEnabled ? StyleColor.AppMenuGalleryText : StyleColor.AppMenuGalleryDisabledText];
+        }
+        else if (ax)
+        {
+          e.ForeColor = colorSet[IsEnabled ? StyleColor.QatActiveButtonText : StyleColor.QatActiveButtonDisabled];
+        }
+        else
+        {
+          e.ForeColor = colorSet[IsEnabled ? StyleColor.RibbonGroupButtonText : StyleColor.RibbonGroupButtonDisabledText];
+        }
+        RibbonItem.RibbonControl.RaiseUpdatingItemStyle(e);
+        style.ForeColor = e.ForeColor;
+        return true;
+      default:
+        return false;
+    }
+  }
+
+  internal override void ApplyStyleSet(XStyleSet styleSet)
+  {
+    RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
+    Style = styleSet[XCommonStyles.SpreadContents];
+    ((C1.Framework.Element)_button).IsPressed = false;
+    ((C1.Framework.Element)radioPanel).Style = ((C1.Framework.Style)styleSet[XElementStyles.RadioButtonImage]);
+    ((C1.Framework.Element)radioPanel).Width = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + ((C1.Framework.Element)radioPanel).Style.Margins.Width;
+    ((C1.Framework.Element)radioPanel).Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + ((C1.Framework.Element)radioPanel).Style.Margins.Height;
+    radioMark.Style = ((C1.Framework.Style)styleSet[XElementStyles.RadioInnerImage]);
+    radioMark.Width = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.RadioMarkSize]) + radioMark.Style.Margins.Width;
+    radioMark.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.RadioMarkSize]) + radioMark.Style.Margins.Height;
+    AutoWidth = true;
+    if (ah && !ac)
+    {
+      Width = 0;
+      return;
+    }
+    if (aw)
+    {
+      UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
+      _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage]);
+      _textElement.Style = ((C1.Framework.Style)styleSet[XQatStyles.QatText]);
+      RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
+      {
+        IsHostedInToolBar = true
+      });
+      _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+      Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+      ApplySmallIconSize();
+      return;
+    }
+    if (ai)
+    {
+      UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
+      _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
+      RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
+      {
+        IsHostedInGroup = true
+      });
+      _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+      Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+      _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+      ApplySmallIconSize();
+      return;
+    }
+    if (ap || gd_)
+    {
+      if (!gc_ && ah)
+      {
+        UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
+        _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
+        RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
+        {
+          IsHostedInGroup = ap,
+          IsHostedInToolBar = gd_
+        });
+        _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+        Height = styleSet.ContentAreaHeight;
+        _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+        Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+        ApplyMediumIconSize();
+        return;
+      }
+    }
+    if (ap || gd_)
+    {
+      if (gc_)
+      {
+        UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
+        _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.ConfigText]);
+      }
+      else
+      {
+        UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
+        _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
+      }
+      RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
+      {
+        IsHostedInToolBar = gd_,
+        IsHostedInGroup = ap
+      });
+      _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+      Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+      _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+      ApplySmallIconSize();
+    }
+    else
+    {
+      if (!IsHostedInQAT)
+      {
+        return;
+      }
+      _iconElement.Visible = false;
+      _textElement.Style = ((C1.Framework.Style)styleSet[XQatStyles.QatText]);
+      _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+      Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+    }
+  }
+}
+
+internal class SeparatorItem
+  : XRibbonElement
+{
+  private bool separatorHidden;
+
+  internal SeparatorItem(IRibbonItem maOwner) : 
+    base(maOwner)
+  {
+    base.HitTestable = false;
+  }
+
+  public override bool CanBeAddedToQat
+  {
+    get
+    {
+      return true;
+    }
+  }
+
+  protected override System.Windows.Forms.AccessibleRole AccRole
+  {
+    get
+    {
+      return System.Windows.Forms.AccessibleRole.Separator;
+    }
+  }
+
+  internal void SetSeparatorHidden(bool value)
+  {
+    if (separatorHidden != value)
+    {
+      separatorHidden = value;
+      v();
+    }
+  }
+
+  internal override void ApplyStyle(XStyleSet styleSet)
+  {
+    if (h())
+    {
+      base.HitTestable = true;
+    }
+    RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
+    C1.Framework.Style style;
+    Size size = default(Size);
+    if (ai)
+    {
+      if (fd_)
+      {
+        Children.Clear();
+        fd_ = false;
+      }
+      Style = styleSet[XGroupStyles.HiddenItemSeparator];
+      Height = RibbonItem.LogicalToDeviceUnits(1);
+      return;
+    }
+    if (ap)
+    {
+      RibbonGroup ribbonGroup = RibbonItem.Owner as RibbonGroup;
+      size.Height = ribbonGroup != null ? ribbonGroup.XRibbonGroup.hi_ : RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
+      if (!separatorHidden && !ah)
+      {
+        style = ((C1.Framework.Style)styleSet[XGroupStyles.GroupItemSeparator]);
+        size.Width = style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ItemSeparatorWidth]));
+      }
+      else
+      {
+        style = ((C1.Framework.Style)styleSet[XGroupStyles.HiddenItemSeparator]);
+        size.Width = RibbonItem.LogicalToDeviceUnits(1);
+      }
+      Style = style;
+      Size = size;
+      base.HitTestable = true;
+      return;
+    }
+    if (fx_)
+    {
+      Style = styleSet[XAppMenuStyles.ListItemSeparator];
+      Height = Style.InflateHeight(RibbonItem.LogicalToDeviceUnits(1));
+      return;
+    }
+    if (IsHostedInQAT || aw)
+    {
+      style = ((C1.Framework.Style)styleSet[XQatStyles.Separator]);
+      Style = style;
+      size.Width = separatorHidden ? 0 : style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ItemSeparatorWidth]));
+      size.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+      Size = size;
+      base.HitTestable = true;
+      return;
+    }
+    if (gd_)
+    {
+      style = ((C1.Framework.Style)styleSet[XCommonStyles.ToolBarSeparator]);
+      Style = style;
+      size.Width = separatorHidden ? 0 : style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ItemSeparatorWidth]));
+      size.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+      Size = size;
+      base.HitTestable = true;
+      return;
+    }
+    if (ao)
+    {
+      style = ((C1.Framework.Style)styleSet[XStatusBarStyles.ItemSeparator]);
+      Style = style;
+      size.Width = separatorHidden ? 0 : style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarSeparatorWidth]));
+      size.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
+      Size = size;
+      return;
+    }
+    if (aj)
+    {
+      Style = styleSet[XAppMenuStyles.AppMenuItemSeparator];
+      Height = RibbonItem.LogicalToDeviceUnits(1);
+      return;
+    }
+    if (ak)
+    {
+      Style = styleSet[XBackStageViewStyles.ItemSeparator];
+      Height = RibbonItem.LogicalToDeviceUnits(1);
+      return;
+    }
+    if (fy_)
+    {
+      Style = styleSet[XMenuStyles.LargeItemSeparator];
+      Height = RibbonItem.LogicalToDeviceUnits(3);
+      return;
+    }
+    if (@as)
+    {
+      if (fd_)
+      {
+        Children.Clear();
+        fd_ = false;
+      }
+      if (bf)
+      {
+        style = ((C1.Framework.Style)styleSet[XDropDownStyles.PanelSeparator]);
+        Style = style;
+        Height = RibbonItem.LogicalToDeviceUnits(3);
+        return;
+      }
+      style = ((C1.Framework.Style)styleSet[XMenuStyles.ItemSeparator]);
+      Style = style;
+      Height = RibbonItem.LogicalToDeviceUnits(3);
+      return;
+    }
+  }
+
+  protected override void OnStateChanged(C1.Framework.Element.ElementFlags oldFlags)
+  {
+    base.OnStateChanged(oldFlags);
+    if (IsHot ^ (((int)oldFlags & 512) == 512))
+    {
+      aq();
+    }
+  }
+
+  public override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
+  {
+    if (IsEnabled && IsHot)
+    {
+      base.OnMouseDown(e);
+    }
+    if (e.Button == System.Windows.Forms.MouseButtons.Right)
+    {
+      m(e);
+    }
+  }
+
+  public override void OnMouseUp(System.Windows.Forms.MouseEventArgs e)
+  {
+    if (!IsEnabled)
+    {
+      C1.Framework.Element element = RibbonUtil.FindEnabledParent(this);
+      if (element != null)
+      {
+        element.IsHot = true;
+      }
+    }
+    else if (!IsHot)
+    {
+      IsHot = true;
+    }
+    else
+    {
+      base.OnMouseUp(e);
+    }
+    if (e.Button == System.Windows.Forms.MouseButtons.Right)
+    {
+      n(e);
+    }
+  }
+}

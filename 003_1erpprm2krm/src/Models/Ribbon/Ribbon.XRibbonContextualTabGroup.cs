@@ -1,0 +1,56 @@
+using System.Windows.Forms;
+using System.ComponentModel.Design;
+using C1.Win.Ribbon;
+using C1.Framework;
+using C1.Framework.Theming;
+
+namespace C1.Win.Ribbon
+{
+    internal class ContextualTabGroupPanel : RowPanel
+    {
+        private C1.Win.Ribbon.XRibbonContextualTabGroup _ctg;
+        internal ContextualTabGroupPanel(XRibbonContextualTabGroup owner)
+        {
+            this._ctg = owner;
+        }
+
+        internal XRibbonContextualTabGroup ContextualTabGroup { get { return this._ctg; } }
+
+        protected override bool UpdateStyle(DynamicStyle ds, Element e)
+        {
+            RibbonStyle rs = ((XStyleSet)ds.Owner).CurrentRibbonStyle;
+
+            if (ds.Name == XRibbonStyles.ContextTabPlace)
+            {
+                ds.Border = new Thickness(0, 0, 0, rs.ConstSet[StyleConst.TabGroupTopLineHeight]);
+
+                var index = StyleBrush.None;
+                switch (this._ctg.TabColor)
+                {
+                    case RibbonTabColor.Blue: index = StyleBrush.TabGroup_Blue; break;
+                    case RibbonTabColor.Cyan: index = StyleBrush.TabGroup_Cyan; break;
+                    case RibbonTabColor.Green: index = StyleBrush.TabGroup_Green; break;
+                    case RibbonTabColor.Orange: index = StyleBrush.TabGroup_Orange; break;
+                    case RibbonTabColor.Red: index = StyleBrush.TabGroup_Red; break;
+                    case RibbonTabColor.Violet: index = StyleBrush.TabGroup_Violet; break;
+                    case RibbonTabColor.Yellow: index = StyleBrush.TabGroup_Yellow; break;
+                }
+
+                ds.BackBrushProvider = rs.BrushSet.GetContextualTabBrush(index, this._ctg.GetCombinedBounds(rs));
+                return true;
+            }
+
+            return false;
+        }
+
+        internal void ApplyStyle(XStyleSet ss)
+        {
+            this.Style = ss[XRibbonStyles.ContextTabPlace];
+
+            foreach (XRibbonTab ps in this.Children)
+            {
+                ps.ApplyStyles(ss, null);
+            }
+        }
+    }
+}

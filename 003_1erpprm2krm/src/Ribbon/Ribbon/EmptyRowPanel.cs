@@ -1,0 +1,8 @@
+using C1.Framework;
+
+internal class EmptyRowPanel : RowPanel
+{
+	internal EmptyRowPanel()
+	{
+	}
+}

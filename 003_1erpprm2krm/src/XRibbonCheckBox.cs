@@ -1,0 +1,222 @@
+using System.ComponentModel;
+
+using C1.Framework;
+
+namespace C1.Win.Ribbon
+{
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public class XRibbonCheckBox : XRibbonToggleButton
+	{
+		// ** ctor
+		internal XRibbonCheckBox(IRibbonItem item) : base(item)
+		{
+			CheckButton.CheckBoxIndex = 1;
+		}
+
+		// ** overrides
+		internal override bool SupportsTextWrap()
+		{
+			return false;
+		}
+		internal override bool ShowsIcon
+		{
+			get
+			{
+				return true;
+			}
+		}
+		internal override void OnCheckedChanged()
+		{
+			base.OnCheckedChanged();
+			RibbonCheckBox checkBox = RibbonItem as RibbonCheckBox;
+			if (checkBox != null)
+				checkBox.Checked = CheckButton.Checked;
+		}
+		internal override bool ApplyGroupSizing(GroupSizing sizing, XStyleSet styleSet)
+		{
+			if (fg_)
+			{
+				ToolTip = string.Empty;
+				fg_ = false;
+			}
+			if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || fv_ != 0)
+			{
+				((Element)_textElement).Visible = true;
+			}
+			else
+			{
+				((Element)_textElement).Visible = false;
+				if (ToolTip.Length == 0)
+				{
+					ToolTip = UiHelper.RemoveMnemonics(Text);
+					fg_ = true;
+				}
+			}
+			return true;
+		}
+		protected override bool UpdateStyle(DynamicStyle ds, Element te)
+		{
+			UpdatingItemStyleEventArgs args = new UpdatingItemStyleEventArgs(RibbonItem as RibbonItem) { IsEnabled = IsEnabled };
+			RibbonStyle ribbonStyle = ((XStyleSet)ds.Owner).CurrentRibbonStyle;
+			StyleColorSet colors = ribbonStyle.ColorSet;
+			switch (ds.Name)
+			{
+				case "ButtonImage":
+				case "ButtonImageFlip":
+				case "InnerButtonImage":
+				case "InnerButtonImageFlip":
+					ds.ForeColor = colors[StyleColor.Text];
+					return true;
+				case "QatButtonImage":
+				case "QatButtonImageFlip":
+					if (ax)
+						ds.ForeColor = colors[StyleColor.FormActiveTitleText];
+					else
+						ds.ForeColor = colors[fz_ ? StyleColor.QatTitleBarText : StyleColor.QatText];
+					return true;
+				case "CheckBoxImage":
+					ds.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+					if (!IsEnabled)
+					{
+						ds.BorderBrush = colors.GetBrush(StyleColor.CheckBoxDisabledBorder);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxDisabled);
+						if (IsChecked2)
+							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMarkDisabled], false);
+					}
+					else if (IsPressed)
+					{
+						ds.Border = Thickness.Empty;
+						ds.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxPressed);
+						if (IsChecked2)
+							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMarkPressed], false);
+					}
+					else if (IsHot)
+					{
+						ds.BorderBrush = colors.GetBrush(StyleColor.CheckBoxHotBorder);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxHot);
+						if (IsChecked2)
+							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMarkHot], false);
+					}
+					else
+					{
+						ds.BorderBrush = colors.GetBrush(StyleColor.CheckBoxBorder);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBox);
+						if (IsChecked2)
+							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMark], false);
+					}
+					return true;
+				case "SmallButton":
+					return true;
+				case "NormalText":
+					if (!IsEnabled)
+						args.ForeColor = colors[StyleColor.DisabledText];
+					else
+						args.ForeColor = colors[StyleColor.Text];
+					RibbonItem.RibbonControl.RaiseUpdatingItemStyle(args);
+					ds.ForeColor = args.ForeColor;
+					return true;
+				case "ConfigText":
+					args.ForeColor = colors[IsEnabled ? StyleColor.ConfigText : StyleColor.ConfigDisabledText];
+					RibbonItem.RibbonControl.RaiseUpdatingItemStyle(args);
+					ds.ForeColor = args.ForeColor;
+					return true;
+				case "QatText":
+					if (fz_)
+						args.ForeColor = colors[IsEnabled ? StyleColor.QatTitleBarText : StyleColor.QatTitleBarDisabledText];
+					else if (ax)
+						args.ForeColor = colors[IsEnabled ? StyleColor.FormActiveTitleText : StyleColor.FormActiveTitleDisabledText];
+					else
+						args.ForeColor = colors[IsEnabled ? StyleColor.QatText : StyleColor.QatDisabledText];
+					RibbonItem.RibbonControl.RaiseUpdatingItemStyle(args);
+					ds.ForeColor = args.ForeColor;
+					return true;
+				default:
+					return false;
+			}
+		}
+		internal override void ApplyStyleSet(XStyleSet styleSet)
+		{
+			RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
+			Style = styleSet[XCommonStyles.SpreadContents];
+			((Element)_button).IsPressed = false;
+			Element checkImage = CheckButton.CheckboxImageElement;
+			checkImage.Style = styleSet[XElementStyles.CheckBoxImage];
+			checkImage.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Width;
+			checkImage.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Height;
+			AutoWidth = true;
+			if (ah && !ac)
+			{
+				Width = 0;
+				return;
+			}
+			if (aw)
+			{
+				UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
+				_iconElement.Style = styleSet[fl_ ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage];
+				((Element)_textElement).Style = styleSet[XQatStyles.QatText];
+				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = true });
+				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
+				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				ApplySmallIconSize();
+				return;
+			}
+			if (ai)
+			{
+				UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
+				((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
+				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = true });
+				_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
+				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
+				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				ApplySmallIconSize();
+				return;
+			}
+			if (ap || gd_)
+			{
+				if (!gc_ && ah)
+				{
+					UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
+					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
+					RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = ap, IsHostedInToolBar = gd_ });
+					_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
+					Height = styleSet.ContentAreaHeight;
+					((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
+					((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+					ApplyMediumIconSize();
+					return;
+				}
+			}
+			if (ap || gd_)
+			{
+				if (gc_)
+				{
+					UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
+					((Element)_textElement).Style = styleSet[XCommonStyles.ConfigText];
+				}
+				else
+				{
+					UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
+					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
+				}
+				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = gd_, IsHostedInGroup = ap });
+				_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
+				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
+				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				ApplySmallIconSize();
+				return;
+			}
+			if (IsHostedInQAT)
+			{
+				_iconElement.Visible = false;
+				((Element)_textElement).Style = styleSet[XQatStyles.QatText];
+				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
+				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				return;
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using C1.Framework;
+
+/// <exclude/>
+internal class SizingGripPanel : RowPanel
+{
+	internal SizingGripPanel()
+	{
+	}
+}

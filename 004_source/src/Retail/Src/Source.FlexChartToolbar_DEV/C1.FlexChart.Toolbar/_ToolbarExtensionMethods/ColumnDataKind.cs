@@ -1,0 +1,5 @@
+enum ColumnDataKind
+{
+    Number = 0,
+    Date = 1,
+}
