@@ -1,5 +1,18 @@
 namespace FlexChart_Sample
 {
+    static class Program
+    {
+        /// <summary>
+        ///  The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            ApplicationConfiguration.Initialize();
+            Application.Run(new Form1());
+        }
+    }
+
     static class ApplicationConfiguration
     {
         /// <summary>
