@@ -30,6 +30,11 @@ namespace C1.Util.Licensing
             return ResolveLicense(type, instance, true);
             }
 
+        // The licensed controls' constructors call the check under these names.
+        internal static void Validate(Type type, object instance) => RequireLicense(type, instance);
+        internal static void b(Type type, object instance) => RequireLicense(type, instance);
+        internal static void RegisterControlAndProductForLicensing(Type type, object instance) => RequireLicense(type, instance);
+
         internal static LicenseInfo<ProductDefinition> ResolveLicense(Type type, object instance, bool validateType)
             {
                 if (TrustedCallerAttribute.IsTrustedCaller())
