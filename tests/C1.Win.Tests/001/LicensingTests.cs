@@ -12,7 +12,7 @@ namespace C1.Win.Tests
     [CollectionDefinition("Licensing", DisableParallelization = true)]
     public class LicensingCollection { }
 
-    // Sets the stand-in's state and starts ProviderInfo afresh, as in a new process (it keeps its first answer for
+    // Sets the stand-in's state and starts ProviderInfo afresh, as in a new process (it keeps an activated answer for
     // the process); Dispose restores "no licence". Usage: using (new LicenseState(ActivationState.TrialActivated)) { ... }
     public sealed class LicenseState : IDisposable
     {
@@ -50,7 +50,11 @@ namespace C1.Win.Tests
             foreach (var state in refused)
                 foreach (var check in EntryPoints)
                     using (new LicenseState(state))
+                    {
                         Assert.Throws<LicenseException>(() => check(GetType(), this));
+                        // the answer kept for the process does not let a second control on
+                        Assert.Throws<LicenseException>(() => check(GetType(), this));
+                    }
         }
 
         [Theory]

@@ -69,7 +69,7 @@ namespace C1.Util.Licensing
                     _activatedAssemblyLicenseInfo = licInfo;
                 return licInfo;
             }
-                if (_activatedAssemblyLicenseInfo != null && _nagScreenNagged)
+                if (_activatedAssemblyLicenseInfo != null && _nagScreenNagged && (_activatedAssemblyLicenseInfo.h == GrapeCity.Common.ActivationState.ProductActivated || _activatedAssemblyLicenseInfo.h == GrapeCity.Common.ActivationState.TrialActivated))
                 {
                     return _activatedAssemblyLicenseInfo;
                 }
