@@ -80,5 +80,22 @@ namespace C1.Win.Ribbon
         TabGroup_Red = 75,
         TabGroup_Violet = 76,
         TabGroup_Yellow = 77,
+        // Other names that the element files use for the keys above.
+        FormActiveButton = FormHotButton,
+        FormHotAndHotButton = FormHotButton,
+        FormHotButtonOnRibbon = Hot,
+        FormHotChildButton = FormHotButton,
+        HotForm = FormHotButton,
+        FormMarkedButton = FormInactiveHotButton,
+        HotInactive = FormInactiveHotButton,
+        FormActiveCloseButton = FormHotCloseButton,
+        FormTrueHotCloseButton = FormHotCloseButton,
+        FormMarkedCloseButton = FormInactiveHotCloseButton,
+        FormAppHotButton = FormAppMenuHotButton,
+        FormAppPressedButton = FormAppMenuPressedButton,
+        FormEnabledTitle = FormTitle,
+        FormDisabledTitle = FormInactiveTitle,
+        ToggledHot = Pressed,
+        ToolBarToggledHot = ToolBarPressed,
     }
 }

@@ -63,5 +63,13 @@ namespace C1.Win.Ribbon
         ElementBorder = 58,
         ToolBarChildSpacing = 59,
         QatDropDownPadding = 60,
+        // The height of the tab header row while the tab headers are hidden.
+        TabHeaderRowHeightNoTabs = 61,
+        // Other names that the element files use for the keys above.
+        TabHeaderRowHeight = TabAreaHeight,
+        TabHeight = TabAreaHeight,
+        AppMenuHeight = TabHeaderRowHeightNoTabs,
+        LargeButtonHeight = LargeItemHeight,
+        MediumButtonHeight = MediumItemHeight,
     }
 }

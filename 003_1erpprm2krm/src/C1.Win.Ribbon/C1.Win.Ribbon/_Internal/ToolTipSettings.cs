@@ -97,23 +97,23 @@ namespace C1.Win.Ribbon
                 ResetBackgroundGradient();
             s = XmlUtil.Read(node, "backColor0x", string.Empty);
             if (s.Length > 0)
-                this.BackColor = RibbonColorPalette.ColorFromArgb(int.Parse(s, NumberStyles.AllowHexSpecifier));
+                this.BackColor = RibbonColorPalette.ValueOf(int.Parse(s, NumberStyles.AllowHexSpecifier));
             else
             {
                 s = XmlUtil.Read(node, "backColor", string.Empty);
                 if (s.Length > 0)
-                    this.BackColor = RibbonColorPalette.ColorFromArgb(int.Parse(s));
+                    this.BackColor = RibbonColorPalette.ValueOf(int.Parse(s));
                 else
                     ResetBackColor();
             }
             s = XmlUtil.Read(node, "foreColor0x", string.Empty);
             if (s.Length > 0)
-                this.ForeColor = RibbonColorPalette.ColorFromArgb(int.Parse(s, NumberStyles.AllowHexSpecifier));
+                this.ForeColor = RibbonColorPalette.ValueOf(int.Parse(s, NumberStyles.AllowHexSpecifier));
             else
             {
                 s = XmlUtil.Read(node, "foreColor", string.Empty);
                 if (s.Length > 0)
-                    this.ForeColor = RibbonColorPalette.ColorFromArgb(int.Parse(s));
+                    this.ForeColor = RibbonColorPalette.ValueOf(int.Parse(s));
                 else
                     ResetForeColor();
             }
@@ -138,12 +138,12 @@ namespace C1.Win.Ribbon
                 ResetBorder();
             s = XmlUtil.Read(node, "borderColor0x", string.Empty);
             if (s.Length > 0)
-                this.BorderColor = RibbonColorPalette.ColorFromArgb(int.Parse(s, NumberStyles.AllowHexSpecifier));
+                this.BorderColor = RibbonColorPalette.ValueOf(int.Parse(s, NumberStyles.AllowHexSpecifier));
             else
             {
                 s = XmlUtil.Read(node, "borderColor", string.Empty);
                 if (s.Length > 0)
-                    this.BorderColor = RibbonColorPalette.ColorFromArgb(int.Parse(s));
+                    this.BorderColor = RibbonColorPalette.ValueOf(int.Parse(s));
                 else
                     ResetBorderColor();
             }

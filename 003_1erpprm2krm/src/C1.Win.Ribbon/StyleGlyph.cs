@@ -1,0 +1,42 @@
+namespace C1.Win.Ribbon
+{
+    // The glyphs of a RibbonStyle (StyleGlyphSet): one-colour images that the elements draw in the colour of their state.
+    public enum StyleGlyph
+    {
+        None = 0,
+        SmallArrowDown,
+        SmallArrowUp,
+        SmallArrowLeft,
+        SmallArrowRight,
+        LargeArrowDown,
+        SubmenuArrow,
+        CheckMark,
+        MenuCheckMark,
+        DialogLauncher,
+        CustomizeQatArrow,
+        QatChevron,
+        GalleryDropDownArrow,
+        GalleryTopGripper,
+        GalleryBottomGripper,
+        PopupResizeGripper,
+        ScrollUp,
+        ScrollDown,
+        ScrollArrowUp,
+        ScrollArrowDown,
+        TabArrowUp,
+        TabArrowDown,
+        TabPin,
+        TabMore,
+        PlusButton,
+        MinusButton,
+        PrevMonthArrow,
+        NextMonthArrow,
+        PrevYearArrow,
+        NextYearArrow,
+        CloseButton,
+        RestoreButton,
+        MinimizeButton,
+        MaximizeButton,
+        HelpButton,
+    }
+}
