@@ -1,0 +1,52 @@
+using System.Drawing;
+
+namespace C1.Win.Ribbon
+{
+    // What a StyleBrushSet makes the brush of a StyleBrush key from, where the key has no plain color.
+    internal abstract class BrushSource
+    {
+        // Returns whether the two sources make the same brush.
+        internal static bool d(BrushSource x, BrushSource y)
+        {
+            return ReferenceEquals(x, y) || x != null && x.Equals(y);
+        }
+
+        // Returns whether the brush depends on the bounds it fills: then each brush is made for them and disposed after use.
+        internal abstract bool fg();
+
+        // Makes the brush for the bounds.
+        internal abstract Brush ff(Rectangle bounds);
+    }
+
+    // A brush source of one color.
+    internal sealed class ColorBrush : BrushSource
+    {
+        internal readonly Color a;
+
+        internal ColorBrush(Color color)
+        {
+            a = color;
+        }
+
+        internal override bool fg()
+        {
+            return false;
+        }
+
+        internal override Brush ff(Rectangle bounds)
+        {
+            return new SolidBrush(a);
+        }
+
+        public override bool Equals(object obj)
+        {
+            ColorBrush other = obj as ColorBrush;
+            return other != null && other.a.ToArgb() == a.ToArgb();
+        }
+
+        public override int GetHashCode()
+        {
+            return a.ToArgb();
+        }
+    }
+}
