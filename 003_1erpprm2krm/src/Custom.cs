@@ -230,19 +230,19 @@ internal class RadioButtonItem
         {
           if (!CheckButton.IsEnabled)
           {
-            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMarkDisabled);
+            style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.RadioMarkDisabled);
           }
           else if (CheckButton.IsPressed)
           {
-            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMarkPressed);
+            style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.RadioMarkPressed);
           }
           else if (CheckButton.IsHot)
           {
-            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMarkHot);
+            style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.RadioMarkHot);
           }
           else
           {
-            style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RadioMark);
+            style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.RadioMark);
           }
         }
         return true;
@@ -262,22 +262,22 @@ internal class RadioButtonItem
         if (!IsEnabled)
         {
           style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxDisabledBorder);
-          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxDisabled);
+          style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBoxDisabled);
         }
         else if (base.IsPressed)
         {
           style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxHotBorder);
-          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxPressed);
+          style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBoxPressed);
         }
         else if (base.IsHot)
         {
           style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxHotBorder);
-          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBoxHot);
+          style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBoxHot);
         }
         else
         {
           style.BorderBrush = colorSet.GetBrush(StyleColor.CheckBoxBorder);
-          style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.CheckBox);
+          style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBox);
         }
         return true;
       case "SmallButton":

@@ -435,7 +435,7 @@ namespace C1.Win.Ribbon
 			_icon.Style.ForeColor = color;
 
 			if (style != null)
-				color = style.GetStyleColor(palette);
+				color = style.GetImageColor(palette);
 
 			if (color.A != 0)
 				_icon.Style.ForeColor = color;

@@ -128,7 +128,7 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 				if (sender.IsHot)
 				{
 					style.BorderBrush = cs.GetBrush(StyleColor.ButtonBoxHotBorder);
-					style.BackBrushProvider = rs.BrushSet.GetETB(StyleBrush.Hot);
+					style.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 				}
 				else
 					style.BorderBrush = cs.GetBrush(StyleColor.ButtonBoxBorder);

@@ -103,7 +103,7 @@ internal class QatShevronPane : XRibbonDropDownPane
 				if (sender.IsHot)
 				{
 					style.BorderBrush = cs.GetBrush(StyleColor.ButtonBoxHotBorder);
-					style.BackBrushProvider = rs.BrushSet.GetETB(StyleBrush.Hot);
+					style.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 				}
 				else
 					style.BorderBrush = cs.GetBrush(StyleColor.ButtonBoxBorder);

@@ -139,7 +139,7 @@ class AppMenuPane : XRibbonDropDownPane
 				style.BorderBrush = rt.ColorSet.GetBrush(StyleColor.DropDownBorder);
 				return true;
 			case "AppPaneButton":
-				style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.AppButtonPressed);
+				style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.AppButtonPressed);
 				return true;
 			case "AppButtonHotText":
 			case "AppButtonText":

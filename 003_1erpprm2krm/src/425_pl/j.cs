@@ -223,17 +223,17 @@ class DropDownScrollPane : XRibbonDropDownPane
 				if (elem.IsPressed)
 				{
 					c2 = StyleColor.ScrollBarButtonPressedBorder;
-					style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.ScrollBarButtonPressed);
+					style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.ScrollBarButtonPressed);
 				}
 				else if (elem.IsHot)
 				{
 					c2 = StyleColor.ScrollBarButtonHotBorder;
-					style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.ScrollBarButtonHot);
+					style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.ScrollBarButtonHot);
 				}
 				else
 				{
 					c2 = StyleColor.ScrollBarButtonBorder;
-					style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.ScrollBarButton);
+					style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.ScrollBarButton);
 				}
 
 				style.BorderBrush = rt.ColorSet.GetBrush(c2);
@@ -249,17 +249,17 @@ class DropDownScrollPane : XRibbonDropDownPane
 				if (elem.IsPressed)
 				{
 					c3 = StyleColor.ScrollBarThumbPressedBorder;
-					style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.ScrollBarThumbPressed);
+					style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.ScrollBarThumbPressed);
 				}
 				else if (elem.IsHot)
 				{
 					c3 = StyleColor.ScrollBarThumbHotBorder;
-					style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.ScrollBarThumbHot);
+					style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.ScrollBarThumbHot);
 				}
 				else
 				{
 					c3 = StyleColor.ScrollBarThumbBorder;
-					style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.ScrollBarThumb);
+					style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.ScrollBarThumb);
 				}
 
 				style.BorderBrush = rt.ColorSet.GetBrush(c3);
@@ -267,7 +267,7 @@ class DropDownScrollPane : XRibbonDropDownPane
 			case "ScrollBarPage":
 				if (_ScrollBarPanel.ScrollBarVertical.Thumb.IsEnabled)
 				{
-					style.BackBrushProvider = rt.BrushSet.Create(StyleBrush.ScrollBarTrack);
+					style.BackBrushProvider = rt.BrushSet.CreateProvider(StyleBrush.ScrollBarTrack);
 				}
 				return true;
 			case "ComboGripHandle":

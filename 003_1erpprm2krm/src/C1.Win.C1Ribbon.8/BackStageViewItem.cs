@@ -275,32 +275,32 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 		switch (dynStyle.Name)
 		{
 			case "TopArea":
-				dynStyle.BackBrushProvider = s.BrushSet.GetProvider(StyleBrush.FormBackstageTitle);
+				dynStyle.BackBrushProvider = s.BrushSet.CreateProvider(StyleBrush.FormBackstageTitle);
 				return true;
 			case "LeftTopPane":
-				dynStyle.BackBrushProvider = s.BrushSet.GetProvider(StyleBrush.BackstageTopPanelBackground);
+				dynStyle.BackBrushProvider = s.BrushSet.CreateProvider(StyleBrush.BackstageTopPanelBackground);
 				return true;
 			case "LeftPane":
-				dynStyle.BackBrushProvider = s.BrushSet.GetProvider(StyleBrush.AppMenuBackground);
+				dynStyle.BackBrushProvider = s.BrushSet.CreateProvider(StyleBrush.AppMenuBackground);
 				return true;
 			case "RightPane":
-				dynStyle.BackBrushProvider = s.BrushSet.GetProvider(StyleBrush.TabBackground2);
+				dynStyle.BackBrushProvider = s.BrushSet.CreateProvider(StyleBrush.TabBackground2);
 				return true;
 			case "AppPaneButton":
 				if (e.IsHot)
 				{
-					dynStyle.BackBrushProvider = s.BrushSet.GetProvider(StyleBrush.AppMenuHotItem);
+					dynStyle.BackBrushProvider = s.BrushSet.CreateProvider(StyleBrush.AppMenuHotItem);
 				}
 				else
 				{
 					IItemSelector selector = (IItemSelector)e;
 					if (selector.IsSelected)
 					{
-						dynStyle.BackBrushProvider = s.BrushSet.GetProvider(StyleBrush.AppMenuPressedItem);
+						dynStyle.BackBrushProvider = s.BrushSet.CreateProvider(StyleBrush.AppMenuPressedItem);
 					}
 					else
 					{
-						dynStyle.BackBrushProvider = s.BrushSet.GetProvider(StyleBrush.AppMenuBackground);
+						dynStyle.BackBrushProvider = s.BrushSet.CreateProvider(StyleBrush.AppMenuBackground);
 					}
 				}
 				return true;

@@ -84,12 +84,12 @@ namespace C1.Win.Ribbon
 				if (element == this.closeButton)
 				{
 					color = colorSet[StyleColor.FormPressedCloseButton];
-					style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.FormPressedCloseButton);
+					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.FormPressedCloseButton);
 				}
 				else
 				{
 					color = colorSet[StyleColor.FormPressedGlyph];
-					style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.FormPressedButton);
+					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 				}
 			}
 			else if (element.IsHot)
@@ -97,12 +97,12 @@ namespace C1.Win.Ribbon
 				if (element == this.closeButton)
 				{
 					color = colorSet[gg_ ? StyleColor.FormTrueHotCloseButton : StyleColor.FormHotCloseButton];
-					style.BackBrushProvider = ribbonStyle.BrushSet.b(gg_ ? StyleBrush.FormTrueHotCloseButton : StyleBrush.FormHotCloseButton);
+					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(gg_ ? StyleBrush.FormTrueHotCloseButton : StyleBrush.FormHotCloseButton);
 				}
 				else
 				{
 					color = colorSet[gg_ ? StyleColor.FormHotChildGlyph : StyleColor.FormHotGlyph];
-					style.BackBrushProvider = ribbonStyle.BrushSet.b(gg_ ? StyleBrush.FormHotChildButton : StyleBrush.FormHotButton);
+					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(gg_ ? StyleBrush.FormHotChildButton : StyleBrush.FormHotButton);
 				}
 			}
 			else

@@ -220,7 +220,7 @@ namespace C1.Win.Ribbon
 							break;
 					}
 
-					ds.BackBrushProvider = rs.BrushSet.XXGetBrushScheme(bs, GetCombinedBounds(rs));
+					ds.BackBrushProvider = rs.BrushSet.CreateClippedProvider(bs, GetCombinedBounds(rs));
 					ds.BorderBrush = cs.GetBrush(sc);
 
 					return true;

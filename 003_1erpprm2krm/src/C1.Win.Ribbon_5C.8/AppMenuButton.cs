@@ -193,17 +193,17 @@ internal class AppButtonDropDown : XRibbonDropDownBase
         {
             case "AppButton":
                 if (!IsEnabled)
-                    style.BackBrushProvider = ribStyle.BrushSet.GetBrushProvider(StyleBrush.AppButtonDisabled);
+                    style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppButtonDisabled);
                 else if (IsDroppedDown)
-                    style.BackBrushProvider = ribStyle.BrushSet.GetBrushProvider(StyleBrush.AppButtonPressed);
+                    style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppButtonPressed);
                 else if (IsHot)
                 {
-                    style.BackBrushProvider = ribStyle.BrushSet.GetBrushProvider(StyleBrush.AppButtonHot);
+                    style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppButtonHot);
                     style.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 0, 0, ribStyle.ConstSet[StyleConst.TabLineHeight]);
                     style.BorderBrush = colSet.GetBrush(StyleColor.TabCaptionHotBorder);
                 }
                 else
-                    style.BackBrushProvider = ribStyle.BrushSet.GetBrushProvider(StyleBrush.AppButton);
+                    style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppButton);
                 break;
 
             case "AppButtonText":
@@ -250,7 +250,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
         Color color = Color.Transparent;
         _img.Style.ForeColor = color;
         if (style != null)
-            color = style.ImagePalette(palette);
+            color = style.GetImageColor(palette);
         if (color.A != 0)
             _img.Style.ForeColor = color;
         _img.ShowAsMonochrome = C1.Framework.ShowAsMonochrome.Auto;

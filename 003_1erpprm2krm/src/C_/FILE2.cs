@@ -74,9 +74,9 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
         {
             case "SmallButton":
                 if (IsDroppedDown)
-                    ds.BackBrushProvider = rs.BrushSet.BrushProvider(StyleBrush.Pressed);
+                    ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
                 else if (_er.IsHot)
-                    ds.BackBrushProvider = rs.BrushSet.BrushProvider(StyleBrush.Hot);
+                    ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
                 break;
             case "CenteredText":
                 if (!IsEnabled)
@@ -209,14 +209,14 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
             {
                 case "SmallButton":
                     if (IsHot)
-                        ds.BackBrushProvider = rs.BrushSet.BrushProvider(StyleBrush.Hot);
+                        ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
                     return true;
                 case "CheckBoxImage":
                     ds.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
                     if (IsChecked2)
                     {
                         ds.BorderBrush = csetah.GetBrush(StyleColor.CheckBoxBorder);
-                        ds.BackBrushProvider = rs.BrushSet.BrushProvider(StyleBrush.CheckBox);
+                        ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.CheckBox);
                         ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.CheckMark, csetah[StyleColor.CheckMark], false);
                     }
                     return true;

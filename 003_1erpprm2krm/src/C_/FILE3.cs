@@ -45,7 +45,7 @@ internal class MenuHeaderElement : XRibbonElement
         switch (pname)
         {
             case "HeaderPanel":
-                ds.BackBrushProvider = rs.BrushSet.BrushProvider(StyleBrush.MenuHeader);
+                ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.MenuHeader);
                 if (Parent != null && Parent.Children.IndexOf(this) != 0 && csetah[StyleColor.DropDownBackground].Equals(ds.BackBrushProvider.GetBrushColor()))
                 {
                     ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 1, 0, 0);

@@ -83,7 +83,7 @@ namespace C1.Win.Ribbon
             switch (ds.Name)
             {
                 case "ItemOuter":
-                    ds.BackBrushProvider = rs.BrushSet.BrushProvider(StyleBrush.GalleryItem);
+                    ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.GalleryItem);
                     break;
                 case "CenteredText":
                     ds.ForeColor = csetah[StyleColor.GalleryItemText];

@@ -521,11 +521,11 @@ namespace C1.Win.Ribbon
                     {
                         if(IsDroppedDown)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.DropDownPressedItem);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownPressedItem);
                         }
                         else if(IsHot)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.DropDownHotItem);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
                         }
                     }
                     else if (IsMenuSplittableQATControl)
@@ -534,11 +534,11 @@ namespace C1.Win.Ribbon
                         {
                             ds.Border = this.ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
                             ds.BorderBrush = colorSet.GetBrush(StyleColor.ToolBarToggledBorder);
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.FormPressedButton);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
                         }
                         else if (IsHot)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(IsInToolBar ? StyleBrush.FormHotButton : StyleBrush.FormHotButtonOnRibbon);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(IsInToolBar ? StyleBrush.FormHotButton : StyleBrush.FormHotButtonOnRibbon);
                         }
                     }
                     else
@@ -547,11 +547,11 @@ namespace C1.Win.Ribbon
                         {
                             ds.Border = this.ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
                             ds.BorderBrush = colorSet.GetBrush(StyleColor.ToggledBorder);
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.Pressed);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Pressed);
                         }
                         else if (IsHot)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.Hot);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
                         }
                     }
                     return true;
@@ -561,39 +561,39 @@ namespace C1.Win.Ribbon
                     {
                         ds.Border = this.ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
                         ds.BorderBrush = colorSet.GetBrush(StyleColor.ToolBarToggledBorder);
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.ToolBarPressed);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
                     }
                     else if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.ToolBarHot);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
                     }
                     return true;
 
                 case "ConfigToolBarButton":
                     ds.Border = this.ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
                     ds.BorderBrush = colorSet.GetBrush(StyleColor.ConfigToolBarElementBorder);
-                    ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.TabBackground2);
+                    ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.TabBackground2);
                     if (IsDroppedDown)
                     {
                         ds.Border = this.ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
                         ds.BorderBrush = colorSet.GetBrush(StyleColor.ToolBarToggledBorder);
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.ToolBarPressed);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
                     }
                     else if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.ToolBarHot);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
                     }
                     return true;
 
                 case "MenuItem":
                     if (IsDroppedDown)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.DropDownPressedItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownPressedItem);
                     }
                     //Use drop down hot brush for drop down.
                     else if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.DropDownHotItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
                     }
                     return true;
 
@@ -621,11 +621,11 @@ namespace C1.Win.Ribbon
                 case "StatusButton":
                     if (IsDroppedDown)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.StatusBarPressedItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusBarPressedItem);
                     }
                     else if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrush(StyleBrush.StatusBarHotItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusBarHotItem);
                     }
                     return true;
                 #endregion
@@ -875,7 +875,7 @@ namespace C1.Win.Ribbon
                 _imageElement.Style.ForeColor = clr;
                 if (ribbonStyle != null)
                 {
-                    clr = ribbonStyle.GetImagePalette(stylePalette);
+                    clr = ribbonStyle.GetImageColor(stylePalette);
                 }
                 if (clr.A != 0)
                 {

@@ -94,16 +94,16 @@ internal class ProgressBarItem : XRibbonElement
                 if (fe_)
                 {
                     if (this.IsEnabled == false)
-                        style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.StatusDisabledProgress);
+                        style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusDisabledProgress);
                     else
-                        style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.StatusProgress);
+                        style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusProgress);
                 }
                 else
                 {
                     if (this.IsEnabled == false)
-                        style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RibbonDisabledProgress);
+                        style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.RibbonDisabledProgress);
                     else
-                        style.BackBrushProvider = ribbonStyle.BrushSet.b(StyleBrush.RibbonProgress);
+                        style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.RibbonProgress);
                 }
                 return true;
             default: return false;

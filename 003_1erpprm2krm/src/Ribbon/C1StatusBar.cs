@@ -373,7 +373,7 @@ namespace C1.Win.Ribbon
         protected override void RescaleConstantsForDpi(int deviceDpiOld, int deviceDpiNew)
         {
             // Rescale all the constants in RibbonStyle, as they are in design-time units
-            RibbonStyle.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew, this);
+            RibbonStyle.RescaleValues(deviceDpiOld, deviceDpiNew, this);
             base.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew);
         }
 
@@ -809,8 +809,8 @@ namespace C1.Win.Ribbon
                 {
                     _localRibbonStyle = new RibbonStyle();
                     _localRibbonStyle.BeginUpdate();
-                    _localRibbonStyle.Refresh(RibbonStyle.ManualMode, RibbonStyle.StyleName, false);
-                    _localRibbonStyle.RescaleConstantsForDpi(GetDeviceDpi(), GetDeviceDpi(), this);
+                    _localRibbonStyle.Refresh(RibbonStyle._defaultLightStyle, RibbonStyle._defaultDarkStyle, false);
+                    _localRibbonStyle.RescaleValues(GetDeviceDpi(), GetDeviceDpi(), this);
                     _localRibbonStyle.EndUpdate();
                     _localRibbonStyle.StyleChanged += new EventHandler(OnLocalRibbonStyleStyleChanged);
                 }
@@ -2064,13 +2064,13 @@ namespace C1.Win.Ribbon
 
             if (theme == null)
             {
-                rs.Refresh(RibbonStyle.ManualMode, RibbonStyle.StyleName, false);
+                rs.Refresh(RibbonStyle._defaultLightStyle, RibbonStyle._defaultDarkStyle, false);
             }
             else
             {
                 rs.BeginUpdate();
                 RibbonThemeApplier.Apply(rs, theme);
-                rs.RescaleConstantsForDpi(Win.Util.DpiHelper.SystemDpi, GetDeviceDpi(), this);
+                rs.RescaleValues(Win.Util.DpiHelper.SystemDpi, GetDeviceDpi(), this);
                 rs.EndUpdate();
             }
 

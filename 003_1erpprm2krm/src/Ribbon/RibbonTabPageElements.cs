@@ -55,9 +55,9 @@ namespace C1.Win.Ribbon
 					case "TabArrowButton":
 						{
 							if (IsPressed)
-								style.BackBrushProvider = rs.BrushSet.GetBrushProvider(StyleBrush.Pressed);
+								style.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 							else if (IsHot)
-								style.BackBrushProvider = rs.BrushSet.GetBrushProvider(StyleBrush.Hot);
+								style.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 						}
 						return true;
 

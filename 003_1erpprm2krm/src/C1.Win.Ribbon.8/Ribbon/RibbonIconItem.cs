@@ -245,27 +245,27 @@ namespace C1.Win.Ribbon
             IBrushProvider? backBrush = null;
             if (this.XRibbonElement.Ribbon_IsHostedInGroupPopup)
             {
-                backBrush = ribbonStyle.BrushSet.Get(StyleBrush.GroupPopupBackground);
+                backBrush = ribbonStyle.BrushSet.CreateProvider(StyleBrush.GroupPopupBackground);
             }
             else if (this.XRibbonElement.Ribbon_IsHostedInGroup || this.XRibbonElement.Ribbon_IsHostedInQuickAccessToolBar || this.XRibbonElement.Ribbon_IsHostedInTitleBar && !this.XRibbonElement.Ribbon_IsHostedInContextHeader)
             {
-                backBrush = ribbonStyle.BrushSet.Get(StyleBrush.TabBackground2);
+                backBrush = ribbonStyle.BrushSet.CreateProvider(StyleBrush.TabBackground2);
             }
             else if (this.XRibbonElement.Ribbon_IsHostedInStatusBar)
             {
-                backBrush = ribbonStyle.BrushSet.Get(StyleBrush.StatusBar);
+                backBrush = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusBar);
             }
             else if (this.XRibbonElement.Ribbon_IsHostedInConfigToolBar)
             {
-                backBrush = ribbonStyle.BrushSet.Get(StyleBrush.ConfigToolBarBackground);
+                backBrush = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ConfigToolBarBackground);
             }
             else if (this.XRibbonElement.IsHostedInQAT)
             {
-                backBrush = ribbonStyle.BrushSet.Get(StyleBrush.ConfigToolBarBackground);
+                backBrush = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ConfigToolBarBackground);
             }
             else if (this.XRibbonElement.Ribbon_IsHostedInDropDown || this.XRibbonElement.Ribbon_IsHostedInSplitButtonDropDown || this.XRibbonElement.Ribbon_IsHostedInButtonGroupDropDown || this.XRibbonElement.Ribbon_IsHostedInGallery || this.XRibbonElement.Ribbon_IsHostedInLabel)
             {
-                backBrush = ribbonStyle.ColorSet.Get(StyleColor.DropDownBackground);
+                backBrush = ribbonStyle.ColorSet.CreateProvider(StyleColor.DropDownBackground);
             }
             if (backBrush is null) return ribbonStyle.IsDarkTheme;
             return !UiHelper.IsLightColor(backBrush.GetBrushColor());

@@ -192,28 +192,28 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 							if (IsPressed)
 							{
 								ds.BorderBrush = cs.GetBrush(StyleColor.PressedToggledBorder);
-								ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.FormPressedButton);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 							}
 							else if (this.IsHot)
 							{
 								ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
 								ds.BorderBrush = cs.GetBrush(StyleColor.FormInactiveGlyph);
-								ds.BackBrushProvider = rs.BrushSet.b(gg_ ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(gg_ ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
 							}
 						}
 						else
 						{
 							if (this.IsPressed)
 							{
-								ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.FormPressedButton);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 							}
 							else if (this.IsHot)
 							{
-								ds.BackBrushProvider = rs.BrushSet.b(gg_ ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(gg_ ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
 							}
 						}
 					}
@@ -223,28 +223,28 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.Toggled);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Toggled);
 							if (this.IsPressed)
 							{
 								ds.BorderBrush = cs.GetBrush(StyleColor.PressedToggledBorder);
-								ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.Pressed);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 							}
 							else if (this.IsHot)
 							{
 								ds.Border = ScaleToDeviceDPI(1);
 								ds.BorderBrush = cs.GetBrush(StyleColor.HotToggledBorder);
-								ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.Hot);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 							}
 						}
 						else
 						{
 							if (IsPressed)
 							{
-								ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.Pressed);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 							}
 							else if (IsHot)
 							{
-								ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.Hot);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 							}
 						}
 					}
@@ -254,28 +254,28 @@ namespace C1.Win.Ribbon
 					{
 						ds.Border = ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 						ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
-						ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarToggled);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarToggled);
 						if (IsPressed)
 						{
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarPressedToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarPressed);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 						}
 						else if (this.IsHot)
 						{
 							ds.Border = ScaleToDeviceDPI(1);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarHotToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarHot);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 						}
 					}
 					else
 					{
 						if (IsPressed)
 						{
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarPressed);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarHot);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 						}
 					}
 					return true;
@@ -284,28 +284,28 @@ namespace C1.Win.Ribbon
 					ds.BorderBrush = cs.GetBrush(StyleColor.ConfigToolBarElementBorder);
 					if (IsChecked2)
 					{
-						ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarToggled);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarToggled);
 						if (IsPressed)
 						{
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarPressed);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 						}
 						else if (this.IsHot)
 						{
 							ds.Border = ScaleToDeviceDPI(1);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ConfigToolBarHotToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarHot);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 						}
 					}
 					else
 					{
-						ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.TabBackground2);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.TabBackground2);
 						if (IsPressed)
 						{
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarPressed);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.ToolBarHot);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 						}
 					}
 					return true;
@@ -314,11 +314,11 @@ namespace C1.Win.Ribbon
 					{
 						if (IsPressed)
 						{
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.DropDownPressedItem);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownPressedItem);
 						}
 						else if (this.IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.DropDownHotItem);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
 							if (IsChecked2)
 							{
 								ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
@@ -330,7 +330,7 @@ namespace C1.Win.Ribbon
 				case "MenuItem":
 					if (IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.DropDownHotItem);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
 					}
 					return true;
 				case "MenuToggleImageCell":
@@ -349,18 +349,18 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
 							ds.BorderBrush = cs.GetBrush(StyleColor.MenuCheckBoxBorder);
-							ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.MenuCheckBox);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.MenuCheckBox);
 						}
 					}
 					return true;
 				case "StatusButton":
 					if (this.IsPressed || this.IsChecked2)
 					{
-						ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.StatusBarPressedItem);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.StatusBarPressedItem);
 					}
 					else if (this.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.b(StyleBrush.StatusBarHotItem);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.StatusBarHotItem);
 					}
 					return true;
 

@@ -587,7 +587,7 @@ namespace C1.Win.Ribbon
 		bool IReadyCheck.IsReady()
 		{
 			RibbonStyle rs = this.RibbonControl?.RibbonStyle;
-			return rs != null && !UiHelper.IsLightColor(rs.BrushSet.GetBrush(StyleBrush.AppButton).GetBrushColor());
+			return rs != null && !UiHelper.IsLightColor(rs.BrushSet.CreateProvider(StyleBrush.AppButton).GetBrushColor());
 		}
 		#endregion
 

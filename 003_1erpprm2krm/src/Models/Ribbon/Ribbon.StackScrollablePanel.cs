@@ -40,7 +40,7 @@ namespace C1.Win.Ribbon
                     if (e.IsHot)
                     {
                         ds.BorderBrush = csm.GetBrush(StyleColor.ButtonBoxHotBorder);
-                        ds.BackBrushProvider = rs.BrushSet.GetMenuBackBrush(StyleBrush.Hot);
+                        ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
                     }
                     else
                     {

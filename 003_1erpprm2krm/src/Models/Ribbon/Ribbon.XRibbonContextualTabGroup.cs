@@ -36,7 +36,7 @@ namespace C1.Win.Ribbon
                     case RibbonTabColor.Yellow: index = StyleBrush.TabGroup_Yellow; break;
                 }
 
-                ds.BackBrushProvider = rs.BrushSet.GetContextualTabBrush(index, this._ctg.GetCombinedBounds(rs));
+                ds.BackBrushProvider = rs.BrushSet.CreateClippedProvider(index, this._ctg.GetCombinedBounds(rs));
                 return true;
             }
 

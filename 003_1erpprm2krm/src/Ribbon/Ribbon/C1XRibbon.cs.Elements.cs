@@ -139,20 +139,20 @@ namespace C1.Win.Ribbon
 						bool clvs = IsFormColorStrong;
 						if (IsDroppedDown)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetProvider(clvs ? StyleBrush.HotInactive : StyleBrush.HotForm);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(clvs ? StyleBrush.HotInactive : StyleBrush.HotForm);
 						}
 					}
 					else if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Pressed);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Hot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 					break;
 				default:
@@ -181,7 +181,7 @@ namespace C1.Win.Ribbon
 				_iconElem.Style.ForeColor = solar;
 				if (rs != null)
 				{
-					solar = rs.GetPalColor(StyleImagePalette.FormItem);
+					solar = rs.GetImageColor(StyleImagePalette.FormItem);
 				}
 				if (solar.A != 0)
 				{

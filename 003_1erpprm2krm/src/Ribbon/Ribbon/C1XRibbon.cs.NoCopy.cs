@@ -95,12 +95,12 @@ internal class GroupLauncherButton : XRibbonButton
 					sc = StyleColor.GlyphDisabled;
 				else if (IsPressed)
 				{
-					ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Pressed);
+					ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 					sc = StyleColor.GlyphPressed;
 				}
 				else if (IsHot)
 				{
-					ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Hot);
+					ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					sc = StyleColor.GlyphHot;
 				}
 				else
@@ -110,9 +110,9 @@ internal class GroupLauncherButton : XRibbonButton
 				return true;
 			case "LauncherOuter":
 				if (IsPressed)
-					ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Pressed);
+					ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 				else if (IsHot)
-					ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Hot);
+					ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 				return true;
 		}
 
@@ -250,23 +250,23 @@ internal class QatMoreControlsButton : XRibbonDropDownBase
 				{
 					if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.FormPressedButton);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 					}
 					else if (IsHot)
 					{
 						bool csse = IsFormColorStrong;
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(csse? StyleBrush.HotInactive : StyleBrush.HotForm);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(csse? StyleBrush.HotInactive : StyleBrush.HotForm);
 					}
 				}
 				else
 				{
 					if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Pressed);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Hot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 				}
 				break;

@@ -120,23 +120,23 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 				{
 					if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.FormPressedButton);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 					}
 					else if (IsHot)
 					{
 						bool svsc = IsFormColorStrong;
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(svsc ? StyleBrush.HotInactive : StyleBrush.HotForm);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(svsc ? StyleBrush.HotInactive : StyleBrush.HotForm);
 					}
 				}
 				else
 				{
 					if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Pressed);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Hot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 				}
 				break;

@@ -152,11 +152,11 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 			case "MoreButton":
 				if (IsDroppedDown)
 				{
-					ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Pressed);
+					ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 				}
 				else if (IsHot)
 				{
-					ds.BackBrushProvider = rs.BrushSet.GetProvider(StyleBrush.Hot);
+					ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 				}
 				break;
 			default:

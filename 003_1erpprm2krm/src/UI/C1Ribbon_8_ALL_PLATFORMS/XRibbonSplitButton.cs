@@ -675,11 +675,11 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
 						}
 					}
 					else
@@ -688,15 +688,15 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Pressed);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 						}
 						else if (IsChecked)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(_buttonElement.IsHot ? StyleBrush.ToggledHot : StyleBrush.Toggled);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(_buttonElement.IsHot ? StyleBrush.ToggledHot : StyleBrush.Toggled);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Hot);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 						}
 					}
 					return true;
@@ -708,36 +708,36 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
 						}
 					}
 					else
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.TabBackground2);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.TabBackground2);
 						if (IsDroppedDown)
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarPressed);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 						}
 						else if (IsChecked)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(_buttonElement.IsHot ? StyleBrush.ToolBarToggledHot : StyleBrush.ToolBarToggled);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(_buttonElement.IsHot ? StyleBrush.ToolBarToggledHot : StyleBrush.ToolBarToggled);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarHot);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 						}
 					}
 					return true;
 
 				case "StatusSplit":
 					if (IsDroppedDown)
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.StatusBarPressedItem);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.StatusBarPressedItem);
 					return true;
 
 				// button part of vertical button
@@ -763,11 +763,11 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = Thickness.Empty;
 						}
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Pressed);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 					}
 					else if (_buttonElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Hot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 					else if (IsChecked)
 					{
@@ -775,7 +775,7 @@ namespace C1.Win.Ribbon
 						{
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
 						}
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Toggled);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Toggled);
 					}
 					else if (IsHot)
 					{
@@ -797,15 +797,15 @@ namespace C1.Win.Ribbon
 					{
 						if (_buttonElement.IsPressed)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (_buttonElement.IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
 						}
 						else if (IsChecked)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (IsHot)
 						{
@@ -837,11 +837,11 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = Thickness.Empty;
 						}
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Pressed);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
 					}
 					else if (_buttonElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Hot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 					else if (IsChecked)
 					{
@@ -849,7 +849,7 @@ namespace C1.Win.Ribbon
 						{
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
 						}
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Toggled);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Toggled);
 					}
 					else if (IsHot)
 					{
@@ -871,19 +871,19 @@ namespace C1.Win.Ribbon
 					{
 						if (_buttonElement.IsPressed)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (_buttonElement.IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
 						}
 						else if (IsChecked)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
 						}
 					}
 					return true;
@@ -909,11 +909,11 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = Thickness.Empty;
 						}
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarPressed);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 					}
 					else if (_buttonElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarHot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 					}
 					else if (IsChecked)
 					{
@@ -921,7 +921,7 @@ namespace C1.Win.Ribbon
 						{
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
 						}
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarToggled);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarToggled);
 					}
 					else if (IsHot)
 					{
@@ -951,15 +951,15 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = Thickness.Empty;
 						}
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarPressed);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 					}
 					else if (_buttonElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarHot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 					}
 					else if (IsChecked)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarToggled);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarToggled);
 					}
 					else if (IsHot)
 					{
@@ -972,11 +972,11 @@ namespace C1.Win.Ribbon
 					{
 						if (_buttonElement.IsPressed || IsChecked)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.StatusBarPressedItem);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.StatusBarPressedItem);
 						}
 						else if (_buttonElement.IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.StatusBarHotItem);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.StatusBarHotItem);
 						}
 					}
 					return true;
@@ -999,7 +999,7 @@ namespace C1.Win.Ribbon
 
 					if (_dropDownElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Hot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 					else if (IsChecked || IsHot)
 					{
@@ -1017,11 +1017,11 @@ namespace C1.Win.Ribbon
 					{
 						if (_dropDownElement.IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
 						}
 						else if (IsHot || IsChecked)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
 						}
 					}
 					return true;
@@ -1043,7 +1043,7 @@ namespace C1.Win.Ribbon
 
 					if (_dropDownElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarHot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 					}
 					else if (IsChecked || IsHot)
 					{
@@ -1065,7 +1065,7 @@ namespace C1.Win.Ribbon
 
 					if (_dropDownElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.ToolBarHot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 					}
 					else if (IsHot || IsChecked)
 					{
@@ -1092,7 +1092,7 @@ namespace C1.Win.Ribbon
 
 					if (_dropDownElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.Hot);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 					else if (IsChecked || IsHot)
 					{
@@ -1110,15 +1110,15 @@ namespace C1.Win.Ribbon
 					{
 						if (_dropDownElement.IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppHotButton : StyleBrush.FormHotButton);
 						}
 						else if (IsChecked)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(UseAppFormBrushes ? StyleBrush.FormAppPressedButton : StyleBrush.FormPressedButton);
 						}
 					}
 					return true;
@@ -1126,18 +1126,18 @@ namespace C1.Win.Ribbon
 				case "StatusSplitDropDown":
 					if (!IsDroppedDown && IsEnabled && _dropDownElement.IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.StatusBarHotItem);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.StatusBarHotItem);
 					}
 					return true;
 
 				case "MenuSplit":
 					if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.DropDownPressedItem);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownPressedItem);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.DropDownHotItem);
+						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
 					}
 					return true;
 
@@ -1152,7 +1152,7 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
 							ds.BorderBrush = cs.GetBrush(StyleColor.MenuCheckBoxBorder);
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.MenuCheckBox);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.MenuCheckBox);
 						}
 					}
 					return true;
@@ -1163,7 +1163,7 @@ namespace C1.Win.Ribbon
 						ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 1, 1, 1);
 						if (_dropDownElement.IsHot)
 						{
-							ds.BackBrushProvider = rs.BrushSet.GetBrushStyle(StyleBrush.DropDownHotItem);
+							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
 						}
 						else
 						{
@@ -1476,7 +1476,7 @@ namespace C1.Win.Ribbon
 				var clr = Color.Transparent;
 				_iconElement.Style.ForeColor = clr;
 				if (rs != null)
-					clr = rs.GetImageForegroundColor(pal);
+					clr = rs.GetImageColor(pal);
 				if (clr.A != 0)
 				{
 					_iconElement.Style.ForeColor = clr;

@@ -419,9 +419,9 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
         {
             case "MenuItem":
                 if (IsHot)
-                    style.BackBrushProvider = ribStyle.BrushSet.GetBrushProvider(StyleBrush.AppMenuHotItem);
+                    style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppMenuHotItem);
                 else if (IsChecked3)
-                    style.BackBrushProvider = ribStyle.BrushSet.GetBrushProvider(StyleBrush.AppMenuPressedItem);
+                    style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppMenuPressedItem);
                 break;
 
             case "MenuButtonImage":
@@ -455,7 +455,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
         Color color = Color.Transparent;
         _img.Style.ForeColor = color;
         if (style != null)
-            color = style.ImagePalette(palette);
+            color = style.GetImageColor(palette);
         if (color.A != 0)
             _img.Style.ForeColor = color;
         _img.ShowAsMonochrome = C1.Framework.ShowAsMonochrome.Auto;

@@ -979,13 +979,13 @@ namespace C1.Win.Ribbon
 					else if (te.IsPressed == true)
 					{
 						ds.BorderBrush = styleColorSet.GetBrush(StyleColor.BoxHotBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.Pressed);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Pressed);
 						colorTypeArrowButton = StyleColor.DropDownArrowPressed;
 					}
 					else if (te.IsHot == true)
 					{
 						ds.BorderBrush = ribbonStyle.ColorSet.GetBrush(StyleColor.BoxHotBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.Hot);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
 						colorTypeArrowButton = StyleColor.DropDownArrowHot;
 					}
 					else
@@ -1006,13 +1006,13 @@ namespace C1.Win.Ribbon
 					else if (te.IsPressed == true)
 					{
 						ds.BorderBrush = styleColorSet.GetBrush(StyleColor.BoxHotBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.Pressed);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Pressed);
 						colorTypeScrollButton = StyleColor.DropDownArrowPressed;
 					}
 					else if (te.IsHot == true)
 					{
 						ds.BorderBrush = ribbonStyle.ColorSet.GetBrush(StyleColor.BoxHotBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.Hot);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
 						colorTypeScrollButton = StyleColor.DropDownArrowHot;
 					}
 					else
@@ -1033,7 +1033,7 @@ namespace C1.Win.Ribbon
 					else if (te.IsHot == true)
 					{
 						ds.BorderBrush = ribbonStyle.ColorSet.GetBrush(StyleColor.BoxHotBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.Hot);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
 						colorTypeDropDwonButton = StyleColor.DropDownArrowHot;
 					}
 					else
@@ -1053,22 +1053,22 @@ namespace C1.Win.Ribbon
 						{
 							ds.Border = (C1.Framework.Thickness)ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = styleColorSet.GetBrush(StyleColor.ToolBarToggledBorder);
-							ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.FormPressedButton);
+							ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(IsInnerHot ? StyleBrush.FormHotAndHotButton : StyleBrush.FormHotButton);
+							ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(IsInnerHot ? StyleBrush.FormHotAndHotButton : StyleBrush.FormHotButton);
 						}
 					}
 					else if (IsDroppedDown)
 					{
 						ds.Border = (C1.Framework.Thickness)ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
 						ds.BorderBrush = styleColorSet.GetBrush(StyleColor.ToggledBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.Pressed);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Pressed);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.Hot);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 					break;
 				case "ToolBarButton":
@@ -1076,37 +1076,37 @@ namespace C1.Win.Ribbon
 					{
 						ds.Border = (C1.Framework.Thickness)ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
 						ds.BorderBrush = styleColorSet.GetBrush(StyleColor.ToolBarToggledBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.ToolBarPressed);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.ToolBarHot);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 					}
 					break;
 				case "ConfigToolBarButton":
 					ds.Border = (C1.Framework.Thickness)ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
 					ds.BorderBrush = styleColorSet.GetBrush(StyleColor.ConfigToolBarElementBorder);
-					ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.TabBackground2);
+					ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.TabBackground2);
 
 					if (IsDroppedDown)
 					{
 						ds.Border = (C1.Framework.Thickness)ScaleToDeviceDPI(ribbonStyle.ConstSet[StyleConst.ElementBorder]);
 						ds.BorderBrush = styleColorSet.GetBrush(StyleColor.ToolBarToggledBorder);
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.ToolBarPressed);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.ToolBarHot);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
 					}
 					break;
 				case "MenuItem":
 					if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.DropDownPressedItem);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownPressedItem);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.DropDownHotItem);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
 					}
 					break;
 				case "SubmenuArrowElement":
@@ -1132,11 +1132,11 @@ namespace C1.Win.Ribbon
 				case "StatusButton":
 					if (IsDroppedDown)
 					{
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.StatusBarPressedItem);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusBarPressedItem);
 					}
 					else if (IsHot)
 					{
-						ds.BackBrushProvider = ribbonStyle.BrushSet.GetProvider(StyleBrush.StatusBarHotItem);
+						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusBarHotItem);
 					}
 					break;
 				// ========================================================
@@ -1389,7 +1389,7 @@ namespace C1.Win.Ribbon
 				iconElement.Style.ForeColor = setRGB;
 				if (ribbonStyle != null)
 				{
-					setRGB = ribbonStyle.GetImagePalette(styleImagePalette);
+					setRGB = ribbonStyle.GetImageColor(styleImagePalette);
 				}
 				if (setRGB.A != 0)
 				{

@@ -209,19 +209,19 @@ internal class GalleryDropDownPane : XRibbonDropDownPane
 					if (elem.IsPressed)
 					{
 						color = StyleColor.ScrollBarButtonPressedBorder;
-						style.BackBrushProvider = set.BrushSet.GetBrushProvider(StyleBrush.ScrollBarButtonPressed);
+						style.BackBrushProvider = set.BrushSet.CreateProvider(StyleBrush.ScrollBarButtonPressed);
 					}
 					else
 					{
 						if (elem.IsHot)
 						{
 							color = StyleColor.ScrollBarButtonHotBorder;
-							style.BackBrushProvider = set.BrushSet.GetBrushProvider(StyleBrush.ScrollBarButtonHot);
+							style.BackBrushProvider = set.BrushSet.CreateProvider(StyleBrush.ScrollBarButtonHot);
 						}
 						else
 						{
 							color = StyleColor.ScrollBarButtonBorder;
-							style.BackBrushProvider = set.BrushSet.GetBrushProvider(StyleBrush.ScrollBarButton);
+							style.BackBrushProvider = set.BrushSet.CreateProvider(StyleBrush.ScrollBarButton);
 						}
 					}
 					style.BorderBrush = set.ColorSet.GetBrush(color);
@@ -235,19 +235,19 @@ internal class GalleryDropDownPane : XRibbonDropDownPane
 					if (elem.IsPressed)
 					{
 						color = StyleColor.ScrollBarThumbPressedBorder;
-						style.BackBrushProvider = set.BrushSet.GetBrushProvider(StyleBrush.ScrollBarThumbPressed);
+						style.BackBrushProvider = set.BrushSet.CreateProvider(StyleBrush.ScrollBarThumbPressed);
 					}
 					else
 					{
 						if (elem.IsHot)
 						{
 							color = StyleColor.ScrollBarThumbHotBorder;
-							style.BackBrushProvider = set.BrushSet.GetBrushProvider(StyleBrush.ScrollBarThumbHot);
+							style.BackBrushProvider = set.BrushSet.CreateProvider(StyleBrush.ScrollBarThumbHot);
 						}
 						else
 						{
 							color = StyleColor.ScrollBarThumbBorder;
-							style.BackBrushProvider = set.BrushSet.GetBrushProvider(StyleBrush.ScrollBarThumb);
+							style.BackBrushProvider = set.BrushSet.CreateProvider(StyleBrush.ScrollBarThumb);
 						}
 					}
 					style.BorderBrush = set.ColorSet.GetBrush(color);
@@ -256,7 +256,7 @@ internal class GalleryDropDownPane : XRibbonDropDownPane
 			case "ScrollBarPage":
 				if (ScrollContainer.ScrollBarVertical.Thumb.IsEnabled)
 				{
-					style.BackBrushProvider = set.BrushSet.GetBrushProvider(StyleBrush.ScrollBarTrack);
+					style.BackBrushProvider = set.BrushSet.CreateProvider(StyleBrush.ScrollBarTrack);
 				}
 				break;
 			case "GripHandle":

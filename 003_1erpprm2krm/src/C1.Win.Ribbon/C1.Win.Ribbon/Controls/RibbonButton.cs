@@ -819,11 +819,11 @@ namespace C1.Win.Ribbon
                         if (IsPressed)
                         {
                             ds.BackBrushProvider =
-                                ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.FormPressedButton);
+                                ribbonStyle.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
                         }
                         else if (IsHot)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(
                                 (IsShowMenuButtonPanel ?
                                 StyleBrush.Hot : StyleBrush.FormHotButton));
                         }
@@ -832,22 +832,22 @@ namespace C1.Win.Ribbon
                     {
                         if (IsPressed)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.Pressed);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Pressed);
                         }
                         else if (IsHot)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.Hot);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
                         }
                     }
                     break;
                 case "ToolBarButton":
                     if (IsPressed)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.ToolBarPressed);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarPressed);
                     }
                     else if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.ToolBarHot);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.ToolBarHot);
                     }
                     break;
                 case "BottomButton":
@@ -855,12 +855,12 @@ namespace C1.Win.Ribbon
                     if (IsPressed)
                     {
                         ds.BorderBrush = xcs.GetBrush(StyleColor.ButtonBoxPressedBorder);
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.Pressed);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Pressed);
                     }
                     else if (IsHot)
                     {
                         ds.BorderBrush = xcs.GetBrush(StyleColor.ButtonBoxHotBorder);
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.Hot);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
                     }
                     else
                     {
@@ -877,7 +877,7 @@ namespace C1.Win.Ribbon
                     }
                     if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.DropDownHotItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
                     }
                     break;
                 case "ListItemButton":
@@ -886,33 +886,33 @@ namespace C1.Win.Ribbon
                         if (IsPressed)
                         {
                             ds.BackBrushProvider =
-                                ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.DropDownPressedItem);
+                                ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownPressedItem);
                         }
                         else if (IsHot)
                         {
-                            ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.DropDownHotItem);
+                            ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
                         }
                     }
                     break;
                 case "MenuItem":
                     if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(
                             this.IsAppMenuMode ? StyleBrush.AppMenuHotItem : StyleBrush.DropDownHotItem);
                     }
                     else if (_selected == true && IsAppMenuMode == true)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.AppMenuPressedItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.AppMenuPressedItem);
                     }
                     break;
                 case "StatusButton":
                     if (IsPressed)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.StatusBarPressedItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusBarPressedItem);
                     }
                     else if (IsHot)
                     {
-                        ds.BackBrushProvider = ribbonStyle.BrushSet.GetBrushProvider(StyleBrush.StatusBarHotItem);
+                        ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusBarHotItem);
                     }
                     break;
                 case "BoldText":
@@ -1109,7 +1109,7 @@ namespace C1.Win.Ribbon
                 _iconElement.Style.ForeColor = imageShadowColor;
                 if (ribbonStyle != null)
                 {
-                    imageShadowColor = ribbonStyle.GetColor(imgScheme);
+                    imageShadowColor = ribbonStyle.GetImageColor(imgScheme);
                 }
                 if (imageShadowColor.A != 0)
                 {

@@ -358,12 +358,12 @@ namespace C1.Win.Ribbon
 					if (this.Style == FormButtonStyle.Close)
 					{
 						glyphColor = style.ColorSet[this.Form.IsFormFocused ? StyleColor.FormActiveCloseButton : StyleColor.FormMarkedCloseButton];
-						glyphBrush = style.BrushSet.GetBrushProvider(this.Form.IsFormFocused ? StyleBrush.FormActiveCloseButton : StyleBrush.FormMarkedCloseButton);
+						glyphBrush = style.BrushSet.CreateProvider(this.Form.IsFormFocused ? StyleBrush.FormActiveCloseButton : StyleBrush.FormMarkedCloseButton);
 					}
 					else
 					{
 						glyphColor = style.ColorSet[this.Form.IsFormFocused ? StyleColor.FormActiveButton : StyleColor.FormMarkedButton];
-						glyphBrush = style.BrushSet.GetBrushProvider(this.Form.IsFormFocused ? StyleBrush.FormActiveButton : StyleBrush.FormMarkedButton);
+						glyphBrush = style.BrushSet.CreateProvider(this.Form.IsFormFocused ? StyleBrush.FormActiveButton : StyleBrush.FormMarkedButton);
 					}
 					break;
 
@@ -375,12 +375,12 @@ namespace C1.Win.Ribbon
 					if (this.Style == FormButtonStyle.Close)
 					{
 						glyphColor = style.ColorSet[StyleColor.FormPressedCloseButton];
-						glyphBrush = style.BrushSet.GetBrushProvider(StyleBrush.FormPressedCloseButton);
+						glyphBrush = style.BrushSet.CreateProvider(StyleBrush.FormPressedCloseButton);
 					}
 					else
 					{
 						glyphColor = style.ColorSet[StyleColor.FormPressedGlyph];
-						glyphBrush = style.BrushSet.GetBrushProvider(StyleBrush.FormPressedButton);
+						glyphBrush = style.BrushSet.CreateProvider(StyleBrush.FormPressedButton);
 					}
 					break;
 			}

@@ -180,7 +180,7 @@ namespace C1.Win.Ribbon
 			string v = this.showDocumentName ? this.documentName + " - " + this.title : this.title;
 			bool enabled = form.IsFormActive;
 			Color clr = form.RibbonStyle.ColorSet[enabled ? StyleColor.FormEnabledCaption : StyleColor.FormDisabledCaption];
-			Color brClr = form.RibbonStyle.BrushSet.GetBrushProvider(form.IsFormFocused ? StyleBrush.FormEnabledTitle : StyleBrush.FormDisabledTitle).GetBrushColor();
+			Color brClr = form.RibbonStyle.BrushSet.CreateProvider(form.IsFormFocused ? StyleBrush.FormEnabledTitle : StyleBrush.FormDisabledTitle).GetBrushColor();
 
 			System.Windows.Forms.TextFormatFlags fmt = TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix |
 				TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter;

@@ -218,15 +218,15 @@ namespace C1.Win.Ribbon
 					{
 						if (IsDroppedDown)
 						{
-							ds.BackBrushProvider = ribbonStyle.BrushSet.MakeBrushProvider(StyleBrush.GroupButtonPressed);
+							ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.GroupButtonPressed);
 						}
 						else if (IsHot)
 						{
-							ds.BackBrushProvider = ribbonStyle.BrushSet.MakeBrushProvider(StyleBrush.GroupButtonHot);
+							ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.GroupButtonHot);
 						}
 						else
 						{
-							ds.BackBrushProvider = ribbonStyle.BrushSet.MakeBrushProvider(StyleBrush.GroupButton);
+							ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.GroupButton);
 						}
 						return true;
 					}
@@ -315,7 +315,7 @@ namespace C1.Win.Ribbon
 				_imageElement.Style.ForeColor = schemeColor;
 				if (rs != null)
 				{
-					schemeColor = rs.GetColorWithOpacity(StyleImagePalette.DropDown);
+					schemeColor = rs.GetImageColor(StyleImagePalette.DropDown);
 				}
 				if (schemeColor.A != 0)
 				{

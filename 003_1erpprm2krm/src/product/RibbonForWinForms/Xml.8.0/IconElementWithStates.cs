@@ -222,7 +222,7 @@ namespace C1.Win.Ribbon
             var ribbonStyle = _ribbonItem.RibbonControl?.RibbonStyle;
             if(ribbonStyle != null)
             {
-                doApply = ribbonStyle.ApplyMonochromeIconDarkTheme && doApply;
+                doApply = ribbonStyle.ApplyMonochromeIconForDarkTheme && doApply;
             }
             return icon.Source != null && doApply;
         }

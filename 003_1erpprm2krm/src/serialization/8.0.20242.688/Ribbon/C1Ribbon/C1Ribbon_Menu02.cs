@@ -199,7 +199,7 @@ namespace C1.Win.Ribbon {
 		protected void ApplyIconStyle(RibbonStyle appearanceStyle, StyleImagePalette foreBackPalette = StyleImagePalette.RibbonItem) {
 			Color imageBack = Color.Transparent;
 			imageElement.Style.ForeColor = imageBack;
-			if (appearanceStyle != null) imageBack = appearanceStyle.GetImageBackColor(foreBackPalette);
+			if (appearanceStyle != null) imageBack = appearanceStyle.GetImageColor(foreBackPalette);
 			if (imageBack.A != 0) imageElement.Style.ForeColor = imageBack;
 			imageElement.ShowAsMonochrome = ShowAsMonochrome.ModeDependent;
 			IconSet iconSet = GetIconSet();

@@ -89,7 +89,7 @@ namespace C1.Win.Ribbon
 					if (element.IsHot)
 					{
 						style.BorderBrush = scs.GetBrush(StyleColor.ButtonBoxHotBorder);
-						style.BackBrushProvider = srs.BrushSet.CreateNonCachedProvider(StyleBrush.Hot);
+						style.BackBrushProvider = srs.BrushSet.CreateProvider(StyleBrush.Hot);
 					}
 					else
 					{

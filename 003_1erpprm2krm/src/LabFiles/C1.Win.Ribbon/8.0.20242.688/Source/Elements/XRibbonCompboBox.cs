@@ -1012,17 +1012,17 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                     }
                     if (IsDroppedDown)
                     {
-                        dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.GetItem(StyleBrush.Pressed);
+                        dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Pressed);
                     }
                     else if (DropDownButton.IsHot && HasTextFocus)
                     {
-                        dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.GetItem(StyleBrush.Hot);
+                        dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
                     }
                     else if (DropDownButton.IsHot)
                     {
                         dynamicStyle.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 0, 0, 0);
                         dynamicStyle.BorderBrush = colorSet.GetBrush(StyleColor.BoxHotBorder);
-                        dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.GetItem(StyleBrush.Hot);
+                        dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
                     }
                 }
                 return true;
@@ -1037,11 +1037,11 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             case "MenuComboBox":
                 if (IsDroppedDown)
                 {
-                    dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.GetItem(StyleBrush.DropDownPressedItem);
+                    dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownPressedItem);
                 }
                 else if (IsHot)
                 {
-                    dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.GetItem(StyleBrush.DropDownHotItem);
+                    dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
                 }
                 return true;
             default:
