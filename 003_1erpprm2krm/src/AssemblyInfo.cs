@@ -4,3 +4,4 @@
 [assembly: System.Reflection.AssemblyFileVersionAttribute("8.0.20242.688")]
 [assembly: System.CLSCompliantAttribute(true)]
 [assembly: System.Resources.SatelliteContractVersionAttribute("8.0.20242.688")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Tests")]

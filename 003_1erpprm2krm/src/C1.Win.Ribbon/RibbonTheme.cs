@@ -131,7 +131,7 @@ namespace C1.Win.Ribbon
                 StyleBrush.BottomToolBarBackground, StyleBrush.ConfigToolBarBackground, StyleBrush.CheckBoxDisabled,
                 StyleBrush.RadioMarkDisabled, StyleBrush.BackstageTopPanelBackground, StyleBrush.MenuHeader, StyleBrush.ScrollBarTrack);
             Set(Role.Content, StyleBrush.TabBackground2, StyleBrush.GroupPopupBackground, StyleBrush.CheckBox, StyleBrush.RadioMark,
-                StyleBrush.CalendarHeader, StyleBrush.AppMenuBackground, StyleBrush.MenuCheckBox);
+                StyleBrush.CalendarHeader, StyleBrush.GalleryItem, StyleBrush.AppMenuBackground, StyleBrush.MenuCheckBox);
             Set(Role.HotBack, StyleBrush.FormHotButton, StyleBrush.FormInactiveHotButton, StyleBrush.FormAppMenuHotButton,
                 StyleBrush.StatusBarHotItem, StyleBrush.GroupButtonHot, StyleBrush.ToolBarHot, StyleBrush.Hot, StyleBrush.CheckBoxHot,
                 StyleBrush.RadioMarkHot, StyleBrush.CalendarHotDay, StyleBrush.GalleryItemHot, StyleBrush.DropDownHotItem,
