@@ -16,6 +16,10 @@ namespace C1.Win.Chart.Interaction
         /// <summary>
         /// Scrollbar and thumb is draggable.
         /// </summary>
-        Range
+        Range,
+        /// <summary>
+        /// The whole track scrolls the range.
+        /// </summary>
+        Track
     }
 }

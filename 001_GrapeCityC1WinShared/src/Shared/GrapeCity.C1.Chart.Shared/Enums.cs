@@ -95,7 +95,8 @@ namespace C1.Chart
         Auto,
         Show,
         Trim,
-        WordWrap
+        WordWrap,
+        None
     }
 
     /// <summary>
@@ -260,6 +261,7 @@ namespace C1.Chart
     /// </summary>
     public enum TimeUnits
     {
+        None,
         Day,
         Week,
         Month,

@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Orientation = System.Windows.Forms.Orientation;
 
 namespace C1.Win.Chart.Interaction
 {
