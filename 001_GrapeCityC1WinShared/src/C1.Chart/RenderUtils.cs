@@ -219,3 +219,27 @@ namespace C1.Chart
         }
     }
 }
+
+namespace C1.Chart
+{
+    internal static partial class RenderUtils
+    {
+        public static bool IsHistogram(ChartType? chartType)
+        {
+            return chartType == ChartType.Histogram;
+        }
+
+        public static bool IsRangedHistogram(ChartType? chartType)
+        {
+            return chartType == ChartType.RangedHistogram;
+        }
+
+        /// <summary>
+        /// Gets the chart as a multi-pie chart, null when it draws one pie.
+        /// </summary>
+        public static IMultiPieChart AsMultiPie(this IChartBase chart)
+        {
+            return chart as IMultiPieChart;
+        }
+    }
+}

@@ -261,12 +261,12 @@ namespace C1.Chart
     /// </summary>
     public enum TimeUnits
     {
-        None,
         Day,
         Week,
         Month,
         Quarter,
-        Year
+        Year,
+        None
     }
 
     /// <summary>

@@ -3,9 +3,9 @@ using C1.Chart;
 
 internal class BreakEvenRenderer
 {
-    private BreakEvenModel _model;
+    private IBreakEvenData _model;
 
-    public BreakEvenRenderer(BreakEvenModel parent)
+    public BreakEvenRenderer(IBreakEvenData parent)
     {
         _model = parent;
     }
