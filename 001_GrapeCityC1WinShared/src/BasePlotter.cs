@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Text;
-using static C1.Chart.Plotters.HitTester;
 
 namespace C1.Chart.Plotters
 {

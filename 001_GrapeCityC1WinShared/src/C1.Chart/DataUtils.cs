@@ -94,5 +94,31 @@ namespace C1.Chart
                 parts[i] = parts[i].Trim();
             return parts;
         }
+
+        /// <summary>
+        /// Gets the rectangle of the data of a series (x from Left to Right, y from Top to Bottom);
+        /// points without x values are at 0..n-1. Empty when the series has no valid point.
+        /// </summary>
+        public static _Rect GetDataRect(ISeries series)
+        {
+            double[] ys = series.GetValues(0);
+            double[] xs = series.GetValues(1);
+            double minX = double.NaN, maxX = double.NaN, minY = double.NaN, maxY = double.NaN;
+            for (int i = 0; ys != null && i < ys.Length; i++)
+            {
+                double x = xs != null && i < xs.Length ? xs[i] : i, y = ys[i];
+                if (!IsValid(x, y))
+                    continue;
+                if (!(x >= minX)) minX = x;
+                if (!(x <= maxX)) maxX = x;
+                if (!(y >= minY)) minY = y;
+                if (!(y <= maxY)) maxY = y;
+            }
+            if (double.IsNaN(minX))
+                return _Rect.Empty;
+            var rect = new _Rect(minX, minY, maxX - minX, maxY - minY);
+            var custom = series.GetDataRect(rect);
+            return custom.HasValue ? custom.Value : rect;
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace C1.Chart
     /// <summary>
     /// Contract of a chart axis for the renderers and plotters.
     /// </summary>
-    public interface IAxis
+    public interface IAxis : IStyleProvider
     {
         AxisType AxisType { get; }
         IChart Chart { get; set; }
@@ -15,6 +15,7 @@ namespace C1.Chart
         string PlotAreaName { get; }
         IEnumerable ItemsSource { get; }
         string Binding { get; }
+        string GroupNames { get; }
         Dictionary<double, string> CustomLabels { get; set; }
 
         double Min { get; }
@@ -139,6 +140,8 @@ namespace C1.Chart
         string Name { get; }
         int Row { get; }
         int Column { get; }
+        GridLength Width { get; }
+        GridLength Height { get; }
         _Rect Rect { get; set; }
     }
 }

@@ -92,8 +92,16 @@ namespace C1.Chart
         /// </summary>
         /// <param name="test">When given, the text is drawn only if the test accepts its rectangle.</param>
         /// <returns>The rectangle of the text, empty when it was not drawn.</returns>
-        public static _Rect RenderText(IRenderEngine engine, string text, _Point pos, int ha, int va = 0,
-            string className = null, _Style style = null, Func<_Rect, bool> test = null, bool vertical = false)
+        public static _Rect RenderText(IRenderEngine engine, string text, _Point pos, int ha, int va = 0, bool vertical = false)
+        {
+            return RenderText(engine, text, pos, ha, va, null, null, null, vertical);
+        }
+
+        /// <summary>
+        /// Draws text aligned to a point with the style, if the test accepts its rectangle.
+        /// </summary>
+        public static _Rect RenderText(IRenderEngine engine, string text, _Point pos, int ha, int va,
+            string className, _Style style, Func<_Rect, bool> test, bool vertical = false)
         {
             if (style != null)
             {
@@ -240,6 +248,28 @@ namespace C1.Chart
         public static IMultiPieChart AsMultiPie(this IChartBase chart)
         {
             return chart as IMultiPieChart;
+        }
+    }
+}
+
+namespace C1.Chart
+{
+    internal static partial class RenderUtils
+    {
+        /// <summary>
+        /// Gets the style of an element by its name ("Title", "MajorGrid", "MinorGrid").
+        /// </summary>
+        public static _Style GetStyle(this IStyleProvider provider, RenderElement element)
+        {
+            return provider.GetStyle(element.ToString());
+        }
+
+        /// <summary>
+        /// Lets the chart convert the style of an element, named as in <see cref="GetStyle(IStyleProvider, RenderElement)"/>.
+        /// </summary>
+        public static _Style Convert(this IStyleConverter converter, IStyleProvider provider, _Style style, RenderElement element)
+        {
+            return converter.Convert(provider, style, element.ToString());
         }
     }
 }

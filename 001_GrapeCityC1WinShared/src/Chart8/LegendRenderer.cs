@@ -450,12 +450,12 @@ namespace C1.Chart
 			{
 				var scrollBarSize = ScrollBarSize;
 				double width = scrollBarSize.Width;
-				legend.RenderScrollBar(new _Rect(rc.Right - width, rc.Top, width, rc.Height), 0, current, largeChange);
+				legend.Scroll(new _Rect(rc.Right - width, rc.Top, width, rc.Height), 0, current, largeChange);
 			}
 			else
 			{
 				largeChange = 0;
-				legend.HideScrollBar();
+				legend.Divest();
 			}
 		}
 
@@ -463,7 +463,7 @@ namespace C1.Chart
 		private int GetScrollPosition()
 		{
 			// Set initial position.
-			int pos = _legend is LegendScrollBase && _legend.Orientation != Orientation.Horizontal ? ((LegendScrollBase)_legend).Position2 : 0;
+			int pos = _legend is LegendScrollBase && _legend.Orientation != Orientation.Horizontal ? ((LegendScrollBase)_legend).ScrollValue : 0;
 
 			// Adjust position to keep items in the visbile area.
 			if (pos > heights.Count - largeChange + 1)
@@ -865,7 +865,7 @@ namespace C1.Chart
 					ITreeChart treeChart = pie as ITreeChart;
 					if (treeChart != null)
 					{
-						TreeItem treeItem = treeChart.GetTreeItem(selIndex);
+						TreeItem treeItem = treeChart.GetItem(selIndex);
 						selIndex = (treeItem == null) ? -1 : treeItem.RootIndex;
 					}
 
@@ -961,9 +961,9 @@ namespace C1.Chart
 		private void DrawLegendItem(IRenderEngine engine, ISeries ser, int i, _Rect rect)
 		{
 			ChartType type = GetItemChartType(ser);
-			if (ser is MultiTypeSeries)
+			if (ser is IItemChartType)
 			{
-				type = ((MultiTypeSeries)ser).GetChartType(i);
+				type = ((IItemChartType)ser).GetChartType(i);
 			}
 			engine.SetStrokeThickness(1);
 

@@ -40,7 +40,7 @@ namespace C1.Win.Chart
         bool _showInnerPoints;
         QuartileCalculation _quartileCalculation = QuartileCalculation.ExclusiveMedian;
 
-        BoxWhiskerCalculator _data;
+        BoxPlotSeriesBuilder _data;
 
         /// <summary>
         /// Gets or sets a value that determines whether to show the mean line
@@ -266,13 +266,13 @@ namespace C1.Win.Chart
             }
         }
 
-        private BoxWhiskerCalculator Data
+        private BoxPlotSeriesBuilder Data
         {
             get
             {
                 if (_data == null)
                 {
-                    _data = new BoxWhiskerCalculator(this, GetDataPoints());
+                    _data = new BoxPlotSeriesBuilder(this, GetDataPoints());
                 }
                 return _data;
             }

@@ -166,7 +166,7 @@ internal class TreeMapRenderer : ChartRendererBase, IRenderer
                 {
                     _renderItemsView.Clear();
                     _items.Clear();
-                    _items = TreeItemSource.a(items, _treemap.Binding, _treemap.BindingName, _treemap.ChildItemsPath);
+                    _items = TreeItemSource.GetItems(items, _treemap.Binding, _treemap.BindingName, _treemap.ChildItemsPath);
                     CalculateSumRecursive(_items, 1);
                     SortTree(_items);
 
@@ -184,7 +184,7 @@ internal class TreeMapRenderer : ChartRendererBase, IRenderer
             {
                 _renderItemsView.Clear();
                 _items.Clear();
-                _items = _renderItemsView = TreeItemSource.a(items, _treemap.Binding, _treemap.BindingName, _treemap.ChildItemsPath);
+                _items = _renderItemsView = TreeItemSource.GetItems(items, _treemap.Binding, _treemap.BindingName, _treemap.ChildItemsPath);
             }
         }
 

@@ -602,7 +602,7 @@ namespace C1.Chart
             {
                 return WaterfallPlotter;
             }
-            if (series is BoxPlotSettings || (series == null && _chart.Series.Any(s => s is BoxPlotSettings)))
+            if (series is IBoxWhiskerData || (series == null && _chart.Series.Any(s => s is IBoxWhiskerData)))
             {
                 return BoxWhiskerPlotter;
             }

@@ -1,16 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using C1.Chart;
 
 internal class BoxPlotSeriesBuilder
 {
-    private BoxPlotSettings _settings;
+    private IBoxWhiskerData _settings;
 
     private List<Tuple<object, double>> _values;
 
     private List<BoxPlotSeries> _series = new List<BoxPlotSeries>();
 
-    public BoxPlotSeriesBuilder(BoxPlotSettings settings, List<Tuple<object, double>> values)
+    public BoxPlotSeriesBuilder(IBoxWhiskerData settings, List<Tuple<object, double>> values)
     {
         _settings = settings;
         _values = values;

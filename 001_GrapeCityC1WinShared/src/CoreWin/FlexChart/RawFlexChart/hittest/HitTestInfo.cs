@@ -290,7 +290,7 @@ namespace C1.Chart
                         v2 = vs[PointIndex];
                         if (dtype == DataType.Date && !formatted)
                             value = DataUtils.FromOADate(v2.Value);
-                        else if (Series is BoxPlotSettings && double.IsNaN(v2.Value))
+                        else if (Series is IBoxWhiskerData && double.IsNaN(v2.Value))
                             v2 = null;
                         else
                             value = v2;
@@ -298,7 +298,7 @@ namespace C1.Chart
                     else if (index == 1) // empty charts' X values
                     {
                         List<object> labels = chart.GetXItems();
-                        int bindex = (Series is BoxPlotSettings) ? PointIndex / 9 : PointIndex;
+                        int bindex = (Series is IBoxWhiskerData) ? PointIndex / 9 : PointIndex;
                         if (labels != null && bindex < labels.Count)
                             value = labels[bindex];
                     }

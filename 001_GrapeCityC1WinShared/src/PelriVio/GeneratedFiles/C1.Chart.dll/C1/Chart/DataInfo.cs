@@ -172,15 +172,15 @@ namespace C1.Chart
 					// so nulled x values are auto-assigned to be 0..n
 					if (xvalues == null)
 					{
-						if (series is BoxPlotSettings)
+						if (series is IBoxWhiskerData)
 						{
 							if (double.IsNaN(minX) || minX > 0)
 							{
 								minX = 0;
 							}
-							if (double.IsNaN(maxX) || maxX < ((BoxPlotSettings)series).GetPointCount() - 1)
+							if (double.IsNaN(maxX) || maxX < ((IBoxWhiskerData)series).CalculateDistinctGroupCount() - 1)
 							{
-								maxX = ((BoxPlotSettings)series).GetPointCount() - 1;
+								maxX = ((IBoxWhiskerData)series).CalculateDistinctGroupCount() - 1;
 							}
 						}
 						else if (xvals == null)

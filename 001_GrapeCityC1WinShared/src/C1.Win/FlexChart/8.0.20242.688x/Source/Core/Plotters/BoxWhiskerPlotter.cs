@@ -27,7 +27,7 @@ namespace C1.Chart.Plotters
             for (int si = 0; si < chart.Series.Count; si++)
             {
                 var series = chart.Series[si];
-                if (series is BoxPlotSettings)
+                if (series is IBoxWhiskerData)
                 {
                     _seriesCount++;
                 }
@@ -54,7 +54,7 @@ namespace C1.Chart.Plotters
             return new _Rect(minX - 0.5 * dx, minY, maxX - minX + dx, maxY - minY);
         }
 
-        void DrawBoxWhisker(IRenderEngine engine, BoxPlotSettings series, int seriesIndex, _Rect rect, _Style symStyle, double mean, double minValue, double meanTop, double maxValue, double midValue, List<double> outliers, List<double> innerPoints)
+        void DrawBoxWhisker(IRenderEngine engine, IBoxWhiskerData series, int seriesIndex, _Rect rect, _Style symStyle, double mean, double minValue, double meanTop, double maxValue, double midValue, List<double> outliers, List<double> innerPoints)
         {
             if (symStyle != null)
             {
@@ -139,8 +139,8 @@ namespace C1.Chart.Plotters
 
         public override void PlotSeries(IRenderEngine engine, ISeries series)
         {
-            var ser = series as BoxPlotSettings;
-            List<BoxPlotSeries> boxWhiskerData = ser.GetData();
+            var ser = series as IBoxWhiskerData;
+            List<BoxPlotSeries> boxWhiskerData = ser.CalculateBoxes();
             if (boxWhiskerData.Count == 0)
             {
                 return;

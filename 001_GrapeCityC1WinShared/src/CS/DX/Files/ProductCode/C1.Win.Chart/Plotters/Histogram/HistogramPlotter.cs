@@ -417,16 +417,16 @@ namespace C1.Chart.Plotters {
 
         HistogramBinCalculator core = new HistogramBinCalculator();
 
-        core.Cumulative = AxisHeaderHelper.GetValue<bool>(series.Chart, "HistogramCumulativeMode", false);
-        core.Width = AxisHeaderHelper.GetValue<double>(series.Chart, "HistogramBinWidth", double.NaN);
+        core.CumulativeMode = AxisHeaderHelper.GetValue<bool>(series.Chart, "HistogramCumulativeMode", false);
+        core.BinWidth = AxisHeaderHelper.GetValue<double>(series.Chart, "HistogramBinWidth", double.NaN);
 
-        core.CalcHistogramValues(orig, orig, ChartType.Histogram, null);
+        core.UpdateBindingHelper(orig, orig, ChartType.Histogram, null);
         if (dict != null)
-          dict[series] = core.Width;
+          dict[series] = core.BinWidth;
         if (dim == /*ChartDimensions.X*/ 0)
-          return core.Cumulative ? core.XX : core.X;
+          return core.CumulativeMode ? core.YVals : core.XVals;
         else if (dim == /*ChartDimensions.Y*/ 1)
-          return core.Y;
+          return core.FreqVals;
 
         return null;
       }

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+
+namespace C1.Chart
+{
+    /// <summary>
+    /// A laid-out node of a tree map: its rectangle, colors and children.
+    /// </summary>
+    internal class TreeMapItem
+    {
+        ITreeMap _treemap;
+        double _titleHeight;
+
+        public TreeMapItem(ITreeMap treemap, double titleHeight)
+        {
+            _treemap = treemap;
+            _titleHeight = titleHeight;
+            Items = new List<TreeMapItem>();
+            Min = double.MaxValue;
+            Max = double.MinValue;
+        }
+
+        public List<TreeMapItem> Items { get; private set; }
+        public TreeMapItem Parent { get; set; }
+        public object Item { get; set; }
+        public string Label { get; set; }
+        public double Value { get; set; }
+        public int Depth { get; set; }
+        public double Min { get; set; }
+        public double Max { get; set; }
+        public TreeMapType Type { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the node draws a title band above its children.
+        /// </summary>
+        public bool IsTitle { get; set; }
+
+        public _Rect Rect { get; set; }
+
+        public object Fill { get; set; }
+        public object Stroke { get; set; }
+        public object TitleFill { get; set; }
+        public object TitleStroke { get; set; }
+
+        /// <summary>
+        /// Gets the rectangle of the children: below the title band when there is one.
+        /// </summary>
+        public _Rect ItemsRect
+        {
+            get
+            {
+                var r = Rect;
+                if (!IsTitle)
+                    return r;
+                double h = Math.Min(_titleHeight, r.Height);
+                return new _Rect(r.Left, r.Top + h, r.Width, r.Height - h);
+            }
+        }
+
+        public void Draw(IRenderEngine engine)
+        {
+            var r = Rect;
+            if (r.Width <= 0 || r.Height <= 0)
+                return;
+            _treemap.OnNodeRendering(engine, Item, r.Left, r.Top, r.Width, r.Height, Depth, IsTitle);
+            engine.SetStrokeThickness(1);
+            if (IsTitle)
+            {
+                engine.SetFill(TitleFill);
+                engine.SetStroke(TitleStroke);
+                engine.DrawRect(r.Left, r.Top, r.Width, Math.Min(_titleHeight, r.Height));
+            }
+            else
+            {
+                engine.SetFill(Fill);
+                engine.SetStroke(Stroke);
+                engine.DrawRect(r.Left, r.Top, r.Width, r.Height);
+            }
+            _treemap.OnNodeRendered(engine, Item, r.Left, r.Top, r.Width, r.Height, Depth, IsTitle);
+        }
+    }
+}
