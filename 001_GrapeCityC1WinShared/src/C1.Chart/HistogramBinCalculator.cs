@@ -86,7 +86,11 @@ namespace C1.Chart
             double min = values.Min(), max = values.Max();
             double width = binWidth ?? _binWidth;
             if (!DataUtils.IsValid(width) || width <= 0)
-                width = max > min ? (max - min) / Math.Ceiling(Math.Sqrt(values.Length)) : 1;
+            {
+                // a round width, bins aligned on it
+                width = NiceWidth(max > min ? (max - min) / Math.Ceiling(Math.Sqrt(values.Length)) : 1);
+                min = Math.Floor(min / width) * width;
+            }
             _actualWidth = width;
             // the last bin holds the maximum
             int n = Math.Max(1, (int)Math.Ceiling((max - min) / width - 1e-9));
@@ -103,6 +107,15 @@ namespace C1.Chart
                 YVals[i] = sum;
                 FreqVals[i] = min + (i + 0.5) * width;
             }
+        }
+
+        /// <summary>
+        /// Rounds a bin width up to 1, 2, 2.5 or 5 times a power of ten.
+        /// </summary>
+        internal static double NiceWidth(double width)
+        {
+            double p = Math.Pow(10, Math.Floor(Math.Log10(width))), f = width / p;
+            return (f <= 1 ? 1 : f <= 2 ? 2 : f <= 2.5 ? 2.5 : f <= 5 ? 5 : 10) * p;
         }
 
         /// <summary>

@@ -139,22 +139,24 @@ namespace C1.Chart
                 // Scott's normal reference rule
                 double mean = data.Average();
                 double sd = Math.Sqrt(data.Sum(v => (v - mean) * (v - mean)) / Math.Max(1, data.Length - 1));
-                width = 3.49 * sd / Math.Pow(data.Length, 1.0 / 3);
+                width = HistogramBinCalculator.NiceWidth(3.49 * sd / Math.Pow(data.Length, 1.0 / 3));
+                if (!under)
+                    start = Math.Floor(start / width) * width;
             }
             if (!(width > 0))
                 width = 1;
             if (under)
-                bins.Add(new KeyValuePair<string, double>("\u2264" + _underflowBin, data.Count(v => v <= _underflowBin)));
+                bins.Add(new KeyValuePair<string, double>("\u2264" + _underflowBin.ToString("G4"), data.Count(v => v <= _underflowBin)));
             int n = Math.Max(1, (int)Math.Ceiling((end - start) / width - 1e-9));
             for (int i = 0; i < n; i++)
             {
                 double lo = start + i * width, hi = i == n - 1 ? Math.Max(end, lo) : start + (i + 1) * width;
                 bool first = i == 0 && !under;
                 double count = data.Count(v => (first ? v >= lo : v > lo) && v <= hi);
-                bins.Add(new KeyValuePair<string, double>((first ? "[" : "(") + lo + ", " + hi + "]", count));
+                bins.Add(new KeyValuePair<string, double>((first ? "[" : "(") + lo.ToString("G4") + ", " + hi.ToString("G4") + "]", count));
             }
             if (over)
-                bins.Add(new KeyValuePair<string, double>(">" + _overflowBin, data.Count(v => v > _overflowBin)));
+                bins.Add(new KeyValuePair<string, double>(">" + _overflowBin.ToString("G4"), data.Count(v => v > _overflowBin)));
         }
 
         /// <summary>
