@@ -28,7 +28,7 @@ namespace C1.Chart
         public TreeItem ParentItem { get; set; }
 
         /// <summary>
-        /// Gets the data item of the node (hierarchical data).
+        /// Gets the data item of the node (for grouped flat data, the list of the items of the group).
         /// </summary>
         public object OriginalItem { get; set; }
 
@@ -112,8 +112,8 @@ namespace C1.Chart
                     item.Items.AddRange(GetGroups(flat, binding, names, level + 1, item));
                 else
                     item.Value = flat.Select(o => DataUtils.ToDouble(DataUtils.GetValue(o, binding))).Where(v => DataUtils.IsValid(v)).Sum();
-                if (flat.Count == 1 && !item.HasItems)
-                    item.OriginalItem = flat[0];
+                // a node stands for its one data item, or for the list of the items it groups
+                item.OriginalItem = flat.Count == 1 && !item.HasItems ? flat[0] : flat;
                 list.Add(item);
             }
             return list;

@@ -10,6 +10,7 @@ namespace C1.Chart
     {
         ITreeMap _treemap;
         double _titleHeight;
+        _Rect _rect;
 
         public TreeMapItem(ITreeMap treemap, double titleHeight)
         {
@@ -35,7 +36,14 @@ namespace C1.Chart
         /// </summary>
         public bool IsTitle { get; set; }
 
-        public _Rect Rect { get; set; }
+        /// <summary>
+        /// Gets or sets the rectangle of the node; once it is a title, the getter gives the title band.
+        /// </summary>
+        public _Rect Rect
+        {
+            get { return IsTitle ? new _Rect(_rect.Left, _rect.Top, _rect.Width, Math.Min(_titleHeight, _rect.Height)) : _rect; }
+            set { _rect = value; }
+        }
 
         public object Fill { get; set; }
         public object Stroke { get; set; }
@@ -49,11 +57,10 @@ namespace C1.Chart
         {
             get
             {
-                var r = Rect;
                 if (!IsTitle)
-                    return r;
-                double h = Math.Min(_titleHeight, r.Height);
-                return new _Rect(r.Left, r.Top + h, r.Width, r.Height - h);
+                    return _rect;
+                double h = Math.Min(_titleHeight, _rect.Height);
+                return new _Rect(_rect.Left, _rect.Top + h, _rect.Width, _rect.Height - h);
             }
         }
 
@@ -64,18 +71,9 @@ namespace C1.Chart
                 return;
             _treemap.OnNodeRendering(engine, Item, r.Left, r.Top, r.Width, r.Height, Depth, IsTitle);
             engine.SetStrokeThickness(1);
-            if (IsTitle)
-            {
-                engine.SetFill(TitleFill);
-                engine.SetStroke(TitleStroke);
-                engine.DrawRect(r.Left, r.Top, r.Width, Math.Min(_titleHeight, r.Height));
-            }
-            else
-            {
-                engine.SetFill(Fill);
-                engine.SetStroke(Stroke);
-                engine.DrawRect(r.Left, r.Top, r.Width, r.Height);
-            }
+            engine.SetFill(IsTitle ? TitleFill : Fill);
+            engine.SetStroke(IsTitle ? TitleStroke : Stroke);
+            engine.DrawRect(r.Left, r.Top, r.Width, r.Height);
             _treemap.OnNodeRendered(engine, Item, r.Left, r.Top, r.Width, r.Height, Depth, IsTitle);
         }
     }
