@@ -61,5 +61,18 @@ namespace C1.Win.Tests
             Assert.Equal(new[] { "\u22641", "(1, 3]", "(3, 5]", "(5, 6]", ">6" }, model.ToStrings());
             Assert.Equal(new[] { 1.0, 3, 2, 1, 1 }, model.YValues);
         }
+
+        [Fact]
+        public void FlatItemsGroupIntoATreeOfSums()
+        {
+            var items = new[] { new { Cat = "A", Sub = "x", V = 1.0 }, new { Cat = "A", Sub = "y", V = 2.0 },
+                new { Cat = "A", Sub = "x", V = 3.0 }, new { Cat = "B", Sub = "z", V = 5.0 } };
+            var tree = TreeItemSource.GetItems(items, "V", "Cat,Sub", null);
+            Assert.Equal(new[] { "A", "B" }, tree.Select(t => t.Name));
+            Assert.Equal(new[] { "x", "y" }, tree[0].Items.Select(t => t.Name));
+            Assert.Equal(new[] { 4.0, 2 }, tree[0].Items.Select(t => t.Value));
+            Assert.Same(tree[0], tree[0].Items[1].ParentItem);
+            Assert.Same(items[1], tree[0].Items[1].OriginalItem);
+        }
     }
 }
