@@ -98,16 +98,12 @@ namespace C1.Chart
         }
 
         /// <summary>
-        /// Draws text aligned to a point with the style, if the test accepts its rectangle.
+        /// Draws text aligned to a point with the brush and font when given, if the test accepts its rectangle.
         /// </summary>
         public static _Rect RenderText(IRenderEngine engine, string text, _Point pos, int ha, int va,
-            string className, _Style style, Func<_Rect, bool> test, bool vertical = false)
+            object fill, object font, Func<_Rect, bool> test, bool vertical = false)
         {
-            if (style != null)
-            {
-                engine.SetFont(style.Font);
-                engine.SetFill(style.Fill ?? style.Stroke);
-            }
+            SetText(engine, fill, font);
             var sz = MeasureString(engine, text, vertical);
             var rect = new _Rect(pos.X - 0.5 * ha * sz.Width, pos.Y - 0.5 * va * sz.Height, sz.Width, sz.Height);
             if (test != null && !test(rect))
@@ -129,21 +125,25 @@ namespace C1.Chart
         /// Draws text inside a rectangle, wrapped or truncated as asked.
         /// </summary>
         public static _Rect RenderText(IRenderEngine engine, string text, _Rect rect, XAlign ha, YAlign va,
-            string className, _Style style, Func<_Rect, bool> test, TextWrapping wrapping)
+            object fill, object font, Func<_Rect, bool> test, TextWrapping wrapping)
         {
             if (wrapping == TextWrapping.None)
-                return RenderText(engine, text, new _Point(rect.Left + 0.5 * (int)ha * rect.Width, rect.Top + 0.5 * (int)va * rect.Height), (int)ha, (int)va, className, style, test);
-            if (style != null)
-            {
-                engine.SetFont(style.Font);
-                engine.SetFill(style.Fill ?? style.Stroke);
-            }
+                return RenderText(engine, text, new _Point(rect.Left + 0.5 * (int)ha * rect.Width, rect.Top + 0.5 * (int)va * rect.Height), (int)ha, (int)va, fill, font, test);
+            SetText(engine, fill, font);
             if (wrapping == TextWrapping.Truncate)
                 text = Compact(engine, text, rect.Width, EllipsisFormat.End);
             if (test != null && !test(rect))
                 return _Rect.Empty;
             engine.DrawString(text, rect, wrapping);
             return rect;
+        }
+
+        static void SetText(IRenderEngine engine, object fill, object font)
+        {
+            if (fill != null)
+                engine.SetFill(fill);
+            if (font != null)
+                engine.SetFont(font);
         }
 
         /// <summary>
