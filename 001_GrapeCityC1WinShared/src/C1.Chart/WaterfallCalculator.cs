@@ -45,7 +45,7 @@ namespace C1.Chart
             values = values ?? new double[0];
             var positions = _series.ShowIntermediateTotal && _series.IntermediateTotalPositions != null
                 ? new HashSet<int>(_series.IntermediateTotalPositions) : new HashSet<int>();
-            double total = 0, previous = 0;
+            double total = 0;
             if (_series.Start.HasValue)
             {
                 total = _series.Start.Value;
@@ -60,9 +60,10 @@ namespace C1.Chart
                 }
                 if (i == values.Length)
                     break;
-                double v = DataUtils.IsValid(values[i]) ? values[i] : _series.RelativeData ? 0 : previous;
-                total += _series.RelativeData ? v : v - previous;
-                previous = v;
+                // relative data are changes added up; other data are the levels themselves
+                double v = values[i];
+                if (DataUtils.IsValid(v))
+                    total = _series.RelativeData ? total + v : v;
                 bars.Add(total);
             }
             if (_series.ShowTotal)
