@@ -96,7 +96,7 @@ namespace C1.Chart
         Show,
         Trim,
         WordWrap,
-        None
+        None = Auto
     }
 
     /// <summary>
