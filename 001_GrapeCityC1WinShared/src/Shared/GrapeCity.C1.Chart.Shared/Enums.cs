@@ -95,7 +95,8 @@ namespace C1.Chart
         Auto,
         Show,
         Trim,
-        WordWrap
+        WordWrap,
+        None = Auto
     }
 
     /// <summary>
@@ -264,7 +265,8 @@ namespace C1.Chart
         Week,
         Month,
         Quarter,
-        Year
+        Year,
+        None
     }
 
     /// <summary>
