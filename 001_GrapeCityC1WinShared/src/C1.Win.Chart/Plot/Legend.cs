@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using C1.Win.Chart.Localization;
+using Orientation = C1.Chart.Orientation;
 
 namespace C1.Win.Chart
 {

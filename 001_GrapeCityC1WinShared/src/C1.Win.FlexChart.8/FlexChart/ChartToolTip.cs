@@ -69,6 +69,13 @@ namespace C1.Win.Chart
             }
         }
 
+        /// <summary>
+        /// Gets or sets a value indicating whether the chart shows the tooltip.
+        /// </summary>
+        [DefaultValue(true)]
+        [C1Description("ChartToolTip.Enabled", "Gets or sets a value indicating whether the chart shows the tooltip.")]
+        public bool Enabled { get; set; } = true;
+
         internal void ShowAt(string text, int x, int y)
         {
             _location.X = x;

@@ -122,6 +122,8 @@ namespace C1.Win.Chart
         bool _labelMin = false;
         bool _labelMax = false;
         bool _roundLimits = false;
+        bool _zeroLine = false;
+        AxisDataLabel _dataLabel;
 
         private double _labelAngle = 0;
         private int _staggeredLines = 1;
@@ -183,6 +185,7 @@ namespace C1.Win.Chart
             _TitleStyle.PropertyChanged += (s, e) => OnPropertyChanged();
 
             renderer = new AxisRenderer(this);
+            _dataLabel = new AxisDataLabel(this);
         }
 
         #endregion
@@ -295,6 +298,34 @@ namespace C1.Win.Chart
                 if (_labels != value)
                 {
                     _labels = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the settings of the axis labels.
+        /// </summary>
+        [C1Description("Axis.DataLabel", "Gets the settings of the axis labels.")]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public AxisDataLabel DataLabel
+        {
+            get { return _dataLabel; }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a line is drawn across the plot area at the value zero of the axis.
+        /// </summary>
+        [DefaultValue(false)]
+        [C1Description("Axis.ZeroLine", "Gets or sets a value indicating whether the zero line is visible.")]
+        public bool ZeroLine
+        {
+            get { return _zeroLine; }
+            set
+            {
+                if (_zeroLine != value)
+                {
+                    _zeroLine = value;
                     OnPropertyChanged();
                 }
             }
@@ -1040,7 +1071,7 @@ namespace C1.Win.Chart
         {
             get
             {
-                return renderer.CustomLabels;
+                return renderer.CustomLabels ?? _dataLabel.GetLabels();
             }
             set
             {
