@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using C1.Chart;
 
 namespace C1.Win.Chart.Interaction
 {

@@ -330,6 +330,14 @@ namespace C1.Win.Chart
 
         #region implementation
 
+        /// <summary>
+        /// Gets whether the chart is shown with its default data: in the designer, before any series is added.
+        /// </summary>
+        internal bool HasDefaultData()
+        {
+            return DesignMode && _series.Count == 0;
+        }
+
         internal ChartRenderer Renderer
         {
             get { return (ChartRenderer)_rendEngine; }
