@@ -293,13 +293,11 @@ namespace C1.Win.Chart
         }
 
         /// <summary>
-        /// Converts a point of the control to data coordinates of the main axes.
+        /// Converts a point of the control to the values of the main axes (AxisX is horizontal, also in bar charts).
         /// </summary>
         public PointF PointToData(Point pt)
         {
-            double x = _axisX.ConvertBack(IsRotated ? pt.Y : pt.X);
-            double y = _axisY.ConvertBack(IsRotated ? pt.X : pt.Y);
-            return new PointF((float)x, (float)y);
+            return new PointF((float)_axisX.ConvertBack(pt.X), (float)_axisY.ConvertBack(pt.Y));
         }
 
         /// <summary>
@@ -481,7 +479,8 @@ namespace C1.Win.Chart
 
         _Margin IChart.GetPlotMargin()
         {
-            return new _Margin();
+            // NaN: the plot area is laid out automatically
+            return new _Margin(double.NaN, double.NaN, double.NaN, double.NaN);
         }
 
         List<object> IChart.GetXItems()

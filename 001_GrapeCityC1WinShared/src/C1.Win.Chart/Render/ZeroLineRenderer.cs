@@ -25,7 +25,7 @@ namespace C1.Win.Chart.Render
                 engine.SetStrokeThickness(Math.Max(1, st.StrokeThickness));
                 engine.SetStrokePattern(st.StrokePattern);
                 double v = axis.Convert(0);
-                if ((axis.AxisType == AxisType.Y) != ichart.IsRotated())
+                if (axis.AxisType == AxisType.Y)
                     engine.DrawLine(rc.Left, v, rc.Right, v);
                 else
                     engine.DrawLine(v, rc.Top, v, rc.Bottom);

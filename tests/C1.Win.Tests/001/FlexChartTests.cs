@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using C1.Chart;
+using C1.Win.Chart;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    public class FlexChartTests
+    {
+        class Item
+        {
+            public double X { get; set; }
+            public string Name { get; set; }
+            public double A { get; set; }
+            public double B { get; set; }
+        }
+
+        static List<Item> Items(params double[] a)
+        {
+            var l = new List<Item>();
+            for (int i = 0; i < a.Length; i++)
+                l.Add(new Item { X = i + 1, Name = " n" + i + " ", A = a[i], B = 5 });
+            return l;
+        }
+
+        static FlexChart Chart(ChartType type, object data, string bindingX, params string[] bindings)
+        {
+            var c = new FlexChart { Size = new Size(400, 300), ChartType = type, DataSource = data, BindingX = bindingX };
+            foreach (var b in bindings)
+                c.Series.Add(new Series { Name = b, Binding = b });
+            return c;
+        }
+
+        static Bitmap Draw(FlexChart c)
+        {
+            var bmp = new Bitmap(c.Width, c.Height);
+            c.DrawToBitmap(bmp, new Rectangle(0, 0, c.Width, c.Height));
+            return bmp;
+        }
+
+        [Fact]
+        public void ColumnChartHitTestsTheSecondBarAtItsPoint()
+        {
+            var c = Chart(ChartType.Column, Items(10, 20, 30), null, "A");
+            Draw(c).Dispose();
+            var pt = new Point((int)c.AxisX.Convert(1), (int)c.AxisY.Convert(10));
+            var hti = c.HitTest(pt);
+            Assert.Equal(ChartElement.PlotArea, hti.ChartElement);
+            Assert.Same(c.Series[0], hti.Series);
+            Assert.Equal(1, hti.PointIndex);
+        }
+
+        [Fact]
+        public void BarChartSwapsTheAxes()
+        {
+            var c = Chart(ChartType.Bar, Items(10, 20, 30), null, "A");
+            Draw(c).Dispose();
+            var hti = c.HitTest(new Point((int)c.AxisX.Convert(10), (int)c.AxisY.Convert(2)));
+            Assert.Equal(2, hti.PointIndex);
+            Assert.True(c.AxisX.ActualMax >= 30);
+            Assert.Equal(2, c.PointToData(new Point((int)c.AxisX.Convert(10), (int)c.AxisY.Convert(2))).Y, 0);
+        }
+
+        [Fact]
+        public void StackingSumsTheSeries()
+        {
+            var c = Chart(ChartType.Column, Items(10, 20, 30), null, "A", "B");
+            Draw(c).Dispose();
+            Assert.True(c.AxisY.ActualMax < 35);
+            c.Stacking = Stacking.Stacked;
+            Draw(c).Dispose();
+            Assert.True(c.AxisY.ActualMax >= 35);
+            c.Stacking = Stacking.Stacked100pc;
+            Draw(c).Dispose();
+            Assert.Equal(1, c.AxisY.ActualMax, 6);
+        }
+
+        [Fact]
+        public void MinAndMaxLimitTheAxis()
+        {
+            var c = Chart(ChartType.Line, Items(10, 20, 30), "X", "A");
+            c.AxisY.Min = 0;
+            c.AxisY.Max = 50;
+            Draw(c).Dispose();
+            Assert.Equal(0, c.AxisY.ActualMin);
+            Assert.Equal(50, c.AxisY.ActualMax);
+            Assert.Equal(1, c.AxisX.ActualMin, 0);
+        }
+
+        [Fact]
+        public void LogAxisPlacesDecadesAtEqualDistances()
+        {
+            var c = Chart(ChartType.Scatter, Items(1, 10, 100, 1000), "X", "A");
+            c.AxisY.LogBase = 10;
+            Draw(c).Dispose();
+            double d1 = c.AxisY.Convert(10) - c.AxisY.Convert(100);
+            double d2 = c.AxisY.Convert(100) - c.AxisY.Convert(1000);
+            Assert.True(d1 > 10);
+            Assert.Equal(d1, d2, 3);
+        }
+
+        [Fact]
+        public void SeriesBindToADataTable()
+        {
+            var t = new DataTable();
+            t.Columns.Add("X", typeof(double));
+            t.Columns.Add("V", typeof(double));
+            t.Rows.Add(1.0, -5.0);
+            t.Rows.Add(2.0, 15.0);
+            var c = Chart(ChartType.LineSymbols, t, "X", "V");
+            Assert.Equal(new[] { -5.0, 15.0 }, c.Series[0].GetValues(0));
+            Assert.Equal(new[] { -5.0, 15.0 }, c.GetDataRange(0));
+        }
+
+        [Fact]
+        public void HeaderAndLegendAreHitTested()
+        {
+            var c = Chart(ChartType.Column, Items(10, 20, 30), null, "A");
+            c.Header.Content = "Title";
+            Draw(c).Dispose();
+            Assert.Equal(ChartElement.Header, c.HitTest(new Point(200, 8)).ChartElement);
+            c.Legend.Position = Position.None;
+            Draw(c).Dispose();
+            Assert.True(c.AxisX.Convert(2) > 300);
+        }
+
+        [Fact]
+        public void AxisDataLabelShowsTrimmedSeriesLabels()
+        {
+            var c = Chart(ChartType.Column, Items(1, 2, 3), "Name", "A");
+            c.AxisX.DataLabel.LabelsVisibility = DataLabelVisibility.Series;
+            Draw(c).Dispose();
+            var labels = ((IAxis)c.AxisX).CustomLabels;
+            Assert.Equal(new[] { "n0", "n1", "n2" }, labels.Values);
+            c.AxisX.DataLabel.TrimWhiteSpaces = false;
+            Assert.Equal(" n1 ", ((IAxis)c.AxisX).CustomLabels[1]);
+            c.AxisX.DataLabel.Visible = false;
+            Assert.False(c.AxisX.Labels);
+        }
+
+        [Fact]
+        public void ZeroLineIsDrawnAtZero()
+        {
+            var c = Chart(ChartType.Scatter, Items(-10, 10), "X", "A");
+            c.AxisY.Style.StrokeColor = Color.Red;
+            c.AxisY.MajorGrid = false;
+            int y;
+            using (var bmp = Draw(c))
+            {
+                y = (int)c.AxisY.Convert(0);
+                Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(200, y).ToArgb());
+            }
+            c.AxisY.ZeroLine = true;
+            using (var bmp = Draw(c))
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(200, y).ToArgb());
+        }
+    }
+}
