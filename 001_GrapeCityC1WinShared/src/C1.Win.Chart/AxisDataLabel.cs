@@ -16,7 +16,7 @@ namespace C1.Win.Chart
         /// </summary>
         All,
         /// <summary>
-        /// Labels only at the values of the series data points.
+        /// Labels only at the X values of the series data points (on the axis that shows X).
         /// </summary>
         Series
     }
@@ -94,14 +94,17 @@ namespace C1.Win.Chart
             var chart = _axis.Chart as FlexChart;
             if (_labelsVisibility != DataLabelVisibility.Series || chart == null)
                 return null;
-            bool isX = (_axis.AxisType == AxisType.X) != chart.IsRotated;
-            var xitems = isX ? chart.GetXItems() : null;
+            // only the axis that shows the X values (AxisY in a bar chart) has series labels
+            if ((_axis.AxisType == AxisType.X) == chart.IsRotated)
+                return null;
+            var xitems = chart.GetXItems();
             var labels = new Dictionary<double, string>();
             foreach (ISeries s in chart.Series)
             {
-                if ((s.AxisX ?? chart.AxisX) != _axis && (s.AxisY ?? chart.AxisY) != _axis && (s.AxisX != null || s.AxisY != null))
+                var axis = _axis.AxisType == AxisType.X ? s.AxisX ?? chart.AxisX : s.AxisY ?? chart.AxisY;
+                if (axis != _axis)
                     continue;
-                var vals = s.GetValues(isX ? 1 : 0);
+                var vals = s.GetValues(1);
                 int n = vals != null ? vals.Length : xitems != null ? xitems.Count : s.GetValues(0)?.Length ?? 0;
                 for (int i = 0; i < n; i++)
                 {
