@@ -156,5 +156,57 @@ namespace C1.Win.Tests
             using (var bmp = Draw(c))
                 Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(200, y).ToArgb());
         }
+
+        [Theory]
+        [InlineData(ChartType.LineSymbols)]
+        [InlineData(ChartType.SplineSymbols)]
+        [InlineData(ChartType.StepSymbols)]
+        [InlineData(ChartType.Bubble)]
+        public void PointChartsHitTestThePoint(ChartType type)
+        {
+            var c = Chart(type, Items(10, 20, 30), "X", type == ChartType.Bubble ? "A,B" : "A");
+            Draw(c).Dispose();
+            var hti = c.HitTest(new Point((int)c.AxisX.Convert(2), (int)c.AxisY.Convert(20)));
+            Assert.Equal(1, hti.PointIndex);
+            Assert.True(hti.Distance < 3);
+        }
+
+        [Theory]
+        [InlineData(ChartType.Candlestick)]
+        [InlineData(ChartType.HighLowOpenClose)]
+        public void FinancialChartsSpanHighAndLow(ChartType type)
+        {
+            var items = Items(10, 20, 30);
+            var c = Chart(type, items, "X", "A,B,X,A");
+            items[1].B = -15;
+            Draw(c).Dispose();
+            Assert.True(c.AxisY.ActualMin <= -15 && c.AxisY.ActualMax >= 30);
+        }
+
+        [Fact]
+        public void AreaChartsDrawBelowTheLine()
+        {
+            var c = Chart(ChartType.Area, Items(10, 20, 30), "X", "A");
+            c.AxisY.Min = 0;
+            c.Palette = Palette.Custom;
+            c.CustomPalette = new[] { Color.Red };
+            using (var bmp = Draw(c))
+            {
+                var p = bmp.GetPixel((int)c.AxisX.Convert(2), (int)c.AxisY.Convert(10));
+                Assert.True(p.R > 200 && p.G < 150, p.ToString());
+            }
+        }
+
+        [Fact]
+        public void LegendHitTestGivesTheSeries()
+        {
+            var c = Chart(ChartType.Column, Items(10, 20, 30), null, "A", "B");
+            Draw(c).Dispose();
+            HitTestInfo hti = null;
+            for (int y = 0; y < 300 && (hti == null || hti.Series == null); y += 2)
+                hti = c.HitTest(new Point(385, y));
+            Assert.Equal(ChartElement.Legend, hti.ChartElement);
+            Assert.Same(c.Series[0], hti.Series);
+        }
     }
 }
