@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.Chart.Interaction;
 using C1.Chart;
 using C1.Win.Chart;
 using Xunit;
@@ -207,6 +210,41 @@ namespace C1.Win.Tests
                 hti = c.HitTest(new Point(385, y));
             Assert.Equal(ChartElement.Legend, hti.ChartElement);
             Assert.Same(c.Series[0], hti.Series);
+        }
+
+        [Fact]
+        public void TooltipFormatsThePointUnderTheMouse()
+        {
+            var c = Chart(ChartType.LineSymbols, Items(10, 20, 30), "X", "A");
+            c.ToolTip.Content = "{seriesName}: {y}";
+            Draw(c).Dispose();
+            var pt = new Point((int)c.AxisX.Convert(2), (int)c.AxisY.Convert(20));
+            Assert.Equal("A: 20", c.GetTooltipText(pt));
+            Assert.Null(c.GetTooltipText(new Point(pt.X, (int)c.AxisY.Convert(0))));
+        }
+
+        static void Mouse(FlexChart c, string method, MouseButtons button, Point pt, int delta = 0)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(c, new object[] { new MouseEventArgs(button, 0, pt.X, pt.Y, delta) });
+        }
+
+        [Fact]
+        public void ZoomAndTranslateBehavioursChangeTheAxisRange()
+        {
+            var c = Chart(ChartType.Scatter, Items(10, 20, 30, 40, 50), "X", "A");
+            IBehavior zoom = new ZoomBehavior { Chart = c }, pan = new TranslateBehavior { Chart = c };
+            zoom.OnAttach();
+            pan.OnAttach();
+            Draw(c).Dispose();
+            var center = new Point((int)c.AxisX.Convert(3), (int)c.AxisY.Convert(30));
+            Mouse(c, "OnMouseWheel", MouseButtons.None, center, 120);
+            Assert.True(c.AxisX.Max - c.AxisX.Min < c.AxisX.ActualMax - c.AxisX.ActualMin);
+            Draw(c).Dispose();
+            double min = c.AxisX.Min;
+            Mouse(c, "OnMouseDown", MouseButtons.Left, center);
+            Mouse(c, "OnMouseMove", MouseButtons.Left, new Point(center.X + 20, center.Y));
+            Assert.True(c.AxisX.Min < min);
         }
     }
 }
