@@ -520,6 +520,7 @@ namespace C1.Win.Chart
 
         void IChart.OnRenderingData(IRenderEngine engine)
         {
+            // FlexChart draws nothing between the axes and the series
         }
 
         void IChartBase.OnRendered(IRenderEngine engine, double w, double h)

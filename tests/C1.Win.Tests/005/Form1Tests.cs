@@ -55,10 +55,7 @@ namespace C1.Win.Tests
                 var before = c.Series[0].GetValues(0).Concat(c.Series[1].GetValues(0)).ToArray();
                 for (int i = 0; i < 3; i++)
                     Call(f, "addDataPoint_Click");
-                c.Series[0].Binding = "Y2";
-                c.Series[0].Binding = "Y1";
-                c.Series[1].Binding = "Y1";
-                c.Series[1].Binding = "Y2";
+                c.DrawToBitmap(new Bitmap(c.Width, c.Height), new Rectangle(0, 0, c.Width, c.Height));
                 Assert.NotEqual(before, c.Series[0].GetValues(0).Concat(c.Series[1].GetValues(0)).ToArray());
             }
         }
