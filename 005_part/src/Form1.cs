@@ -31,7 +31,7 @@ namespace FlexChart_Sample
             // Chart 1 plots the values against X, chart 2 against the month names
             c1FlexChart1.BindingX = "X";
             c1FlexChart2.BindingX = "Y";
-            foreach (var chart in new[] { c1FlexChart1, c1FlexChart2 })
+            foreach (var chart in Charts)
             {
                 chart.BeginUpdate();
                 chart.DataSource = data;
@@ -55,10 +55,10 @@ namespace FlexChart_Sample
         private void addDataPoint_Click(object sender, EventArgs e)
         {
             // Change the values of one data point, then redraw the charts
+            // (both charts show the same series)
             var dp = data[rnd.Next(data.Count)];
-            foreach (var chart in Charts)
-                foreach (var s in chart.Series)
-                    typeof(DataPoint).GetProperty(s.Binding).SetValue(dp, rnd.Next(-40, 100));
+            foreach (var s in c1FlexChart1.Series)
+                typeof(DataPoint).GetProperty(s.Binding).SetValue(dp, rnd.Next(-40, 100));
             foreach (var chart in Charts)
                 chart.Refresh();
         }
