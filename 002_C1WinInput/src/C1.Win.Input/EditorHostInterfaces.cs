@@ -1,0 +1,66 @@
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace C1.Win.Input
+{
+	/// <summary>
+	/// A control whose value is shown as text through a FormatInfo: the format settings its formats inherit.
+	/// </summary>
+	public interface ILabelHost
+	{
+		FormatType FormatType { get; }
+
+		string CustomFormat { get; }
+
+		string NullText { get; }
+
+		bool TrimStart { get; }
+
+		bool TrimEnd { get; }
+
+		CultureInfo CultureInfo { get; }
+
+		ErrorProvider GetErrorProvider();
+
+		Control GetControl();
+
+		/// <summary>
+		/// Shows the value again after a format setting changed.
+		/// </summary>
+		void Update();
+	}
+
+	/// <summary>
+	/// An editor of a typed value: the parse settings its ParseInfo inherits.
+	/// </summary>
+	public interface ITypedValueEditor
+	{
+		CultureInfo CultureInfo { get; }
+
+		FormatType FormatType { get; }
+
+		string CustomFormat { get; }
+
+		string NullText { get; }
+
+		bool EmptyAsNull { get; }
+
+		bool TrimStart { get; }
+
+		bool TrimEnd { get; }
+
+		TypeRestriction GetDataType();
+
+		string GetErrorMessage();
+
+		void Update();
+	}
+
+	/// <summary>
+	/// A control hosting input: the culture its values are converted with.
+	/// </summary>
+	public interface IInputHost
+	{
+		CultureInfo CultureInfo { get; }
+	}
+}
