@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using C1.Framework.Drawing.Gdi;
+using LOGFONT = a.LOGFONT;
 
 
 namespace C1.Win.Input.GrapeCity.Framework.Input

@@ -518,7 +518,7 @@ namespace C1.Framework.Drawing.Gdi
 			// GDI handles.
 			using (Bitmap bmp = new Bitmap(1, 1))
 			{
-				using (Graphics g = Graphics.FromImage(bmp))
+				using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
 				{
 					return new Region(gdiplusRegion.GetHrgn(g));
 				}
