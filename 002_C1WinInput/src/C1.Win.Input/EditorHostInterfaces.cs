@@ -20,6 +20,11 @@ namespace C1.Win.Input
 
 		CultureInfo CultureInfo { get; }
 
+		/// <summary>
+		/// The edit mask of the value, null when the control has none.
+		/// </summary>
+		Formating.MaskInfo MaskInfo { get; }
+
 		ErrorProvider GetErrorProvider();
 
 		Control GetControl();
@@ -53,6 +58,35 @@ namespace C1.Win.Input
 
 		string GetErrorMessage();
 
+		void Update();
+	}
+
+	/// <summary>
+	/// The text box of a masked editor, as its mask and editor drive it.
+	/// </summary>
+	public interface IMaskedTextBoxHost
+	{
+		int GetMaxTextLength();
+
+		void Select(int start, int length);
+
+		string GetErrorMessage();
+
+		void SetErrorMessage(string value);
+
+		bool IsFocused();
+
+		void UpdateUIState();
+
+		void SetText(string value);
+
+		void OnValueChanged();
+
+		void TabToNextControl(bool forward, bool auto);
+
+		/// <summary>
+		/// Shows the value again through the mask.
+		/// </summary>
 		void Update();
 	}
 

@@ -19,6 +19,7 @@ namespace C1.Win.Tests.Input
             public bool TrimEnd { get; set; } = true;
             public CultureInfo CultureInfo { get; set; } = CultureInfo.InvariantCulture;
             public int Updates;
+            MaskInfo ILabelHost.MaskInfo => null;
             ErrorProvider ILabelHost.GetErrorProvider() => null;
             Control ILabelHost.GetControl() => this;
             void ILabelHost.Update() => Updates++;

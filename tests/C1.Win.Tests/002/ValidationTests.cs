@@ -23,6 +23,7 @@ namespace C1.Win.Tests.Input
             TypeRestriction ITypedValueEditor.GetDataType() => TypeRestriction.AnyType;
             string ITypedValueEditor.GetErrorMessage() => "";
             void ITypedValueEditor.Update() { }
+            MaskInfo ILabelHost.MaskInfo => null;
             ErrorProvider ILabelHost.GetErrorProvider() => null;
             Control ILabelHost.GetControl() => this;
             void ILabelHost.Update() { }
