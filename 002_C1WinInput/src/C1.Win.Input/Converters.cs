@@ -88,3 +88,57 @@ namespace C1.Win.Input
 		}
 	}
 }
+
+namespace C1.Win.Input
+{
+	/// <summary>
+	/// Edits a DataType property in the property grid: lists the common value types and converts a type name
+	/// (full or short, such as "System.Int32" or "Int32") to its type.
+	/// </summary>
+	internal class DataTypeConverter : TypeConverter
+	{
+		private static readonly Type[] _types =
+		{
+			typeof(string), typeof(bool), typeof(byte), typeof(sbyte), typeof(short), typeof(ushort), typeof(int), typeof(uint),
+			typeof(long), typeof(ulong), typeof(float), typeof(double), typeof(decimal), typeof(DateTime), typeof(TimeSpan),
+			typeof(char), typeof(Guid), typeof(object),
+		};
+
+		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+		{
+			return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+		}
+
+		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+		{
+			if (value is string name)
+			{
+				name = name.Trim();
+				foreach (Type type in _types)
+				{
+					if (type.FullName == name || type.Name == name)
+						return type;
+				}
+				return Type.GetType(name, false, true) ?? throw new FormatException(name);
+			}
+			return base.ConvertFrom(context, culture, value);
+		}
+
+		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+		{
+			if (destinationType == typeof(string) && value is Type type)
+				return type.FullName;
+			return base.ConvertTo(context, culture, value, destinationType);
+		}
+
+		public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+		{
+			return true;
+		}
+
+		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
+		{
+			return new StandardValuesCollection(_types);
+		}
+	}
+}

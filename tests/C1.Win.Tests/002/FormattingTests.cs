@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.Input;
 using C1.Win.Input.Formating;
@@ -61,6 +62,38 @@ namespace C1.Win.Tests.Input
             edit.FormatError += (s, e) => { message = e.ErrorMessage; e.Text = "bad"; };
             Assert.Equal("bad", edit.Format(1.5));
             Assert.NotNull(message);
+        }
+
+        class Owner
+        {
+            public Type DataType { get; set; }
+        }
+
+        class Context : System.ComponentModel.ITypeDescriptorContext
+        {
+            public object Instance { get; set; }
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor => null;
+            public System.ComponentModel.IContainer Container => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+            public object GetService(Type serviceType) => null;
+        }
+
+        [Fact]
+        public void PropertyGridConvertersFollowTheEditedDataType()
+        {
+            var context = new Context { Instance = new Owner { DataType = typeof(DateTime) } };
+            var formats = new FormatTypeConverter().GetStandardValues(context);
+            Assert.Contains(FormatType.LongDate, formats.Cast<FormatType>());
+            Assert.DoesNotContain(FormatType.Currency, formats.Cast<FormatType>());
+
+            var values = new MultitypeValueConverter();
+            Assert.Equal(new DateTime(2024, 3, 5), values.ConvertFrom(context, CultureInfo.InvariantCulture, "2024-03-05"));
+            Assert.Equal(DBNull.Value, values.ConvertFrom(context, CultureInfo.InvariantCulture, ""));
+
+            var types = new DataTypeConverter();
+            Assert.Equal(typeof(decimal), types.ConvertFrom("Decimal"));
+            Assert.Equal("System.Int32", types.ConvertToInvariantString(typeof(int)));
         }
 
         [Fact]
