@@ -7,7 +7,6 @@ namespace C1.Util.DX.DXGI
 {
     public enum Format
     {
-        Unknown = 0,
         B8G8R8A8_UNorm = 87,
     }
 

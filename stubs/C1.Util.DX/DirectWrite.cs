@@ -7,7 +7,6 @@ namespace C1.Util.DX.DirectWrite
     public enum FactoryType
     {
         Shared,
-        Isolated,
     }
 
     public enum FontWeight
@@ -19,7 +18,6 @@ namespace C1.Util.DX.DirectWrite
     public enum FontStyle
     {
         Normal,
-        Oblique,
         Italic,
     }
 
@@ -31,17 +29,13 @@ namespace C1.Util.DX.DirectWrite
     public enum ReadingDirection
     {
         LeftToRight,
-        RightToLeft,
         TopToBottom,
-        BottomToTop,
     }
 
     public enum FlowDirection
     {
         TopToBottom,
-        BottomToTop,
         LeftToRight,
-        RightToLeft,
     }
 
     public class Factory : DXObject

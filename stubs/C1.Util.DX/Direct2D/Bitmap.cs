@@ -6,16 +6,13 @@ namespace C1.Util.DX.Direct2D
 {
     public enum AlphaMode
     {
-        Unknown,
         Premultiplied,
-        Straight,
         Ignore,
     }
 
     [System.Flags]
     public enum BitmapOptions
     {
-        None = 0,
         Target = 1,
         CannotDraw = 2,
     }

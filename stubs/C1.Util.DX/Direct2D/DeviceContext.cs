@@ -14,13 +14,11 @@ namespace C1.Util.DX.Direct2D
 
     public enum BitmapInterpolationMode
     {
-        NearestNeighbor,
         Linear,
     }
 
     public enum InterpolationMode
     {
-        NearestNeighbor,
         Linear,
     }
 
@@ -33,7 +31,6 @@ namespace C1.Util.DX.Direct2D
     public enum DrawTextOptions
     {
         None = 0,
-        NoSnap = 1,
         Clip = 2,
     }
 

@@ -4,7 +4,6 @@ namespace C1.Util.DX.Direct2D
 {
     public enum FactoryType
     {
-        SingleThreaded,
         MultiThreaded,
     }
 
@@ -45,11 +44,6 @@ namespace C1.Util.DX.Direct2D
 
     public enum DashStyle
     {
-        Solid,
-        Dash,
-        Dot,
-        DashDot,
-        DashDotDot,
         Custom,
     }
 
