@@ -1796,7 +1796,7 @@ namespace C1.Win.Input.Base.Editors
 		/// <exception cref="ObjectDisposedException">Parsing after dispose the <see cref="InputTextEditor"/>.</exception>
 		protected virtual ErrorReason ParseContent(string text, out object parsedValue, ErrorInfo errorInfo, bool raiseEvents = true)
 		{
-			if (this.Core.IsDisposing)
+			if (this.Core.IsControlDisposed)
 			{
 				throw new ObjectDisposedException(this.Core.GetType().Name);
 			}
