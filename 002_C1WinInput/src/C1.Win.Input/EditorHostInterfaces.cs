@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Design;
 using System.Globalization;
 using System.Windows.Forms;
 
@@ -96,5 +99,46 @@ namespace C1.Win.Input
 	public interface IInputHost
 	{
 		CultureInfo CultureInfo { get; }
+	}
+
+	/// <summary>
+	/// A control that gives the error message shown for its value and can show its value again.
+	/// </summary>
+	public interface IErrorTextUpdater
+	{
+		string GetErrorMessage();
+
+		void Update();
+	}
+
+	/// <summary>
+	/// A control that gives the error message shown for its value.
+	/// </summary>
+	public interface IErrorTextSource
+	{
+		string GetErrorMessage();
+	}
+
+	/// <summary>
+	/// An input control used as the cell editor of a grid: the grid initializes it with the cell's value and
+	/// settings, places it, and reads the value back when editing ends.
+	/// </summary>
+	public interface IEmbeddedEditor
+	{
+		void Initialize(object value, IDictionary attrs);
+
+		void UpdateBounds(Rectangle bounds);
+
+		bool IsValueValid();
+
+		object GetValue();
+
+		object SetValue(object value);
+
+		bool HandleFinishEdit(KeyEventArgs e);
+
+		void SetFormat(string format);
+
+		UITypeEditorEditStyle GetEditStyle();
 	}
 }
