@@ -1,0 +1,155 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// An element that shows a text with the font, colour, alignment and text options of its render style.
+    /// </summary>
+    public class TextElement : Element
+    {
+        private string _text = string.Empty;
+
+        /// <summary>Creates an empty text element.</summary>
+        public TextElement()
+        {
+            HitTestable = false;
+        }
+
+        /// <summary>Creates a text element.</summary>
+        public TextElement(string text) : this()
+        {
+            _text = text ?? string.Empty;
+        }
+
+        /// <summary>Gets or sets the text.</summary>
+        public string Text
+        {
+            get => _text;
+            set
+            {
+                value = value ?? string.Empty;
+                if (_text != value)
+                {
+                    _text = value;
+                    SetDirty(true, true);
+                    Invalidate();
+                }
+            }
+        }
+
+        protected override Size MeasureContent(Graphics g)
+        {
+            int width = AutoWidth ? 0 : (Style == null ? Width : Style.Deflate(Bounds).Width);
+            return Measure(RenderStyle, g, _text, width);
+        }
+
+        public override void RenderContent(Graphics g, Rectangle clipRect)
+        {
+            if (_text.Length == 0)
+                return;
+            Style s = RenderStyle;
+            TextRenderer.DrawText(g, _text, s.Font ?? Control.DefaultFont, ContentBounds,
+                s.ForeColor.IsEmpty ? SystemColors.ControlText : s.ForeColor, GetTextFormatFlags(s));
+        }
+    }
+
+    /// <summary>
+    /// An element that shows an image, placed by the alignments of its render style and shrunk to fit.
+    /// </summary>
+    public class ImageElement : Element
+    {
+        private Image _image;
+
+        /// <summary>Creates an empty image element.</summary>
+        public ImageElement()
+        {
+            HitTestable = false;
+        }
+
+        /// <summary>Creates an image element.</summary>
+        public ImageElement(Image image) : this()
+        {
+            _image = image;
+        }
+
+        /// <summary>Gets or sets the image.</summary>
+        public Image Image
+        {
+            get => _image;
+            set
+            {
+                _image = value;
+                SetDirty(true, true);
+                Invalidate();
+            }
+        }
+
+        protected override Size MeasureContent(Graphics g) => _image?.Size ?? Size.Empty;
+
+        public override void RenderContent(Graphics g, Rectangle clipRect)
+        {
+            if (_image == null)
+                return;
+            Style s = RenderStyle;
+            Rectangle area = ContentBounds;
+            Size size = _image.Size;
+            if (size.Width > area.Width || size.Height > area.Height)
+            {
+                float k = Math.Min((float)area.Width / size.Width, (float)area.Height / size.Height);
+                size = new Size((int)(size.Width * k), (int)(size.Height * k));
+            }
+            g.DrawImage(_image, BasePanel.Align(area, size, s.HorizontalAlignment, s.VerticalAlignment));
+        }
+    }
+
+    /// <summary>
+    /// An element that draws a <see cref="C1Icon"/> in the foreground colour of its render style.
+    /// A composite icon becomes one child icon element per part.
+    /// </summary>
+    public class IconElement : Element
+    {
+        /// <summary>Creates the element of an icon.</summary>
+        public IconElement(C1Icon icon)
+        {
+            Icon = icon;
+            HitTestable = false;
+        }
+
+        /// <summary>Gets the icon.</summary>
+        public C1Icon Icon { get; }
+
+        /// <summary>Gets the key of the icon.</summary>
+        public string Key => Icon?.Key;
+
+        /// <summary>Creates the element of an icon, with a child element for each part of a composite icon.</summary>
+        public static IconElement CreateElement(C1Icon icon)
+        {
+            if (icon == null)
+                return null;
+            IconElement element = new IconElement(icon);
+            if (icon is C1CompositeIcon composite)
+                foreach (C1Icon part in composite.Icons)
+                {
+                    if (part.Size.IsEmpty)
+                        part.Size = icon.Size;
+                    element.Children.Add(CreateElement(part));
+                }
+            return element;
+        }
+
+        protected override Size MeasureContent(Graphics g)
+        {
+            return new Size(ScaleToDeviceDPI(Icon.Size.Width), ScaleToDeviceDPI(Icon.Size.Height));
+        }
+
+        public override void RenderContent(Graphics g, Rectangle clipRect)
+        {
+            if (HasChildren)
+                base.RenderContent(g, clipRect);
+            else
+                Icon.Draw(g, ContentBounds, RenderStyle.ForeColor);
+        }
+    }
+}

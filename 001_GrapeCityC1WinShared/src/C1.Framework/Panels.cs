@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// The base of the elements that arrange child elements.
+    /// </summary>
+    public class BasePanel : Element
+    {
+        // Places a block of the given size in the area, following an alignment on each axis.
+        internal static Rectangle Align(Rectangle area, Size size, Alignment horizontal, Alignment vertical)
+        {
+            int w = horizontal == Alignment.Stretch ? area.Width : Math.Min(size.Width, area.Width);
+            int h = vertical == Alignment.Stretch ? area.Height : Math.Min(size.Height, area.Height);
+            int x = area.X + (horizontal == Alignment.Center ? (area.Width - w) / 2 : horizontal == Alignment.Far ? area.Width - w : 0);
+            int y = area.Y + (vertical == Alignment.Center ? (area.Height - h) / 2 : vertical == Alignment.Far ? area.Height - h : 0);
+            return new Rectangle(x, y, w, h);
+        }
+    }
+
+    /// <summary>
+    /// A panel that docks its children to its sides in the order they were added; a Fill child takes the rest.
+    /// </summary>
+    public class DockPanel : BasePanel
+    {
+        private readonly Dictionary<Element, DockStyle> _docks = new Dictionary<Element, DockStyle>();
+
+        /// <summary>Sets the side a child is docked to (Fill when not set).</summary>
+        public void SetDock(Element element, DockStyle dock)
+        {
+            _docks[element] = dock;
+            SetDirty(true, true);
+        }
+
+        /// <summary>Gets the side a child is docked to.</summary>
+        public DockStyle GetDock(Element element)
+        {
+            return _docks.TryGetValue(element, out DockStyle d) && d != DockStyle.None ? d : DockStyle.Fill;
+        }
+
+        /// <summary>Adds a child docked to the given side.</summary>
+        public void AddChild(Element element, DockStyle dock)
+        {
+            Children.Add(element);
+            SetDock(element, dock);
+        }
+
+        protected override Size MeasureContent(Graphics g)
+        {
+            int width = 0, height = 0, usedW = 0, usedH = 0;
+            foreach (Element c in Children)
+            {
+                if (!c.Visible)
+                    continue;
+                c.Layout(g);
+                switch (GetDock(c))
+                {
+                    case DockStyle.Left:
+                    case DockStyle.Right:
+                        height = Math.Max(height, usedH + c.Height);
+                        usedW += c.Width;
+                        break;
+                    case DockStyle.Top:
+                    case DockStyle.Bottom:
+                        width = Math.Max(width, usedW + c.Width);
+                        usedH += c.Height;
+                        break;
+                    default:
+                        width = Math.Max(width, usedW + c.Width);
+                        height = Math.Max(height, usedH + c.Height);
+                        break;
+                }
+            }
+            return new Size(Math.Max(width, usedW), Math.Max(height, usedH));
+        }
+
+        protected override void LayoutChildren(Graphics g)
+        {
+            Rectangle rest = ContentBounds;
+            foreach (Element c in Children)
+            {
+                if (!c.Visible)
+                    continue;
+                c.Layout(g);
+                Rectangle r = rest;
+                switch (GetDock(c))
+                {
+                    case DockStyle.Left:
+                        r.Width = Math.Min(c.Width, rest.Width);
+                        rest.X += r.Width;
+                        rest.Width -= r.Width;
+                        break;
+                    case DockStyle.Right:
+                        r.Width = Math.Min(c.Width, rest.Width);
+                        r.X = rest.Right - r.Width;
+                        rest.Width -= r.Width;
+                        break;
+                    case DockStyle.Top:
+                        r.Height = Math.Min(c.Height, rest.Height);
+                        rest.Y += r.Height;
+                        rest.Height -= r.Height;
+                        break;
+                    case DockStyle.Bottom:
+                        r.Height = Math.Min(c.Height, rest.Height);
+                        r.Y = rest.Bottom - r.Height;
+                        rest.Height -= r.Height;
+                        break;
+                }
+                c.SetBounds(g, r);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A panel that stacks its children in a row or a column, <see cref="Style.ChildSpacing"/> apart; the stack is
+    /// placed in the panel by the style's alignments.
+    /// </summary>
+    public class StackPanel : BasePanel
+    {
+        private Orientation _orientation = Orientation.Vertical;
+
+        /// <summary>Gets or sets whether the children are stacked in a row or a column.</summary>
+        public Orientation Orientation
+        {
+            get => _orientation;
+            set { _orientation = value; SetDirty(true, true); }
+        }
+
+        protected override Size MeasureContent(Graphics g)
+        {
+            int along = 0, across = 0, n = 0;
+            bool h = _orientation == Orientation.Horizontal;
+            foreach (Element c in Children)
+            {
+                if (!c.Visible)
+                    continue;
+                c.Layout(g);
+                along += h ? c.Width : c.Height;
+                across = Math.Max(across, h ? c.Height : c.Width);
+                n++;
+            }
+            if (n > 1)
+                along += (n - 1) * (Style?.ChildSpacing ?? 0);
+            return h ? new Size(along, across) : new Size(across, along);
+        }
+
+        protected override void LayoutChildren(Graphics g)
+        {
+            Style s = RenderStyle;
+            bool h = _orientation == Orientation.Horizontal;
+            Rectangle block = Align(ContentBounds, MeasureContent(g), s.HorizontalAlignment, s.VerticalAlignment);
+            int pos = h ? block.X : block.Y;
+            foreach (Element c in Children)
+            {
+                if (!c.Visible)
+                    continue;
+                Rectangle r = h ? new Rectangle(pos, block.Y, c.Width, block.Height) : new Rectangle(block.X, pos, block.Width, c.Height);
+                c.SetBounds(g, r);
+                pos += (h ? c.Width : c.Height) + s.ChildSpacing;
+            }
+        }
+    }
+}

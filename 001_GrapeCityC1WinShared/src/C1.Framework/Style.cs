@@ -1,0 +1,209 @@
+using System;
+using System.Drawing;
+using System.Drawing.Text;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// The look of an element: colours, border, corners, padding, margins, alignment, font and text options.
+    /// </summary>
+    /// <remarks>
+    /// A value that is not set comes from elsewhere when the element is drawn: Font, ForeColor, WordWrap, Trimming and
+    /// HotkeyPrefix from the parent element, the rest from their defaults. The sub-styles <see cref="Hot"/>,
+    /// <see cref="Pressed"/>, <see cref="HotPressed"/> and <see cref="Disabled"/> override the values of this style
+    /// while the element is in that state.
+    /// </remarks>
+    public class Style : IDisposable
+    {
+        private IBrushProvider _backBrush, _borderBrush;
+        private Color? _foreColor;
+        private Thickness? _border, _padding, _margins;
+        private Corners? _corners;
+        private Alignment? _horizontal, _vertical;
+        private Image _backImage;
+        private ImageAlignment? _backImageAlignment;
+        private ImageScaling? _backImageScaling;
+        private bool? _wordWrap, _fontPadding, _ellipse;
+        private Font _font;
+        private StringTrimming? _trimming;
+        private HotkeyPrefix? _hotkeyPrefix;
+        private int? _childSpacing;
+
+        /// <summary>Creates an empty style.</summary>
+        public Style() { }
+
+        /// <summary>Creates an empty style for the given element.</summary>
+        public Style(Element owner)
+        {
+            Owner = owner;
+        }
+
+        /// <summary>Creates an empty style with a name.</summary>
+        public Style(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>Gets the element this style was made for.</summary>
+        public Element Owner { get; internal set; }
+
+        /// <summary>Gets or sets the name by which the element's ancestors recognise the style (see <see cref="Element.UpdateStyle"/>).</summary>
+        public string Name { get; set; }
+
+        /// <summary>Gets or sets the style used while the element is hot.</summary>
+        public Style Hot { get; set; }
+        /// <summary>Gets or sets the style used while the element is pressed.</summary>
+        public Style Pressed { get; set; }
+        /// <summary>Gets or sets the style used while the element is hot and pressed.</summary>
+        public Style HotPressed { get; set; }
+        /// <summary>Gets or sets the style used while the element is disabled.</summary>
+        public Style Disabled { get; set; }
+
+        /// <summary>Gets or sets the brush that paints the background.</summary>
+        public IBrushProvider BackBrushProvider { get => _backBrush; set { _backBrush = value; Changed(); } }
+
+        /// <summary>Gets or sets the background colour.</summary>
+        public Color BackColor
+        {
+            get => _backBrush?.BackColor ?? Color.Empty;
+            set => BackBrushProvider = value.IsEmpty ? null : new ColorBrush(value);
+        }
+
+        /// <summary>Gets or sets the brush that paints the border.</summary>
+        public IBrushProvider BorderBrush { get => _borderBrush; set { _borderBrush = value; Changed(); } }
+
+        /// <summary>Gets or sets the border colour.</summary>
+        public Color BorderColor
+        {
+            get => _borderBrush?.BackColor ?? Color.Empty;
+            set => BorderBrush = value.IsEmpty ? null : new ColorBrush(value);
+        }
+
+        /// <summary>Gets or sets the text colour.</summary>
+        public Color ForeColor { get => _foreColor ?? Color.Empty; set { _foreColor = value.IsEmpty ? (Color?)null : value; Changed(); } }
+
+        /// <summary>Gets or sets the widths of the border.</summary>
+        public Thickness Border { get => _border ?? Thickness.Empty; set { _border = value; Changed(true); } }
+        /// <summary>Gets or sets the space between the border and the content.</summary>
+        public Thickness Padding { get => _padding ?? Thickness.Empty; set { _padding = value; Changed(true); } }
+        /// <summary>Gets or sets the space outside the border.</summary>
+        public Thickness Margins { get => _margins ?? Thickness.Empty; set { _margins = value; Changed(true); } }
+        /// <summary>Gets or sets the radii of the corners.</summary>
+        public Corners Corners { get => _corners ?? Corners.Empty; set { _corners = value; Changed(); } }
+
+        /// <summary>Gets or sets how the content is placed horizontally.</summary>
+        public Alignment HorizontalAlignment { get => _horizontal ?? Alignment.Near; set { _horizontal = value; Changed(true); } }
+        /// <summary>Gets or sets how the content is placed vertically.</summary>
+        public Alignment VerticalAlignment { get => _vertical ?? Alignment.Center; set { _vertical = value; Changed(true); } }
+
+        /// <summary>Gets or sets the background image.</summary>
+        public Image BackImage { get => _backImage; set { _backImage = value; Changed(); } }
+        /// <summary>Gets or sets where the background image is placed.</summary>
+        public ImageAlignment BackImageAlignment { get => _backImageAlignment ?? ImageAlignment.LeftTop; set { _backImageAlignment = value; Changed(); } }
+        /// <summary>Gets or sets how the background image is scaled.</summary>
+        public ImageScaling BackImageScaling { get => _backImageScaling ?? ImageScaling.Clip; set { _backImageScaling = value; Changed(); } }
+
+        /// <summary>Gets or sets whether text wraps at the end of a line.</summary>
+        public bool WordWrap { get => _wordWrap ?? true; set { _wordWrap = value; Changed(true); } }
+        /// <summary>Gets or sets whether text keeps the font's own padding at its sides.</summary>
+        public bool FontPadding { get => _fontPadding ?? false; set { _fontPadding = value; Changed(true); } }
+        /// <summary>Gets or sets whether the background and border are drawn as an ellipse.</summary>
+        public bool Ellipse { get => _ellipse ?? false; set { _ellipse = value; Changed(); } }
+        /// <summary>Gets or sets the font of the text.</summary>
+        public Font Font { get => _font; set { _font = value; Changed(true); } }
+        /// <summary>Gets or sets how text that does not fit is trimmed.</summary>
+        public StringTrimming Trimming { get => _trimming ?? StringTrimming.None; set { _trimming = value; Changed(true); } }
+        /// <summary>Gets or sets how an ampersand in the text is shown.</summary>
+        public HotkeyPrefix HotkeyPrefix { get => _hotkeyPrefix ?? HotkeyPrefix.None; set { _hotkeyPrefix = value; Changed(); } }
+        /// <summary>Gets or sets the space between the children of a panel.</summary>
+        public int ChildSpacing { get => _childSpacing ?? 0; set { _childSpacing = value; Changed(true); } }
+
+        /// <summary>Returns the rectangle grown by the margins, border and padding.</summary>
+        public Rectangle Inflate(Rectangle r)
+        {
+            Thickness m = Margins, b = Border, p = Padding;
+            int l = m.Left + b.Left + p.Left, t = m.Top + b.Top + p.Top;
+            return new Rectangle(r.X - l, r.Y - t, r.Width + l + m.Right + b.Right + p.Right, r.Height + t + m.Bottom + b.Bottom + p.Bottom);
+        }
+
+        /// <summary>Returns the rectangle shrunk by the margins, border and padding.</summary>
+        public Rectangle Deflate(Rectangle r)
+        {
+            return Padding.Deflate(Border.Deflate(Margins.Deflate(r)));
+        }
+
+        /// <summary>Returns a copy of this style with the same values and sub-styles.</summary>
+        public Style Clone()
+        {
+            Style s = (Style)MemberwiseClone();
+            s.Owner = null;
+            return s;
+        }
+
+        /// <summary>Releases the style: it no longer belongs to its element.</summary>
+        public virtual void Dispose()
+        {
+            Hot = Pressed = HotPressed = Disabled = null;
+            Owner = null;
+        }
+
+        // Copies the values set in 'source' over this style.
+        internal void Merge(Style source)
+        {
+            if (source == null)
+                return;
+            _backBrush = source._backBrush ?? _backBrush;
+            _borderBrush = source._borderBrush ?? _borderBrush;
+            _foreColor = source._foreColor ?? _foreColor;
+            _border = source._border ?? _border;
+            _padding = source._padding ?? _padding;
+            _margins = source._margins ?? _margins;
+            _corners = source._corners ?? _corners;
+            _horizontal = source._horizontal ?? _horizontal;
+            _vertical = source._vertical ?? _vertical;
+            _backImage = source._backImage ?? _backImage;
+            _backImageAlignment = source._backImageAlignment ?? _backImageAlignment;
+            _backImageScaling = source._backImageScaling ?? _backImageScaling;
+            _wordWrap = source._wordWrap ?? _wordWrap;
+            _fontPadding = source._fontPadding ?? _fontPadding;
+            _ellipse = source._ellipse ?? _ellipse;
+            _font = source._font ?? _font;
+            _trimming = source._trimming ?? _trimming;
+            _hotkeyPrefix = source._hotkeyPrefix ?? _hotkeyPrefix;
+            _childSpacing = source._childSpacing ?? _childSpacing;
+            Name = source.Name ?? Name;
+        }
+
+        // Takes the inherited text values that this style does not set from the parent's render style.
+        internal void Inherit(Style parent)
+        {
+            _foreColor = _foreColor ?? parent._foreColor;
+            _font = _font ?? parent._font;
+            _wordWrap = _wordWrap ?? parent._wordWrap;
+            _trimming = _trimming ?? parent._trimming;
+            _hotkeyPrefix = _hotkeyPrefix ?? parent._hotkeyPrefix;
+        }
+
+        private void Changed(bool layout = false)
+        {
+            if (Owner == null || Owner.Style != this)
+                return;
+            if (layout)
+                Owner.SetDirty(true, true);
+            Owner.Invalidate();
+        }
+    }
+
+    /// <summary>
+    /// The style an element is drawn with at one moment, built from its <see cref="Element.Style"/> and changed by the
+    /// element or one of its ancestors in <see cref="Element.UpdateStyle"/> to follow the element's state.
+    /// </summary>
+    public class DynamicStyle : Style
+    {
+        /// <summary>Creates the dynamic style of an element.</summary>
+        public DynamicStyle(Element owner)
+        {
+            Owner = owner;
+        }
+    }
+}

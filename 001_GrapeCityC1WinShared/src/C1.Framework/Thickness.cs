@@ -1,0 +1,186 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// Describes the thickness of a frame around a rectangle: the widths of the left, top, right and bottom sides.
+    /// </summary>
+    [Serializable]
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public struct Thickness : IEquatable<Thickness>
+    {
+        /// <summary>A thickness of zero on every side.</summary>
+        public static readonly Thickness Empty = new Thickness(0);
+
+        /// <summary>Creates a thickness with the same width on every side.</summary>
+        public Thickness(int all) : this(all, all, all, all) { }
+
+        /// <summary>Creates a thickness with one width for the left and right sides and one for the top and bottom.</summary>
+        public Thickness(int horizontal, int vertical) : this(horizontal, vertical, horizontal, vertical) { }
+
+        /// <summary>Creates a thickness with a width for each side.</summary>
+        public Thickness(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        /// <summary>Gets or sets the width of the left side.</summary>
+        public int Left { get; set; }
+        /// <summary>Gets or sets the width of the top side.</summary>
+        public int Top { get; set; }
+        /// <summary>Gets or sets the width of the right side.</summary>
+        public int Right { get; set; }
+        /// <summary>Gets or sets the width of the bottom side.</summary>
+        public int Bottom { get; set; }
+
+        /// <summary>Gets whether every side is zero.</summary>
+        [Browsable(false)]
+        public bool IsEmpty => Left == 0 && Top == 0 && Right == 0 && Bottom == 0;
+
+        /// <summary>Returns this thickness grown by <paramref name="value"/> on every side that is not zero.</summary>
+        public Thickness Inflate(int value)
+        {
+            return new Thickness(Left == 0 ? 0 : Left + value, Top == 0 ? 0 : Top + value,
+                Right == 0 ? 0 : Right + value, Bottom == 0 ? 0 : Bottom + value);
+        }
+
+        /// <summary>Returns the rectangle shrunk by this thickness.</summary>
+        public Rectangle Deflate(Rectangle r)
+        {
+            return new Rectangle(r.X + Left, r.Y + Top, Math.Max(0, r.Width - Left - Right), Math.Max(0, r.Height - Top - Bottom));
+        }
+
+        /// <summary>Creates a thickness with the same width on every side.</summary>
+        public static explicit operator Thickness(int all) => new Thickness(all);
+
+        public static bool operator ==(Thickness a, Thickness b) => a.Equals(b);
+        public static bool operator !=(Thickness a, Thickness b) => !a.Equals(b);
+        public bool Equals(Thickness o) => Left == o.Left && Top == o.Top && Right == o.Right && Bottom == o.Bottom;
+        public override bool Equals(object obj) => obj is Thickness t && Equals(t);
+        public override int GetHashCode() => Left ^ (Top << 8) ^ (Right << 16) ^ (Bottom << 24);
+        public override string ToString() => $"{Left}, {Top}, {Right}, {Bottom}";
+    }
+
+    /// <summary>
+    /// Describes the radii of the four corners of a rectangle.
+    /// </summary>
+    [Serializable]
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public struct Corners : IEquatable<Corners>
+    {
+        /// <summary>Square corners.</summary>
+        public static readonly Corners Empty = new Corners();
+
+        /// <summary>Creates corners with a radius for each corner.</summary>
+        public Corners(int leftTop, int rightTop, int rightBottom, int leftBottom)
+        {
+            LeftTop = leftTop;
+            RightTop = rightTop;
+            RightBottom = rightBottom;
+            LeftBottom = leftBottom;
+        }
+
+        /// <summary>Gets or sets the radius of the left top corner.</summary>
+        public int LeftTop { get; set; }
+        /// <summary>Gets or sets the radius of the right top corner.</summary>
+        public int RightTop { get; set; }
+        /// <summary>Gets or sets the radius of the right bottom corner.</summary>
+        public int RightBottom { get; set; }
+        /// <summary>Gets or sets the radius of the left bottom corner.</summary>
+        public int LeftBottom { get; set; }
+
+        /// <summary>Gets whether every corner is square.</summary>
+        [Browsable(false)]
+        public bool IsEmpty => LeftTop == 0 && RightTop == 0 && RightBottom == 0 && LeftBottom == 0;
+
+        public static bool operator ==(Corners a, Corners b) => a.Equals(b);
+        public static bool operator !=(Corners a, Corners b) => !a.Equals(b);
+        public bool Equals(Corners o) => LeftTop == o.LeftTop && RightTop == o.RightTop && RightBottom == o.RightBottom && LeftBottom == o.LeftBottom;
+        public override bool Equals(object obj) => obj is Corners c && Equals(c);
+        public override int GetHashCode() => LeftTop ^ (RightTop << 8) ^ (RightBottom << 16) ^ (LeftBottom << 24);
+        public override string ToString() => $"{LeftTop}, {RightTop}, {RightBottom}, {LeftBottom}";
+    }
+
+    /// <summary>
+    /// How the content of an element is placed along one axis.
+    /// </summary>
+    public enum Alignment
+    {
+        /// <summary>At the start (left or top).</summary>
+        Near,
+        /// <summary>In the middle.</summary>
+        Center,
+        /// <summary>At the end (right or bottom).</summary>
+        Far,
+        /// <summary>Filling the whole length.</summary>
+        Stretch
+    }
+
+    /// <summary>
+    /// Where a background image is placed in an element.
+    /// </summary>
+    public enum ImageAlignment
+    {
+        LeftTop, LeftCenter, LeftBottom,
+        CenterTop, CenterCenter, CenterBottom,
+        RightTop, RightCenter, RightBottom
+    }
+
+    /// <summary>
+    /// How a background image is scaled to an element.
+    /// </summary>
+    public enum ImageScaling
+    {
+        /// <summary>Drawn at its own size, clipped to the element.</summary>
+        Clip,
+        /// <summary>Not drawn.</summary>
+        Hide,
+        /// <summary>Scaled to fit, keeping its aspect ratio.</summary>
+        Scale,
+        /// <summary>Stretched to fill the element.</summary>
+        Stretch,
+        /// <summary>Repeated over the element.</summary>
+        Tile,
+        /// <summary>Repeated, the last tiles stretched to the edges.</summary>
+        TileStretch,
+        /// <summary>Repeated along the width.</summary>
+        TileHorizontal,
+        /// <summary>Repeated along the height.</summary>
+        TileVertical
+    }
+
+    /// <summary>
+    /// Supplies the brush that paints an area.
+    /// </summary>
+    public interface IBrushProvider
+    {
+        /// <summary>Gets the main colour of the brush.</summary>
+        Color BackColor { get; }
+
+        /// <summary>Creates a brush for the given area; the caller disposes it.</summary>
+        Brush GetBrush(Rectangle bounds);
+    }
+
+    /// <summary>
+    /// A brush provider of one solid colour.
+    /// </summary>
+    public class ColorBrush : IBrushProvider
+    {
+        /// <summary>Creates a provider of the given colour.</summary>
+        public ColorBrush(Color color)
+        {
+            BackColor = color;
+        }
+
+        /// <summary>Gets the colour.</summary>
+        public Color BackColor { get; }
+
+        /// <summary>Creates a solid brush of the colour.</summary>
+        public Brush GetBrush(Rectangle bounds) => new SolidBrush(BackColor);
+    }
+}

@@ -1,0 +1,235 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// A control that hosts a tree of <see cref="C1.Framework.Element"/>s: it lays the tree out over its client area,
+    /// paints it, and routes the mouse (hot, pressed, capture), the focus and the keyboard to its elements.
+    /// </summary>
+    [ToolboxItem(false)]
+    public class XViewLight : Control
+    {
+        private Element _element;
+        private Element _hot;
+
+        /// <summary>Creates the host.</summary>
+        public XViewLight()
+        {
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+        }
+
+        /// <summary>Gets or sets the root element.</summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Element Element
+        {
+            get => _element;
+            set
+            {
+                if (_element != null)
+                    _element._host = null;
+                _element = value;
+                _hot = CapturedElement = FocusedElement = null;
+                if (value != null)
+                {
+                    value._host = this;
+                    value.SetDirty();
+                }
+                Invalidate();
+            }
+        }
+
+        /// <summary>Gets the element that has the mouse captured (pressed on it), or null.</summary>
+        [Browsable(false)]
+        public Element CapturedElement { get; private set; }
+
+        /// <summary>Gets the element that has the focus, or null.</summary>
+        [Browsable(false)]
+        public Element FocusedElement { get; private set; }
+
+        /// <summary>Gets the element under the mouse, or null.</summary>
+        [Browsable(false)]
+        public Element HoveredElement => _hot;
+
+        /// <summary>Gets or sets whether the view moves the focus between its focusable elements with the Tab and arrow keys.</summary>
+        [Browsable(false), DefaultValue(false)]
+        public bool HandleElementFocus { get; set; }
+
+        /// <summary>Gets the element at a point of the client area, or null.</summary>
+        public Element HitTest(Point pt)
+        {
+            EnsureLayout();
+            return _element?.HitTest(pt);
+        }
+
+        /// <summary>Gives the focus to an element of the tree; returns whether it took it.</summary>
+        public bool Focus(Element element)
+        {
+            if (element != null && (!element.Focusable || !element.IsEnabled || element.Root != _element))
+                return false;
+            if (FocusedElement != element)
+            {
+                Element old = FocusedElement;
+                FocusedElement = element;
+                old?.OnLostFocus(EventArgs.Empty);
+                element?.OnGotFocus(EventArgs.Empty);
+            }
+            return true;
+        }
+
+        // Lays the tree out over the client area when it needs it.
+        private void EnsureLayout()
+        {
+            if (_element == null || (!_element.IsDirty && _element.Bounds == ClientRectangle))
+                return;
+            using (Graphics g = IsHandleCreated ? CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero))
+                _element.SetBounds(g, ClientRectangle);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (_element == null)
+                return;
+            if (_element.IsDirty || _element.Bounds != ClientRectangle)
+                _element.SetBounds(e.Graphics, ClientRectangle);
+            _element.Render(e.Graphics, e.ClipRectangle);
+        }
+
+        private void SetHot(Element element)
+        {
+            if (_hot == element)
+                return;
+            Element old = _hot;
+            _hot = element;
+            if (old != null)
+            {
+                old.IsHot = false;
+                old.OnMouseLeave(EventArgs.Empty);
+            }
+            if (element != null)
+            {
+                element.IsHot = true;
+                element.OnMouseEnter(EventArgs.Empty);
+            }
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            Element hit = HitTest(e.Location);
+            if (CapturedElement != null)
+            {
+                SetHot(hit == CapturedElement ? hit : null);
+                CapturedElement.OnMouseMove(e);
+            }
+            else
+            {
+                SetHot(hit != null && hit.IsEnabled ? hit : null);
+                _hot?.OnMouseMove(e);
+            }
+            base.OnMouseMove(e);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            SetHot(null);
+            base.OnMouseLeave(e);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            Element hit = HitTest(e.Location);
+            if (hit != null && hit.IsEnabled)
+            {
+                if (CanFocus && !Focused)
+                    Focus();
+                Focus(hit.Focusable ? hit : FocusedElement);
+                SetHot(hit);
+                if (e.Button == MouseButtons.Left)
+                {
+                    CapturedElement = hit;
+                    hit.IsPressed = true;
+                }
+                hit.OnMouseDown(e);
+            }
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            Element target = CapturedElement ?? HitTest(e.Location);
+            if (e.Button == MouseButtons.Left)
+                CapturedElement = null;
+            target?.OnMouseUp(e);
+            if (target != null && e.Button == MouseButtons.Left)
+                target.IsPressed = false;
+            base.OnMouseUp(e);
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            for (Element el = _hot ?? FocusedElement; el != null; el = el.Parent)
+                if (el.OnMouseWheel(e))
+                    break;
+            base.OnMouseWheel(e);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            FocusedElement?.OnKeyDown(e);
+            base.OnKeyDown(e);
+        }
+
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            FocusedElement?.OnKeyUp(e);
+            base.OnKeyUp(e);
+        }
+
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            FocusedElement?.OnGotFocus(e);
+            Invalidate();
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+            FocusedElement?.OnLostFocus(e);
+            Invalidate();
+        }
+
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            SetHot(null);
+            if (_element != null && !Enabled && CapturedElement != null)
+            {
+                CapturedElement.IsPressed = false;
+                CapturedElement = null;
+            }
+            base.OnEnabledChanged(e);
+            Invalidate();
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            _element?.SetDirty();
+            base.OnFontChanged(e);
+        }
+
+        protected override void OnForeColorChanged(EventArgs e)
+        {
+            base.OnForeColorChanged(e);
+            Invalidate();
+        }
+
+        protected override void RescaleConstantsForDpi(int deviceDpiOld, int deviceDpiNew)
+        {
+            base.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew);
+            _element?.RescaleTree(deviceDpiOld, deviceDpiNew);
+        }
+    }
+}

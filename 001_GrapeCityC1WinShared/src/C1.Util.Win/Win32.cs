@@ -1,0 +1,56 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+
+namespace C1.Util.Win
+{
+    /// <summary>
+    /// Windows API calls and helpers used by the controls.
+    /// </summary>
+    internal static class Win32
+    {
+        /// <summary>A point in screen coordinates.</summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct POINT
+        {
+            public int x;
+            public int y;
+
+            public POINT(Point pt)
+            {
+                x = pt.X;
+                y = pt.Y;
+            }
+        }
+
+        /// <summary>Gets the low 16 bits of a message parameter, unsigned.</summary>
+        public static int LOWORDU(IntPtr value) => (int)(value.ToInt64() & 0xFFFF);
+
+        /// <summary>Gets the bits 16 to 31 of a message parameter, unsigned.</summary>
+        public static int HIWORDU(IntPtr value) => (int)((value.ToInt64() >> 16) & 0xFFFF);
+
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+        [DllImport("user32.dll")]
+        public static extern short GetKeyState(int nVirtKey);
+
+        [DllImport("user32.dll")]
+        public static extern bool MessageBeep(int uType);
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr SetFocus(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr GetParent(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr WindowFromPoint(POINT pt);
+
+        [DllImport("user32.dll")]
+        public static extern bool ShowCaret(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        public static extern bool HideCaret(IntPtr hWnd);
+    }
+}
