@@ -94,8 +94,8 @@ namespace C1.Win.Input.Base
 
         protected bool IsDefault
         {
-            get { return ButtonElement.IsDefault; }
-            set { ButtonElement.IsDefault = value; }
+            get { return ButtonElement.FocusRectVisible; }
+            set { ButtonElement.FocusRectVisible = value; }
         }
 
         #endregion
@@ -295,8 +295,8 @@ namespace C1.Win.Input.Base
         [DefaultValue(TextImageRelation.Overlay)]
         public TextImageRelation TextImageRelation
         {
-            get { return ButtonElement.TextImageRelation; }
-            set { ButtonElement.TextImageRelation = value; }
+            get { return ButtonElement.TextImageLayout; }
+            set { ButtonElement.TextImageLayout = value; }
         }
 
         #endregion
@@ -306,8 +306,8 @@ namespace C1.Win.Input.Base
         [DefaultValue(ContentAlignment.MiddleCenter)]
         public virtual ContentAlignment TextAlign
         {
-            get { return ButtonElement.TextAlignment; }
-            set { ButtonElement.TextAlignment = value; }
+            get { return ButtonElement.TextAlign; }
+            set { ButtonElement.TextAlign = value; }
         }
 
         #endregion
@@ -390,7 +390,7 @@ namespace C1.Win.Input.Base
             {
                 if (base.AutoSize != value)
                 {
-                    ButtonElement.SetAutoSize(value);
+                    ButtonElement.SetContentVisualState(value);
                     if (value)
                         Trimming = StringTrimming.None;
                     base.AutoSize = value;

@@ -454,19 +454,25 @@ namespace C1.Framework
                 if (s.Ellipse || !s.Corners.IsEmpty)
                     g.SmoothingMode = SmoothingMode.AntiAlias;
                 if (s.BackBrushProvider != null)
-                    using (Brush b = s.BackBrushProvider.GetBrush(r))
                     using (GraphicsPath p = CreatePath(s, r))
+                    {
+                        Brush b = s.BackBrushProvider.GetBrush(r);
                         g.FillPath(b, p);
+                        if (s.BackBrushProvider.DisposeBrushAfterUse)
+                            b.Dispose();
+                    }
                 if (s.BackImage != null && s.BackImageScaling != ImageScaling.Hide)
                     RenderBackImage(g, s, s.Border.Deflate(r));
                 if (s.BorderBrush != null && !s.Border.IsEmpty)
-                    using (Brush b = s.BorderBrush.GetBrush(r))
                     using (GraphicsPath outer = CreatePath(s, r))
                     using (GraphicsPath inner = CreatePath(s, s.Border.Deflate(r)))
                     using (Region region = new Region(outer))
                     {
                         region.Exclude(inner);
+                        Brush b = s.BorderBrush.GetBrush(r);
                         g.FillRegion(b, region);
+                        if (s.BorderBrush.DisposeBrushAfterUse)
+                            b.Dispose();
                     }
                 g.SmoothingMode = mode;
             }
@@ -504,10 +510,7 @@ namespace C1.Framework
         private static void AddCorner(GraphicsPath p, int x, int y, int radius, float angle)
         {
             if (radius <= 0)
-            {
-                int px = angle == 0 || angle == 270 ? x : x, py = y;
-                p.AddLine(px, py, px, py);
-            }
+                p.AddLine(x, y, x, y);
             else
                 p.AddArc(x, y, 2 * radius, 2 * radius, angle, 90);
         }

@@ -65,8 +65,8 @@ namespace C1.Framework
         /// <summary>Gets or sets the background colour.</summary>
         public Color BackColor
         {
-            get => _backBrush?.BackColor ?? Color.Empty;
-            set => BackBrushProvider = value.IsEmpty ? null : new ColorBrush(value);
+            get => _backBrush?.GetBrushColor() ?? Color.Empty;
+            set => BackBrushProvider = value.IsEmpty ? null : new SolidBrushProvider(value);
         }
 
         /// <summary>Gets or sets the brush that paints the border.</summary>
@@ -75,8 +75,8 @@ namespace C1.Framework
         /// <summary>Gets or sets the border colour.</summary>
         public Color BorderColor
         {
-            get => _borderBrush?.BackColor ?? Color.Empty;
-            set => BorderBrush = value.IsEmpty ? null : new ColorBrush(value);
+            get => _borderBrush?.GetBrushColor() ?? Color.Empty;
+            set => BorderBrush = value.IsEmpty ? null : new SolidBrushProvider(value);
         }
 
         /// <summary>Gets or sets the text colour.</summary>

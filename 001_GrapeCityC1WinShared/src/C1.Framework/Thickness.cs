@@ -155,32 +155,21 @@ namespace C1.Framework
     }
 
     /// <summary>
-    /// Supplies the brush that paints an area.
-    /// </summary>
-    public interface IBrushProvider
-    {
-        /// <summary>Gets the main colour of the brush.</summary>
-        Color BackColor { get; }
-
-        /// <summary>Creates a brush for the given area; the caller disposes it.</summary>
-        Brush GetBrush(Rectangle bounds);
-    }
-
-    /// <summary>
     /// A brush provider of one solid colour.
     /// </summary>
-    public class ColorBrush : IBrushProvider
+    internal sealed class SolidBrushProvider : IBrushProvider
     {
-        /// <summary>Creates a provider of the given colour.</summary>
-        public ColorBrush(Color color)
+        private readonly Color _color;
+
+        public SolidBrushProvider(Color color)
         {
-            BackColor = color;
+            _color = color;
         }
 
-        /// <summary>Gets the colour.</summary>
-        public Color BackColor { get; }
+        public bool DisposeBrushAfterUse => true;
 
-        /// <summary>Creates a solid brush of the colour.</summary>
-        public Brush GetBrush(Rectangle bounds) => new SolidBrush(BackColor);
+        public Brush GetBrush(Rectangle bounds) => new SolidBrush(_color);
+
+        public Color GetBrushColor() => _color;
     }
 }

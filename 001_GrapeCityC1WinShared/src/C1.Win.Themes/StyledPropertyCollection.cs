@@ -6,8 +6,8 @@ using System.Reflection;
 namespace C1.Win.Themes
 {
     /// <summary>
-    /// A bag of named style properties. A property that is not set takes its value from <see cref="Parent"/>, then
-    /// from the default the theme provider gave it, then from the default of its type. A property whose value is itself
+    /// A bag of named style properties. A property that is not set takes the default the theme provider gave it, then
+    /// the value of <see cref="Parent"/>, then the default of its type. A property whose value is itself
     /// a collection (a sub-style) belongs to this collection and reports its changes through it.
     /// </summary>
     public abstract class StyledPropertyCollection
@@ -41,16 +41,14 @@ namespace C1.Win.Themes
         {
             if (TryGetProperty(out object value, name))
                 return value;
-            if (_defaults.TryGetValue(name, out value))
-                return value;
             PropertyInfo p = GetType().GetProperty(name);
             return p != null && p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null;
         }
 
-        /// <summary>Gets the value of a property set here or in a parent collection.</summary>
+        /// <summary>Gets the value of a property set here, or its default here, or its value in the parent collection.</summary>
         public bool TryGetProperty(out object value, string name)
         {
-            if (_values.TryGetValue(name, out value))
+            if (_values.TryGetValue(name, out value) || _defaults.TryGetValue(name, out value))
                 return true;
             StyledPropertyCollection parent = Parent;
             return parent != null && parent != this && parent.TryGetProperty(out value, name);

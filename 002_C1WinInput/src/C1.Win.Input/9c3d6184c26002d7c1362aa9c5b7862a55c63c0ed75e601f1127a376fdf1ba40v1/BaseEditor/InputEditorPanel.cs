@@ -6,10 +6,8 @@ using System.Windows.Automation;
 using System.Drawing;
 using System.Drawing.Design;
 using C1.Framework;
-using C1.Framework.Design;
 using C1.Win.Input;
 using C1.Win.Input.Base.Views;
-using C1.Win.Input.InternalLocalization;
 using C1.Win.Input.Styles;
 using C1.Win.Themes;
 

@@ -51,7 +51,7 @@ namespace C1.Win.Input.Styles
       get
       {
         if (BackBrushProvider != null)
-          return BackBrushProvider.BackColor;
+          return BackBrushProvider.GetBrushColor();
         else
           return (Color)GetProperty("BackColor");
       }

@@ -42,7 +42,7 @@ static class IconExtensions
         var pathIcon = icon as C1PathIcon;
         if (pathIcon != null)
         {
-            element.Style = new Style(pathIcon) { Name = "BackIcon" };
+            element.Style = new Style(element) { Name = "BackIcon" };
         }
 
         return element;

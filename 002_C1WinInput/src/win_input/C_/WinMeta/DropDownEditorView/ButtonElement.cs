@@ -181,7 +181,7 @@ internal class ButtonElement : InputEditorPanel, ButtonStateBase, IPressableElem
         set { IsHot = value; }
     }
 
-    void IPressableElement.cp()
+    void IPressableElement.Invalidate()
     {
         Invalidate();
     }

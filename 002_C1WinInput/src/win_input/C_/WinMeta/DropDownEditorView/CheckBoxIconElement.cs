@@ -107,7 +107,7 @@ internal class CheckBoxIconElement : CheckBoxBase, CheckBoxStateBase, IAppearanc
         set { IsHot = value; }
     }
 
-    void IPressableElement.cp()
+    void IPressableElement.Invalidate()
     {
         Invalidate();
     }

@@ -152,7 +152,7 @@ namespace C1.Win.Input.Styles
             get
             {
                 if (BackBrushProvider != null)
-                    return BackBrushProvider.BackColor;
+                    return BackBrushProvider.GetBrushColor();
                 return (Color)GetProperty("BackColor");
             }
             set
