@@ -61,3 +61,24 @@ internal interface IIconHolder : IPressableElement, IAppearanceHost
     C1Icon SecondaryIcon { get; set; }
     void UpdateIcon(bool isDown);
 }
+
+/// <summary>
+/// The element of a <see cref="C1.Win.Input.C1CheckBox"/>: its glyph follows the check state.
+/// </summary>
+internal interface CheckBoxStateBase : IPressableElement, IAppearanceHost
+{
+    C1Icon CheckedIcon { get; set; }
+    C1Icon UncheckedIcon { get; set; }
+    C1Icon IndeterminateIcon { get; set; }
+    void SetCheckState(CheckState state);
+}
+
+/// <summary>
+/// The element of a label control: a text and an icon laid out relative to each other, styled by the theme.
+/// </summary>
+internal interface IThemedElement : IImageTextContent, IDisposableElement
+{
+    TextImageRelation ImageRelation { get; set; }
+    StringTrimming TextTrimming { get; set; }
+    void SetAutoSize(bool autoSize);
+}

@@ -97,7 +97,10 @@ namespace C1.Win.Themes
                     _theme.Changed -= OnThemeChanged;
                 _theme = value;
                 if (_theme != null)
+                {
+                    _theme.Seal();
                     _theme.Changed += OnThemeChanged;
+                }
             }
         }
 

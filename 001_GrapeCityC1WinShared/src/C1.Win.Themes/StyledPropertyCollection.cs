@@ -14,6 +14,7 @@ namespace C1.Win.Themes
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         private readonly Dictionary<string, object> _defaults = new Dictionary<string, object>();
+        private bool _sealed;
 
         /// <summary>
         /// Marks a property that is not a styled property of the collection.
@@ -54,9 +55,17 @@ namespace C1.Win.Themes
             return parent != null && parent != this && parent.TryGetProperty(out value, name);
         }
 
-        /// <summary>Sets the value of a property.</summary>
+        /// <summary>
+        /// Sets the value of a property. Until the collection belongs to an owner or a theme provider (while it is
+        /// being built), a value that is not a sub-style is its default.
+        /// </summary>
         protected void SetProperty(object value, string name)
         {
+            if (!_sealed && !(value is StyledPropertyCollection))
+            {
+                SetDefault(value, name);
+                return;
+            }
             if (_values.TryGetValue(name, out object old) && Equals(old, value))
                 return;
             Adopt(value, name);
@@ -91,6 +100,9 @@ namespace C1.Win.Themes
             Adopt(value, name);
             _defaults[name] = value;
         }
+
+        // Ends the building of a root collection: from now on set values are the user's.
+        internal void Seal() => _sealed = true;
 
         internal bool IsEmpty
         {
@@ -140,6 +152,7 @@ namespace C1.Win.Themes
             {
                 sub.Owner = this;
                 sub.Name = name;
+                sub._sealed = true;
             }
         }
 

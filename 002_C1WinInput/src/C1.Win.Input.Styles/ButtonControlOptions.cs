@@ -48,11 +48,78 @@ namespace C1.Win.Input.Styles
             SetState(style.Disabled, SystemColors.GrayText, DisabledBack, DisabledBorder);
         }
 
+        public static void SetCheckLook(CheckBoxBaseStyles styles)
+        {
+            styles.SetDefault(new Thickness(0), "Padding");
+            styles.Button.SetDefault(new Thickness(1), "Border");
+            SetButtonLook(styles.Button.Default, styles.Button.Hot, styles.Button.Pressed, styles.Button.HotPressed, styles.Button.Disabled);
+            styles.Normal.Text.Default.SetDefault(SystemColors.ControlText, "ForeColor");
+            styles.Normal.Text.Disabled.SetDefault(SystemColors.GrayText, "ForeColor");
+            CheckBoxGlyphItemStyle on = styles.Normal.Glyph.Checked, off = styles.Normal.Glyph.Unchecked;
+            SetState(on.Default, Color.White, HotBorder, HotBorder);
+            SetState(on.Hot, Color.White, Color.FromArgb(0, 102, 204), Color.FromArgb(0, 102, 204));
+            SetState(on.Pressed, Color.White, PressedBorder, PressedBorder);
+            SetState(on.HotPressed, Color.White, PressedBorder, PressedBorder);
+            SetState(on.Disabled, Color.White, DisabledBorder, DisabledBorder);
+            SetState(off.Default, SystemColors.ControlText, SystemColors.Window, Color.FromArgb(51, 51, 51));
+            SetState(off.Hot, SystemColors.ControlText, SystemColors.Window, HotBorder);
+            SetState(off.Pressed, SystemColors.ControlText, PressedBack, PressedBorder);
+            SetState(off.HotPressed, SystemColors.ControlText, PressedBack, PressedBorder);
+            SetState(off.Disabled, SystemColors.GrayText, SystemColors.Window, DisabledBorder);
+        }
+
         public static void SetState(StateElementBaseStyle state, Color fore, Color back, Color border)
         {
             state.SetDefault(fore, "ForeColor");
             state.SetDefault(back, "BackColor");
             state.SetDefault(border, "BorderColor");
+        }
+    }
+}
+
+namespace C1.Win.Input.Styles
+{
+    /// <summary>
+    /// The theme provider of a <see cref="C1CheckBox"/>.
+    /// </summary>
+    internal class CheckBoxControlOptions : BaseThemeProvider
+    {
+        public CheckBoxControlOptions()
+        {
+            CheckBoxStyles styles = new CheckBoxStyles(this);
+            DefaultLooks.SetCheckLook(styles);
+            CurrentTheme = styles;
+        }
+    }
+
+    /// <summary>
+    /// The theme provider of a <see cref="C1RadioButton"/>.
+    /// </summary>
+    internal class ButtonBaseOptions : BaseThemeProvider
+    {
+        public ButtonBaseOptions()
+        {
+            RadioButtonStyles styles = new RadioButtonStyles(this);
+            DefaultLooks.SetCheckLook(styles);
+            CurrentTheme = styles;
+        }
+    }
+}
+
+namespace C1.Win.Input.Styles
+{
+    /// <summary>
+    /// The theme provider of a <see cref="C1Label"/>.
+    /// </summary>
+    internal class LabelRenderer : BaseThemeProvider
+    {
+        public LabelRenderer()
+        {
+            LabelStyles styles = new LabelStyles(this);
+            styles.SetDefault(new Thickness(0), "Padding");
+            styles.Default.SetDefault(SystemColors.ControlText, "ForeColor");
+            styles.Disabled.SetDefault(SystemColors.GrayText, "ForeColor");
+            CurrentTheme = styles;
         }
     }
 }

@@ -51,7 +51,7 @@ namespace C1.Win.Input
         /// </summary>
         public C1RadioButton() : base(new ButtonBaseOptions())
         {
-            Util.Licensing.ProviderInfo.Validate(typeof(C1RadioButton), this);
+            C1.Util.Licensing.ProviderInfo.Validate(typeof(C1RadioButton), this);
 
             SetStyle(ControlStyles.StandardClick, false);
 
@@ -192,7 +192,7 @@ namespace C1.Win.Input
         {
             if (e.Button == MouseButtons.Left)
             {
-                if (ButtonElement.IsMouseOverThumb)
+                if (ButtonElement.IsHot)
                 {
                     OnClick(e);
                     OnMouseClick(e);

@@ -6,7 +6,6 @@ using System.Globalization;
 using C1.Util.Licensing;
 using C1.Win.Input.Localization;
 using C1.Win.Input.Styles;
-using C1.Win.Input.Utils;
 using C1.Win.Themes;
 using C1.Win.Input.UIAutomation;
 
@@ -211,11 +210,11 @@ namespace C1.Win.Input
         [DefaultValue(ContentAlignment.MiddleLeft)]
         public ContentAlignment CheckAlign
         {
-            get { return _checkBox.CheckAlign; }
+            get { return _checkBox.TextAlign2; }
 
             set
             {
-                _checkBox.CheckAlign = value;
+                _checkBox.TextAlign2 = value;
             }
         }
         #endregion

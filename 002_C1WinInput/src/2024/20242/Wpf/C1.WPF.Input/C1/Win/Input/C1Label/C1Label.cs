@@ -30,7 +30,7 @@ namespace C1.Win.Input
 		private string _customFormat, _nullText;
 		private bool _trimStart, _trimEnd;
 
-		private readonly IThemedElement _labelElement;
+		private readonly IThemedElement _labelElement = new LabelElement();
 
 		public C1Label() : base(new LabelRenderer())
 		{
@@ -260,8 +260,8 @@ namespace C1.Win.Input
 		[DefaultValue(System.Drawing.StringTrimming.None)]
 		public StringTrimming Trimming
 		{
-			get { return LabelElement.Trimming; }
-			set { LabelElement.Trimming = value; }
+			get { return LabelElement.TextTrimming; }
+			set { LabelElement.TextTrimming = value; }
 		}
 
 		/// <summary>
@@ -356,8 +356,8 @@ namespace C1.Win.Input
 		[DefaultValue(System.Windows.Forms.TextImageRelation.Overlay)]
 		public System.Windows.Forms.TextImageRelation TextImageRelation
 		{
-			get { return LabelElement.TextImageRelation; }
-			set { LabelElement.TextImageRelation = value; UpdateAutoSize(); }
+			get { return LabelElement.ImageRelation; }
+			set { LabelElement.ImageRelation = value; UpdateAutoSize(); }
 		}
 
 		/// <summary>

@@ -1,0 +1,22 @@
+using System.Drawing;
+
+/// <summary>
+/// The default sizes of the input controls and their glyphs.
+/// </summary>
+internal static class DefaultSizes
+{
+    /// <summary>The default size of a button.</summary>
+    public static readonly Size ButtonSize = new Size(75, 23);
+    /// <summary>The default size of a check box.</summary>
+    public static readonly Size CheckBoxSize = new Size(104, 24);
+    /// <summary>The default size of a radio button.</summary>
+    public static readonly Size RadioButton = new Size(104, 24);
+    /// <summary>The default size of a label.</summary>
+    public static readonly Size Label = new Size(100, 23);
+    /// <summary>The size of a radio button glyph.</summary>
+    public static readonly Size IconSize = new Size(14, 14);
+    /// <summary>The size of a check box glyph.</summary>
+    public static readonly Size al = new Size(13, 13);
+    /// <summary>The default size of an image shown by a button.</summary>
+    public static readonly Size at = new Size(16, 16);
+}
