@@ -42,7 +42,7 @@ namespace C1.Framework
             HitTestable = 0x100
         }
 
-        private ElementFlags _flags = ElementFlags.Dirty | ElementFlags.AutoWidth | ElementFlags.AutoHeight | ElementFlags.HitTestable;
+        private ElementFlags _flags = ElementFlags.Dirty | ElementFlags.AutoWidth | ElementFlags.AutoHeight;
         private Style _style;
         private ElementList _children;
         private Rectangle _bounds;
@@ -138,7 +138,7 @@ namespace C1.Framework
         /// <summary>Gets or sets whether the element can take the focus.</summary>
         public bool Focusable { get => GetFlags(ElementFlags.Focusable); set => SetFlags(ElementFlags.Focusable, value); }
 
-        /// <summary>Gets or sets whether <see cref="HitTest"/> finds the element.</summary>
+        /// <summary>Gets or sets whether <see cref="HitTest"/> finds the element (not by default).</summary>
         public bool HitTestable { get => GetFlags(ElementFlags.HitTestable); set => SetFlags(ElementFlags.HitTestable, value); }
 
         /// <summary>Gets whether the element has the focus of its host, and the host has the input focus.</summary>
@@ -592,8 +592,28 @@ namespace C1.Framework
         public int ScaleToDeviceDPI(int value)
         {
             Control host = HostControl;
-            return host == null ? value : host.LogicalToDeviceUnits(value);
+            return host == null ? value : (int)Math.Round(value * GetDpi(host) / 96.0);
         }
+
+        private static bool _noDeviceDpi;
+
+        // The DPI of the host's monitor; the system DPI where WinForms has no per-monitor DPI (Mono).
+        internal static int GetDpi(Control host)
+        {
+            if (!_noDeviceDpi)
+                try
+                {
+                    return DeviceDpiOf(host);
+                }
+                catch (MissingMethodException)
+                {
+                    _noDeviceDpi = true;
+                }
+            return C1.Win.Util.DpiHelper.SystemDpi;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static int DeviceDpiOf(Control host) => host.DeviceDpi;
 
         /// <summary>Scales a thickness in 96-dpi units to the DPI of the host.</summary>
         public Thickness ScaleToDeviceDPI(Thickness t)

@@ -12,10 +12,7 @@ namespace C1.Framework
         private string _text = string.Empty;
 
         /// <summary>Creates an empty text element.</summary>
-        public TextElement()
-        {
-            HitTestable = false;
-        }
+        public TextElement() { }
 
         /// <summary>Creates a text element.</summary>
         public TextElement(string text) : this()
@@ -63,10 +60,7 @@ namespace C1.Framework
         private Image _image;
 
         /// <summary>Creates an empty image element.</summary>
-        public ImageElement()
-        {
-            HitTestable = false;
-        }
+        public ImageElement() { }
 
         /// <summary>Creates an image element.</summary>
         public ImageElement(Image image) : this()
@@ -114,7 +108,6 @@ namespace C1.Framework
         public IconElement(C1Icon icon)
         {
             Icon = icon;
-            HitTestable = false;
         }
 
         /// <summary>Gets the icon.</summary>

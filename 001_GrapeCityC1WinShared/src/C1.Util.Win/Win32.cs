@@ -32,8 +32,21 @@ namespace C1.Util.Win
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
-        [DllImport("user32.dll")]
-        public static extern short GetKeyState(int nVirtKey);
+        /// <summary>Gets the state of a key; where there is no user32 (Mono) every key is up.</summary>
+        public static short GetKeyState(int nVirtKey)
+        {
+            try
+            {
+                return NativeGetKeyState(nVirtKey);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return 0;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "GetKeyState")]
+        private static extern short NativeGetKeyState(int nVirtKey);
 
         [DllImport("user32.dll")]
         public static extern bool MessageBeep(int uType);
