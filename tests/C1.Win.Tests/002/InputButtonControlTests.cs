@@ -63,5 +63,57 @@ namespace C1.Win.Tests
                 Assert.Equal(2, clicks);
             }
         }
+
+        [Fact]
+        public void CheckBoxCyclesItsStatesAndTranslatesThemToItsValue()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var box = new C1CheckBox { Text = "Agree", Size = new Size(100, 24), ThreeState = true };
+                form.Controls.Add(box);
+                form.Show();
+                int changes = 0;
+                box.CheckedChanged += (s, e) => changes++;
+
+                ClickAt(box, new Point(8, 12));
+                Assert.Equal(CheckState.Checked, box.CheckState);
+                Assert.Equal(true, box.Value);
+                ClickAt(box, new Point(8, 12));
+                Assert.Equal(CheckState.Indeterminate, box.CheckState);
+                ClickAt(box, new Point(8, 12));
+                Assert.Equal(CheckState.Unchecked, box.CheckState);
+                Assert.Equal(2, changes);
+
+                box.TranslateValues.Checked = "Y";
+                box.TranslateValues.Unchecked = "N";
+                box.DataType = typeof(string);
+                box.Value = "Y";
+                Assert.True(box.Checked);
+                box.Value = "?";
+                Assert.Equal(CheckState.Indeterminate, box.CheckState);
+            }
+        }
+
+        [Fact]
+        public void RadioButtonsOfOneParentKeepOneChecked()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var a = new C1RadioButton { Text = "A", Bounds = new Rectangle(0, 0, 80, 24) };
+                var b = new C1RadioButton { Text = "B", Bounds = new Rectangle(0, 30, 80, 24) };
+                form.Controls.Add(a);
+                form.Controls.Add(b);
+                form.Show();
+
+                ClickAt(a, new Point(8, 12));
+                Assert.True(a.Checked);
+                ClickAt(b, new Point(8, 12));
+                Assert.True(b.Checked);
+                Assert.False(a.Checked);
+                Assert.True(CountPixels(b, p => p.R < 80 && p.G < 80 && p.B < 80) > 5);
+            }
+        }
     }
 }
