@@ -1,0 +1,188 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.Themes;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    // The element framework of C1.Win (C1.Framework, C1.Win.Themes) that the Input and Ribbon controls are built on.
+    public class ElementFrameworkTests
+    {
+        static Graphics ScreenGraphics() => Graphics.FromImage(new Bitmap(1, 1));
+
+        [Fact]
+        public void StackPanelLaysOutARowWithPaddingAndSpacingAndAlignsIt()
+        {
+            var row = new StackPanel { Orientation = Orientation.Horizontal, Style = new Style { Padding = new Thickness(2), ChildSpacing = 3 } };
+            var a = new Element { Size = new Size(10, 8) };
+            var b = new Element { Size = new Size(20, 6) };
+            row.Children.Add(a);
+            row.Children.Add(b);
+            using (var g = ScreenGraphics())
+            {
+                row.Layout(g);
+                Assert.Equal(new Size(2 + 10 + 3 + 20 + 2, 2 + 8 + 2), row.Size);
+                Assert.Equal(new Rectangle(2, 2, 10, 8), a.Bounds);
+                Assert.Equal(new Rectangle(15, 2, 20, 8), b.Bounds);
+
+                row.Style.HorizontalAlignment = Alignment.Far;
+                row.SetBounds(g, new Rectangle(100, 0, 60, 12));
+                Assert.Equal(new Rectangle(100 + 60 - 2 - 33, 2, 10, 8), a.Bounds);
+            }
+        }
+
+        [Fact]
+        public void DockPanelDocksInOrderAndTheFillChildTakesTheRest()
+        {
+            var panel = new DockPanel { Style = new Style { Border = new Thickness(1), Padding = new Thickness(2) } };
+            var left = new Element { Width = 20 };
+            var top = new Element { Height = 5 };
+            var fill = new Element();
+            panel.AddChild(left, DockStyle.Left);
+            panel.AddChild(top, DockStyle.Top);
+            panel.AddChild(fill, DockStyle.Fill);
+            using (var g = ScreenGraphics())
+                panel.SetBounds(g, new Rectangle(0, 0, 100, 40));
+            Assert.Equal(new Rectangle(3, 3, 20, 34), left.Bounds);
+            Assert.Equal(new Rectangle(23, 3, 74, 5), top.Bounds);
+            Assert.Equal(new Rectangle(23, 8, 74, 29), fill.Bounds);
+        }
+
+        [Fact]
+        public void HitTestFindsTheDeepestHitTestableVisibleElement()
+        {
+            var root = new DockPanel { HitTestable = true };
+            var button = new DockPanel { HitTestable = true, Width = 50 };
+            var text = new TextElement("x");
+            root.AddChild(button, DockStyle.Left);
+            button.AddChild(text, DockStyle.Fill);
+            using (var g = ScreenGraphics())
+                root.SetBounds(g, new Rectangle(0, 0, 100, 20));
+
+            Assert.Same(button, root.HitTest(new Point(10, 10)));
+            Assert.Same(root, root.HitTest(new Point(80, 10)));
+            Assert.Null(root.HitTest(new Point(150, 10)));
+            button.Visible = false;
+            Assert.Same(root, root.HitTest(new Point(10, 10)));
+        }
+
+        class NamedStyleOwner : DockPanel
+        {
+            protected override bool UpdateStyle(DynamicStyle style, Element element)
+            {
+                if (style.Name != "Glyph")
+                    return false;
+                style.ForeColor = IsPressed ? Color.Green : Color.Orange;
+                return true;
+            }
+        }
+
+        [Fact]
+        public void RenderStyleFollowsStateSubStylesParentsAndNamedStyles()
+        {
+            var owner = new NamedStyleOwner { Style = new Style { ForeColor = Color.Red, Hot = new Style { ForeColor = Color.Blue }, Disabled = new Style { ForeColor = Color.Gray } } };
+            var text = new TextElement("a");
+            var glyph = new Element { Style = new Style("Glyph") };
+            owner.Children.Add(text);
+            owner.Children.Add(glyph);
+
+            Assert.Equal(Color.Red, text.RenderStyle.ForeColor);
+            owner.IsHot = true;
+            Assert.Equal(Color.Blue, text.RenderStyle.ForeColor);
+            owner.Enabled = false;
+            Assert.Equal(Color.Gray, text.RenderStyle.ForeColor);
+            Assert.False(text.IsEnabled);
+
+            Assert.Equal(Color.Orange, glyph.RenderStyle.ForeColor);
+            owner.IsPressed = true;
+            Assert.Equal(Color.Green, glyph.RenderStyle.ForeColor);
+        }
+
+        static void Raise(Control c, string name, EventArgs e)
+        {
+            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+        }
+
+        class ClickCounter : Element
+        {
+            public int Ups;
+            public override void OnMouseUp(MouseEventArgs e) { if (IsPressed) Ups++; }
+        }
+
+        [Fact]
+        public void HostRoutesTheMouseToHotPressedAndCapturedElements()
+        {
+            using (var view = new XViewLight { Size = new Size(100, 20) })
+            {
+                var root = new DockPanel();
+                var target = new ClickCounter { HitTestable = true, Focusable = true, Width = 40 };
+                root.AddChild(target, DockStyle.Left);
+                view.Element = root;
+
+                Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
+                Assert.True(target.IsHot);
+                Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                Assert.True(target.IsPressed);
+                Assert.Same(target, view.CapturedElement);
+                Assert.Same(target, view.FocusedElement);
+                Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 80, 10, 0));
+                Assert.False(target.IsHot);
+                Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 80, 10, 0));
+                Assert.Equal(1, target.Ups);
+                Assert.False(target.IsPressed);
+                Assert.Null(view.CapturedElement);
+            }
+        }
+
+        class ItemStyle : BaseC1FrameworkStyle
+        {
+            public ItemStyle() { Back = Color.White; }
+            public Color Back { get => (Color)GetProperty("Back"); set => SetProperty(value, "Back"); }
+            public Color ForeColor { get => (Color)GetProperty("ForeColor"); set => SetProperty(value, "ForeColor"); }
+            public Thickness Padding { get => (Thickness)GetProperty("Padding"); set => SetProperty(value, "Padding"); }
+            public ItemStyle Hot { get => (ItemStyle)GetProperty("Hot"); set => SetProperty(value, "Hot"); }
+            protected override StyledPropertyCollection Parent => Name == "Hot" ? Owner : null;
+        }
+
+        class ItemProvider : BaseThemeProvider
+        {
+            public ItemProvider()
+            {
+                var styles = new ItemStyle { ForeColor = Color.Black };
+                styles.Hot = new ItemStyle();
+                CurrentTheme = styles;
+            }
+        }
+
+        [Fact]
+        public void ThemeStylesKeepDefaultsInheritFromTheirParentAndReportChanges()
+        {
+            var provider = new ItemProvider();
+            var styles = (ItemStyle)provider.CurrentTheme;
+            int changes = 0;
+            provider.PropertyChanged += (s, e) => changes++;
+            Assert.True(styles.IsDefault);
+            Assert.Equal(Color.Black, styles.Hot.ForeColor);
+
+            styles.ForeColor = Color.Red;
+            styles.Hot.Padding = new Thickness(3);
+            Assert.Equal(Color.Red, styles.Hot.ForeColor);
+            Assert.False(styles.IsDefault);
+            Assert.Equal(2, changes);
+
+            var target = new Style();
+            styles.Hot.ApplyToStyle(target);
+            Assert.Equal(Color.Red, target.ForeColor);
+            Assert.Equal(new Thickness(3), target.Padding);
+
+            styles.Reset();
+            Assert.True(styles.IsDefault);
+            Assert.Equal(Color.Black, styles.Hot.ForeColor);
+            Assert.Equal(Color.White, styles.Hot.Back);
+        }
+    }
+}
