@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.Chart.Interaction;
@@ -245,6 +248,29 @@ namespace C1.Win.Tests
             Mouse(c, "OnMouseDown", MouseButtons.Left, center);
             Mouse(c, "OnMouseMove", MouseButtons.Left, new Point(center.X + 20, center.Y));
             Assert.True(c.AxisX.Min < min);
+        }
+
+        [Fact]
+        public void SaveImageWritesPngJpgAndSvg()
+        {
+            var c = Chart(ChartType.Column, Items(10, 20, 30), null, "A");
+            foreach (var format in new[] { ImageFormat.Png, ImageFormat.Jpg })
+                using (var ms = new MemoryStream())
+                {
+                    c.SaveImage(ms, format, 200, 150);
+                    ms.Position = 0;
+                    using (var img = Image.FromStream(ms))
+                        Assert.Equal(new Size(200, 150), img.Size);
+                }
+            using (var ms = new MemoryStream())
+            {
+                c.SaveImage(ms, ImageFormat.Svg);
+                ms.Position = 0;
+                var svg = XDocument.Load(ms).Root;
+                Assert.Equal("400", svg.Attribute("width").Value);
+                // the three bars and the legend marker
+                Assert.Equal(4, svg.Descendants(svg.Name.Namespace + "rect").Count(r => (string)r.Attribute("fill") == "#5B9BD5"));
+            }
         }
     }
 }
