@@ -138,7 +138,7 @@ namespace FlexChart_Sample
             checkBox1.AutoSize = true;
             checkBox1.Checked = true;
             checkBox1.CheckState = CheckState.Checked;
-            checkBox1.Location = new Point(237, 485);
+            checkBox1.Location = new Point(599, 415);
             checkBox1.Margin = new Padding(2);
             checkBox1.Name = "checkBox1";
             checkBox1.Size = new Size(117, 19);
