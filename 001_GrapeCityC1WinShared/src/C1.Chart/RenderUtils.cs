@@ -92,14 +92,18 @@ namespace C1.Chart
         /// </summary>
         /// <param name="test">When given, the text is drawn only if the test accepts its rectangle.</param>
         /// <returns>The rectangle of the text, empty when it was not drawn.</returns>
-        public static _Rect RenderText(IRenderEngine engine, string text, _Point pos, int ha, int va = 0,
-            string className = null, _Style style = null, Func<_Rect, bool> test = null, bool vertical = false)
+        public static _Rect RenderText(IRenderEngine engine, string text, _Point pos, int ha, int va = 0, bool vertical = false)
         {
-            if (style != null)
-            {
-                engine.SetFont(style.Font);
-                engine.SetFill(style.Fill ?? style.Stroke);
-            }
+            return RenderText(engine, text, pos, ha, va, null, null, null, vertical);
+        }
+
+        /// <summary>
+        /// Draws text aligned to a point with the brush and font when given, if the test accepts its rectangle.
+        /// </summary>
+        public static _Rect RenderText(IRenderEngine engine, string text, _Point pos, int ha, int va,
+            object fill, object font, Func<_Rect, bool> test, bool vertical = false)
+        {
+            SetText(engine, fill, font);
             var sz = MeasureString(engine, text, vertical);
             var rect = new _Rect(pos.X - 0.5 * ha * sz.Width, pos.Y - 0.5 * va * sz.Height, sz.Width, sz.Height);
             if (test != null && !test(rect))
@@ -121,21 +125,25 @@ namespace C1.Chart
         /// Draws text inside a rectangle, wrapped or truncated as asked.
         /// </summary>
         public static _Rect RenderText(IRenderEngine engine, string text, _Rect rect, XAlign ha, YAlign va,
-            string className, _Style style, Func<_Rect, bool> test, TextWrapping wrapping)
+            object fill, object font, Func<_Rect, bool> test, TextWrapping wrapping)
         {
             if (wrapping == TextWrapping.None)
-                return RenderText(engine, text, new _Point(rect.Left + 0.5 * (int)ha * rect.Width, rect.Top + 0.5 * (int)va * rect.Height), (int)ha, (int)va, className, style, test);
-            if (style != null)
-            {
-                engine.SetFont(style.Font);
-                engine.SetFill(style.Fill ?? style.Stroke);
-            }
+                return RenderText(engine, text, new _Point(rect.Left + 0.5 * (int)ha * rect.Width, rect.Top + 0.5 * (int)va * rect.Height), (int)ha, (int)va, fill, font, test);
+            SetText(engine, fill, font);
             if (wrapping == TextWrapping.Truncate)
                 text = Compact(engine, text, rect.Width, EllipsisFormat.End);
             if (test != null && !test(rect))
                 return _Rect.Empty;
             engine.DrawString(text, rect, wrapping);
             return rect;
+        }
+
+        static void SetText(IRenderEngine engine, object fill, object font)
+        {
+            if (fill != null)
+                engine.SetFill(fill);
+            if (font != null)
+                engine.SetFont(font);
         }
 
         /// <summary>
@@ -216,6 +224,52 @@ namespace C1.Chart
                 engine.SetFill(null);
             }
             engine.DrawPolygon(xs, ys);
+        }
+    }
+}
+
+namespace C1.Chart
+{
+    internal static partial class RenderUtils
+    {
+        public static bool IsHistogram(ChartType? chartType)
+        {
+            return chartType == ChartType.Histogram;
+        }
+
+        public static bool IsRangedHistogram(ChartType? chartType)
+        {
+            return chartType == ChartType.RangedHistogram;
+        }
+
+        /// <summary>
+        /// Gets the chart as a multi-pie chart, null when it draws one pie.
+        /// </summary>
+        public static IMultiPieChart AsMultiPie(this IChartBase chart)
+        {
+            return chart as IMultiPieChart;
+        }
+    }
+}
+
+namespace C1.Chart
+{
+    internal static partial class RenderUtils
+    {
+        /// <summary>
+        /// Gets the style of an element by its name ("Title", "MajorGrid", "MinorGrid").
+        /// </summary>
+        public static _Style GetStyle(this IStyleProvider provider, RenderElement element)
+        {
+            return provider.GetStyle(element.ToString());
+        }
+
+        /// <summary>
+        /// Lets the chart convert the style of an element, named as in <see cref="GetStyle(IStyleProvider, RenderElement)"/>.
+        /// </summary>
+        public static _Style Convert(this IStyleConverter converter, IStyleProvider provider, _Style style, RenderElement element)
+        {
+            return converter.Convert(provider, style, element.ToString());
         }
     }
 }
