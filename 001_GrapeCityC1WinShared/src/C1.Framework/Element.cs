@@ -83,6 +83,15 @@ namespace C1.Framework
             Children.Add(child);
         }
 
+        /// <summary>Gets this element or its nearest ancestor that is of the given type (a class or an interface), or null.</summary>
+        public Element GetParentOfType(Type type)
+        {
+            for (Element e = this; e != null; e = e.Parent)
+                if (type.IsInstanceOfType(e))
+                    return e;
+            return null;
+        }
+
         /// <summary>Gets the nearest ancestor of the given type.</summary>
         public T GetParent<T>() where T : Element
         {

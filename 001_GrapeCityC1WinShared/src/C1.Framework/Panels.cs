@@ -164,3 +164,48 @@ namespace C1.Framework
         }
     }
 }
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// A panel that places its children in a row, left to right.
+    /// </summary>
+    public class RowPanel : StackPanel
+    {
+        /// <summary>Creates a row.</summary>
+        public RowPanel()
+        {
+            Orientation = Orientation.Horizontal;
+        }
+    }
+
+    /// <summary>
+    /// A panel that places its children in a column, top to bottom.
+    /// </summary>
+    public class ColumnPanel : StackPanel
+    {
+        /// <summary>Creates a column.</summary>
+        public ColumnPanel()
+        {
+            Orientation = Orientation.Vertical;
+        }
+    }
+
+    /// <summary>
+    /// An element that handles the mnemonic (Alt + letter) of its text.
+    /// </summary>
+    public interface IMnemonicElement
+    {
+        /// <summary>Performs the element's action for its mnemonic; returns whether it did.</summary>
+        bool HandleMnemonic();
+    }
+
+    /// <summary>
+    /// An element that has a tooltip text.
+    /// </summary>
+    public interface IToolTipElement
+    {
+        /// <summary>Gets the tooltip text.</summary>
+        string ToolTipText { get; }
+    }
+}

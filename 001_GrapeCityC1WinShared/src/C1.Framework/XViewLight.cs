@@ -79,13 +79,20 @@ namespace C1.Framework
             return true;
         }
 
+        /// <summary>Gets the bounds the root element is laid out at: the client area.</summary>
+        protected virtual Rectangle GetElementBounds() => ClientRectangle;
+
         // Lays the tree out over the client area when it needs it.
-        private void EnsureLayout()
+        internal void EnsureLayout(Graphics g = null)
         {
-            if (_element == null || (!_element.IsDirty && _element.Bounds == ClientRectangle))
+            Rectangle bounds = GetElementBounds();
+            if (_element == null || (!_element.IsDirty && _element.Bounds == bounds))
                 return;
-            using (Graphics g = IsHandleCreated ? CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero))
-                _element.SetBounds(g, ClientRectangle);
+            if (g != null)
+                _element.SetBounds(g, bounds);
+            else
+                using (g = IsHandleCreated ? CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero))
+                    _element.SetBounds(g, bounds);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -93,12 +100,11 @@ namespace C1.Framework
             base.OnPaint(e);
             if (_element == null)
                 return;
-            if (_element.IsDirty || _element.Bounds != ClientRectangle)
-                _element.SetBounds(e.Graphics, ClientRectangle);
+            EnsureLayout(e.Graphics);
             _element.Render(e.Graphics, e.ClipRectangle);
         }
 
-        private void SetHot(Element element)
+        internal void SetHot(Element element)
         {
             if (_hot == element)
                 return;

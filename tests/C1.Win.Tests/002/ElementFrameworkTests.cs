@@ -138,6 +138,28 @@ namespace C1.Win.Tests
             }
         }
 
+        [Fact]
+        public void XViewSizesItselfToItsElementOrScrollsALargerOne()
+        {
+            using (var view = new XView())
+            {
+                var row = new RowPanel { Style = new Style { Padding = new Thickness(1) } };
+                row.Children.Add(new Element { Size = new Size(30, 10) });
+                view.Element = row;
+                view.AutoSizeElement = AutoSizeElement.Both;
+                Assert.Equal(new Size(32, 12), view.ClientSize);
+
+                view.AutoSizeElement = AutoSizeElement.None;
+                view.ClientSize = new Size(20, 12);
+                view.ScrollSize = new Size(100, 12);
+                view.ScrollIntoView(new Rectangle(50, 0, 10, 10));
+                Assert.Equal(new Point(40, 0), view.ScrollPosition);
+                view.HitTest(Point.Empty);
+                Assert.Equal(new Rectangle(-40, 0, 100, 12), row.Bounds);
+                Assert.Equal(-39, row.Children[0].Bounds.X);
+            }
+        }
+
         class ItemStyle : BaseC1FrameworkStyle
         {
             public ItemStyle() { Back = Color.White; }
