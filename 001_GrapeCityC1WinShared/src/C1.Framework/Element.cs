@@ -588,6 +588,7 @@ namespace C1.Framework
         public virtual void OnMouseDown(MouseEventArgs e) { }
         public virtual void OnMouseUp(MouseEventArgs e) { }
         public virtual void OnMouseMove(MouseEventArgs e) { }
+        public virtual void OnDoubleClick(EventArgs e) { }
         public virtual void OnMouseEnter(EventArgs e) { }
         public virtual void OnMouseLeave(EventArgs e) { }
         /// <summary>Handles the mouse wheel; returns true when the element used it.</summary>

@@ -174,6 +174,12 @@ namespace C1.Framework
             base.OnMouseUp(e);
         }
 
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            _hot?.OnDoubleClick(e);
+            base.OnDoubleClick(e);
+        }
+
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             for (Element el = _hot ?? FocusedElement; el != null; el = el.Parent)

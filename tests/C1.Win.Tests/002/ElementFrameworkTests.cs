@@ -107,34 +107,41 @@ namespace C1.Win.Tests
             typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
 
-        class ClickCounter : Element
-        {
-            public int Ups;
-            public override void OnMouseUp(MouseEventArgs e) { if (IsPressed) Ups++; }
-        }
-
         [Fact]
-        public void HostRoutesTheMouseToHotPressedAndCapturedElements()
+        public void ButtonElementIsClickedThroughItsHostByMouseAndKeyboard()
         {
             using (var view = new XViewLight { Size = new Size(100, 20) })
             {
                 var root = new DockPanel();
-                var target = new ClickCounter { HitTestable = true, Focusable = true, Width = 40 };
-                root.AddChild(target, DockStyle.Left);
+                var button = new ButtonElement { Focusable = true, Width = 40 };
+                root.AddChild(button, DockStyle.Left);
                 view.Element = root;
+                int clicks = 0;
+                button.Click += (s, e) => clicks++;
 
                 Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
-                Assert.True(target.IsHot);
+                Assert.True(button.IsHot);
                 Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
-                Assert.True(target.IsPressed);
-                Assert.Same(target, view.CapturedElement);
-                Assert.Same(target, view.FocusedElement);
-                Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 80, 10, 0));
-                Assert.False(target.IsHot);
-                Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 80, 10, 0));
-                Assert.Equal(1, target.Ups);
-                Assert.False(target.IsPressed);
+                Assert.True(button.IsPressed);
+                Assert.Same(button, view.CapturedElement);
+                Assert.Same(button, view.FocusedElement);
+                Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                Assert.Equal(1, clicks);
+                Assert.False(button.IsPressed);
                 Assert.Null(view.CapturedElement);
+
+                // released away from the button: no click
+                Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 80, 10, 0));
+                Assert.False(button.IsHot);
+                Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 80, 10, 0));
+                Assert.Equal(1, clicks);
+
+                Raise(view, "OnKeyDown", new KeyEventArgs(Keys.Space));
+                Assert.Equal(2, clicks);
+                button.Enabled = false;
+                button.PerformClick();
+                Assert.Equal(2, clicks);
             }
         }
 
