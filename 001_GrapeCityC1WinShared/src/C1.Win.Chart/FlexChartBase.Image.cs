@@ -52,8 +52,8 @@ namespace C1.Win.Chart
         /// </summary>
         public void SaveImage()
         {
-            using (var bmp = GetBitmap(ClientSize.Width, ClientSize.Height))
-                Clipboard.SetImage(bmp);
+            // not disposed: the clipboard may read the image later
+            Clipboard.SetImage(GetBitmap(ClientSize.Width, ClientSize.Height));
         }
 
         /// <summary>
