@@ -65,6 +65,8 @@ namespace C1.Win.Chart
         /// <param name="height">The height of the image in pixels.</param>
         public void SaveImage(Stream stream, ImageFormat format, int width, int height)
         {
+            // the chart is laid out again at the size of the control when it is next painted
+            Invalidate();
             if (format == ImageFormat.Svg)
             {
                 using (var engine = new SvgRenderEngine(width, height))
