@@ -114,8 +114,9 @@ namespace C1.Chart
     /// </summary>
     public enum HistogramAppearance
     {
-        Histogram,
-        FrequencyPolygon
+        // flags: HistogramPlotter shows the bars or the polygon when the appearance has only that one
+        Histogram = 1,
+        FrequencyPolygon = 2
     }
 
     /// <summary>

@@ -62,7 +62,7 @@ namespace C1.Chart
         public double[] YVals { get; private set; }
 
         /// <summary>
-        /// Gets the center of each bin.
+        /// Gets the start of each bin (HistogramPlotter draws a bin from its start to start + BinWidth).
         /// </summary>
         public double[] FreqVals { get; private set; }
 
@@ -105,7 +105,7 @@ namespace C1.Chart
             {
                 sum += counts[i];
                 YVals[i] = sum;
-                FreqVals[i] = min + (i + 0.5) * width;
+                FreqVals[i] = min + i * width;
             }
         }
 

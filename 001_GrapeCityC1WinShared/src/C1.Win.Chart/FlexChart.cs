@@ -321,7 +321,10 @@ namespace C1.Win.Chart
             var items = new List<object>();
             foreach (var o in src)
                 items.Add(DataUtils.GetValue(o, _bindingX));
-            return items;
+            // the start, intermediate total and total bars of a waterfall have labels of their own; boxes one a category
+            _series.OfType<IWaterfall>().FirstOrDefault()?.UpdateXItems(items);
+            var box = _series.OfType<IBoxWhiskerData>().FirstOrDefault();
+            return box != null ? box.UpdateXItems(items) : items;
         }
 
         #endregion

@@ -46,7 +46,7 @@ namespace C1.Win.Tests
             calc.UpdateBindingHelper(new double[] { 1, 2, 2, 3, 7 }, null, ChartType.Histogram, null);
             Assert.Equal(new[] { 3.0, 1, 1 }, calc.XVals);
             Assert.Equal(new[] { 3.0, 4, 5 }, calc.YVals);
-            Assert.Equal(new[] { 2.0, 4, 6 }, calc.FreqVals);
+            Assert.Equal(new[] { 1.0, 3, 5 }, calc.FreqVals);
         }
 
         [Fact]

@@ -322,7 +322,7 @@ namespace C1.Chart
 
             bool renderdata = this.HasAxes();
 
-            bool odt = RenderUtils.IsHistogram(_chart.ChartType) || RenderUtils.IsRangedHistogram(_chart.ChartType);
+            bool odt = plotter is HistogramPlotter;
 
             bool axesOnTop = ((chart as IChart).GetOption("AxesOnTop") as bool? ?? false) || odt;
             if (renderdata && !axesOnTop)
@@ -606,7 +606,7 @@ namespace C1.Chart
             {
                 return BoxWhiskerPlotter;
             }
-            if (series is IHistogramSeries)
+            if (series is IHistogramSeries || (series == null && _chart.Series.Any(s => s is IHistogramSeries || s is IRangedHistogramSeries)))
             {
                 return HistogramPlotter;
             }

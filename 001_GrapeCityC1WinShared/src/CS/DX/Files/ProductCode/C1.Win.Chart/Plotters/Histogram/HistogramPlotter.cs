@@ -2,6 +2,7 @@ namespace C1.Chart.Plotters {
   using System;
   using System.Collections.Generic;
   using System.ComponentModel;
+  using System.Linq;
 
   /// <exclude/>
   [EditorBrowsable(EditorBrowsableState.Never)]
@@ -25,7 +26,7 @@ namespace C1.Chart.Plotters {
       var dx = _dataInfo.getDeltaX();
       if (dx <= 0) dx = DEFAULT_WIDTH;
       
-      var xPad = ch.ChartType == ChartType.Histogram ? 0.0 : 0.5;
+      var xPad = ch.ChartType == ChartType.Histogram || ch.Series.Any(s => s is IHistogramSeries) ? 0.0 : 0.5;
 
       if (ch.IsRotated()) {
         _origin = double.IsNaN(ch.AxisY.Origin) ? 0 : ch.AxisY.Origin;
