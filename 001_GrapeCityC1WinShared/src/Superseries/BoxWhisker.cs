@@ -137,6 +137,7 @@ namespace C1.Win.Chart
                 if (value != _showOutliers)
                 {
                     _showOutliers = value;
+                    _data = null;
                     Invalidate();
                 }
             }
@@ -350,6 +351,12 @@ namespace C1.Win.Chart
                 }
             }
             return data;
+        }
+
+        protected override void OnDataSourceChanged()
+        {
+            _data = null;
+            base.OnDataSourceChanged();
         }
 
         List<object> IBoxWhiskerData.UpdateXItems(List<object> xItems)
