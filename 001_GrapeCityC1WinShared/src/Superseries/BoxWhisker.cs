@@ -41,6 +41,7 @@ namespace C1.Win.Chart
         QuartileCalculation _quartileCalculation = QuartileCalculation.ExclusiveMedian;
 
         BoxPlotSeriesBuilder _data;
+        double[] _values;
 
         /// <summary>
         /// Gets or sets a value that determines whether to show the mean line
@@ -271,8 +272,11 @@ namespace C1.Win.Chart
         {
             get
             {
-                if (_data == null)
+                // the chart reads the bound values again at each paint: the boxes follow them
+                var values = base.GetValues(0);
+                if (_data == null || values != _values)
                 {
+                    _values = values;
                     _data = new BoxPlotSeriesBuilder(this, GetDataPoints());
                 }
                 return _data;
@@ -351,12 +355,6 @@ namespace C1.Win.Chart
                 }
             }
             return data;
-        }
-
-        protected override void OnDataSourceChanged()
-        {
-            _data = null;
-            base.OnDataSourceChanged();
         }
 
         List<object> IBoxWhiskerData.UpdateXItems(List<object> xItems)

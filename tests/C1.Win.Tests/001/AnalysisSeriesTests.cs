@@ -156,6 +156,9 @@ namespace C1.Win.Tests
             box.ShowOutliers = false;
             using (var bmp = Draw(c))
                 Assert.Equal(Color.Blue.ToArgb(), Pixel(bmp, c, 1, 50));
+            items[10].V = 14;
+            Draw(c).Dispose();
+            Assert.True(c.AxisY.ActualMax < 50);
         }
 
         [Fact]
