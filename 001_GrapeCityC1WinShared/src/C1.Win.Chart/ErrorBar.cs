@@ -127,12 +127,13 @@ namespace C1.Win.Chart
                 bool rotated = ((IChart)chart).IsRotated();
                 int index = chart.Series.IndexOf(this);
                 var areas = chart.Renderer.HitTester.GetArea(index);
+                // like the symbols, the bars at the edges of the plot area are drawn whole
                 engine.SetClipRect(null);
                 for (int i = 0; i < values.Length; i++)
                 {
-                    double x = xs != null && i < xs.Length && DataUtils.IsValid(xs[i]) ? xs[i] : i;
                     if (!DataUtils.IsValid(values[i]))
                         continue;
+                    double x = xs != null && i < xs.Length && DataUtils.IsValid(xs[i]) ? xs[i] : i;
                     // the point: a bar's middle (bars of a cluster are shifted), else the value on the axes
                     var bar = areas?.Find(a => a is RectArea && (a.Tag as DataPoint)?.PointIndex == i) as RectArea;
                     double center = rotated ? ax.Convert(values[i]) : bar != null ? bar.Rect.Left + bar.Rect.Width / 2 : ax.Convert(x);
