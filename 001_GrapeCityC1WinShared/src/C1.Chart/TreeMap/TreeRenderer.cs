@@ -132,7 +132,7 @@ internal class TreeMapRenderer : ChartRendererBase, IRenderer
         _itemMap.Clear();
     }
 
-    private TreeItem FindItem(IList<TreeItem> items, object originalItem)
+    internal TreeItem FindItem(IList<TreeItem> items, object originalItem)
     {
         foreach (TreeItem item in items)
         {
@@ -164,7 +164,6 @@ internal class TreeMapRenderer : ChartRendererBase, IRenderer
                 var view = DrillDownItems.First()?.ParentItem?.OriginalItem;
                 if (view != null)
                 {
-                    _renderItemsView.Clear();
                     _items.Clear();
                     _items = TreeItemSource.GetItems(items, _treemap.Binding, _treemap.BindingName, _treemap.ChildItemsPath);
                     CalculateSumRecursive(_items, 1);
