@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 using C1.Chart;
 using C1.Win.Chart;
 using Xunit;
@@ -14,10 +17,19 @@ namespace C1.Win.Tests
             public double V { get; set; }
         }
 
-        static FlexPie Pie()
+        class ClickPie : FlexPie
+        {
+            public void Click(Point pt) { OnMouseClick(new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0)); }
+        }
+
+        static FlexPie Pie(FlexPie p = null)
         {
             var data = new List<Slice> { new Slice { N = "A", V = 10 }, new Slice { N = "B", V = 20 }, new Slice { N = "C", V = 30 }, new Slice { N = "D", V = 15 } };
-            var p = new FlexPie { Size = new Size(300, 260), DataSource = data, Binding = "V", BindingName = "N" };
+            p = p ?? new FlexPie();
+            p.Size = new Size(300, 260);
+            p.DataSource = data;
+            p.Binding = "V";
+            p.BindingName = "N";
             p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
             return p;
         }
@@ -41,6 +53,56 @@ namespace C1.Win.Tests
             var c = p._renderer.CenterPoint;
             var hti = p.HitTest(new Point((int)c.X, (int)c.Y));
             Assert.False(hti.PointIndex >= 0 && hti.Distance < 2);
+        }
+    
+        [Fact]
+        public void SliceAnglesAreProportionalToTheValues()
+        {
+            var p = Pie();
+            var sweeps = new Dictionary<int, double>();
+            p.SliceRendered += (s, e) => sweeps[e.Index] = e.Sweep;
+            p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
+            Assert.Equal(new[] { 10, 20, 30, 15 }.Select(v => 2 * Math.PI * v / 75), sweeps.OrderBy(k => k.Key).Select(k => k.Value), new Near());
+        }
+
+        [Fact]
+        public void AClickedSliceIsSelectedTurnedToTheTopAndMovedOut()
+        {
+            var p = (ClickPie)Pie(new ClickPie { SelectionMode = PieSelectionMode.Point, SelectedItemPosition = Position.Top, SelectedItemOffset = 0.2 });
+            var c = p._renderer.CenterPoint;
+            p.Click(new Point((int)c.X + 60, (int)c.Y + 10)); // in C, the slice right of the centre
+            Assert.Equal(2, p.SelectedIndex);
+            p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
+            var hti = p.HitTest(new Point((int)c.X, (int)(c.Y - 1.1 * p._renderer.Radius)));
+            Assert.Equal(2, hti.PointIndex);
+            Assert.Equal(0, hti.Distance);
+        }
+
+        [Fact]
+        public void DataLabelsAreWrittenOnTheSlices()
+        {
+            Func<FlexPie, int> darkPixels = p =>
+            {
+                var bmp = new Bitmap(300, 260);
+                p.DrawToBitmap(bmp, new Rectangle(0, 0, 300, 260));
+                var c = p._renderer.CenterPoint;
+                int n = 0, r = (int)p._renderer.Radius;
+                for (int x = (int)c.X - r; x < c.X + r; x++)
+                    for (int y = (int)c.Y - r; y < c.Y + r; y++)
+                        n += bmp.GetPixel(x, y).GetBrightness() < 0.25 ? 1 : 0;
+                return n;
+            };
+            var pie = Pie();
+            Assert.Equal(0, darkPixels(pie));
+            pie.DataLabel.Content = "{value}";
+            pie.DataLabel.Position = PieLabelPosition.Inside;
+            Assert.True(darkPixels(pie) > 20);
+        }
+
+        class Near : IEqualityComparer<double>
+        {
+            public bool Equals(double a, double b) { return Math.Abs(a - b) < 1e-4; }
+            public int GetHashCode(double a) { return 0; }
         }
     }
 }

@@ -118,6 +118,9 @@ namespace C1.Chart
                     h -= sz.Height;
                     pos = new _Point(rect.Left + .5 * (w - sz.Width), rect.Top + h);
                     break;
+                default: // no legend: it takes no room, nor hit tests
+                    sz = new _Size(0, 0);
+                    break;
 			}
 			_legendRect = new _Rect(pos.X, pos.Y, sz.Width, sz.Height);
 

@@ -1115,6 +1115,7 @@ internal class TreePieChartRenderer : PieChartRenderer
         {
             _renderedItems = value;
             _legendByLabels.Clear();
+            _maxDepth = 1;
             _sumData = GetItemsInfo(_renderedItems, 1);
         }
     }
