@@ -183,28 +183,28 @@ namespace C1.Win.Chart
         #region implementation
 
         // shows the children of the node of a data item (or of its parent, for a leaf) in place of the current view
-        bool DrillDown(object item)
+        void DrillDown(object item)
         {
             var node = _renderer.RootItems == null ? null : _renderer.FindItem(_renderer.RootItems, item);
             if (node != null && !node.HasItems)
                 node = node.ParentItem;
-            if (node == null || !node.HasItems || node.Items == _renderer.RootItems)
-                return false;
-            _renderer.DrillDownItems = node.Items;
-            Redraw();
-            return true;
+            if (node != null && node.HasItems && node.Items != _renderer.RootItems)
+            {
+                _renderer.DrillDownItems = node.Items;
+                Redraw();
+            }
         }
 
         // shows again the level above the current view
-        bool DrillUp()
+        void DrillUp()
         {
             var items = _renderer.DrillDownItems;
-            if (items == null || items.Count == 0)
-                return false;
-            var parent = items[0].ParentItem == null ? null : items[0].ParentItem.ParentItem;
-            _renderer.DrillDownItems = parent != null ? parent.Items : null;
-            Redraw();
-            return true;
+            if (items != null && items.Count > 0)
+            {
+                var parent = items[0].ParentItem == null ? null : items[0].ParentItem.ParentItem;
+                _renderer.DrillDownItems = parent != null ? parent.Items : null;
+                Redraw();
+            }
         }
 
         void DataChanged()
