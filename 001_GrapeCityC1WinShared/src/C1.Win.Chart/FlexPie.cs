@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -33,6 +34,7 @@ namespace C1.Win.Chart
         PieDataLabel _dataLabel;
         double[] _values;
         string[] _names;
+        CollectionObserver _observer;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="FlexPie"/> class.
@@ -41,6 +43,7 @@ namespace C1.Win.Chart
         {
             _rendEngine = _renderer = CreateChartRenderer();
             _dataLabel = new PieDataLabel(this);
+            _observer = new CollectionObserver(DataChanged);
         }
 
         #region object model
@@ -55,7 +58,16 @@ namespace C1.Win.Chart
         public object DataSource
         {
             get { return _dataSource; }
-            set { if (_dataSource != value) { _dataSource = value; DataChanged(); } }
+            set
+            {
+                if (_dataSource != value)
+                {
+                    _dataSource = value;
+                    // a bound observable collection (e.g. FlexPieSliceCollection) redraws the pie when it changes
+                    _observer.Observe(value is INotifyCollectionChanged ? new[] { (INotifyCollectionChanged)value } : null);
+                    DataChanged();
+                }
+            }
         }
 
         /// <summary>
@@ -256,6 +268,16 @@ namespace C1.Win.Chart
                 var hti = HitTest(e.Location);
                 SelectedIndex = hti != null && hti.Distance < 2 ? hti.PointIndex : -1;
             }
+        }
+
+        /// <summary>
+        /// Stops listening to the data source.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                _observer.Unobserve();
+            base.Dispose(disposing);
         }
 
         #endregion

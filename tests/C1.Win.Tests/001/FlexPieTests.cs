@@ -56,6 +56,18 @@ namespace C1.Win.Tests
         }
     
         [Fact]
+        public void ASliceAddedToTheBoundCollectionIsDrawn()
+        {
+            var slices = new FlexPieSliceCollection { new FlexPieSlice(10, "A"), new FlexPieSlice(20, "B") };
+            var p = new FlexPie { Size = new Size(300, 260), DataSource = slices };
+            p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
+            slices.Add(new FlexPieSlice(30, "C"));
+            p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
+            Assert.Equal(new[] { "A", "B", "C" }, ((IPieChart)p).GetLegendLabels());
+            Assert.Equal(3, p._renderer.HitAreas.Count);
+        }
+
+        [Fact]
         public void SliceAnglesAreProportionalToTheValues()
         {
             var p = Pie();
