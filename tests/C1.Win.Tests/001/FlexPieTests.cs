@@ -68,13 +68,17 @@ namespace C1.Win.Tests
         }
 
         [Fact]
-        public void SliceAnglesAreProportionalToTheValues()
+        public void SliceAnglesAreProportionalToTheValuesFromTheStartAngle()
         {
             var p = Pie();
-            var sweeps = new Dictionary<int, double>();
-            p.SliceRendered += (s, e) => sweeps[e.Index] = e.Sweep;
+            p.StartAngle = 90; // from the left, clockwise: the top
+            p.Reversed = true;
+            var slices = new SortedDictionary<int, RenderSliceEventArgs>();
+            p.SliceRendered += (s, e) => slices[e.Index] = e;
             p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
-            Assert.Equal(new[] { 10, 20, 30, 15 }.Select(v => 2 * Math.PI * v / 75), sweeps.OrderBy(k => k.Key).Select(k => k.Value), new Near());
+            Assert.Equal(new[] { 10, 20, 30, 15 }.Select(v => 2 * Math.PI * v / 75), slices.Values.Select(e => (double)e.Sweep), new Near());
+            Assert.Equal(1.5 * Math.PI, slices[0].Angle, 4);
+            Assert.Equal(slices[0].Angle - slices[0].Sweep, slices[1].Angle, 4); // counterclockwise
         }
 
         [Fact]
