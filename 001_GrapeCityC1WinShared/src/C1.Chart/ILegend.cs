@@ -72,5 +72,7 @@ namespace C1.Chart
         PieLabelPosition Position { get; }
         string Content { get; }
         int Offset { get; }
+        bool Border { get; }
+        bool ConnectingLine { get; }
     }
 }

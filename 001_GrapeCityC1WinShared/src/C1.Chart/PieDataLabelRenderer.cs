@@ -40,6 +40,7 @@ namespace C1.Chart
         {
             var dl = _chart.DataLabel;
             var style = ((IStyleProvider)dl).GetStyle(null);
+            var border = dl.Border ? ((IStyleProvider)dl).GetStyle("Border") : null;
             engine.SetFont(style.Font);
             foreach (var area in _renderer.HitAreas)
             {
@@ -57,12 +58,19 @@ namespace C1.Chart
                 double r = outside ? arc.ArcRadius + Math.Max(0, dl.Offset) + 0.5 * Math.Max(sz.Width * Math.Abs(cos), sz.Height * Math.Abs(sin)) + 2
                     : dl.Position == PieLabelPosition.Center ? 0.5 * (arc.ArcRadius + inner) : inner + 0.6 * (arc.ArcRadius - inner);
                 double x = arc.Center.X + r * cos, y = arc.Center.Y + r * sin;
-                if (outside && dl.Offset > 0)
+                if (outside && dl.ConnectingLine && dl.Offset > 0)
                 {
                     engine.SetStroke(style.Stroke);
                     engine.SetStrokeThickness(1);
                     engine.DrawLine(arc.Center.X + arc.ArcRadius * cos, arc.Center.Y + arc.ArcRadius * sin,
                         arc.Center.X + (arc.ArcRadius + dl.Offset) * cos, arc.Center.Y + (arc.ArcRadius + dl.Offset) * sin);
+                }
+                if (border != null)
+                {
+                    engine.SetFill(border.Fill);
+                    engine.SetStroke(border.Stroke);
+                    engine.SetStrokeThickness(border.StrokeThickness);
+                    engine.DrawRect(x - 0.5 * sz.Width - 2, y - 0.5 * sz.Height - 2, sz.Width + 4, sz.Height + 4);
                 }
                 engine.SetFill(style.Stroke ?? style.Fill);
                 engine.DrawString(text, new _Point(x - 0.5 * sz.Width, y - 0.5 * sz.Height));

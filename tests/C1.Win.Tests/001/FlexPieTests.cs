@@ -112,7 +112,10 @@ namespace C1.Win.Tests
             Assert.Equal(0, darkPixels(pie));
             pie.DataLabel.Content = "{value}";
             pie.DataLabel.Position = PieLabelPosition.Inside;
-            Assert.True(darkPixels(pie) > 20);
+            int text = darkPixels(pie);
+            Assert.True(text > 20);
+            pie.DataLabel.Border = true;
+            Assert.True(darkPixels(pie) > text + 4 * 20); // a frame round each of the four labels
         }
 
         class Near : IEqualityComparer<double>
