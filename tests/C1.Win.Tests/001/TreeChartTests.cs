@@ -96,5 +96,20 @@ namespace C1.Win.Tests
             Draw(t);
             Assert.Equal("group,group,group", names());
         }
+
+        [Fact]
+        public void TreeMapSelectsTheClickedNodeAndFramesIt()
+        {
+            var t = new ClickTreeMap { DataSource = Flat(), Binding = "Value", BindingName = "Name", SelectionMode = ChartSelectionMode.Point };
+            var rects = new Dictionary<string, RectangleF>();
+            t.NodeRendered += (s, e) => rects[((Node)e.Item).Name] = new RectangleF((float)e.X, (float)e.Y, (float)e.Width, (float)e.Height);
+            Draw(t);
+            var d = rects["D"];
+            t.Click(new PointF(d.X + d.Width / 2, d.Y + d.Height / 2), MouseButtons.Left);
+            Assert.Equal("D", ((Node)t.SelectedItem).Name);
+            var bmp = new Bitmap(400, 300);
+            t.DrawToBitmap(bmp, new Rectangle(0, 0, 400, 300));
+            Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel((int)d.X + 2, (int)(d.Y + d.Height / 2)).ToArgb());
+        }
     }
 }
