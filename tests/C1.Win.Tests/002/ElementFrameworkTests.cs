@@ -113,7 +113,7 @@ namespace C1.Win.Tests
             using (var view = new XViewLight { Size = new Size(100, 20) })
             {
                 var root = new DockPanel();
-                var button = new ButtonElement { Focusable = true, Width = 40 };
+                var button = new C1.Framework.ButtonElement { Focusable = true, Width = 40 }; // 002 has a global ButtonElement of its own
                 root.AddChild(button, DockStyle.Left);
                 view.Element = root;
                 int clicks = 0;
