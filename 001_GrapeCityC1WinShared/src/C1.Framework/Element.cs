@@ -268,27 +268,34 @@ namespace C1.Framework
             }
         }
 
-        /// <summary>Gets or sets the width; setting it ends the automatic width.</summary>
+        /// <summary>Gets or sets the width; setting it ends the automatic width, and -1 (any negative value) starts it.</summary>
         public int Width
         {
             get => _bounds.Width;
             set
             {
-                AutoWidth = false;
-                Bounds = new Rectangle(_bounds.X, _bounds.Y, value, _bounds.Height);
+                WidthSet = true;
+                AutoWidth = value < 0;
+                if (value >= 0)
+                    Bounds = new Rectangle(_bounds.X, _bounds.Y, value, _bounds.Height);
             }
         }
 
-        /// <summary>Gets or sets the height; setting it ends the automatic height.</summary>
+        /// <summary>Gets or sets the height; setting it ends the automatic height, and -1 (any negative value) starts it.</summary>
         public int Height
         {
             get => _bounds.Height;
             set
             {
-                AutoHeight = false;
-                Bounds = new Rectangle(_bounds.X, _bounds.Y, _bounds.Width, value);
+                HeightSet = true;
+                AutoHeight = value < 0;
+                if (value >= 0)
+                    Bounds = new Rectangle(_bounds.X, _bounds.Y, _bounds.Width, value);
             }
         }
+
+        // Whether Width / Height were ever set (a grid band that was not is sized with the rest of the space).
+        internal bool WidthSet, HeightSet;
 
         /// <summary>Gets or sets whether <see cref="Layout(Graphics)"/> sets the width from the content.</summary>
         public bool AutoWidth { get => GetFlags(ElementFlags.AutoWidth); set { SetFlags(ElementFlags.AutoWidth, value); SetDirty(); } }

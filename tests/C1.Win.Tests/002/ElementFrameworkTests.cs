@@ -53,6 +53,33 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void GridPanelSizesFixedAutoSharedAndHiddenBandsAndSpansCells()
+        {
+            var grid = new GridPanel();
+            grid.Rows.Add();
+            grid.Rows.Add();
+            ((GridRow)grid.Rows[1]).AutoHeight = false;
+            for (int i = 0; i < 4; i++)
+                grid.Columns.Add();
+            grid.Columns[0].Width = 16;
+            grid.Columns[1].Width = -1;
+            grid.Columns[3].Visible = false;
+            var icon = new Element { Size = new Size(10, 8) };
+            var text = new Element { Size = new Size(30, 12) };
+            grid[0, 1].Element = icon;
+            grid[0, 2].Element = text;
+            grid[0, 0].Element = new Element();
+            grid[0, 0].RowSpan = 2;
+            using (var g = ScreenGraphics())
+                grid.SetBounds(g, new Rectangle(0, 0, 100, 40));
+
+            Assert.Equal(new Rectangle(0, 0, 16, 40), grid[0, 0].Element.Bounds);
+            Assert.Equal(new Rectangle(16, 0, 10, 12), icon.Bounds);
+            Assert.Equal(new Rectangle(26, 0, 74, 12), text.Bounds);
+            Assert.Same(grid.Rows[0], text.Parent);
+        }
+
+        [Fact]
         public void HitTestFindsTheDeepestHitTestableVisibleElement()
         {
             var root = new DockPanel { HitTestable = true };

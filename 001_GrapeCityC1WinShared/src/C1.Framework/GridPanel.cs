@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// A panel that places elements in the cells of a grid of rows and columns. A band (row or column) is hidden when
+    /// it is not visible; it has a fixed size when its Width/Height is set, the size of its content when set to -1 (or
+    /// a row by default), else (a column by default, or a row with AutoHeight off) a share of the space left.
+    /// </summary>
+    public class GridPanel : BasePanel
+    {
+        /// <summary>The rows; their children are the elements of their cells.</summary>
+        protected readonly GridBandList _rows;
+        /// <summary>The columns.</summary>
+        protected readonly GridBandList _cols;
+        private readonly Dictionary<long, GridCell> _cells = new Dictionary<long, GridCell>();
+
+        /// <summary>Creates an empty grid.</summary>
+        public GridPanel()
+        {
+            _rows = new GridBandList(this, () => new GridRow());
+            _cols = new GridBandList(this, () => new GridColumn());
+        }
+
+        /// <summary>Gets the rows.</summary>
+        public GridBandList Rows => _rows;
+
+        /// <summary>Gets the columns.</summary>
+        public GridBandList Columns => _cols;
+
+        /// <summary>Gets or sets whether all visible columns share the width equally.</summary>
+        public bool UniformColumnWidths { get; set; }
+
+        /// <summary>Gets the cell at a row and a column.</summary>
+        public GridCell this[int row, int col]
+        {
+            get
+            {
+                if (row < 0 || row >= _rows.Count || col < 0 || col >= _cols.Count)
+                    throw new ArgumentOutOfRangeException(row < 0 || row >= _rows.Count ? nameof(row) : nameof(col));
+                long key = ((long)row << 32) | (uint)col;
+                if (!_cells.TryGetValue(key, out GridCell cell))
+                    _cells[key] = cell = new GridCell(this, row, col);
+                return cell;
+            }
+        }
+
+        internal void ClearCells() => _cells.Clear();
+
+        protected override Size MeasureContent(Graphics g)
+        {
+            int[] w = BandSizes(g, _cols, true, -1), h = BandSizes(g, _rows, false, -1);
+            int width = 0, height = 0;
+            foreach (int x in w) width += x;
+            foreach (int y in h) height += y;
+            return new Size(width, height);
+        }
+
+        protected override void LayoutChildren(Graphics g)
+        {
+            Rectangle area = ContentBounds;
+            int[] w = BandSizes(g, _cols, true, area.Width), h = BandSizes(g, _rows, false, area.Height);
+            int[] x = Offsets(w, area.X), y = Offsets(h, area.Y);
+            for (int r = 0; r < _rows.Count; r++)
+                _rows[r].Bounds = new Rectangle(area.X, y[r], area.Width, h[r]);
+            foreach (GridCell cell in _cells.Values)
+            {
+                if (cell.Element == null || cell.Row >= _rows.Count || cell.Column >= _cols.Count)
+                    continue;
+                int r2 = Math.Min(_rows.Count, cell.Row + cell.RowSpan), c2 = Math.Min(_cols.Count, cell.Column + cell.ColSpan);
+                Rectangle rect = Rectangle.FromLTRB(x[cell.Column], y[cell.Row], x[c2 - 1] + w[c2 - 1], y[r2 - 1] + h[r2 - 1]);
+                cell.Element.SetBounds(g, rect.Width > 0 && rect.Height > 0 ? rect : new Rectangle(rect.Location, Size.Empty));
+            }
+        }
+
+        private static int[] Offsets(int[] sizes, int start)
+        {
+            int[] o = new int[sizes.Length];
+            for (int i = 0; i < sizes.Length; i++)
+            {
+                o[i] = start;
+                start += sizes[i];
+            }
+            return o;
+        }
+
+        // The sizes of the bands; 'space' < 0 measures (shared bands take their content size).
+        private int[] BandSizes(Graphics g, GridBandList bands, bool columns, int space)
+        {
+            int n = bands.Count, used = 0, shared = 0;
+            int[] sizes = new int[n];
+            bool[] share = new bool[n];
+            bool uniform = columns && UniformColumnWidths && space >= 0;
+            for (int i = 0; i < n; i++)
+            {
+                Element band = bands[i];
+                if (!band.Visible)
+                    continue;
+                bool auto = columns ? band.AutoWidth : band.AutoHeight;
+                bool set = columns ? band.WidthSet : band.HeightSet;
+                if (uniform || (!auto && !set))
+                {
+                    share[i] = true;
+                    shared++;
+                    if (space >= 0)
+                        continue;
+                }
+                sizes[i] = auto || share[i] ? ContentSize(g, columns, i) : (columns ? band.Width : band.Height);
+                used += sizes[i];
+            }
+            if (space >= 0 && shared > 0)
+            {
+                int rest = Math.Max(0, space - used);
+                for (int i = 0, k = 0; i < n; i++)
+                    if (share[i])
+                    {
+                        sizes[i] = rest / shared + (k < rest % shared ? 1 : 0);
+                        k++;
+                    }
+            }
+            return sizes;
+        }
+
+        private int ContentSize(Graphics g, bool columns, int index)
+        {
+            int size = 0;
+            foreach (GridCell cell in _cells.Values)
+                if (cell.Element != null && cell.Element.Visible && (columns ? cell.Column == index && cell.ColSpan == 1 : cell.Row == index && cell.RowSpan == 1))
+                {
+                    cell.Element.Layout(g);
+                    size = Math.Max(size, columns ? cell.Element.Width : cell.Element.Height);
+                }
+            return size;
+        }
+
+        public override void RenderContent(Graphics g, Rectangle clipRect)
+        {
+            base.RenderContent(g, clipRect);
+            foreach (Element row in _rows)
+                if (row.Visible)
+                    row.RenderContent(g, clipRect);
+        }
+
+        public override Element HitTest(Point pt)
+        {
+            if (!Visible || !Bounds.Contains(pt))
+                return null;
+            for (int r = _rows.Count - 1; r >= 0; r--)
+            {
+                Element row = _rows[r];
+                if (row.Visible && row.HasChildren)
+                    for (int i = row.Children.Count - 1; i >= 0; i--)
+                    {
+                        Element e = row.Children[i].HitTest(pt);
+                        if (e != null)
+                            return e;
+                    }
+            }
+            return base.HitTest(pt);
+        }
+    }
+
+    /// <summary>
+    /// The rows or the columns of a <see cref="GridPanel"/>.
+    /// </summary>
+    public class GridBandList : ElementList
+    {
+        private readonly Func<Element> _create;
+
+        internal GridBandList(GridPanel owner, Func<Element> create) : base(owner)
+        {
+            _create = create;
+        }
+
+        /// <summary>Adds a band and returns its index.</summary>
+        public int Add()
+        {
+            Add(_create());
+            return Count - 1;
+        }
+
+        protected override void ClearItems()
+        {
+            ((GridPanel)Owner).ClearCells();
+            base.ClearItems();
+        }
+    }
+
+    /// <summary>
+    /// A row of a <see cref="GridPanel"/>: its height follows its content unless AutoHeight is off or Height is set.
+    /// Its children are the elements of its cells.
+    /// </summary>
+    public class GridRow : Element
+    {
+    }
+
+    /// <summary>
+    /// A column of a <see cref="GridPanel"/>: it shares the space left unless Width is set (-1: the content width).
+    /// </summary>
+    public class GridColumn : Element
+    {
+        /// <summary>Creates a column.</summary>
+        public GridColumn()
+        {
+            AutoWidth = false;
+        }
+    }
+
+    /// <summary>
+    /// A cell of a <see cref="GridPanel"/>: the element it shows and the rows and columns it spans.
+    /// </summary>
+    public class GridCell
+    {
+        private readonly GridPanel _grid;
+        private Element _element;
+        private int _rowSpan = 1, _colSpan = 1;
+
+        internal GridCell(GridPanel grid, int row, int col)
+        {
+            _grid = grid;
+            Row = row;
+            Column = col;
+        }
+
+        /// <summary>Gets the row index.</summary>
+        public int Row { get; }
+
+        /// <summary>Gets the column index.</summary>
+        public int Column { get; }
+
+        /// <summary>Gets or sets the element shown in the cell.</summary>
+        public Element Element
+        {
+            get => _element;
+            set
+            {
+                if (_element == value)
+                    return;
+                _element?.Parent?.Children.Remove(_element);
+                _element = value;
+                if (value != null)
+                    _grid.Rows[Row].Children.Add(value);
+                _grid.SetDirty(true, true);
+            }
+        }
+
+        /// <summary>Gets or sets the number of rows the cell spans.</summary>
+        public int RowSpan
+        {
+            get => _rowSpan;
+            set { _rowSpan = Math.Max(1, value); _grid.SetDirty(true, true); }
+        }
+
+        /// <summary>Gets or sets the number of columns the cell spans.</summary>
+        public int ColSpan
+        {
+            get => _colSpan;
+            set { _colSpan = Math.Max(1, value); _grid.SetDirty(true, true); }
+        }
+    }
+}
