@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Reflection;
+using System.Windows.Automation;
+using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Win.Input;
 using GrapeCity.Common;
@@ -58,9 +60,13 @@ namespace C1.Win.Tests
                 Raise(button, "OnKeyDown", new KeyEventArgs(Keys.Space));
                 Raise(button, "OnKeyUp", new KeyEventArgs(Keys.Space));
                 Assert.Equal(2, clicks);
+                var uia = button.UiaElement;
+                Assert.Equal("OK", uia.GetPropertyValue(AutomationElementIdentifiers.NameProperty.Id));
+                ((IInvokeProvider)uia).Invoke();
+                Assert.Equal(3, clicks);
                 button.Enabled = false;
                 button.PerformClick();
-                Assert.Equal(2, clicks);
+                Assert.Equal(3, clicks);
             }
         }
 
