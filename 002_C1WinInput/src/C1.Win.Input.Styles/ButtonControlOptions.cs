@@ -106,8 +106,10 @@ namespace C1.Win.Input.Styles
     }
 }
 
-namespace C1.Win.Input.Styles
+namespace C1.Win.Input
 {
+    using C1.Win.Input.Styles;
+
     /// <summary>
     /// The theme provider of a <see cref="C1Label"/>.
     /// </summary>

@@ -121,5 +121,25 @@ namespace C1.Win.Tests
                 Assert.True(CountPixels(b, p => p.R < 80 && p.G < 80 && p.B < 80) > 5);
             }
         }
+
+        [Fact]
+        public void LabelShowsItsFormattedValue()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var label = new C1Label { Size = new Size(120, 24), FormatType = FormatType.FixedPoint, DataType = typeof(decimal) };
+                label.CultureInfo = System.Globalization.CultureInfo.InvariantCulture;
+                form.Controls.Add(label);
+                form.Show();
+
+                label.Value = 1234.5m;
+                Assert.Equal("1234.50", label.Text);
+                label.NullText = "(none)";
+                label.Value = null;
+                Assert.Equal("(none)", label.Text);
+                Assert.True(CountPixels(label, p => p.R < 80 && p.G < 80 && p.B < 80) > 10);
+            }
+        }
     }
 }
