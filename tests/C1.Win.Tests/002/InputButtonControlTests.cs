@@ -67,6 +67,17 @@ namespace C1.Win.Tests
                 button.Enabled = false;
                 button.PerformClick();
                 Assert.Equal(3, clicks);
+
+                button.Styles.Disabled.BackColor = Color.Red;
+                Assert.True(CountPixels(button, p => p.R > 200 && p.G < 50 && p.B < 50) > 100);
+                button.Enabled = true;
+                button.ButtonType = ButtonType.Accent;
+                Assert.True(CountPixels(button, p => p.R == 0 && p.G == 120 && p.B == 215) > 100);
+                Assert.False(button.Styles.IsDefault);
+
+                button.AutoSize = true;
+                button.Text = "A much longer caption than fits";
+                Assert.True(button.Width > 120, button.Size.ToString());
             }
         }
 
