@@ -123,6 +123,15 @@ namespace C1.Framework
             }
         }
 
+        /// <summary>Sets or clears flags; with <paramref name="notify"/> false, without raising <see cref="OnStateChanged"/> or repainting.</summary>
+        public void SetFlags(ElementFlags flags, bool value, bool notify)
+        {
+            if (notify)
+                SetFlags(flags, value);
+            else
+                _flags = value ? _flags | flags : _flags & ~flags;
+        }
+
         /// <summary>Called when the hot, pressed, enabled or visible state changes.</summary>
         protected virtual void OnStateChanged(ElementFlags flags) { }
 
@@ -490,6 +499,14 @@ namespace C1.Framework
                         if (s.BorderBrush.DisposeBrushAfterUse)
                             b.Dispose();
                     }
+                if (s is DynamicStyle d)
+                {
+                    Thickness b = s.Border;
+                    FillSide(g, d.BorderLeft, new Rectangle(r.X, r.Y, b.Left, r.Height));
+                    FillSide(g, d.BorderTop, new Rectangle(r.X, r.Y, r.Width, b.Top));
+                    FillSide(g, d.BorderRight, new Rectangle(r.Right - b.Right, r.Y, b.Right, r.Height));
+                    FillSide(g, d.BorderBottom, new Rectangle(r.X, r.Bottom - b.Bottom, r.Width, b.Bottom));
+                }
                 g.SmoothingMode = mode;
             }
             RenderContent(g, clipRect);
@@ -502,6 +519,16 @@ namespace C1.Framework
                 foreach (Element c in _children)
                     if (c.Visible && c._bounds.IntersectsWith(clipRect))
                         c.Render(g, clipRect);
+        }
+
+        private static void FillSide(Graphics g, IBrushProvider brush, Rectangle side)
+        {
+            if (brush == null || side.Width <= 0 || side.Height <= 0)
+                return;
+            Brush b = brush.GetBrush(side);
+            g.FillRectangle(b, side);
+            if (brush.DisposeBrushAfterUse)
+                b.Dispose();
         }
 
         private static GraphicsPath CreatePath(Style s, Rectangle r)

@@ -126,6 +126,18 @@ namespace C1.Framework
             return new Rectangle(r.X - l, r.Y - t, r.Width + l + m.Right + b.Right + p.Right, r.Height + t + m.Bottom + b.Bottom + p.Bottom);
         }
 
+        /// <summary>Returns a content size grown by the margins, border and padding.</summary>
+        public Size Inflate(Size size) => Inflate(new Rectangle(Point.Empty, size)).Size;
+
+        /// <summary>Returns a content size grown by the margins, border and padding.</summary>
+        public Size Inflate(int width, int height) => Inflate(new Size(width, height));
+
+        /// <summary>Returns a content width grown by the horizontal margins, border and padding.</summary>
+        public int InflateWidth(int width) => Inflate(width, 0).Width;
+
+        /// <summary>Returns a content height grown by the vertical margins, border and padding.</summary>
+        public int InflateHeight(int height) => Inflate(0, height).Height;
+
         /// <summary>Returns the rectangle shrunk by the margins, border and padding.</summary>
         public Rectangle Deflate(Rectangle r)
         {
@@ -205,5 +217,14 @@ namespace C1.Framework
         {
             Owner = owner;
         }
+
+        /// <summary>Gets or sets the brush of the left side of the border (instead of <see cref="Style.BorderBrush"/>).</summary>
+        public IBrushProvider BorderLeft { get; set; }
+        /// <summary>Gets or sets the brush of the top side of the border.</summary>
+        public IBrushProvider BorderTop { get; set; }
+        /// <summary>Gets or sets the brush of the right side of the border.</summary>
+        public IBrushProvider BorderRight { get; set; }
+        /// <summary>Gets or sets the brush of the bottom side of the border.</summary>
+        public IBrushProvider BorderBottom { get; set; }
     }
 }
