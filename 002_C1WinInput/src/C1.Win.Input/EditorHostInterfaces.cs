@@ -28,6 +28,11 @@ namespace C1.Win.Input
 		/// </summary>
 		Formating.MaskInfo MaskInfo { get; }
 
+		/// <summary>
+		/// Whether the value is an empty mask (the mask shows only its prompts and literals).
+		/// </summary>
+		bool IsEmptyMask();
+
 		ErrorProvider GetErrorProvider();
 
 		Control GetControl();

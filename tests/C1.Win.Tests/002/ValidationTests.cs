@@ -24,6 +24,7 @@ namespace C1.Win.Tests.Input
             string ITypedValueEditor.GetErrorMessage() => "";
             void ITypedValueEditor.Update() { }
             MaskInfo ILabelHost.MaskInfo => null;
+            bool ILabelHost.IsEmptyMask() => false;
             ErrorProvider ILabelHost.GetErrorProvider() => null;
             Control ILabelHost.GetControl() => this;
             void ILabelHost.Update() { }
