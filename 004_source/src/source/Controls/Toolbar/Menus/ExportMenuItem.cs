@@ -44,7 +44,7 @@ namespace C1.Win.Chart.Toolbar
 
 			DropDownItems.Add("JPG..", GetImage("ExportJPG"), (e, a) =>
 			{
-				ChartHelpers.SaveChartImage(Chart, ImageFormat.Jpeg);
+				ChartHelpers.SaveChartImage(Chart, ImageFormat.Jpg);
 			});
 
 			DropDownItems.Add("SVG..", GetImage("ExportSVG"), (e, a) =>
