@@ -109,8 +109,8 @@ namespace C1.Win.Chart
 		/// </summary>
 		internal static void SaveImage(this FlexChart chart)
 		{
-			using (var bmp = GetBitmap(chart))
-				Clipboard.SetImage(bmp);
+			// not disposed: Mono's clipboard reads the image when another program asks for it
+			Clipboard.SetImage(GetBitmap(chart));
 		}
 
 		/// <summary>

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Chart;
+using C1.Win.Chart;
+using C1.Win.Chart.Toolbar;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    public class ToolbarMenuTests
+    {
+        class Item
+        {
+            public DateTime Date { get; set; }
+            public double A { get; set; }
+            public double B { get; set; }
+        }
+
+        // A chart with a ToolStrip whose "Chart" menu holds the item; the item finds the chart through its owners.
+        static FlexChart Chart(ToolStripMenuItem item)
+        {
+            var data = Enumerable.Range(0, 400).Select(i => new Item { Date = new DateTime(2020, 1, 1).AddDays(i), A = i, B = 2 * i }).ToList();
+            var chart = new FlexChart { Size = new Size(400, 300), DataSource = data, BindingX = "Date" };
+            chart.Series.Add(new Series { Name = "A", Binding = "A" });
+            var top = new ToolStripMenuItem("Chart");
+            top.DropDownItems.Add(item);
+            var strip = new ToolStrip();
+            strip.Items.Add(top);
+            chart.Controls.Add(strip);
+            top.ShowDropDown();
+            item.ShowDropDown();
+            return chart;
+        }
+
+        static ToolStripItem Find(ToolStripDropDownItem menu, string text)
+        {
+            return menu.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == text);
+        }
+
+        [Fact]
+        public void ChartTypeMenuSetsTheChartTypeAndStacking()
+        {
+            var menu = new ChartTypeMenuItem();
+            var chart = Chart(menu);
+            Find(menu, "Bar").PerformClick();
+            Find(menu, "Stacked100pc").PerformClick();
+            Assert.Equal(ChartType.Bar, chart.ChartType);
+            Assert.Equal(Stacking.Stacked100pc, chart.Stacking);
+        }
+
+        [Fact]
+        public void StackingMenuStacksTheSeries()
+        {
+            var menu = new StackingMenuItem();
+            var chart = Chart(menu);
+            Find(menu, "Stacked").PerformClick();
+            Assert.Equal(Stacking.Stacked, chart.Stacking);
+        }
+
+        [Fact]
+        public void PaletteMenuSetsThePaletteAndShowsItsColours()
+        {
+            var menu = new PaletteMenuItem();
+            var chart = Chart(menu);
+            var dark = Find(menu, "Dark");
+            dark.PerformClick();
+            Assert.Equal(Palette.Dark, chart.Palette);
+            Assert.Equal((int)((IPalette)chart).GetColor(0), ((Bitmap)dark.Image).GetPixel(4, 8).ToArgb());
+        }
+
+        [Fact]
+        public void LegendMenuMovesTheLegend()
+        {
+            var menu = new LegendMenuItem();
+            var chart = Chart(menu);
+            Find(menu, "Top").PerformClick();
+            Assert.Equal(Position.Top, chart.Legend.Position);
+        }
+
+        [Fact]
+        public void DataLabelMenuShowsTheValues()
+        {
+            var menu = new DataLabelMenuItem();
+            var chart = Chart(menu);
+            Find(menu, "Top").PerformClick();
+            Assert.Equal(LabelPosition.Top, chart.DataLabel.Position);
+            Assert.Equal("{value}", chart.DataLabel.Content);
+        }
+
+        [Fact]
+        public void AxisMenuSetsPositionGridReverseTicksAndTitle()
+        {
+            var menu = new AxisMenuItem(AxisType.Y);
+            var chart = Chart(menu);
+            Find(menu, "Right").PerformClick();
+            Find(menu, "Minor Grid").PerformClick();
+            Find(menu, "Reversed").PerformClick();
+            Find((ToolStripMenuItem)Find(menu, "Major Ticks"), "Cross").PerformClick();
+            menu.DropDownItems.OfType<ToolStripTextBox>().First().Text = "Sales";
+            var y = chart.AxisY;
+            Assert.Equal(new object[] { Position.Right, true, true, TickMark.Cross, "Sales" },
+                new object[] { y.Position, y.MinorGrid, y.Reversed, y.MajorTickMarks, y.Title });
+        }
+
+        [Fact]
+        public void AxisMenuShowsTheActualRangeBeforeItIsSet()
+        {
+            var menu = new AxisMenuItem(AxisType.Y);
+            var chart = Chart(menu);
+            chart.DrawToBitmap(new Bitmap(400, 300), new Rectangle(0, 0, 400, 300));
+            menu.HideDropDown();
+            menu.ShowDropDown();
+            var boxes = menu.DropDownItems.OfType<ToolStripTextBox>().ToList();
+            Assert.Equal(chart.AxisY.ActualMax.ToString("G6"), boxes[2].Text);
+        }
+
+        [Fact]
+        public void SeriesMenuAddsAFreeFieldAndRemovesASeries()
+        {
+            var menu = new SeriesMenuItem();
+            var chart = Chart(menu);
+            Find((ToolStripMenuItem)Find(menu, "Add"), "B").PerformClick();
+            Assert.Equal(new[] { "A", "B" }, chart.Series.Select(s => s.Binding));
+            Assert.DoesNotContain(menu.DropDownItems.Cast<ToolStripItem>(), i => i.Text == "Add");
+            Find((ToolStripMenuItem)Find(menu, "A"), "Remove").PerformClick();
+            Assert.Equal(new[] { "B" }, chart.Series.Select(s => s.Binding));
+        }
+
+        [Fact]
+        public void CopyPutsTheChartOnTheClipboard()
+        {
+            var menu = new ExportMenuItem();
+            Chart(menu);
+            Clipboard.SetText("text");
+            Find(menu, "Copy").PerformClick();
+            Assert.True(Clipboard.ContainsImage()); // Mono's clipboard does not give the image back in-process
+        }
+
+        [Fact]
+        public void RangePanelPresetShowsTheLastMonth()
+        {
+            var chart = Chart(new ToolStripMenuItem());
+            var panel = new C1.Win.Chart.Ribbon.ChartRangePanel { Chart = chart };
+            panel.Controls.OfType<Button>().First(b => b.Text == "1M").PerformClick();
+            var last = new DateTime(2020, 1, 1).AddDays(399);
+            Assert.Equal(new[] { last.AddMonths(-1).ToOADate(), last.ToOADate() }, new[] { chart.AxisX.Min, chart.AxisX.Max });
+        }
+    }
+}
