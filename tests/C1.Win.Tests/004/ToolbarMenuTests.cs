@@ -10,8 +10,10 @@ using Xunit;
 
 namespace C1.Win.Tests
 {
-    public class ToolbarMenuTests
+    public class ToolbarMenuTests : IDisposable
     {
+        FlexChart chart;
+
         class Item
         {
             public DateTime Date { get; set; }
@@ -20,10 +22,10 @@ namespace C1.Win.Tests
         }
 
         // A chart with a ToolStrip whose "Chart" menu holds the item; the item finds the chart through its owners.
-        static FlexChart Chart(ToolStripMenuItem item)
+        FlexChart Chart(ToolStripMenuItem item)
         {
             var data = Enumerable.Range(0, 400).Select(i => new Item { Date = new DateTime(2020, 1, 1).AddDays(i), A = i, B = 2 * i }).ToList();
-            var chart = new FlexChart { Size = new Size(400, 300), DataSource = data, BindingX = "Date" };
+            chart = new FlexChart { Size = new Size(400, 300), DataSource = data, BindingX = "Date" };
             chart.Series.Add(new Series { Name = "A", Binding = "A" });
             var top = new ToolStripMenuItem("Chart");
             top.DropDownItems.Add(item);
@@ -33,6 +35,12 @@ namespace C1.Win.Tests
             top.ShowDropDown();
             item.ShowDropDown();
             return chart;
+        }
+
+        // disposed here, not by Mono's finalizers, which fail on the tool strip text boxes at exit
+        public void Dispose()
+        {
+            chart?.Dispose();
         }
 
         static ToolStripItem Find(ToolStripDropDownItem menu, string text)
