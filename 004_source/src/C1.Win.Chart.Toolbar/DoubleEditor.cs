@@ -5,11 +5,12 @@ using System.Windows.Forms;
 namespace C1.Win.Chart.Toolbar
 {
 	/// <summary>
-	/// A tool strip text box that edits a double; Enter or leaving the box applies it, an empty box applies NaN.
+	/// A tool strip text box that edits a double; Enter or leaving the box applies an edited value, an empty box NaN.
 	/// </summary>
 	internal class DoubleEditor : ToolStripTextBox
 	{
 		Action<double> _changed;
+		string _shown = "";
 
 		public DoubleEditor(Action<double> changed)
 		{
@@ -27,12 +28,15 @@ namespace C1.Win.Chart.Toolbar
 		/// </summary>
 		public void SetValue(double value)
 		{
-			Text = value.ToString("G6", CultureInfo.CurrentCulture);
+			Text = _shown = value.ToString("G6", CultureInfo.CurrentCulture);
 		}
 
 		void Apply()
 		{
 			double val;
+			if (Text == _shown)
+				return;
+			_shown = Text;
 			if (string.IsNullOrWhiteSpace(Text))
 				_changed(double.NaN);
 			else if (double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out val))

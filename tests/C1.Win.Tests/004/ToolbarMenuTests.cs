@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Chart;
 using C1.Win.Chart;
@@ -40,7 +41,17 @@ namespace C1.Win.Tests
         // disposed here, not by Mono's finalizers, which fail on the tool strip text boxes at exit
         public void Dispose()
         {
+            foreach (var c in chart?.Controls.OfType<ToolStrip>() ?? Enumerable.Empty<ToolStrip>())
+                foreach (var i in c.Items.Cast<ToolStripItem>().ToList())
+                    Free(i);
             chart?.Dispose();
+        }
+
+        static void Free(ToolStripItem item)
+        {
+            foreach (var i in (item as ToolStripDropDownItem)?.DropDownItems.Cast<ToolStripItem>().ToList() ?? new List<ToolStripItem>())
+                Free(i);
+            item.Dispose();
         }
 
         static ToolStripItem Find(ToolStripDropDownItem menu, string text)
@@ -114,7 +125,7 @@ namespace C1.Win.Tests
         }
 
         [Fact]
-        public void AxisMenuShowsTheActualRangeBeforeItIsSet()
+        public void AxisMenuShowsTheActualRangeAndSetsTheTypedMinimum()
         {
             var menu = new AxisMenuItem(AxisType.Y);
             var chart = Chart(menu);
@@ -123,6 +134,10 @@ namespace C1.Win.Tests
             menu.ShowDropDown();
             var boxes = menu.DropDownItems.OfType<ToolStripTextBox>().ToList();
             Assert.Equal(chart.AxisY.ActualMax.ToString("G6"), boxes[2].Text);
+            boxes[1].Text = "5";
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(boxes[1].TextBox, new object[] { new KeyEventArgs(Keys.Enter) });
+            Assert.Equal(5, chart.AxisY.Min);
+            Assert.True(double.IsNaN(chart.AxisY.Max));
         }
 
         [Fact]
