@@ -162,6 +162,33 @@ namespace C1.Win.Tests
             Assert.True(Clipboard.ContainsImage()); // Mono's clipboard does not give the image back in-process
         }
 
+        static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+        }
+
+        [Fact]
+        public void ExportSavesAPngOfTheChart()
+        {
+            var menu = new ExportMenuItem();
+            Chart(menu);
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".png");
+            var t = new Timer { Interval = 300 };
+            t.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
+                if (f == null) return;
+                t.Stop();
+                All(f).OfType<ComboBox>().First(c => c.Text == "chart.png").Text = path; // Mono's own file dialog
+                All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+            };
+            t.Start();
+            Find(menu, "PNG..").PerformClick();
+            using (var img = Image.FromFile(path))
+                Assert.Equal(new Size(400, 300), img.Size);
+            System.IO.File.Delete(path);
+        }
+
         [Fact]
         public void RangePanelPresetShowsTheLastMonth()
         {
