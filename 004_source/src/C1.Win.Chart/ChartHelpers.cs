@@ -101,39 +101,6 @@ namespace C1.Win.Chart
 			}
 		}
 
-		// FlexChart has no SaveImage yet (branch extras adds it): these two stand in with the chart's
-		// bitmap until then; the chart's own methods take precedence over them once they exist.
-
-		/// <summary>
-		/// Copies the chart image to the clipboard.
-		/// </summary>
-		internal static void SaveImage(this FlexChart chart)
-		{
-			// not disposed: Mono's clipboard reads the image when another program asks for it
-			Clipboard.SetImage(GetBitmap(chart));
-		}
-
-		/// <summary>
-		/// Writes the chart image to the stream; SVG holds the PNG image.
-		/// </summary>
-		internal static void SaveImage(this FlexChart chart, Stream stream, ImageFormat format, int width, int height)
-		{
-			using (var bmp = new Bitmap(GetBitmap(chart), width, height))
-			{
-				if (format != ImageFormat.Svg)
-				{
-					bmp.Save(stream, format == ImageFormat.Png ? System.Drawing.Imaging.ImageFormat.Png : System.Drawing.Imaging.ImageFormat.Jpeg);
-					return;
-				}
-				var ms = new MemoryStream();
-				bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-				var w = new StreamWriter(stream);
-				w.Write("<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"{0}\" height=\"{1}\"><image width=\"{0}\" height=\"{1}\" href=\"data:image/png;base64,{2}\"/></svg>",
-					width, height, Convert.ToBase64String(ms.ToArray()));
-				w.Flush();
-			}
-		}
-
 		/// <summary>
 		/// Gets the range of the data, X along Left/Right and Y along Top/Bottom; NaN when there is none.
 		/// </summary>
