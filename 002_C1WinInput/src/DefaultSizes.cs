@@ -13,6 +13,8 @@ internal static class DefaultSizes
     public static readonly Size RadioButton = new Size(104, 24);
     /// <summary>The default size of a label.</summary>
     public static readonly Size Label = new Size(100, 23);
+    /// <summary>The default size of a range slider.</summary>
+    public static readonly Size RangeSlider = new Size(200, 24);
     /// <summary>The size of a radio button glyph.</summary>
     public static readonly Size IconSize = new Size(14, 14);
     /// <summary>The size of a check box glyph.</summary>

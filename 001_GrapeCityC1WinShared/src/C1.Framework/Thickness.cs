@@ -42,6 +42,14 @@ namespace C1.Framework
         [Browsable(false)]
         public bool IsEmpty => Left == 0 && Top == 0 && Right == 0 && Bottom == 0;
 
+        /// <summary>Gets the width of the left and right sides together.</summary>
+        [Browsable(false)]
+        public int Width => Left + Right;
+
+        /// <summary>Gets the height of the top and bottom sides together.</summary>
+        [Browsable(false)]
+        public int Height => Top + Bottom;
+
         /// <summary>Returns this thickness grown by <paramref name="value"/> on every side that is not zero.</summary>
         public Thickness Inflate(int value)
         {

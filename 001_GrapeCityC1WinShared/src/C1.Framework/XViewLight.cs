@@ -43,7 +43,7 @@ namespace C1.Framework
 
         /// <summary>Gets the element that has the mouse captured (pressed on it), or null.</summary>
         [Browsable(false)]
-        public Element CapturedElement { get; private set; }
+        public Element CapturedElement { get; protected set; }
 
         /// <summary>Gets the element that has the focus, or null.</summary>
         [Browsable(false)]

@@ -10,7 +10,6 @@ using C1.Util.Licensing;
 using C1.Win.Input.Base;
 using C1.Win.Themes;
 using C1.Win.Input.Styles;
-using C1.Win.Input.Resources;
 using C1.Win.Input.Localization;
 using C1.Framework;
 using C1.Win.Input.UIAutomation;
@@ -132,7 +131,7 @@ namespace C1.Win.Input
         /// </summary>
         public C1RangeSlider() : base(new RangeSliderOptions())
         {            
-            Util.Licensing.ProviderInfo.Validate(typeof(C1RangeSlider), this);
+            C1.Util.Licensing.ProviderInfo.Validate(typeof(C1RangeSlider), this);
 
             SetStyle(ControlStyles.StandardClick | ControlStyles.CacheText | ControlStyles.OptimizedDoubleBuffer |
                      ControlStyles.ResizeRedraw, true);
