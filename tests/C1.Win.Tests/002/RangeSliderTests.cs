@@ -140,5 +140,23 @@ namespace C1.Win.Tests
                 Assert.Equal(95, slider.UpperValue);
             }
         }
+
+        [Fact]
+        public void AccessibilityShowsTheThumbsAndSetsTheirValues()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var slider = Show(form, new Size(220, 24), 20, 60);
+                AccessibleObject acc = slider.AccessibilityObject;
+                Assert.Equal(AccessibleRole.Slider, acc.Role);
+                Assert.Equal(2, acc.GetChildCount());
+                Assert.Equal("UpperThumb", acc.GetChild(1).Name);
+                acc.GetChild(1).Value = "80";
+                acc.GetChild(0).Value = "90";
+                Assert.Equal(80, slider.UpperValue);
+                Assert.Equal(80, slider.LowerValue);
+            }
+        }
     }
 }
