@@ -263,7 +263,7 @@ internal class RangeSlider : InputPanel, RangeSliderModel
 
     #region input
 
-    /// <summary>Gets or sets the thumb the keys move.</summary>
+    /// <summary>Gets the thumb the keys move: the one last pressed or tabbed to.</summary>
     public IThumbHost ActiveThumb { get; private set; }
 
     /// <summary>Sets the active thumb (a pressed thumb sets itself).</summary>
