@@ -10,11 +10,13 @@ namespace InputExample
     {
         private readonly C1RangeSlider _rangeSlider;
         private readonly Label _rangeLabel;
+        private readonly C1Label _clicksLabel;
+        private int _clicks;
 
         public MainForm()
         {
             Text = "C1.Win.Input example";
-            ClientSize = new Size(360, 120);
+            ClientSize = new Size(360, 200);
 
             _rangeSlider = new C1RangeSlider
             {
@@ -31,6 +33,14 @@ namespace InputExample
             Controls.Add(_rangeSlider);
             Controls.Add(_rangeLabel);
             ShowRange();
+
+            var button = new C1Button { Text = "Click me", Location = new Point(12, 72), Size = new Size(100, 28) };
+            _clicksLabel = new C1Label { Location = new Point(124, 78), Size = new Size(224, 20), Value = "No clicks yet" };
+            button.Click += (s, e) => _clicksLabel.Value = string.Format("Clicked {0} time(s)", ++_clicks);
+            var checkBox = new C1CheckBox { Text = "Check box", Location = new Point(12, 112), Size = new Size(120, 24) };
+            var radio1 = new C1RadioButton { Text = "Option 1", Location = new Point(12, 144), Size = new Size(100, 24), Checked = true };
+            var radio2 = new C1RadioButton { Text = "Option 2", Location = new Point(124, 144), Size = new Size(100, 24) };
+            Controls.AddRange(new Control[] { button, _clicksLabel, checkBox, radio1, radio2 });
         }
 
         private void ShowRange()

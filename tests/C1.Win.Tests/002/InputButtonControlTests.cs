@@ -150,6 +150,10 @@ namespace C1.Win.Tests
                 label.Value = null;
                 Assert.Equal("(none)", label.Text);
                 Assert.True(CountPixels(label, p => p.R < 80 && p.G < 80 && p.B < 80) > 10);
+
+                var plain = new C1Label(); // a text label by default
+                plain.Value = "Hello";
+                Assert.Equal("Hello", plain.Text);
             }
         }
     }

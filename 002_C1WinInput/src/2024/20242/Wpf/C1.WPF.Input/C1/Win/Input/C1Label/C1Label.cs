@@ -21,7 +21,7 @@ namespace C1.Win.Input
 
 		private object _dataSource;
 		private string _dataMember;
-		private Type _dataType;
+		private Type _dataType = typeof(string);
 		private object _value;
 
 		private CultureInfo _cultureInfo;
