@@ -176,10 +176,11 @@ namespace C1.Win.Tests
             var t = new Timer { Interval = 300 };
             t.Tick += (s, e) =>
             {
-                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
-                if (f == null) return;
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && x.Visible);
+                var name = f == null ? null : All(f).OfType<ComboBox>().FirstOrDefault(c => c.Text == "chart.png"); // Mono's own file dialog
+                if (name == null) return; // not shown and filled in yet
                 t.Stop();
-                All(f).OfType<ComboBox>().First(c => c.Text == "chart.png").Text = path; // Mono's own file dialog
+                name.Text = path;
                 All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
             };
             t.Start();
