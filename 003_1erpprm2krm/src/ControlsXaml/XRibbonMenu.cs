@@ -344,7 +344,7 @@ namespace C1.Win.Ribbon
                 BindLargeGlyphStyle();
             }
             else if (TextImageRelation != TextImageRelation.Overlay && HasImage
-                && (!hasSmallImage || ((allowedSizing & GroupSizing.SmallToCG) == 0) || (ForceImageSizeType != SupportedGroupSizing.Default)))
+                && (!hasSmallImage || ((allowedSizing & GroupSizing.SmallToCG) == 0) || (ForceImageSizeType != SupportedGroupSizing.Any)))
             {
                 WrapText = false;
                 SetFlags(ElementFlags.Splittable, true, false);
@@ -399,7 +399,7 @@ namespace C1.Win.Ribbon
                 this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
                 _RibbonContainer.Style = styleSet[XElementStyles.SmallButton];
                 _RibbonContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
-                if (!((allowedSizing & GroupSizing.SmallToCG) != 0 && HasImage && (ForceImageSizeType == SupportedGroupSizing.Default)))
+                if (!((allowedSizing & GroupSizing.SmallToCG) != 0 && HasImage && (ForceImageSizeType == SupportedGroupSizing.Any)))
                 {
                     _textElement.Style = styleSet[XCommonStyles.NormalText];
                     _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);

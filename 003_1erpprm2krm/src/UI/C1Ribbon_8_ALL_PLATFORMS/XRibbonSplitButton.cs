@@ -481,7 +481,7 @@ namespace C1.Win.Ribbon
 				_text2Element.Visible = false;
 			}
 			else if (TextImageRelation != TextImageRelation.Overlay && HasCustomImage
-				&& (!bSmallFound || (groupSizing & GroupSizing.SmallToCG) == 0 || _supportedGroupSizing != SupportedGroupSizing.Automatic))
+				&& (!bSmallFound || (groupSizing & GroupSizing.SmallToCG) == 0 || _supportedGroupSizing != SupportedGroupSizing.Any))
 			{
 				IsVerticalText = false;
 
@@ -551,7 +551,7 @@ namespace C1.Win.Ribbon
 				_buttonElement.Style = xStyleSet[XElementStyles.SmallSplitButton];
 				_dropDownElement.Style = xStyleSet[XElementStyles.SmallSplitDropDown];
 
-				if ((groupSizing & GroupSizing.SmallToCG) != 0 && HasCustomImage && _supportedGroupSizing == SupportedGroupSizing.Automatic)
+				if ((groupSizing & GroupSizing.SmallToCG) != 0 && HasCustomImage && _supportedGroupSizing == SupportedGroupSizing.Any)
 				{
 					_textElement.Visible = false;
 					if (ToolTip.Length == 0)

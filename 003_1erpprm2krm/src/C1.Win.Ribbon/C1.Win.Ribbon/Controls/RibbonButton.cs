@@ -605,7 +605,7 @@ namespace C1.Win.Ribbon
                 _button.Orientation = global::System.Windows.Forms.Orientation.Horizontal;
                 if ((sizing & global::C1.Win.Ribbon.GroupSizing.SmallToCG) == 0 ||
                     this.HasCustomIcon == false ||
-                    this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Normal)
+                    this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Any)
                 {
                     _textElement.Style = newStyles[XCommonStyles.NormalText];
                     _textElement.Height = _textElement.Style.InflateHeight(newStyles.TextRowHeight);
@@ -629,7 +629,7 @@ namespace C1.Win.Ribbon
                 this.HasCustomIcon &&
                 (hasSmallImage == false ||
                  (sizing & GroupSizing.SmallToCG) == 0 ||
-                 this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Normal))
+                 this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Any))
             {
                 this.IsVertical = false;
                 // ImageExtent changes but the layout is not dirty, call SetDirty here.
@@ -687,7 +687,7 @@ namespace C1.Win.Ribbon
                 _button.Orientation = global::System.Windows.Forms.Orientation.Horizontal;
                 if ((sizing & global::C1.Win.Ribbon.GroupSizing.SmallToCG) == 0 ||
                     this.HasCustomIcon == false ||
-                    this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Normal)
+                    this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Any)
                 {
                     _textElement.Style = newStyles[XCommonStyles.NormalText];
                     _textElement.Height = _textElement.Style.InflateHeight(newStyles.TextRowHeight);
