@@ -83,6 +83,15 @@ namespace C1.Framework
             Children.Add(child);
         }
 
+        /// <summary>Gets this element or its nearest ancestor that is of the given type (a class or an interface), or null.</summary>
+        public Element GetParentOfType(Type type)
+        {
+            for (Element e = this; e != null; e = e.Parent)
+                if (type.IsInstanceOfType(e))
+                    return e;
+            return null;
+        }
+
         /// <summary>Gets the nearest ancestor of the given type.</summary>
         public T GetParent<T>() where T : Element
         {
@@ -579,6 +588,7 @@ namespace C1.Framework
         public virtual void OnMouseDown(MouseEventArgs e) { }
         public virtual void OnMouseUp(MouseEventArgs e) { }
         public virtual void OnMouseMove(MouseEventArgs e) { }
+        public virtual void OnDoubleClick(EventArgs e) { }
         public virtual void OnMouseEnter(EventArgs e) { }
         public virtual void OnMouseLeave(EventArgs e) { }
         /// <summary>Handles the mouse wheel; returns true when the element used it.</summary>
