@@ -502,6 +502,16 @@ namespace C1.Win.Ribbon
 		internal IconSet Icons => this.icons;
 
 		/// <summary>
+		/// Whether the image is flipped in RightToLeft mode.
+		/// </summary>
+		internal bool FlipImageRtl { get; set; }
+
+		/// <summary>
+		/// Whether the image may be scaled at high DPI.
+		/// </summary>
+		internal bool AllowImageScaling { get; set; } = true;
+
+		/// <summary>
 		/// Iterates through all XRibbonElement object and checks state (again).
 		/// </summary>
 		private void OnIconsChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -193,7 +193,7 @@ namespace C1.Win.Ribbon
 					global::C1.Framework.Style style = this.RenderStyle;
 					Rectangle rectangle = Rectangle.Empty;
 					rectangle.Size = base.Measure(style, graphics, SampleText, -1);
-					rectangle.Width = this.owner.RibbonItem.e(this.maxWidth);
+					rectangle.Width = ((ISupportDpi)this.owner.RibbonItem).LogicalToDeviceUnits(this.maxWidth);
 					rectangle = style.Inflate(rectangle);
 					base.SetSize(rectangle.Size);
 				}

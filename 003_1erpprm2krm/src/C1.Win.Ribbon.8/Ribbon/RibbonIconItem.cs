@@ -173,13 +173,13 @@ namespace C1.Win.Ribbon
         {
             get
             {
-                return SharedItem.TextImageRelation;
+                return SharedItem.ImageRelation;
             }
             set
             {
                 if (base.XRibbonElement.SupportsImageProperty() && base.XRibbonElement.CanChangeProperties())
                 {
-                    SharedItem.TextImageRelation = value;
+                    SharedItem.ImageRelation = value;
                 }
             }
         }
@@ -192,7 +192,7 @@ namespace C1.Win.Ribbon
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [RefreshProperties(RefreshProperties.Repaint)]
         [Editor("C1.Win.Ribbon.Design.IconSetEditor", typeof(UITypeEditor))]
-        public IconSet IconSet => SharedItem.IconSet;
+        public IconSet IconSet => SharedItem.Icons;
 
         /// <summary>
         /// Gets or sets the large image.

@@ -340,7 +340,7 @@ namespace C1.Win.Ribbon
 						if (!HasCustomIcon)// want to see a check-mark "V" rather than an image
 						{
 							ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.MenuCheckMark, cs[StyleColor.MenuCheckMark], gray: false);
-							if (!(RibbonItem is RibbonToggleButton btn) || (btn.GetToggleGroup() == null && btn.SharedButton.d.Length == 0))
+							if (!(RibbonItem is RibbonToggleButton btn) || (btn.GetToggleGroup() == null && btn.SharedButton.groupName.Length == 0))
 							{
 								someCheckBoxIsEnabled = false;
 							}
@@ -907,9 +907,9 @@ namespace C1.Win.Ribbon
 				thisItem = catchItem.SharedItem as RibbonRadioButtonItem;
 			}
 
-			if (thisItem != null && thisItem.f != null)
+			if (thisItem != null && thisItem.PressedIconSet.Count > 0)
 			{
-				_iconElement.a(IconVisualState.Pressed, thisItem.f);
+				_iconElement.SetIconSet(IconVisualState.Pressed, thisItem.PressedIconSet);
 			}
 
 			base.UpdateImages(rs, palette);

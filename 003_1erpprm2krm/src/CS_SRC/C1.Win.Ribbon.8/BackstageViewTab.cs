@@ -71,7 +71,7 @@ namespace C1.Win.Ribbon
 
 		#region Ribbon element
 
-		internal override void CreateRibbonElement()
+		internal override void CreateXRibbonElement()
 		{
 			this.XRibbonElement = new BackstageTabItem(this);
 		}
@@ -102,7 +102,7 @@ namespace C1.Win.Ribbon
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void Load(XmlNode node, ISupportDeserialization rc)
 		{
-			LoadBasicAttributes(node);
+			LoadImpl(node);
 			LoadFromXmlNode(node);
 
 			base.LoadFromXmlNode(node);
@@ -118,7 +118,7 @@ namespace C1.Win.Ribbon
 		public override void Save(XmlWriter writer)
 		{
 			writer.WriteStartElement("backstageViewTab");
-			SaveBasicAttributes(writer);
+			SaveImpl(writer);
 			WriteXmlAttributes(writer);
 
 			base.WriteXmlAttributes(writer);
@@ -239,7 +239,7 @@ namespace C1.Win.Ribbon
 			if (!this.IsDisposed)
 			{
 				this.OnSelect(EventArgs.Empty);
-				this.ProcessEventScript(RibbonEventType.SelectBackstageViewTab);
+				this.PerformRibbonEvent(RibbonEventType.SelectBackstageViewTab);
 			}
 		}
 
@@ -276,7 +276,7 @@ namespace C1.Win.Ribbon
 			if (!this.IsDisposed)
 			{
 				this.OnDeselect(EventArgs.Empty);
-				this.ProcessEventScript(RibbonEventType.DeselectBackstageViewTab);
+				this.PerformRibbonEvent(RibbonEventType.DeselectBackstageViewTab);
 			}
 		}
 		#endregion

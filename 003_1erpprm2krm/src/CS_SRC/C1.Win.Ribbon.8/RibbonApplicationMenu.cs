@@ -38,7 +38,7 @@ namespace C1.Win.Ribbon
 
 		#region RibbonElement
 
-		internal override void CreateRibbonElement()
+		internal override void CreateXRibbonElement()
 		{
 			this.XRibbonElement = new AppMenuButton(this);
 		}
@@ -224,7 +224,7 @@ namespace C1.Win.Ribbon
 		public override void Load(XmlNode node, ISupportDeserialization rc)
 		{
 			Name = XmlUtil.Read(node, "id", string.Empty);
-			LoadBasicAttributes(node);
+			LoadImpl(node);
 
 			this.Text = XmlUtil.Read(node, "text", string.Empty);
 			KeyTip = XmlUtil.Read(node, "keyTip", string.Empty);
@@ -300,7 +300,7 @@ namespace C1.Win.Ribbon
 		public override void Save(XmlWriter writer)
 		{
 			writer.WriteStartElement(this.GetElementName());
-			this.SaveBasicAttributes(writer);
+			this.SaveImpl(writer);
 
 			XmlUtil.Write(writer, "text", Text, string.Empty);
 			XmlUtil.Write(writer, "keyTip", KeyTip, string.Empty);
@@ -578,7 +578,7 @@ namespace C1.Win.Ribbon
 				Win32.ReleaseCapture();
 
 				OnDoubleClick(EventArgs.Empty);
-				ProcessEventScript(RibbonEventType.DoubleClick);
+				PerformRibbonEvent(RibbonEventType.DoubleClick);
 			}
 		}
 		#endregion

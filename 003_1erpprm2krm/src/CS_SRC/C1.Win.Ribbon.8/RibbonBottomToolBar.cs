@@ -26,7 +26,7 @@ namespace C1.Win.Ribbon
 
 		#region RibbonElement
 
-		internal override void CreateRibbonElement()
+		internal override void CreateXRibbonElement()
 		{
 			this.XRibbonElement = new BottomToolBarElement(this);
 		}

@@ -25,7 +25,7 @@ namespace C1.Win.Ribbon {
 		/// <summary>
 		/// Creates <see cref="XRibbonElement"/> of particular type for this <see cref="RibbonItem"/>.
 		/// </summary>
-		internal override void CreateRibbonElement() {
+		internal override void CreateXRibbonElement() {
 			this.XRibbonElement = new TrackBarElement(this);
 		}
 
@@ -47,7 +47,7 @@ namespace C1.Win.Ribbon {
 		/// <param name="rc">Serializer object</param>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void Load(XmlNode node, ISupportDeserialization rc) {
-			LoadBaseProperties(node);
+			LoadImpl(node);
 
 			Minimum = XmlUtil.Read(node, "minimum", 0);
 			Maximum = XmlUtil.Read(node, "maximum", 100);
@@ -70,7 +70,7 @@ namespace C1.Win.Ribbon {
 		public override void Save(XmlWriter writer) {
 			writer.WriteStartElement("trackBar");
 
-			SaveBaseProperties(writer);
+			SaveImpl(writer);
 
 			XmlUtil.Write(writer, "minimum", Minimum, 0);
 			XmlUtil.Write(writer, "maximum", Maximum, 100);

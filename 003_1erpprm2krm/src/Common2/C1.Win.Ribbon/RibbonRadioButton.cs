@@ -93,7 +93,7 @@ namespace C1.Win.Ribbon
 			// Save start tag
 			writer.WriteStartElement("radioButton");
 			// Save basic members
-			((RibbonItem)this).b(writer);
+			((RibbonItem)this).SaveImpl(writer);
 			// Save RibbonToggleButton members
 			XmlUtil.Write(writer, "pressed", Pressed, false);
 			if (ShouldSerializeToggleGroupName())
@@ -101,7 +101,7 @@ namespace C1.Win.Ribbon
 				writer.WriteAttributeString("toggleGroupName", ToggleGroupName);
 			}
 			// Save RibbonButton members
-			base.b(writer);
+			base.SaveImpl(writer);
 			// Save RibbonIconItem members
 			base.WriteXmlAttributes(writer);
 			// Save RibbonRadioButton members

@@ -88,7 +88,7 @@ namespace C1.Win.Ribbon
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void Load(XmlNode node, ISupportDeserialization rc)
 		{
-			a(node);
+			LoadImpl(node);
 			HiddenMode = XmlUtil.Read(node, "hiddenMode", false);
 		}
 
@@ -101,7 +101,7 @@ namespace C1.Win.Ribbon
 			// Save start tag
 			writer.WriteStartElement("separator");
 			// Save basic members
-			b(writer);
+			SaveImpl(writer);
 			XmlUtil.Write(writer, "hiddenMode", HiddenMode, false);
 			writer.WriteEndElement();
 		}

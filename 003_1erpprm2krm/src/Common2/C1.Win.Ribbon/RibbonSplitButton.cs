@@ -597,7 +597,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.o;
+				return SharedSplitItem.CheckedImage;
 			}
 		}
 
@@ -656,7 +656,7 @@ namespace C1.Win.Ribbon
 		/// <param name="e">An EventArgs that contains the event data.</param>
 		protected virtual void OnClick(EventArgs e)
 		{
-			var evandler = SharedSplitItem.b();
+			var evandler = SharedSplitItem.a;
 			if (evandler != null)
 			{
 				evandler(this, e);
@@ -669,7 +669,7 @@ namespace C1.Win.Ribbon
 			{
 				Win32.ReleaseCapture();
 				OnClick(EventArgs.Empty);
-				g(RibbonEventType.Click);
+				PerformRibbonEvent(RibbonEventType.Click);
 			}
 		}
 
@@ -699,7 +699,7 @@ namespace C1.Win.Ribbon
 		/// <param name="e">An EventArgs that contains the event data.</param>
 		protected virtual void OnPressedChanged(EventArgs e)
 		{
-			var evandler = SharedSplitItem.c();
+			var evandler = SharedSplitItem.b;
 			if (evandler != null)
 			{
 				evandler(this, e);
@@ -711,7 +711,7 @@ namespace C1.Win.Ribbon
 			if (!IsDisposed)
 			{
 				OnPressedChanged(EventArgs.Empty);
-				g(RibbonEventType.PressedChanged);
+				PerformRibbonEvent(RibbonEventType.PressedChanged);
 			}
 		}
 
@@ -745,7 +745,7 @@ namespace C1.Win.Ribbon
 			get
 			{
 				if (!DroppedDown) return ExpandCollapseState.Collapsed;
-				if (((ArrayList)aw_.es_.GetItemList(ItemListType.Items)).Count != MaxDropDownItems)
+				if (((ArrayList)XDropDown.es_.GetItemList(ItemListType.Items)).Count != MaxDropDownItems)
 					return ExpandCollapseState.PartiallyExpanded;
 				return ExpandCollapseState.Expanded;
 			}
@@ -765,7 +765,7 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		void System.Windows.Automation.Provider.IExpandCollapseProvider.Expand()
 		{
-			aw_.cp();
+			XDropDown.cp();
 		}
 
 		/// <summary>
@@ -773,7 +773,7 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		void System.Windows.Automation.Provider.IExpandCollapseProvider.Collapse()
 		{
-			aw_.cp();
+			XDropDown.cp();
 		}
 
 		#endregion

@@ -698,7 +698,7 @@ namespace C1.Win.Ribbon
 		internal virtual object CloneIfOwned(object o)
 		{
 			if (((IRibbonItem)o).Owner != null)
-				return ((RibbonItem)o).al();
+				return ((RibbonItem)o).Clone();
 			return o;
 		}
 
@@ -1192,7 +1192,7 @@ namespace C1.Win.Ribbon
 					RibbonItem o = (RibbonItem)el.RibbonItem;
 					if (o == owner)
 						continue;
-					RibbonItem itm = item.al();
+					RibbonItem itm = item.Clone();
 					if (itm != null)
 						o.GetItems(ListType).InsertDirect(index, itm);
 				}
@@ -1207,7 +1207,7 @@ namespace C1.Win.Ribbon
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
 							continue;
-						RibbonItem itm = item.al();
+						RibbonItem itm = item.Clone();
 						if (itm != null)
 							apl.Items.InsertDirect(index, itm);
 					}
@@ -1269,7 +1269,7 @@ namespace C1.Win.Ribbon
 					RibbonItem o = (RibbonItem)el.RibbonItem;
 					if (o == owner)
 						continue;
-					RibbonItem itm = newItem.al();
+					RibbonItem itm = newItem.Clone();
 					RibbonItemCollectionBase items = o.GetItems(ListType);
 					int idx = items.IndexOf(oldItem);
 					if (itm != null && idx >= 0)
@@ -1286,7 +1286,7 @@ namespace C1.Win.Ribbon
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
 							continue;
-						RibbonItem itm = newItem.al();
+						RibbonItem itm = newItem.Clone();
 						RibbonItemCollectionBase aples = apl.Items;
 						int idx = aples.IndexOf(oldItem);
 						if (itm != null && idx >= 0)

@@ -166,7 +166,7 @@ namespace C1.Win.Ribbon
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void Load(XmlNode node, ISupportDeserialization rc)
         {
-            base.Load(node);
+            base.LoadImpl(node);
 
             this.ReadXmlAttributes(node);
 
@@ -255,7 +255,7 @@ namespace C1.Win.Ribbon
         {
             writer.WriteStartElement("colorPicker");
 
-            base.SaveItemAttributes(writer);
+            base.SaveImpl(writer);
 
             this.WriteXmlAttributes(writer);
 

@@ -27,7 +27,7 @@ namespace C1.Win.Ribbon
             this.Palette = RibbonColorPalette.GetColorPalette(this.OfficeColorPalette);
         }
 
-        internal override void CreateElement()
+        internal override void CreateXRibbonElement()
         {
             this.XRibbonElement = new ColorPickerElement(this);
         }
@@ -49,7 +49,7 @@ namespace C1.Win.Ribbon
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void Load(XmlNode node, ISupportDeserialization rc)
         {
-            this.Load(node);
+            this.LoadImpl(node);
 
             // Serialize the theme and standard color properties
             string s = "Highlight";
@@ -99,7 +99,7 @@ namespace C1.Win.Ribbon
         {
             writer.WriteStartElement("colorPickerItem");
 
-            this.SaveItemAttributes(writer);
+            this.SaveImpl(writer);
 
             // Serialize the theme and standard color properties
             XmlUtil.Write(writer, "officeColorPalette", this.OfficeColorPalette.ToString(), OfficeColorPalette.Highlight.ToString());
