@@ -440,7 +440,7 @@ namespace C1.Win.Ribbon
 			if (color.A != 0)
 				_icon.Style.ForeColor = color;
 
-			_icon.ShowAsMonochrome = ShowAsMonochrome.Text;
+			_icon.ShowAsMonochrome = ShowAsMonochrome.Partial;
 			_icon.SetIconSet(IconVisualState.Normal, _iconSet);
 			_icon.Visible = !_icon.IsDefaultImage;
 		}

@@ -224,7 +224,7 @@ class AppMenuPane : XRibbonDropDownPane
 		{
 			_AppButtonImage.Style.ForeColor = c4;
 		}
-		_AppButtonImage.ShowAsMonochrome = ShowAsMonochrome.PreserveOpacity;
+		_AppButtonImage.ShowAsMonochrome = ShowAsMonochrome.Partial;
 
 		IconSet bi = _AppMenu.GetIconSet();
 		_AppButtonImage.AllowImageScaling = _AppMenu.AllowImageScalingAppButton;

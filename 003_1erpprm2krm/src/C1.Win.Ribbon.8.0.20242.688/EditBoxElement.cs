@@ -351,7 +351,7 @@ namespace C1.Win.Ribbon
 					}
 					break;
 				case 61:
-					if (m.LParam == UiaRootObjectId && !base.DesignMode)
+					if (m.LParam.ToInt64() == UiaRootObjectId && !base.DesignMode)
 					{
 						this.EnsureUiaProvider();
 						if (this.uiaEdit != null)

@@ -253,7 +253,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
             color = style.GetImageColor(palette);
         if (color.A != 0)
             _img.Style.ForeColor = color;
-        _img.ShowAsMonochrome = C1.Framework.ShowAsMonochrome.Auto;
+        _img.ShowAsMonochrome = C1.Framework.ShowAsMonochrome.Partial;
 
         IconSet iconSet = GetIcons();
         if (iconSet != null)

@@ -114,7 +114,7 @@ namespace C1.Win.Ribbon
             {
                 _iconElement.Style.ForeColor = clrTextNrm;
             }
-            _iconElement.ShowAsMonochrome = ShowAsMonochrome.Always;
+            _iconElement.ShowAsMonochrome = ShowAsMonochrome.Partial;
             IconSet iconSetNormal = GetNormalIconSet();
             _iconElement.AllowImageScaling = AllowImageScaling;
             if (iconSetNormal != null)

@@ -867,7 +867,7 @@ namespace C1.Win.Ribbon
         {
             if (IsHostedInQAT)
             {
-                _imageElement.ShowAsMonochrome = ShowAsMonochrome.ForegroundColor;
+                _imageElement.ShowAsMonochrome = ShowAsMonochrome.True;
             }
             else
             {
@@ -881,7 +881,7 @@ namespace C1.Win.Ribbon
                 {
                     _imageElement.Style.ForeColor = clr;
                 }
-                _imageElement.ShowAsMonochrome = ShowAsMonochrome.Silhouette;
+                _imageElement.ShowAsMonochrome = ShowAsMonochrome.Partial;
             }
             IconSet glyph = GetIconSet();
             if (glyph != null)

@@ -772,7 +772,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 
 		#region IAccessibleElement Members
 
-		Element IAccessibleElement.Element
+		C1.Framework.Element IAccessibleElement.Element
 		{
 			get { return this; }
 		}
@@ -866,7 +866,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 				if (!this.IsEnabled)
 					state |= AccessibleStates.Unavailable;
 				else if (this.IsHot)
-					state |= AccessibleStates.Hot;
+					state |= AccessibleStates.HotTracked;
 				return state;
 			}
 		}

@@ -173,7 +173,7 @@ namespace C1.Win.Ribbon
 			// icon
 			if (_group.IsInDropDown)
 			{
-				_iconElem.ShowAsMonochrome = ShowAsMonochrome.Always;
+				_iconElem.ShowAsMonochrome = ShowAsMonochrome.True;
 			}
 			else
 			{
@@ -187,7 +187,7 @@ namespace C1.Win.Ribbon
 				{
 					_iconElem.Style.ForeColor = solar;
 				}
-				_iconElem.ShowAsMonochrome = ShowAsMonochrome.NotDisabled;
+				_iconElem.ShowAsMonochrome = ShowAsMonochrome.Partial;
 			}
 			_iconElem.SetIconSet(IconVisualState.Normal, _group.GroupIconSet);
 			_iconElem.AllowImageScaling = true;

@@ -1469,7 +1469,7 @@ namespace C1.Win.Ribbon
 		{
 			if (IsHostedInQAT)
 			{
-				_iconElement.ShowAsMonochrome = ShowAsMonochrome.MonochromeIfNoImageAndColor;
+				_iconElement.ShowAsMonochrome = ShowAsMonochrome.True;
 			}
 			else
 			{
@@ -1481,7 +1481,7 @@ namespace C1.Win.Ribbon
 				{
 					_iconElement.Style.ForeColor = clr;
 				}
-				_iconElement.ShowAsMonochrome = ShowAsMonochrome.Never;
+				_iconElement.ShowAsMonochrome = ShowAsMonochrome.Partial;
 			}
 
 			var nrm = GetDefaultImage();

@@ -1381,7 +1381,7 @@ namespace C1.Win.Ribbon
 			if (IsHostedInQAT)
 			{
 				// QAT は原色のまま手を加えない
-				iconElement.ShowAsMonochrome = ShowAsMonochrome.No;
+				iconElement.ShowAsMonochrome = ShowAsMonochrome.False;
 			}
 			else
 			{
@@ -1395,7 +1395,7 @@ namespace C1.Win.Ribbon
 				{
 					iconElement.Style.ForeColor = setRGB;
 				}
-				iconElement.ShowAsMonochrome = ShowAsMonochrome.Yes;
+				iconElement.ShowAsMonochrome = ShowAsMonochrome.Partial;
 			}
 			IconSet icon = GetIconSet();
 			if (icon != null)

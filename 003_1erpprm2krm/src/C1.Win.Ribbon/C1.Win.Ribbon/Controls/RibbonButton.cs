@@ -29,7 +29,7 @@ namespace C1.Win.Ribbon
             _button = this.CreateButton();
             _iconElement = new global::C1.Win.Ribbon.IconElementWithStates(this.RibbonItem);
             _iconElement.Visible = false;
-            _textElement = new global::AccessibleWrapperElement(null);
+            _textElement = new AccessibleWrapperElement(null);
             _text2Element = new global::C1.Framework.TextElement();
             _text2Element.Visible = false;
             _button.Children.Add(_iconElement);
@@ -169,7 +169,7 @@ namespace C1.Win.Ribbon
             get
             {
                 string text = this.Text;
-                text = text.Length > 0 ? global::UiHelper.RemoveMnemonics(text) : base.AccName;
+                text = text.Length > 0 ? UiHelper.RemoveMnemonics(text) : base.AccName;
                 return text;
             }
         }
@@ -616,7 +616,7 @@ namespace C1.Win.Ribbon
                     _textElement.Visible = false;
                     if (this.ToolTip.Length == 0)
                     {
-                        this.ToolTip = global::UiHelper.RemoveMnemonics(this.Text);
+                        this.ToolTip = UiHelper.RemoveMnemonics(this.Text);
                         this.IsTooltipByGroupSizing = true;
                     }
                 }
@@ -698,7 +698,7 @@ namespace C1.Win.Ribbon
                     _textElement.Visible = false;
                     if (this.ToolTip.Length == 0)
                     {
-                        this.ToolTip = global::UiHelper.RemoveMnemonics(this.Text);
+                        this.ToolTip = UiHelper.RemoveMnemonics(this.Text);
                         this.IsTooltipByGroupSizing = true;
                     }
                 }
@@ -1101,7 +1101,7 @@ namespace C1.Win.Ribbon
             // IconSet will scale to fit icon size
             if (this.IsHostedInQAT == true)
             {
-                _iconElement.ShowAsMonochrome = global::C1.Framework.ShowAsMonochrome.Yes;
+                _iconElement.ShowAsMonochrome = global::C1.Framework.ShowAsMonochrome.True;
             }
             else
             {
@@ -1115,7 +1115,7 @@ namespace C1.Win.Ribbon
                 {
                     _iconElement.Style.ForeColor = imageShadowColor;
                 }
-                _iconElement.ShowAsMonochrome = global::C1.Framework.ShowAsMonochrome.Auto;
+                _iconElement.ShowAsMonochrome = global::C1.Framework.ShowAsMonochrome.Partial;
             }
             C1.Framework.IconSet iconSet = this.GetIconSet();
             if (iconSet != null)
@@ -1451,7 +1451,7 @@ namespace C1.Win.Ribbon
                 }
                 if (this.IsTooltipByGroupSizing == true || this.ToolTip.Length == 0)
                 {
-                    this.ToolTip = global::UiHelper.RemoveMnemonics(this.Text);
+                    this.ToolTip = UiHelper.RemoveMnemonics(this.Text);
                     this.IsTooltipByGroupSizing = true;
                 }
             }
@@ -1589,7 +1589,7 @@ namespace C1.Win.Ribbon
             if (this.IsTextPendingForWrapping == true)
             {
                 this.IsTextPendingForWrapping = false;
-                global::UiHelper.SplitTextIntoElements(g, this._text, _textElement, _text2Element);
+                UiHelper.SplitTextIntoElements(g, this._text, _textElement, _text2Element);
             }
 
             if (this.IsOwnerDrawn)
@@ -1653,7 +1653,7 @@ namespace C1.Win.Ribbon
             if (this.IsTextPendingForWrapping == true)
             {
                 this.IsTextPendingForWrapping = false;
-                global::UiHelper.SplitTextIntoElements(g, this._text, _textElement, _text2Element);
+                UiHelper.SplitTextIntoElements(g, this._text, _textElement, _text2Element);
             }
 
             base.Render(g, r);
@@ -1774,7 +1774,7 @@ namespace C1.Win.Ribbon
         // Images
         private protected global::C1.Win.Ribbon.IconElementWithStates _iconElement;
         // Texts
-        private protected global::AccessibleWrapperElement _textElement;
+        private protected AccessibleWrapperElement _textElement;
         private protected global::C1.Framework.TextElement _text2Element;
         private protected string _lastDescription = string.Empty;
 
@@ -1993,7 +1993,7 @@ namespace C1.Win.Ribbon
                 }
                 else if (_shortcutKeys != System.Windows.Forms.Keys.None)
                 {
-                    _shortcutElement.Text = global::UiHelper.KeysToString(_shortcutKeys);
+                    _shortcutElement.Text = UiHelper.KeysToString(_shortcutKeys);
                 }
                 else
                 {

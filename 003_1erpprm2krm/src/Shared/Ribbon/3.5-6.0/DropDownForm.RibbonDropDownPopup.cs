@@ -18,7 +18,7 @@ namespace C1.Win.Ribbon
         public RibbonDropDownPopup(C1.Win.Ribbon.XRibbonDropDownBase owner) : 
                 base(owner)
         {
-            this.Parts = owner.es_ as C1.Win.Ribbon.ComboDropDownPane;
+            this.Parts = owner.es_ as global::ComboDropDownPane;
             this.AcceptsFocus = true;
             this.RestoreOnClose = true;
             this.IsEnterBlocked = true;
@@ -48,10 +48,10 @@ namespace C1.Win.Ribbon
                         {
                             C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonSplitButton)(this.activeElement)).ButtonPanel, true);
                         }
-                        else if ((this.activeElement is C1.Win.Ribbon.RibbonComboBoxElement))
+                        else if ((this.activeElement is global::RibbonComboBoxElement))
                         {
                             C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).er_, true);
-                            ((C1.Framework.Element)(((C1.Win.Ribbon.RibbonComboBoxElement)(this.activeElement)).ImageCellPanel)).IsHot = true;
+                            ((C1.Framework.Element)(((global::RibbonComboBoxElement)(this.activeElement)).ImageCellPanel)).IsHot = true;
                         }
                         else if ((this.activeElement is C1.Win.Ribbon.XRibbonDropDownBase))
                         {
@@ -60,7 +60,7 @@ namespace C1.Win.Ribbon
                         int index;
                         C1.Framework.Element container = this.activeElement.Parent;
                         ElementList allaccessiblechildren = this.Parts.ContentItems;
-                        if (container is C1.Win.Ribbon.CollapsibleGroupElement)
+                        if (container is global::CollapsibleGroupElement)
                         {
                             index = (container.Children.IndexOf(this.activeElement) - 1);
                             while (((index >= 0) 
@@ -337,7 +337,7 @@ namespace C1.Win.Ribbon
                     }
                     else
                     {
-                        C1.Win.Ribbon.CollapsibleGroupElement panel = (item as C1.Win.Ribbon.CollapsibleGroupElement);
+                        global::CollapsibleGroupElement panel = (item as global::CollapsibleGroupElement);
                         if ((panel != null))
                         {
                             foreach (C1.Win.Ribbon.XRibbonToggleButton butt in ((System.Collections.IEnumerable)(panel.Children)))
@@ -381,7 +381,7 @@ namespace C1.Win.Ribbon
                         }
                         if (((this.activeElement is C1.Win.Ribbon.XRibbonButton) 
                                     || ((this.activeElement is C1.Win.Ribbon.XRibbonSplitButton) 
-                                    || (this.activeElement is C1.Win.Ribbon.RibbonComboBoxElement))))
+                                    || (this.activeElement is global::RibbonComboBoxElement))))
                         {
                             this.activeElement.bd();
                             e.Handled = true;
@@ -394,12 +394,12 @@ namespace C1.Win.Ribbon
                     case System.Windows.Forms.Keys.Escape:
                         if (this.IsComboDroppedDown())
                         {
-                            ((C1.Win.Ribbon.RibbonComboBoxElement)(this.activeElement)).et_.CloseDropDown(false);
+                            ((global::RibbonComboBoxElement)(this.activeElement)).et_.CloseDropDown(false);
                         }
                         else
                         {
                             if ((this.IsComboEditing() 
-                                        && ((C1.Win.Ribbon.RibbonComboBoxElement)(this.activeElement)).fi_))
+                                        && ((global::RibbonComboBoxElement)(this.activeElement)).fi_))
                             {
                                 break;
                             }
@@ -412,14 +412,14 @@ namespace C1.Win.Ribbon
                             }
                             else
                             {
-                                C1.Win.Ribbon.RibbonDropDownNavigator navigator = (dropdown.fp_ as C1.Win.Ribbon.RibbonDropDownNavigator);
+                                global::RibbonDropDownNavigator navigator = (dropdown.fp_ as global::RibbonDropDownNavigator);
                                 if (navigator != null)
                                 {
                                     navigator.SelectElement(dropdown);
                                 }
                                 else
                                 {
-                                    C1.Win.Ribbon.GalleryPopup gallery = (dropdown.fp_ as C1.Win.Ribbon.GalleryPopup);
+                                    global::GalleryPopup gallery = (dropdown.fp_ as global::GalleryPopup);
                                     if (gallery != null)
                                     {
                                         gallery.SelectElement(dropdown);
@@ -439,7 +439,7 @@ namespace C1.Win.Ribbon
                         {
                             if (this.IsComboDroppedDown())
                             {
-                                ((C1.Win.Ribbon.RibbonComboBoxElement)(this.activeElement)).et_.RequestClose();
+                                ((global::RibbonComboBoxElement)(this.activeElement)).et_.RequestClose();
                                 e.Handled = true;
                             }
                             else if(this.GetParentForm() is DropDownForm)
@@ -483,7 +483,7 @@ namespace C1.Win.Ribbon
                         }
                         else if (this.IsComboDroppedDown())
                         {
-                            ((C1.Win.Ribbon.RibbonComboBoxElement)(this.activeElement)).et_.RequestClose();
+                            ((global::RibbonComboBoxElement)(this.activeElement)).et_.RequestClose();
                             e.Handled = true;
                         }
                         else if (this.GetParentForm() is DropDownForm)
@@ -620,9 +620,9 @@ namespace C1.Win.Ribbon
                         ((C1.Framework.Element)(splitbutt.ImageCell)).IsHot = false;
                     }
                 }
-                else if ((this.activeElement is C1.Win.Ribbon.RibbonComboBoxElement))
+                else if ((this.activeElement is global::RibbonComboBoxElement))
                 {
-                    C1.Win.Ribbon.RibbonComboBoxElement dbutt = ((C1.Win.Ribbon.RibbonComboBoxElement)(this.activeElement));
+                    global::RibbonComboBoxElement dbutt = ((global::RibbonComboBoxElement)(this.activeElement));
                     XRibbonElement.g(dbutt, false);
                     XRibbonElement.g(dbutt.er_, false);
                     if (dbutt.fd_)
@@ -697,7 +697,7 @@ namespace C1.Win.Ribbon
         
         private bool IsComboDroppedDown()
         {
-            RibbonComboBoxElement sub = (this.activeElement as C1.Win.Ribbon.RibbonComboBoxElement);
+            RibbonComboBoxElement sub = (this.activeElement as global::RibbonComboBoxElement);
             if ((sub != null))
             {
                 return sub.IsDroppedDown;
@@ -707,7 +707,7 @@ namespace C1.Win.Ribbon
         
         private bool IsComboEditing()
         {
-            RibbonComboBoxElement sub = (this.activeElement as C1.Win.Ribbon.RibbonComboBoxElement);
+            RibbonComboBoxElement sub = (this.activeElement as global::RibbonComboBoxElement);
             if ((sub != null))
             {
                 return (sub.cz_ && sub.EditBox.Focused);

@@ -201,7 +201,7 @@ namespace C1.Win.Ribbon {
 			imageElement.Style.ForeColor = imageBack;
 			if (appearanceStyle != null) imageBack = appearanceStyle.GetImageColor(foreBackPalette);
 			if (imageBack.A != 0) imageElement.Style.ForeColor = imageBack;
-			imageElement.ShowAsMonochrome = ShowAsMonochrome.ModeDependent;
+			imageElement.ShowAsMonochrome = ShowAsMonochrome.Partial;
 			IconSet iconSet = GetIconSet();
 			if (iconSet != null) {
 				imageElement.SetIconSet(IconVisualState.Normal, iconSet);
