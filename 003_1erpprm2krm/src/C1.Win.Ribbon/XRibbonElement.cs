@@ -348,6 +348,10 @@ namespace C1.Win.Ribbon
         /// <summary>Gets or sets whether the item collapses in a narrow group.</summary>
         internal bool fn_ { get => _collapsible; set { _collapsible = value; SetDirty(true, true); } }
 
+        /// <summary>Gets or sets the key tip of the item (the keys that activate it when the key tips show).</summary>
+        internal string KeyTipText { get; set; } = string.Empty;
+        internal string XKeyTip { get => KeyTipText; set => KeyTipText = value ?? string.Empty; }
+
         /// <summary>Gets or sets whether the element's tooltip shows its value.</summary>
         internal bool SetValueTipSupported { get => _valueTipSupported; set => _valueTipSupported = value; }
 

@@ -1,0 +1,436 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Framework;
+
+namespace C1.Win.Ribbon
+{
+    /// <summary>
+    /// The base of the elements that open a drop-down: menus, split buttons, the gallery, the application
+    /// button, the collapsed group button, the QAT buttons. It owns the drop-down pane (the elements of the
+    /// drop-down items) and the popup form that shows it, opens and closes them, places the popup, and lists
+    /// the items of the drop-down for the key tips.
+    /// </summary>
+    /// <remarks>
+    /// The subclasses choose the pane and the form by overriding one of the "create" methods; each of them
+    /// hands on to the next one, so whichever a subclass overrides is the one used.
+    /// The names ending with '_' are the names the callers use for the same members.
+    /// </remarks>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class XRibbonDropDownBase : XRibbonElement, IPopupLocator, IPopupManager
+    {
+        /// <summary>The pane of the drop-down (created on first use).</summary>
+        internal XRibbonDropDownPane _pane;
+
+        /// <summary>The popup form while it exists.</summary>
+        internal DropDownForm _dropDownForm;
+
+        /// <summary>The button part that opens the drop-down (the arrow of a split button, the whole menu button).</summary>
+        internal ButtonElement _dropDownElement;
+
+        private bool _droppedDown;
+        private bool _openedByMouse;
+        private long _dropDownTick;
+        private int _maxItems;
+        private int _minItems;
+        private bool _resizable;
+        private bool _showLabel = true;
+        private ItemSize _itemSize;
+
+        internal XRibbonDropDownBase(IRibbonItem ribbonItem)
+            : base(ribbonItem)
+        {
+        }
+
+        /// <summary>Builds the drop-down button part; the subclasses fill it.</summary>
+        protected override void Initialize()
+        {
+            base.Initialize();
+            _dropDownElement = new DropDownButtonElement(this);
+        }
+
+        internal override void Dispose()
+        {
+            CloseDropDown();
+            _pane = null;
+            base.Dispose();
+        }
+
+        #region the names the subclasses give the button part and the pane
+
+        internal ButtonElement DropDownPart => _dropDownElement;
+        internal ButtonElement er_ => _dropDownElement;
+        internal ButtonElement _er => _dropDownElement;
+        internal ButtonElement DropDownButton => _dropDownElement;
+        internal ButtonElement m_SplitButtonExpandBox => _dropDownElement;
+        internal ButtonElement _RibbonContainer => _dropDownElement;
+        internal ButtonElement _launcher => _dropDownElement;
+        internal ButtonElement _masterStack => _dropDownElement;
+        internal ButtonElement _buttonPanel => _dropDownElement;
+        internal ButtonElement outerElement => _dropDownElement;
+
+        /// <summary>Gets the pane of the drop-down, creating it when needed.</summary>
+        internal XRibbonDropDownPane DropDownPane => _pane ?? (_pane = CreateDropDownPane());
+        internal XRibbonDropDownPane _dropDownPane => DropDownPane;
+        internal XRibbonDropDownPane _contentPanel => DropDownPane;
+        internal XRibbonDropDownPane es_ => DropDownPane;
+        internal XRibbonDropDownPane pane => DropDownPane;
+        internal XRibbonDropDownPane DropDownContent => DropDownPane;
+        internal XRibbonDropDownPane PopupContent => DropDownPane;
+        internal XRibbonDropDownPane PopupItem => DropDownPane;
+        internal XRibbonDropDownPane PaneElement => DropDownPane;
+
+        /// <summary>Gets the popup form, if the drop-down was opened.</summary>
+        internal DropDownForm PopupForm => _dropDownForm;
+        internal DropDownForm DropDownForm => _dropDownForm;
+        internal DropDownForm HostForm => _dropDownForm;
+        internal DropDownForm RibbonDropDown => _dropDownForm;
+        internal DropDownForm Popup => _dropDownForm;
+        internal DropDownForm et_ => _dropDownForm;
+
+        /// <summary>Gets the popup that holds this element (a sub-menu's parent menu).</summary>
+        internal DropDownForm ParentPopup => HostChildPanel;
+
+        /// <summary>Gets the element the popup is placed against.</summary>
+        internal new Element Owner => this;
+
+        /// <summary>Gets the element lists of the drop-down, for the model's item collections.</summary>
+        internal ElementList GetItemList(ItemListType listType) => DropDownPane.GetItemList(listType);
+
+        #endregion
+
+        #region creating the pane and the popup
+
+        /// <summary>Creates the pane of the drop-down.</summary>
+        internal virtual XRibbonDropDownPane CreateDropDownPane() => CreatePane();
+
+        internal virtual XRibbonDropDownPane CreatePane() => CreateRibbonDropDownPane();
+
+        /// <summary>The end of the chain: a plain column of items.</summary>
+        internal virtual XRibbonDropDownPane CreateRibbonDropDownPane() => new SimpleDropDownPane(this);
+
+        /// <summary>Creates the popup form that shows the pane.</summary>
+        internal virtual DropDownForm CreatePopupState() => CreatePaneController();
+
+        internal virtual DropDownForm CreatePaneController() => CreateDropDownContent();
+
+        internal virtual DropDownForm CreateDropDownContent() => CreateContentPanel();
+
+        internal virtual DropDownForm CreateContentPanel() => CreatePopupComboBox();
+
+        internal virtual DropDownForm CreatePopupComboBox() => CreateAccessible();
+
+        /// <summary>The end of the chain: a popup navigated with the arrow keys.</summary>
+        internal virtual DropDownForm CreateAccessible() => new RibbonPopupNavigator(this);
+
+        #endregion
+
+        #region open and close
+
+        /// <summary>Gets whether the drop-down has nothing to show.</summary>
+        public virtual bool DropDownIsEmpty
+        {
+            get
+            {
+                ElementList items = DropDownPane.GetItemList(ItemListType.Items);
+                return items == null || items.Count == 0;
+            }
+        }
+
+        /// <summary>Gets whether the element can open its drop-down.</summary>
+        internal virtual bool SupportsDropDown => true;
+
+        internal virtual bool AllowsDropDown() => SupportsDropDown && IsEnabled && !DesignMode;
+
+        /// <summary>Gets or sets whether the drop-down is open.</summary>
+        internal bool IsDroppedDown
+        {
+            get => _droppedDown;
+            set
+            {
+                if (value)
+                    ShowPopup();
+                else
+                    CloseDropDown();
+            }
+        }
+
+        /// <summary>Gets or sets whether the popup is closing (set by the popup form).</summary>
+        internal bool IsClosing { get; set; }
+
+        /// <summary>Gets the time (ticks) the drop-down was last opened.</summary>
+        internal long DropDownTick => _dropDownTick;
+
+        /// <summary>Gets whether a click on this element opened the drop-down (the click closes it again).</summary>
+        internal bool TriggeredByExpandableElement => _droppedDown && _openedByMouse;
+
+        internal bool TriggeredByExpandedElement => _droppedDown && _dropDownElement.IsPressed;
+
+        /// <summary>Opens the drop-down: creates the pane and the popup, styles, places and shows it.</summary>
+        internal void ShowPopup()
+        {
+            if (_droppedDown || !AllowsDropDown() || DropDownIsEmpty || HostControl == null)
+                return;
+            OnDropDownOpening();
+            XRibbonDropDownPane pane = DropDownPane;
+            if (_dropDownForm == null || _dropDownForm.IsDisposed)
+                _dropDownForm = CreatePopupState();
+            _droppedDown = true;
+            _openedByMouse = Control.MouseButtons != MouseButtons.None;
+            _dropDownTick = DateTime.UtcNow.Ticks;
+            _dropDownElement.IsPressed = true;
+            DoDropDownOpen();
+            _dropDownForm.ApplyStyle();
+            _dropDownForm.PositionToElement();
+            _dropDownForm.ShowDropDown();
+            OnDropDown();
+            Invalidate();
+        }
+        internal void ShowDropDown() => ShowPopup();
+        internal void OpenDropDown() => ShowPopup();
+        internal void ShowDropDownInternal() => ShowPopup();
+        internal void cp() => ShowPopup();
+
+        /// <summary>Closes the drop-down (and the sub-menus it opened).</summary>
+        internal void CloseDropDown()
+        {
+            if (_dropDownForm != null && _droppedDown && !IsClosing)
+                _dropDownForm.CloseDropDown(false);
+            else if (_droppedDown)
+                ClearPopup();
+        }
+
+        /// <summary>Called by the popup form when it lets the pane go: the drop-down is closed.</summary>
+        internal void ClearPopup()
+        {
+            if (!_droppedDown && _dropDownForm == null)
+                return;
+            OnDropDownClosing();
+            _droppedDown = false;
+            _openedByMouse = false;
+            DropDownForm f = _dropDownForm;
+            _dropDownForm = null;
+            if (f != null && !f.IsDisposed)
+            {
+                if (f.IsHandleCreated)
+                    f.BeginInvoke(new MethodInvoker(f.Dispose));
+                else
+                    f.Dispose();
+            }
+            _dropDownElement.IsPressed = false;
+            DoDropDownClose();
+            OnClosed();
+            Invalidate();
+        }
+
+        /// <summary>Called before the drop-down opens.</summary>
+        internal virtual void OnDropDownOpening() => HookupDropDown();
+
+        /// <summary>Called when the drop-down starts closing.</summary>
+        internal virtual void OnDropDownClosing() => UnhookDropDown();
+
+        /// <summary>Called when the drop-down is open: raises the item's DropDown event.</summary>
+        internal virtual void OnDropDown() => RibbonControl?.RaiseRibbonEvent(RibbonItem, RibbonEventType.DropDown);
+
+        /// <summary>Called once the drop-down is closed.</summary>
+        internal virtual void OnClosed() => RibbonControl?.RaiseRibbonEvent(RibbonItem, RibbonEventType.DropDownClosed);
+
+        /// <summary>Called as the popup opens (the button shows as pressed).</summary>
+        internal virtual void DoDropDownOpen() => Invalidate();
+
+        /// <summary>Called as the popup closes (the button is released).</summary>
+        internal virtual void DoDropDownClose() => ClearHotState();
+
+        /// <summary>Attaches the content of the drop-down before it opens.</summary>
+        internal virtual void HookupDropDown() => DropDownPane.ApplyStyles();
+
+        /// <summary>Detaches the content of the drop-down as it closes.</summary>
+        internal virtual void UnhookDropDown() => _dropDownElement.IsHot = false;
+
+        /// <summary>Called by the popup form once it is visible.</summary>
+        internal void OnBeforeDropDownPopup() => _dropDownElement.IsPressed = true;
+
+        /// <summary>The popup was closed by one of its elements: the item leaves the hot state.</summary>
+        internal void BubbleMarkClean(Element element)
+        {
+            ClearHotState();
+            _dropDownElement.IsHot = false;
+        }
+
+        /// <summary>The popup is hidden.</summary>
+        internal void BubbleMarkClean() => _dropDownElement.IsPressed = false;
+
+        /// <summary>The popup was dismissed (click outside, Escape): the button is released.</summary>
+        internal void BubbleMarkDirty()
+        {
+            _dropDownElement.IsPressed = false;
+            Invalidate();
+        }
+
+        /// <summary>Gets the control of the popup that takes the focus (none: the popup itself).</summary>
+        internal virtual Control GetFocusControl() => null;
+
+        /// <summary>Gets the element the drop-down arrow is drawn in.</summary>
+        internal virtual Element GetDropDownSpot() => _dropDownElement;
+
+        #endregion
+
+        #region placing the popup
+
+        /// <summary>Gets whether the popup opens above the element (status bar).</summary>
+        internal bool DownsideUp => IsInStatusBar;
+
+        /// <summary>Gets whether the popup opens beside the element (a sub-menu) rather than under it.</summary>
+        internal bool ay => IsVertical;
+
+        /// <summary>Gets whether the layout is right to left.</summary>
+        internal bool IsRightToLeft => ActualRightToLeft;
+        internal bool fq_ => ActualRightToLeft;
+
+        /// <summary>Gets whether the popup is preferably placed at the right of the element.</summary>
+        internal bool IsRightLocationPreferred => ActualRightToLeft;
+
+        /// <summary>Gets how the popup is aligned with the element.</summary>
+        internal DropDownAlignment DropDownAlignment { get; set; }
+        internal DropDownAlignment ew_ { get => DropDownAlignment; set => DropDownAlignment = value; }
+        internal DropDownAlignment Alignment => DropDownAlignment;
+
+        /// <summary>Gets the style of the ribbon the popup paints its background with.</summary>
+        internal RibbonStyle _ribbonStyle => CurrentRibbonStyle;
+
+        /// <summary>Gets the style set of the ribbon.</summary>
+        internal XStyleSet StyleSet => RibbonControl?.XStyleSet;
+
+        /// <summary>Gets the screen location of a popup of the given size for the element's screen bounds.</summary>
+        internal virtual Point GetPopupLocation(Size size, Rectangle bounds)
+        {
+            if (IsVertical)
+                return new Point(ActualRightToLeft ? bounds.Left - size.Width : bounds.Right, bounds.Top);
+            if (DownsideUp)
+                return new Point(ActualRightToLeft ? bounds.Right - size.Width : bounds.Left, bounds.Top - size.Height);
+            return AlignToParentBottomLeft(size, bounds);
+        }
+
+        internal virtual new Point GetDropDownLocation(Size size, Rectangle bounds) => GetPopupLocation(size, bounds);
+
+        #endregion
+
+        #region settings of the menu kept by the shared item
+
+        /// <summary>Gets or sets the most items the drop-down shows before it scrolls.</summary>
+        internal int hp_ { get => _maxItems; set => _maxItems = value; }
+
+        /// <summary>Gets or sets the fewest items the drop-down shows when resized.</summary>
+        internal int hq_ { get => _minItems; set => _minItems = value; }
+
+        /// <summary>Gets or sets whether the drop-down can be resized by its grip.</summary>
+        internal bool ep_ { get => _resizable; set => _resizable = value; }
+        internal bool ResizeGripVisible => _resizable && !IsAppMenuItemLayout;
+        internal bool ResizingAllowed => _resizable;
+        internal bool IsResizable => _resizable;
+
+        /// <summary>Gets or sets whether the label of the element is shown.</summary>
+        internal bool hn_ { get => _showLabel; set { _showLabel = value; WidthLayoutIsDirty(); } }
+
+        /// <summary>Gets or sets the size of the drop-down's items.</summary>
+        internal ItemSize ho_ { get => _itemSize; set { _itemSize = value; _pane?.SetDirty(); } }
+        internal bool IsLargeMenuItem => _itemSize == ItemSize.Large;
+
+        #endregion
+
+        #region key tips
+
+        string IPopupLocator.GetDisplayName() => UiHelper.RemoveMnemonics(GetPlainText());
+
+        Point IPopupLocator.ComputePopupLocation(Size size, Rectangle bounds) => GetPopupLocation(size, bounds);
+
+        /// <summary>The key tip of the element was typed: opens the drop-down and goes on with its items.</summary>
+        IPopupManager IPopupLocator.GetOwner()
+        {
+            ShowPopup();
+            return _droppedDown ? this : null;
+        }
+
+        void IPopupManager.RegisterPopups(List<IPopupLocator> popups) => CollectItems(popups);
+
+        void IPopupManager.ClosePopups() => CloseDropDown();
+
+        /// <summary>Lists the items of the drop-down that show key tips.</summary>
+        internal virtual void CollectItems(List<IPopupLocator> list)
+        {
+            PopulateItems(list);
+            AddExtraItems(list);
+        }
+
+        internal virtual void PopulateItems(List<IPopupLocator> list) => PopulateGroupItems(list);
+
+        internal virtual void PopulateGroupItems(List<IPopupLocator> list) => AddMnemonicCandidateItems(list);
+
+        internal virtual void AddMnemonicCandidateItems(List<IPopupLocator> list) => ConfigureChildCaptions(list);
+
+        /// <summary>The end of the chain: the visible items and right-pane items of the pane.</summary>
+        internal virtual void ConfigureChildCaptions(List<IPopupLocator> list)
+        {
+            AddLocators(list, DropDownPane.GetItemList(ItemListType.Items));
+            AddLocators(list, DropDownPane.GetItemList(ItemListType.RightPaneItems));
+        }
+
+        /// <summary>Adds the extra items (bottom buttons of a menu).</summary>
+        internal virtual void AddExtraItems(List<IPopupLocator> list)
+        {
+            AddLocators(list, DropDownPane.GetItemList(ItemListType.ExtraItems));
+        }
+
+        private static void AddLocators(List<IPopupLocator> list, ElementList items)
+        {
+            if (items != null)
+                foreach (Element e in items)
+                    if (e.Visible && e is IPopupLocator l)
+                        list.Add(l);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The part that opens the drop-down: pressing it with the left button toggles the drop-down.
+        /// </summary>
+        private class DropDownButtonElement : ButtonElement
+        {
+            private readonly XRibbonDropDownBase _owner;
+            private bool _mouse;
+
+            internal DropDownButtonElement(XRibbonDropDownBase owner)
+            {
+                _owner = owner;
+            }
+
+            public override void OnMouseUp(MouseEventArgs e)
+            {
+                base.OnMouseUp(e);
+                _mouse = false;
+            }
+
+            public override void OnMouseDown(MouseEventArgs e)
+            {
+                base.OnMouseDown(e);
+                if (e.Button == MouseButtons.Left && IsEnabled)
+                {
+                    _mouse = true;
+                    if (_owner.IsDroppedDown)
+                        _owner.CloseDropDown();
+                    else
+                        _owner.ShowPopup();
+                }
+            }
+
+            protected override void OnClick()
+            {
+                base.OnClick();
+                if (!_mouse && !_owner.IsDroppedDown)
+                    _owner.ShowPopup();
+            }
+        }
+    }
+}
