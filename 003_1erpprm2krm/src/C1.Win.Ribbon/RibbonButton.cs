@@ -353,13 +353,22 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>
-        /// Clicks the button: raises Click and the control's RibbonEvent.
+        /// Clicks the button: a toggle button toggles (a pressed one only if it can be released),
+        /// a check box changes its check; then Click and the control's RibbonEvent are raised.
         /// </summary>
         public void PerformClick()
         {
             if (!IsDisposed)
             {
                 Win32.ReleaseCapture();
+                RibbonToggleButton toggle = this as RibbonToggleButton;
+                if (toggle != null)
+                {
+                    if (!toggle.Pressed || toggle.CanDepress)
+                        toggle.Pressed = !toggle.Pressed;
+                }
+                else if (this is RibbonCheckBox)
+                    ((RibbonCheckBox)this).Checked = !((RibbonCheckBox)this).Checked;
                 OnClick(EventArgs.Empty);
                 PerformRibbonEvent(RibbonEventType.Click);
             }

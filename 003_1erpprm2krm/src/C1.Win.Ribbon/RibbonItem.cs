@@ -264,11 +264,11 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>
-        /// Gets the text the item is named by (UI Automation, key tips).
+        /// Gets the text the item shows (its label), by which UI Automation and the key tips name it.
         /// </summary>
         internal virtual string GetButtonText()
         {
-            return GetDisplayText();
+            return SharedItem.Label;
         }
 
         /// <summary>
@@ -637,7 +637,7 @@ namespace C1.Win.Ribbon
 
         string IRibbonItem.TextLabel
         {
-            get { return XRibbonElement.GetPlainText(); }
+            get { return GetButtonText(); }
         }
 
         void IRibbonItem.SetOwner(IRibbonItem owner, CollectionBase ownerCollection)

@@ -31,7 +31,7 @@ namespace C1.Win.Ribbon
             element.KeyTipText = _keyTip;
             XRibbonDropDownBase dropDown = element as XRibbonDropDownBase;
             if (dropDown != null)
-                dropDown.ew_ = _dropDownAlign;
+                dropDown.DropDownAlignment = _dropDownAlign;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace C1.Win.Ribbon
                     {
                         XRibbonDropDownBase dropDown = el as XRibbonDropDownBase;
                         if (dropDown != null)
-                            dropDown.ew_ = value;
+                            dropDown.DropDownAlignment = value;
                     }
                 }
             }
