@@ -366,7 +366,7 @@ namespace C1.Win.Ribbon {
 				return;
 			}
 			OnValueChanged(EventArgs.Empty);
-			FireRibbonItemEvents(RibbonEventType.ValueChanged);
+			PerformRibbonEvent(RibbonEventType.ValueChanged);
 		}
 		#endregion
 

@@ -581,7 +581,7 @@ namespace C1.Win.Ribbon
             if (!IsDisposed)
             {
                 OnSelectedColorChanged(EventArgs.Empty);
-                FireRibbonEvent(RibbonEventType.SelectedColorChanged);
+                PerformRibbonEvent(RibbonEventType.SelectedColorChanged);
             }
         }
 

@@ -363,7 +363,7 @@ namespace C1.Win.Ribbon
             {
                 Win32.ReleaseCapture();
                 OnClick(EventArgs.Empty);                
-                FireRibbonEvent(RibbonEventType.Click);
+                PerformRibbonEvent(RibbonEventType.Click);
             }
         }        
 
@@ -405,7 +405,7 @@ namespace C1.Win.Ribbon
             if (!IsDisposed)
             {
                 OnSelectedColorChanged(EventArgs.Empty);
-                FireRibbonEvent(RibbonEventType.SelectedColorChanged);
+                PerformRibbonEvent(RibbonEventType.SelectedColorChanged);
             }
         }
 
