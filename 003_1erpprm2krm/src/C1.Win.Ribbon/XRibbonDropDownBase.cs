@@ -28,7 +28,7 @@ namespace C1.Win.Ribbon
         internal DropDownForm _dropDownForm;
 
         /// <summary>The button part that opens the drop-down (the arrow of a split button, the whole menu button).</summary>
-        internal ButtonElement _dropDownElement;
+        internal ObjectModelPanel _dropDownElement;
 
         private bool _droppedDown;
         private bool _openedByMouse;
@@ -48,7 +48,7 @@ namespace C1.Win.Ribbon
         protected override void Initialize()
         {
             base.Initialize();
-            _dropDownElement = new DropDownButtonElement(this);
+            _dropDownElement = new ObjectModelPanel(this);
         }
 
         internal override void Dispose()
@@ -60,16 +60,17 @@ namespace C1.Win.Ribbon
 
         #region the names the subclasses give the button part and the pane
 
-        internal ButtonElement DropDownPart => _dropDownElement;
-        internal ButtonElement er_ => _dropDownElement;
-        internal ButtonElement _er => _dropDownElement;
-        internal ButtonElement DropDownButton => _dropDownElement;
-        internal ButtonElement m_SplitButtonExpandBox => _dropDownElement;
-        internal ButtonElement _RibbonContainer => _dropDownElement;
-        internal ButtonElement _launcher => _dropDownElement;
-        internal ButtonElement _masterStack => _dropDownElement;
-        internal ButtonElement _buttonPanel => _dropDownElement;
-        internal ButtonElement outerElement => _dropDownElement;
+        internal ObjectModelPanel ObjectModelPanel => _dropDownElement;
+        internal ObjectModelPanel DropDownPart => _dropDownElement;
+        internal ObjectModelPanel er_ => _dropDownElement;
+        internal ObjectModelPanel _er => _dropDownElement;
+        internal ObjectModelPanel DropDownButton => _dropDownElement;
+        internal ObjectModelPanel m_SplitButtonExpandBox => _dropDownElement;
+        internal ObjectModelPanel _RibbonContainer => _dropDownElement;
+        internal ObjectModelPanel _launcher => _dropDownElement;
+        internal ObjectModelPanel _masterStack => _dropDownElement;
+        internal ObjectModelPanel _buttonPanel => _dropDownElement;
+        internal ObjectModelPanel outerElement => _dropDownElement;
 
         /// <summary>Gets the pane of the drop-down, creating it when needed.</summary>
         internal XRibbonDropDownPane DropDownPane => _pane ?? (_pane = CreateDropDownPane());
@@ -303,17 +304,268 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the style set of the ribbon.</summary>
         internal XStyleSet StyleSet => RibbonControl?.XStyleSet;
 
-        /// <summary>Gets the screen location of a popup of the given size for the element's screen bounds.</summary>
-        internal virtual Point GetPopupLocation(Size size, Rectangle bounds)
+        // The screen location of the element's key tip (of the given size) for the element's screen bounds,
+        // under the names the subclasses override; each hands on to the next.
+
+        internal virtual Point GetPopupLocation(Size size, Rectangle bounds) => GetDropDownLocation(size, bounds);
+
+        internal virtual new Point GetDropDownLocation(Size size, Rectangle bounds) => GetArrowPosition(size, bounds);
+
+        /// <summary>A button with a drop-down arrow under its text has its key tip centred under it.</summary>
+        internal virtual Point GetArrowPosition(Size size, Rectangle bounds)
         {
-            if (IsVertical)
-                return new Point(ActualRightToLeft ? bounds.Left - size.Width : bounds.Right, bounds.Top);
-            if (DownsideUp)
-                return new Point(ActualRightToLeft ? bounds.Right - size.Width : bounds.Left, bounds.Top - size.Height);
-            return AlignToParentBottomLeft(size, bounds);
+            if (!HasDropDownArrow())
+                return GetGlyphLocation(size, bounds);
+            return new Point(bounds.X + (bounds.Width - size.Width) / 2, bounds.Bottom - size.Height / 2);
         }
 
-        internal virtual new Point GetDropDownLocation(Size size, Rectangle bounds) => GetPopupLocation(size, bounds);
+        /// <summary>Gets whether the element shows its drop-down arrow under its text (large layout).</summary>
+        internal virtual bool HasDropDownArrow() => IsVertical;
+
+        #endregion
+
+        #region text, image and state hooks
+
+        // The text of the element under the names the subclasses override; each hands on to the next.
+        internal override string GetPlainText() => GetText();
+
+        internal virtual string GetText() => GetItemText();
+
+        internal virtual string GetItemText() => GetCaptionText();
+
+        internal virtual string GetCaptionText() => GetOriginalText();
+
+        internal virtual string GetOriginalText() => base.GetPlainText();
+
+        // The image of the element (for the QAT menus) under the names the subclasses override.
+        internal override Image GetIconImage() => GetItemImage();
+
+        internal virtual Image GetItemImage() => GetOriginalImage();
+
+        internal virtual Image GetOriginalImage() => null;
+
+        internal virtual Image GetDefaultImage() => GetOriginalImage();
+
+        /// <summary>The large layout chain: applies the group sizing, then lets the subclass place its parts.</summary>
+        internal override bool ApplyGroupSizing(GroupSizing sizing, XStyleSet styleSet)
+        {
+            bool changed = base.ApplyGroupSizing(sizing, styleSet);
+            return SetDefaultStyleSize(sizing, styleSet) || changed;
+        }
+
+        internal virtual bool SetDefaultStyleSize(GroupSizing sizing, XStyleSet styleSet) => SetModeInLargeGroup(sizing, styleSet);
+
+        /// <summary>Lays the parts out for a sizing of the group; returns whether the element changed.</summary>
+        internal virtual bool SetModeInLargeGroup(GroupSizing sizing, XStyleSet styleSet) => false;
+
+        // The end of the style chain of XRibbonElement goes on with the names of the drop-down subclasses.
+        internal override void ApplyStyle2(XStyleSet styleSet)
+        {
+            SetDefaultStyle(styleSet);
+            base.ApplyStyle2(styleSet);
+        }
+
+        internal virtual void SetDefaultStyle(XStyleSet styleSet) => UpdateStyle(styleSet);
+
+        internal virtual void UpdateStyle(XStyleSet styleSet) => _dropDownElement.Style = styleSet[XElementStyles.SmallButton];
+
+        // The small icon chain.
+        internal override void ApplySmallIconSize() => SetSmallIconSize();
+
+        internal virtual void SetSmallIconSize() => BindGlyphStyle();
+
+        internal virtual void BindGlyphStyle() => ApplyCompactIcon();
+
+        internal virtual void ApplyCompactIcon() => UpdateIconSize();
+
+        /// <summary>Gets whether the element handles its mnemonic (the letter after '&amp;').</summary>
+        internal virtual bool AcceptMnemonics => !DesignMode;
+
+        /// <summary>Gets whether the element shows the hand cursor (menu-like buttons).</summary>
+        internal virtual bool GetHyperlinkCursor => false;
+
+        /// <summary>Gets whether the element measures its image to lay out (not a colour swatch).</summary>
+        internal virtual bool CalcImageSize() => true;
+
+        /// <summary>Gets whether the element shows only its text where it has no image.</summary>
+        internal virtual bool GetShowOnlyText() => !HasImage;
+
+        /// <summary>Gets or sets whether the text is wrapped on two lines under the image (large layout).</summary>
+        internal virtual bool IsVerticalText { get => IsVertical; set => IsVertical = value; }
+        internal virtual bool IsTextWrapped { get => IsVerticalText; set => IsVerticalText = value; }
+        internal virtual bool WrapText { get => IsVerticalText; set => IsVerticalText = value; }
+
+        /// <summary>Gets whether the element can shrink to its image only.</summary>
+        internal virtual bool IsCompactCapable => HasImage;
+
+        /// <summary>Gets whether the element lays out its parts itself.</summary>
+        internal virtual bool HasCustomLayout => false;
+
+        internal virtual bool SupportsGroupSpacing() => false;
+
+        internal virtual bool SupportsSmallIconMode() => HasImage;
+
+        /// <summary>Gets whether the element's styles were built (it can be drawn).</summary>
+        internal virtual bool ESSModeReady => Style != null;
+
+        /// <summary>Gets whether the element can shrink in a narrow group.</summary>
+        internal virtual bool IsMinimizable() => fn_;
+
+        /// <summary>Gets whether the element is the drop-down of a tab (the minimized ribbon's tab popup).</summary>
+        internal virtual bool IsTabActivatedMenu => false;
+
+        /// <summary>Gets whether the element is in a popup (its hot state follows the keyboard navigation).</summary>
+        internal virtual bool IsInPopup => HostChildPanel != null;
+
+        /// <summary>Gets the element the popup and the hot state belong to.</summary>
+        internal virtual Element HostElement => this;
+
+        /// <summary>Gets the element painted hot while the keyboard navigates to the element.</summary>
+        internal Element BackgroundElement => HostElement;
+
+        internal ObjectModelPanel Button => _dropDownElement;
+        internal ObjectModelPanel _button => _dropDownElement;
+
+        // The right button over the part: the context menu of the item.
+        internal void OnRightMouseDown(MouseEventArgs e) => m(e);
+        internal void OnRightMouseUp(MouseEventArgs e) => n(e);
+        internal void OnIsPressedChanged() => ProcessPressedChanged();
+
+        /// <summary>Sets whether the width and the height follow the contents (the subclasses' constructors).</summary>
+        internal void SetStyle(bool autoWidth, bool autoHeight) => SetAutoSize(autoWidth, autoHeight);
+        internal void ResetImageCell(bool autoWidth, bool autoHeight) => SetAutoSize(autoWidth, autoHeight);
+
+        /// <summary>The text changed: the width is measured again.</summary>
+        internal void IgnoreResize() => WidthLayoutIsDirty();
+
+        #endregion
+
+        #region the layouts the subclasses build, and where the element stands, under their names
+
+        // Which layout a split button or a menu built last (they build their parts again when it changes).
+        internal bool _isMenuButton { get => IsMenuItemLayout; set => IsMenuItemLayout = value; }
+        internal bool _isMenuItemStyleCreated { get => IsMenuItemLayout; set => IsMenuItemLayout = value; }
+        internal bool _isDropDownButton { get => IsAppMenuItemLayout; set => IsAppMenuItemLayout = value; }
+        internal bool _isAppStyleCreated { get => IsAppMenuItemLayout; set => IsAppMenuItemLayout = value; }
+        internal bool _isAppSubButton { get => IsAppSubMenuItemLayout; set => IsAppSubMenuItemLayout = value; }
+        internal bool _isStatusBarButton { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
+        internal bool _isTextStyleCreated { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
+        internal bool _isMorePaneStyleCreated { get; set; }
+        internal bool _textWrapped { get; set; }
+        internal bool LayoutIsDirty { get; set; }
+        internal bool _autoHideImage { get; set; }
+        internal bool _shouldBeIgnoredByLocator { get; set; }
+
+        // A tooltip that a layout without text set (the text is shown again in another layout).
+        internal bool _hasToolTip { get => IsTooltipByGroupSizing; set => IsTooltipByGroupSizing = value; }
+        internal bool _cancelFullscreenTooltip { get => IsTooltipByGroupSizing; set => IsTooltipByGroupSizing = value; }
+
+        internal bool _isQuickAccessButton => IsInQuickAccessToolBar;
+        internal bool IsMenuSplittableQATControl => IsInQuickAccessToolBar;
+        internal bool IsMenuSplittableGroupControlInGroup => IsInGroup;
+        internal bool IsMenuInRibbonLauncher => IsInGroupPopup;
+        internal bool _isMoreMenu => IsInMoreMenu;
+        internal bool _isMoreMenuItem => IsInMoreMenu;
+        internal bool _isMainMenu => IsInAppMenu;
+        internal bool _isLargeMenuItem => IsLargeMenuItem;
+        internal bool _cancelPaintStyle => HostChildPanel != null;
+        internal bool UseFlippedImages => IsImageFlipped;
+        internal SupportedGroupSizing ForceImageSizeType => SupportedGroupSizings;
+
+        /// <summary>Gets whether the element stands on the caption of the form (drawn without its own background).</summary>
+        internal bool IsTransparentBackground => IsInCaptionToolBar || fz_;
+        internal bool UseAppFormBrushes => fz_;
+
+        /// <summary>Gets whether an element without an image of its own shows the default image (QAT).</summary>
+        internal bool AlwaysShowImage => IsHostedInQAT;
+        internal bool IsDefaultImageEnabled => !HasImage && IsHostedInQAT;
+        internal bool _isDefaultImageEnabled => IsDefaultImageEnabled;
+
+        /// <summary>Gets the context menu element of the drop-down (its pane) to repaint.</summary>
+        internal Element ContextMenu => _pane;
+
+        /// <summary>Lays out and places the open popup again (its content changed).</summary>
+        internal void AdjustSize()
+        {
+            if (_droppedDown && _dropDownForm != null)
+            {
+                _pane?.SetDirty();
+                _dropDownForm.PositionToElement();
+            }
+        }
+
+        internal virtual void OnContentChanged() => AdjustSize();
+
+        /// <summary>Called when the hot state changes: the hot hooks of the subclasses.</summary>
+        internal override void OnHotStateChanged()
+        {
+            HandleHotChanged();
+            base.OnHotStateChanged();
+        }
+
+        internal virtual void HandleHotChanged() => ProcessHotChanged();
+
+        internal virtual void ProcessHotChanged() => InvalidateParent();
+
+        internal virtual void ProcessPressedChanged() => Invalidate();
+
+        protected override void OnStateChanged(ElementFlags flags)
+        {
+            base.OnStateChanged(flags);
+            if ((flags & ElementFlags.Pressed) != 0)
+                ProcessPressedChanged();
+        }
+
+        /// <summary>Leaves the hot and pressed states (the drop-down closed).</summary>
+        internal virtual void ResetHotState()
+        {
+            ClearHotState();
+            _dropDownElement.IsHot = false;
+            _dropDownElement.IsPressed = false;
+        }
+
+        internal virtual void ClearState() => ResetHotState();
+
+        /// <summary>Builds the items of the drop-down again (their model changed).</summary>
+        internal virtual void RebuildMenu() => RefreshGroupItems();
+
+        internal virtual void RebuildFilterItems() => RefreshGroupItems();
+
+        internal virtual void RefreshGroupItems()
+        {
+            _pane?.ApplyStyles();
+            AdjustSize();
+        }
+
+        /// <summary>Enables the items of the drop-down as their model items are.</summary>
+        internal virtual void UpdateItemsEnabled() => SyncItemsEnabled();
+
+        internal virtual void SyncItemsEnabled()
+        {
+            ElementList items = _pane?.GetItemList(ItemListType.Items);
+            if (items != null)
+                foreach (Element e in items)
+                    if (e is XRibbonElement x && x.RibbonItem is RibbonItem item)
+                        e.Enabled = item.Enabled;
+        }
+
+        /// <summary>An item of the drop-down was selected (galleries scroll it into view).</summary>
+        internal virtual void OnItemSelected(Element element) => element?.Invalidate();
+
+        /// <summary>The items of the drop-down were replaced.</summary>
+        internal virtual void OnItemsReset() => AdjustSize();
+
+        // UI Automation: the element follows the mouse and keyboard like its button part.
+        internal virtual void DoSelfAccHotTracking() => IsHot = true;
+
+        internal virtual void DoSelfAccHotTracking0() => IsHot = false;
+
+        internal virtual void DoSelfAccMouseDown() => ShowPopup();
+
+        internal virtual void DoSelfAccMouseNavigation0() => ResetHotState();
+
+        /// <summary>The expand/collapse state changed: repaints, UI Automation clients read the new state when they ask.</summary>
+        internal void NotifyAccessibilityChanged() => Invalidate();
 
         #endregion
 
@@ -331,6 +583,9 @@ namespace C1.Win.Ribbon
         internal bool ResizingAllowed => _resizable;
         internal bool IsResizable => _resizable;
 
+        /// <summary>Gets whether the grip only resizes the menu (not a gallery's columns).</summary>
+        internal bool MenuResizeOnly => _resizable && !(this is XRibbonGallery);
+
         /// <summary>Gets or sets whether the label of the element is shown.</summary>
         internal bool hn_ { get => _showLabel; set { _showLabel = value; WidthLayoutIsDirty(); } }
 
@@ -342,7 +597,14 @@ namespace C1.Win.Ribbon
 
         #region key tips
 
-        string IPopupLocator.GetDisplayName() => UiHelper.RemoveMnemonics(GetPlainText());
+        string IPopupLocator.GetDisplayName() => GetVisibleKey();
+
+        // The key tip text under the names the subclasses override.
+        internal virtual string GetVisibleKey() => IsVisible ? GetItemKey() : string.Empty;
+
+        internal virtual string GetItemKey() => GetKey();
+
+        internal virtual string GetKey() => TextOfQATButton();
 
         Point IPopupLocator.ComputePopupLocation(Size size, Rectangle bounds) => GetPopupLocation(size, bounds);
 
@@ -392,45 +654,5 @@ namespace C1.Win.Ribbon
         }
 
         #endregion
-
-        /// <summary>
-        /// The part that opens the drop-down: pressing it with the left button toggles the drop-down.
-        /// </summary>
-        private class DropDownButtonElement : ButtonElement
-        {
-            private readonly XRibbonDropDownBase _owner;
-            private bool _mouse;
-
-            internal DropDownButtonElement(XRibbonDropDownBase owner)
-            {
-                _owner = owner;
-            }
-
-            public override void OnMouseUp(MouseEventArgs e)
-            {
-                base.OnMouseUp(e);
-                _mouse = false;
-            }
-
-            public override void OnMouseDown(MouseEventArgs e)
-            {
-                base.OnMouseDown(e);
-                if (e.Button == MouseButtons.Left && IsEnabled)
-                {
-                    _mouse = true;
-                    if (_owner.IsDroppedDown)
-                        _owner.CloseDropDown();
-                    else
-                        _owner.ShowPopup();
-                }
-            }
-
-            protected override void OnClick()
-            {
-                base.OnClick();
-                if (!_mouse && !_owner.IsDroppedDown)
-                    _owner.ShowPopup();
-            }
-        }
     }
 }

@@ -247,7 +247,7 @@ namespace C1.Win.Ribbon
         internal bool TopLevel => IsTopLevelButton;
 
         /// <summary>Gets whether the element is laid out as a medium button (simplified view of the ribbon).</summary>
-        internal bool IsMediumButton => (IsInGroup || IsInToolBar) && RibbonControl is C1Ribbon r && r.ViewMode == ViewMode.Simplified;
+        internal bool IsMediumButton => (IsInGroup || IsInToolBar) && IsSimplifiedMode;
 
         /// <summary>Gets whether the element uses the height of a large button.</summary>
         internal bool UsesLargeButtonHeight => IsInGroup && !IsMediumButton;
@@ -303,6 +303,67 @@ namespace C1.Win.Ribbon
         /// <summary>Gets whether the element or the item is activated (visible and enabled in its group).</summary>
         internal bool IsItemActivated => Visible && IsEnabled && _active;
 
+        // Other names the element classes use for the places above.
+        internal bool IsHostedInAppMenu => IsInAppMenu;
+        internal bool IsHostedInApp => IsInAppMenu;
+        internal bool IsAppMenu => IsInAppMenu;
+        internal bool IsApplicationSubmenuInner => InApplicationMenuMoreSubItems;
+        internal bool IsHostedInGroup => IsInGroup;
+        internal bool IsInRibbonGroup => IsInGroup;
+        internal bool IsContainedInGroup => IsInGroup;
+        internal bool IsHostedInToolBar => IsInToolBar;
+        internal bool IsHostedInConfigToolBar => IsInConfigToolBar;
+        internal bool IsConfigToolBarItem => IsInConfigToolBar;
+        internal bool IsInFormToolBar => IsInCaptionToolBar;
+        internal bool IsInQuickAccess => IsInQuickAccessToolBar;
+        internal bool IsInQat => IsInQuickAccessToolBar;
+        internal bool IsInMenu => IsInRibbonMenu || IsInAppMenu;
+        internal bool IsInDropDownMenu => IsInRibbonMenu;
+        internal bool IsInQuickAccessOrMenu => IsHostedInQAT || IsInMenu;
+        internal bool IsInDropDownGallery => OwnerItem is RibbonGallery;
+        internal bool IsInDropDownGroup => IsInGroupPopup;
+        internal bool IsInMorePane => IsInMoreMenu;
+        internal bool IsInItemContainer => OwnerItem is RibbonItemContainer;
+        internal bool IsHostedInFloatingForm => HostChildPanel != null;
+        internal bool IsInPopupForm => HostChildPanel != null;
+        internal bool ak => IsBackStageViewItem;
+        internal bool bf => HostChildPanel != null && !IsInMenu;
+
+        internal bool ax => IsHostedInQAT;
+        internal bool at => HostChildPanel != null;
+        internal RibbonLayoutPanel RootElement => fr_;
+        internal int Top => Bounds.Top;
+        internal int Left => Bounds.Left;
+
+        /// <summary>Gets or sets whether the element uses the styles of the status bar.</summary>
+        internal bool UseStatusBarElementStyles { get; set; }
+
+        /// <summary>Gets whether the QAT holding the element is in a drop-down (its overflow pane).</summary>
+        internal bool IsInQatDropDown => IsHostedInQAT && HostChildPanel != null;
+
+        /// <summary>Gets whether the QAT window holding the element is not the active window.</summary>
+        internal bool IsInactiveQatWindow => IsHostedInQAT && HostControl != null && Form.ActiveForm != HostControl.FindForm();
+
+        /// <summary>Gets whether the ribbon shows its simplified (one row) view.</summary>
+        internal bool IsSimplifiedMode => fr_ != null && fr_.IsSimplifiedView;
+        internal bool IsMediumSize => IsMediumButton;
+
+        /// <summary>Gets or sets whether the item stays visible in the simplified view.</summary>
+        internal bool IsVisibleInSimplifiedMode { get; set; } = true;
+        internal bool IsVisibleInSimplified => IsVisibleInSimplifiedMode;
+
+        /// <summary>Gets whether the form of the ribbon is inactive (its caption items use the inactive hot colours).</summary>
+        internal bool IsFormColorStrong => HostControl?.FindForm() is Form f && Form.ActiveForm != f;
+
+        /// <summary>Gets whether a change of the item needs a new layout of the ribbon (not only a repaint).</summary>
+        internal bool fw_ => IsInGroup || IsInToolBar || IsInQuickAccessToolBar;
+
+        /// <summary>Gets whether the element shows a selected item (combo boxes).</summary>
+        internal virtual bool HasSelectedItem => false;
+
+        /// <summary>Gets the style set of the ribbon.</summary>
+        internal XStyleSet StyleSet => RibbonControl?.XStyleSet;
+
         #endregion
 
         #region settings kept by the shared item
@@ -338,6 +399,8 @@ namespace C1.Win.Ribbon
             }
         }
         internal string DescriptionText => _label;
+        internal string Description => _label;
+        internal string _description => _label;
 
         /// <summary>Gets or sets whether the item is active (its group shows it).</summary>
         internal bool ab { get => _active; set { _active = value; Invalidate(); } }
@@ -429,6 +492,10 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets the sizing of the group the element was last laid out for.</summary>
         internal GroupSizing UsedSizing => _usedSizing;
+        internal GroupSizing CurrentGroupSizing => _usedSizing;
+        internal GroupSizing _groupSizing => _usedSizing;
+        internal GroupSizing _GroupSize => _usedSizing;
+        internal SupportedGroupSizing _supportedGroupSizing => _supportedSizing;
 
         /// <summary>
         /// Lays the element out for a sizing of its group; returns whether the element changed. The base
@@ -547,7 +614,28 @@ namespace C1.Win.Ribbon
         internal virtual string GetTextValue() => GetPlainText();
         internal virtual string GetDescriptionValue() => _label;
         internal virtual string GetToolTip() => ToolTip;
-        internal string TextOfQATButton() => UiHelper.RemoveMnemonics(GetPlainText());
+        /// <summary>
+        /// Gets the key tip of the element: its number in the QAT, else its key tip text, else the letter after
+        /// '&amp;' in its text.
+        /// </summary>
+        internal string TextOfQATButton()
+        {
+            if (IsInQuickAccessToolBar && Parent != null)
+            {
+                int n = 0;
+                foreach (Element e in Parent.Children)
+                {
+                    if (e.Visible && e is XRibbonElement)
+                        n++;
+                    if (e == this)
+                        return n < 10 ? n.ToString() : "0" + (n - 9).ToString("X");
+                }
+            }
+            if (KeyTipText.Length > 0)
+                return KeyTipText;
+            char c = GetCommandKey();
+            return c == '\0' ? string.Empty : c.ToString();
+        }
 
         /// <summary>Gets the image the element shows (for the QAT customization menu).</summary>
         internal virtual Image GetIconImage() => null;
@@ -580,11 +668,15 @@ namespace C1.Win.Ribbon
 
         #region actions and popups
 
-        /// <summary>Prepares an action of the element: closes the popups that host it.</summary>
+        /// <summary>Raised when the element runs its action (before the item's own click).</summary>
+        internal event EventHandler Click;
+
+        /// <summary>Prepares an action of the element: closes the popups that host it and raises <see cref="Click"/>.</summary>
         internal virtual void PrepareAction()
         {
             if (HostChildPanel != null && !IsToggleItem)
                 HostChildPanel.CloseWithElement(this);
+            Click?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Runs the action of the element (clicks it).</summary>
@@ -605,13 +697,16 @@ namespace C1.Win.Ribbon
                 ribbon.Root.SelectedTab = tab;
         }
 
-        /// <summary>Gets the screen location of a popup of the given size under the element.</summary>
-        internal Point AlignToParentBottomLeft(Size size, Rectangle bounds)
+        /// <summary>Gets the screen location of the key tip (of the given size) of the element at the given screen bounds.</summary>
+        internal Point AlignToParentBottomLeft(Size size, Rectangle bounds) => GetGlyphLocation(size, bounds);
+        internal Point GetDropDownLocation(Size size, Rectangle bounds) => GetGlyphLocation(size, bounds);
+
+        /// <summary>Places a key tip at the bottom-left corner of the element (bottom-right right to left), half out of it.</summary>
+        internal virtual Point GetGlyphLocation(Size size, Rectangle bounds)
         {
             int x = ActualRightToLeft ? bounds.Right - size.Width : bounds.Left;
-            return new Point(x, bounds.Bottom);
+            return new Point(x, bounds.Bottom - size.Height / 2);
         }
-        internal Point GetDropDownLocation(Size size, Rectangle bounds) => AlignToParentBottomLeft(size, bounds);
 
         /// <summary>Gets the shortcut key of the element's item (the first letter after '&amp;').</summary>
         internal char GetCommandKey()
