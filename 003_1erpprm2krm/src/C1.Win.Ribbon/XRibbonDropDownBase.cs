@@ -31,6 +31,7 @@ namespace C1.Win.Ribbon
         internal ObjectModelPanel _dropDownElement;
 
         private bool _droppedDown;
+        private bool _inShowPopup;
         private bool _openedByMouse;
         private long _dropDownTick;
         private int _maxItems;
@@ -73,7 +74,8 @@ namespace C1.Win.Ribbon
         internal ObjectModelPanel outerElement => _dropDownElement;
 
         /// <summary>Gets the pane of the drop-down, creating it when needed.</summary>
-        internal XRibbonDropDownPane DropDownPane => _pane ?? (_pane = CreateDropDownPane());
+        internal XRibbonDropDownPane DropDownPane { get => _pane ?? (_pane = CreateDropDownPane()); set => _pane = value; }
+        internal XRibbonDropDownPane Pane => DropDownPane;
         internal XRibbonDropDownPane _dropDownPane => DropDownPane;
         internal XRibbonDropDownPane _contentPanel => DropDownPane;
         internal XRibbonDropDownPane es_ => DropDownPane;
@@ -95,7 +97,7 @@ namespace C1.Win.Ribbon
         internal DropDownForm ParentPopup => HostChildPanel;
 
         /// <summary>Gets the element the popup is placed against.</summary>
-        internal new Element Owner => this;
+        internal new Element Owner => GetDropDownSpot();
 
         /// <summary>Gets the element lists of the drop-down, for the model's item collections.</summary>
         internal ElementList GetItemList(ItemListType listType) => DropDownPane.GetItemList(listType);
@@ -123,8 +125,10 @@ namespace C1.Win.Ribbon
 
         internal virtual DropDownForm CreatePopupComboBox() => CreateAccessible();
 
+        internal virtual DropDownForm CreateAccessible() => CreateDropDownHost();
+
         /// <summary>The end of the chain: a popup navigated with the arrow keys.</summary>
-        internal virtual DropDownForm CreateAccessible() => new RibbonPopupNavigator(this);
+        internal virtual DropDownForm CreateDropDownHost() => new RibbonPopupNavigator(this);
 
         #endregion
 
@@ -164,6 +168,9 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the time (ticks) the drop-down was last opened.</summary>
         internal long DropDownTick => _dropDownTick;
 
+        /// <summary>Gets whether the drop-down is opening or closing (the focus moves without the user).</summary>
+        internal bool IsPopupTransition => _inShowPopup || IsClosing;
+
         /// <summary>Gets whether a click on this element opened the drop-down (the click closes it again).</summary>
         internal bool TriggeredByExpandableElement => _droppedDown && _openedByMouse;
 
@@ -183,9 +190,17 @@ namespace C1.Win.Ribbon
             _dropDownTick = DateTime.UtcNow.Ticks;
             _dropDownElement.IsPressed = true;
             DoDropDownOpen();
-            _dropDownForm.ApplyStyle();
-            _dropDownForm.PositionToElement();
-            _dropDownForm.ShowDropDown();
+            _inShowPopup = true;
+            try
+            {
+                _dropDownForm.ApplyStyle();
+                _dropDownForm.PositionToElement();
+                _dropDownForm.ShowDropDown();
+            }
+            finally
+            {
+                _inShowPopup = false;
+            }
             OnDropDown();
             Invalidate();
         }
@@ -256,6 +271,7 @@ namespace C1.Win.Ribbon
         /// <summary>The popup was closed by one of its elements: the item leaves the hot state.</summary>
         internal void BubbleMarkClean(Element element)
         {
+            OnItemSelected(element);
             ClearHotState();
             _dropDownElement.IsHot = false;
         }
@@ -273,8 +289,8 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the control of the popup that takes the focus (none: the popup itself).</summary>
         internal virtual Control GetFocusControl() => null;
 
-        /// <summary>Gets the element the drop-down arrow is drawn in.</summary>
-        internal virtual Element GetDropDownSpot() => _dropDownElement;
+        /// <summary>Gets the element the popup is placed against (the whole element; a split button's arrow part).</summary>
+        public virtual Element GetDropDownSpot() => this;
 
         #endregion
 

@@ -138,6 +138,7 @@ namespace C1.Win.Ribbon
         internal bool h() => DesignMode;
         internal bool DoesDrawChildren() => DesignMode;
         internal bool IsInstallingControl() => DesignMode;
+        internal bool IsDesignMode() => DesignMode;
 
         /// <summary>Gets the state of a gallery's temporary resize.</summary>
         internal LayoutStateInfo LayoutState => _layoutState;
