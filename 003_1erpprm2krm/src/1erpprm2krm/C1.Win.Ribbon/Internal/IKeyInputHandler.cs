@@ -4,7 +4,7 @@ internal interface IKeyInputHandler : IDisposable
 {
     bool IsActive { get; }
 
-    cu Host { get; set; }
+    IRibbonKeyboardHost Host { get; set; }
 
     bool IsLocked { get; }
 
@@ -35,4 +35,14 @@ internal interface IKeyInputHandler : IDisposable
     void CommitKeySequence();
 
     bool IsKeyTipChar(char keyChar);
+
+    bool IsShellTab { get; }
+
+    bool ToggleKeyTipMode();
+
+    void PropagateMouseMovement();
+
+    void DelayedMouseHover(bool refresh, bool reset);
+
+    void ResetHotState();
 }
