@@ -555,6 +555,23 @@ namespace C1.Win.Ribbon
             get { return _owner; }
         }
 
+        /// <summary>
+        /// Gets whether an icon of the item is taken from an image list (by index or key).
+        /// </summary>
+        internal bool HasImageIndex
+        {
+            get
+            {
+                foreach (C1Icon icon in SharedItem.Icons)
+                {
+                    C1BitmapIcon bmp = icon as C1BitmapIcon;
+                    if (bmp != null && (bmp.ImageIndex >= 0 || !string.IsNullOrEmpty(bmp.ImageKey)))
+                        return true;
+                }
+                return false;
+            }
+        }
+
         internal bool Initializing
         {
             get { return _ribbon == null || _ribbon.Initializing || _disposed; }
