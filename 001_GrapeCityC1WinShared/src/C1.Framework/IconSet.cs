@@ -14,34 +14,15 @@ namespace C1.Framework
     /// One icon per size.
     /// </summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]
-    public class IconSet : Collection<C1Icon>, INotifyCollectionChanged
+    public class IconSet : KeyedCollection<Size, C1Icon>, INotifyCollectionChanged
     {
         /// <summary>Occurs when an icon is added or removed.</summary>
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
-        /// <summary>Gets the icon of the given size, or null.</summary>
-        public C1Icon this[Size size]
+        /// <summary>The size is the key of an icon.</summary>
+        protected override Size GetKeyForItem(C1Icon item)
         {
-            get
-            {
-                foreach (C1Icon icon in this)
-                    if (icon.Size == size)
-                        return icon;
-                return null;
-            }
-        }
-
-        /// <summary>Gets whether the set holds an icon of the given size.</summary>
-        public bool Contains(Size size)
-        {
-            return this[size] != null;
-        }
-
-        /// <summary>Removes the icon of the given size.</summary>
-        public bool Remove(Size size)
-        {
-            C1Icon icon = this[size];
-            return icon != null && Remove(icon);
+            return item.Size;
         }
 
         /// <summary>
@@ -71,11 +52,9 @@ namespace C1.Framework
         {
             if (item == null)
                 throw new ArgumentNullException(nameof(item));
-            C1Icon old = this[item.Size];
-            if (old != null)
+            if (Contains(item.Size))
             {
-                int i = IndexOf(old);
-                SetItem(i, item);
+                SetItem(IndexOf(this[item.Size]), item);
                 return;
             }
             base.InsertItem(index, item);

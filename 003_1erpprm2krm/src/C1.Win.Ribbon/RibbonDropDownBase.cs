@@ -59,6 +59,23 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>
+        /// Removes and disposes the drop-down items (an item whose drop-down is built by code keeps its own).
+        /// </summary>
+        internal virtual void Reset()
+        {
+            _sharedItems_.ClearAndDisposeItems();
+        }
+
+        /// <summary>
+        /// A drop-down item changed: the open drop-down is laid out again.
+        /// </summary>
+        internal virtual void OnItemChanged(RibbonItem ri)
+        {
+            if (DroppedDown)
+                XDropDown.DropDownPane.SetDirty(true, true);
+        }
+
+        /// <summary>
         /// Empties the drop-down items through the designer.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -187,7 +204,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// Determines whether to serialize the Items collection.
         /// </summary>
-        protected bool ShouldSerializeItems()
+        protected virtual bool ShouldSerializeItems()
         {
             return _sharedItems_.Count > 0;
         }

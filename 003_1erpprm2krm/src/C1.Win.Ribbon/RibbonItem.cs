@@ -512,7 +512,7 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>
-        /// Gets the tab of the group the item is in, or null.
+        /// Gets the tab that holds the item or, for a copy (in the QAT), the original item: null when none is on a tab.
         /// </summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -520,9 +520,25 @@ namespace C1.Win.Ribbon
         {
             get
             {
-                RibbonGroup g = Group;
-                return g == null ? null : ((IRibbonItem)g).Owner as RibbonTab;
+                foreach (XRibbonElement e in SharedItem.SyncElements)
+                {
+                    RibbonTab tab = (e.RibbonItem as RibbonItem)?.TabDirect;
+                    if (tab != null)
+                        return tab;
+                }
+                return TabDirect;
             }
+        }
+
+        /// <summary>
+        /// Gets the tab of the group this item (this copy) is in, or null.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public RibbonTab TabDirect
+        {
+            get { return Group?.TabDirect; }
         }
 
         /// <summary>

@@ -103,7 +103,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 				xe.Enabled = true;
 				if (!ri.Group.Enabled)
 					xe.Enabled = false;
-				RibbonItem rp = ri.Parent as RibbonItem;
+				RibbonItem rp = ri.Owner as RibbonItem;
 				if (rp != null && !rp.Enabled)
 					xe.Enabled = false;
 				if (!ri.Enabled)
