@@ -565,9 +565,9 @@ class SharedGroupState
                 // propagate to the XRibbonQatGroupButton, but only if this group is in a RibbonQatGroupButton
                 qatOwner.XRibbonQatGroupButton.Visible = qatVisible;
 
-                if (qatOwner.Parent is RibbonQat)
+                if (qatOwner.Owner is RibbonQat)
                 {
-                    refreshQatItems |= ((RibbonQat)qatOwner.Parent).UpdateQatItemsVisibility(false);
+                    refreshQatItems |= ((RibbonQat)qatOwner.Owner).UpdateQatItemsVisibility(false);
                 }
 				
             }

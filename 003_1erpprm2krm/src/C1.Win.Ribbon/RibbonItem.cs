@@ -153,7 +153,7 @@ namespace C1.Win.Ribbon
 
         /// <summary>
         /// Creates a copy of the item that shares its settings and event handlers (for the QAT or a group popup).
-        /// The child items are copied the same way. Null for an item type without a parameterless constructor.
+        /// The child items are copied the same way (unless the copy made its own). Null for an item type without a parameterless constructor.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public RibbonItem Clone()
@@ -170,7 +170,7 @@ namespace C1.Win.Ribbon
             {
                 RibbonItemCollectionBase src = GetItems(lt);
                 RibbonItemCollectionBase dst = copy.GetItems(lt);
-                if (src == null || dst == null)
+                if (src == null || dst == null || dst.Count > 0)
                     continue;
                 foreach (RibbonItem child in src)
                 {

@@ -8,5 +8,6 @@ namespace C1.Win.Ribbon
         Items = 0,
         RightPaneItems = 1,
         ExtraItems = 2,
+        LeftPaneItems = 3,
     }
 }
