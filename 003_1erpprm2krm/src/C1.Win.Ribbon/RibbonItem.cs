@@ -120,8 +120,9 @@ namespace C1.Win.Ribbon
             {
                 _disposed = true;
                 RibbonItemCollectionBase coll = _ownerCollection as RibbonItemCollectionBase;
-                if (coll != null && coll.Contains(this))
-                    coll.Remove(this);
+                int index = coll == null ? -1 : coll.IndexOfRef(this);
+                if (index >= 0)
+                    coll.RemoveAt(index);
                 Detach();
                 XRibbonElement.Dispose();
             }
@@ -180,6 +181,24 @@ namespace C1.Win.Ribbon
                 }
             }
             return copy;
+        }
+
+        /// <summary>
+        /// Gets whether the object is this item or a copy of it (they share their settings): so a collection
+        /// finds the QAT copy of an item by the item (IndexOfRef looks for the instance).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            RibbonItem other = obj as RibbonItem;
+            return other != null && (other == this || other.SharedItem == SharedItem && SharedItem != null);
+        }
+
+        /// <summary>
+        /// Gets a hash code shared by the item and its copies.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return SharedItem != null ? SharedItem.GetHashCode() : base.GetHashCode();
         }
 
         /// <summary>
@@ -323,6 +342,20 @@ namespace C1.Win.Ribbon
             SupportedGroupSizing = s.Length > 0
                 ? (SupportedGroupSizing)Enum.Parse(typeof(SupportedGroupSizing), s)
                 : SupportedGroupSizing.Any;
+
+            // on the QAT (shown, and listed in its menu): linked now, ordered and copied when the ribbon is loaded
+            C1Ribbon ribbon = Ribbon;
+            if (ribbon != null && ribbon.IsDeserializing)
+            {
+                int qatIndex = XmlUtil.Read(node, "qatIndex", -1);
+                int hotIndex = XmlUtil.Read(node, "hotIndex", -1);
+                if (qatIndex >= 0)
+                    ribbon.Qat.ItemLinks.Add(this);
+                if (hotIndex >= 0)
+                    ribbon.Qat.HotItemLinks.Add(this);
+                if (qatIndex >= 0 || hotIndex >= 0)
+                    SharedItem.Index = Math.Max(qatIndex, 0) + (Math.Max(hotIndex, 0) << 16);
+            }
         }
 
         /// <summary>
@@ -340,6 +373,12 @@ namespace C1.Win.Ribbon
             XmlUtil.Write(writer, "showInSimplified", ShowInSimplified, true);
             if (SupportedGroupSizing != SupportedGroupSizing.Any)
                 writer.WriteAttributeString("supportedGroupSizing", SupportedGroupSizing.ToString());
+            C1Ribbon ribbon = Ribbon;
+            if (ribbon != null && !(_owner is RibbonQat))
+            {
+                XmlUtil.Write(writer, "qatIndex", ribbon.Qat.Items.IndexOf(this), -1);
+                XmlUtil.Write(writer, "hotIndex", ribbon.Qat.MenuItems.IndexOf(this), -1);
+            }
         }
 
         #endregion

@@ -918,8 +918,8 @@ namespace C1.Win.Ribbon
                     ToolTipSettings.Load(sub);
 
                 Qat.SuppressUpdateSharedItemLinks();
-                Qat.ItemLinks.SuspendUpdates = true;
-                Qat.HotItemLinks.SuspendUpdates = true;
+                Qat.ItemLinks.SuppressEvents = true;
+                Qat.HotItemLinks.SuppressEvents = true;
 
                 sub = node.SelectSingleNode("qat");
                 if (sub != null)
@@ -1073,8 +1073,8 @@ namespace C1.Win.Ribbon
             {
                 if (dt != null)
                     dt.Cancel();
-                Qat.ItemLinks.SuspendUpdates = false;
-                Qat.HotItemLinks.SuspendUpdates = false;
+                Qat.ItemLinks.SuppressEvents = false;
+                Qat.HotItemLinks.SuppressEvents = false;
                 IsDeserializing = false;
                 EndUpdate();
             }
