@@ -99,7 +99,7 @@ namespace C1.Win.Ribbon
         internal object Tag => (_ribbonItem as RibbonItem)?.Tag;
 
         /// <summary>Gets the icons of the item.</summary>
-        internal IconSet IconSet => (_ribbonItem as RibbonItem)?.IconSet;
+        internal IconSet IconSet => (_ribbonItem as RibbonIconItem)?.IconSet;
 
         internal IconSet GetIconSet() => IconSet;
         internal IconSet GetNormalIconSet() => IconSet;
@@ -107,11 +107,21 @@ namespace C1.Win.Ribbon
         internal IconSet k() => IconSet;
 
         /// <summary>Gets whether the item lets its images scale with the DPI.</summary>
-        internal bool AllowImageScaling => (_ribbonItem as RibbonItem)?.AllowImageScaling ?? true;
+        internal bool AllowImageScaling => (_ribbonItem as RibbonIconItem)?.AllowImageScaling ?? true;
 
         /// <summary>Gets whether the item has an image of its own.</summary>
         internal bool HasImage => IconSet != null && IconSet.Count > 0;
-        internal bool HasImageIndex => (_ribbonItem as RibbonItem)?.HasImageIndex ?? false;
+        internal bool HasImageIndex
+        {
+            get
+            {
+                if (IconSet != null)
+                    foreach (C1Icon icon in IconSet)
+                        if (icon is C1BitmapIcon b && (b.ImageIndex >= 0 || !string.IsNullOrEmpty(b.ImageKey)))
+                            return true;
+                return false;
+            }
+        }
 
         /// <summary>Gets whether the item shows something: a text or an image.</summary>
         internal bool HasContent => HasImage || HasImageIndex || GetPlainText().Length > 0;
@@ -338,6 +348,26 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets or sets whether the element uses the styles of the status bar.</summary>
         internal bool UseStatusBarElementStyles { get; set; }
+
+        // The names RibbonIconItem uses for the places, to pick the background its monochrome icons stand on.
+        internal bool Ribbon_IsHostedInGroupPopup => IsInGroupPopup;
+        internal bool Ribbon_IsHostedInGroup => IsInGroup && !IsInGroupPopup;
+        internal bool Ribbon_IsHostedInQuickAccessToolBar => IsInQuickAccessToolBar;
+        internal bool Ribbon_IsHostedInTitleBar => fz_ || IsInCaptionToolBar;
+        internal bool Ribbon_IsHostedInContextHeader => IsContextualGroupHeaderMode;
+        internal bool Ribbon_IsHostedInStatusBar => IsInStatusBar;
+        internal bool Ribbon_IsHostedInConfigToolBar => IsInConfigToolBar;
+        internal bool Ribbon_IsHostedInDropDown => IsInMenu;
+        internal bool Ribbon_IsHostedInSplitButtonDropDown => OwnerItem is RibbonSplitButton;
+        internal bool Ribbon_IsHostedInButtonGroupDropDown => IsInMoreMenu;
+        internal bool Ribbon_IsHostedInGallery => IsInDropDownGallery;
+        internal bool Ribbon_IsHostedInLabel => Parent is RibbonItemElement;
+
+        /// <summary>Gets whether the item's properties may be changed now (not while it is shown as a QAT copy).</summary>
+        internal bool CanChangeProperties() => QATItem == null;
+
+        /// <summary>The item's collection changed: the element lays itself out again.</summary>
+        internal void ch() => WidthLayoutIsDirty();
 
         /// <summary>Gets whether the QAT holding the element is in a drop-down (its overflow pane).</summary>
         internal bool IsInQatDropDown => IsHostedInQAT && HostChildPanel != null;
