@@ -61,16 +61,8 @@ namespace C1.Win.Ribbon
         /// </summary>
         internal virtual void Dispose()
         {
-            Detach();
-            _accObject = null;
-        }
-
-        /// <summary>
-        /// Removes the element from its parent.
-        /// </summary>
-        internal void Detach()
-        {
             Parent?.Children.Remove(this);
+            _accObject = null;
         }
 
         #region model

@@ -469,14 +469,14 @@ namespace C1.Win.Ribbon
         void IRibbonFormHost.SetForm(Form form)
         {
             Root.QuickAccessPanel.SetChildText(form.Text);
-            Root.ContextualPanel.SetMdiChildForm(form);
+            Root.ContextualPanel.ShowButtonsFor(form);
             UpdateState(true, true);
         }
 
         void IRibbonFormHost.RefreshState()
         {
             Root.QuickAccessPanel.SetChildText(string.Empty);
-            Root.ContextualPanel.Detach();
+            Root.ContextualPanel.ClearChildren();
             UpdateState(true, true);
         }
 
