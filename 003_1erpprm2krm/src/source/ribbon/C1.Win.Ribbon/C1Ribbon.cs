@@ -275,7 +275,7 @@ namespace C1.Win.Ribbon
             ActiveForm = targetForm;
 
             Root.FormIcon = icon;
-            Root.QuickAccessPanel.SetText(text);
+            Root.QuickAccessPanel.SetCaptionText(text);
             Root.WindowState = windowState;
             Root.BorderStyle = borderStyle;
             Root.TitleBar.UpdateWindowState(windowState);
@@ -397,12 +397,12 @@ namespace C1.Win.Ribbon
 
         void IRibbonFormHost.SetWindowText(string text)
         {
-            Root.QuickAccessPanel.SetText(text);
+            Root.QuickAccessPanel.SetCaptionText(text);
         }
 
         void IRibbonFormHost.SetChildWindowText(string text)
         {
-            Root.QuickAccessPanel.SetChildText(text);
+            Root.QuickAccessPanel.SetDocumentName(text);
         }
 
         void IRibbonFormHost.SetLayoutEnabled(bool enabled)
@@ -468,14 +468,14 @@ namespace C1.Win.Ribbon
 
         void IRibbonFormHost.SetForm(Form form)
         {
-            Root.QuickAccessPanel.SetChildText(form.Text);
+            Root.QuickAccessPanel.SetDocumentName(form.Text);
             Root.ContextualPanel.ShowButtonsFor(form);
             UpdateState(true, true);
         }
 
         void IRibbonFormHost.RefreshState()
         {
-            Root.QuickAccessPanel.SetChildText(string.Empty);
+            Root.QuickAccessPanel.SetDocumentName(string.Empty);
             Root.ContextualPanel.ClearChildren();
             UpdateState(true, true);
         }
@@ -3072,7 +3072,7 @@ namespace C1.Win.Ribbon
                         int y = Win32.GET_Y_LPARAM(m.LParam);
                         bool backstage = Root.IsBackstageOpen;
                         bool overCaptionText = !backstage
-                                && RectangleToScreen(GetBounds(root.QuickAccessPanel.CaptionText)).Contains(x, y);
+                                && RectangleToScreen(GetBounds(root.QuickAccessPanel.TitlePanel)).Contains(x, y);
 
                         Element captionArea = root.QuickAccessPanel;
                         if (backstage)
@@ -3829,7 +3829,7 @@ namespace C1.Win.Ribbon
 
         internal void UpdateGroupLayoutOfTabs()
         {
-            Root.QuickAccessPanel.ContextTextElement.Width = 0;
+            Root.QuickAccessPanel.TitlePanel.Width = 0;
 
             if (HideTabHeaderRow)
             {

@@ -1,0 +1,93 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    // The check, radio and repeat buttons of C1.Framework that the ribbon's toggles, check boxes, tabs and
+    // scroll/spin buttons are built on.
+    public class ButtonElementKindsTests
+    {
+        static void Raise(Control c, string method, EventArgs e) =>
+            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+
+        [Fact]
+        public void RadioButtonsOfARowKeepOneChecked()
+        {
+            var row = new RowPanel();
+            var a = new RadioButtonElement();
+            var b = new RadioButtonElement();
+            row.Children.Add(a);
+            row.Children.Add(b);
+            int clicks = 0;
+            b.Click += (s, e) => clicks++;
+
+            a.PerformClick();
+            b.PerformClick();
+            Assert.True(b.Checked);
+            Assert.False(a.Checked);
+            b.PerformClick(); // a checked radio button stays checked
+            Assert.True(b.Checked);
+            Assert.Equal(2, clicks);
+        }
+
+        class ToggleElement : CheckButtonElement
+        {
+            protected override Image GetCheckboxImage() => null;
+        }
+
+        [Fact]
+        public void CheckButtonTogglesAndShowsItsBoxOnlyWhenItHasAGlyph()
+        {
+            var check = new CheckButtonElement();
+            int changes = 0;
+            check.CheckedChanged += (s, e) => changes++;
+            check.PerformClick();
+            Assert.Equal(CheckState.Checked, check.CheckState);
+            check.PerformClick();
+            Assert.False(check.Checked);
+            Assert.Equal(2, changes);
+
+            var toggle = new ToggleElement();
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+            {
+                check.Layout(g);
+                toggle.Layout(g);
+            }
+            Assert.True(check.CheckboxImageElement.Visible);
+            Assert.False(toggle.CheckboxImageElement.Visible);
+        }
+
+        [Fact]
+        public void RepeatButtonClicksWhilePressedAndStopsOnRelease()
+        {
+            using (var view = new XViewLight { Size = new Size(60, 20) })
+            {
+                var button = new RepeatButtonElement { Delay = 20, Interval = 10, Size = new Size(40, 20) };
+                view.Element = button;
+                view.CreateControl();
+                int clicks = 0;
+                button.Click += (s, e) => clicks++;
+
+                Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
+                Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                Assert.Equal(1, clicks);
+                var watch = Stopwatch.StartNew();
+                while (clicks < 3 && watch.ElapsedMilliseconds < 3000)
+                    Application.DoEvents();
+                Assert.True(clicks >= 3);
+
+                Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                int released = clicks;
+                watch.Restart();
+                while (watch.ElapsedMilliseconds < 100)
+                    Application.DoEvents();
+                Assert.Equal(released, clicks);
+            }
+        }
+    }
+}
