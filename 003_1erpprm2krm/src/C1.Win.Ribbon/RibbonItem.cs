@@ -99,7 +99,11 @@ namespace C1.Win.Ribbon
                 case "datePicker": item = new RibbonDatePicker(); break;
                 case "timePicker": item = new RibbonTimePicker(); break;
                 case "progressBar": item = new RibbonProgressBar(); break;
-                case "controlHost": item = new RibbonControlHost(); break;
+                case "controlHost":
+                    var e = new ControlHostFromXmlNodeEventArgs(node);
+                    rc.RaiseControlHostFromXml(e);
+                    item = e.ControlHost ?? new RibbonControlHost();
+                    break;
                 default:
                     throw new XmlException(string.Format("Unknown ribbon item '{0}'.", node.Name));
             }
@@ -167,6 +171,7 @@ namespace C1.Win.Ribbon
             copy._name = _name;
             copy._canBeAddedToQat = _canBeAddedToQat;
             copy._showInSimplified = _showInSimplified;
+            copy.InitializeCopy(this);
             foreach (ItemListType lt in new[] { ItemListType.Items, ItemListType.RightPaneItems, ItemListType.ExtraItems })
             {
                 RibbonItemCollectionBase src = GetItems(lt);
@@ -199,6 +204,13 @@ namespace C1.Win.Ribbon
         public override int GetHashCode()
         {
             return SharedItem != null ? SharedItem.GetHashCode() : base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Gives a new copy what its settings do not share (a hosted control, for instance).
+        /// </summary>
+        internal virtual void InitializeCopy(RibbonItem source)
+        {
         }
 
         /// <summary>
@@ -610,23 +622,6 @@ namespace C1.Win.Ribbon
             get { return _owner; }
         }
 
-        /// <summary>
-        /// Gets whether an icon of the item is taken from an image list (by index or key).
-        /// </summary>
-        internal bool HasImageIndex
-        {
-            get
-            {
-                foreach (C1Icon icon in SharedItem.Icons)
-                {
-                    C1BitmapIcon bmp = icon as C1BitmapIcon;
-                    if (bmp != null && (bmp.ImageIndex >= 0 || !string.IsNullOrEmpty(bmp.ImageKey)))
-                        return true;
-                }
-                return false;
-            }
-        }
-
         internal bool Initializing
         {
             get { return _ribbon == null || _ribbon.Initializing || _disposed; }
@@ -713,6 +708,14 @@ namespace C1.Win.Ribbon
         }
 
         void IRibbonItem.SetOwner(IRibbonItem owner, CollectionBase ownerCollection)
+        {
+            SetOwner(owner, ownerCollection);
+        }
+
+        /// <summary>
+        /// Sets the item, group or control that owns this item (and the collection that holds it, if any).
+        /// </summary>
+        internal void SetOwner(IRibbonItem owner, CollectionBase ownerCollection)
         {
             _owner = owner;
             _ownerCollection = ownerCollection;
