@@ -40,6 +40,16 @@ namespace C1.Win.Ribbon
             Text = Strings.MiscStrings.Label;
         }
 
+        internal override void CreateSharedItem()
+        {
+            SharedItem = new SharedComboItem((RibbonItemElement)XRibbonElement);
+        }
+
+        internal override string GetButtonText()
+        {
+            return Text;
+        }
+
         internal override RibbonItemTypeCode GetItemTypeCode()
         {
             return RibbonItemTypeCode.Label;
@@ -80,13 +90,8 @@ namespace C1.Win.Ribbon
         [Localizable(true)]
         public string Text
         {
-            get { return SharedItem.Label; }
-            set
-            {
-                SharedItem.Label = value;
-                foreach (RibbonItemElement el in SharedItem.SyncElements)
-                    el.Text = SharedItem.Label;
-            }
+            get { return Settings.Text; }
+            set { Settings.Text = value ?? string.Empty; }
         }
 
         /// <summary>
@@ -97,11 +102,10 @@ namespace C1.Win.Ribbon
         [DefaultValue(0)]
         public int MinWidth
         {
-            get { return Element.MinWidth; }
+            get { return Settings.MinWidth; }
             set
             {
-                foreach (RibbonItemElement el in SharedItem.SyncElements)
-                    el.MinWidth = value;
+                Settings.MinWidth = value;
                 UpdateLayout();
             }
         }
@@ -114,18 +118,17 @@ namespace C1.Win.Ribbon
         [DefaultValue(0)]
         public int MaxWidth
         {
-            get { return Element.MaxWidth; }
+            get { return Settings.MaxWidth; }
             set
             {
-                foreach (RibbonItemElement el in SharedItem.SyncElements)
-                    el.MaxWidth = value;
+                Settings.MaxWidth = value;
                 UpdateLayout();
             }
         }
 
-        private RibbonItemElement Element
+        private SharedComboItem Settings
         {
-            get { return (RibbonItemElement)XRibbonElement; }
+            get { return (SharedComboItem)SharedItem; }
         }
     }
 }
