@@ -117,6 +117,7 @@ namespace C1.Win.Ribbon
 			element.ToolTip = this.toolTip;
 			element.TextImageRelation = this.imageRelation;
 			element.Enabled = this.enabled;
+			element.Visible = this.visible;
 			element.ab = this.Active;
 			element.fl_ = this.wordWrap;
 			element.fm_ = this.resizable;
@@ -430,7 +431,7 @@ namespace C1.Win.Ribbon
 					// sync
 					foreach (XRibbonElement e in this.SyncElements)
 					{
-						e.i(value, true);
+						e.Visible = value;
 					}
 				}
 			}
