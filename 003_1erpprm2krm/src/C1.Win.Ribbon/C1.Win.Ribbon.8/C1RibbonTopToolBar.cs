@@ -43,7 +43,7 @@ namespace C1.Win.Ribbon
         if(Visible != value)
         {
           base.Visible=value;
-          if(!suspendRefresh)
+          if(!_bRibbonSuspended)
           {
             this.Ribbon.UpdateState(true, true);
           }

@@ -66,7 +66,7 @@ namespace C1.Win.Ribbon
 		{
 			PropertyDescriptor pd;
 
-			foreach (RibbonItem ri in _leftPaneItems)
+			foreach (RibbonItem ri in _sharedItems_)
 				ri.ClearCollectionsOnDesignSurface(cd);
 
 			foreach (RibbonItem ri in rightPaneItemList)
@@ -77,7 +77,7 @@ namespace C1.Win.Ribbon
 
 			pd = TypeDescriptor.GetProperties(this).Find("LeftPaneItems", false);
 			cd.Changing(this, pd);
-			_leftPaneItems.ClearAndDisposeItemsDirect();
+			_sharedItems_.ClearAndDisposeItemsDirect();
 			cd.Changed(this, pd);
 
 			pd = TypeDescriptor.GetProperties(this).Find("RightPaneItems", false);
@@ -111,7 +111,7 @@ namespace C1.Win.Ribbon
 			switch (listType)
 			{
 				case ItemListType.Items:
-					return _leftPaneItems;
+					return _sharedItems_;
 
 				case ItemListType.RightPaneItems:
 					return rightPaneItemList;
@@ -352,7 +352,7 @@ namespace C1.Win.Ribbon
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public RibbonItemCollection LeftPaneItems
 		{
-			get { return (RibbonItemCollection)_leftPaneItems; }
+			get { return (RibbonItemCollection)_sharedItems_; }
 		}
 
 		/// <summary>
@@ -360,7 +360,7 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		protected bool ShouldSerializeLeftPaneItems()
 		{
-			return this._leftPaneItems.Count > 0;
+			return this._sharedItems_.Count > 0;
 		}
 
 		/// <summary>
