@@ -120,8 +120,9 @@ namespace C1.Win.Ribbon
             {
                 _disposed = true;
                 RibbonItemCollectionBase coll = _ownerCollection as RibbonItemCollectionBase;
-                if (coll != null && coll.Contains(this))
-                    coll.Remove(this);
+                int index = coll == null ? -1 : coll.IndexOfRef(this);
+                if (index >= 0)
+                    coll.RemoveAt(index);
                 Detach();
                 XRibbonElement.Dispose();
             }
@@ -153,7 +154,7 @@ namespace C1.Win.Ribbon
 
         /// <summary>
         /// Creates a copy of the item that shares its settings and event handlers (for the QAT or a group popup).
-        /// The child items are copied the same way. Null for an item type without a parameterless constructor.
+        /// The child items are copied the same way (unless the copy made its own). Null for an item type without a parameterless constructor.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public RibbonItem Clone()
@@ -170,7 +171,7 @@ namespace C1.Win.Ribbon
             {
                 RibbonItemCollectionBase src = GetItems(lt);
                 RibbonItemCollectionBase dst = copy.GetItems(lt);
-                if (src == null || dst == null)
+                if (src == null || dst == null || dst.Count > 0)
                     continue;
                 foreach (RibbonItem child in src)
                 {
@@ -180,6 +181,24 @@ namespace C1.Win.Ribbon
                 }
             }
             return copy;
+        }
+
+        /// <summary>
+        /// Gets whether the object is this item or a copy of it (they share their settings): so a collection
+        /// finds the QAT copy of an item by the item (IndexOfRef looks for the instance).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            RibbonItem other = obj as RibbonItem;
+            return other != null && (other == this || other.SharedItem == SharedItem && SharedItem != null);
+        }
+
+        /// <summary>
+        /// Gets a hash code shared by the item and its copies.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return SharedItem != null ? SharedItem.GetHashCode() : base.GetHashCode();
         }
 
         /// <summary>
@@ -323,6 +342,20 @@ namespace C1.Win.Ribbon
             SupportedGroupSizing = s.Length > 0
                 ? (SupportedGroupSizing)Enum.Parse(typeof(SupportedGroupSizing), s)
                 : SupportedGroupSizing.Any;
+
+            // on the QAT (shown, and listed in its menu): linked now, ordered and copied when the ribbon is loaded
+            C1Ribbon ribbon = Ribbon;
+            if (ribbon != null && ribbon.IsDeserializing)
+            {
+                int qatIndex = XmlUtil.Read(node, "qatIndex", -1);
+                int hotIndex = XmlUtil.Read(node, "hotIndex", -1);
+                if (qatIndex >= 0)
+                    ribbon.Qat.ItemLinks.Add(this);
+                if (hotIndex >= 0)
+                    ribbon.Qat.HotItemLinks.Add(this);
+                if (qatIndex >= 0 || hotIndex >= 0)
+                    SharedItem.Index = Math.Max(qatIndex, 0) + (Math.Max(hotIndex, 0) << 16);
+            }
         }
 
         /// <summary>
@@ -340,6 +373,12 @@ namespace C1.Win.Ribbon
             XmlUtil.Write(writer, "showInSimplified", ShowInSimplified, true);
             if (SupportedGroupSizing != SupportedGroupSizing.Any)
                 writer.WriteAttributeString("supportedGroupSizing", SupportedGroupSizing.ToString());
+            C1Ribbon ribbon = Ribbon;
+            if (ribbon != null && !(_owner is RibbonQat))
+            {
+                XmlUtil.Write(writer, "qatIndex", ribbon.Qat.Items.IndexOf(this), -1);
+                XmlUtil.Write(writer, "hotIndex", ribbon.Qat.MenuItems.IndexOf(this), -1);
+            }
         }
 
         #endregion
@@ -512,7 +551,7 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>
-        /// Gets the tab of the group the item is in, or null.
+        /// Gets the tab that holds the item or, for a copy (in the QAT), the original item: null when none is on a tab.
         /// </summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -520,9 +559,25 @@ namespace C1.Win.Ribbon
         {
             get
             {
-                RibbonGroup g = Group;
-                return g == null ? null : ((IRibbonItem)g).Owner as RibbonTab;
+                foreach (XRibbonElement e in SharedItem.SyncElements)
+                {
+                    RibbonTab tab = (e.RibbonItem as RibbonItem)?.TabDirect;
+                    if (tab != null)
+                        return tab;
+                }
+                return TabDirect;
             }
+        }
+
+        /// <summary>
+        /// Gets the tab of the group this item (this copy) is in, or null.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public RibbonTab TabDirect
+        {
+            get { return Group?.TabDirect; }
         }
 
         /// <summary>
@@ -553,6 +608,23 @@ namespace C1.Win.Ribbon
         internal IRibbonItem ItemOwner
         {
             get { return _owner; }
+        }
+
+        /// <summary>
+        /// Gets whether an icon of the item is taken from an image list (by index or key).
+        /// </summary>
+        internal bool HasImageIndex
+        {
+            get
+            {
+                foreach (C1Icon icon in SharedItem.Icons)
+                {
+                    C1BitmapIcon bmp = icon as C1BitmapIcon;
+                    if (bmp != null && (bmp.ImageIndex >= 0 || !string.IsNullOrEmpty(bmp.ImageKey)))
+                        return true;
+                }
+                return false;
+            }
         }
 
         internal bool Initializing
