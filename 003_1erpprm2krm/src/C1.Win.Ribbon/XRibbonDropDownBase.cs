@@ -497,6 +497,23 @@ namespace C1.Win.Ribbon
         internal bool IsDefaultImageEnabled => !HasImage && IsHostedInQAT;
         internal bool _isDefaultImageEnabled => IsDefaultImageEnabled;
 
+        // The collapsed group button: its group goes into the drop-down; the text is measured again after a change.
+        internal XRibbonDropDownPane _dropDownPlace => DropDownPane;
+        internal bool _shouldMeasureText { get; set; }
+        internal bool _roundedStyle { get; set; }
+        internal bool _allowImageScaling => AllowImageScaling;
+        internal bool ApplyColorChanges => AllowImageScaling;
+
+        /// <summary>Gets whether a QAT split button has the tool bar look (the QAT below the ribbon, not on the caption).</summary>
+        internal bool UseToolBarStyle => !IsTransparentBackground;
+
+        /// <summary>The drop-down closed: the arrow is drawn again for the current layout direction.</summary>
+        internal void ProcessArrowRightToLeftChanged()
+        {
+            _dropDownElement.SetDirty(true, true);
+            _dropDownElement.Invalidate();
+        }
+
         /// <summary>Gets the context menu element of the drop-down (its pane) to repaint.</summary>
         internal Element ContextMenu => _pane;
 

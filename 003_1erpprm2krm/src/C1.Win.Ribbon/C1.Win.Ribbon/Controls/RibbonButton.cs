@@ -1496,7 +1496,7 @@ namespace C1.Win.Ribbon
                 _textElement.Height = _textElement.Style.InflateHeight(st.TextRowHeight);
                 _button.Style = st[XDropDownStyles.ComboItem];
                 _dockPanel.Style = st[XCommonStyles.SpreadContents];
-                if (((global::RibbonComboBoxElement)this.RibbonItem.Owner.ThisElement).HasOptionalImageElement == false)
+                if (((global::RibbonComboBoxElement)this.RibbonItem.Owner.ThisElement).HasItemIcons == false)
                 {
                     _textCell.Style = st[XDropDownStyles.ComboLabelCell];
                     _imageCell.Visible = false;

@@ -399,7 +399,7 @@ namespace C1.Win.Ribbon
                         else
                         {
                             if ((this.IsComboEditing() 
-                                        && ((global::RibbonComboBoxElement)(this.activeElement)).fi_))
+                                        && ((global::RibbonComboBoxElement)(this.activeElement)).IsEditable))
                             {
                                 break;
                             }

@@ -345,7 +345,7 @@ namespace C1.Win.Ribbon
 		{
 			RibbonGroup group = (RibbonGroup)value;
 			((IRibbonItem)group).SetOwner(Tab, this);
-			Tab.XRibbonTab.je_.Insert(index, group.XRibbonGroup);
+			Tab.XRibbonTab.ContentElement.Children.Insert(index, group.XRibbonGroup);
 			SyncInnerList();
 			AddGroupToContainer(group);
 		}
@@ -361,7 +361,7 @@ namespace C1.Win.Ribbon
 			RemoveGroupFromQat(group);
 			((IRibbonItem)group).SetOwner(null, null);
 			group.XRibbonGroup.SetParent(null);
-			Tab.XRibbonTab.je_.RemoveAt(index);
+			Tab.XRibbonTab.ContentElement.Children.RemoveAt(index);
 			SyncInnerList();
 		}
 
@@ -379,7 +379,7 @@ namespace C1.Win.Ribbon
 			oldGroup.XRibbonGroup.SetParent(null);
 			RibbonGroup newGroup = (RibbonGroup)newValue;
 			((IRibbonItem)newGroup).SetOwner(Tab, this);
-			Tab.XRibbonTab.je_[index] = newGroup.XRibbonGroup;
+			Tab.XRibbonTab.ContentElement.Children[index] = newGroup.XRibbonGroup;
 			SyncInnerList();
 			AddGroupToContainer(newGroup);
 		}
@@ -389,14 +389,14 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		protected override void OnClearComplete()
 		{
-			foreach (XRibbonGroup el in Tab.XRibbonTab.je_)
+			foreach (XRibbonGroup el in Tab.XRibbonTab.ContentElement.Children)
 			{
 				IRibbonItem item = el.RibbonItem;
 				RemoveGroupFromQat((RibbonGroup)item);
 				item.SetOwner(null, null);
 				el.SetParent(null);
 			}
-			Tab.XRibbonTab.je_.Clear();
+			Tab.XRibbonTab.ContentElement.Children.Clear();
 			SyncInnerList();
 		}
 
@@ -420,7 +420,7 @@ namespace C1.Win.Ribbon
 		{
 			if (!Tab.IsInitializing)
 			{
-				Tab.XRibbonTab.jl_.Children.Clear();
+				Tab.XRibbonTab.ContentElement.Children.Clear();
 				RefreshGroupElements();
 				Tab.Ribbon.UpdateState(false, true);
 			}
