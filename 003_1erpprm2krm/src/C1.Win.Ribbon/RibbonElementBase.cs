@@ -72,8 +72,6 @@ internal class RibbonElementBase : XRibbonDropDownBase
 
     internal virtual string GetLabelText() => GetPlainText();
 
-    public virtual Rectangle GetLabelRect(XView view) => GetTextRect(view);
-
     #endregion
 
     #region images

@@ -204,7 +204,7 @@ namespace C1.Win.Ribbon
             OnDropDown();
             Invalidate();
         }
-        internal void ShowDropDown() => ShowPopup();
+        internal virtual void ShowDropDown() => ShowPopup();
         internal void OpenDropDown() => ShowPopup();
         internal void ShowDropDownInternal() => ShowPopup();
         internal void cp() => ShowPopup();
@@ -260,10 +260,10 @@ namespace C1.Win.Ribbon
         internal virtual void DoDropDownClose() => ClearHotState();
 
         /// <summary>Attaches the content of the drop-down before it opens.</summary>
-        internal virtual void HookupDropDown() => DropDownPane.ApplyStyles();
+        protected virtual void HookupDropDown() => DropDownPane.ApplyStyles();
 
         /// <summary>Detaches the content of the drop-down as it closes.</summary>
-        internal virtual void UnhookDropDown() => _dropDownElement.IsHot = false;
+        protected virtual void UnhookDropDown() => _dropDownElement.IsHot = false;
 
         /// <summary>Called by the popup form once it is visible.</summary>
         internal void OnBeforeDropDownPopup() => _dropDownElement.IsPressed = true;
@@ -360,7 +360,8 @@ namespace C1.Win.Ribbon
 
         internal virtual Image GetOriginalImage() => null;
 
-        internal virtual Image GetDefaultImage() => GetOriginalImage();
+        /// <summary>Gets the icons the element shows in its normal state (the item's icons).</summary>
+        internal IconSet GetDefaultImage() => GetIconSet();
 
         /// <summary>The large layout chain: applies the group sizing, then lets the subclass place its parts.</summary>
         internal override bool ApplyGroupSizing(GroupSizing sizing, XStyleSet styleSet)
@@ -538,9 +539,9 @@ namespace C1.Win.Ribbon
 
         internal virtual void HandleHotChanged() => ProcessHotChanged();
 
-        internal virtual void ProcessHotChanged() => InvalidateParent();
+        protected virtual void ProcessHotChanged() => InvalidateParent();
 
-        internal virtual void ProcessPressedChanged() => Invalidate();
+        protected virtual void ProcessPressedChanged() => Invalidate();
 
         protected override void OnStateChanged(ElementFlags flags)
         {
@@ -637,7 +638,7 @@ namespace C1.Win.Ribbon
 
         internal virtual string GetItemKey() => GetKey();
 
-        internal virtual string GetKey() => TextOfQATButton();
+        internal virtual string GetKey() => GetCommandKey();
 
         Point IPopupLocator.ComputePopupLocation(Size size, Rectangle bounds) => GetPopupLocation(size, bounds);
 

@@ -87,8 +87,10 @@ namespace C1.Win.Ribbon
         /// <summary>Gets or sets the item that this element stands for in the QAT (the original of a QAT copy).</summary>
         internal RibbonItem QATItem { get; set; }
 
-        /// <summary>Gets the user data of the item.</summary>
-        internal object Tag => (_ribbonItem as RibbonItem)?.Tag;
+        private object _tag;
+
+        /// <summary>Gets or sets the user data of the element (by default the item's).</summary>
+        internal object Tag { get => _tag ?? (_ribbonItem as RibbonItem)?.Tag; set => _tag = value; }
 
         /// <summary>Gets the icons of the item.</summary>
         internal IconSet IconSet => (_ribbonItem as RibbonIconItem)?.IconSet;
@@ -405,7 +407,7 @@ namespace C1.Win.Ribbon
             }
         }
         internal SupportedGroupSizing fv_ { get => SupportedGroupSizings; set => SupportedGroupSizings = value; }
-        internal SupportedGroupSizing fu_ { get => SupportedGroupSizings; set => SupportedGroupSizings = value; }
+
 
         /// <summary>Gets or sets the description text (under the label of application menu items).</summary>
         internal string z
@@ -516,6 +518,7 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the sizing of the group the element was last laid out for.</summary>
         internal GroupSizing UsedSizing => _usedSizing;
         internal GroupSizing CurrentGroupSizing => _usedSizing;
+        internal GroupSizing fu_ => _usedSizing;
         internal GroupSizing _groupSizing => _usedSizing;
         internal GroupSizing _GroupSize => _usedSizing;
         internal SupportedGroupSizing _supportedGroupSizing => _supportedSizing;
@@ -618,6 +621,7 @@ namespace C1.Win.Ribbon
             AutoHeight = autoHeight;
         }
         internal void i(bool autoWidth, bool autoHeight) => SetAutoSize(autoWidth, autoHeight);
+        internal void InitializeOptions(bool autoWidth, bool autoHeight) => SetAutoSize(autoWidth, autoHeight);
 
         /// <summary>Renews the layout of the element; returns whether it was dirty.</summary>
         internal bool j()
@@ -656,8 +660,9 @@ namespace C1.Win.Ribbon
             }
             if (KeyTipText.Length > 0)
                 return KeyTipText;
-            char c = GetCommandKey();
-            return c == '\0' ? string.Empty : c.ToString();
+            string text = GetPlainText();
+            int i = text.IndexOf('&');
+            return i >= 0 && i < text.Length - 1 ? char.ToUpperInvariant(text[i + 1]).ToString() : string.Empty;
         }
 
         /// <summary>Gets the image the element shows (for the QAT customization menu).</summary>
@@ -665,6 +670,9 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets the bounds of the text (the part to repaint when the hot state changes).</summary>
         public virtual Rectangle GetTextRect(XView xView) => xView.GetBounds(this);
+
+        /// <summary>Gets the bounds of the label (the text by default).</summary>
+        public virtual Rectangle GetLabelRect(XView view) => GetTextRect(view);
 
         public virtual bool SupportsImageProperty() => false;
         internal virtual bool SupportsTextWrap() => false;
@@ -731,13 +739,8 @@ namespace C1.Win.Ribbon
             return new Point(x, bounds.Bottom - size.Height / 2);
         }
 
-        /// <summary>Gets the shortcut key of the element's item (the first letter after '&amp;').</summary>
-        internal char GetCommandKey()
-        {
-            string text = GetPlainText();
-            int i = text.IndexOf('&');
-            return i >= 0 && i < text.Length - 1 ? char.ToUpperInvariant(text[i + 1]) : '\0';
-        }
+        /// <summary>Gets the key tip of the element (the subclasses give theirs).</summary>
+        internal virtual string GetCommandKey() => TextOfQATButton();
 
         /// <summary>Shows the ribbon's context menu for the item (add to QAT, minimize...).</summary>
         internal virtual void OnShowContextMenu(MouseEventArgs e)
@@ -819,7 +822,7 @@ namespace C1.Win.Ribbon
         internal void bd() => ClearHotState();
         internal void v() => ClearHotState();
 
-        internal void ClearHotState()
+        internal virtual void ClearHotState()
         {
             IsHot = false;
             IsPressed = false;
