@@ -93,6 +93,7 @@ namespace C1.Win.Ribbon
                 case "fontComboBox": item = new RibbonFontComboBox(); break;
                 case "gallery": item = new RibbonGallery(); break;
                 case "galleryItem": item = new RibbonGalleryItem(); break;
+                case "listItem": item = new RibbonListItem(); break;
                 case "label": item = new RibbonLabel(); break;
                 case "textBox": item = new RibbonTextBox(); break;
                 case "numericBox": item = new RibbonNumericBox(); break;
