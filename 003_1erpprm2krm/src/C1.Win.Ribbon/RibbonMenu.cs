@@ -10,8 +10,10 @@ namespace C1.Win.Ribbon
     /// Represents a menu button: a click opens the drop-down of its items.
     /// </summary>
     [DefaultProperty("Items")]
-    public class RibbonMenu : RibbonDropDownBase
+    public class RibbonMenu : RibbonDropDownBase, DropDownHostItem
     {
+        private int _largeItemDropDownWidth;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="RibbonMenu"/> class.
         /// </summary>
@@ -67,12 +69,19 @@ namespace C1.Win.Ribbon
         {
             Text = XmlUtil.Read(node, "text", string.Empty);
             KeyTip = XmlUtil.Read(node, "keyTip", string.Empty);
+            LargeItemDropDownWidth = XmlUtil.Read(node, "largeItemDropDownWidth", 0);
         }
 
         internal override void WriteXmlAttributes(XmlWriter writer)
         {
             XmlUtil.Write(writer, "text", Text, string.Empty);
             XmlUtil.Write(writer, "keyTip", KeyTip, string.Empty);
+            XmlUtil.Write(writer, "largeItemDropDownWidth", LargeItemDropDownWidth, 0);
+        }
+
+        internal override void InitializeCopy(RibbonItem source)
+        {
+            _largeItemDropDownWidth = ((RibbonMenu)source)._largeItemDropDownWidth;
         }
 
         /// <summary>
@@ -110,6 +119,19 @@ namespace C1.Win.Ribbon
         {
             get { return MenuItem.e; }
             set { MenuItem.e = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the width of the drop-down when its items are large (they show their description);
+        /// 100 or less puts the items on one narrow column (0: the default width).
+        /// </summary>
+        [C1Category("Appearance")]
+        [C1Description("RibbonMenu.LargeItemDropDownWidth", "Gets or sets the width of the drop-down with large items.")]
+        [DefaultValue(0)]
+        public int LargeItemDropDownWidth
+        {
+            get { return _largeItemDropDownWidth; }
+            set { _largeItemDropDownWidth = value; }
         }
 
         private SharedMenuItem MenuItem
