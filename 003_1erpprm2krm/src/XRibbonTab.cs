@@ -378,7 +378,7 @@ namespace C1.Win.Ribbon
 			for (int i = 0; i < _visibleGroups.Count; i++)
 			{
 				XRibbonGroup group = _visibleGroups[i];
-				if (group.Sizing == GroupSizing.None)
+				if (group.Sizing == GroupSizing.Full)
 				{
 					group.RestoreHiddenElements();
 				}

@@ -304,7 +304,7 @@ namespace C1.Win.Ribbon
 
         internal override bool SetDefaultStyleSize(GroupSizing allowedSizing, XStyleSet styleSet)
         {
-            bool allowLarge = (allowedSizing & GroupSizing.MediumToCG) != GroupSizing.None;
+            bool allowLarge = (allowedSizing & GroupSizing.MediumToCG) != GroupSizing.Full;
             bool hasLargeImage = false;
 
             if (ForceImageSizeType == SupportedGroupSizing.LargeImageOnly)

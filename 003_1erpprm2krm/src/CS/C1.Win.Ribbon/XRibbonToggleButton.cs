@@ -339,7 +339,7 @@ namespace C1.Win.Ribbon
 						var someCheckBoxIsEnabled = true;
 						if (!HasCustomIcon)// want to see a check-mark "V" rather than an image
 						{
-							ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.MenuCheckMark, cs[StyleColor.MenuCheckMark], gray: false);
+							ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.MenuCheckMark, cs[StyleColor.MenuCheckMark], flipRtl: false);
 							if (!(RibbonItem is RibbonToggleButton btn) || (btn.GetToggleGroup() == null && btn.SharedButton.groupName.Length == 0))
 							{
 								someCheckBoxIsEnabled = false;
