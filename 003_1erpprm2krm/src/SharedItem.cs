@@ -117,6 +117,7 @@ namespace C1.Win.Ribbon
 			element.ToolTip = this.toolTip;
 			element.TextImageRelation = this.imageRelation;
 			element.Enabled = this.enabled;
+			element.Visible = this.visible;
 			element.ab = this.Active;
 			element.fl_ = this.wordWrap;
 			element.fm_ = this.resizable;
@@ -430,7 +431,7 @@ namespace C1.Win.Ribbon
 					// sync
 					foreach (XRibbonElement e in this.SyncElements)
 					{
-						e.i(value, true);
+						e.Visible = value;
 					}
 				}
 			}
@@ -500,6 +501,16 @@ namespace C1.Win.Ribbon
 		/// IconSet property reference.
 		/// </summary>
 		internal IconSet Icons => this.icons;
+
+		/// <summary>
+		/// Whether the image is flipped in RightToLeft mode.
+		/// </summary>
+		internal bool FlipImageRtl { get; set; }
+
+		/// <summary>
+		/// Whether the image may be scaled at high DPI.
+		/// </summary>
+		internal bool AllowImageScaling { get; set; } = true;
 
 		/// <summary>
 		/// Iterates through all XRibbonElement object and checks state (again).

@@ -38,7 +38,7 @@ namespace C1.Win.Ribbon
 
 		#region RibbonElement
 
-		internal override void CreateRibbonElement()
+		internal override void CreateXRibbonElement()
 		{
 			this.XRibbonElement = new AppMenuButton(this);
 		}
@@ -66,7 +66,7 @@ namespace C1.Win.Ribbon
 		{
 			PropertyDescriptor pd;
 
-			foreach (RibbonItem ri in _leftPaneItems)
+			foreach (RibbonItem ri in _sharedItems_)
 				ri.ClearCollectionsOnDesignSurface(cd);
 
 			foreach (RibbonItem ri in rightPaneItemList)
@@ -77,7 +77,7 @@ namespace C1.Win.Ribbon
 
 			pd = TypeDescriptor.GetProperties(this).Find("LeftPaneItems", false);
 			cd.Changing(this, pd);
-			_leftPaneItems.ClearAndDisposeItemsDirect();
+			_sharedItems_.ClearAndDisposeItemsDirect();
 			cd.Changed(this, pd);
 
 			pd = TypeDescriptor.GetProperties(this).Find("RightPaneItems", false);
@@ -111,7 +111,7 @@ namespace C1.Win.Ribbon
 			switch (listType)
 			{
 				case ItemListType.Items:
-					return _leftPaneItems;
+					return _sharedItems_;
 
 				case ItemListType.RightPaneItems:
 					return rightPaneItemList;
@@ -224,7 +224,7 @@ namespace C1.Win.Ribbon
 		public override void Load(XmlNode node, ISupportDeserialization rc)
 		{
 			Name = XmlUtil.Read(node, "id", string.Empty);
-			LoadBasicAttributes(node);
+			LoadImpl(node);
 
 			this.Text = XmlUtil.Read(node, "text", string.Empty);
 			KeyTip = XmlUtil.Read(node, "keyTip", string.Empty);
@@ -300,7 +300,7 @@ namespace C1.Win.Ribbon
 		public override void Save(XmlWriter writer)
 		{
 			writer.WriteStartElement(this.GetElementName());
-			this.SaveBasicAttributes(writer);
+			this.SaveImpl(writer);
 
 			XmlUtil.Write(writer, "text", Text, string.Empty);
 			XmlUtil.Write(writer, "keyTip", KeyTip, string.Empty);
@@ -352,7 +352,7 @@ namespace C1.Win.Ribbon
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public RibbonItemCollection LeftPaneItems
 		{
-			get { return (RibbonItemCollection)_leftPaneItems; }
+			get { return (RibbonItemCollection)_sharedItems_; }
 		}
 
 		/// <summary>
@@ -360,7 +360,7 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		protected bool ShouldSerializeLeftPaneItems()
 		{
-			return this._leftPaneItems.Count > 0;
+			return this._sharedItems_.Count > 0;
 		}
 
 		/// <summary>
@@ -578,7 +578,7 @@ namespace C1.Win.Ribbon
 				Win32.ReleaseCapture();
 
 				OnDoubleClick(EventArgs.Empty);
-				ProcessEventScript(RibbonEventType.DoubleClick);
+				PerformRibbonEvent(RibbonEventType.DoubleClick);
 			}
 		}
 		#endregion

@@ -481,7 +481,7 @@ namespace C1.Win.Ribbon
 				_text2Element.Visible = false;
 			}
 			else if (TextImageRelation != TextImageRelation.Overlay && HasCustomImage
-				&& (!bSmallFound || (groupSizing & GroupSizing.SmallToCG) == 0 || _supportedGroupSizing != SupportedGroupSizing.Automatic))
+				&& (!bSmallFound || (groupSizing & GroupSizing.SmallToCG) == 0 || _supportedGroupSizing != SupportedGroupSizing.Any))
 			{
 				IsVerticalText = false;
 
@@ -551,7 +551,7 @@ namespace C1.Win.Ribbon
 				_buttonElement.Style = xStyleSet[XElementStyles.SmallSplitButton];
 				_dropDownElement.Style = xStyleSet[XElementStyles.SmallSplitDropDown];
 
-				if ((groupSizing & GroupSizing.SmallToCG) != 0 && HasCustomImage && _supportedGroupSizing == SupportedGroupSizing.Automatic)
+				if ((groupSizing & GroupSizing.SmallToCG) != 0 && HasCustomImage && _supportedGroupSizing == SupportedGroupSizing.Any)
 				{
 					_textElement.Visible = false;
 					if (ToolTip.Length == 0)
@@ -1469,7 +1469,7 @@ namespace C1.Win.Ribbon
 		{
 			if (IsHostedInQAT)
 			{
-				_iconElement.ShowAsMonochrome = ShowAsMonochrome.MonochromeIfNoImageAndColor;
+				_iconElement.ShowAsMonochrome = ShowAsMonochrome.True;
 			}
 			else
 			{
@@ -1481,7 +1481,7 @@ namespace C1.Win.Ribbon
 				{
 					_iconElement.Style.ForeColor = clr;
 				}
-				_iconElement.ShowAsMonochrome = ShowAsMonochrome.Never;
+				_iconElement.ShowAsMonochrome = ShowAsMonochrome.Partial;
 			}
 
 			var nrm = GetDefaultImage();

@@ -345,7 +345,7 @@ namespace C1.Win.Ribbon
 		{
 			RibbonGroup group = (RibbonGroup)value;
 			((IRibbonItem)group).SetOwner(Tab, this);
-			Tab.XRibbonTab.je_.Insert(index, group.XRibbonGroup);
+			Tab.XRibbonTab.ContentElement.Children.Insert(index, group.XRibbonGroup);
 			SyncInnerList();
 			AddGroupToContainer(group);
 		}
@@ -361,7 +361,7 @@ namespace C1.Win.Ribbon
 			RemoveGroupFromQat(group);
 			((IRibbonItem)group).SetOwner(null, null);
 			group.XRibbonGroup.SetParent(null);
-			Tab.XRibbonTab.je_.RemoveAt(index);
+			Tab.XRibbonTab.ContentElement.Children.RemoveAt(index);
 			SyncInnerList();
 		}
 
@@ -379,7 +379,7 @@ namespace C1.Win.Ribbon
 			oldGroup.XRibbonGroup.SetParent(null);
 			RibbonGroup newGroup = (RibbonGroup)newValue;
 			((IRibbonItem)newGroup).SetOwner(Tab, this);
-			Tab.XRibbonTab.je_[index] = newGroup.XRibbonGroup;
+			Tab.XRibbonTab.ContentElement.Children[index] = newGroup.XRibbonGroup;
 			SyncInnerList();
 			AddGroupToContainer(newGroup);
 		}
@@ -389,14 +389,14 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		protected override void OnClearComplete()
 		{
-			foreach (XRibbonGroup el in Tab.XRibbonTab.je_)
+			foreach (XRibbonGroup el in Tab.XRibbonTab.ContentElement.Children)
 			{
 				IRibbonItem item = el.RibbonItem;
 				RemoveGroupFromQat((RibbonGroup)item);
 				item.SetOwner(null, null);
 				el.SetParent(null);
 			}
-			Tab.XRibbonTab.je_.Clear();
+			Tab.XRibbonTab.ContentElement.Children.Clear();
 			SyncInnerList();
 		}
 
@@ -420,7 +420,7 @@ namespace C1.Win.Ribbon
 		{
 			if (!Tab.IsInitializing)
 			{
-				Tab.XRibbonTab.jl_.Children.Clear();
+				Tab.XRibbonTab.ContentElement.Children.Clear();
 				RefreshGroupElements();
 				Tab.Ribbon.UpdateState(false, true);
 			}
@@ -698,7 +698,7 @@ namespace C1.Win.Ribbon
 		internal virtual object CloneIfOwned(object o)
 		{
 			if (((IRibbonItem)o).Owner != null)
-				return ((RibbonItem)o).al();
+				return ((RibbonItem)o).Clone();
 			return o;
 		}
 
@@ -1192,7 +1192,7 @@ namespace C1.Win.Ribbon
 					RibbonItem o = (RibbonItem)el.RibbonItem;
 					if (o == owner)
 						continue;
-					RibbonItem itm = item.al();
+					RibbonItem itm = item.Clone();
 					if (itm != null)
 						o.GetItems(ListType).InsertDirect(index, itm);
 				}
@@ -1207,7 +1207,7 @@ namespace C1.Win.Ribbon
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
 							continue;
-						RibbonItem itm = item.al();
+						RibbonItem itm = item.Clone();
 						if (itm != null)
 							apl.Items.InsertDirect(index, itm);
 					}
@@ -1269,7 +1269,7 @@ namespace C1.Win.Ribbon
 					RibbonItem o = (RibbonItem)el.RibbonItem;
 					if (o == owner)
 						continue;
-					RibbonItem itm = newItem.al();
+					RibbonItem itm = newItem.Clone();
 					RibbonItemCollectionBase items = o.GetItems(ListType);
 					int idx = items.IndexOf(oldItem);
 					if (itm != null && idx >= 0)
@@ -1286,7 +1286,7 @@ namespace C1.Win.Ribbon
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
 							continue;
-						RibbonItem itm = newItem.al();
+						RibbonItem itm = newItem.Clone();
 						RibbonItemCollectionBase aples = apl.Items;
 						int idx = aples.IndexOf(oldItem);
 						if (itm != null && idx >= 0)
