@@ -19,4 +19,8 @@ internal static class DefaultSizes
     public static readonly Size al = new Size(13, 13);
     /// <summary>The default size of an image shown by a button.</summary>
     public static readonly Size at = new Size(16, 16);
+    public static readonly Size InputHost = new Size(100, 23);
+    public static readonly Size ButtonsSizeUpDown = new Size(8, 4);
+    public static readonly Size ButtonsSizeModal = new Size(10, 3);
+    public static readonly Size ButtonsSizeSideBySide = new Size(8, 8);
 }

@@ -234,8 +234,8 @@ namespace C1.Win.Input.Base.Views
                 {
                     switch (RenderStyle.VerticalAlignment)
                     {
-                        case Alignment.Middle:
-                        case Alignment.Bottom:
+                        case Alignment.Center:
+                        case Alignment.Far:
                             int textHeight =
                                 TextBox.Font.Height + 2;
                             int remainingHeight = controlBounds.Height - textHeight;
@@ -243,11 +243,11 @@ namespace C1.Win.Input.Base.Views
                                 remainingHeight = 0;
                             switch (RenderStyle.VerticalAlignment)
                             {
-                                case Alignment.Bottom:
+                                case Alignment.Far:
                                     controlBounds.Offset(0, remainingHeight);
                                     controlBounds.Height -= remainingHeight;
                                     break;
-                                case Alignment.Middle:
+                                case Alignment.Center:
                                     {
                                         remainingHeight = (int)(remainingHeight / 2);
                                         controlBounds.Offset(0, remainingHeight);

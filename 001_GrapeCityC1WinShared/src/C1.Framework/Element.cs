@@ -13,7 +13,7 @@ namespace C1.Framework
     /// <remarks>
     /// <see cref="Bounds"/> are in the client coordinates of the host control.
     /// </remarks>
-    public class Element
+    public partial class Element
     {
         /// <summary>
         /// The state flags of an element.

@@ -13,7 +13,7 @@ namespace C1.Framework
     /// <see cref="Pressed"/>, <see cref="HotPressed"/> and <see cref="Disabled"/> override the values of this style
     /// while the element is in that state.
     /// </remarks>
-    public class Style : IDisposable
+    public partial class Style : IDisposable
     {
         private IBrushProvider _backBrush, _borderBrush;
         private Color? _foreColor;

@@ -56,7 +56,7 @@ namespace C1.Framework
         }
 
         /// <summary>Creates a thickness with the same width on every side.</summary>
-        public static explicit operator Thickness(int all) => new Thickness(all);
+        public static implicit operator Thickness(int all) => new Thickness(all);
 
         public static bool operator ==(Thickness a, Thickness b) => a.Equals(b);
         public static bool operator !=(Thickness a, Thickness b) => !a.Equals(b);

@@ -101,6 +101,8 @@ namespace C1.Win.Input.Base
 
 		string PlaceHolder { get; set; }
 
+		System.Drawing.Color PlaceHolderColor { get; set; }
+
 		bool ErrorState { get; }
 
 		bool IsImeCharComposition { get; }

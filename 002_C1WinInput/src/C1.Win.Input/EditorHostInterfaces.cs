@@ -28,6 +28,16 @@ namespace C1.Win.Input
 		/// </summary>
 		Formating.MaskInfo MaskInfo { get; }
 
+		/// <summary>
+		/// Gets whether the text is an edit mask with nothing typed in it.
+		/// </summary>
+		bool IsEmptyMask();
+
+		/// <summary>
+		/// Gets whether the value was refused by the last validation.
+		/// </summary>
+		bool GetErrorState();
+
 		ErrorProvider GetErrorProvider();
 
 		Control GetControl();

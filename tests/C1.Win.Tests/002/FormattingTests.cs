@@ -21,6 +21,8 @@ namespace C1.Win.Tests.Input
             public CultureInfo CultureInfo { get; set; } = CultureInfo.InvariantCulture;
             public int Updates;
             MaskInfo ILabelHost.MaskInfo => null;
+            bool ILabelHost.IsEmptyMask() => false;
+            bool ILabelHost.GetErrorState() => false;
             ErrorProvider ILabelHost.GetErrorProvider() => null;
             Control ILabelHost.GetControl() => this;
             void ILabelHost.Update() => Updates++;

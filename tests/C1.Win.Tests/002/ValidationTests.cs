@@ -24,6 +24,8 @@ namespace C1.Win.Tests.Input
             string ITypedValueEditor.GetErrorMessage() => "";
             void ITypedValueEditor.Update() { }
             MaskInfo ILabelHost.MaskInfo => null;
+            bool ILabelHost.IsEmptyMask() => false;
+            bool ILabelHost.GetErrorState() => false;
             ErrorProvider ILabelHost.GetErrorProvider() => null;
             Control ILabelHost.GetControl() => this;
             void ILabelHost.Update() { }

@@ -1280,7 +1280,7 @@ namespace C1.Win.Input.Base.Editors
 						}
 						return true;
 					}
-					return Win32.SendMessage(
+					return (int)Win32.SendMessage(
 						this.Handle, 0xC9,
 						(IntPtr)this.SelectionStart, IntPtr.Zero) == 0;
 
@@ -1293,7 +1293,7 @@ namespace C1.Win.Input.Base.Editors
 						}
 						return true;
 					}
-					return Win32.SendMessage(
+					return (int)Win32.SendMessage(
 						this.Handle, 0xC9,
 						(IntPtr)this.SelectionStart, IntPtr.Zero) >= this.GetLineCount() - 1;
 
@@ -1701,7 +1701,7 @@ namespace C1.Win.Input.Base.Editors
 
 		private int GetLineCount()
 		{
-			return Win32.SendMessage(this.Handle, 0x00BA, IntPtr.Zero, IntPtr.Zero);
+			return (int)Win32.SendMessage(this.Handle, 0x00BA, IntPtr.Zero, IntPtr.Zero);
 		}
 		#endregion MethodsI (private)
 		#endregion MethodsI

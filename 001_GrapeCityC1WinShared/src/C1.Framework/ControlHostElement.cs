@@ -1,0 +1,130 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// A host control that gives the bounds of its elements, as a hosted control is placed over them.
+    /// </summary>
+    public interface IView
+    {
+        /// <summary>Gets the bounds of an element in the client area of the view.</summary>
+        Rectangle GetBounds(Element element, bool includeMargins, bool includeBorder);
+
+        /// <summary>Gets whether a key pressed in a hosted control is one the view handles.</summary>
+        bool IsInputKey(Control control, Keys keyData);
+    }
+
+    /// <summary>
+    /// An element that shows a Windows Forms control: the control is made a child of the host control and is kept
+    /// over the element's bounds, with the element's font and colours.
+    /// </summary>
+    public class ControlHostElement : Element
+    {
+        private Control _control;
+
+        /// <summary>Creates the element of a control.</summary>
+        public ControlHostElement(Control control)
+        {
+            _control = control;
+        }
+
+        /// <summary>Gets the hosted control.</summary>
+        public Control Control
+        {
+            get => _control;
+            protected set => _control = value;
+        }
+
+        /// <summary>Places the element and the control over it.</summary>
+        public override void SetBounds(Graphics g, Rectangle bounds)
+        {
+            base.SetBounds(g, bounds);
+            UpdateControlBounds();
+        }
+
+        /// <summary>Puts the control in the host control, over the element's content area.</summary>
+        public virtual void UpdateControlBounds()
+        {
+            Control host = HostControl;
+            if (_control == null || host == null)
+                return;
+            if (_control.Parent != host)
+                _control.Parent = host;
+            _control.Bounds = GetBounds(null, false, false);
+            _control.Visible = IsVisible;
+            ApplyStyle();
+        }
+
+        /// <summary>Gives the control the element's font and colours.</summary>
+        public virtual void ApplyStyle()
+        {
+            if (_control == null)
+                return;
+            _control.Font = GetFont(this);
+            _control.ForeColor = Color.FromArgb(255, GetForeColor(this, false));
+            _control.BackColor = Color.FromArgb(255, GetBackColor(this));
+        }
+
+        public override void OnGotFocus(EventArgs e)
+        {
+            if (_control != null && _control.CanFocus && !_control.Focused)
+                _control.Focus();
+            base.OnGotFocus(e);
+        }
+    }
+
+    /// <summary>
+    /// An element that shows a single-line text box.
+    /// </summary>
+    public class TextBoxElement : ControlHostElement
+    {
+        /// <summary>Creates the element and its text box.</summary>
+        public TextBoxElement() : base(null)
+        {
+            Control = CreateTextBoxControl();
+            Control.TextChanged += (s, e) => OnTextChanged(e);
+            Control.GotFocus += (s, e) => OnGotFocus(e);
+            Control.LostFocus += (s, e) => OnLostFocus(e);
+        }
+
+        /// <summary>Creates the text box that the element shows.</summary>
+        protected virtual TextBox CreateTextBoxControl()
+        {
+            return new TextBox();
+        }
+
+        /// <summary>Gets the text box.</summary>
+        public TextBox TextBox => Control as TextBox;
+
+        /// <summary>Gets or sets whether the font of the text box is being set (no relayout meanwhile).</summary>
+        protected bool SettingFont { get; set; }
+
+        /// <summary>Measures a single line of text as the text box shows it.</summary>
+        protected Size Measure(Style style, Graphics g, string text)
+        {
+            Font font = style.Font ?? TextBox?.Font ?? System.Windows.Forms.Control.DefaultFont;
+            Size s = TextRenderer.MeasureText(g, text, font);
+            return new Size(s.Width, Math.Max(s.Height, font.Height + 2));
+        }
+
+        /// <summary>Aligns the text of the text box as the style aligns it.</summary>
+        protected void UpdateAlignment()
+        {
+            if (TextBox == null || Style == null)
+                return;
+            switch (Style.HorizontalAlignment)
+            {
+                case Alignment.Far: TextBox.TextAlign = HorizontalAlignment.Right; break;
+                case Alignment.Center: TextBox.TextAlign = HorizontalAlignment.Center; break;
+                default: TextBox.TextAlign = HorizontalAlignment.Left; break;
+            }
+        }
+
+        /// <summary>Called when the text of the text box changed.</summary>
+        public virtual void OnTextChanged(EventArgs e)
+        {
+        }
+    }
+}
