@@ -69,9 +69,9 @@ namespace C1.Win.Input.Base
 			view.UpDownButtonClick += (s, e) => OnUpDownButtonClick(e);
 			view.ModalButtonClick += (s, e) => OnModalButtonClick(e);
 			view.CustomButtonClick += (s, e) => OnCustomButtonClick(e);
+			((DropDownEditorCore)view.GetTextBox()).AttachOwner(this);
 			HostedControl = view.GetTextBox();
 			HostedControl.Parent = this;
-			InputEditor.AttachOwner(this);
 		}
 
 		/// <summary>
@@ -548,6 +548,16 @@ namespace C1.Win.Input.Base
 		{
 			base.OnVisibleChanged(e);
 			InputEditor?.VisibleStateUpdated();
+		}
+
+		/// <summary>
+		/// Gives the focus to the text editor: the text is typed there.
+		/// </summary>
+		protected override void OnGotFocus(EventArgs e)
+		{
+			if (HostedControl != null && HostedControl.CanFocus && !HostedControl.Focused)
+				HostedControl.Focus();
+			base.OnGotFocus(e);
 		}
 
 		/// <inheritdoc />
