@@ -80,10 +80,11 @@ namespace C1.Framework
     /// </summary>
     public class TextBoxElement : ControlHostElement
     {
-        /// <summary>Creates the element and its text box.</summary>
+        /// <summary>Creates the element and its borderless text box (the element draws the border).</summary>
         public TextBoxElement() : base(null)
         {
             Control = CreateTextBoxControl();
+            TextBox.BorderStyle = BorderStyle.None;
             Control.TextChanged += (s, e) => OnTextChanged(e);
             Control.GotFocus += (s, e) => OnGotFocus(e);
             Control.LostFocus += (s, e) => OnLostFocus(e);

@@ -8,7 +8,7 @@ namespace C1.Framework
     /// A panel that places elements in the cells of a grid of rows and columns. A column is as wide as its
     /// <see cref="GridColumn.Width"/> when that is positive, as its widest element when it is negative, and shares
     /// the width left over when it is 0. A row with <see cref="Element.AutoHeight"/> is as high as its highest element
-    /// (the rows with content share the height left over), other rows are as high as their <see cref="Element.Height"/>.
+    /// (the rows with content share the height left over, and give it back from the last one when there is too little), other rows are as high as their <see cref="Element.Height"/>.
     /// A cell may span several rows.
     /// </summary>
     public class GridPanel : BasePanel
@@ -108,6 +108,13 @@ namespace C1.Framework
                     shares++;
             }
             int rest = available - used;
+            for (int r = h.Length - 1; r >= 0 && rest < 0 && available > 0; r--)
+                if (content[r])
+                {
+                    int cut = Math.Min(h[r], -rest);
+                    h[r] -= cut;
+                    rest += cut;
+                }
             for (int r = 0; r < h.Length && rest > 0 && shares > 0; r++)
                 if (content[r])
                 {

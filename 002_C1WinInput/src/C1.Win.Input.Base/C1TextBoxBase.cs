@@ -24,6 +24,7 @@ namespace C1.Win.Input.Base
 		IInputHost, ITypedValueEditor, ILabelHost, EditorCore, IView
 	{
 		private ITextBoxBaseView _view;
+		private bool _layingOut;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="C1TextBoxBase"/> class by using the specified rendering engine.
@@ -91,8 +92,10 @@ namespace C1.Win.Input.Base
 		protected override void ApplyStyle()
 		{
 			base.ApplyStyle();
-			_view?.ApplyStyle(ThemeProvider.CurrentTheme);
-			(_view?.EditorElement as ControlHostElement)?.ApplyStyle();
+			if (_view == null)
+				return;
+			_view.ApplyStyle(ThemeProvider.CurrentTheme);
+			PerformLayout();
 		}
 
 		/// <inheritdoc />
@@ -560,16 +563,28 @@ namespace C1.Win.Input.Base
 			base.OnGotFocus(e);
 		}
 
-		/// <inheritdoc />
+		/// <summary>
+		/// Lays the view out over the client area, which places the text editor; a layout the editor asks for
+		/// meanwhile (as its font is set) is part of this one.
+		/// </summary>
 		protected override void OnLayout(LayoutEventArgs e)
 		{
 			base.OnLayout(e);
-			if (Element != null && _view != null)
+			if (Element == null || _view == null || _layingOut)
+				return;
+			_layingOut = true;
+			try
+			{
 				using (Graphics g = CreateGraphics())
 				{
 					Element.SetDirty(true, false);
 					Element.SetBounds(g, ClientRectangle);
 				}
+			}
+			finally
+			{
+				_layingOut = false;
+			}
 		}
 
 		#endregion
