@@ -62,11 +62,5 @@ namespace C1.Framework
     {
         /// <summary>Gets or sets the mouse cursor shown over the element.</summary>
         public Cursor Cursor { get; set; }
-
-        /// <summary>Gets the height a content of the given height takes with the style's padding, border and margins.</summary>
-        public int InflateHeight(int height)
-        {
-            return Inflate(new Rectangle(0, 0, 0, height)).Height;
-        }
     }
 }

@@ -3,14 +3,14 @@ using System.Windows.Forms;
 namespace C1.Win.SuperTooltip
 {
     /// <summary>
-    /// An error provider that shows an error of a control, as an input control's ErrorInfo sets it.
+    /// An error provider that shows a control's error (as the SuperTooltip error provider does).
     /// </summary>
     public interface ISuperErrorProvider
     {
-        /// <summary>Gets or sets the container whose controls the provider shows errors for.</summary>
+        /// <summary>Gets or sets the container the provider belongs to.</summary>
         ContainerControl ContainerControl { get; set; }
 
-        /// <summary>Sets the error text shown for a control; an empty text clears it.</summary>
+        /// <summary>Sets the error text of a control; an empty text clears it.</summary>
         void SetError(Control control, string value);
     }
 }
