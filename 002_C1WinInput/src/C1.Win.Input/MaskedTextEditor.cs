@@ -36,7 +36,12 @@ namespace C1.Win.Input
 			base.UpdateText();
 			MaskInfo mask = Mask;
 			if (mask != null && Text.Length != mask.Length)
+			{
+				bool internalChanging = InternalTextChanging;
+				InternalTextChanging = true;
 				SetText(Text);
+				InternalTextChanging = internalChanging;
+			}
 		}
 
 		/// <summary>
@@ -168,7 +173,6 @@ namespace C1.Win.Input
 			if (!EditMode)
 				StartEditing();
 			SetBaseText(text, true);
-			Modified = true;
 			if (Host != null)
 			{
 				Host.Select(caret, 0);

@@ -241,7 +241,7 @@ namespace C1.Win.Input.Base
 			// if we go to the very first focus control in C1InputBox
 			if (!HostedControl.Visible)
 			{
-                Element.Parent.Layout();
+                (Element.Parent ?? Element).Layout();
 
                 IInputEditorViewBase view = Element as IInputEditorViewBase;
                 if (view != null)
