@@ -12,7 +12,7 @@ namespace C1.Win.Tests.Input
     [Collection("Licensing")]
     public class TextBoxControlTests
     {
-        // Types keys into the control's text editor as the keyboard does (WM_CHAR), then leaves it for another control.
+        // Types keys into the control's text editor as the keyboard does (WM_CHAR), then leaves it for another control (if any).
         static void TypeAndLeave(Control box, Control next, string keys)
         {
             box.Focus();
@@ -22,7 +22,7 @@ namespace C1.Win.Tests.Input
                 Message m = Message.Create(editor.Handle, 0x0102, (IntPtr)c, IntPtr.Zero);
                 editor.RaiseWndProc(ref m);
             }
-            next.Focus();
+            next?.Focus();
             Application.DoEvents();
         }
 
@@ -96,10 +96,11 @@ namespace C1.Win.Tests.Input
             using (new LicenseState(ActivationState.TrialActivated))
             using (var form = new Form())
             {
-                var box = OnForm(form, new C1MaskedTextBox { EditMask = "(000) 000-0000" });
+                var box = OnForm(form, new C1MaskedTextBox { EditMask = "(000) 000-0000", ExitOnLastChar = true });
                 Assert.Equal("(___) ___-____", box.Text);
-                TypeAndLeave(box, form.Controls[1], "555x12a34567");
+                TypeAndLeave(box, null, "555x12a34567");
                 Assert.Equal("(555) 123-4567", box.Text);
+                Assert.True(form.Controls[1].Focused);          // the last place filled moves the focus on
                 Assert.Equal("5551234567", box.Value);
             }
         }
