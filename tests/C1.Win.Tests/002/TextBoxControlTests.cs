@@ -47,6 +47,26 @@ namespace C1.Win.Tests.Input
             }
         }
     
+        public class Order
+        {
+            public int Quantity { get; set; } = 3;
+        }
+
+        [Fact]
+        public void BoundValueIsShownAndTheTypedValueWrittenBack()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var order = new Order();
+                var box = OnForm(form, new C1TextBox { DataType = typeof(int) });
+                box.DataBindings.Add("Value", order, "Quantity");
+                Assert.Equal("3", box.Text);
+                TypeAndLeave(box, form.Controls[1], "42");
+                Assert.Equal(42, order.Quantity);
+            }
+        }
+
         [Fact]
         public void DateIsEditedInTheEditFormatAndShownInTheDisplayFormat()
         {
