@@ -26,6 +26,11 @@ namespace C1.Win.Tests.Input
             Application.DoEvents();
         }
 
+        public class Order
+        {
+            public int Quantity { get; set; } = 3;
+        }
+
         static T OnForm<T>(Form form, T box) where T : Control
         {
             form.Controls.Add(box);
@@ -45,11 +50,6 @@ namespace C1.Win.Tests.Input
                 Assert.Equal(1234.5m, box.Value);
                 Assert.Equal("1,234.50", box.Text);
             }
-        }
-    
-        public class Order
-        {
-            public int Quantity { get; set; } = 3;
         }
 
         [Fact]
