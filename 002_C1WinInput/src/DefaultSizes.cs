@@ -19,8 +19,12 @@ internal static class DefaultSizes
     public static readonly Size al = new Size(13, 13);
     /// <summary>The default size of an image shown by a button.</summary>
     public static readonly Size at = new Size(16, 16);
+    /// <summary>The default size of a text box control.</summary>
     public static readonly Size InputHost = new Size(100, 23);
+    /// <summary>The size of the arrows of the small up and down buttons of an editor.</summary>
     public static readonly Size ButtonsSizeUpDown = new Size(8, 4);
+    /// <summary>The size of the dots of an editor's modal button.</summary>
     public static readonly Size ButtonsSizeModal = new Size(10, 3);
+    /// <summary>The size of the plus and minus of an editor's side-by-side up and down buttons.</summary>
     public static readonly Size ButtonsSizeSideBySide = new Size(8, 8);
 }
