@@ -238,10 +238,20 @@ namespace C1.Framework
             {
                 if (_element == value)
                     return;
-                _element?.Parent?.Children.Remove(_element);
+                // The row keeps its cells' elements at their column index (hidden placeholders in the empty cells),
+                // so that the index of an element among its row's children is its column.
+                Element placeholder = new Element { Visible = false };
+                if (_element?.Parent is GridRow oldRow)
+                    oldRow.Children[oldRow.Children.IndexOf(_element)] = placeholder;
+                if (value?.Parent is GridRow otherRow)
+                    otherRow.Children[otherRow.Children.IndexOf(value)] = new Element { Visible = false };
+                else
+                    value?.Parent?.Children.Remove(value);
                 _element = value;
-                if (value != null)
-                    _grid.Rows[Row].Children.Add(value);
+                ElementList cells = _grid.Rows[Row].Children;
+                while (cells.Count <= Column)
+                    cells.Add(new Element { Visible = false });
+                cells[Column] = value ?? placeholder;
                 _grid.SetDirty(true, true);
             }
         }

@@ -29,9 +29,14 @@ namespace C1.Win.Input
 		Formating.MaskInfo MaskInfo { get; }
 
 		/// <summary>
-		/// Whether the value is an empty mask (the mask shows only its prompts and literals).
+		/// Gets whether the text is an edit mask with nothing typed in it.
 		/// </summary>
 		bool IsEmptyMask();
+
+		/// <summary>
+		/// Gets whether the value was refused by the last validation.
+		/// </summary>
+		bool GetErrorState();
 
 		ErrorProvider GetErrorProvider();
 

@@ -22,6 +22,7 @@ namespace C1.Win.Tests.Input
             public int Updates;
             MaskInfo ILabelHost.MaskInfo => null;
             bool ILabelHost.IsEmptyMask() => false;
+            bool ILabelHost.GetErrorState() => false;
             ErrorProvider ILabelHost.GetErrorProvider() => null;
             Control ILabelHost.GetControl() => this;
             void ILabelHost.Update() => Updates++;

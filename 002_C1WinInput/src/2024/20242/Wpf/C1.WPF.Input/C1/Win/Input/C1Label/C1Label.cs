@@ -734,6 +734,11 @@ namespace C1.Win.Input
 			return false;
 		}
 
+		bool ILabelHost.GetErrorState()
+		{
+			return false;
+		}
+
 		ErrorProvider ILabelHost.GetErrorProvider()
 		{
 			return ErrorProvider;
