@@ -47,10 +47,14 @@ namespace C1.Win.Tests
             chart?.Dispose();
         }
 
+        // Mono's item does not dispose its drop-down: left open, its next paint throws (the item has no parent any more)
+        // and Mono answers with Application.Exit, which closes the forms of whatever test runs then
         static void Free(ToolStripItem item)
         {
-            foreach (var i in (item as ToolStripDropDownItem)?.DropDownItems.Cast<ToolStripItem>().ToList() ?? new List<ToolStripItem>())
+            var menu = item as ToolStripDropDownItem;
+            foreach (var i in menu?.DropDownItems.Cast<ToolStripItem>().ToList() ?? new List<ToolStripItem>())
                 Free(i);
+            menu?.DropDown.Dispose();
             item.Dispose();
         }
 
