@@ -16,7 +16,7 @@ namespace InputExample
         public MainForm()
         {
             Text = "C1.Win.Input example";
-            ClientSize = new Size(360, 200);
+            ClientSize = new Size(360, 260);
 
             _rangeSlider = new C1RangeSlider
             {
@@ -40,7 +40,9 @@ namespace InputExample
             var checkBox = new C1CheckBox { Text = "Check box", Location = new Point(12, 112), Size = new Size(120, 24) };
             var radio1 = new C1RadioButton { Text = "Option 1", Location = new Point(12, 144), Size = new Size(100, 24), Checked = true };
             var radio2 = new C1RadioButton { Text = "Option 2", Location = new Point(124, 144), Size = new Size(100, 24) };
-            Controls.AddRange(new Control[] { button, _clicksLabel, checkBox, radio1, radio2 });
+            var number = new C1TextBox { Location = new Point(12, 180), Size = new Size(160, 24), DataType = typeof(decimal), FormatType = FormatType.StandardNumber, Value = 1234.5m };
+            var phone = new C1MaskedTextBox { Location = new Point(188, 180), Size = new Size(160, 24), EditMask = "(000) 000-0000" };
+            Controls.AddRange(new Control[] { button, _clicksLabel, checkBox, radio1, radio2, number, phone });
         }
 
         private void ShowRange()
