@@ -8,9 +8,9 @@ using Xunit;
 
 namespace C1.Win.Tests
 {
-    // The check, radio and repeat buttons of C1.Framework that the ribbon's toggles, check boxes, tabs and
-    // scroll/spin buttons are built on.
-    public class ButtonElementKindsTests
+    // The elements of C1.Framework that the ribbon's toggles, check boxes, tabs, scroll/spin buttons and group
+    // content are built on.
+    public class RibbonFrameworkElementTests
     {
         static void Raise(Control c, string method, EventArgs e) =>
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
@@ -88,6 +88,21 @@ namespace C1.Win.Tests
                     Application.DoEvents();
                 Assert.Equal(released, clicks);
             }
+        }
+
+        [Fact]
+        public void FlowPanelStacksItemsInColumnsOfItsHeight()
+        {
+            var flow = new FlowPanel { Style = new Style { ChildSpacing = 2 } };
+            flow.Height = 66; // three 20-pixel items and two spacings per column
+            var items = new Element[4];
+            for (int i = 0; i < 4; i++)
+                flow.Children.Add(items[i] = new Element { Size = new Size(i == 3 ? 30 : 40, 20) });
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+                flow.Layout(g);
+            Assert.Equal(new Rectangle(0, 44, 40, 20), items[2].Bounds);
+            Assert.Equal(new Rectangle(42, 0, 30, 20), items[3].Bounds);
+            Assert.Equal(new Size(72, 66), flow.Size);
         }
     }
 }
