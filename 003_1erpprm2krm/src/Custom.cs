@@ -483,7 +483,7 @@ internal class SeparatorItem
     if (ap)
     {
       RibbonGroup ribbonGroup = RibbonItem.Owner as RibbonGroup;
-      size.Height = ribbonGroup != null ? ribbonGroup.XRibbonGroup.hi_ : RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
+      size.Height = ribbonGroup != null ? ribbonGroup.XRibbonGroup.ContentPanel.Height : RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
       if (!separatorHidden && !ah)
       {
         style = ((C1.Framework.Style)styleSet[XGroupStyles.GroupItemSeparator]);

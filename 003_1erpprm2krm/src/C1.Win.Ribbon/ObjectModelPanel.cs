@@ -73,6 +73,19 @@ namespace C1.Win.Ribbon
             IsHot = false;
         }
 
+        /// <summary>The hot and pressed states of the part are its owner's (as a button's part does for its button).</summary>
+        protected override void OnStateChanged(ElementFlags oldFlags)
+        {
+            base.OnStateChanged(oldFlags);
+            if (IsHot != ((oldFlags & ElementFlags.Hot) != 0))
+            {
+                _owner.IsHot = IsHot;
+                _owner.OnHotStateChanged();
+            }
+            if (IsPressed != ((oldFlags & ElementFlags.Pressed) != 0) && !_owner.IsDroppedDown)
+                _owner.IsPressed = IsPressed;
+        }
+
         /// <summary>Space or Enter opens the drop-down.</summary>
         public override void OnKeyDown(KeyEventArgs e)
         {

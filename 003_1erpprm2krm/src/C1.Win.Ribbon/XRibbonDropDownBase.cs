@@ -543,10 +543,10 @@ namespace C1.Win.Ribbon
 
         protected virtual void ProcessPressedChanged() => Invalidate();
 
-        protected override void OnStateChanged(ElementFlags flags)
+        protected override void OnStateChanged(ElementFlags oldFlags)
         {
-            base.OnStateChanged(flags);
-            if ((flags & ElementFlags.Pressed) != 0)
+            base.OnStateChanged(oldFlags);
+            if (IsPressed != ((oldFlags & ElementFlags.Pressed) != 0))
                 ProcessPressedChanged();
         }
 

@@ -828,12 +828,15 @@ namespace C1.Win.Ribbon
             IsPressed = false;
         }
 
-        protected override void OnStateChanged(ElementFlags flags)
+        /// <summary>
+        /// Raises <see cref="StateChanged"/>, and <see cref="VisibleChanged"/> when the visibility changed
+        /// (<paramref name="oldFlags"/> are the flags before the change, as the element classes read them; they
+        /// call <see cref="OnHotStateChanged"/> themselves, or their button part does).
+        /// </summary>
+        protected override void OnStateChanged(ElementFlags oldFlags)
         {
-            base.OnStateChanged(flags);
-            if ((flags & ElementFlags.Hot) != 0)
-                OnHotStateChanged();
-            if ((flags & ElementFlags.Hidden) != 0)
+            base.OnStateChanged(oldFlags);
+            if (Visible == ((oldFlags & ElementFlags.Hidden) != 0))
                 VisibleChanged?.Invoke(this, EventArgs.Empty);
             StateChanged?.Invoke(this, EventArgs.Empty);
         }
