@@ -274,7 +274,6 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets whether the ribbon is laid out right to left.</summary>
         internal bool ActualRightToLeft => RibbonControl != null && RibbonControl.Rtl;
-        internal new bool RightToLeft => ActualRightToLeft;
 
         /// <summary>Gets whether the element uses the small image.</summary>
         internal bool UseSmallImage => !UsesLargeButtonHeight || (_usedSizing & GroupSizing.SmallToCG) != 0;
