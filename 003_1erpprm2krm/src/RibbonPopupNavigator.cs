@@ -130,7 +130,7 @@ internal class RibbonPopupNavigator : DropDownForm
         height += border;
         Rectangle screen = Screen.FromRectangle(excludeArea).WorkingArea;
         bool rightToLeft = OwnerDropDown.IsRightToLeft;
-        switch (OwnerDropDown.Alignment)
+        switch (OwnerDropDown.DropDownAlignment)
         {
             case DropDownAlignment.Default:
                 if (width < excludeArea.Width)

@@ -312,7 +312,6 @@ namespace C1.Win.Ribbon
         /// <summary>Gets how the popup is aligned with the element.</summary>
         internal DropDownAlignment DropDownAlignment { get; set; }
         internal DropDownAlignment ew_ { get => DropDownAlignment; set => DropDownAlignment = value; }
-        internal DropDownAlignment Alignment => DropDownAlignment;
 
         /// <summary>Gets the style of the ribbon the popup paints its background with.</summary>
         internal RibbonStyle _ribbonStyle => CurrentRibbonStyle;
@@ -371,6 +370,9 @@ namespace C1.Win.Ribbon
         }
 
         internal virtual bool SetDefaultStyleSize(GroupSizing sizing, XStyleSet styleSet) => SetModeInLargeGroup(sizing, styleSet);
+
+        /// <summary>Lays the parts out for a sizing of the group with the ribbon's current style set.</summary>
+        internal bool SetDefaultStyleSize(GroupSizing sizing) => StyleSet != null && SetDefaultStyleSize(sizing, StyleSet);
 
         /// <summary>Lays the parts out for a sizing of the group; returns whether the element changed.</summary>
         internal virtual bool SetModeInLargeGroup(GroupSizing sizing, XStyleSet styleSet) => false;

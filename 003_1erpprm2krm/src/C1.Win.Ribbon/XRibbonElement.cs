@@ -535,12 +535,10 @@ namespace C1.Win.Ribbon
             return true;
         }
 
-        internal void LayoutButtonByGroupSizing(GroupSizing sizing)
-        {
-            XStyleSet ss = RibbonControl?.XStyleSet;
-            if (ss != null)
-                ApplyGroupSizing(sizing, ss);
-        }
+        /// <summary>Lays the element out for a sizing of its group with the ribbon's current style set.</summary>
+        internal bool ApplyGroupSizing(GroupSizing sizing) => StyleSet != null && ApplyGroupSizing(sizing, StyleSet);
+
+        internal void LayoutButtonByGroupSizing(GroupSizing sizing) => ApplyGroupSizing(sizing);
 
         /// <summary>Sets the sizing of the group that holds the element.</summary>
         internal void ChangeParentGroupSizing(GroupSizing sizing)
@@ -900,7 +898,8 @@ namespace C1.Win.Ribbon
         protected virtual AccessibleObject AccObject => _accObject ?? (_accObject = new ButtonAccessibleObject(this));
         protected virtual AccessibleRole AccRole => _accRole;
         protected virtual string AccName => UiHelper.RemoveMnemonics(GetPlainText());
-        protected virtual string AccValue => string.Empty;
+        /// <summary>Gets or sets the accessible value (none by default: setting it does nothing).</summary>
+        protected virtual string AccValue { get => string.Empty; set { } }
         protected virtual string AccDefaultAction => IsEnabled ? "Press" : string.Empty;
         protected virtual ArrayList AccChildren => null;
 
@@ -936,7 +935,7 @@ namespace C1.Win.Ribbon
         AccessibleObject IAccessibleElement.AccessibilityObject => AccObject;
         AccessibleRole IAccessibleElement.AccessibleRole => AccRole;
         string IAccessibleElement.Name => AccName;
-        string IAccessibleElement.Value { get => AccValue; set { } }
+        string IAccessibleElement.Value { get => AccValue; set => AccValue = value; }
         AccessibleStates IAccessibleElement.AccessibleStates => AccState;
         ArrayList IAccessibleElement.ChildItems => AccChildren;
         string IAccessibleElement.Description => GetDescriptionValue();
