@@ -33,7 +33,7 @@ internal class TabPagePopupLayout : DropDownForm
         {
             height = LogicalToDeviceUnits(ribbon.RibbonStyle.ConstSet[StyleConst.ContentAreaHeight]);
         }
-        height += ribbon.Root.Styles[XRibbonStyles.TabPagesArea].Margins.Height;
+        height += ribbon.Root.RibbonStyleSet[XRibbonStyles.TabPagesArea].Margins.Height;
 
         // compute postion
 
@@ -71,7 +71,7 @@ internal class TabPagePopupLayout : DropDownForm
         y = rectangleTabstrip.Bottom;
         if (y + height > screen.Bottom)
         {
-            y = rectangleTabstrip.Bottom - ribbon.Root.CaptionArea.Height - height;
+            y = rectangleTabstrip.Bottom - ribbon.Root.TitleBar.CaptionArea.Height - height;
         }
     }
 

@@ -702,7 +702,7 @@ namespace C1.Win.Ribbon
                         if (dropdownEntryContent != null && dropdownEntryContent.OwnerDropDown is XRibbonQatGroupButton)
                             isOwnerUsingQat = true;
 
-                        ribbon.Root.ContextMenus.GroupContextMenu(RibbonItem, isOwnerUsingQat, false, HostControl.PointToScreen(e.Location), null);
+                        ribbon.Root.QatMenu.ShowQatContextMenu(RibbonItem, isOwnerUsingQat, false, HostControl.PointToScreen(e.Location), null);
                     }
                 }
             }

@@ -69,7 +69,7 @@ namespace C1.Win.Ribbon
 					_horizAlignment = value;
 					C1Ribbon ribbon = this.Ribbon;
 					if (ribbon != null && ribbon.Root != null)
-						ribbon.Root.RearrangeBottomToolBar(this.XRibbonElement, value);
+						ribbon.Root.ApplyToolBarAlignment(this.XRibbonElement, value);
 				}
 			}
 		}

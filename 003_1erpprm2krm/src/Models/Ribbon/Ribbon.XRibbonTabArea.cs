@@ -78,7 +78,7 @@ namespace C1.Win.Ribbon
 
                 if (this._ribbon.AllowContextMenu)
                 {
-                    this._ribbon.Root.ContextMenuHost.InvokeContextMenu(this._ribbon, false, true, this._ribbon.PointToScreen(e.Location), this._ribbon);
+                    this._ribbon.Root.QatMenu.ShowQatContextMenu(this._ribbon, false, true, this._ribbon.PointToScreen(e.Location), this._ribbon);
                 }
             }
         }

@@ -316,7 +316,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 
 	private void DoShowBelow(object sender, EventArgs e)
 	{
-		XRibbonQat elts = RootElement.QatElement;
+		XRibbonQat elts = RootElement.QuickAccessToolbar;
 		elts.SetQatShown(!elts.IsQatShown);
 	}
 
@@ -328,7 +328,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 			if (DropDownForm.ActiveDropDown != null)
 				DropDownForm.ActiveDropDown.DismissOnUiThread();
 
-			ribbon.Root.ToggleMinimize();
+			ribbon.Root.ToggleMinimized();
 		}
 	}
 

@@ -82,7 +82,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 		{
 			int si = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(20);
 
-			XStyleSet xss = RootElement.UsedStyle;
+			XStyleSet xss = RootElement.RibbonStyleSet;
 			Size sz = xss[XCommonStyles.SpreadContentsIndent].Inflate(si, si);
 			sz = xss[XElementStyles.MoreButton].Inflate(sz);
 			w = sz.Width;

@@ -2611,15 +2611,15 @@ namespace C1.Win.Ribbon
 
         public void ShowContextMenu(Control control)
         {
-            _ribbonElemInt.ContextMenuHelper.Show(control, null, Point.Empty, false);
+            _ribbonElemInt.QatMenu.ShowRibbonContextMenu(control, null, Point.Empty, false);
         }
         public void ShowContextMenu(Point pt, RibbonItem item = null)
         {
-            _ribbonElemInt.ContextMenuHelper.Show(null, item, pt, IsRightToLeftLayout);
+            _ribbonElemInt.QatMenu.ShowRibbonContextMenu(null, item, pt, IsRightToLeftLayout);
         }
         public void ShowContextMenu(Point pt, LeftRightAlignment alignment, RibbonItem item = null)
         {
-            _ribbonElemInt.ContextMenuHelper.Show(null, item, pt, alignment == LeftRightAlignment.Right);
+            _ribbonElemInt.QatMenu.ShowRibbonContextMenu(null, item, pt, alignment == LeftRightAlignment.Right);
         }
 
         public static RibbonItem GetHostRibbonItem(Control control)
