@@ -112,7 +112,7 @@ internal class QatContextMenu : XRibbonMenu
         c1Ribbon.RaiseContextMenuPopup(menuArgs);
         if (menuArgs.Cancel)
         {
-            c1Ribbon.RaiseContextMenuClosed();
+            c1Ribbon.RaiseContextMenuCollapse();
             return;
         }
 
@@ -209,7 +209,7 @@ internal class QatContextMenu : XRibbonMenu
         c1Ribbon.RaiseContextMenuPopup(menuArgs);
         if (menuArgs.Cancel)
         {
-            c1Ribbon.RaiseContextMenuClosed();
+            c1Ribbon.RaiseContextMenuCollapse();
             return;
         }
 
@@ -227,7 +227,7 @@ internal class QatContextMenu : XRibbonMenu
 
         if (_pane.ContentItems.Count == 0)
         {
-            c1Ribbon.RaiseContextMenuClosed();
+            c1Ribbon.RaiseContextMenuCollapse();
             return;
         }
 
@@ -263,7 +263,7 @@ internal class QatContextMenu : XRibbonMenu
         if (_isCustomMenu)
         {
             _isCustomMenu = false;
-            ((C1Ribbon)RibbonItem).RaiseContextMenuClosed();
+            ((C1Ribbon)RibbonItem).RaiseContextMenuCollapse();
         }
     }
 

@@ -171,7 +171,7 @@ namespace C1.Win.Ribbon
                     m_sizing = value;
                     IRibbonControl ribbon = this.RibbonItem.RibbonControl;
                     var c1ribbon = ribbon as C1Ribbon;
-                    if (c1ribbon != null && c1ribbon.IsReady())
+                    if (c1ribbon != null && c1ribbon.IsRootCreated())
                     {
                         XStyleSet styleSet = ribbon.XStyleSet;
                         if ((wasFull == false || m_sizing != GroupSizing.TrimGroupCaption))
@@ -293,7 +293,7 @@ namespace C1.Win.Ribbon
                     ClearSizeCaches();
                     IRibbonControl ribbon = this.RibbonItem.RibbonControl;
                     var c1ribbon = ribbon as C1Ribbon;
-                    if (c1ribbon != null && c1ribbon.IsReady())
+                    if (c1ribbon != null && c1ribbon.IsRootCreated())
                     {
                         if (IsLabelShown)
                         {
