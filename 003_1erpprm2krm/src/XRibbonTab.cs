@@ -941,7 +941,7 @@ namespace C1.Win.Ribbon
 					C1Ribbon ribbon = this.RibbonItem.RibbonControl as C1Ribbon;
 					if (ribbon != null)
 					{
-						ribbon.Root.TabStrip.RaiseDown(e);
+						ribbon.Root.TabStrip.OnMouseDown(e);
 					}
 				}
 			}
@@ -984,7 +984,7 @@ namespace C1.Win.Ribbon
 				C1Ribbon ribbon = this.RibbonItem.RibbonControl as C1Ribbon;
 				if (ribbon != null)
 				{
-					ribbon.Root.TabStrip.RaiseUp(e);
+					ribbon.Root.TabStrip.OnMouseUp(e);
 				}
 			}
 			if (e.Button == MouseButtons.Left)

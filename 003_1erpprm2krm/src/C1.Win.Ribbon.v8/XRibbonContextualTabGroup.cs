@@ -381,7 +381,7 @@ namespace C1.Win.Ribbon
 				{
 					var rc = RibbonItem.RibbonControl as C1Ribbon;
 					if (rc != null)
-						rc.Root.TabStrip.HandleMouseDown(e);
+						rc.Root.TabStrip.OnMouseDown(e);
 				}
 			}
 		}
@@ -402,7 +402,7 @@ namespace C1.Win.Ribbon
             {
                 var rc = RibbonItem.RibbonControl as C1Ribbon;
                 if (rc != null)
-                    rc.Root.TabStrip.HandleMouseUp(e);
+                    rc.Root.TabStrip.OnMouseUp(e);
             }
         }
 
