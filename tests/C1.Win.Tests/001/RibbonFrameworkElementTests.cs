@@ -104,5 +104,28 @@ namespace C1.Win.Tests
             Assert.Equal(new Rectangle(42, 0, 30, 20), items[3].Bounds);
             Assert.Equal(new Size(72, 66), flow.Size);
         }
+
+        [Fact]
+        public void ScrollableStackPanelShowsButtonsWhenItsContentIsLongerAndScrollsToAnItem()
+        {
+            var column = new ColumnPanel();
+            var items = new Element[5];
+            for (int i = 0; i < 5; i++)
+                column.Children.Add(items[i] = new Element { Size = new Size(50, 20) });
+            var stack = new ScrollableStackPanel { ContentElement = column, ButtonSize = 10, ScrollStep = 7 };
+            stack.Size = new Size(50, 60); // room for 40 pixels of the 100 between the buttons
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+                stack.Layout(g);
+            Assert.True(stack.ButtonNext.Visible);
+            Assert.Equal(new Rectangle(0, 10, 50, 40), stack.ScrollablePanel.Bounds);
+
+            stack.ButtonNext.PerformClick();
+            Assert.Equal(new Point(0, 7), stack.ScrollPosition);
+            stack.EnsureVisible(items[4]);
+            Assert.Equal(new Point(0, 60), stack.ScrollPosition);
+            Assert.Equal(new Rectangle(0, 10 - 60 + 80, 50, 20), items[4].Bounds);
+            stack.ButtonNext.PerformClick(); // no further than the end
+            Assert.Equal(new Point(0, 60), stack.ScrollPosition);
+        }
     }
 }

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using C1.Win.Ribbon;
-using C1.Framework.Theming;
+using C1.Framework;
 
 namespace C1.Win.Ribbon
 {
