@@ -127,5 +127,23 @@ namespace C1.Win.Tests
             stack.ButtonNext.PerformClick(); // no further than the end
             Assert.Equal(new Point(0, 60), stack.ScrollPosition);
         }
+
+        [Fact]
+        public void ParagraphWrapsItsWordsAtItsWidth()
+        {
+            var paragraph = new ParagraphElement();
+            paragraph.AddText("one two three");
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+            {
+                paragraph.Layout(g);
+                Assert.Equal(3, paragraph.Children.Count);
+                int oneLine = paragraph.Height;
+                Element last = paragraph.Children[2];
+                paragraph.Width = last.Bounds.Right - 1; // one pixel short of the whole line
+                paragraph.Layout(g);
+                Assert.Equal(2 * oneLine, paragraph.Height);
+                Assert.Equal(0, last.Bounds.X);
+            }
+        }
     }
 }
