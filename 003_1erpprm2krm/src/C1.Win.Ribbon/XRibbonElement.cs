@@ -938,7 +938,7 @@ namespace C1.Win.Ribbon
         string IAccessibleElement.Value { get => AccValue; set => AccValue = value; }
         AccessibleStates IAccessibleElement.AccessibleStates => AccState;
         ArrayList IAccessibleElement.ChildItems => AccChildren;
-        string IAccessibleElement.Description => GetDescriptionValue();
+        string IAccessibleElement.Description => AccDefaultAction;
         void IAccessibleElement.PerformDefaultAction() => DoAccDefaultAction();
         void IAccessibleElement.Select() => HandleActivation();
 
