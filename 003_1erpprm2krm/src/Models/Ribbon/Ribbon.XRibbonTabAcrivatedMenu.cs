@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using C1.Framework;
 
 namespace C1.Win.Ribbon
 {
