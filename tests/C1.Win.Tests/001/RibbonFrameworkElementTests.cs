@@ -8,9 +8,9 @@ using Xunit;
 
 namespace C1.Win.Tests
 {
-    // The check, radio and repeat buttons of C1.Framework that the ribbon's toggles, check boxes, tabs and
-    // scroll/spin buttons are built on.
-    public class ButtonElementKindsTests
+    // The elements of C1.Framework that the ribbon's toggles, check boxes, tabs, scroll/spin buttons and group
+    // content are built on.
+    public class RibbonFrameworkElementTests
     {
         static void Raise(Control c, string method, EventArgs e) =>
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
@@ -87,6 +87,62 @@ namespace C1.Win.Tests
                 while (watch.ElapsedMilliseconds < 100)
                     Application.DoEvents();
                 Assert.Equal(released, clicks);
+            }
+        }
+
+        [Fact]
+        public void FlowPanelStacksItemsInColumnsOfItsHeight()
+        {
+            var flow = new FlowPanel { Style = new Style { ChildSpacing = 2 } };
+            flow.Height = 66; // three 20-pixel items and two spacings per column
+            var items = new Element[4];
+            for (int i = 0; i < 4; i++)
+                flow.Children.Add(items[i] = new Element { Size = new Size(i == 3 ? 30 : 40, 20) });
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+                flow.Layout(g);
+            Assert.Equal(new Rectangle(0, 44, 40, 20), items[2].Bounds);
+            Assert.Equal(new Rectangle(42, 0, 30, 20), items[3].Bounds);
+            Assert.Equal(new Size(72, 66), flow.Size);
+        }
+
+        [Fact]
+        public void ScrollableStackPanelShowsButtonsWhenItsContentIsLongerAndScrollsToAnItem()
+        {
+            var column = new ColumnPanel();
+            var items = new Element[5];
+            for (int i = 0; i < 5; i++)
+                column.Children.Add(items[i] = new Element { Size = new Size(50, 20) });
+            var stack = new ScrollableStackPanel { ContentElement = column, ButtonSize = 10, ScrollStep = 7 };
+            stack.Size = new Size(50, 60); // room for 40 pixels of the 100 between the buttons
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+                stack.Layout(g);
+            Assert.True(stack.ButtonNext.Visible);
+            Assert.Equal(new Rectangle(0, 10, 50, 40), stack.ScrollablePanel.Bounds);
+
+            stack.ButtonNext.PerformClick();
+            Assert.Equal(new Point(0, 7), stack.ScrollPosition);
+            stack.EnsureVisible(items[4]);
+            Assert.Equal(new Point(0, 60), stack.ScrollPosition);
+            Assert.Equal(new Rectangle(0, 10 - 60 + 80, 50, 20), items[4].Bounds);
+            stack.ButtonNext.PerformClick(); // no further than the end
+            Assert.Equal(new Point(0, 60), stack.ScrollPosition);
+        }
+
+        [Fact]
+        public void ParagraphWrapsItsWordsAtItsWidth()
+        {
+            var paragraph = new ParagraphElement();
+            paragraph.AddText("one two three");
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+            {
+                paragraph.Layout(g);
+                Assert.Equal(3, paragraph.Children.Count);
+                int oneLine = paragraph.Height;
+                Element last = paragraph.Children[2];
+                paragraph.Width = last.Bounds.Right - 1; // one pixel short of the whole line
+                paragraph.Layout(g);
+                Assert.Equal(2 * oneLine, paragraph.Height);
+                Assert.Equal(0, last.Bounds.X);
             }
         }
     }
