@@ -4,5 +4,6 @@ namespace C1.Win.Ribbon
     {
         DropDown = 0,
         DropDownList = 1,
+        AutoComplete = 2,
     }
 }
