@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
@@ -8,19 +7,27 @@ using C1.Win.Ribbon.Localization;
 namespace C1.Win.Ribbon
 {
     /// <summary>
-    /// Hosts a Windows Forms control in a ribbon group, toolbar, gallery drop-down or status bar.
+    /// Represents an item that hosts a WinForms control in a ribbon group, a gallery drop-down or the status bar.
     /// </summary>
+    /// <remarks>
+    /// The control itself is not saved to XML: the ribbon's ControlHostFromXmlNode event supplies the item when it is loaded.
+    /// </remarks>
     public class RibbonControlHost : RibbonItem
     {
+        private Control _control;
+        private int _width = -1;
+        private int _height = -1;
+        private bool _showInMore = true;
+
         /// <summary>
-        /// Initializes a new instance of the <see cref="RibbonControlHost"/> class without a control.
+        /// Initializes a new instance of the <see cref="RibbonControlHost"/> class with no control.
         /// </summary>
         public RibbonControlHost()
         {
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="RibbonControlHost"/> class that hosts the specified control.
+        /// Initializes a new instance of the <see cref="RibbonControlHost"/> class hosting the given control.
         /// </summary>
         public RibbonControlHost(Control control)
         {
@@ -32,54 +39,46 @@ namespace C1.Win.Ribbon
             XRibbonElement = new ControlHostContainer(this);
         }
 
-        internal override void CreateSharedItem()
-        {
-            SharedItem = new HostSettings((ControlHostContainer)XRibbonElement);
-        }
-
         internal override RibbonItemTypeCode GetItemTypeCode()
         {
             return RibbonItemTypeCode.ControlHost;
         }
 
         /// <summary>
-        /// Gets the element that shows the control (the one of this copy of the item).
+        /// A copy (the gallery's drop-down host) takes over the control and the sizes.
         /// </summary>
-        internal ControlHostContainer HostContainer
+        internal override void InitializeCopy(RibbonItem source)
         {
-            get { return (ControlHostContainer)XRibbonElement; }
+            RibbonControlHost host = (RibbonControlHost)source;
+            _showInMore = host._showInMore;
+            Control = host.Control;
+            Width = host.Width;
+            Height = host.Height;
         }
 
         /// <summary>
-        /// Lets go of the control (the element is disposed): the item no longer follows its size.
+        /// The element releases the control (when it is disposed with it).
         /// </summary>
         internal void DetachControl(Control control)
         {
-            control.SizeChanged -= Control_SizeChanged;
-            if (Settings.Control == control)
-                Settings.Control = null;
-        }
-
-        private void Control_SizeChanged(object sender, EventArgs e)
-        {
-            foreach (XRibbonElement el in Settings.SyncElements)
-                ((ControlHostContainer)el).ApplyHeight();
+            if (_control == control)
+                _control = null;
         }
 
         /// <summary>
-        /// Loads the control host from XML (its size; the control itself is the application's).
+        /// Loads the size options of the item from XML.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void Load(XmlNode node, ISupportDeserialization rc)
         {
-            base.Load(node, rc);
+            LoadImpl(node);
             Width = XmlUtil.Read(node, "width", -1);
             Height = XmlUtil.Read(node, "height", -1);
             ShowInMore = XmlUtil.Read(node, "showInMore", true);
         }
 
         /// <summary>
-        /// Saves the control host to XML.
+        /// Saves the size options of the item to XML.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void Save(XmlWriter writer)
@@ -99,136 +98,68 @@ namespace C1.Win.Ribbon
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Control Control
         {
-            get { return Settings.Control; }
+            get { return _control; }
             set
             {
-                Control old = Settings.Control;
-                if (old == value)
-                    return;
-                if (old != null)
-                    old.SizeChanged -= Control_SizeChanged;
-                Settings.Control = value;
-                if (value != null)
-                    value.SizeChanged += Control_SizeChanged;
+                _control = value;
+                HostContainer.HostedControl = value;
+                HostContainer.ApplyHeight(_height > 0 ? ((ISupportDpi)this).LogicalToDeviceUnits(_height) : -1);
                 UpdateLayout();
             }
         }
 
         /// <summary>
-        /// Gets or sets the width of the hosted control in logical pixels (-1: the control's own width).
+        /// Gets or sets the width of the control, in pixels at 96 dpi (-1: the control's own width).
         /// </summary>
         [C1Category("Layout")]
-        [C1Description("RibbonControlHost.Width", "Gets or sets the width of the hosted control.")]
+        [C1Description("RibbonControlHostContainer.Width", "Gets or sets the width of the hosted control.")]
         [DefaultValue(-1)]
         public int Width
         {
-            get { return Settings.Width; }
+            get { return _width; }
             set
             {
-                Settings.Width = value;
+                _width = value;
+                HostContainer.HostElement.Width = value > 0 ? ((ISupportDpi)this).LogicalToDeviceUnits(value) : -1;
                 UpdateLayout();
             }
         }
 
         /// <summary>
-        /// Gets or sets the height of the hosted control in logical pixels (-1: the control's own height).
+        /// Gets or sets the height of the control, in pixels at 96 dpi (-1: the control's own height).
         /// </summary>
         [C1Category("Layout")]
-        [C1Description("RibbonControlHost.Height", "Gets or sets the height of the hosted control.")]
+        [C1Description("RibbonControlHostContainer.Height", "Gets or sets the height of the hosted control.")]
         [DefaultValue(-1)]
         public int Height
         {
-            get { return Settings.Height; }
+            get { return _height; }
             set
             {
-                Settings.Height = value;
+                _height = value;
+                HostContainer.ApplyHeight(value > 0 ? ((ISupportDpi)this).LogicalToDeviceUnits(value) : -1);
                 UpdateLayout();
             }
         }
 
         /// <summary>
-        /// Gets or sets a value indicating if this RibbonItem can be shown in drop down part of the More button when ribbon is simplified.
+        /// Gets or sets whether the item may move into the drop-down of the More button when the ribbon is simplified.
         /// </summary>
         [C1Category("Behavior")]
         [C1Description("RibbonItem.ShowInMore", "Gets or sets a value indicating if this RibbonItem can be shown in drop down part of the More button when ribbon is simplified.")]
         [DefaultValue(true)]
         public bool ShowInMore
         {
-            get { return Settings.ShowInMore; }
-            set { Settings.ShowInMore = value; }
-        }
-
-        private HostSettings Settings
-        {
-            get { return (HostSettings)SharedItem; }
+            get { return _showInMore; }
+            set { _showInMore = value; }
         }
 
         /// <summary>
-        /// The control and its size, shared by the copies of the item (a gallery's drop-down takes a copy).
+        /// Gets the element that hosts the control.
         /// </summary>
-        private class HostSettings : RibbonItemSettings
+        internal ControlHostContainer HostContainer
         {
-            private Control _control;
-            private int _width = -1;
-            private int _height = -1;
-
-            internal HostSettings(ControlHostContainer firstElement)
-                : base(firstElement)
-            {
-            }
-
-            internal bool ShowInMore { get; set; } = true;
-
-            internal override void ApplyTo(XRibbonElement element)
-            {
-                base.ApplyTo(element);
-                ControlHostContainer host = (ControlHostContainer)element;
-                host.HostedControl = _control;
-                ApplySize(host);
-            }
-
-            internal Control Control
-            {
-                get { return _control; }
-                set
-                {
-                    _control = value;
-                    foreach (XRibbonElement el in SyncElements)
-                        ApplyTo(el);
-                }
-            }
-
-            internal int Width
-            {
-                get { return _width; }
-                set
-                {
-                    _width = value;
-                    foreach (XRibbonElement el in SyncElements)
-                        ApplySize((ControlHostContainer)el);
-                }
-            }
-
-            internal int Height
-            {
-                get { return _height; }
-                set
-                {
-                    _height = value;
-                    foreach (XRibbonElement el in SyncElements)
-                        ApplySize((ControlHostContainer)el);
-                }
-            }
-
-            private void ApplySize(ControlHostContainer host)
-            {
-                if (_control == null)
-                    return;
-                ISupportDpi dpi = (ISupportDpi)host.RibbonItem;
-                if (_width > 0)
-                    host.HostElement.Width = dpi.LogicalToDeviceUnits(_width);
-                host.ApplyHeight(_height > 0 ? dpi.LogicalToDeviceUnits(_height) : -1);
-            }
+            get { return (ControlHostContainer)XRibbonElement; }
         }
     }
 }

@@ -6,9 +6,9 @@ using C1.Win.Ribbon.Localization;
 namespace C1.Win.Ribbon
 {
     /// <summary>
-    /// Represents a text label in a ribbon group, menu, toolbar or status bar; its width can be kept between a
-    /// minimum and a maximum.
+    /// Represents a line of text in a ribbon group, a menu or the status bar.
     /// </summary>
+    [DefaultProperty("Text")]
     public class RibbonLabel : RibbonItem
     {
         /// <summary>
@@ -31,11 +31,6 @@ namespace C1.Win.Ribbon
             XRibbonElement = new RibbonItemElement(this);
         }
 
-        internal override void CreateSharedItem()
-        {
-            SharedItem = new SharedComboItem((RibbonItemElement)XRibbonElement);
-        }
-
         /// <summary>
         /// Sets the default text of a label added by the designer.
         /// </summary>
@@ -45,14 +40,19 @@ namespace C1.Win.Ribbon
             Text = Strings.MiscStrings.Label;
         }
 
-        internal override RibbonItemTypeCode GetItemTypeCode()
+        internal override void CreateSharedItem()
         {
-            return RibbonItemTypeCode.Label;
+            SharedItem = new SharedComboItem((RibbonItemElement)XRibbonElement);
         }
 
         internal override string GetButtonText()
         {
             return Text;
+        }
+
+        internal override RibbonItemTypeCode GetItemTypeCode()
+        {
+            return RibbonItemTypeCode.Label;
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace C1.Win.Ribbon
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void Load(XmlNode node, ISupportDeserialization rc)
         {
-            base.Load(node, rc);
+            LoadImpl(node);
             Text = XmlUtil.Read(node, "text", string.Empty);
             MinWidth = XmlUtil.Read(node, "minWidth", 0);
             MaxWidth = XmlUtil.Read(node, "maxWidth", 0);
@@ -90,39 +90,43 @@ namespace C1.Win.Ribbon
         [Localizable(true)]
         public string Text
         {
-            get { return LabelItem.Text; }
-            set
-            {
-                LabelItem.Text = value ?? string.Empty;
-                UpdateLayout();
-            }
+            get { return Settings.Text; }
+            set { Settings.Text = value ?? string.Empty; }
         }
 
         /// <summary>
-        /// Gets or sets the least width of the label, in pixels (0: none).
+        /// Gets or sets the least width of the label, in pixels at 96 dpi (0: as wide as its text).
         /// </summary>
         [C1Category("Layout")]
         [C1Description("RibbonLabel.MinWidth", "Gets or sets the minimum width of the label.")]
         [DefaultValue(0)]
         public int MinWidth
         {
-            get { return LabelItem.MinWidth; }
-            set { LabelItem.MinWidth = value; }
+            get { return Settings.MinWidth; }
+            set
+            {
+                Settings.MinWidth = value;
+                UpdateLayout();
+            }
         }
 
         /// <summary>
-        /// Gets or sets the most width of the label, in pixels (0: none); a longer text is cut with an ellipsis.
+        /// Gets or sets the most width of the label, in pixels at 96 dpi (0: as wide as its text).
         /// </summary>
         [C1Category("Layout")]
         [C1Description("RibbonLabel.MaxWidth", "Gets or sets the maximum width of the label.")]
         [DefaultValue(0)]
         public int MaxWidth
         {
-            get { return LabelItem.MaxWidth; }
-            set { LabelItem.MaxWidth = value; }
+            get { return Settings.MaxWidth; }
+            set
+            {
+                Settings.MaxWidth = value;
+                UpdateLayout();
+            }
         }
 
-        private SharedComboItem LabelItem
+        private SharedComboItem Settings
         {
             get { return (SharedComboItem)SharedItem; }
         }
