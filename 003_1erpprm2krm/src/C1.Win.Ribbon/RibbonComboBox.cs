@@ -27,7 +27,7 @@ namespace C1.Win.Ribbon
         private static readonly object EventKeyPress = new object();
         private static readonly object EventKeyUp = new object();
 
-        private IRibbonControl _eventSource;
+        private RibbonEventRelay _relay;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="RibbonComboBox"/> class.
@@ -89,38 +89,17 @@ namespace C1.Win.Ribbon
         // the DropDown and DropDownClosed events come through the control's RibbonEvent
         internal override void SetRibbonControl(IRibbonControl rc)
         {
-            if (_eventSource != rc)
-            {
-                SubscribeRibbonEvent(_eventSource, false);
-                _eventSource = rc;
-                SubscribeRibbonEvent(rc, true);
-            }
+            if (_relay == null)
+                _relay = new RibbonEventRelay(this, OnRibbonEvent);
+            _relay.SetSource(rc);
             base.SetRibbonControl(rc);
         }
 
-        private void SubscribeRibbonEvent(IRibbonControl rc, bool add)
+        private void OnRibbonEvent(RibbonEventType type)
         {
-            C1Ribbon ribbon = rc as C1Ribbon;
-            C1StatusBar bar = rc as C1StatusBar;
-            if (ribbon != null)
-            {
-                if (add) ribbon.RibbonEvent += Control_RibbonEvent;
-                else ribbon.RibbonEvent -= Control_RibbonEvent;
-            }
-            else if (bar != null)
-            {
-                if (add) bar.RibbonEvent += Control_RibbonEvent;
-                else bar.RibbonEvent -= Control_RibbonEvent;
-            }
-        }
-
-        private void Control_RibbonEvent(object sender, RibbonEventArgs e)
-        {
-            if (e.Item != this)
-                return;
-            if (e.EventType == RibbonEventType.DropDown)
+            if (type == RibbonEventType.DropDown)
                 OnDropDown(EventArgs.Empty);
-            else if (e.EventType == RibbonEventType.DropDownClosed)
+            else if (type == RibbonEventType.DropDownClosed)
                 OnDropDownClosed(EventArgs.Empty);
         }
 

@@ -44,7 +44,7 @@ internal class RibbonUiaPeer : UiaItemContainer
             RibbonComboBox comboBox = item as RibbonComboBox;
             if (comboBox != null)
             {
-                uiaItem = new UiaComboBox(container, comboBox.aq_, comboBox, comboBox, comboBox, null, null);
+                uiaItem = new UiaComboBox(container, comboBox._comboListHost, comboBox, comboBox, comboBox, null, null);
                 comboBox.bf_ = uiaItem;
             }
             else
