@@ -750,7 +750,7 @@ namespace C1.Win.Chart.Ribbon
 
         private void SetVertMode()
         {
-            _rngPanel.LayoutMode = Ribbon?.ViewMode == ViewMode.RibbonView ? 1 : 2;
+            _rngPanel.LayoutMode = Ribbon?.ViewMode == ViewMode.Full ? 1 : 2;
         }
 
         private void _ribbon_ViewChanged(object sender, EventArgs e)

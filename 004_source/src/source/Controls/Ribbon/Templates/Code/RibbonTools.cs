@@ -89,7 +89,7 @@ namespace C1.Win.Chart.Ribbon
 				ribbon.ApplicationMenu.Visible = false;
 				ribbon.TopToolBar.Visible = false;
 				ribbon.Qat.Visible = false;
-				ribbon.ViewMode = ViewMode.Flat;
+				ribbon.ViewMode = ViewMode.Simplified;
 
 				// Chart tab
 				ChartRibbonTab chartTab = new ChartRibbonTab(chart, "Chart");
