@@ -153,9 +153,9 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
         var gallery = (RibbonGallery)RibbonItem;
         string groupName = (sender as XRibbonToggleButton).Tag?.ToString();
         if (!string.IsNullOrEmpty(groupName))
-            gallery.XRibbonGallery.GroupFilter = groupName;
+            gallery.XRibbonGallery.SelectedGroup = groupName;
         else
-            gallery.XRibbonGallery.GroupFilter = string.Empty;
+            gallery.XRibbonGallery.SelectedGroup = string.Empty;
 
         SyncFilterCheckState();
         RepositionPopup();
@@ -170,7 +170,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
 
     internal void SyncFilterCheckState()
     {
-        string groupFilter = ((RibbonGallery)RibbonItem).XRibbonGallery.GroupFilter;
+        string groupFilter = ((RibbonGallery)RibbonItem).XRibbonGallery.SelectedGroup;
         if (!string.IsNullOrEmpty(groupFilter))
             Text = groupFilter;
         else
