@@ -48,6 +48,22 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "GetKeyState")]
         private static extern short NativeGetKeyState(int nVirtKey);
 
+        /// <summary>Releases the mouse capture of the thread's window; where there is no user32 (Mono) nothing holds one.</summary>
+        public static bool ReleaseCapture()
+        {
+            try
+            {
+                return NativeReleaseCapture();
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return false;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
+        private static extern bool NativeReleaseCapture();
+
         [DllImport("user32.dll")]
         public static extern bool MessageBeep(int uType);
 

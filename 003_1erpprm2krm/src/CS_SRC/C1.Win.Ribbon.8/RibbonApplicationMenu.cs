@@ -417,9 +417,9 @@ namespace C1.Win.Ribbon
 					base.Visible = value;
 
 					C1Ribbon ribbon = this.RibbonControl as C1Ribbon;
-					if (ribbon != null && ribbon.IsApplicationMenuShowing())
+					if (ribbon != null && DroppedDown)
 					{
-						ribbon.CloseApplicationMenu();
+						DroppedDown = false;
 						this.RibbonControl.Update(true, true);
 					}
 				}
