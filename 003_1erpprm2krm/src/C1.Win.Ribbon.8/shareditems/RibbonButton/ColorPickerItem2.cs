@@ -16,12 +16,12 @@ internal class ColorPickerItem2 : SharedItem
         ColorPickerElement xRibbonColorLabel = (ColorPickerElement)element;
 
         _inSharedProperties = true;
-        xRibbonColorLabel.ColorGrid.p = ColorPalette;
-        xRibbonColorLabel.ColorGrid.r = Columns;
-        xRibbonColorLabel.ColorGrid.q = ToolTip;
-        xRibbonColorLabel.ColorGrid.s = WordWrap;
-        xRibbonColorLabel.ColorGrid.t = Resizable;
-        xRibbonColorLabel.ColorGrid.o = ImageRelation;
+        xRibbonColorLabel.ColorGrid.Palette = ColorPalette;
+        xRibbonColorLabel.ColorGrid.ColumnCount = Columns;
+        xRibbonColorLabel.ColorGrid.LargeSwatches = ToolTip;
+        xRibbonColorLabel.ColorGrid.ShowShades = WordWrap;
+        xRibbonColorLabel.ColorGrid.ShowToolTips = Resizable;
+        xRibbonColorLabel.ColorGrid.SelectedColor = ImageRelation;
         _inSharedProperties = false;
 
         base.AddElement(element);
@@ -52,12 +52,12 @@ internal class ColorPickerItem2 : SharedItem
 			if (SyncElements.Count == 0)
 				return RibbonColorPalette.GetColorPalette(_paletteColor);
 
-			return ((ColorPickerElement)SyncElements[0]).ColorGrid.p;
+			return ((ColorPickerElement)SyncElements[0]).ColorGrid.Palette;
 		}
 		set
 		{
 			foreach (ColorPickerElement element in SyncElements)
-				element.ColorGrid.p = value;
+				element.ColorGrid.Palette = value;
 		}
 	}
 	/// <summary>
@@ -72,7 +72,7 @@ internal class ColorPickerItem2 : SharedItem
 			{
 				_columns = value;
 				foreach (ColorPickerElement element in SyncElements)
-					element.ColorGrid.r = value;
+					element.ColorGrid.ColumnCount = value;
 			}
 		}
 	}
@@ -86,7 +86,7 @@ internal class ColorPickerItem2 : SharedItem
             {
                 _showBorders = value;
                 foreach (ColorPickerElement element in SyncElements)
-                    element.ColorGrid.q = value;
+                    element.ColorGrid.LargeSwatches = value;
             }
         }
     }
@@ -100,7 +100,7 @@ internal class ColorPickerItem2 : SharedItem
 			{
 				_showStandardColors = value;
 				foreach (ColorPickerElement element in SyncElements)
-					element.ColorGrid.s = value;
+					element.ColorGrid.ShowShades = value;
 			}
 		}
 	}
@@ -113,7 +113,7 @@ internal class ColorPickerItem2 : SharedItem
 			{
 				_showCaption = value;
 				foreach (ColorPickerElement element in SyncElements)
-					element.ColorGrid.t = value;
+					element.ColorGrid.ShowToolTips = value;
 			}
 		}
 	}
@@ -132,7 +132,7 @@ internal class ColorPickerItem2 : SharedItem
 				_color = value;
 				_inSharedProperties = true;
 				foreach (ColorPickerElement element in SyncElements)
-					element.ColorGrid.o = value;
+					element.ColorGrid.SelectedColor = value;
 				_inSharedProperties = false;
 			}
 		}

@@ -275,7 +275,7 @@ namespace C1.Win.Ribbon
             int index = this.Palette.IndexOf(color);
             if (index == -1)
             {
-                index = XColorPickerItem.ColorGrid.IndexOf(color);
+                index = XColorPickerItem.ColorGrid.IndexOfColor(color);
                 if (ItemOwner.RibbonControl.Rtl)
                 {
                     index = (this.Palette.Count - index) - 1;
@@ -413,7 +413,7 @@ namespace C1.Win.Ribbon
         {
             if (!IsDisposed && !XColorPickerItemShared.GroupSizing)
             {
-                this.Color = this.XColorPickerItem.ColorGrid.TransparentColor;
+                this.Color = Color.Transparent;
             }
         }
 
