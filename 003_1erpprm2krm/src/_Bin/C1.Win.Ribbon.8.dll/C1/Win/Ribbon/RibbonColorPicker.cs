@@ -10,6 +10,7 @@ using System.ComponentModel.Design;
 using C1.Win;
 using C1.Win.Ribbon.Localization;
 using C1.Util.Win;
+using C1.Util.Localization;
 using C1.Framework;
 
 namespace C1.Win.Ribbon
