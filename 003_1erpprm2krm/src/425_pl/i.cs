@@ -227,7 +227,7 @@ class AppMenuPane : XRibbonDropDownPane
 		_AppButtonImage.ShowAsMonochrome = ShowAsMonochrome.Partial;
 
 		IconSet bi = _AppMenu.GetIconSet();
-		_AppButtonImage.AllowImageScaling = _AppMenu.AllowImageScalingAppButton;
+		_AppButtonImage.AllowImageScaling = _AppMenu.AllowImageScaling;
 
 		if (bi != null)
 		{

@@ -207,7 +207,7 @@ namespace C1.Win.Ribbon {
 				imageElement.SetIconSet(IconVisualState.Normal, iconSet);
 				UpdateIconVisibility();
 			}
-			imageElement.AllowImageScaling = allowImageScaling;
+			imageElement.AllowImageScaling = AllowImageScaling;
 		}
 		private void ApplyStyleToElement() {
 			C1Ribbon ribbon = (C1Ribbon)RibbonItem.RibbonControl;
@@ -239,13 +239,13 @@ namespace C1.Win.Ribbon {
 			outerElement.Style = styleSet[XAppMenuStyles.AppButton];
 			outerElement.Height = -1;
 			outerElement.Width = -1;
-			if (IsDroppedDown) panelControl.BackColor = UiHelper.EnsureOpaque(appearanceStyle.ColorSet[StyleColor.DropDownBackground]);
+			if (IsDroppedDown) PopupForm.BackColor = UiHelper.EnsureOpaque(appearanceStyle.ColorSet[StyleColor.DropDownBackground]);
 			UpdateIconSize();
 		}
 		protected override void OnStateChanged(ElementFlags oldStates) {
 			base.OnStateChanged(oldStates);
 			if (RibbonItem != null) {
-				if (GetFlags(ElementFlags.Enabled) ^ ((oldStates & ElementFlags.Enabled) == ElementFlags.Enabled)) {
+				if (GetFlags(ElementFlags.Disabled) ^ ((oldStates & ElementFlags.Disabled) == ElementFlags.Disabled)) {
 					IRibbonControl ribbonControl = RibbonItem.RibbonControl;
 					if (ribbonControl != null) ribbonControl.Update(true, true);
 				}
