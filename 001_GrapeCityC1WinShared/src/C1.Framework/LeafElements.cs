@@ -7,7 +7,7 @@ namespace C1.Framework
     /// <summary>
     /// An element that shows a text with the font, colour, alignment and text options of its render style.
     /// </summary>
-    public class TextElement : Element
+    public class TextElement : ContentElement
     {
         private string _text = string.Empty;
 
@@ -35,6 +35,8 @@ namespace C1.Framework
                 }
             }
         }
+
+        public override object GetValue() => _text;
 
         protected override Size MeasureContent(Graphics g)
         {

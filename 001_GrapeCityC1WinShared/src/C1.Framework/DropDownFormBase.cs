@@ -1,0 +1,310 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Win.Themes;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// Alignment of a drop-down form relative to its owner control.
+    /// </summary>
+    public enum DropDownAlignment
+    {
+        /// <summary>The left edges of the drop-down and the owner are aligned.</summary>
+        Left,
+        /// <summary>The right edges of the drop-down and the owner are aligned.</summary>
+        Right
+    }
+
+    /// <summary>
+    /// A drop-down form as its owner sees it.
+    /// </summary>
+    public interface IDropDownForm : IDisposable
+    {
+        void OpenForm();
+        void CloseForm();
+        void Close();
+        void ApplyStyle(BaseStyle style, int dpi);
+        bool Visible { get; }
+        bool Focusable { get; }
+        bool IsDisposed { get; }
+    }
+
+    /// <summary>
+    /// The control that opens a drop-down form.
+    /// </summary>
+    public interface IDropDownOwner
+    {
+        Control HostControl { get; }
+        bool IsRightToLeft { get; }
+        bool IsClosing { get; set; }
+        IDropDownForm DropDownForm { get; }
+        bool StickDropDownToSideBorder { get; }
+        void CloseForm();
+        Control GetFocusableControl();
+        void HandleDropDownClosed();
+        void HandleDropDownOpened();
+        void OnPostChanges(Element a);
+    }
+
+    /// <summary>
+    /// A drop-down owner that is an element of another drop-down (an item with a sub-menu).
+    /// </summary>
+    public interface IDropDownOwnerExtended
+    {
+        Element ContentElement { get; }
+    }
+
+    /// <summary>
+    /// A drop-down form that is closed together with the drop-down forms it was opened from.
+    /// </summary>
+    public interface DropDownFormBase2
+    {
+    }
+
+    /// <summary>
+    /// The pop-up form shown under a <see cref="IDropDownOwner"/>: it hosts a control, posts or cancels the change
+    /// when it closes (Enter, Escape, a clicked item, a click outside), and keeps a chain of nested drop-downs.
+    /// </summary>
+    public class DropDownFormBase : Form, IDropDownForm
+    {
+        private readonly IDropDownOwner _owner;
+        private Control _control;
+        private Element _clicked;
+
+        public DropDownFormBase(IDropDownOwner owner)
+        {
+            _owner = owner;
+            FormBorderStyle = FormBorderStyle.None;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.Manual;
+            ControlBox = false;
+            MinimizeBox = false;
+            MaximizeBox = false;
+            KeyPreview = true;
+            BorderColor = SystemColors.ControlDark;
+        }
+
+        public IDropDownOwner DropDownOwner => _owner;
+
+        /// <summary>Gets or sets the control shown in the drop-down.</summary>
+        public Control Control
+        {
+            get { return _control; }
+            set
+            {
+                if (_control == value)
+                    return;
+                if (_control != null)
+                    Controls.Remove(_control);
+                _control = value;
+                if (_control != null)
+                {
+                    _control.Dock = DockStyle.Fill;
+                    Controls.Add(_control);
+                }
+            }
+        }
+
+        /// <summary>Gets or sets whether the form takes the focus when it opens.</summary>
+        public bool Focusable { get; set; }
+        public Corners Corners { get; set; }
+        public bool PlainBorders { get; set; }
+        public Color BorderColor { get; set; }
+        /// <summary>Closing the form always posts the change (as a click does), except by Escape.</summary>
+        public bool AlwaysPostChanges { get; set; }
+        /// <summary>Enter is left to the derived form.</summary>
+        public bool NoPostOnEnter { get; set; }
+        /// <summary>Escape is left to the derived form.</summary>
+        public bool NoCancelOnEscape { get; set; }
+
+        protected override bool ShowWithoutActivation => !Focusable;
+
+        public virtual void ApplyStyle(BaseStyle style, int dpi)
+        {
+        }
+
+        #region ** open/close
+        public void OpenForm()
+        {
+            if (Visible || IsDisposed)
+                return;
+            _clicked = null;
+            Control host = _owner.HostControl;
+            Form parent = host?.FindForm();
+            if (parent != null && parent != this && Owner != parent)
+                Owner = parent;
+            RefreshBounds();
+            if (Focusable)
+            {
+                Show();
+                Activate();
+                (_owner.GetFocusableControl() ?? _control)?.Focus();
+            }
+            else
+                Show();
+            OnOwnerDropDownOpened();
+            CheckHover();
+        }
+
+        /// <summary>Closes the form without posting the change.</summary>
+        public void CloseForm()
+        {
+            CloseDropDown(false);
+        }
+
+        /// <summary>Closes the form, posting the change to the owner first when <paramref name="post"/> is true.</summary>
+        public void CloseDropDown(bool post)
+        {
+            if (!Visible || _owner.IsClosing)
+                return;
+            _owner.IsClosing = true;
+            try
+            {
+                foreach (Form f in OwnedForms)
+                    if (f is DropDownFormBase child)
+                        child.CloseDropDown(false);
+                if (post)
+                    _owner.OnPostChanges(_clicked);
+                Hide();
+                OnOwnerDropDownClosed();
+            }
+            finally
+            {
+                _owner.IsClosing = false;
+            }
+        }
+
+        /// <summary>Closes this form and the drop-down forms it was opened from.</summary>
+        public void CloseAllForms()
+        {
+            DropDownFormBase top = this;
+            while (top is DropDownFormBase2 && top.GetParentForm() is DropDownFormBase parent)
+                top = parent;
+            top.CloseDropDown(false);
+        }
+
+        /// <summary>The drop-down form that holds this form's owner, if the owner is an item of another drop-down.</summary>
+        public DropDownFormBase GetParentForm()
+        {
+            return _owner.HostControl?.FindForm() as DropDownFormBase;
+        }
+
+        /// <summary>Called when an item of the drop-down is clicked.</summary>
+        protected void ItemClicked(Element e, bool post, bool keepOpen)
+        {
+            _clicked = e;
+            if (keepOpen)
+            {
+                if (post)
+                    _owner.OnPostChanges(e);
+            }
+            else
+                CloseDropDown(post);
+        }
+
+        protected virtual void OnOwnerDropDownOpened()
+        {
+            _owner.HandleDropDownOpened();
+        }
+
+        protected virtual void OnOwnerDropDownClosed()
+        {
+            _owner.HandleDropDownClosed();
+            if (Focusable && _owner.HostControl != null && _owner.HostControl.CanFocus)
+                _owner.HostControl.Focus();
+        }
+
+        protected virtual void CheckHover()
+        {
+        }
+        #endregion
+
+        #region ** bounds
+        /// <summary>Sizes and places the form beside its owner.</summary>
+        protected virtual void RefreshBounds()
+        {
+            Size size = GetContentSize();
+            int x = 0, y = 0, width = size.Width, height = size.Height;
+            Rectangle ownerBounds = GetOwnerBounds();
+            if (!PrepareDropDownLocation(ref x, ref y, ref width, ref height, ownerBounds))
+                ApplyDropDownAlign(ref x, ref y, ref width, ref height, ownerBounds);
+            SetBounds(x, y, width, height);
+        }
+
+        protected virtual Size GetContentSize()
+        {
+            return _control != null ? _control.Size : Size;
+        }
+
+        /// <summary>The screen bounds of the owner.</summary>
+        protected virtual Rectangle GetOwnerBounds()
+        {
+            Control c = _owner.HostControl;
+            return c.RectangleToScreen(c.ClientRectangle);
+        }
+
+        /// <summary>Lets a derived form place itself; returns false to place it under the owner.</summary>
+        protected virtual bool PrepareDropDownLocation(ref int x, ref int y, ref int width, ref int height, Rectangle ownerBounds)
+        {
+            return false;
+        }
+
+        /// <summary>Places the form under the owner (above it if there is no room below), aligned with its near edge.</summary>
+        protected void ApplyDropDownAlign(ref int x, ref int y, ref int width, ref int height, Rectangle ownerBounds)
+        {
+            Rectangle screen = Screen.FromRectangle(ownerBounds).WorkingArea;
+            x = _owner.IsRightToLeft ? ownerBounds.Right - width : ownerBounds.Left;
+            y = ownerBounds.Bottom;
+            if (y + height > screen.Bottom && ownerBounds.Top - height >= screen.Top)
+                y = ownerBounds.Top - height;
+            if (x + width > screen.Right)
+                x = screen.Right - width;
+            if (x < screen.Left)
+                x = screen.Left;
+        }
+        #endregion
+
+        #region ** keys and activation
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (!e.Handled)
+            {
+                if (e.KeyCode == Keys.Escape && !NoCancelOnEscape)
+                {
+                    CloseDropDown(false);
+                    e.Handled = true;
+                }
+                else if (e.KeyCode == Keys.Enter && !NoPostOnEnter)
+                {
+                    CloseDropDown(true);
+                    e.Handled = true;
+                }
+            }
+            base.OnKeyDown(e);
+        }
+
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            // Enter and Escape never leave the drop-down as dialog keys: OnKeyDown handles them
+            if (keyData == Keys.Escape || keyData == Keys.Enter)
+            {
+                var e = new KeyEventArgs(keyData);
+                OnKeyDown(e);
+                if (e.Handled)
+                    return true;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
+        protected override void OnDeactivate(EventArgs e)
+        {
+            base.OnDeactivate(e);
+            // a click outside closes the drop-down; a nested drop-down taking the focus does not
+            if (ActiveForm is DropDownFormBase child && child.GetParentForm() == this)
+                return;
+            CloseDropDown(AlwaysPostChanges);
+        }
+        #endregion
+    }
+}
