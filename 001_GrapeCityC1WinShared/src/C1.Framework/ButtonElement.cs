@@ -22,6 +22,9 @@ namespace C1.Framework
         /// <summary>Gets or sets the text of the button (its accessible name).</summary>
         public string Text { get; set; }
 
+        /// <summary>Gets the caption UI Automation names the button by.</summary>
+        public virtual string Caption => Text;
+
         /// <summary>Gets or sets the tooltip text.</summary>
         public virtual string ToolTipText { get; set; }
 

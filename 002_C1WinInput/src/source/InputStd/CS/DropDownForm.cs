@@ -1,13 +1,11 @@
-using C1.Systemex.Automation;
+using C1.Win.Accessibility;
 using C1.Win.Input.Base;
 using C1.Win.Input.Styles;
-using C1.Win.Input.Utils;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Framework;
-using C1.Systemex.Drawing.Text;
 using C1.Win.Themes;
 
 namespace C1.Win.Input

@@ -1569,6 +1569,8 @@ namespace C1.Win.Input.Base
 
 		MaskInfo ILabelHost.MaskInfo => (null);
 
+		bool ILabelHost.IsEmptyMask() => false;
+
 		bool ILabelHost.GetErrorState()
 		{
 			return EditorCore2.ErrorState;

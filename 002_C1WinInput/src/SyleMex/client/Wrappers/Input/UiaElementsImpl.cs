@@ -1,3 +1,4 @@
+using C1.Framework;
 using C1.Win.Accessibility;
 using C1.Win.Input.Base.Views;
 using C1.Win.Input.Localization;
