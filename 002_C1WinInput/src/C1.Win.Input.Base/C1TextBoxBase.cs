@@ -24,6 +24,7 @@ namespace C1.Win.Input.Base
 		IInputHost, ITypedValueEditor, ILabelHost, EditorCore, IView
 	{
 		private ITextBoxBaseView _view;
+		private bool _layingOut;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="C1TextBoxBase"/> class by using the specified rendering engine.
@@ -69,9 +70,9 @@ namespace C1.Win.Input.Base
 			view.UpDownButtonClick += (s, e) => OnUpDownButtonClick(e);
 			view.ModalButtonClick += (s, e) => OnModalButtonClick(e);
 			view.CustomButtonClick += (s, e) => OnCustomButtonClick(e);
+			((DropDownEditorCore)view.GetTextBox()).AttachOwner(this);
 			HostedControl = view.GetTextBox();
 			HostedControl.Parent = this;
-			InputEditor.AttachOwner(this);
 		}
 
 		/// <summary>
@@ -91,8 +92,10 @@ namespace C1.Win.Input.Base
 		protected override void ApplyStyle()
 		{
 			base.ApplyStyle();
-			_view?.ApplyStyle(ThemeProvider.CurrentTheme);
-			(_view?.EditorElement as ControlHostElement)?.ApplyStyle();
+			if (_view == null)
+				return;
+			_view.ApplyStyle(ThemeProvider.CurrentTheme);
+			PerformLayout();
 		}
 
 		/// <inheritdoc />
@@ -550,16 +553,38 @@ namespace C1.Win.Input.Base
 			InputEditor?.VisibleStateUpdated();
 		}
 
-		/// <inheritdoc />
+		/// <summary>
+		/// Gives the focus to the text editor: the text is typed there.
+		/// </summary>
+		protected override void OnGotFocus(EventArgs e)
+		{
+			if (HostedControl != null && HostedControl.CanFocus && !HostedControl.Focused)
+				HostedControl.Focus();
+			base.OnGotFocus(e);
+		}
+
+		/// <summary>
+		/// Lays the view out over the client area, which places the text editor; a layout the editor asks for
+		/// meanwhile (as its font is set) is part of this one.
+		/// </summary>
 		protected override void OnLayout(LayoutEventArgs e)
 		{
 			base.OnLayout(e);
-			if (Element != null && _view != null)
+			if (Element == null || _view == null || _layingOut)
+				return;
+			_layingOut = true;
+			try
+			{
 				using (Graphics g = CreateGraphics())
 				{
 					Element.SetDirty(true, false);
 					Element.SetBounds(g, ClientRectangle);
 				}
+			}
+			finally
+			{
+				_layingOut = false;
+			}
 		}
 
 		#endregion
