@@ -6,7 +6,6 @@ using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input;
-using C1.Win.Input.Rendering;
 using C1.Win.Input.UIAutomation;
 using C1.Win.Input.Base.Views;
 using System.Windows;
