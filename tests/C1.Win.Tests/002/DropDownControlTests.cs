@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using C1.Framework;
 using C1.Win.Input;
 using C1.Win.Input.Base.Editors;
 using GrapeCity.Common;
@@ -35,6 +36,51 @@ namespace C1.Win.Tests.Input
                 Press(box, Keys.Down);
                 Press(box, Keys.Down);
                 Assert.Equal(0m, box.Value);
+            }
+        }
+
+        // A drop-down owner as a control that derives its own drop-down from DropDownFormBase sees it.
+        class Owner : IDropDownOwner
+        {
+            public readonly Control Host = new Control();
+            public DropDownFormBase Form;
+            public int Posted, Opened, Closed;
+            public Control HostControl => Host;
+            public bool IsRightToLeft => false;
+            public bool IsClosing { get; set; }
+            public IDropDownForm DropDownForm => Form;
+            public bool StickDropDownToSideBorder => false;
+            public void CloseForm() => Form.CloseForm();
+            public Control GetFocusableControl() => null;
+            public void HandleDropDownClosed() => Closed++;
+            public void HandleDropDownOpened() => Opened++;
+            public void OnPostChanges(Element a) => Posted++;
+        }
+
+        [Fact]
+        public void DropDownOpensUnderItsOwnerAndEnterPostsWhileEscapeCancels()
+        {
+            using (var form = new Form())
+            {
+                var owner = new Owner();
+                form.Controls.Add(owner.Host);
+                form.Show();
+                owner.Form = new DropDownFormBase(owner) { Control = new TextBox { Size = new System.Drawing.Size(80, 40) } };
+                owner.Form.OpenForm();
+                Assert.True(owner.Form.Visible);
+                Assert.Equal(owner.Host.RectangleToScreen(owner.Host.ClientRectangle).Bottom, owner.Form.Top);
+                Assert.Equal(1, owner.Opened);
+                Message enter = Message.Create(owner.Form.Control.Handle, 0x0100, (IntPtr)(int)Keys.Enter, IntPtr.Zero);
+                owner.Form.PreProcessControlMessage(ref enter);
+                Assert.False(owner.Form.Visible);
+                Assert.Equal(1, owner.Posted);
+                owner.Form.OpenForm();
+                Message escape = Message.Create(owner.Form.Control.Handle, 0x0100, (IntPtr)(int)Keys.Escape, IntPtr.Zero);
+                owner.Form.PreProcessControlMessage(ref escape);
+                Assert.False(owner.Form.Visible);
+                Assert.Equal(1, owner.Posted);
+                Assert.Equal(2, owner.Closed);
+                owner.Form.Dispose();
             }
         }
     }
