@@ -67,6 +67,17 @@ namespace C1.Win.Tests
                 button.Enabled = false;
                 button.PerformClick();
                 Assert.Equal(3, clicks);
+
+                button.Styles.Disabled.BackColor = Color.Red;
+                Assert.True(CountPixels(button, p => p.R > 200 && p.G < 50 && p.B < 50) > 100);
+                button.Enabled = true;
+                button.ButtonType = ButtonType.Accent;
+                Assert.True(CountPixels(button, p => p.R == 0 && p.G == 120 && p.B == 215) > 100);
+                Assert.False(button.Styles.IsDefault);
+
+                button.AutoSize = true;
+                button.Text = "A much longer caption than fits";
+                Assert.True(button.Width > 120, button.Size.ToString());
             }
         }
 
@@ -119,6 +130,26 @@ namespace C1.Win.Tests
                 Assert.True(b.Checked);
                 Assert.False(a.Checked);
                 Assert.True(CountPixels(b, p => p.R < 80 && p.G < 80 && p.B < 80) > 5);
+            }
+        }
+
+        [Fact]
+        public void LabelShowsItsFormattedValue()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var label = new C1Label { Size = new Size(120, 24), FormatType = FormatType.FixedPoint, DataType = typeof(decimal) };
+                label.CultureInfo = System.Globalization.CultureInfo.InvariantCulture;
+                form.Controls.Add(label);
+                form.Show();
+
+                label.Value = 1234.5m;
+                Assert.Equal("1234.50", label.Text);
+                label.NullText = "(none)";
+                label.Value = null;
+                Assert.Equal("(none)", label.Text);
+                Assert.True(CountPixels(label, p => p.R < 80 && p.G < 80 && p.B < 80) > 10);
             }
         }
     }
