@@ -23,4 +23,10 @@ internal static class DefaultSizes
     public static readonly Size ButtonsSizeUpDown = new Size(8, 4);
     public static readonly Size ButtonsSizeModal = new Size(10, 3);
     public static readonly Size ButtonsSizeSideBySide = new Size(8, 8);
+    /// <summary>The size of the arrow of a drop-down button.</summary>
+    public static readonly Size DropDownArrowSize = new Size(8, 4);
+    /// <summary>The size of the arrow of a drop-down item that opens a sub-list.</summary>
+    public static readonly Size ItemArrowSize = new Size(4, 8);
+    /// <summary>The size of the default (check mark) icon of a drop-down item.</summary>
+    public static readonly Size ItemIconSize = new Size(12, 12);
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Text;
+using System.Windows.Forms;
 
 namespace C1.Framework
 {
@@ -30,5 +33,38 @@ namespace C1.Framework
         {
             return HostControl != null ? HostControl.PointToScreen(p) : p;
         }
+    }
+
+    public partial class Element
+    {
+        /// <summary>
+        /// Finds the first visible, enabled mnemonic element under <paramref name="root"/> whose text (shown with a
+        /// hotkey prefix) has <paramref name="c"/> as its mnemonic.
+        /// </summary>
+        public static IMnemonicElement FindMnemonic(Element root, char c)
+        {
+            foreach (IMnemonicElement m in FindMnemonics(root, c))
+                return m;
+            return null;
+        }
+
+        private static IEnumerable<IMnemonicElement> FindMnemonics(Element e, char c)
+        {
+            if (!e.IsVisible || !e.IsEnabled)
+                yield break;
+            if (e is ContentElement ce && ce.RenderStyle.HotkeyPrefix != HotkeyPrefix.None && ce.GetValue() is string text
+                && Control.IsMnemonic(c, text) && ce.GetParentOfType(typeof(IMnemonicElement)) is IMnemonicElement m)
+                yield return m;
+            if (e.HasChildren)
+                foreach (Element child in e.Children)
+                    foreach (IMnemonicElement found in FindMnemonics(child, c))
+                        yield return found;
+        }
+    }
+
+    public partial class Style
+    {
+        /// <summary>Gets or sets whether an icon of the element is mirrored when its host lays out right to left.</summary>
+        public bool ImageAllowFlip { get; set; }
     }
 }

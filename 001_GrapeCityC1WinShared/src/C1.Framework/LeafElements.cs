@@ -143,6 +143,16 @@ namespace C1.Framework
         {
             if (HasChildren)
                 base.RenderContent(g, clipRect);
+            else if (Style != null && Style.ImageAllowFlip && HostControl?.RightToLeft == RightToLeft.Yes)
+            {
+                // mirrored about the content's vertical axis, as an arrow points in a right-to-left layout
+                Rectangle r = ContentBounds;
+                var state = g.Save();
+                g.TranslateTransform(2 * r.X + r.Width, 0);
+                g.ScaleTransform(-1, 1);
+                Icon.Draw(g, r, RenderStyle.ForeColor);
+                g.Restore(state);
+            }
             else
                 Icon.Draw(g, ContentBounds, RenderStyle.ForeColor);
         }

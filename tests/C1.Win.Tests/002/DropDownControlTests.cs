@@ -83,5 +83,38 @@ namespace C1.Win.Tests.Input
                 owner.Form.Dispose();
             }
         }
+
+        [Fact]
+        public void SplitButtonOpensItsItemsAndAnItemRaisesItsClickAndClosesTheList()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var button = new C1SplitButton { Text = "Save" };
+                var saveAs = new SplitButtonItem { Text = "Save as" };
+                var more = new SplitButtonItem { Text = "More" };
+                var copy = new SplitButtonItem { Text = "Copy" };
+                button.Items.Add(saveAs);
+                button.Items.Add(more);
+                more.Items.Add(copy);
+                form.Controls.Add(button);
+                form.Show();
+                int clicks = 0, opened = 0, closed = 0;
+                saveAs.Click += (s, e) => clicks++;
+                button.DropDownOpened += (s, e) => opened++;
+                button.DropDownClosed += (s, e) => closed++;
+
+                button.DroppedDown = true;
+                Assert.True(button.DroppedDown);
+                more.PerformClick();
+                Assert.True(((IDropDownOwner)more).DropDownForm.Visible);
+                saveAs.PerformClick();
+                Assert.Equal(1, clicks);
+                Assert.False(button.DroppedDown);
+                Assert.False(((IDropDownOwner)more).DropDownForm.Visible);
+                Assert.Equal(1, opened);
+                Assert.Equal(1, closed);
+            }
+        }
     }
 }

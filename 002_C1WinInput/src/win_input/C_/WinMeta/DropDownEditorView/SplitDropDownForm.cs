@@ -158,7 +158,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
             if (item.Visible && item.Enabled)
             {
                 Items.Add((IItemOwner)item);
-                (((IDropDownOwnerExtended)item).ContentElement as IItemElement).h += OnItemHotChanged;
+                (((IDropDownOwnerExtended)item).ContentElement as IItemElement).HotStateChanged += OnItemHotChanged;
             }
         }
 
@@ -172,7 +172,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         ClearCurrent();
         foreach (var item in Items)
         {
-            (((IDropDownOwnerExtended)item).ContentElement as IItemElement).h -= OnItemHotChanged;
+            (((IDropDownOwnerExtended)item).ContentElement as IItemElement).HotStateChanged -= OnItemHotChanged;
         }
 
         Items.Clear();
@@ -311,7 +311,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
     protected override Rectangle GetOwnerBounds()
     {
         Control c = DropDownOwner.HostControl;
-        IView v = c as IView;
+        XViewLight v = c as XViewLight;
         Element e = v.Element;
         IDropDownOwnerExtended o = DropDownOwner as IDropDownOwnerExtended;
         if (o != null)
@@ -369,16 +369,16 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         if (!IsPendingSetup)
         {
             IItemElement se = (IItemElement)a;
-            if (se == _currentItem && !se.w)
+            if (se == _currentItem && !se.IsHot)
             {
                 IsPendingSetup = true;
                 ClearCurrent();
                 IsPendingSetup = false;
             }
-            else if (se.w && se != _currentItem)
+            else if (se.IsHot && se != _currentItem)
             {
-                _currentItem = se.cs();
-                _elementHost.dq(se.cr());
+                _currentItem = se.GetItem();
+                _elementHost.dq(se.GetElement());
                 SetActiveItem(_currentItem);
             }
         }
