@@ -5,261 +5,254 @@ using System.Drawing;
 namespace C1.Framework
 {
     /// <summary>
-    /// A panel that places elements in the cells of a grid of rows and columns. A column is as wide as its
-    /// <see cref="GridColumn.Width"/> when that is positive, as its widest element when it is negative, and shares
-    /// the width left over when it is 0. A row with <see cref="Element.AutoHeight"/> is as high as its highest element
-    /// (the rows with content share the height left over, and give it back from the last one when there is too little), other rows are as high as their <see cref="Element.Height"/>.
-    /// A cell may span several rows.
+    /// A panel that places elements in the cells of a grid of rows and columns. A band (row or column) is hidden when
+    /// it is not visible; it has a fixed size when its Width/Height is set, the size of its content when set to -1 (or
+    /// a row by default), else (a column by default, or a row with AutoHeight off) a share of the space left.
     /// </summary>
     public class GridPanel : BasePanel
     {
+        /// <summary>The rows; their children are the elements of their cells.</summary>
+        protected readonly GridBandList _rows;
+        /// <summary>The columns.</summary>
+        protected readonly GridBandList _cols;
+        private readonly Dictionary<long, GridCell> _cells = new Dictionary<long, GridCell>();
+
         /// <summary>Creates an empty grid.</summary>
         public GridPanel()
         {
-            Rows = new GridRowCollection(this);
-            Columns = new GridColumnCollection(this);
+            _rows = new GridBandList(this, () => new GridRow());
+            _cols = new GridBandList(this, () => new GridColumn());
         }
 
-        /// <summary>Gets the rows; each row's children are the elements of its cells, one per column.</summary>
-        public GridRowCollection Rows { get; }
+        /// <summary>Gets the rows.</summary>
+        public GridBandList Rows => _rows;
 
         /// <summary>Gets the columns.</summary>
-        public GridColumnCollection Columns { get; }
+        public GridBandList Columns => _cols;
+
+        /// <summary>Gets or sets whether all visible columns share the width equally.</summary>
+        public bool UniformColumnWidths { get; set; }
 
         /// <summary>Gets the cell at a row and a column.</summary>
-        public GridCell this[int row, int column] => ((GridRow)Rows[row]).Cells[column];
-
-        internal void ColumnAdded()
+        public GridCell this[int row, int col]
         {
-            foreach (GridRow r in Rows)
-                r.AddCell();
-            SetDirty(true, true);
+            get
+            {
+                if (row < 0 || row >= _rows.Count || col < 0 || col >= _cols.Count)
+                    throw new ArgumentOutOfRangeException(row < 0 || row >= _rows.Count ? nameof(row) : nameof(col));
+                long key = ((long)row << 32) | (uint)col;
+                if (!_cells.TryGetValue(key, out GridCell cell))
+                    _cells[key] = cell = new GridCell(this, row, col);
+                return cell;
+            }
         }
 
-        private int[] ColumnWidths(Graphics g, int available)
-        {
-            int n = Columns.Count, used = 0, stars = 0;
-            int[] w = new int[n];
-            for (int c = 0; c < n; c++)
-            {
-                GridColumn col = Columns[c];
-                if (!col.Visible)
-                    continue;
-                if (col.Width > 0)
-                    w[c] = col.Width;
-                else if (col.Width < 0)
-                    foreach (GridRow r in Rows)
-                    {
-                        Element e = r.Children[c];
-                        if (e.Visible)
-                        {
-                            e.Layout(g);
-                            w[c] = Math.Max(w[c], e.Width);
-                        }
-                    }
-                else
-                    stars++;
-                used += w[c];
-            }
-            int rest = Math.Max(0, available - used);
-            for (int c = 0; c < n && stars > 0; c++)
-                if (Columns[c].Visible && Columns[c].Width == 0)
-                {
-                    w[c] = rest / stars;
-                    rest -= w[c];
-                    stars--;
-                }
-            return w;
-        }
-
-        private int[] RowHeights(Graphics g, int available, out int spanned)
-        {
-            int[] h = new int[Rows.Count];
-            bool[] content = new bool[h.Length];
-            spanned = 0;
-            for (int r = 0; r < h.Length; r++)
-            {
-                GridRow row = (GridRow)Rows[r];
-                if (!row.AutoHeight)
-                {
-                    h[r] = row.Height;
-                    continue;
-                }
-                for (int c = 0; c < Columns.Count; c++)
-                {
-                    Element e = row.Children[c];
-                    if (!Columns[c].Visible || !e.Visible || e.GetType() == typeof(Element))
-                        continue;
-                    e.Layout(g);
-                    if (row.Cells[c].RowSpan > 1)
-                        spanned = Math.Max(spanned, e.Height);
-                    else
-                    {
-                        h[r] = Math.Max(h[r], e.Height);
-                        content[r] = true;
-                    }
-                }
-            }
-            int used = 0, shares = 0;
-            for (int r = 0; r < h.Length; r++)
-            {
-                used += h[r];
-                if (content[r])
-                    shares++;
-            }
-            int rest = available - used;
-            for (int r = h.Length - 1; r >= 0 && rest < 0 && available > 0; r--)
-                if (content[r])
-                {
-                    int cut = Math.Min(h[r], -rest);
-                    h[r] -= cut;
-                    rest += cut;
-                }
-            for (int r = 0; r < h.Length && rest > 0 && shares > 0; r++)
-                if (content[r])
-                {
-                    int add = rest / shares;
-                    h[r] += add;
-                    rest -= add;
-                    shares--;
-                }
-            return h;
-        }
+        internal void ClearCells() => _cells.Clear();
 
         protected override Size MeasureContent(Graphics g)
         {
+            int[] w = BandSizes(g, _cols, true, -1), h = BandSizes(g, _rows, false, -1);
             int width = 0, height = 0;
-            foreach (int w in ColumnWidths(g, 0))
-                width += w;
-            int[] heights = RowHeights(g, 0, out int spanned);
-            foreach (int h in heights)
-                height += h;
-            height = Math.Max(height, spanned);
-            for (int c = 0; c < Columns.Count; c++)
-                if (Columns[c].Visible && Columns[c].Width == 0)
-                    foreach (GridRow r in Rows)
-                        if (r.Children[c].Visible)
-                        {
-                            r.Children[c].Layout(g);
-                            width += r.Children[c].Width;
-                        }
+            foreach (int x in w) width += x;
+            foreach (int y in h) height += y;
             return new Size(width, height);
         }
 
         protected override void LayoutChildren(Graphics g)
         {
             Rectangle area = ContentBounds;
-            int[] w = ColumnWidths(g, area.Width);
-            int[] h = RowHeights(g, area.Height, out _);
-            int y = area.Y;
-            for (int r = 0; r < Rows.Count; r++)
+            int[] w = BandSizes(g, _cols, true, area.Width), h = BandSizes(g, _rows, false, area.Height);
+            int[] x = Offsets(w, area.X), y = Offsets(h, area.Y);
+            for (int r = 0; r < _rows.Count; r++)
+                _rows[r].Bounds = new Rectangle(area.X, y[r], area.Width, h[r]);
+            foreach (GridCell cell in _cells.Values)
             {
-                GridRow row = (GridRow)Rows[r];
-                Rectangle rowBounds = new Rectangle(area.X, y, area.Width, h[r]);
-                int x = area.X;
-                for (int c = 0; c < Columns.Count; c++)
-                {
-                    GridCell cell = row.Cells[c];
-                    Element e = row.Children[c];
-                    int height = 0;
-                    for (int k = r; k < Math.Min(h.Length, r + Math.Max(1, cell.RowSpan)); k++)
-                        height += h[k];
-                    Rectangle cr = new Rectangle(x, y, w[c], height);
-                    if (Columns[c].Visible && e.Visible)
-                    {
-                        e.SetBounds(g, cr);
-                        rowBounds = Rectangle.Union(rowBounds, cr);
-                    }
-                    x += w[c];
-                }
-                row.Bounds = rowBounds;
-                row.SetDirty(false);
-                y += h[r];
+                if (cell.Element == null || cell.Row >= _rows.Count || cell.Column >= _cols.Count)
+                    continue;
+                int r2 = Math.Min(_rows.Count, cell.Row + cell.RowSpan), c2 = Math.Min(_cols.Count, cell.Column + cell.ColSpan);
+                Rectangle rect = Rectangle.FromLTRB(x[cell.Column], y[cell.Row], x[c2 - 1] + w[c2 - 1], y[r2 - 1] + h[r2 - 1]);
+                cell.Element.SetBounds(g, rect.Width > 0 && rect.Height > 0 ? rect : new Rectangle(rect.Location, Size.Empty));
             }
+        }
+
+        private static int[] Offsets(int[] sizes, int start)
+        {
+            int[] o = new int[sizes.Length];
+            for (int i = 0; i < sizes.Length; i++)
+            {
+                o[i] = start;
+                start += sizes[i];
+            }
+            return o;
+        }
+
+        // The sizes of the bands; 'space' < 0 measures (shared bands take their content size).
+        private int[] BandSizes(Graphics g, GridBandList bands, bool columns, int space)
+        {
+            int n = bands.Count, used = 0, shared = 0;
+            int[] sizes = new int[n];
+            bool[] share = new bool[n];
+            bool uniform = columns && UniformColumnWidths && space >= 0;
+            for (int i = 0; i < n; i++)
+            {
+                Element band = bands[i];
+                if (!band.Visible)
+                    continue;
+                bool auto = columns ? band.AutoWidth : band.AutoHeight;
+                bool set = columns ? band.WidthSet : band.HeightSet;
+                if (uniform || (!auto && !set))
+                {
+                    share[i] = true;
+                    shared++;
+                    if (space >= 0)
+                        continue;
+                }
+                sizes[i] = auto || share[i] ? ContentSize(g, columns, i) : (columns ? band.Width : band.Height);
+                used += sizes[i];
+            }
+            if (space >= 0 && shared > 0)
+            {
+                int rest = Math.Max(0, space - used);
+                for (int i = 0, k = 0; i < n; i++)
+                    if (share[i])
+                    {
+                        sizes[i] = rest / shared + (k < rest % shared ? 1 : 0);
+                        k++;
+                    }
+            }
+            return sizes;
+        }
+
+        private int ContentSize(Graphics g, bool columns, int index)
+        {
+            int size = 0;
+            foreach (GridCell cell in _cells.Values)
+                if (cell.Element != null && cell.Element.Visible && (columns ? cell.Column == index && cell.ColSpan == 1 : cell.Row == index && cell.RowSpan == 1))
+                {
+                    cell.Element.Layout(g);
+                    size = Math.Max(size, columns ? cell.Element.Width : cell.Element.Height);
+                }
+            return size;
+        }
+
+        public override void RenderContent(Graphics g, Rectangle clipRect)
+        {
+            base.RenderContent(g, clipRect);
+            foreach (Element row in _rows)
+                if (row.Visible)
+                    row.RenderContent(g, clipRect);
+        }
+
+        public override Element HitTest(Point pt)
+        {
+            if (!Visible || !Bounds.Contains(pt))
+                return null;
+            for (int r = _rows.Count - 1; r >= 0; r--)
+            {
+                Element row = _rows[r];
+                if (row.Visible && row.HasChildren)
+                    for (int i = row.Children.Count - 1; i >= 0; i--)
+                    {
+                        Element e = row.Children[i].HitTest(pt);
+                        if (e != null)
+                            return e;
+                    }
+            }
+            return base.HitTest(pt);
         }
     }
 
     /// <summary>
-    /// A row of a <see cref="GridPanel"/>: its children are the elements of its cells.
+    /// The rows or the columns of a <see cref="GridPanel"/>.
+    /// </summary>
+    public class GridBandList : ElementList
+    {
+        private readonly Func<Element> _create;
+
+        internal GridBandList(GridPanel owner, Func<Element> create) : base(owner)
+        {
+            _create = create;
+        }
+
+        /// <summary>Adds a band and returns its index.</summary>
+        public int Add()
+        {
+            Add(_create());
+            return Count - 1;
+        }
+
+        protected override void ClearItems()
+        {
+            ((GridPanel)Owner).ClearCells();
+            base.ClearItems();
+        }
+    }
+
+    /// <summary>
+    /// A row of a <see cref="GridPanel"/>: its height follows its content unless AutoHeight is off or Height is set.
+    /// Its children are the elements of its cells.
     /// </summary>
     public class GridRow : Element
     {
-        internal readonly List<GridCell> Cells = new List<GridCell>();
-
-        /// <summary>Creates a row that is as high as its content.</summary>
-        public GridRow()
-        {
-            AutoHeight = true;
-        }
-
-        internal void AddCell()
-        {
-            Cells.Add(new GridCell(this, Cells.Count));
-            Children.Add(new Element());
-        }
-
-        // The children are placed by the grid.
-        protected override void LayoutChildren(Graphics g)
-        {
-        }
     }
 
     /// <summary>
-    /// A column of a <see cref="GridPanel"/>.
+    /// A column of a <see cref="GridPanel"/>: it shares the space left unless Width is set (-1: the content width).
     /// </summary>
-    public class GridColumn
+    public class GridColumn : Element
     {
-        private readonly GridPanel _grid;
-        private int _width;
-        private bool _visible = true;
-
-        internal GridColumn(GridPanel grid)
+        /// <summary>Creates a column.</summary>
+        public GridColumn()
         {
-            _grid = grid;
-        }
-
-        /// <summary>Gets or sets the width: positive fixed, negative as wide as the content, 0 a share of the rest.</summary>
-        public int Width
-        {
-            get => _width;
-            set { _width = value; _grid.SetDirty(true, true); }
-        }
-
-        /// <summary>Gets or sets whether the column is shown.</summary>
-        public bool Visible
-        {
-            get => _visible;
-            set { _visible = value; _grid.SetDirty(true, true); }
+            AutoWidth = false;
         }
     }
 
     /// <summary>
-    /// A cell of a <see cref="GridPanel"/>: the element shown in it and the rows it spans.
+    /// A cell of a <see cref="GridPanel"/>: the element it shows and the rows and columns it spans.
     /// </summary>
     public class GridCell
     {
-        private readonly GridRow _row;
-        private readonly int _column;
-        private int _rowSpan = 1;
+        private readonly GridPanel _grid;
+        private Element _element;
+        private int _rowSpan = 1, _colSpan = 1;
 
-        internal GridCell(GridRow row, int column)
+        internal GridCell(GridPanel grid, int row, int col)
         {
-            _row = row;
-            _column = column;
+            _grid = grid;
+            Row = row;
+            Column = col;
         }
+
+        /// <summary>Gets the row index.</summary>
+        public int Row { get; }
+
+        /// <summary>Gets the column index.</summary>
+        public int Column { get; }
 
         /// <summary>Gets or sets the element shown in the cell.</summary>
         public Element Element
         {
-            get => _row.Children[_column];
+            get => _element;
             set
             {
-                if (value != null && value.Parent is GridRow old)
-                    old.Children[old.Children.IndexOf(value)] = new Element();
+                if (_element == value)
+                    return;
+                // The row keeps its cells' elements at their column index (hidden placeholders in the empty cells),
+                // so that the index of an element among its row's children is its column.
+                Element placeholder = new Element { Visible = false };
+                if (_element?.Parent is GridRow oldRow)
+                    oldRow.Children[oldRow.Children.IndexOf(_element)] = placeholder;
+                if (value?.Parent is GridRow otherRow)
+                    otherRow.Children[otherRow.Children.IndexOf(value)] = new Element { Visible = false };
                 else
                     value?.Parent?.Children.Remove(value);
-                _row.Children[_column] = value ?? new Element();
-                _row.SetDirty(true, true);
+                _element = value;
+                ElementList cells = _grid.Rows[Row].Children;
+                while (cells.Count <= Column)
+                    cells.Add(new Element { Visible = false });
+                cells[Column] = value ?? placeholder;
+                _grid.SetDirty(true, true);
             }
         }
 
@@ -267,52 +260,14 @@ namespace C1.Framework
         public int RowSpan
         {
             get => _rowSpan;
-            set { _rowSpan = value; _row.SetDirty(true, true); }
-        }
-    }
-
-    /// <summary>
-    /// The rows of a <see cref="GridPanel"/>.
-    /// </summary>
-    public class GridRowCollection : System.Collections.ObjectModel.ReadOnlyCollection<Element>
-    {
-        private readonly GridPanel _grid;
-
-        internal GridRowCollection(GridPanel grid) : base(grid.Children)
-        {
-            _grid = grid;
+            set { _rowSpan = Math.Max(1, value); _grid.SetDirty(true, true); }
         }
 
-        /// <summary>Adds a row with a cell for each column.</summary>
-        public GridRow Add()
+        /// <summary>Gets or sets the number of columns the cell spans.</summary>
+        public int ColSpan
         {
-            GridRow row = new GridRow();
-            for (int c = 0; c < _grid.Columns.Count; c++)
-                row.AddCell();
-            _grid.Children.Add(row);
-            return row;
-        }
-    }
-
-    /// <summary>
-    /// The columns of a <see cref="GridPanel"/>.
-    /// </summary>
-    public class GridColumnCollection : System.Collections.ObjectModel.ReadOnlyCollection<GridColumn>
-    {
-        private readonly GridPanel _grid;
-
-        internal GridColumnCollection(GridPanel grid) : base(new List<GridColumn>())
-        {
-            _grid = grid;
-        }
-
-        /// <summary>Adds a column, with a cell in each row.</summary>
-        public GridColumn Add()
-        {
-            GridColumn column = new GridColumn(_grid);
-            Items.Add(column);
-            _grid.ColumnAdded();
-            return column;
+            get => _colSpan;
+            set { _colSpan = Math.Max(1, value); _grid.SetDirty(true, true); }
         }
     }
 }
