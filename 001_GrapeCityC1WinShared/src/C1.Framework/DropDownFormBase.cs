@@ -286,15 +286,10 @@ namespace C1.Framework
 
         protected override bool ProcessDialogKey(Keys keyData)
         {
-            // Enter and Escape never leave the drop-down as dialog keys: OnKeyDown handles them
-            if (keyData == Keys.Escape || keyData == Keys.Enter)
-            {
-                var e = new KeyEventArgs(keyData);
-                OnKeyDown(e);
-                if (e.Handled)
-                    return true;
-            }
-            return base.ProcessDialogKey(keyData);
+            // the drop-down's keys (Enter, Escape, the arrows) are its own before they are dialog keys
+            var e = new KeyEventArgs(keyData);
+            OnKeyDown(e);
+            return e.Handled || base.ProcessDialogKey(keyData);
         }
 
         protected override void OnDeactivate(EventArgs e)

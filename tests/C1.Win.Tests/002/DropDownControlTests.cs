@@ -19,6 +19,13 @@ namespace C1.Win.Tests.Input
             editor.RaiseWndProc(ref m);
         }
 
+        // A key pressed in a drop-down form, as the message loop pre-processes it.
+        static void Key(Form form, Keys key)
+        {
+            Message m = Message.Create(form.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            form.PreProcessControlMessage(ref m);
+        }
+
         [Fact]
         public void NumericEditSpinsItsValueWithinItsBounds()
         {
@@ -105,15 +112,23 @@ namespace C1.Win.Tests.Input
                 button.DropDownClosed += (s, e) => closed++;
 
                 button.DroppedDown = true;
-                Assert.True(button.DroppedDown);
-                more.PerformClick();
-                Assert.True(((IDropDownOwner)more).DropDownForm.Visible);
-                saveAs.PerformClick();
+                var list = (Form)((IDropDownOwner)button).DropDownForm;
+                Assert.True(list.Visible);
+                Key(list, Keys.Down);
+                Key(list, Keys.Enter);
                 Assert.Equal(1, clicks);
                 Assert.False(button.DroppedDown);
-                Assert.False(((IDropDownOwner)more).DropDownForm.Visible);
-                Assert.Equal(1, opened);
-                Assert.Equal(1, closed);
+
+                button.DroppedDown = true;
+                more.PerformClick();
+                var subList = (Form)((IDropDownOwner)more).DropDownForm;
+                Assert.True(subList.Visible);
+                Key(subList, Keys.Escape);
+                Assert.False(subList.Visible);
+                Assert.False(button.DroppedDown);
+                Assert.Equal(1, clicks);
+                Assert.Equal(2, opened);
+                Assert.Equal(2, closed);
             }
         }
     }
