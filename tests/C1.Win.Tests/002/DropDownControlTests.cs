@@ -77,13 +77,11 @@ namespace C1.Win.Tests.Input
                 Assert.True(owner.Form.Visible);
                 Assert.Equal(owner.Host.RectangleToScreen(owner.Host.ClientRectangle).Bottom, owner.Form.Top);
                 Assert.Equal(1, owner.Opened);
-                Message enter = Message.Create(owner.Form.Control.Handle, 0x0100, (IntPtr)(int)Keys.Enter, IntPtr.Zero);
-                owner.Form.PreProcessControlMessage(ref enter);
+                Key(owner.Form, Keys.Enter);
                 Assert.False(owner.Form.Visible);
                 Assert.Equal(1, owner.Posted);
                 owner.Form.OpenForm();
-                Message escape = Message.Create(owner.Form.Control.Handle, 0x0100, (IntPtr)(int)Keys.Escape, IntPtr.Zero);
-                owner.Form.PreProcessControlMessage(ref escape);
+                Key(owner.Form, Keys.Escape);
                 Assert.False(owner.Form.Visible);
                 Assert.Equal(1, owner.Posted);
                 Assert.Equal(2, owner.Closed);
