@@ -296,8 +296,18 @@ namespace C1.Framework
         {
             base.OnDeactivate(e);
             // a click outside closes the drop-down; a nested drop-down taking the focus does not
-            if (ActiveForm is DropDownFormBase child && child.GetParentForm() == this)
+            // (checked once the activation has settled)
+            if (IsHandleCreated)
+                BeginInvoke((Action)CloseUnlessNestedIsActive);
+        }
+
+        private void CloseUnlessNestedIsActive()
+        {
+            if (!Visible)
                 return;
+            for (Form f = ActiveForm; f is DropDownFormBase d; f = d.GetParentForm())
+                if (f == this)
+                    return;
             CloseDropDown(AlwaysPostChanges);
         }
         #endregion
