@@ -121,6 +121,8 @@ internal class DropDownElementHost : Element, ElementBase
 		if (style is IDropDownStyles<C1.Win.Input.Styles.DropDownStyle> ds)
 		{
 			Style.BackColor = ds.DropDown.BackColor;
+			Style.Border = new Thickness(1);
+			Style.BorderColor = ds.DropDown.BorderColor;
 			Style.Corners = ds.DropDown.Corners;
 		}
 	}

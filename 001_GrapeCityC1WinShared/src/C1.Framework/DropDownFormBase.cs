@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using C1.Win.Themes;
 
@@ -71,6 +72,8 @@ namespace C1.Framework
         private readonly IDropDownOwner _owner;
         private Control _control;
         private Element _clicked;
+        private Corners _corners;
+        private bool _plainBorders;
 
         public DropDownFormBase(IDropDownOwner owner)
         {
@@ -108,8 +111,20 @@ namespace C1.Framework
 
         /// <summary>Gets or sets whether the form takes the focus when it opens.</summary>
         public bool Focusable { get; set; }
-        public Corners Corners { get; set; }
-        public bool PlainBorders { get; set; }
+        /// <summary>Gets or sets the rounded corners of the form.</summary>
+        public Corners Corners
+        {
+            get { return _corners; }
+            set { _corners = value; UpdateRegion(); }
+        }
+
+        /// <summary>Gets or sets whether the form draws a one-pixel border of <see cref="BorderColor"/> around its control.</summary>
+        public bool PlainBorders
+        {
+            get { return _plainBorders; }
+            set { _plainBorders = value; Padding = new Padding(value ? 1 : 0); Invalidate(); }
+        }
+
         public Color BorderColor { get; set; }
         /// <summary>Closing the form always posts the change (as a click does), except by Escape.</summary>
         public bool AlwaysPostChanges { get; set; }
@@ -262,6 +277,53 @@ namespace C1.Framework
                 x = screen.Right - width;
             if (x < screen.Left)
                 x = screen.Left;
+        }
+        #endregion
+
+        #region ** shape
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            UpdateRegion();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (!_plainBorders)
+                return;
+            using (var pen = new Pen(BorderColor))
+            using (GraphicsPath path = RoundedPath(new Rectangle(0, 0, Width - 1, Height - 1), _corners))
+                e.Graphics.DrawPath(pen, path);
+        }
+
+        private void UpdateRegion()
+        {
+            if (_corners.IsEmpty)
+                Region = null;
+            else
+                using (GraphicsPath path = RoundedPath(new Rectangle(0, 0, Width, Height), _corners))
+                    Region = new Region(path);
+        }
+
+        private static GraphicsPath RoundedPath(Rectangle r, Corners c)
+        {
+            var path = new GraphicsPath();
+            AddCorner(path, r.X, r.Y, c.LeftTop, 180);
+            AddCorner(path, r.Right - 2 * c.RightTop, r.Y, c.RightTop, 270);
+            AddCorner(path, r.Right - 2 * c.RightBottom, r.Bottom - 2 * c.RightBottom, c.RightBottom, 0);
+            AddCorner(path, r.X, r.Bottom - 2 * c.LeftBottom, c.LeftBottom, 90);
+            path.CloseFigure();
+            return path;
+        }
+
+        // a quarter circle of the radius at (x, y), or the corner point itself when the radius is 0
+        private static void AddCorner(GraphicsPath path, int x, int y, int radius, float startAngle)
+        {
+            if (radius > 0)
+                path.AddArc(x, y, 2 * radius, 2 * radius, startAngle, 90);
+            else
+                path.AddLine(x, y, x, y);
         }
         #endregion
 
