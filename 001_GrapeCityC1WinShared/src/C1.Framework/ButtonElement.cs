@@ -64,6 +64,16 @@ namespace C1.Framework
             }
         }
 
+        /// <summary>A button whose style aligns its content places its children at their own size (an arrow icon stays an arrow).</summary>
+        protected override void LayoutChildren(Graphics g)
+        {
+            Style s = RenderStyle;
+            if (s.HorizontalAlignment != Alignment.Near || s.VerticalAlignment != Alignment.Near)
+                AlignChildren(g);
+            else
+                base.LayoutChildren(g);
+        }
+
         /// <summary>Places each visible child at its own size in the content area, following the render style's alignments.</summary>
         protected void AlignChildren(Graphics g)
         {

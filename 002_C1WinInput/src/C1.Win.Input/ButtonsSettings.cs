@@ -11,10 +11,10 @@ namespace C1.Win.Input
 	/// </summary>
 	public enum UpDownButtonAlignment
 	{
-		/// <summary>The editor's default place.</summary>
+		/// <summary>The editor's default place: small buttons one above the other at the far side.</summary>
 		Default,
-		/// <summary>Small buttons one above the other at the right.</summary>
-		Mini,
+		/// <summary>Small buttons one above the other at the right (the default place).</summary>
+		Mini = Default,
 		/// <summary>The up button at the right, the down button at the left.</summary>
 		UpRightDownLeft,
 		/// <summary>The up button at the left, the down button at the right.</summary>
