@@ -117,19 +117,48 @@ namespace C1.Win.Input
 		{
 			if (ReadOnly)
 				return;
-			decimal current = 0;
-			object value = Value;
-			if (value != null && value != DBNull.Value)
-			{
-				try { current = Convert.ToDecimal(value); }
-				catch (FormatException) { }
-				catch (InvalidCastException) { }
-			}
+			TryGetNumber(Value, out decimal current);
 			decimal next;
 			try { next = current + delta * _increment; }
 			catch (OverflowException) { next = delta > 0 ? _maximum : _minimum; }
-			next = Math.Min(_maximum, Math.Max(_minimum, next));
-			Value = Convert.ChangeType(next, DataType ?? typeof(decimal));
+			SetNumber(next);
+		}
+
+		// the value as a number; false (and 0) when it is empty or not a number
+		private static bool TryGetNumber(object value, out decimal number)
+		{
+			number = 0;
+			if (value == null || value == DBNull.Value)
+				return false;
+			try
+			{
+				number = Convert.ToDecimal(value);
+				return true;
+			}
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+			{
+				return false;
+			}
+		}
+
+		// sets the value, brought within the limits, in the data type
+		private void SetNumber(decimal number)
+		{
+			number = Math.Min(_maximum, Math.Max(_minimum, number));
+			Value = Convert.ChangeType(number, DataType ?? typeof(decimal));
+		}
+
+		/// <summary>
+		/// A typed number outside <see cref="Minimum"/> and <see cref="Maximum"/> is brought within them.
+		/// </summary>
+		protected override void OnValueChanged(EventArgs e)
+		{
+			if (TryGetNumber(Value, out decimal number) && (number < _minimum || number > _maximum))
+			{
+				SetNumber(number);
+				return;
+			}
+			base.OnValueChanged(e);
 		}
 
 		/// <inheritdoc />

@@ -19,6 +19,14 @@ namespace C1.Win.Tests.Input
             editor.RaiseWndProc(ref m);
         }
 
+        // Types a character in the control's text editor (WM_CHAR).
+        static void Type(Control box, char c)
+        {
+            var editor = (InputTextEditor)box.Controls[0];
+            Message m = Message.Create(editor.Handle, 0x0102, (IntPtr)c, IntPtr.Zero);
+            editor.RaiseWndProc(ref m);
+        }
+
         // A key pressed in a drop-down form, as the message loop pre-processes it.
         static void Key(Form form, Keys key)
         {
@@ -27,7 +35,7 @@ namespace C1.Win.Tests.Input
         }
 
         [Fact]
-        public void NumericEditSpinsItsValueWithinItsBounds()
+        public void NumericEditSpinsAndTakesATypedNumberWithinItsBounds()
         {
             using (new LicenseState(ActivationState.TrialActivated))
             using (var form = new Form())
@@ -43,6 +51,14 @@ namespace C1.Win.Tests.Input
                 Press(box, Keys.Down);
                 Press(box, Keys.Down);
                 Assert.Equal(0m, box.Value);
+                box.Focus();
+                box.SelectAll();
+                Type(box, '7');
+                var next = new TextBox { Top = 40 };
+                form.Controls.Add(next);
+                next.Focus();
+                Application.DoEvents();
+                Assert.Equal(2m, box.Value);
             }
         }
 
