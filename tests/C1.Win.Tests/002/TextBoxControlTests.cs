@@ -26,6 +26,11 @@ namespace C1.Win.Tests.Input
             Application.DoEvents();
         }
 
+        public class Order
+        {
+            public int Quantity { get; set; } = 3;
+        }
+
         static T OnForm<T>(Form form, T box) where T : Control
         {
             form.Controls.Add(box);
@@ -46,7 +51,22 @@ namespace C1.Win.Tests.Input
                 Assert.Equal("1,234.50", box.Text);
             }
         }
-    
+
+        [Fact]
+        public void BoundValueIsShownAndTheTypedValueWrittenBack()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var order = new Order();
+                var box = OnForm(form, new C1TextBox { DataType = typeof(int) });
+                box.DataBindings.Add("Value", order, "Quantity");
+                Assert.Equal("3", box.Text);
+                TypeAndLeave(box, form.Controls[1], "42");
+                Assert.Equal(42, order.Quantity);
+            }
+        }
+
         [Fact]
         public void DateIsEditedInTheEditFormatAndShownInTheDisplayFormat()
         {
