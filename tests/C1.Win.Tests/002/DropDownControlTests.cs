@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input;
@@ -25,6 +27,14 @@ namespace C1.Win.Tests.Input
             var editor = (InputTextEditor)box.Controls[0];
             Message m = Message.Create(editor.Handle, 0x0102, (IntPtr)c, IntPtr.Zero);
             editor.RaiseWndProc(ref m);
+        }
+
+        // A left click at a point of a control, as its mouse messages raise it.
+        static void Click(Control c, Point p)
+        {
+            foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                c.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
         }
 
         // A key pressed in a drop-down form, as the message loop pre-processes it.
@@ -143,6 +153,27 @@ namespace C1.Win.Tests.Input
                 Assert.Equal(1, clicks);
                 Assert.Equal(2, opened);
                 Assert.Equal(2, closed);
+            }
+        }
+
+        [Fact]
+        public void SplitButtonMainPartRunsItsActionAndTheArrowOpensTheList()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var button = new C1SplitButton { Text = "Save", Width = 100 };
+                button.Items.Add(new SplitButtonItem { Text = "Save as" });
+                form.Controls.Add(button);
+                form.Show();
+                int clicks = 0;
+                button.Click += (s, e) => clicks++;
+                Click(button, new Point(20, 10));
+                Assert.Equal(1, clicks);
+                Assert.False(button.DroppedDown);
+                Click(button, new Point(button.Width - 5, 10));
+                Assert.Equal(1, clicks);
+                Assert.True(button.DroppedDown);
             }
         }
     }
