@@ -214,9 +214,8 @@ namespace C1.Win.Input
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public SplitButtonItemCollection Items { get; }
 
-		/// <summary>Gets the split button the item belongs to.</summary>
-		[Browsable(false)]
-		public C1SplitButton SplitButton { get { return Parent is C1SplitButton b ? b : (Parent as SplitButtonItem)?.SplitButton; } }
+		// the split button the item belongs to
+		internal C1SplitButton SplitButton { get { return Parent is C1SplitButton b ? b : (Parent as SplitButtonItem)?.SplitButton; } }
 
 		/// <summary>Occurs when the item is clicked.</summary>
 		public event EventHandler Click;
