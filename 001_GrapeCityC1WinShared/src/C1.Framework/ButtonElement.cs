@@ -22,6 +22,9 @@ namespace C1.Framework
         /// <summary>Gets or sets the text of the button (its accessible name).</summary>
         public string Text { get; set; }
 
+        /// <summary>Gets the caption UI Automation names the button by.</summary>
+        public virtual string Caption => Text;
+
         /// <summary>Gets or sets the tooltip text.</summary>
         public virtual string ToolTipText { get; set; }
 
@@ -59,6 +62,16 @@ namespace C1.Framework
                 PerformClick();
                 e.Handled = true;
             }
+        }
+
+        /// <summary>A button whose style aligns its content places its children at their own size (an arrow icon stays an arrow).</summary>
+        protected override void LayoutChildren(Graphics g)
+        {
+            Style s = RenderStyle;
+            if (s.HorizontalAlignment != Alignment.Near || s.VerticalAlignment != Alignment.Near)
+                AlignChildren(g);
+            else
+                base.LayoutChildren(g);
         }
 
         /// <summary>Places each visible child at its own size in the content area, following the render style's alignments.</summary>

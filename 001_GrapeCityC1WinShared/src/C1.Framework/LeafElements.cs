@@ -7,7 +7,7 @@ namespace C1.Framework
     /// <summary>
     /// An element that shows a text with the font, colour, alignment and text options of its render style.
     /// </summary>
-    public class TextElement : Element
+    public class TextElement : ContentElement
     {
         private string _text = string.Empty;
 
@@ -35,6 +35,8 @@ namespace C1.Framework
                 }
             }
         }
+
+        public override object GetValue() => _text;
 
         protected override Size MeasureContent(Graphics g)
         {
@@ -141,6 +143,16 @@ namespace C1.Framework
         {
             if (HasChildren)
                 base.RenderContent(g, clipRect);
+            else if (Style != null && Style.ImageAllowFlip && HostControl?.RightToLeft == System.Windows.Forms.RightToLeft.Yes)
+            {
+                // mirrored about the content's vertical axis, as an arrow points in a right-to-left layout
+                Rectangle r = ContentBounds;
+                var state = g.Save();
+                g.TranslateTransform(2 * r.X + r.Width, 0);
+                g.ScaleTransform(-1, 1);
+                Icon.Draw(g, r, RenderStyle.ForeColor);
+                g.Restore(state);
+            }
             else
                 Icon.Draw(g, ContentBounds, RenderStyle.ForeColor);
         }

@@ -1,0 +1,180 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.Input;
+using C1.Win.Input.Base.Editors;
+using GrapeCity.Common;
+using Xunit;
+
+namespace C1.Win.Tests.Input
+{
+    [Collection("Licensing")]
+    public class DropDownControlTests
+    {
+        // Presses a key in the control's text editor as the keyboard does (WM_KEYDOWN).
+        static void Press(Control box, Keys key)
+        {
+            var editor = (InputTextEditor)box.Controls[0];
+            Message m = Message.Create(editor.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            editor.RaiseWndProc(ref m);
+        }
+
+        // Types a character in the control's text editor (WM_CHAR).
+        static void Type(Control box, char c)
+        {
+            var editor = (InputTextEditor)box.Controls[0];
+            Message m = Message.Create(editor.Handle, 0x0102, (IntPtr)c, IntPtr.Zero);
+            editor.RaiseWndProc(ref m);
+        }
+
+        // A left click at a point of a control, as its mouse messages raise it.
+        static void Click(Control c, Point p)
+        {
+            foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                c.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+        }
+
+        // A key pressed in a drop-down form, as the message loop pre-processes it.
+        static void Key(Form form, Keys key)
+        {
+            Message m = Message.Create(form.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            form.PreProcessControlMessage(ref m);
+        }
+
+        [Fact]
+        public void NumericEditSpinsAndTakesATypedNumberWithinItsBounds()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var box = new C1NumericEdit { Minimum = 0, Maximum = 2, Value = 1m };
+                form.Controls.Add(box);
+                form.Show();
+                box.Focus();
+                Press(box, Keys.Up);
+                Press(box, Keys.Up);
+                Assert.Equal(2m, box.Value);
+                Press(box, Keys.Down);
+                Press(box, Keys.Down);
+                Press(box, Keys.Down);
+                Assert.Equal(0m, box.Value);
+                box.Focus();
+                box.SelectAll();
+                Type(box, '7');
+                var next = new TextBox { Top = 40 };
+                form.Controls.Add(next);
+                next.Focus();
+                Application.DoEvents();
+                Assert.Equal(2m, box.Value);
+            }
+        }
+
+        // A drop-down owner as a control that derives its own drop-down from DropDownFormBase sees it.
+        class Owner : IDropDownOwner
+        {
+            public readonly Control Host = new Control();
+            public DropDownFormBase Form;
+            public int Posted, Opened, Closed;
+            public Control HostControl => Host;
+            public bool IsRightToLeft => false;
+            public bool IsClosing { get; set; }
+            public IDropDownForm DropDownForm => Form;
+            public bool StickDropDownToSideBorder => false;
+            public void CloseForm() => Form.CloseForm();
+            public Control GetFocusableControl() => null;
+            public void HandleDropDownClosed() => Closed++;
+            public void HandleDropDownOpened() => Opened++;
+            public void OnPostChanges(Element a) => Posted++;
+        }
+
+        [Fact]
+        public void DropDownOpensUnderItsOwnerAndEnterPostsWhileEscapeCancels()
+        {
+            using (var form = new Form())
+            {
+                var owner = new Owner();
+                form.Controls.Add(owner.Host);
+                form.Show();
+                owner.Form = new DropDownFormBase(owner) { Control = new TextBox { Size = new System.Drawing.Size(80, 40) } };
+                owner.Form.OpenForm();
+                Assert.True(owner.Form.Visible);
+                Assert.Equal(owner.Host.RectangleToScreen(owner.Host.ClientRectangle).Bottom, owner.Form.Top);
+                Assert.Equal(1, owner.Opened);
+                Key(owner.Form, Keys.Enter);
+                Assert.False(owner.Form.Visible);
+                Assert.Equal(1, owner.Posted);
+                owner.Form.OpenForm();
+                Key(owner.Form, Keys.Escape);
+                Assert.False(owner.Form.Visible);
+                Assert.Equal(1, owner.Posted);
+                Assert.Equal(2, owner.Closed);
+                owner.Form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SplitButtonOpensItsItemsAndAnItemRaisesItsClickAndClosesTheList()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var button = new C1SplitButton { Text = "Save" };
+                var saveAs = new SplitButtonItem { Text = "Save as" };
+                var more = new SplitButtonItem { Text = "More" };
+                var copy = new SplitButtonItem { Text = "Copy" };
+                button.Items.Add(saveAs);
+                button.Items.Add(more);
+                more.Items.Add(copy);
+                form.Controls.Add(button);
+                form.Show();
+                int clicks = 0, opened = 0, closed = 0;
+                saveAs.Click += (s, e) => clicks++;
+                button.DropDownOpened += (s, e) => opened++;
+                button.DropDownClosed += (s, e) => closed++;
+
+                button.DroppedDown = true;
+                var list = (Form)((IDropDownOwner)button).DropDownForm;
+                Assert.True(list.Visible);
+                Key(list, Keys.Down);
+                Key(list, Keys.Enter);
+                Assert.Equal(1, clicks);
+                Assert.False(button.DroppedDown);
+
+                button.DroppedDown = true;
+                more.PerformClick();
+                var subList = (Form)((IDropDownOwner)more).DropDownForm;
+                Assert.True(subList.Visible);
+                Key(subList, Keys.Escape);
+                Assert.False(subList.Visible);
+                Assert.False(button.DroppedDown);
+                Assert.Equal(1, clicks);
+                Assert.Equal(2, opened);
+                Assert.Equal(2, closed);
+            }
+        }
+
+        [Fact]
+        public void SplitButtonMainPartRunsItsActionAndTheArrowOpensTheList()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var button = new C1SplitButton { Text = "Save", Width = 100 };
+                button.Items.Add(new SplitButtonItem { Text = "Save as" });
+                form.Controls.Add(button);
+                form.Show();
+                int clicks = 0;
+                button.Click += (s, e) => clicks++;
+                Click(button, new Point(20, 10));
+                Assert.Equal(1, clicks);
+                Assert.False(button.DroppedDown);
+                Click(button, new Point(button.Width - 5, 10));
+                Assert.Equal(1, clicks);
+                Assert.True(button.DroppedDown);
+            }
+        }
+    }
+}
