@@ -16,7 +16,7 @@ namespace InputExample
         public MainForm()
         {
             Text = "C1.Win.Input example";
-            ClientSize = new Size(360, 260);
+            ClientSize = new Size(360, 300);
 
             _rangeSlider = new C1RangeSlider
             {
@@ -42,7 +42,12 @@ namespace InputExample
             var radio2 = new C1RadioButton { Text = "Option 2", Location = new Point(124, 144), Size = new Size(100, 24) };
             var number = new C1TextBox { Location = new Point(12, 180), Size = new Size(160, 24), DataType = typeof(decimal), FormatType = FormatType.StandardNumber, Value = 1234.5m };
             var phone = new C1MaskedTextBox { Location = new Point(188, 180), Size = new Size(160, 24), EditMask = "(000) 000-0000" };
-            Controls.AddRange(new Control[] { button, _clicksLabel, checkBox, radio1, radio2, number, phone });
+            var spin = new C1NumericEdit { Location = new Point(12, 216), Size = new Size(160, 24), Minimum = 0, Maximum = 10, Value = 5 };
+            var split = new C1SplitButton { Text = "Save", Location = new Point(188, 214), Size = new Size(100, 28) };
+            split.Items.Add(new SplitButtonItem { Text = "Save as..." });
+            split.Items.Add(new SplitButtonItem { Text = "Save all" });
+            split.Click += (s, e) => _clicksLabel.Value = "Save clicked";
+            Controls.AddRange(new Control[] { button, _clicksLabel, checkBox, radio1, radio2, number, phone, spin, split });
         }
 
         private void ShowRange()
