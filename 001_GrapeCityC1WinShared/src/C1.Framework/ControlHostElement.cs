@@ -44,15 +44,28 @@ namespace C1.Framework
             UpdateControlBounds();
         }
 
-        /// <summary>Puts the control in the host control, over the element's content area.</summary>
+        /// <summary>Gets a panel put in the host over the element, that holds the control (none by default).</summary>
+        protected virtual Control HostPanel => null;
+
+        /// <summary>Puts the control in the host control (or in <see cref="HostPanel"/>), over the element's content area.</summary>
         public virtual void UpdateControlBounds()
         {
             Control host = HostControl;
             if (_control == null || host == null)
                 return;
-            if (_control.Parent != host)
-                _control.Parent = host;
-            _control.Bounds = GetBounds(null, false, false);
+            Control panel = HostPanel;
+            Rectangle r = GetBounds(null, false, false);
+            if (panel != null)
+            {
+                if (panel.Parent != host)
+                    panel.Parent = host;
+                panel.Bounds = r;
+                panel.Visible = IsVisible;
+                r.Location = Point.Empty;
+            }
+            if (_control.Parent != (panel ?? host))
+                _control.Parent = panel ?? host;
+            _control.Bounds = r;
             _control.Visible = IsVisible;
             ApplyStyle();
         }

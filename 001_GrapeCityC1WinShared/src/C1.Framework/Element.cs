@@ -39,10 +39,52 @@ namespace C1.Framework
             /// <summary>The element can take the focus.</summary>
             Focusable = 0x80,
             /// <summary>The element is found by <see cref="HitTest"/>.</summary>
-            HitTestable = 0x100
+            HitTestable = 0x100,
+            /// <summary>Set while <see cref="Disabled"/> is not (kept by <see cref="SetFlags(ElementFlags, bool)"/>).</summary>
+            Enabled = 0x200,
+            /// <summary>Set while <see cref="Hidden"/> is not.</summary>
+            Visible = 0x400,
+            /// <summary>Set while <see cref="Dirty"/> is not; setting it ends the need of a layout.</summary>
+            NotDirty = 0x800,
+            /// <summary>The style of the element must be built again.</summary>
+            StyleIsDirty = 0x1000,
+            /// <summary>The element may be split (an image beside a text that wraps).</summary>
+            Splittable = 0x2000,
+            /// <summary>The content is stretched over the element.</summary>
+            Stretch = 0x4000,
+            /// <summary>The element is sized to fit its children.</summary>
+            FitChildMask = 0x8000,
+            /// <summary>The element keeps its layout when the font of the host changes.</summary>
+            IgnoreFontChange = 0x10000,
+            /// <summary>The element is not mirrored in a right-to-left layout.</summary>
+            DisableRightToLeftLayout = 0x20000,
+            /// <summary><see cref="HitTest"/> passes over the element itself (not its children).</summary>
+            DisableHotTest = 0x40000,
+            /// <summary>The content is centred horizontally.</summary>
+            Horizontal = 0x80000,
+            /// <summary>The content is centred vertically.</summary>
+            Vertical = 0x100000,
+            /// <summary>The element is placed at absolute bounds, not by its parent.</summary>
+            Absolute = 0x200000,
+            /// <summary>The children are placed (cleared while they are being placed).</summary>
+            Arranged = 0x400000,
+            /// <summary>The element is being measured, not laid out.</summary>
+            InSizeCalculation = 0x800000,
+            /// <summary>The element shows the mark of a list item.</summary>
+            ShowListItemMark = 0x1000000,
+            /// <summary>The element belongs to a drop-down list.</summary>
+            IsDropDownList = 0x2000000,
+            /// <summary>The element is shown as focused.</summary>
+            IsFocused = 0x4000000,
+            IsHot = Hot, Hovered = Hot, HasHover = Hot, MouseOver = Hot,
+            IsPressed = Pressed,
+            LayoutIsDirty = Dirty,
+            TabStop = Focusable,
+            FireMouseEvents = HitTestable,
+            AutoSize = AutoWidth | AutoHeight
         }
 
-        private ElementFlags _flags = ElementFlags.Dirty | ElementFlags.AutoWidth | ElementFlags.AutoHeight;
+        private ElementFlags _flags = ElementFlags.Dirty | ElementFlags.AutoWidth | ElementFlags.AutoHeight | ElementFlags.Enabled | ElementFlags.Visible;
         private Style _style;
         private ElementList _children;
         private Rectangle _bounds;
@@ -108,15 +150,18 @@ namespace C1.Framework
         /// <summary>Gets whether all the given flags are set.</summary>
         public bool GetFlags(ElementFlags flags) => (_flags & flags) == flags;
 
-        /// <summary>Sets or clears flags; raises <see cref="OnStateChanged"/> for the state flags that changed.</summary>
+        /// <summary>
+        /// Sets or clears flags; raises <see cref="OnStateChanged"/>, with the flags as they were before, when a state
+        /// flag (hot, pressed, disabled, hidden) changed.
+        /// </summary>
         public void SetFlags(ElementFlags flags, bool value)
         {
             ElementFlags old = _flags;
-            _flags = value ? _flags | flags : _flags & ~flags;
+            SetFlagsCore(flags, value);
             ElementFlags changed = (old ^ _flags) & (ElementFlags.Hot | ElementFlags.Pressed | ElementFlags.Disabled | ElementFlags.Hidden);
             if (changed != 0)
             {
-                OnStateChanged(changed);
+                OnStateChanged(old);
                 if ((changed & ElementFlags.Hidden) != 0)
                     SetDirty(true, true);
                 Invalidate();
@@ -129,11 +174,31 @@ namespace C1.Framework
             if (notify)
                 SetFlags(flags, value);
             else
-                _flags = value ? _flags | flags : _flags & ~flags;
+                SetFlagsCore(flags, value);
         }
 
-        /// <summary>Called when the hot, pressed, enabled or visible state changes.</summary>
-        protected virtual void OnStateChanged(ElementFlags flags) { }
+        // Sets the flags; Enabled, Visible and NotDirty stand for the opposite of Disabled, Hidden and Dirty.
+        private void SetFlagsCore(ElementFlags flags, bool value)
+        {
+            ElementFlags neg = Opposite(flags, ElementFlags.Enabled, ElementFlags.Disabled)
+                | Opposite(flags, ElementFlags.Visible, ElementFlags.Hidden) | Opposite(flags, ElementFlags.NotDirty, ElementFlags.Dirty);
+            flags &= ~(ElementFlags.Enabled | ElementFlags.Visible | ElementFlags.NotDirty);
+            _flags = value ? _flags | flags : _flags & ~flags;
+            _flags = value ? _flags & ~neg : _flags | neg;
+            SyncFlags();
+        }
+
+        private static ElementFlags Opposite(ElementFlags flags, ElementFlags flag, ElementFlags opposite) => (flags & flag) != 0 ? opposite : 0;
+
+        private void SyncFlags()
+        {
+            _flags &= ~(ElementFlags.Enabled | ElementFlags.Visible | ElementFlags.NotDirty);
+            _flags |= Opposite(~_flags, ElementFlags.Disabled, ElementFlags.Enabled) | Opposite(~_flags, ElementFlags.Hidden, ElementFlags.Visible)
+                | Opposite(~_flags, ElementFlags.Dirty, ElementFlags.NotDirty);
+        }
+
+        /// <summary>Called when the hot, pressed, enabled or visible state changes, with the flags as they were before the change.</summary>
+        protected virtual void OnStateChanged(ElementFlags oldFlags) { }
 
         /// <summary>Gets or sets whether the mouse is over the element.</summary>
         public bool IsHot { get => GetFlags(ElementFlags.Hot); set => SetFlags(ElementFlags.Hot, value); }
@@ -151,7 +216,7 @@ namespace C1.Framework
         public bool Enabled { get => !GetFlags(ElementFlags.Disabled); set => SetFlags(ElementFlags.Disabled, !value); }
 
         /// <summary>Gets whether the element, its ancestors and the host control are enabled.</summary>
-        public bool IsEnabled => Enabled && (Parent != null ? Parent.IsEnabled : (_host == null || _host.Enabled));
+        public virtual bool IsEnabled => Enabled && (Parent != null ? Parent.IsEnabled : (_host == null || _host.Enabled));
 
         /// <summary>Gets or sets whether the element can take the focus.</summary>
         public bool Focusable { get => GetFlags(ElementFlags.Focusable); set => SetFlags(ElementFlags.Focusable, value); }
@@ -206,7 +271,9 @@ namespace C1.Framework
                         ds.Merge(IsHot ? s.HotPressed ?? s.Pressed : s.Pressed);
                     else if (IsHot)
                         ds.Merge(s.Hot);
-                    if (!string.IsNullOrEmpty(s.Name))
+                    if (s._frozen != null)
+                        ds.Merge(s._frozen);
+                    else if (!string.IsNullOrEmpty(s.Name))
                         for (Element e = this; e != null; e = e.Parent)
                             if (e.UpdateStyle(ds, this))
                                 break;
@@ -351,6 +418,7 @@ namespace C1.Framework
         public void SetDirty(bool dirty, bool parents)
         {
             _flags = dirty ? _flags | ElementFlags.Dirty : _flags & ~ElementFlags.Dirty;
+            SyncFlags();
             if (dirty && parents && Parent != null)
                 Parent.SetDirty(true, true);
         }
@@ -376,7 +444,7 @@ namespace C1.Framework
         }
 
         /// <summary>Lays out the element with a graphics of its host (or of the screen).</summary>
-        public void Layout()
+        public virtual void Layout()
         {
             Control host = HostControl;
             using (Graphics g = host != null && host.IsHandleCreated ? host.CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero))
@@ -489,13 +557,10 @@ namespace C1.Framework
                 if (s.BackImage != null && s.BackImageScaling != ImageScaling.Hide)
                     RenderBackImage(g, s, s.Border.Deflate(r));
                 if (s.BorderBrush != null && !s.Border.IsEmpty)
-                    using (GraphicsPath outer = CreatePath(s, r))
-                    using (GraphicsPath inner = CreatePath(s, s.Border.Deflate(r)))
-                    using (Region region = new Region(outer))
+                    using (GraphicsPath border = GetBorderPath(s, r, s.Border))
                     {
-                        region.Exclude(inner);
                         Brush b = s.BorderBrush.GetBrush(r);
-                        g.FillRegion(b, region);
+                        g.FillPath(b, border);
                         if (s.BorderBrush.DisposeBrushAfterUse)
                             b.Dispose();
                     }
@@ -529,6 +594,15 @@ namespace C1.Framework
             g.FillRectangle(b, side);
             if (brush.DisposeBrushAfterUse)
                 b.Dispose();
+        }
+
+        /// <summary>Gets the area the border is painted in: the outline of <paramref name="bounds"/> less the inside of <paramref name="border"/> (filled alternate).</summary>
+        protected virtual GraphicsPath GetBorderPath(Style style, Rectangle bounds, Thickness border)
+        {
+            GraphicsPath p = CreatePath(style, bounds);
+            using (GraphicsPath inner = CreatePath(style, border.Deflate(bounds)))
+                p.AddPath(inner, false);
+            return p;
         }
 
         private static GraphicsPath CreatePath(Style s, Rectangle r)
@@ -616,7 +690,7 @@ namespace C1.Framework
                     if (e != null)
                         return e;
                 }
-            return HitTestable ? this : null;
+            return HitTestable && !GetFlags(ElementFlags.DisableHotTest) ? this : null;
         }
 
         public virtual void OnMouseDown(MouseEventArgs e) { }

@@ -7,7 +7,32 @@ namespace C1.Framework
         /// <summary>Gets the view that hosts the tree, or null.</summary>
         public XViewLight HostView => Root._host;
 
-        /// <summary>Gets whether the host lays its content out from right to left.</summary>
-        public bool RightToLeft => HostControl?.RightToLeft == System.Windows.Forms.RightToLeft.Yes;
+        private bool? _rightToLeft;
+
+        /// <summary>
+        /// Gets or sets whether the element is laid out from right to left; unless set on it or an ancestor, as its host.
+        /// Setting it calls OnRightToLeftChanged on the element and its descendants.
+        /// </summary>
+        public bool RightToLeft
+        {
+            get => _rightToLeft ?? Parent?.RightToLeft ?? HostControl?.RightToLeft == System.Windows.Forms.RightToLeft.Yes;
+            set
+            {
+                if (RightToLeft == value && _rightToLeft == value)
+                    return;
+                _rightToLeft = value;
+                RightToLeftChangedTree();
+                SetDirty(true, true);
+                Invalidate();
+            }
+        }
+
+        private void RightToLeftChangedTree()
+        {
+            OnRightToLeftChanged();
+            if (HasChildren)
+                foreach (Element c in Children)
+                    c.RightToLeftChangedTree();
+        }
     }
 }

@@ -32,7 +32,7 @@ namespace C1.Framework
             Rectangle area = ContentBounds;
             bool open = v ? AutoHeight : AutoWidth;
             int limit = open ? int.MaxValue : (v ? area.Height : area.Width);
-            int spacing = Style?.ChildSpacing ?? 0;
+            int spacing = StackPanel.Spacing(Style, !v), lineSpacing = StackPanel.Spacing(Style, v);
             int along = 0, across = 0, lines = 0, longest = 0;
             foreach (Element c in Children)
             {
@@ -42,7 +42,7 @@ namespace C1.Framework
                 int ca = v ? c.Height : c.Width, cc = v ? c.Width : c.Height;
                 if (along > 0 && along + spacing + ca > limit)
                 {
-                    lines += across + spacing;
+                    lines += across + lineSpacing;
                     along = across = 0;
                 }
                 int pos = along == 0 ? 0 : along + spacing;

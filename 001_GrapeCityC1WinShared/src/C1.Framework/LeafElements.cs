@@ -5,9 +5,18 @@ using System.Windows.Forms;
 namespace C1.Framework
 {
     /// <summary>
+    /// An element that shows a value (a text, an image), which <see cref="GetValue"/> gives.
+    /// </summary>
+    public abstract class ContentElement : Element
+    {
+        /// <summary>Gets the value the element shows.</summary>
+        public abstract object GetValue();
+    }
+
+    /// <summary>
     /// An element that shows a text with the font, colour, alignment and text options of its render style.
     /// </summary>
-    public class TextElement : Element
+    public class TextElement : ContentElement
     {
         private string _text = string.Empty;
 
@@ -36,6 +45,8 @@ namespace C1.Framework
             }
         }
 
+        public override object GetValue() => _text;
+
         protected override Size MeasureContent(Graphics g)
         {
             int width = AutoWidth ? 0 : (Style == null ? Width : Style.Deflate(Bounds).Width);
@@ -55,7 +66,7 @@ namespace C1.Framework
     /// <summary>
     /// An element that shows an image, placed by the alignments of its render style and shrunk to fit.
     /// </summary>
-    public class ImageElement : Element
+    public class ImageElement : ContentElement
     {
         private Image _image;
 
@@ -79,6 +90,8 @@ namespace C1.Framework
                 Invalidate();
             }
         }
+
+        public override object GetValue() => _image;
 
         protected override Size MeasureContent(Graphics g) => _image?.Size ?? Size.Empty;
 

@@ -143,7 +143,7 @@ namespace C1.Framework
                 n++;
             }
             if (n > 1)
-                along += (n - 1) * (Style?.ChildSpacing ?? 0);
+                along += (n - 1) * Spacing(Style, h);
             return h ? new Size(along, across) : new Size(across, along);
         }
 
@@ -159,9 +159,12 @@ namespace C1.Framework
                     continue;
                 Rectangle r = h ? new Rectangle(pos, block.Y, c.Width, block.Height) : new Rectangle(block.X, pos, block.Width, c.Height);
                 c.SetBounds(g, r);
-                pos += (h ? c.Width : c.Height) + s.ChildSpacing;
+                pos += (h ? c.Width : c.Height) + Spacing(s, h);
             }
         }
+
+        // The spacing along the stack: the width of ChildSpacing in a row, its height in a column.
+        internal static int Spacing(Style s, bool horizontal) => s == null ? 0 : horizontal ? s.ChildSpacing.Width : s.ChildSpacing.Height;
     }
 }
 

@@ -27,7 +27,12 @@ namespace C1.Framework
         private Font _font;
         private StringTrimming? _trimming;
         private HotkeyPrefix? _hotkeyPrefix;
-        private int? _childSpacing;
+        private Size? _childSpacing;
+        private ImageAlignment? _imageAlignment;
+        private ImageScaling? _imageScaling;
+        private bool? _imageAllowFlip;
+        internal object _creator;
+        internal DynamicStyle _frozen;
 
         /// <summary>Creates an empty style.</summary>
         public Style() { }
@@ -36,6 +41,20 @@ namespace C1.Framework
         public Style(Element owner)
         {
             Owner = owner;
+        }
+
+        /// <summary>Creates an empty style made by an object (a style set), which <see cref="DynamicStyle.Owner"/> gives back.</summary>
+        public Style(object creator)
+        {
+            _creator = creator;
+        }
+
+        /// <summary>Creates a style with the values and sub-styles of another.</summary>
+        public Style(Style baseStyle)
+        {
+            Merge(baseStyle);
+            _creator = baseStyle._creator;
+            Hot = baseStyle.Hot; Pressed = baseStyle.Pressed; HotPressed = baseStyle.HotPressed; Disabled = baseStyle.Disabled;
         }
 
         /// <summary>Creates an empty style with a name.</summary>
@@ -116,7 +135,36 @@ namespace C1.Framework
         /// <summary>Gets or sets how an ampersand in the text is shown.</summary>
         public HotkeyPrefix HotkeyPrefix { get => _hotkeyPrefix ?? HotkeyPrefix.None; set { _hotkeyPrefix = value; Changed(); } }
         /// <summary>Gets or sets the space between the children of a panel.</summary>
-        public int ChildSpacing { get => _childSpacing ?? 0; set { _childSpacing = value; Changed(true); } }
+        public Size ChildSpacing { get => _childSpacing ?? Size.Empty; set { _childSpacing = value; Changed(true); } }
+        /// <summary>Gets or sets where the image of an image element is placed.</summary>
+        public ImageAlignment ImageAlignment { get => _imageAlignment ?? ImageAlignment.Center; set { _imageAlignment = value; Changed(); } }
+        /// <summary>Gets or sets how the image of an image element is scaled.</summary>
+        public ImageScaling ImageScaling { get => _imageScaling ?? ImageScaling.Squeeze; set { _imageScaling = value; Changed(true); } }
+        /// <summary>Gets or sets whether the image of an image element is mirrored in a right-to-left layout.</summary>
+        public bool ImageAllowFlip { get => _imageAllowFlip ?? false; set { _imageAllowFlip = value; Changed(); } }
+
+        /// <summary>Gets whether the element of the style is laid out from right to left.</summary>
+        public bool RightToLeft => Owner != null && Owner.RightToLeft;
+
+        /// <summary>Gets the margins, left and right swapped in a right-to-left layout.</summary>
+        public Thickness MarginsRtl
+        {
+            get
+            {
+                Thickness m = Margins;
+                return RightToLeft ? new Thickness(m.Right, m.Top, m.Left, m.Bottom) : m;
+            }
+        }
+
+        /// <summary>
+        /// Fixes the values the style is drawn with in its normal state: those of <paramref name="dynamic"/> over its own,
+        /// without asking the elements (<see cref="Element.UpdateStyle"/>); <see cref="DynamicStyle.Empty"/> adds none.
+        /// </summary>
+        public void Freeze(DynamicStyle dynamic)
+        {
+            _frozen = dynamic;
+            Changed();
+        }
 
         /// <summary>Returns the rectangle grown by the margins, border and padding.</summary>
         public Rectangle Inflate(Rectangle r)
@@ -183,6 +231,9 @@ namespace C1.Framework
             _trimming = source._trimming ?? _trimming;
             _hotkeyPrefix = source._hotkeyPrefix ?? _hotkeyPrefix;
             _childSpacing = source._childSpacing ?? _childSpacing;
+            _imageAlignment = source._imageAlignment ?? _imageAlignment;
+            _imageScaling = source._imageScaling ?? _imageScaling;
+            _imageAllowFlip = source._imageAllowFlip ?? _imageAllowFlip;
             Name = source.Name ?? Name;
         }
 
@@ -212,11 +263,26 @@ namespace C1.Framework
     /// </summary>
     public class DynamicStyle : Style
     {
+        /// <summary>A dynamic style that sets nothing (to freeze a style as it is).</summary>
+        public static readonly DynamicStyle Empty = new DynamicStyle((Style)null);
+
+        private readonly object _creator;
+
         /// <summary>Creates the dynamic style of an element.</summary>
         public DynamicStyle(Element owner)
         {
-            Owner = owner;
+            base.Owner = owner;
+            _creator = owner?.Style?._creator;
         }
+
+        /// <summary>Creates a dynamic style to change the values of a style (see <see cref="Style.Freeze"/>).</summary>
+        public DynamicStyle(Style style)
+        {
+            _creator = style?._creator;
+        }
+
+        /// <summary>Gets the object that made the element's style (a style set), else the element.</summary>
+        public new object Owner => _creator ?? base.Owner;
 
         /// <summary>Gets or sets the brush of the left side of the border (instead of <see cref="Style.BorderBrush"/>).</summary>
         public IBrushProvider BorderLeft { get; set; }

@@ -136,7 +136,8 @@ namespace C1.Framework
     {
         LeftTop, LeftCenter, LeftBottom,
         CenterTop, CenterCenter, CenterBottom,
-        RightTop, RightCenter, RightBottom
+        RightTop, RightCenter, RightBottom,
+        Near = LeftTop, Center = CenterCenter
     }
 
     /// <summary>
@@ -159,7 +160,8 @@ namespace C1.Framework
         /// <summary>Repeated along the width.</summary>
         TileHorizontal,
         /// <summary>Repeated along the height.</summary>
-        TileVertical
+        TileVertical,
+        None = Clip, Squeeze = Scale, ExpandSquare = Scale, StretchFill = Stretch
     }
 
     /// <summary>

@@ -113,11 +113,12 @@ namespace C1.Framework
             if (old != null)
             {
                 old.IsHot = false;
+                old.OnMouseLeaveHover(EventArgs.Empty);
                 old.OnMouseLeave(EventArgs.Empty);
             }
             if (element != null)
             {
-                element.IsHot = true;
+                element.OnMouseEnterHover(EventArgs.Empty);
                 element.OnMouseEnter(EventArgs.Empty);
             }
         }
@@ -165,12 +166,18 @@ namespace C1.Framework
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            Element target = CapturedElement ?? HitTest(e.Location);
+            Element captured = CapturedElement, target = captured ?? HitTest(e.Location);
             if (e.Button == MouseButtons.Left)
                 CapturedElement = null;
             target?.OnMouseUp(e);
             if (target != null && e.Button == MouseButtons.Left)
+            {
+                bool click = captured != null && target.IsPressed && HitTest(e.Location) == target;
                 target.IsPressed = false;
+                captured?.OnMouseLostCapture(e);
+                if (click)
+                    target.OnClick(e);
+            }
             base.OnMouseUp(e);
         }
 
@@ -219,8 +226,10 @@ namespace C1.Framework
             SetHot(null);
             if (_element != null && !Enabled && CapturedElement != null)
             {
-                CapturedElement.IsPressed = false;
+                Element captured = CapturedElement;
+                captured.IsPressed = false;
                 CapturedElement = null;
+                captured.OnMouseLostCapture(new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
             }
             base.OnEnabledChanged(e);
             Invalidate();

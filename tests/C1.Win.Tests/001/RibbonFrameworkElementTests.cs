@@ -93,7 +93,7 @@ namespace C1.Win.Tests
         [Fact]
         public void FlowPanelStacksItemsInColumnsOfItsHeight()
         {
-            var flow = new FlowPanel { Style = new Style { ChildSpacing = 2 } };
+            var flow = new FlowPanel { Style = new Style { ChildSpacing = new Size(2, 2) } };
             flow.Height = 66; // three 20-pixel items and two spacings per column
             var items = new Element[4];
             for (int i = 0; i < 4; i++)

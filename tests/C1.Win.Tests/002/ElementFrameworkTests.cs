@@ -19,7 +19,7 @@ namespace C1.Win.Tests
         [Fact]
         public void StackPanelLaysOutARowWithPaddingAndSpacingAndAlignsIt()
         {
-            var row = new StackPanel { Orientation = Orientation.Horizontal, Style = new Style { Padding = new Thickness(2), ChildSpacing = 3 } };
+            var row = new StackPanel { Orientation = Orientation.Horizontal, Style = new Style { Padding = new Thickness(2), ChildSpacing = new Size(3, 3) } };
             var a = new Element { Size = new Size(10, 8) };
             var b = new Element { Size = new Size(20, 6) };
             row.Children.Add(a);

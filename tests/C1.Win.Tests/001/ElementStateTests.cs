@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Framework;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    // The element rules the ribbon's elements rest on: state changes report the flags from before the change,
+    // the positive flags mirror the negative ones, and a frozen style is drawn without asking the elements.
+    public class ElementStateTests
+    {
+        class HotWatcher : Element
+        {
+            public int HotChanges, PressedChanges;
+            protected override void OnStateChanged(ElementFlags oldFlags)
+            {
+                base.OnStateChanged(oldFlags);
+                if (IsHot ^ (oldFlags & ElementFlags.Hovered) == ElementFlags.Hovered)
+                    HotChanges++;
+                if (IsPressed ^ (oldFlags & ElementFlags.Pressed) != 0)
+                    PressedChanges++;
+            }
+        }
+
+        [Fact]
+        public void OnStateChangedGivesTheFlagsBeforeTheChange()
+        {
+            var e = new HotWatcher();
+            e.IsHot = true;
+            e.IsPressed = true;
+            e.IsHot = false;
+            e.IsPressed = false;
+            Assert.Equal(2, e.HotChanges);
+            Assert.Equal(2, e.PressedChanges);
+        }
+
+        [Fact]
+        public void EnabledVisibleAndNotDirtyMirrorTheirOpposites()
+        {
+            var e = new Element();
+            Assert.True(e.GetFlags(Element.ElementFlags.Enabled | Element.ElementFlags.Visible));
+            e.Enabled = false;
+            Assert.False(e.GetFlags(Element.ElementFlags.Enabled));
+            e.SetFlags(Element.ElementFlags.NotDirty, true);
+            Assert.False(e.IsDirty);
+            e.SetDirty();
+            Assert.False(e.GetFlags(Element.ElementFlags.NotDirty));
+        }
+
+        class Asking : Element
+        {
+            protected override bool UpdateStyle(DynamicStyle style, Element element)
+            {
+                style.BackColor = Color.Red;
+                return true;
+            }
+        }
+
+        [Fact]
+        public void FrozenStyleTakesItsDynamicValuesAndKeepsItsMaker()
+        {
+            object maker = new object();
+            var s = new Style(maker) { Name = "x" };
+            var e = new Asking { Style = s };
+            Assert.Equal(Color.Red, e.RenderStyle.BackColor);
+            var d = new DynamicStyle(s) { BackColor = Color.Blue };
+            s.Freeze(d);
+            Assert.Equal(Color.Blue, e.RenderStyle.BackColor);
+            Assert.Same(maker, ((DynamicStyle)e.RenderStyle).Owner);
+        }
+    }
+}
