@@ -69,5 +69,25 @@ namespace C1.Win.Tests
             Assert.Equal(Color.Blue, e.RenderStyle.BackColor);
             Assert.Same(maker, ((DynamicStyle)e.RenderStyle).Owner);
         }
+
+        [Fact]
+        public void ScrollBarPanelShowsItsBarForLongContentAndTheBarScrollsThePanel()
+        {
+            var content = new Element { Size = new Size(80, 400) };
+            var panel = new ScrollBarPanel { ContentElement = content, ScrollBars = ScrollBars.Vertical };
+            using (var bmp = new Bitmap(1, 1))
+            using (var g = Graphics.FromImage(bmp))
+                panel.SetBounds(g, new Rectangle(0, 0, 100, 100));
+            ScrollBarElement bar = panel.ScrollBarVertical;
+            Assert.True(bar.Visible);
+            Assert.Equal(400 - 100, bar.Maximum);
+
+            ((ButtonElementBase)bar.LineDownButton).PerformClick();
+            Assert.Equal(bar.SmallChange, panel.ScrollablePanel.ScrollPosition.Y);
+            ((ButtonElementBase)bar.PageDownButton).PerformClick();
+            Assert.Equal(bar.SmallChange + 100, panel.ScrollablePanel.ScrollPosition.Y);
+            panel.ScrollablePanel.ScrollPosition = new Point(0, 1000); // clamped, and the bar follows
+            Assert.Equal(300, bar.Value);
+        }
     }
 }
