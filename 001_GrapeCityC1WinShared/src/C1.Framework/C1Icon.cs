@@ -21,14 +21,38 @@ namespace C1.Framework
         [DefaultValue(null)]
         public string Key { get; set; }
 
+        /// <summary>Gets or sets the icon's own colour, drawn instead of the element's (empty: the element's).</summary>
+        public Color Color { get; set; }
+
+        /// <summary>Gets whether the icon is drawn sharp at any size (a vector icon), not only at its <see cref="Size"/>.</summary>
+        public virtual bool IsFreeScale => false;
+
         /// <summary>Draws the icon into the rectangle with the given colour.</summary>
         protected internal abstract void Draw(Graphics g, Rectangle bounds, Color color);
+
+        // Draws the icon in its own colour, else in the given one.
+        internal void DrawIn(Graphics g, Rectangle bounds, Color color) => Draw(g, bounds, Color.IsEmpty ? color : Color);
+    }
+
+    /// <summary>
+    /// An icon drawn from vectors mapped from a view box to the icon's bounds: it scales to any size.
+    /// </summary>
+    public abstract class C1VectorIcon : C1Icon
+    {
+        /// <summary>Gets or sets the area of the vector coordinates that is mapped to the icon (empty: the bounds of the drawing).</summary>
+        public Rectangle ViewBox { get; set; }
+
+        /// <summary>Gets or sets whether the vectors are drawn anti-aliased.</summary>
+        [DefaultValue(true)]
+        public bool AllowSmoothing { get; set; } = true;
+
+        public override bool IsFreeScale => true;
     }
 
     /// <summary>
     /// An icon drawn from vector path data (SVG path syntax: M, L, H, V, C, Q, Z, absolute or relative) in a view box.
     /// </summary>
-    public class C1PathIcon : C1Icon
+    public class C1PathIcon : C1VectorIcon
     {
         private string _data;
         private GraphicsPath _path;
@@ -39,13 +63,6 @@ namespace C1.Framework
             get => _data;
             set { _data = value; _path = null; }
         }
-
-        /// <summary>Gets or sets the area of the path coordinates that is mapped to the icon.</summary>
-        public Rectangle ViewBox { get; set; }
-
-        /// <summary>Gets or sets whether the path is drawn anti-aliased.</summary>
-        [DefaultValue(true)]
-        public bool AllowSmoothing { get; set; } = true;
 
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
@@ -151,8 +168,8 @@ namespace C1.Framework
         /// <summary>Gets or sets the image.</summary>
         public Image Source { get; set; }
 
-        /// <summary>Gets or sets the image list the image comes from.</summary>
-        public ImageList ImageList { get; set; }
+        /// <summary>Gets or sets the image list the image comes from (an <see cref="System.Windows.Forms.ImageList"/>, or the name of a preset list).</summary>
+        public object ImageList { get; set; }
 
         /// <summary>Gets or sets the index of the image in <see cref="ImageList"/>.</summary>
         public int ImageIndex { get; set; } = -1;
@@ -162,8 +179,12 @@ namespace C1.Framework
 
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
-            if (Source != null)
-                g.DrawImage(Source, bounds);
+            Image img = Source;
+            if (img == null && ImageList is ImageList list)
+                img = ImageIndex >= 0 && ImageIndex < list.Images.Count ? list.Images[ImageIndex]
+                    : !string.IsNullOrEmpty(ImageKey) && list.Images.ContainsKey(ImageKey) ? list.Images[ImageKey] : null;
+            if (img != null)
+                g.DrawImage(img, bounds);
         }
     }
 
@@ -178,7 +199,7 @@ namespace C1.Framework
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
             foreach (C1Icon icon in Icons)
-                icon.Draw(g, bounds, color);
+                icon.DrawIn(g, bounds, color);
         }
     }
 

@@ -155,7 +155,7 @@ namespace C1.Framework
             if (HasChildren)
                 base.RenderContent(g, clipRect);
             else
-                Icon.Draw(g, ContentBounds, RenderStyle.ForeColor);
+                Icon.DrawIn(g, ContentBounds, RenderStyle.ForeColor);
         }
     }
 }

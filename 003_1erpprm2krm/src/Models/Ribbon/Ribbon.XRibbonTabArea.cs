@@ -1,3 +1,4 @@
+using C1.Framework;
 using C1.Win.Ribbon;
 using System.Windows.Forms;
 
