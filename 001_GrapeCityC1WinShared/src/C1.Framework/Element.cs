@@ -1,5 +1,4 @@
 using System;
-using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -778,9 +777,10 @@ namespace C1.Framework
     }
 
     /// <summary>
-    /// The children of an element.
+    /// The children of an element: an <see cref="System.Collections.ArrayList"/> of elements (callers use it as one)
+    /// whose changes set the parent of the elements and lay the owner out again.
     /// </summary>
-    public class ElementList : Collection<Element>
+    public class ElementList : System.Collections.ArrayList, System.Collections.Generic.IEnumerable<Element>
     {
         /// <summary>Creates the child list of an element.</summary>
         public ElementList(Element owner)
@@ -791,36 +791,75 @@ namespace C1.Framework
         /// <summary>Gets the element whose children these are.</summary>
         public Element Owner { get; }
 
-        protected override void InsertItem(int index, Element item)
+        /// <summary>Gets or sets a child.</summary>
+        public new Element this[int index] { get => (Element)base[index]; set => SetItem(index, value); }
+
+        /// <summary>Gets the last child, or null.</summary>
+        public Element Last => Count == 0 ? null : this[Count - 1];
+
+        public override int Add(object value)
+        {
+            InsertItem(Count, (Element)value);
+            return Count - 1;
+        }
+
+        public override void Insert(int index, object value) => InsertItem(index, (Element)value);
+
+        public override void AddRange(System.Collections.ICollection c) => InsertRange(Count, c);
+
+        public override void InsertRange(int index, System.Collections.ICollection c)
+        {
+            foreach (Element e in new System.Collections.ArrayList(c))
+                InsertItem(index++, e);
+        }
+
+        public override void Remove(object obj)
+        {
+            int i = IndexOf(obj);
+            if (i >= 0)
+                RemoveItem(i);
+        }
+
+        public override void RemoveAt(int index) => RemoveItem(index);
+
+        public override void Clear() => ClearItems();
+
+        System.Collections.Generic.IEnumerator<Element> System.Collections.Generic.IEnumerable<Element>.GetEnumerator()
+        {
+            foreach (Element e in this)
+                yield return e;
+        }
+
+        protected virtual void InsertItem(int index, Element item)
         {
             item.Parent?.Children.Remove(item);
-            base.InsertItem(index, item);
+            base.Insert(index, item);
             item.Parent = Owner;
             item.SetDirty();
             Changed();
         }
 
-        protected override void SetItem(int index, Element item)
+        protected virtual void SetItem(int index, Element item)
         {
             this[index].Removed();
-            base.SetItem(index, item);
+            base[index] = item;
             item.Parent = Owner;
             Changed();
         }
 
-        protected override void RemoveItem(int index)
+        protected virtual void RemoveItem(int index)
         {
             Element item = this[index];
-            base.RemoveItem(index);
+            base.RemoveAt(index);
             item.Removed();
             Changed();
         }
 
-        protected override void ClearItems()
+        protected virtual void ClearItems()
         {
             Element[] items = new Element[Count];
             CopyTo(items, 0);
-            base.ClearItems();
+            base.Clear();
             foreach (Element e in items)
                 e.Removed();
             Changed();

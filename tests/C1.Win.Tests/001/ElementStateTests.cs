@@ -89,5 +89,19 @@ namespace C1.Win.Tests
             panel.ScrollablePanel.ScrollPosition = new Point(0, 1000); // clamped, and the bar follows
             Assert.Equal(300, bar.Value);
         }
+
+        [Fact]
+        public void ChildrenUsedAsAnArrayListStillOwnTheirElements()
+        {
+            var panel = new RowPanel();
+            var a = new Element();
+            var b = new Element();
+            panel.Children.AddRange(new[] { a, b });
+            Assert.Same(panel, b.Parent);
+            Assert.Same(b, panel.Children.Last);
+            ((System.Collections.ArrayList)panel.Children).Clear();
+            Assert.Null(a.Parent);
+            Assert.Equal(0, panel.Children.Count);
+        }
     }
 }
