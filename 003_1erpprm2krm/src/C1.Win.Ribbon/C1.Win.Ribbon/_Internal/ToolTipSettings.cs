@@ -753,8 +753,8 @@ namespace C1.Win.Ribbon
         [DefaultValue(BackgroundImageLayout.TileStretch)]
         public BackgroundImageLayout BackgroundImageLayout
         {
-            get { return _base.BackgroundImageLayout; }
-            set { _base.BackgroundImageLayout = value; }
+            get { return (BackgroundImageLayout)_base.BackgroundImageLayout; }
+            set { _base.BackgroundImageLayout = (C1.Win.SuperTooltip.BackgroundImageLayout)value; }
         }
 
         /// <summary>
