@@ -68,6 +68,31 @@ namespace System.Windows.Automation.Provider
         IRawElementProviderSimple SelectionContainer { get; }
     }
 
+    public interface IExpandCollapseProvider
+    {
+        void Expand();
+        void Collapse();
+        ExpandCollapseState ExpandCollapseState { get; }
+    }
+
+    public interface ISelectionProvider
+    {
+        IRawElementProviderSimple[] GetSelection();
+        bool CanSelectMultiple { get; }
+        bool IsSelectionRequired { get; }
+    }
+
+    public interface IRangeValueProvider
+    {
+        void SetValue(double value);
+        double Value { get; }
+        bool IsReadOnly { get; }
+        double Maximum { get; }
+        double Minimum { get; }
+        double LargeChange { get; }
+        double SmallChange { get; }
+    }
+
     public interface IValueProvider
     {
         void SetValue(string value);
@@ -79,6 +104,8 @@ namespace System.Windows.Automation.Provider
     {
         /// <summary>No UI Automation client listens on Mono.</summary>
         public static bool ClientsAreListening => false;
+
+        public const int AppendRuntimeId = 3;
 
         public static IRawElementProviderSimple HostProviderFromHandle(IntPtr hwnd) => null;
 

@@ -44,7 +44,9 @@ namespace System.Windows.Automation
         public static readonly ControlType RadioButton = new ControlType(50013, "RadioButton");
         public static readonly ControlType Slider = new ControlType(50015, "Slider");
         public static readonly ControlType Spinner = new ControlType(50016, "Spinner");
+        public static readonly ControlType TabItem = new ControlType(50019, "TabItem");
         public static readonly ControlType Text = new ControlType(50020, "Text");
+        public static readonly ControlType Group = new ControlType(50026, "Group");
         public static readonly ControlType SplitButton = new ControlType(50031, "SplitButton");
         public static readonly ControlType Pane = new ControlType(50033, "Pane");
     }
@@ -54,6 +56,9 @@ namespace System.Windows.Automation
         public static readonly AutomationProperty BoundingRectangleProperty = new AutomationProperty(30001, "AutomationElementIdentifiers.BoundingRectangleProperty");
         public static readonly AutomationProperty ControlTypeProperty = new AutomationProperty(30003, "AutomationElementIdentifiers.ControlTypeProperty");
         public static readonly AutomationProperty NameProperty = new AutomationProperty(30005, "AutomationElementIdentifiers.NameProperty");
+        public static readonly AutomationProperty AcceleratorKeyProperty = new AutomationProperty(30006, "AutomationElementIdentifiers.AcceleratorKeyProperty");
+        public static readonly AutomationProperty HasKeyboardFocusProperty = new AutomationProperty(30008, "AutomationElementIdentifiers.HasKeyboardFocusProperty");
+        public static readonly AutomationProperty HelpTextProperty = new AutomationProperty(30013, "AutomationElementIdentifiers.HelpTextProperty");
         public static readonly AutomationProperty IsKeyboardFocusableProperty = new AutomationProperty(30009, "AutomationElementIdentifiers.IsKeyboardFocusableProperty");
         public static readonly AutomationProperty IsEnabledProperty = new AutomationProperty(30010, "AutomationElementIdentifiers.IsEnabledProperty");
         public static readonly AutomationProperty AutomationIdProperty = new AutomationProperty(30011, "AutomationElementIdentifiers.AutomationIdProperty");
@@ -69,6 +74,33 @@ namespace System.Windows.Automation
     {
         public static readonly AutomationPattern Pattern = new AutomationPattern(10000, "InvokePatternIdentifiers.Pattern");
         public static readonly AutomationEvent InvokedEvent = new AutomationEvent(20009, "InvokePatternIdentifiers.InvokedEvent");
+    }
+
+    public static class SelectionPatternIdentifiers
+    {
+        public static readonly AutomationPattern Pattern = new AutomationPattern(10001, "SelectionPatternIdentifiers.Pattern");
+    }
+
+    public static class RangeValuePatternIdentifiers
+    {
+        public static readonly AutomationPattern Pattern = new AutomationPattern(10003, "RangeValuePatternIdentifiers.Pattern");
+    }
+
+    public static class ExpandCollapsePatternIdentifiers
+    {
+        public static readonly AutomationPattern Pattern = new AutomationPattern(10005, "ExpandCollapsePatternIdentifiers.Pattern");
+    }
+
+    public enum ExpandCollapseState
+    {
+        Collapsed,
+        Expanded,
+        PartiallyExpanded,
+        LeafNode
+    }
+
+    public class ElementNotEnabledException : InvalidOperationException
+    {
     }
 
     public static class ValuePatternIdentifiers
