@@ -93,13 +93,18 @@ namespace C1.Win.Ribbon
                 case "fontComboBox": item = new RibbonFontComboBox(); break;
                 case "gallery": item = new RibbonGallery(); break;
                 case "galleryItem": item = new RibbonGalleryItem(); break;
+                case "listItem": item = new RibbonListItem(); break;
                 case "label": item = new RibbonLabel(); break;
                 case "textBox": item = new RibbonTextBox(); break;
                 case "numericBox": item = new RibbonNumericBox(); break;
                 case "datePicker": item = new RibbonDatePicker(); break;
                 case "timePicker": item = new RibbonTimePicker(); break;
                 case "progressBar": item = new RibbonProgressBar(); break;
-                case "controlHost": item = new RibbonControlHost(); break;
+                case "controlHost":
+                    var e = new ControlHostFromXmlNodeEventArgs(node);
+                    rc.RaiseControlHostFromXml(e);
+                    item = e.ControlHost ?? new RibbonControlHost();
+                    break;
                 default:
                     throw new XmlException(string.Format("Unknown ribbon item '{0}'.", node.Name));
             }
@@ -120,8 +125,9 @@ namespace C1.Win.Ribbon
             {
                 _disposed = true;
                 RibbonItemCollectionBase coll = _ownerCollection as RibbonItemCollectionBase;
-                if (coll != null && coll.Contains(this))
-                    coll.Remove(this);
+                int index = coll == null ? -1 : coll.IndexOfRef(this);
+                if (index >= 0)
+                    coll.RemoveAt(index);
                 Detach();
                 XRibbonElement.Dispose();
             }
@@ -166,6 +172,7 @@ namespace C1.Win.Ribbon
             copy._name = _name;
             copy._canBeAddedToQat = _canBeAddedToQat;
             copy._showInSimplified = _showInSimplified;
+            copy.InitializeCopy(this);
             foreach (ItemListType lt in new[] { ItemListType.Items, ItemListType.RightPaneItems, ItemListType.ExtraItems })
             {
                 RibbonItemCollectionBase src = GetItems(lt);
@@ -180,6 +187,31 @@ namespace C1.Win.Ribbon
                 }
             }
             return copy;
+        }
+
+        /// <summary>
+        /// Gets whether the object is this item or a copy of it (they share their settings): so a collection
+        /// finds the QAT copy of an item by the item (IndexOfRef looks for the instance).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            RibbonItem other = obj as RibbonItem;
+            return other != null && (other == this || other.SharedItem == SharedItem && SharedItem != null);
+        }
+
+        /// <summary>
+        /// Gets a hash code shared by the item and its copies.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return SharedItem != null ? SharedItem.GetHashCode() : base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Gives a new copy what its settings do not share (a hosted control, for instance).
+        /// </summary>
+        internal virtual void InitializeCopy(RibbonItem source)
+        {
         }
 
         /// <summary>
@@ -323,6 +355,20 @@ namespace C1.Win.Ribbon
             SupportedGroupSizing = s.Length > 0
                 ? (SupportedGroupSizing)Enum.Parse(typeof(SupportedGroupSizing), s)
                 : SupportedGroupSizing.Any;
+
+            // on the QAT (shown, and listed in its menu): linked now, ordered and copied when the ribbon is loaded
+            C1Ribbon ribbon = Ribbon;
+            if (ribbon != null && ribbon.IsDeserializing)
+            {
+                int qatIndex = XmlUtil.Read(node, "qatIndex", -1);
+                int hotIndex = XmlUtil.Read(node, "hotIndex", -1);
+                if (qatIndex >= 0)
+                    ribbon.Qat.ItemLinks.Add(this);
+                if (hotIndex >= 0)
+                    ribbon.Qat.HotItemLinks.Add(this);
+                if (qatIndex >= 0 || hotIndex >= 0)
+                    SharedItem.Index = Math.Max(qatIndex, 0) + (Math.Max(hotIndex, 0) << 16);
+            }
         }
 
         /// <summary>
@@ -340,6 +386,12 @@ namespace C1.Win.Ribbon
             XmlUtil.Write(writer, "showInSimplified", ShowInSimplified, true);
             if (SupportedGroupSizing != SupportedGroupSizing.Any)
                 writer.WriteAttributeString("supportedGroupSizing", SupportedGroupSizing.ToString());
+            C1Ribbon ribbon = Ribbon;
+            if (ribbon != null && !(_owner is RibbonQat))
+            {
+                XmlUtil.Write(writer, "qatIndex", ribbon.Qat.Items.IndexOf(this), -1);
+                XmlUtil.Write(writer, "hotIndex", ribbon.Qat.MenuItems.IndexOf(this), -1);
+            }
         }
 
         #endregion
@@ -571,23 +623,6 @@ namespace C1.Win.Ribbon
             get { return _owner; }
         }
 
-        /// <summary>
-        /// Gets whether an icon of the item is taken from an image list (by index or key).
-        /// </summary>
-        internal bool HasImageIndex
-        {
-            get
-            {
-                foreach (C1Icon icon in SharedItem.Icons)
-                {
-                    C1BitmapIcon bmp = icon as C1BitmapIcon;
-                    if (bmp != null && (bmp.ImageIndex >= 0 || !string.IsNullOrEmpty(bmp.ImageKey)))
-                        return true;
-                }
-                return false;
-            }
-        }
-
         internal bool Initializing
         {
             get { return _ribbon == null || _ribbon.Initializing || _disposed; }
@@ -674,6 +709,14 @@ namespace C1.Win.Ribbon
         }
 
         void IRibbonItem.SetOwner(IRibbonItem owner, CollectionBase ownerCollection)
+        {
+            SetOwner(owner, ownerCollection);
+        }
+
+        /// <summary>
+        /// Sets the item, group or control that owns this item (and the collection that holds it, if any).
+        /// </summary>
+        internal void SetOwner(IRibbonItem owner, CollectionBase ownerCollection)
         {
             _owner = owner;
             _ownerCollection = ownerCollection;
