@@ -23,4 +23,36 @@ internal interface IRibbonFormHost
     void SetSize(int width, int height);
 
     void Redraw();
+
+    void Attach(IRibbonPainter targetForm, bool visible, FormWindowState windowState, FormBorderStyle borderStyle, System.Drawing.Image icon, string text, bool minimizeBox, bool maximizeBox, bool controlBox, bool sizable, bool isWindowMaximized, bool isMdiContainer, bool isMdiChild);
+
+    void Detach();
+
+    bool Minimized { get; }
+
+    bool IsControlVisible { get; }
+
+    int TabPopupBorderHeight { get; }
+
+    System.Drawing.Rectangle SystemButtonMinimize { get; }
+
+    System.Drawing.Rectangle SystemButtonMaximize { get; }
+
+    System.Drawing.Rectangle SystemButtonClose { get; }
+
+    System.Drawing.Rectangle CaptionBounds { get; }
+
+    bool Resizable { get; set; }
+
+    void UpdateButtons(bool minimizeBox, bool maximizeBox, bool controlBox, bool sizable, bool isWindowMaximized, bool isMdiContainer, bool isMdiChild);
+
+    void SetIcon(System.Drawing.Image icon);
+
+    void SetWindowText(string text);
+
+    void SetChildWindowText(string text);
+
+    void SetLayoutEnabled(bool enabled);
+
+    bool IsInTabArea(int x, int y);
 }
