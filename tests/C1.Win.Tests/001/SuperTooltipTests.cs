@@ -1,5 +1,8 @@
+using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
+using C1.Framework;
 using C1.Win.SuperTooltip;
 using Xunit;
 
@@ -37,6 +40,49 @@ namespace C1.Win.Tests
                 Assert.False(tip.IsVisible);
                 Assert.False(tip.TrackingMode);
                 tip.Show("text", form);
+                Assert.False(tip.IsVisible);
+            }
+        }
+    
+
+        class TipView : XView
+        {
+            public void Hover(Point p) => OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+        }
+
+        class TipElement : Element, IToolTipElement
+        {
+            public string ToolTipText => "Paste";
+        }
+
+        [Fact]
+        public void ViewShowsTheTooltipOfTheElementUnderTheMouseAfterTheDelay()
+        {
+            using (var form = new Form())
+            {
+                var view = new TipView { Dock = DockStyle.Fill, ShowToolTips = true };
+                var root = new Element();
+                var paste = new TipElement { HitTestable = true };
+                root.Children.Add(paste);
+                view.Element = root;
+                form.Controls.Add(view);
+                form.Show();
+                paste.Bounds = new Rectangle(0, 0, 30, 30);
+                C1SuperTooltipBase tip = view.EffectiveTooltip;
+                tip.ShowAlways = true;
+                tip.InitialDelay = 50;
+                string shown = null;
+                tip.Popup += (s, e) => shown = e.Text;
+
+                view.Hover(new Point(10, 10));
+                var watch = Stopwatch.StartNew();
+                while (!tip.IsVisible && watch.ElapsedMilliseconds < 3000)
+                    Application.DoEvents();
+                Assert.True(tip.IsVisible);
+                Assert.Equal("Paste", shown);
+                Assert.False(tip.TrackingMode);
+
+                view.Hover(new Point(-5, -5));
                 Assert.False(tip.IsVisible);
             }
         }
