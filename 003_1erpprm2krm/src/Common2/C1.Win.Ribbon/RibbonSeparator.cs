@@ -13,7 +13,6 @@ using C1.Util.Win;
 using System.Windows.Automation;
 using System.Diagnostics.CodeAnalysis;
 
-using C1.Accessibility.Win;
 using C1.Win.Accessibility;
 using C1.Win.Ribbon.Localization;
 using System.Xml;

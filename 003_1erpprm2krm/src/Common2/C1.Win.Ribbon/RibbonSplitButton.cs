@@ -18,8 +18,6 @@ using System.Windows.Automation;
 using Microsoft.Win32;
 using System.Security;
 
-using C1.Window.Win;
-using C1.Accessibility.Win;
 using C1.Win.Accessibility;
 using C1.Win.Accessibility.Items;
 using C1.Win.Ribbon.Localization;

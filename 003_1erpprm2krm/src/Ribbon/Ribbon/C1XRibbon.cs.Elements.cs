@@ -11,7 +11,6 @@ using C1.Framework;
 using C1.Util.Win;
 using C1.Win.Ribbon.Localization;
 using C1.Win.Accessibility.Items;
-using C1.Win.Ribbon.UIATools;
 using System.Windows.Automation;
 using System.Security.Cryptography;
 

@@ -13,7 +13,6 @@ using C1.Util;
 using C1.Win.Ribbon;
 using C1.Win.Ribbon.Localization;
 using C1.Win.Accessibility.Items;
-using C1.Win.Ribbon.UIATools;
 using System.Windows.Automation;
 using System.Security.Cryptography;
 

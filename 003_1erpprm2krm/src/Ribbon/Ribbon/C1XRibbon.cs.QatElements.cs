@@ -13,7 +13,6 @@ using C1.Win.Ribbon;
 using C1.Win.Ribbon.Localization;
 using C1.Win.Accessibility.Items;
 using System.Linq;
-using C1.Win.Ribbon.UIATools;
 using System.Security.Cryptography;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
