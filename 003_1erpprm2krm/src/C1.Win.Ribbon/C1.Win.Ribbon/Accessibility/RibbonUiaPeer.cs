@@ -126,7 +126,7 @@ internal class RibbonUiaPeer : UiaItemContainer
             {
                 return Rect.Empty;
             }
-            return axu.RectangleToScreen(axu.Bounds).ToRect();
+            return axu.RectangleToScreen(axu.Bounds).ToDouble();
         }
     }
 
