@@ -315,7 +315,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 
 	private void DoShowBelow(object sender, EventArgs e)
 	{
-		XRibbonQat elts = RootElement.QatElement;
+		XRibbonQat elts = RootElement.QuickAccessToolbar;
 		elts.SetQatShown(!elts.IsQatShown);
 	}
 
@@ -327,7 +327,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 			if (DropDownForm.ActiveDropDown != null)
 				DropDownForm.ActiveDropDown.DismissOnUiThread();
 
-			ribbon.Root.ToggleMinimize();
+			ribbon.Root.ToggleMinimized();
 		}
 	}
 
