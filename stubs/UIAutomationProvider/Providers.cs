@@ -107,6 +107,8 @@ namespace System.Windows.Automation.Provider
 
         public const int AppendRuntimeId = 3;
 
+        public const int RootObjectId = -25;
+
         public static IRawElementProviderSimple HostProviderFromHandle(IntPtr hwnd) => null;
 
         public static IntPtr ReturnRawElementProvider(IntPtr hwnd, IntPtr wParam, IntPtr lParam, IRawElementProviderSimple el) => IntPtr.Zero;
