@@ -57,20 +57,25 @@ namespace C1.Win.SuperTooltip
     public delegate void C1SuperLabelLinkClickedEventHandler(object sender, C1SuperLabelLinkClickedEventArgs e);
 
     /// <summary>
-    /// Specifies the background gradient of a tooltip: from white at the top to the named tint at the bottom.
+    /// Specifies the background gradient of a tooltip: from white at the top to a tint at the bottom
+    /// (the values of the themes' tooltip gradient).
     /// </summary>
     public enum ToolTipGradient
     {
         /// <summary>No gradient: the tooltip is filled with its BackColor.</summary>
-        None,
-        /// <summary>White to gold.</summary>
-        Gold,
+        None = 0,
+        /// <summary>White to the tooltip's BackColor.</summary>
+        Automatic = 1,
         /// <summary>White to silver.</summary>
-        Silver,
+        Silver = 2,
         /// <summary>White to blue.</summary>
-        Blue,
+        Blue = 3,
+        /// <summary>White to gold.</summary>
+        Gold = 4,
         /// <summary>White to olive.</summary>
-        Olive,
+        Olive = 5,
+        /// <summary>White to pale blue-grey.</summary>
+        Vista = 6,
     }
 
     /// <summary>

@@ -85,7 +85,7 @@ namespace C1.Win.Input
       this.ContentView.EffectiveTooltip.ForeColor = comboBoxStyles.Item.Default.ForeColor;
       this.ContentView.EffectiveTooltip.BackColor = comboBoxStyles.Item.Default.BackColor;
       this.ContentView.EffectiveTooltip.BorderColor = comboBoxStyles.DropDown.BorderColor;
-      this.ContentView.EffectiveTooltip.BackgroundGradient = BackgroundGradient.None;
+      this.ContentView.EffectiveTooltip.BackgroundGradient = ToolTipGradient.None;
     }
 
     protected override bool PrepareDropDownLocation(
