@@ -27,7 +27,6 @@ namespace C1.Win.Ribbon
         readonly MdiChildButton[] _mdiButtons;
         readonly MdiFormIcon _mdiIcon;
         readonly FormTitleText _title;
-        FormBorderStyle _borderStyle = FormBorderStyle.Sizable;
         C1Ribbon _ribbon;
         RibbonStyle _ownStyle;
         bool _active, _keepActive;
@@ -40,7 +39,7 @@ namespace C1.Win.Ribbon
 
         const int EdgeLeft = 1, EdgeTop = 2, EdgeRight = 4, EdgeBottom = 8;
 
-        /// <summary>Creates the form; the window has no system frame, the form draws its own.</summary>
+        /// <summary>Creates the form; the window has no system frame (see <see cref="CreateParams"/>), the form draws its own.</summary>
         public C1RibbonForm()
         {
             _buttons = s_buttonStyles.Select(s => new FormButtonBase(this, s)).ToArray();
@@ -49,19 +48,22 @@ namespace C1.Win.Ribbon
             _mdiIcon = new MdiFormIcon(this);
             _title = new FormTitleText(this);
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint, true);
-            base.FormBorderStyle = FormBorderStyle.None;
         }
 
         #region properties
-        /// <summary>Gets or sets the border style of the frame the form draws (the window itself has no system frame).</summary>
-        [DefaultValue(FormBorderStyle.Sizable)]
-        public new FormBorderStyle FormBorderStyle
+        /// <summary>Gets the window styles without the system caption and border: the form draws the frame its
+        /// <see cref="Form.FormBorderStyle"/> asks for.</summary>
+        protected override CreateParams CreateParams
         {
-            get { return _borderStyle; }
-            set
+            get
             {
-                _borderStyle = value;
-                UpdateFrame();
+                CreateParams cp = base.CreateParams;
+                if (!DesignMode)
+                {
+                    cp.Style &= ~(0x00C00000 | 0x00040000); // WS_CAPTION | WS_THICKFRAME
+                    cp.ExStyle &= ~(0x1 | 0x100 | 0x200); // WS_EX_DLGMODALFRAME | WS_EX_WINDOWEDGE | WS_EX_CLIENTEDGE
+                }
+                return cp;
             }
         }
 
@@ -97,7 +99,7 @@ namespace C1.Win.Ribbon
         internal Font TitleFont => SystemFonts.CaptionFont;
         /// <summary>Gets the font of the ribbon's caption text.</summary>
         internal Font cl => TitleFont;
-        internal bool HasTitleBar => _borderStyle != FormBorderStyle.None && (ControlBox || Text.Length > 0);
+        internal bool HasTitleBar => FormBorderStyle != FormBorderStyle.None && (ControlBox || Text.Length > 0);
         internal bool ShowControlBox => ControlBox && HasTitleBar;
         internal bool IsCloseEnabled => Enabled;
         internal RibbonStyle RibbonStyle => _ribbon != null ? _ribbon.RibbonStyle : _ownStyle ?? (_ownStyle = new RibbonStyle());
@@ -107,7 +109,7 @@ namespace C1.Win.Ribbon
         internal Image FormIconImage => IconImage(Icon, ref _iconSource, ref _iconImage);
         internal Image MdiChildIconImage => IconImage(ActiveMdiChild?.Icon, ref _mdiIconSource, ref _mdiIconImage);
 
-        bool Sizable => _borderStyle == FormBorderStyle.Sizable || _borderStyle == FormBorderStyle.SizableToolWindow;
+        bool Sizable => FormBorderStyle == FormBorderStyle.Sizable || FormBorderStyle == FormBorderStyle.SizableToolWindow;
         bool RibbonShowsTitle => _ribbon != null && _ribbon.Visible && !DesignMode;
         bool MdiChildMaximized => ActiveMdiChild != null && ActiveMdiChild.WindowState == FormWindowState.Maximized && !(_ribbon?.Visible ?? false);
 
@@ -139,7 +141,7 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the width of the frame border: none when maximized or borderless.</summary>
         internal int GetBorderWidth()
         {
-            if (WindowState == FormWindowState.Maximized || _borderStyle == FormBorderStyle.None)
+            if (WindowState == FormWindowState.Maximized || FormBorderStyle == FormBorderStyle.None)
                 return 0;
             return LogicalToDeviceUnits(Sizable ? 4 : 1);
         }
@@ -423,7 +425,7 @@ namespace C1.Win.Ribbon
             if (e.Control is C1Ribbon ribbon && _ribbon == null)
             {
                 _ribbon = ribbon;
-                ((IRibbonFormHost)ribbon).Attach(this, Visible, WindowState, _borderStyle, FormIconImage, Text, MinimizeBox, MaximizeBox, ControlBox,
+                ((IRibbonFormHost)ribbon).Attach(this, Visible, WindowState, FormBorderStyle, FormIconImage, Text, MinimizeBox, MaximizeBox, ControlBox,
                     Sizable, WindowState == FormWindowState.Maximized, IsMdiContainer, IsMdiChild);
                 ribbon.MouseDown += Ribbon_MouseDown;
                 ribbon.MouseMove += Ribbon_MouseMove;
@@ -485,8 +487,14 @@ namespace C1.Win.Ribbon
         {
             base.OnSizeChanged(e);
             if (_ribbon != null)
-                ((IRibbonFormHost)_ribbon).ApplyWindowState(WindowState, _borderStyle, Visible);
+                ((IRibbonFormHost)_ribbon).ApplyWindowState(WindowState, FormBorderStyle, Visible);
             UpdateFrame();
+        }
+
+        protected override void OnStyleChanged(EventArgs e)
+        {
+            base.OnStyleChanged(e);
+            UpdateFrame(); // the border style or the window buttons changed
         }
 
         protected override void OnTextChanged(EventArgs e)
