@@ -161,7 +161,7 @@ namespace C1.Framework
         }
 
         /// <summary>Gets whether the mouse is over the control.</summary>
-        public virtual bool IsMouseInsideXView => ClientRectangle.Contains(PointToClient(MousePosition));
+        protected virtual bool IsMouseInsideXView() => ClientRectangle.Contains(PointToClient(MousePosition));
 
         /// <summary>Scrolls so that a rectangle of the element (in client coordinates) is in view.</summary>
         public void ScrollIntoView(Rectangle r)
@@ -182,7 +182,7 @@ namespace C1.Framework
         /// <summary>Makes the element under the mouse hot again (after the tree changed under a still mouse).</summary>
         public void CheckHover()
         {
-            SetHot(IsMouseInsideXView ? HitTest(PointToClient(MousePosition)) : null);
+            SetHot(IsMouseInsideXView() ? HitTest(PointToClient(MousePosition)) : null);
         }
 
         protected override Rectangle GetElementBounds()
