@@ -58,6 +58,7 @@ namespace C1.Win.Tests
         [Fact]
         public void ViewShowsTheTooltipOfTheElementUnderTheMouseAfterTheDelay()
         {
+            // the form is not shown: no real pointer event takes the simulated hover away
             using (var form = new Form())
             {
                 var view = new TipView { Dock = DockStyle.Fill, ShowToolTips = true };
@@ -66,7 +67,7 @@ namespace C1.Win.Tests
                 root.Children.Add(paste);
                 view.Element = root;
                 form.Controls.Add(view);
-                form.Show();
+                view.CreateControl();
                 paste.Bounds = new Rectangle(0, 0, 30, 30);
                 C1SuperTooltipBase tip = view.EffectiveTooltip;
                 tip.ShowAlways = true;
@@ -78,8 +79,8 @@ namespace C1.Win.Tests
                 var watch = Stopwatch.StartNew();
                 while (!tip.IsVisible && watch.ElapsedMilliseconds < 3000)
                     Application.DoEvents();
-                Assert.True(tip.IsVisible);
                 Assert.Equal("Paste", shown);
+                Assert.True(tip.IsVisible);
                 Assert.False(tip.TrackingMode);
 
                 view.Hover(new Point(-5, -5));
