@@ -7,7 +7,7 @@ namespace C1.Util.Win
     /// <summary>
     /// Windows API calls and helpers used by the controls.
     /// </summary>
-    internal static class Win32
+    internal static partial class Win32
     {
         /// <summary>A point in screen coordinates.</summary>
         [StructLayout(LayoutKind.Sequential)]
