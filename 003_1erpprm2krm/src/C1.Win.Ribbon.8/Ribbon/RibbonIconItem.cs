@@ -7,7 +7,6 @@ using C1.Framework;
 using C1.Win.Ribbon.Localization;
 using System.Xml;
 using System.Windows.Forms;
-using C1.Framework.Theming;
 
 #nullable enable
 

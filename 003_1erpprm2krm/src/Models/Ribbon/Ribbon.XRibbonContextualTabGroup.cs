@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.ComponentModel.Design;
 using C1.Win.Ribbon;
 using C1.Framework;
-using C1.Framework.Theming;
 
 namespace C1.Win.Ribbon
 {
