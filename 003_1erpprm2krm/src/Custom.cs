@@ -116,11 +116,11 @@ namespace C1.Win.Ribbon
         rowPanel.Size = size;
         rowPanel.Style = style;
         rowPanel = layoutPanel.QatIndentLeft;
-        if (layoutPanel.co)
+        if (layoutPanel.ShowsTitleBar)
         {
           size.Width /= 2;
         }
-        if (!layoutPanel.co && !layoutPanel.FormIconRow.Visible)
+        if (!layoutPanel.ShowsTitleBar && !layoutPanel.FormIconRow.Visible)
         {
           rowPanel.Visible = false;
         }

@@ -86,8 +86,8 @@ internal class AppButtonDropDown : XRibbonDropDownBase
     {
         int x = ((bounds.Width - sizeBmp.Width) / 2) + bounds.X;
         int y;
-        RibbonLayoutPanel layout = RibbonVisibilityState;
-        if (layout != null && layout.NeedsOverflowButton)
+        RibbonLayoutPanel layout = RootElement;
+        if (layout != null && layout.IsSimplifiedView)
             y = (bounds.Height * 2 / 3) + bounds.Y - ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
         else
             y = (bounds.Height * 3 / 4) + bounds.Y + 1;

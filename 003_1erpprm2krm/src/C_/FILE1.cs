@@ -168,7 +168,7 @@ internal class QatContextMenu : XRibbonMenu
         {
             if (visible)
                 _pane.ContentItems.Add(_separator);
-            _minimizeButton.IsChecked2 = RibbonVisibilityState.IsHidden;
+            _minimizeButton.IsChecked2 = RootElement.IsHidden;
             _pane.ContentItems.Add(_minimizeButton);
         }
         else if (!visible)
@@ -283,7 +283,7 @@ internal class QatContextMenu : XRibbonMenu
         {
             c1Ribbon.Qat.Items.Add((RibbonGroup)_ownerItem);
         }
-        c1Ribbon.Root.RefreshLayout();
+        c1Ribbon.Root.RefreshRibbonState();
     }
 
     private void QatPositionClick(object sender, EventArgs e)

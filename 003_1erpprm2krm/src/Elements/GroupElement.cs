@@ -132,7 +132,7 @@ namespace C1.Win.Ribbon
         }
         internal IconSet GroupIconSet
         {
-            get { return GroupItem.State.GlyphSet; }
+            get { return GroupItem.State.Icons; }
         }
 
         [Browsable(false)]

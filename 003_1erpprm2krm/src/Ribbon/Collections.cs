@@ -304,7 +304,7 @@ namespace C1.Win.Ribbon
 			// Find sync element
 			if (item is RibbonQatGroupButton)
 			{
-				foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Members)
+				foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Groups)
 				{
 					IRibbonItem owner = xGroup.RibbonItem.Owner;
 					if (owner == null || owner is RibbonQatGroupButton) continue;
@@ -376,7 +376,7 @@ namespace C1.Win.Ribbon
 				// Find sync element
 				if (item is RibbonQatGroupButton)
 				{
-					foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Members)
+					foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Groups)
 					{
 						IRibbonItem owner = xGroup.RibbonItem.Owner;
 						if (owner == null || owner is RibbonQatGroupButton) continue;

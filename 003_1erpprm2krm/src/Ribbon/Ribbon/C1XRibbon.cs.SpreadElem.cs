@@ -69,7 +69,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 				}
 			}
 		}
-		base.Visible = (items.Count > 0) && (RootElement.IsInRibbonInternal);
+		base.Visible = (items.Count > 0) && (RootElement.IsSimplifiedView);
 
 		UpdateTexts();
 	}

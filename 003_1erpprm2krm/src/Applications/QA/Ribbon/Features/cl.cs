@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using C1.Win.Ribbon;
 using C1.Framework;
+using DropDownAlignment = C1.Win.Ribbon.DropDownAlignment;
 
 internal class GalleryPopup : DropDownForm
 {
@@ -144,16 +145,16 @@ internal class GalleryPopup : DropDownForm
 		if (_rg.ScrollLayout)
 		{
 			int availHeight = _rg.Height - margin;
-			availHeight -= LogicalToDeviceUnits(_rg.StyleSet.ConstSet[StyleConst.ExpandedGalleryPadding]) * 2;
+			availHeight -= LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedGalleryPadding]) * 2;
 
 			_galleryPanel.MinHeight = extraHeight + Math.Min(maxAvailHeight, availHeight);
 		}
 		else
 		{
 			if(_rg.ScalingMedium)
-				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.ConstSet[StyleConst.ExpandedMediumGalleryHeight] - 4);
+				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedMediumGalleryHeight] - 4);
 			else
-				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.ConstSet[StyleConst.ExpandedGalleryHeight] - 4);
+				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedGalleryHeight] - 4);
 		}
 		height = extraHeight + Math.Min(maxAvailHeight, maxHeight);
 
@@ -877,7 +878,7 @@ internal class GroupPopup2 : DropDownForm
 		XStyleSet styleSet = r.XStyleSet;
 		GroupPopupPane p = (GroupPopupPane)rdd.PaneElement;
 		p.Height =
-			LogicalToDeviceUnits(rdd.StyleSet.ConstSet[StyleConst.ContentAreaHeight]) -
+			LogicalToDeviceUnits(rdd.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ContentAreaHeight]) -
 			styleSet[XRibbonStyles.TabPagesArea].Margins.Height;
 
 		bool reset = p.Width == 0;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using C1.Framework;
 using System.ComponentModel;
 using C1.Win.Ribbon.Localization;
 using System.Windows.Forms;
@@ -745,7 +746,7 @@ namespace C1.Win.Ribbon
 				ownerDropDownBase.DroppedDown = false;
 			RibbonBottomToolBar ownerSb = Owner as RibbonBottomToolBar;
 			if (ownerSb != null)
-				ownerSb.XRibbonElement.fr_?.z();
+				ownerSb.XRibbonElement.fr_?.RefreshRibbonState();
 		}
 
 		internal virtual void RefreshOwnerState()
@@ -936,7 +937,7 @@ namespace C1.Win.Ribbon
 				}
 				else if (Owner is RibbonGroup)
 				{
-					foreach (XRibbonGroup el in ((RibbonGroup)Owner).State.w)
+					foreach (XRibbonGroup el in ((RibbonGroup)Owner).State.Groups)
 					{
 						((RibbonGroup)el.RibbonItem).Items.ClearAndDisposeItemsDirect();
 					}
@@ -1202,7 +1203,7 @@ namespace C1.Win.Ribbon
 				RibbonGroup group = Owner as RibbonGroup;
 				if (group != null)
 				{
-					foreach (XRibbonGroup el in group.State.w)
+					foreach (XRibbonGroup el in group.State.Groups)
 					{
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
@@ -1240,7 +1241,7 @@ namespace C1.Win.Ribbon
 				RibbonGroup group = Owner as RibbonGroup;
 				if (group != null)
 				{
-					foreach (XRibbonGroup el in group.State.w)
+					foreach (XRibbonGroup el in group.State.Groups)
 					{
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
@@ -1281,7 +1282,7 @@ namespace C1.Win.Ribbon
 				RibbonGroup group = Owner as RibbonGroup;
 				if (group != null)
 				{
-					foreach (XRibbonGroup el in group.State.w)
+					foreach (XRibbonGroup el in group.State.Groups)
 					{
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
@@ -1314,7 +1315,7 @@ namespace C1.Win.Ribbon
 				RibbonGroup group = Owner as RibbonGroup;
 				if (group != null)
 				{
-					foreach (XRibbonGroup el in group.State.w)
+					foreach (XRibbonGroup el in group.State.Groups)
 					{
 						RibbonGroup apl = (RibbonGroup)el.RibbonItem;
 						if (apl == group)
