@@ -30,8 +30,11 @@ namespace C1.Framework
         /// <summary>Draws the icon into the rectangle with the given colour.</summary>
         protected internal abstract void Draw(Graphics g, Rectangle bounds, Color color);
 
-        // Draws the icon in its own colour, else in the given one.
-        internal void DrawIn(Graphics g, Rectangle bounds, Color color) => Draw(g, bounds, Color.IsEmpty ? color : Color);
+        /// <summary>Gets or sets the space left around the icon inside its bounds.</summary>
+        public Thickness Padding { get; set; }
+
+        // Draws the icon inside its padding, in its own colour, else in the given one.
+        internal void DrawIn(Graphics g, Rectangle bounds, Color color) => Draw(g, Padding.Deflate(bounds), Color.IsEmpty ? color : Color);
     }
 
     /// <summary>
@@ -177,15 +180,68 @@ namespace C1.Framework
         /// <summary>Gets or sets the key of the image in <see cref="ImageList"/>.</summary>
         public string ImageKey { get; set; } = string.Empty;
 
+        /// <summary>Gets or sets whether the icon may be drawn monochrome (see the element's setting).</summary>
+        public ShowAsMonochrome ShowAsMonochrome { get; set; } = ShowAsMonochrome.Partial;
+
+        /// <summary>Gets or sets how the image is fitted to the icon's bounds.</summary>
+        public Stretch Stretch { get; set; } = Stretch.Uniform;
+
+        /// <summary>Gets the image: <see cref="Source"/>, else the one of <see cref="ImageList"/>.</summary>
+        internal Image GetImage()
+        {
+            if (Source != null || !(ImageList is ImageList list))
+                return Source;
+            return ImageIndex >= 0 && ImageIndex < list.Images.Count ? list.Images[ImageIndex]
+                : !string.IsNullOrEmpty(ImageKey) && list.Images.ContainsKey(ImageKey) ? list.Images[ImageKey] : null;
+        }
+
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
-            Image img = Source;
-            if (img == null && ImageList is ImageList list)
-                img = ImageIndex >= 0 && ImageIndex < list.Images.Count ? list.Images[ImageIndex]
-                    : !string.IsNullOrEmpty(ImageKey) && list.Images.ContainsKey(ImageKey) ? list.Images[ImageKey] : null;
+            Image img = GetImage();
             if (img != null)
-                g.DrawImage(img, bounds);
+                DrawImage(g, img, bounds, Stretch, null);
         }
+
+        // Draws an image fitted to the bounds; with a colour, as a silhouette of that colour (its alpha kept).
+        internal static void DrawImage(Graphics g, Image img, Rectangle bounds, Stretch stretch, Color? mono)
+        {
+            Rectangle r = bounds;
+            if (stretch != Stretch.Fill)
+            {
+                float k = stretch == Stretch.None ? 1 : Math.Min((float)bounds.Width / img.Width, (float)bounds.Height / img.Height);
+                Size size = new Size((int)(img.Width * k), (int)(img.Height * k));
+                r = new Rectangle(bounds.X + (bounds.Width - size.Width) / 2, bounds.Y + (bounds.Height - size.Height) / 2, size.Width, size.Height);
+            }
+            if (mono == null)
+            {
+                g.DrawImage(img, r);
+                return;
+            }
+            Color c = mono.Value;
+            var m = new System.Drawing.Imaging.ColorMatrix(new[]
+            {
+                new float[] { 0, 0, 0, 0, 0 }, new float[] { 0, 0, 0, 0, 0 }, new float[] { 0, 0, 0, 0, 0 },
+                new float[] { 0, 0, 0, c.A / 255f, 0 }, new float[] { c.R / 255f, c.G / 255f, c.B / 255f, 0, 1 }
+            });
+            using (var attributes = new System.Drawing.Imaging.ImageAttributes())
+            {
+                attributes.SetColorMatrix(m);
+                g.DrawImage(img, r, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, attributes);
+            }
+        }
+    }
+
+    /// <summary>
+    /// How an image is fitted to the bounds it is drawn in.
+    /// </summary>
+    public enum Stretch
+    {
+        /// <summary>At its own size, centred.</summary>
+        None,
+        /// <summary>Filling the bounds.</summary>
+        Fill,
+        /// <summary>As large as fits, keeping its aspect ratio, centred.</summary>
+        Uniform
     }
 
     /// <summary>

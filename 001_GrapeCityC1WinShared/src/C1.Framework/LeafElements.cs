@@ -101,13 +101,17 @@ namespace C1.Framework
                 return;
             Style s = RenderStyle;
             Rectangle area = ContentBounds;
-            Size size = _image.Size;
-            if (size.Width > area.Width || size.Height > area.Height)
+            Size size = s.ImageScaling == ImageScaling.Stretch ? area.Size : _image.Size;
+            if (s.ImageScaling == ImageScaling.Scale && (size.Width > area.Width || size.Height > area.Height))
             {
                 float k = Math.Min((float)area.Width / size.Width, (float)area.Height / size.Height);
                 size = new Size((int)(size.Width * k), (int)(size.Height * k));
             }
-            g.DrawImage(_image, BasePanel.Align(area, size, s.HorizontalAlignment, s.VerticalAlignment));
+            Rectangle r = BasePanel.Align(area, size, s.HorizontalAlignment, s.VerticalAlignment);
+            if (s.ImageAllowFlip && RightToLeft) // mirrored
+                g.DrawImage(_image, new[] { new Point(r.Right, r.Y), new Point(r.X, r.Y), new Point(r.Right, r.Bottom) });
+            else
+                g.DrawImage(_image, r);
         }
     }
 
@@ -134,7 +138,8 @@ namespace C1.Framework
         {
             if (icon == null)
                 return null;
-            IconElement element = new IconElement(icon);
+            IconElement element = icon is C1BitmapIcon bitmap ? new BitmapIconElement(bitmap) : new IconElement(icon);
+            element.Style = new Style();
             if (icon is C1CompositeIcon composite)
                 foreach (C1Icon part in composite.Icons)
                 {
@@ -156,6 +161,39 @@ namespace C1.Framework
                 base.RenderContent(g, clipRect);
             else
                 Icon.DrawIn(g, ContentBounds, RenderStyle.ForeColor);
+        }
+    }
+
+    /// <summary>
+    /// The element of a <see cref="C1BitmapIcon"/>: draws the icon's image (or <see cref="Source"/>) fitted by
+    /// <see cref="Stretch"/>, as a silhouette in the foreground colour when <see cref="ShowAsMonochrome"/> is set.
+    /// </summary>
+    public class BitmapIconElement : IconElement
+    {
+        /// <summary>Creates the element of a bitmap icon.</summary>
+        public BitmapIconElement(C1BitmapIcon icon) : base(icon)
+        {
+            Stretch = icon.Stretch;
+        }
+
+        /// <summary>Gets or sets the image drawn instead of the icon's.</summary>
+        public Image Source { get; set; }
+
+        /// <summary>Gets or sets whether the image is drawn as a silhouette in the foreground colour.</summary>
+        public bool ShowAsMonochrome { get; set; }
+
+        /// <summary>Gets or sets how the image is fitted to the element.</summary>
+        public Stretch Stretch { get; set; }
+
+        public override void RenderContent(Graphics g, Rectangle clipRect)
+        {
+            C1BitmapIcon icon = (C1BitmapIcon)Icon;
+            Image img = Source ?? icon.GetImage();
+            if (img == null)
+                return;
+            Color fore = icon.Color.IsEmpty ? RenderStyle.ForeColor : icon.Color;
+            C1BitmapIcon.DrawImage(g, img, icon.Padding.Deflate(ContentBounds), Stretch,
+                ShowAsMonochrome ? (fore.IsEmpty ? SystemColors.ControlText : fore) : (Color?)null);
         }
     }
 }

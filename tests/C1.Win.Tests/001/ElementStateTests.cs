@@ -103,5 +103,23 @@ namespace C1.Win.Tests
             Assert.Null(a.Parent);
             Assert.Equal(0, panel.Children.Count);
         }
+
+        [Fact]
+        public void MonochromeBitmapIconIsDrawnInTheForeColour()
+        {
+            using (var red = new Bitmap(8, 8))
+            using (var target = new Bitmap(8, 8))
+            {
+                using (var g = Graphics.FromImage(red))
+                    g.Clear(Color.Red);
+                var element = (BitmapIconElement)IconElement.CreateElement(new C1BitmapIcon { Source = red, Size = new Size(8, 8) });
+                element.Style.ForeColor = Color.Blue;
+                element.ShowAsMonochrome = true;
+                element.Bounds = new Rectangle(0, 0, 8, 8);
+                using (var g = Graphics.FromImage(target))
+                    element.Render(g, element.Bounds);
+                Assert.Equal(Color.Blue.ToArgb(), target.GetPixel(4, 4).ToArgb());
+            }
+        }
     }
 }
