@@ -22,14 +22,17 @@ namespace C1.Framework
         /// <summary>Gets or sets the text of the button (its accessible name).</summary>
         public string Text { get; set; }
 
+        /// <summary>Gets the caption UI Automation names the button by.</summary>
+        public virtual string Caption => Text;
+
         /// <summary>The tooltip text.</summary>
         protected string _toolTipText;
 
         /// <summary>Gets or sets the tooltip text.</summary>
         public virtual string ToolTipText { get => _toolTipText; set => _toolTipText = value; }
 
-        /// <summary>Gets the button's text as its UI Automation name.</summary>
-        public override string UiaName => Text;
+        /// <summary>Gets the button's caption as its UI Automation name.</summary>
+        public override string UiaName => Caption;
 
         /// <summary>Gets or sets the name of the part of a control the button is (for UI Automation).</summary>
         public string PanelName { get; set; }
@@ -65,6 +68,16 @@ namespace C1.Framework
                 PerformClick();
                 e.Handled = true;
             }
+        }
+
+        /// <summary>A button whose style aligns its content places its children at their own size (an arrow icon stays an arrow).</summary>
+        protected override void LayoutChildren(Graphics g)
+        {
+            Style s = RenderStyle;
+            if (s.HorizontalAlignment != Alignment.Near || s.VerticalAlignment != Alignment.Near)
+                AlignChildren(g);
+            else
+                base.LayoutChildren(g);
         }
 
         /// <summary>Places each visible child at its own size in the content area, following the render style's alignments.</summary>

@@ -21,7 +21,7 @@ namespace C1.Framework
         [DefaultValue(null)]
         public string Key { get; set; }
 
-        /// <summary>Gets or sets the icon's own colour, drawn instead of the element's (empty: the element's).</summary>
+        /// <summary>Gets or sets the icon's own colour, drawn instead of the one asked for (empty: the one asked for).</summary>
         public Color Color { get; set; }
 
         /// <summary>Gets whether the icon is drawn sharp at any size (a vector icon), not only at its <see cref="Size"/>.</summary>
@@ -30,11 +30,8 @@ namespace C1.Framework
         /// <summary>Draws the icon into the rectangle with the given colour.</summary>
         protected internal abstract void Draw(Graphics g, Rectangle bounds, Color color);
 
-        /// <summary>Gets or sets the space left around the icon inside its bounds.</summary>
+        /// <summary>Gets or sets the space left around the icon inside the bounds it is drawn in.</summary>
         public Thickness Padding { get; set; }
-
-        // Draws the icon inside its padding, in its own colour, else in the given one.
-        internal void DrawIn(Graphics g, Rectangle bounds, Color color) => Draw(g, Padding.Deflate(bounds), Color.IsEmpty ? color : Color);
     }
 
     /// <summary>
@@ -69,6 +66,8 @@ namespace C1.Framework
 
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
+            bounds = Padding.Deflate(bounds);
+            color = Color.IsEmpty ? color : Color;
             if (string.IsNullOrEmpty(_data) || bounds.Width <= 0 || bounds.Height <= 0)
                 return;
             if (_path == null)
@@ -199,7 +198,7 @@ namespace C1.Framework
         {
             Image img = GetImage();
             if (img != null)
-                DrawImage(g, img, bounds, Stretch, null);
+                DrawImage(g, img, Padding.Deflate(bounds), Stretch, null);
         }
 
         // Draws an image fitted to the bounds; with a colour, as a silhouette of that colour (its alpha kept).
@@ -255,7 +254,7 @@ namespace C1.Framework
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
             foreach (C1Icon icon in Icons)
-                icon.DrawIn(g, bounds, color);
+                icon.Draw(g, Padding.Deflate(bounds), color);
         }
     }
 

@@ -164,6 +164,7 @@ namespace C1.Framework
                 if ((changed & ElementFlags.Hidden) != 0)
                     SetDirty(true, true);
                 Invalidate();
+                RaiseStateEvents(changed);
             }
         }
 
@@ -700,8 +701,8 @@ namespace C1.Framework
         public virtual void OnMouseLeave(EventArgs e) { }
         /// <summary>Handles the mouse wheel; returns true when the element used it.</summary>
         public virtual bool OnMouseWheel(MouseEventArgs e) => false;
-        public virtual void OnGotFocus(EventArgs e) { Invalidate(); }
-        public virtual void OnLostFocus(EventArgs e) { Invalidate(); }
+        public virtual void OnGotFocus(EventArgs e) { Invalidate(); GotFocus?.Invoke(this, e); }
+        public virtual void OnLostFocus(EventArgs e) { Invalidate(); LostFocus?.Invoke(this, e); }
         public virtual void OnKeyDown(KeyEventArgs e) { }
         public virtual void OnKeyUp(KeyEventArgs e) { }
 

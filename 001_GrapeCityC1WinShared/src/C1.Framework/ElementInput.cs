@@ -6,9 +6,6 @@ namespace C1.Framework
 {
     public partial class Element
     {
-        /// <summary>Gets the name UI Automation gives the element (none by default).</summary>
-        public virtual string UiaName => null;
-
         /// <summary>Called by the host when the element was clicked: pressed and released with the left button over it.</summary>
         public virtual void OnClick(EventArgs e) { }
 
@@ -35,24 +32,5 @@ namespace C1.Framework
 
         /// <summary>Measures a text on one line with the font and options of a style.</summary>
         public static Size Measure(Style style, Graphics g, string text) => Measure(style, g, text, -1);
-
-        /// <summary>Gets the first mnemonic element whose text (of a content element with a hotkey prefix) has the mnemonic <paramref name="c"/>, in the visible, enabled part of the tree.</summary>
-        public static IMnemonicElement FindMnemonic(Element root, char c)
-        {
-            if (root == null || !root.Visible || !root.IsEnabled)
-                return null;
-            if (root is ContentElement ce && ce.RenderStyle.HotkeyPrefix != System.Drawing.Text.HotkeyPrefix.None
-                && ce.GetValue() is string text && Control.IsMnemonic(c, text)
-                && ce.GetParentOfType(typeof(IMnemonicElement)) is IMnemonicElement me)
-                return me;
-            if (root.HasChildren)
-                foreach (Element child in root.Children)
-                {
-                    IMnemonicElement found = FindMnemonic(child, c);
-                    if (found != null)
-                        return found;
-                }
-            return null;
-        }
     }
 }

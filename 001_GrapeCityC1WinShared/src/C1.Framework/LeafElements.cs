@@ -5,15 +5,6 @@ using System.Windows.Forms;
 namespace C1.Framework
 {
     /// <summary>
-    /// An element that shows a value (a text, an image), which <see cref="GetValue"/> gives.
-    /// </summary>
-    public abstract class ContentElement : Element
-    {
-        /// <summary>Gets the value the element shows.</summary>
-        public abstract object GetValue();
-    }
-
-    /// <summary>
     /// An element that shows a text with the font, colour, alignment and text options of its render style.
     /// </summary>
     public class TextElement : ContentElement
@@ -108,7 +99,7 @@ namespace C1.Framework
                 size = new Size((int)(size.Width * k), (int)(size.Height * k));
             }
             Rectangle r = BasePanel.Align(area, size, s.HorizontalAlignment, s.VerticalAlignment);
-            if (s.ImageAllowFlip && RightToLeft) // mirrored
+            if (Style != null && Style.ImageAllowFlip && RightToLeft) // mirrored
                 g.DrawImage(_image, new[] { new Point(r.Right, r.Y), new Point(r.X, r.Y), new Point(r.Right, r.Bottom) });
             else
                 g.DrawImage(_image, r);
@@ -159,8 +150,18 @@ namespace C1.Framework
         {
             if (HasChildren)
                 base.RenderContent(g, clipRect);
+            else if (Style != null && Style.ImageAllowFlip && HostControl?.RightToLeft == System.Windows.Forms.RightToLeft.Yes)
+            {
+                // mirrored about the content's vertical axis, as an arrow points in a right-to-left layout
+                Rectangle r = ContentBounds;
+                var state = g.Save();
+                g.TranslateTransform(2 * r.X + r.Width, 0);
+                g.ScaleTransform(-1, 1);
+                Icon.Draw(g, r, RenderStyle.ForeColor);
+                g.Restore(state);
+            }
             else
-                Icon.DrawIn(g, ContentBounds, RenderStyle.ForeColor);
+                Icon.Draw(g, ContentBounds, RenderStyle.ForeColor);
         }
     }
 

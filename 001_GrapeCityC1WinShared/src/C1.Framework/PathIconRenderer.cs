@@ -4,59 +4,67 @@ using System.Drawing;
 namespace C1.Framework
 {
     /// <summary>
-    /// Draws an icon into a bitmap of the icon's size (given at <c>dpi</c>) scaled to <see cref="DeviceDpi"/>, in
-    /// <see cref="Color"/>, mirrored when <see cref="RightToLeft"/>; the bitmap is kept until a setting changes.
+    /// Renders an icon into a bitmap of its size at a DPI, in a colour, mirrored for right-to-left;
+    /// the bitmap is kept until one of these changes.
     /// </summary>
     public class PathIconRenderer : IDisposable
     {
         private readonly C1Icon _icon;
-        private readonly int _dpi;
-        private Color _color;
+        private Bitmap _image;
+        private Color _color = Color.Black;
         private int _deviceDpi;
         private bool _rightToLeft;
-        private Bitmap _image;
 
-        /// <summary>Creates the renderer of an icon whose size is in units of <paramref name="dpi"/>.</summary>
-        public PathIconRenderer(C1Icon icon, int dpi)
+        /// <summary>Creates a renderer of the icon at a DPI.</summary>
+        public PathIconRenderer(C1Icon icon, int deviceDpi)
         {
             _icon = icon;
-            _dpi = dpi;
-            _deviceDpi = dpi;
+            _deviceDpi = deviceDpi;
         }
 
-        /// <summary>Gets or sets the colour of the icon (empty: the icon's own, else black).</summary>
-        public Color Color { get => _color; set { if (_color != value) { _color = value; Clear(); } } }
+        /// <summary>Gets or sets the colour the icon is painted in.</summary>
+        public Color Color
+        {
+            get => _color;
+            set { if (_color != value) { _color = value; Reset(); } }
+        }
 
-        /// <summary>Gets or sets the DPI the image is made for.</summary>
-        public int DeviceDpi { get => _deviceDpi; set { if (_deviceDpi != value) { _deviceDpi = value; Clear(); } } }
+        /// <summary>Gets or sets the DPI the icon size is scaled to.</summary>
+        public int DeviceDpi
+        {
+            get => _deviceDpi;
+            set { if (_deviceDpi != value) { _deviceDpi = value; Reset(); } }
+        }
 
-        /// <summary>Gets or sets whether the image is mirrored.</summary>
-        public bool RightToLeft { get => _rightToLeft; set { if (_rightToLeft != value) { _rightToLeft = value; Clear(); } } }
+        /// <summary>Gets or sets whether the icon is mirrored horizontally.</summary>
+        public bool RightToLeft
+        {
+            get => _rightToLeft;
+            set { if (_rightToLeft != value) { _rightToLeft = value; Reset(); } }
+        }
 
-        /// <summary>Gets the image of the icon, or null when the icon has no size.</summary>
+        /// <summary>Gets the rendered icon, or null when the icon is empty.</summary>
         public Image GetImage()
         {
-            if (_image == null && _icon != null)
+            if (_image == null && _icon != null && _icon.Size.Width > 0 && _icon.Size.Height > 0)
             {
-                int w = _icon.Size.Width * _deviceDpi / _dpi, h = _icon.Size.Height * _deviceDpi / _dpi;
-                if (w <= 0 || h <= 0)
-                    return null;
-                _image = new Bitmap(w, h);
+                int dpi = _deviceDpi > 0 ? _deviceDpi : 96;
+                _image = new Bitmap(Math.Max(1, _icon.Size.Width * dpi / 96), Math.Max(1, _icon.Size.Height * dpi / 96));
                 using (Graphics g = Graphics.FromImage(_image))
-                    _icon.DrawIn(g, new Rectangle(0, 0, w, h), _color.IsEmpty ? Color.Black : _color);
+                    _icon.Draw(g, new Rectangle(Point.Empty, _image.Size), _color);
                 if (_rightToLeft)
                     _image.RotateFlip(RotateFlipType.RotateNoneFlipX);
             }
             return _image;
         }
 
-        private void Clear()
+        private void Reset()
         {
             _image?.Dispose();
             _image = null;
         }
 
-        /// <summary>Releases the image.</summary>
-        public void Dispose() => Clear();
+        /// <summary>Releases the rendered bitmap.</summary>
+        public void Dispose() => Reset();
     }
 }

@@ -30,7 +30,6 @@ namespace C1.Framework
         private Size? _childSpacing;
         private ImageAlignment? _imageAlignment;
         private ImageScaling? _imageScaling;
-        private bool? _imageAllowFlip;
         internal object _creator;
         internal DynamicStyle _frozen;
 
@@ -54,6 +53,7 @@ namespace C1.Framework
         {
             Merge(baseStyle);
             _creator = baseStyle._creator;
+            ImageAllowFlip = baseStyle.ImageAllowFlip;
             Hot = baseStyle.Hot; Pressed = baseStyle.Pressed; HotPressed = baseStyle.HotPressed; Disabled = baseStyle.Disabled;
         }
 
@@ -140,8 +140,6 @@ namespace C1.Framework
         public ImageAlignment ImageAlignment { get => _imageAlignment ?? ImageAlignment.Center; set { _imageAlignment = value; Changed(); } }
         /// <summary>Gets or sets how the image of an image element is scaled.</summary>
         public ImageScaling ImageScaling { get => _imageScaling ?? ImageScaling.Squeeze; set { _imageScaling = value; Changed(true); } }
-        /// <summary>Gets or sets whether the image of an image element is mirrored in a right-to-left layout.</summary>
-        public bool ImageAllowFlip { get => _imageAllowFlip ?? false; set { _imageAllowFlip = value; Changed(); } }
 
         /// <summary>Gets whether the element of the style is laid out from right to left.</summary>
         public bool RightToLeft => Owner != null && Owner.RightToLeft;
@@ -233,7 +231,6 @@ namespace C1.Framework
             _childSpacing = source._childSpacing ?? _childSpacing;
             _imageAlignment = source._imageAlignment ?? _imageAlignment;
             _imageScaling = source._imageScaling ?? _imageScaling;
-            _imageAllowFlip = source._imageAllowFlip ?? _imageAllowFlip;
             Name = source.Name ?? Name;
         }
 

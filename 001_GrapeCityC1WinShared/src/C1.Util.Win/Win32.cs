@@ -48,6 +48,22 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "GetKeyState")]
         private static extern short NativeGetKeyState(int nVirtKey);
 
+        /// <summary>Releases the mouse capture of the thread's window; where there is no user32 (Mono) nothing holds one.</summary>
+        public static bool ReleaseCapture()
+        {
+            try
+            {
+                return NativeReleaseCapture();
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return false;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
+        private static extern bool NativeReleaseCapture();
+
         [DllImport("user32.dll")]
         public static extern bool MessageBeep(int uType);
 
@@ -57,8 +73,21 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern IntPtr GetParent(IntPtr hWnd);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr WindowFromPoint(POINT pt);
+        // The window under a screen point; none where there is no user32 (Mono), where the mouse moves tell where it is.
+        public static IntPtr WindowFromPoint(POINT pt)
+        {
+            try
+            {
+                return NativeWindowFromPoint(pt);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return IntPtr.Zero;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "WindowFromPoint")]
+        private static extern IntPtr NativeWindowFromPoint(POINT pt);
 
         [DllImport("user32.dll")]
         public static extern bool ShowCaret(IntPtr hWnd);

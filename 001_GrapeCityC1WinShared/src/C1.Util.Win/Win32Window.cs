@@ -85,22 +85,6 @@ namespace C1.Util.Win
         /// <summary>Gets the signed y coordinate of a mouse message's lParam.</summary>
         public static int GET_Y_LPARAM(IntPtr lParam) => (short)((lParam.ToInt64() >> 16) & 0xFFFF);
 
-        /// <summary>Releases the mouse capture; where there is no user32 (Mono) there is none to release.</summary>
-        public static bool ReleaseCapture()
-        {
-            try
-            {
-                return NativeReleaseCapture();
-            }
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
-            {
-                return false;
-            }
-        }
-
-        [DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
-        private static extern bool NativeReleaseCapture();
-
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, string lParam);
 

@@ -4,11 +4,11 @@ using System.Drawing;
 namespace C1.Win.Util
 {
     /// <summary>
-    /// The bounds of a control or window before and after they changed.
+    /// Provides data for an event raised when the bounds of a control, form or element change.
     /// </summary>
     public class BoundsChangedEventArgs : EventArgs
     {
-        /// <summary>Creates the arguments.</summary>
+        /// <summary>Creates the event data from the bounds before and after the change.</summary>
         public BoundsChangedEventArgs(Rectangle oldBounds, Rectangle newBounds)
         {
             OldBounds = oldBounds;
