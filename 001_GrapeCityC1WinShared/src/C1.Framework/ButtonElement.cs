@@ -31,8 +31,8 @@ namespace C1.Framework
         /// <summary>Gets or sets the tooltip text.</summary>
         public virtual string ToolTipText { get => _toolTipText; set => _toolTipText = value; }
 
-        /// <summary>Gets the button's text as its UI Automation name.</summary>
-        public override string UiaName => Text;
+        /// <summary>Gets the button's caption as its UI Automation name.</summary>
+        public override string UiaName => Caption;
 
         /// <summary>Gets or sets the name of the part of a control the button is (for UI Automation).</summary>
         public string PanelName { get; set; }
