@@ -278,6 +278,10 @@ namespace C1.Win.Ribbon
 
         /// <summary>The popup is hidden.</summary>
         internal void BubbleMarkClean() => _dropDownElement.IsPressed = false;
+        internal void ResetDropDownState() => BubbleMarkClean();
+
+        /// <summary>Gets whether the drop-down part of the element is hot.</summary>
+        internal bool IsInnerHot => _dropDownElement.IsHot;
 
         /// <summary>The popup was dismissed (click outside, Escape): the button is released.</summary>
         internal void BubbleMarkDirty()

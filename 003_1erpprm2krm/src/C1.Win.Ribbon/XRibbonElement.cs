@@ -500,6 +500,21 @@ namespace C1.Win.Ribbon
 
         internal bool IsStatusBarItemLayout { get; set; }
         internal bool fe_ { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
+        internal bool IsMenuLayout => IsMenuItemLayout;
+        internal bool IsLargeMenuLayout => IsAppMenuItemLayout;
+        internal bool IsStatusLayout { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
+
+        /// <summary>Gets whether the element is laid out as an item of a drop-down menu.</summary>
+        internal bool IsDropDownContext => IsInMenu;
+
+        /// <summary>Gets whether the pressed image (rather than the normal one) is shown.</summary>
+        internal bool ShowPressedImage => IsPressed;
+
+        internal bool ImageScalingEnabled => AllowImageScaling;
+
+        /// <summary>Lays the element out again after a change of its content.</summary>
+        internal void UpdateLayout() => WidthLayoutIsDirty();
+        internal void RefreshLayout() => WidthLayoutIsDirty();
 
         /// <summary>Gets or sets whether the text waits for the next layout to be wrapped on two lines.</summary>
         internal bool IsTextPendingForWrapping { get; set; }

@@ -276,7 +276,7 @@ namespace C1.Win.Ribbon
 
 			C1Ribbon ribbon = _owner.Ribbon;
 			
-			if (ribbon != null && !ribbon.Initializing && ribbon.IsCreated())
+			if (ribbon != null && !ribbon.Initializing && ribbon.IsRootCreated())
 			{
 				ribbon.Root.OnDpiChanged();
 				ribbon.BeginUpdate();

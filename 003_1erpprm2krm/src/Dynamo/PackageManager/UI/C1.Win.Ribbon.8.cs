@@ -1312,7 +1312,7 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		public Image GetColored(StyleGlyph styleGlyph, Color foreColor, bool flipRtl)
+		public Image GetColored(StyleGlyph styleGlyph, Color foreColor, bool flipRtl = false)
 		{
 			Image image;
 			int[] numArray;

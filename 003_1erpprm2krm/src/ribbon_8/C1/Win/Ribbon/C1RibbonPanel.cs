@@ -1112,7 +1112,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		}
 		if (SelectedTabIndex < 0)
 		{
-			_ribbon.bf();
+			_ribbon.SelectFirstVisibleTab(null);
 		}
 	}
 
@@ -1182,7 +1182,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 			SelectedTab?.RefreshRibbonLayout();
 		}
 		_ribbon.UpdateState(_ribbonQat.IsQatShown || _tbBottomToolBar.HasVisibleChildren, true);
-		_ribbon.i();
+		_ribbon.RaiseMinimizedChanged();
 	}
 
 	internal void ResetLayout()
@@ -1663,7 +1663,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 			style.BorderBrush = current.ColorSet.GetBrush(StyleColor.TabBorder);
 			if (_ribbon.HeaderWatermark != null)
 			{
-				style.BackImage = _ribbon.y(current.ConstSet[StyleConst.WatermarkOpacity]);
+				style.BackImage = _ribbon.GetWatermark(current.ConstSet[StyleConst.WatermarkOpacity]);
 			}
 			return true;
 		}
