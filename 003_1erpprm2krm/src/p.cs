@@ -71,6 +71,14 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 		get { return _contentPanel; }
 	}
 
+	// The names the popups use for the parts: the scrolled panel, the content column, the pane itself, the heights.
+	internal ScrollablePanel ScrollPanel => ScrollSurface;
+	internal ColumnPanel ContentPanel => _contentPanel;
+	internal ColumnPanel Content => _contentPanel;
+	internal Element RootPanel => this;
+	internal int ControlHeight { get => _minHeight; set => _minHeight = value; }
+	internal int PanelHeight { get => _maxHeight; set => _maxHeight = value; }
+
 	internal ResizeGripPanel2 GripPanel
 	{
 		get { return _resizeGrip; }

@@ -500,8 +500,8 @@ namespace C1.Win.Ribbon
 
         internal bool IsStatusBarItemLayout { get; set; }
         internal bool fe_ { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
-        internal bool IsMenuLayout => IsMenuItemLayout;
-        internal bool IsLargeMenuLayout => IsAppMenuItemLayout;
+        internal bool IsMenuLayout { get => IsMenuItemLayout; set => IsMenuItemLayout = value; }
+        internal bool IsLargeMenuLayout { get => IsAppMenuItemLayout; set => IsAppMenuItemLayout = value; }
         internal bool IsStatusLayout { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
 
         /// <summary>Gets whether the element is laid out as an item of a drop-down menu.</summary>

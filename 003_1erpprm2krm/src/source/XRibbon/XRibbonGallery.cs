@@ -45,6 +45,8 @@ namespace C1.Win.Ribbon
 		private bool _isHighlighted;
 		private RibbonControlHost hostedControl;
 		private bool _renderedCollection;
+		private bool isForceUpdateTooltip;
+		private bool ForceNewWrapLayout;
 
 		// プロパティ用変数
 		private Size _minimumImageCellSize = RibbonConst.GroupSize;
@@ -696,7 +698,7 @@ namespace C1.Win.Ribbon
 			bool canUseLargeImageOnlyMode = (galleryGroupLayout & GroupSizing.MediumToCG) != 0;
 			bool hasLargeImageSizeIcon = false;
 
-			if (galleryLayout == SupportedGroupSizing.LargeImageOnly)
+			if (SupportedGroupSizings == SupportedGroupSizing.LargeImageOnly)
 			{
 				canUseLargeImageOnlyMode = false;
 				Size maxIconSize = iconElement.GetMaxSize(IconVisualState.Normal);
@@ -806,7 +808,7 @@ namespace C1.Win.Ribbon
 					SetMediumIconSize();
 				}
 				else if (TextImageRelation != TextImageRelation.Overlay && HasCustomIcon
-					&& (!hasSmallImageSizeIcon || (galleryGroupLayout & GroupSizing.SmallToCG) == 0 || galleryLayout != SupportedGroupSizing.ExceptLargeImageOnly))
+					&& (!hasSmallImageSizeIcon || (galleryGroupLayout & GroupSizing.SmallToCG) == 0 || SupportedGroupSizings != SupportedGroupSizing.ExceptLargeImageOnly))
 				{
 					IsTextWrapped = false;
 					SetFlags(ElementFlags.IgnoreFontChange, true, false);
@@ -859,7 +861,7 @@ namespace C1.Win.Ribbon
 					textlabel.Style = xBorderRender[XCommonStyles.NormalText];
 					textlabel.Height = textlabel.Style.InflateHeight(xBorderRender.TextRowHeight);
 
-					if ((galleryGroupLayout & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || galleryLayout != SupportedGroupSizing.ExceptLargeImageOnly)
+					if ((galleryGroupLayout & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || SupportedGroupSizings != SupportedGroupSizing.ExceptLargeImageOnly)
 					{
 						textlabel.Visible = true;
 					}
