@@ -328,7 +328,7 @@ namespace C1.Win.Ribbon
 				if (rp.IsHidden)
 					rp.ToggleMinimized();
 
-				foreach (var tab in rt.Tabs)
+				foreach (RibbonTab tab in rt.Tabs)
 					if (tab.Visible && tab.Clickable)
 					{
 						r.SelectedTab = tab;

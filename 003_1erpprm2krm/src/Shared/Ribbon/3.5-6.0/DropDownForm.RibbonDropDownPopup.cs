@@ -637,7 +637,7 @@ namespace C1.Win.Ribbon
                     XRibbonElement.g(dbutt.er_, false);
                     if (dbutt.fd_)
                     {
-                        ((C1.Framework.Element)(dbutt.hm_)).IsHot = false;
+                        ((C1.Framework.Element)(dbutt.ImageCell)).IsHot = false;
                     }
                 }
                 else if ((this.activeElement is XRibbonGallery))
