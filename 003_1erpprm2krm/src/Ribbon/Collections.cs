@@ -744,7 +744,7 @@ namespace C1.Win.Ribbon
 			get
 			{
 				if (_isRibbonType)
-					return Ribbon.KeyTipOverlay.Tabs.Children;
+					return Ribbon.KeyTipOverlay.TabPanel.Children;
 
 				RibbonContextualTabGroup tabGroup = _owner as RibbonContextualTabGroup;
 				return tabGroup == null ? null : tabGroup.XTabGroup.TabBorder.Children;
