@@ -25,11 +25,11 @@ namespace C1.Framework
         /// <summary>Gets the caption UI Automation names the button by.</summary>
         public virtual string Caption => Text;
 
-        /// <summary>The tooltip text.</summary>
-        protected string _toolTipText;
-
         /// <summary>Gets or sets the tooltip text.</summary>
         public virtual string ToolTipText { get => _toolTipText; set => _toolTipText = value; }
+
+        /// <summary>The tooltip text.</summary>
+        protected string _toolTipText;
 
         /// <summary>Gets the button's caption as its UI Automation name.</summary>
         public override string UiaName => Caption;

@@ -164,19 +164,6 @@ namespace C1.Framework
         /// <summary>Gets whether the mouse is over the control.</summary>
         protected virtual bool IsMouseInsideXView() => ClientRectangle.Contains(PointToClient(MousePosition));
 
-        /// <summary>Gets the bounds of an element of the tree in the client area (margins included).</summary>
-        public Rectangle GetBounds(Element element) => element.Bounds;
-
-        /// <summary>Gets or sets how text drawn with GDI+ is smoothed when the view paints.</summary>
-        [DefaultValue(TextRenderingHint.SystemDefault)]
-        public TextRenderingHint TextRenderingHint { get; set; }
-
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            e.Graphics.TextRenderingHint = TextRenderingHint;
-            base.OnPaint(e);
-        }
-
         /// <summary>Scrolls so that a rectangle of the element (in client coordinates) is in view.</summary>
         public void ScrollIntoView(Rectangle r)
         {
@@ -197,6 +184,19 @@ namespace C1.Framework
         public void CheckHover()
         {
             SetHot(IsMouseInsideXView() ? HitTest(PointToClient(MousePosition)) : null);
+        }
+
+        /// <summary>Gets the bounds of an element of the tree in the client area (margins included).</summary>
+        public Rectangle GetBounds(Element element) => element.Bounds;
+
+        /// <summary>Gets or sets how text drawn with GDI+ is smoothed when the view paints.</summary>
+        [DefaultValue(TextRenderingHint.SystemDefault)]
+        public TextRenderingHint TextRenderingHint { get; set; }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            e.Graphics.TextRenderingHint = TextRenderingHint;
+            base.OnPaint(e);
         }
 
         protected override Rectangle GetElementBounds()
