@@ -186,6 +186,13 @@ namespace C1.Framework
             SetHot(IsMouseInsideXView() ? HitTest(PointToClient(MousePosition)) : null);
         }
 
+        protected override Rectangle GetElementBounds()
+        {
+            Rectangle view = ScrollableRectangle;
+            return new Rectangle(view.X - _scrollPosition.X, view.Y - _scrollPosition.Y,
+                Math.Max(_scrollSize.Width, view.Width), Math.Max(_scrollSize.Height, view.Height));
+        }
+
         /// <summary>Gets the bounds of an element of the tree in the client area (margins included).</summary>
         public Rectangle GetBounds(Element element) => element.Bounds;
 
@@ -197,13 +204,6 @@ namespace C1.Framework
         {
             e.Graphics.TextRenderingHint = TextRenderingHint;
             base.OnPaint(e);
-        }
-
-        protected override Rectangle GetElementBounds()
-        {
-            Rectangle view = ScrollableRectangle;
-            return new Rectangle(view.X - _scrollPosition.X, view.Y - _scrollPosition.Y,
-                Math.Max(_scrollSize.Width, view.Width), Math.Max(_scrollSize.Height, view.Height));
         }
 
         protected override void OnLayout(LayoutEventArgs e)
