@@ -62,11 +62,11 @@ namespace C1.Framework
         public ScrollBarElement(bool horizontal)
         {
             _orientation = horizontal ? Orientation.Horizontal : Orientation.Vertical;
-            Children.Add(new Part(this, -1, true));
-            Children.Add(new Part(this, -1, false));
+            Children.Add(new ScrollBarLineButton());
+            Children.Add(new PageButton());
             Children.Add(new ThumbElement(this));
-            Children.Add(new Part(this, 1, false));
-            Children.Add(new Part(this, 1, true));
+            Children.Add(new PageButton());
+            Children.Add(new ScrollBarLineButton());
         }
 
         /// <summary>Occurs when <see cref="Value"/> changes.</summary>
@@ -157,24 +157,28 @@ namespace C1.Framework
                 e.Bounds = b;
         }
 
-        // A line button (repeating, step SmallChange) or a page area (repeating, step LargeChange).
-        private class Part : RepeatButtonElement
+        /// <summary>
+        /// A line button of a scroll bar (a caller may put its own in the bar's first or last place): it changes the
+        /// value of its bar by <see cref="SmallChange"/>, down in the first place, up in the last, repeating while pressed.
+        /// </summary>
+        public class ScrollBarLineButton : RepeatButtonElement
         {
-            private readonly ScrollBarElement _bar;
-            private readonly int _direction;
-            private readonly bool _line;
-
-            public Part(ScrollBarElement bar, int direction, bool line)
-            {
-                _bar = bar;
-                _direction = direction;
-                _line = line;
-            }
-
             protected override void OnClick()
             {
                 base.OnClick();
-                _bar.Value += _direction * (_line ? _bar._smallChange : _bar._largeChange);
+                if (Parent is ScrollBarElement bar)
+                    bar.Value += (bar.LineUpButton == this ? -1 : 1) * bar._smallChange;
+            }
+        }
+
+        // A page area: changes the value by LargeChange, repeating while pressed.
+        private class PageButton : RepeatButtonElement
+        {
+            protected override void OnClick()
+            {
+                base.OnClick();
+                if (Parent is ScrollBarElement bar)
+                    bar.Value += (bar.PageUpButton == this ? -1 : 1) * bar._largeChange;
             }
         }
 
