@@ -558,12 +558,7 @@ namespace C1.Framework
                     RenderBackImage(g, s, s.Border.Deflate(r));
                 if (s.BorderBrush != null && !s.Border.IsEmpty)
                     using (GraphicsPath border = GetBorderPath(s, r, s.Border))
-                    {
-                        Brush b = s.BorderBrush.GetBrush(r);
-                        g.FillPath(b, border);
-                        if (s.BorderBrush.DisposeBrushAfterUse)
-                            b.Dispose();
-                    }
+                        g.FillPath(s.BorderBrush, border);
                 if (s is DynamicStyle d)
                 {
                     Thickness b = s.Border;
@@ -586,14 +581,10 @@ namespace C1.Framework
                         c.Render(g, clipRect);
         }
 
-        private static void FillSide(Graphics g, IBrushProvider brush, Rectangle side)
+        private static void FillSide(Graphics g, Brush brush, Rectangle side)
         {
-            if (brush == null || side.Width <= 0 || side.Height <= 0)
-                return;
-            Brush b = brush.GetBrush(side);
-            g.FillRectangle(b, side);
-            if (brush.DisposeBrushAfterUse)
-                b.Dispose();
+            if (brush != null && side.Width > 0 && side.Height > 0)
+                g.FillRectangle(brush, side);
         }
 
         /// <summary>Gets the area the border is painted in: the outline of <paramref name="bounds"/> less the inside of <paramref name="border"/> (filled alternate).</summary>
@@ -748,7 +739,7 @@ namespace C1.Framework
             style.Padding = ScaleToDeviceDPI(style.Padding);
             style.Margins = ScaleToDeviceDPI(style.Margins);
             Corners c = style.Corners;
-            style.Corners = new Corners(ScaleToDeviceDPI(c.LeftTop), ScaleToDeviceDPI(c.RightTop), ScaleToDeviceDPI(c.RightBottom), ScaleToDeviceDPI(c.LeftBottom));
+            style.Corners = new Corners(ScaleToDeviceDPI(c.LeftTop), ScaleToDeviceDPI(c.RightTop), ScaleToDeviceDPI(c.LeftBottom), ScaleToDeviceDPI(c.RightBottom));
         }
 
         /// <summary>Called on the whole tree when the DPI of the host changes.</summary>

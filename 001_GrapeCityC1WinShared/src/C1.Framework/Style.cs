@@ -15,7 +15,8 @@ namespace C1.Framework
     /// </remarks>
     public partial class Style : IDisposable
     {
-        private IBrushProvider _backBrush, _borderBrush;
+        private IBrushProvider _backBrush;
+        private Brush _borderBrush;
         private Color? _foreColor;
         private Thickness? _border, _padding, _margins;
         private Corners? _corners;
@@ -89,13 +90,13 @@ namespace C1.Framework
         }
 
         /// <summary>Gets or sets the brush that paints the border.</summary>
-        public IBrushProvider BorderBrush { get => _borderBrush; set { _borderBrush = value; Changed(); } }
+        public Brush BorderBrush { get => _borderBrush; set { _borderBrush = value; Changed(); } }
 
         /// <summary>Gets or sets the border colour.</summary>
         public Color BorderColor
         {
-            get => _borderBrush?.GetBrushColor() ?? Color.Empty;
-            set => BorderBrush = value.IsEmpty ? null : new SolidBrushProvider(value);
+            get => (_borderBrush as SolidBrush)?.Color ?? Color.Empty;
+            set => BorderBrush = value.IsEmpty ? null : new SolidBrush(value);
         }
 
         /// <summary>Gets or sets the text colour.</summary>
@@ -282,12 +283,12 @@ namespace C1.Framework
         public new object Owner => _creator ?? base.Owner;
 
         /// <summary>Gets or sets the brush of the left side of the border (instead of <see cref="Style.BorderBrush"/>).</summary>
-        public IBrushProvider BorderLeft { get; set; }
+        public Brush BorderLeft { get; set; }
         /// <summary>Gets or sets the brush of the top side of the border.</summary>
-        public IBrushProvider BorderTop { get; set; }
+        public Brush BorderTop { get; set; }
         /// <summary>Gets or sets the brush of the right side of the border.</summary>
-        public IBrushProvider BorderRight { get; set; }
+        public Brush BorderRight { get; set; }
         /// <summary>Gets or sets the brush of the bottom side of the border.</summary>
-        public IBrushProvider BorderBottom { get; set; }
+        public Brush BorderBottom { get; set; }
     }
 }

@@ -84,14 +84,23 @@ namespace C1.Framework
         /// <summary>Square corners.</summary>
         public static readonly Corners Empty = new Corners();
 
-        /// <summary>Creates corners with a radius for each corner.</summary>
-        public Corners(int leftTop, int rightTop, int rightBottom, int leftBottom)
+        /// <summary>The bottom corners rounded by 3 pixels, the top ones square (a drop-down under its button).</summary>
+        public static readonly Corners Bottom = new Corners(0, 0, 3, 3);
+
+        /// <summary>Creates corners with a radius for each corner (the top ones, then the bottom ones, left first).</summary>
+        public Corners(int leftTop, int rightTop, int leftBottom, int rightBottom)
         {
             LeftTop = leftTop;
             RightTop = rightTop;
             RightBottom = rightBottom;
             LeftBottom = leftBottom;
         }
+
+        /// <summary>Gets corners of one radius.</summary>
+        public static explicit operator Corners(int radius) => new Corners(radius, radius, radius, radius);
+
+        /// <summary>Returns the corners mirrored left to right (for a right-to-left layout).</summary>
+        public Corners SwapLeftRight() => new Corners(RightTop, LeftTop, RightBottom, LeftBottom);
 
         /// <summary>Gets or sets the radius of the left top corner.</summary>
         public int LeftTop { get; set; }

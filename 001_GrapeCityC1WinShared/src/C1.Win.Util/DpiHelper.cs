@@ -32,7 +32,7 @@ namespace C1.Win.Util
             style.Padding = Scale(style.Padding);
             style.Margins = Scale(style.Margins);
             C1.Framework.Corners c = style.Corners;
-            style.Corners = new C1.Framework.Corners(c.LeftTop * dpi / 96, c.RightTop * dpi / 96, c.RightBottom * dpi / 96, c.LeftBottom * dpi / 96);
+            style.Corners = new C1.Framework.Corners(c.LeftTop * dpi / 96, c.RightTop * dpi / 96, c.LeftBottom * dpi / 96, c.RightBottom * dpi / 96);
         }
 
         /// <summary>Gets the width of a vertical scroll bar at the given DPI.</summary>
