@@ -117,7 +117,6 @@ namespace C1.Framework
 
         public static bool operator ==(Corners a, Corners b) => a.Equals(b);
         public static bool operator !=(Corners a, Corners b) => !a.Equals(b);
-        public static explicit operator Corners(int radius) => new Corners(radius, radius, radius, radius);
         public bool Equals(Corners o) => LeftTop == o.LeftTop && RightTop == o.RightTop && RightBottom == o.RightBottom && LeftBottom == o.LeftBottom;
         public override bool Equals(object obj) => obj is Corners c && Equals(c);
         public override int GetHashCode() => LeftTop ^ (RightTop << 8) ^ (RightBottom << 16) ^ (LeftBottom << 24);
