@@ -53,7 +53,7 @@ namespace C1.Win.Ribbon
             var ownerItem = collection.Owner;
             if (ownerItem != null)
             {
-                if ((ownerItem is RibbonApplicationMenu && collection.ListType == RibbonListType.InnerList) ||
+                if ((ownerItem is RibbonApplicationMenu && collection.ListType == ItemListType.Items) ||
                     (ownerItem is not RibbonListItem && ownerItem.Owner is RibbonApplicationMenu))
                 {
                     icon.Key = "DefaultLargeImage";

@@ -165,16 +165,16 @@ namespace C1.Win.Ribbon {
 			switch (style.Name) {
 				case "AppButton":
 					if (!IsEnabled) {
-						style.BackBrushProvider = appearanceStyle.BrushSet[StyleBrush.AppButtonDisabled];
+						style.BackBrushProvider = appearanceStyle.BrushSet.CreateProvider(StyleBrush.AppButtonDisabled);
 					} else {
 						if (IsDroppedDown) {
-							style.BackBrushProvider = appearanceStyle.BrushSet[StyleBrush.AppButtonPressed];
+							style.BackBrushProvider = appearanceStyle.BrushSet.CreateProvider(StyleBrush.AppButtonPressed);
 						} else if (IsHot) {
-							style.BackBrushProvider = appearanceStyle.BrushSet[StyleBrush.AppButtonHot];
+							style.BackBrushProvider = appearanceStyle.BrushSet.CreateProvider(StyleBrush.AppButtonHot);
 							style.Border = RibbonItem.LogicalToDeviceUnits(0, 0, 0, appearanceStyle.ConstSet[StyleConst.TabLineHeight]);
 							style.BorderBrush = colorSet.GetBrush(StyleColor.TabCaptionHotBorder);
 						} else {
-							style.BackBrushProvider = appearanceStyle.BrushSet[StyleBrush.AppButton];
+							style.BackBrushProvider = appearanceStyle.BrushSet.CreateProvider(StyleBrush.AppButton);
 						}
 					}
 					return true;
