@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using C1.Framework;
 using C1.Util.Win;
 using C1.Win.Ribbon.Localization;
+using ToolTipGradient = C1.Win.SuperTooltip.ToolTipGradient;
 
 namespace C1.Win.Ribbon
 {

@@ -273,7 +273,7 @@ namespace C1.Win.Ribbon
 					textImageRelation = value;
 					if (!ScrollLayout && IsInRibbonGroup)
 					{
-						SetupAppearance(CurrentGroupSizing);
+						ApplyGroupSizing(CurrentGroupSizing);
 						UpdateLayout();
 					}
 				}

@@ -218,7 +218,7 @@ namespace C1.Win.Ribbon
             {
                 return false;
             }
-            bool doApply = this.isMonochromeTheme && RibbonStyle.ApplyMonochromeIconForDarkTheme;
+            bool doApply = this.isMonochromeTheme;
             var ribbonStyle = _ribbonItem.RibbonControl?.RibbonStyle;
             if(ribbonStyle != null)
             {

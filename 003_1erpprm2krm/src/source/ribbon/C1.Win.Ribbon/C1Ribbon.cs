@@ -3749,6 +3749,14 @@ namespace C1.Win.Ribbon
             DoRedoLayout();
         }
 
+        // Lays the ribbon out again and repaints it (after another tab was selected).
+        internal void ShowChanges()
+        {
+            _needRecalcLayout = true;
+            DoRedoLayout();
+            Invalidate();
+        }
+
         void DoRedoLayout()
         {
             if (!_updating && _ribbonElemInt != null && _visibleParent != null)
