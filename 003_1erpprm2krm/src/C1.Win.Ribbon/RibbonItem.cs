@@ -33,6 +33,7 @@ namespace C1.Win.Ribbon
 
         // UI Automation peers set by the owners (RibbonUiaPeer, C1Ribbon)
         internal UiaItem bf_;
+        internal UiaItem UiaElement => bf_;
         internal UiaPane _uiaPane;
 
         /// <summary>

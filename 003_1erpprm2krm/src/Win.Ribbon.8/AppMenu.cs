@@ -125,7 +125,7 @@ internal class DropDownPane : XRibbonDropDownPane
         }
         if (_scrollable.Visible)
         {
-            _scrollable.UpdateStyle(styles);
+            _scrollable.ApplyStyle(styles);
         }
     }
 }

@@ -1730,7 +1730,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		int iconSize = _ribbon.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTitleHeight] - ribbonStyle.ConstSet[StyleConst.FormIconOffsetY] * 2);
 		_formIcon.Size = new Size(iconSize, iconSize);
 		_pnlFormIconArea.Style = styleSet[XFormAreaStyles.FormIconArea];
-		_btnMinimize.a(styleSet);
+		_btnMinimize.ApplyStyle(styleSet);
 		if (_cfgConfigToolbar.Visible)
 		{
 			_cfgConfigToolbar.ApplyStyle(styleSet);
