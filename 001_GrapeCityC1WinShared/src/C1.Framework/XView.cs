@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Text;
 using System.Windows.Forms;
 
 namespace C1.Framework
@@ -21,7 +22,7 @@ namespace C1.Framework
     /// larger than the view (<see cref="ScrollSize"/>).
     /// </summary>
     [ToolboxItem(false)]
-    public class XView : XViewLight
+    public partial class XView : XViewLight
     {
         private AutoSizeElement _autoSize;
         private BorderStyle _borderStyle;
@@ -190,6 +191,19 @@ namespace C1.Framework
             Rectangle view = ScrollableRectangle;
             return new Rectangle(view.X - _scrollPosition.X, view.Y - _scrollPosition.Y,
                 Math.Max(_scrollSize.Width, view.Width), Math.Max(_scrollSize.Height, view.Height));
+        }
+
+        /// <summary>Gets the bounds of an element of the tree in the client area (margins included).</summary>
+        public Rectangle GetBounds(Element element) => element.Bounds;
+
+        /// <summary>Gets or sets how text drawn with GDI+ is smoothed when the view paints.</summary>
+        [DefaultValue(TextRenderingHint.SystemDefault)]
+        public TextRenderingHint TextRenderingHint { get; set; }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            e.Graphics.TextRenderingHint = TextRenderingHint;
+            base.OnPaint(e);
         }
 
         protected override void OnLayout(LayoutEventArgs e)

@@ -276,7 +276,7 @@ namespace C1.Win.Ribbon
 
 			C1Ribbon ribbon = _owner.Ribbon;
 			
-			if (ribbon != null && !ribbon.Initializing && ribbon.IsCreated())
+			if (ribbon != null && !ribbon.Initializing && ribbon.IsRootCreated())
 			{
 				ribbon.Root.OnDpiChanged();
 				ribbon.BeginUpdate();
@@ -304,7 +304,7 @@ namespace C1.Win.Ribbon
 			// Find sync element
 			if (item is RibbonQatGroupButton)
 			{
-				foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Members)
+				foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Groups)
 				{
 					IRibbonItem owner = xGroup.RibbonItem.Owner;
 					if (owner == null || owner is RibbonQatGroupButton) continue;
@@ -376,7 +376,7 @@ namespace C1.Win.Ribbon
 				// Find sync element
 				if (item is RibbonQatGroupButton)
 				{
-					foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Members)
+					foreach (XRibbonGroup xGroup in ((RibbonQatGroupButton)item).InnerGroup.State.Groups)
 					{
 						IRibbonItem owner = xGroup.RibbonItem.Owner;
 						if (owner == null || owner is RibbonQatGroupButton) continue;
@@ -744,7 +744,7 @@ namespace C1.Win.Ribbon
 			get
 			{
 				if (_isRibbonType)
-					return Ribbon.KeyTipOverlay.Tabs.Children;
+					return Ribbon.KeyTipOverlay.TabPanel.Children;
 
 				RibbonContextualTabGroup tabGroup = _owner as RibbonContextualTabGroup;
 				return tabGroup == null ? null : tabGroup.XTabGroup.TabBorder.Children;
