@@ -24,6 +24,9 @@ namespace C1.Framework
     {
         private Control _control;
 
+        /// <summary>Creates the element; its control is set later.</summary>
+        public ControlHostElement() { }
+
         /// <summary>Creates the element of a control.</summary>
         public ControlHostElement(Control control)
         {
@@ -34,7 +37,7 @@ namespace C1.Framework
         public Control Control
         {
             get => _control;
-            protected set => _control = value;
+            set => _control = value;
         }
 
         /// <summary>Places the element and the control over it.</summary>
@@ -116,7 +119,7 @@ namespace C1.Framework
         protected bool SettingFont { get; set; }
 
         /// <summary>Measures a single line of text as the text box shows it.</summary>
-        protected Size Measure(Style style, Graphics g, string text)
+        protected new Size Measure(Style style, Graphics g, string text)
         {
             Font font = style.Font ?? TextBox?.Font ?? System.Windows.Forms.Control.DefaultFont;
             Size s = TextRenderer.MeasureText(g, text, font);

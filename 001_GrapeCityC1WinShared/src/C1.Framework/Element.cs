@@ -490,7 +490,7 @@ namespace C1.Framework
         }
 
         /// <summary>Measures a text with the font and options of a style, wrapped at <paramref name="width"/>.</summary>
-        public static Size Measure(Style style, Graphics g, string text, int width)
+        public Size Measure(Style style, Graphics g, string text, int width)
         {
             if (string.IsNullOrEmpty(text))
                 return Size.Empty;
@@ -590,38 +590,10 @@ namespace C1.Framework
         /// <summary>Gets the area the border is painted in: the outline of <paramref name="bounds"/> less the inside of <paramref name="border"/> (filled alternate).</summary>
         protected virtual GraphicsPath GetBorderPath(Style style, Rectangle bounds, Thickness border)
         {
-            GraphicsPath p = CreatePath(style, bounds);
-            using (GraphicsPath inner = CreatePath(style, border.Deflate(bounds)))
-                p.AddPath(inner, false);
-            return p;
+            return DrawUtil.CreateBorderPath(style.Corners, style.Ellipse, bounds, border);
         }
 
-        private static GraphicsPath CreatePath(Style s, Rectangle r)
-        {
-            GraphicsPath p = new GraphicsPath();
-            Corners c = s.Corners;
-            if (s.Ellipse)
-                p.AddEllipse(r);
-            else if (c.IsEmpty || r.Width < 2 || r.Height < 2)
-                p.AddRectangle(r);
-            else
-            {
-                AddCorner(p, r.X, r.Y, c.LeftTop, 180);
-                AddCorner(p, r.Right - 2 * c.RightTop, r.Y, c.RightTop, 270);
-                AddCorner(p, r.Right - 2 * c.RightBottom, r.Bottom - 2 * c.RightBottom, c.RightBottom, 0);
-                AddCorner(p, r.X, r.Bottom - 2 * c.LeftBottom, c.LeftBottom, 90);
-                p.CloseFigure();
-            }
-            return p;
-        }
-
-        private static void AddCorner(GraphicsPath p, int x, int y, int radius, float angle)
-        {
-            if (radius <= 0)
-                p.AddLine(x, y, x, y);
-            else
-                p.AddArc(x, y, 2 * radius, 2 * radius, angle, 90);
-        }
+        private static GraphicsPath CreatePath(Style s, Rectangle r) => DrawUtil.CreatePath(s.Corners, s.Ellipse, r);
 
         private static void RenderBackImage(Graphics g, Style s, Rectangle r)
         {

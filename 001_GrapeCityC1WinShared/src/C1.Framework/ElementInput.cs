@@ -31,6 +31,31 @@ namespace C1.Framework
         public Rectangle GetBounds(Element relativeTo) => GetBounds(relativeTo, true, true);
 
         /// <summary>Measures a text on one line with the font and options of a style.</summary>
-        public static Size Measure(Style style, Graphics g, string text) => Measure(style, g, text, -1);
+        public Size Measure(Style style, Graphics g, string text) => Measure(style, g, text, -1);
+
+        /// <summary>Creates an element with a style.</summary>
+        public Element(Style style)
+        {
+            Style = style;
+        }
+
+        /// <summary>Sets the width without ending the automatic sizing (the next layout may change it).</summary>
+        public void SetWidth(int width) => Bounds = new Rectangle(Bounds.X, Bounds.Y, width, Bounds.Height);
+
+        /// <summary>Sets the height without ending the automatic sizing.</summary>
+        public void SetHeight(int height) => Bounds = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, height);
+
+        /// <summary>Raises <see cref="GotFocus"/> (without repainting, as <see cref="OnGotFocus"/> does).</summary>
+        protected void RaiseGotFocus(EventArgs e) => GotFocus?.Invoke(this, e);
+
+        /// <summary>Raises <see cref="LostFocus"/>.</summary>
+        protected void RaiseLostFocus(EventArgs e) => LostFocus?.Invoke(this, e);
+
+        /// <summary>Gets whether the window of a handle, or one of its child windows, has the focus.</summary>
+        public static bool ThreadHasFocus(IntPtr handle)
+        {
+            Control c = Control.FromChildHandle(handle);
+            return c != null && c.ContainsFocus;
+        }
     }
 }

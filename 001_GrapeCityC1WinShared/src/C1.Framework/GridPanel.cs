@@ -24,6 +24,18 @@ namespace C1.Framework
             _cols = new GridBandList(this, () => new GridColumn());
         }
 
+        /// <summary>Creates a grid of <paramref name="rows"/> rows and <paramref name="columns"/> columns.</summary>
+        public GridPanel(int rows, int columns) : this()
+        {
+            while (_rows.Count < rows)
+                _rows.Add();
+            while (_cols.Count < columns)
+                _cols.Add();
+        }
+
+        /// <summary>Gets or sets whether a focus rectangle is drawn around the grid while it has the focus.</summary>
+        public bool ShowFocusRectangle { get; set; } = true;
+
         /// <summary>Gets the rows.</summary>
         public GridBandList Rows => _rows;
 
@@ -141,6 +153,8 @@ namespace C1.Framework
             foreach (Element row in _rows)
                 if (row.Visible)
                     row.RenderContent(g, clipRect);
+            if (ShowFocusRectangle && Focused)
+                System.Windows.Forms.ControlPaint.DrawFocusRectangle(g, ContentBounds);
         }
 
         public override Element HitTest(Point pt)

@@ -10,6 +10,12 @@ namespace C1.Framework
     /// </summary>
     public class BasePanel : Element
     {
+        /// <summary>Creates a panel.</summary>
+        public BasePanel() { }
+
+        /// <summary>Creates a panel with a style.</summary>
+        public BasePanel(Style style) : base(style) { }
+
         // Places a block of the given size in the area, following an alignment on each axis.
         internal static Rectangle Align(Rectangle area, Size size, Alignment horizontal, Alignment vertical)
         {
@@ -121,6 +127,15 @@ namespace C1.Framework
     public class StackPanel : BasePanel
     {
         private Orientation _orientation = Orientation.Vertical;
+
+        /// <summary>Creates a column.</summary>
+        public StackPanel() { }
+
+        /// <summary>Creates a row (<paramref name="horizontal"/>) or a column with a style.</summary>
+        public StackPanel(Style style, bool horizontal) : base(style)
+        {
+            _orientation = horizontal ? Orientation.Horizontal : Orientation.Vertical;
+        }
 
         /// <summary>Gets or sets whether the children are stacked in a row or a column.</summary>
         public Orientation Orientation

@@ -106,6 +106,8 @@ namespace C1.Framework
         public bool ProportionalThumb { get; set; }
         /// <summary>Gets or sets whether the scrolled content moves gradually (it moves at once here).</summary>
         public bool SmoothScrolling { get; set; }
+        /// <summary>Gets or sets the factor a caller applies to the system's scroll bar thickness to size the bar.</summary>
+        public float ZoomFactor { get; set; } = 1f;
 
         /// <summary>Gets the line-up (left) button.</summary>
         public Element LineUpButton => Children[0];

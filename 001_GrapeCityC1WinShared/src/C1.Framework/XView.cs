@@ -193,6 +193,13 @@ namespace C1.Framework
                 Math.Max(_scrollSize.Width, view.Width), Math.Max(_scrollSize.Height, view.Height));
         }
 
+        /// <summary>Scales a thickness in 96-dpi units to the DPI of the view.</summary>
+        public Thickness LogicalToDeviceThickness(Thickness value)
+        {
+            int dpi = Element.GetDpi(this);
+            return new Thickness(value.Left * dpi / 96, value.Top * dpi / 96, value.Right * dpi / 96, value.Bottom * dpi / 96);
+        }
+
         /// <summary>Gets the bounds of an element of the tree in the client area (margins included).</summary>
         public Rectangle GetBounds(Element element) => element.Bounds;
 
