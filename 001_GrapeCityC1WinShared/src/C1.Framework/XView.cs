@@ -22,7 +22,7 @@ namespace C1.Framework
     /// larger than the view (<see cref="ScrollSize"/>).
     /// </summary>
     [ToolboxItem(false)]
-    public class XView : XViewLight
+    public partial class XView : XViewLight
     {
         private AutoSizeElement _autoSize;
         private BorderStyle _borderStyle;
