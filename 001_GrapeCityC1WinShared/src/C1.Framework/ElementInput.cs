@@ -51,6 +51,26 @@ namespace C1.Framework
         /// <summary>Raises <see cref="LostFocus"/>.</summary>
         protected void RaiseLostFocus(EventArgs e) => LostFocus?.Invoke(this, e);
 
+        /// <summary>Gets whether the element can take the focus now: it is focusable and shown.</summary>
+        public bool IsFocusable => Focusable && IsVisible;
+
+        /// <summary>Sets the size without ending the automatic sizing.</summary>
+        public void SetSize(int width, int height) => SetSize(new Size(width, height));
+
+        /// <summary>Sizes the element to the content area of its parent.</summary>
+        protected void SizeToParent()
+        {
+            if (Parent != null)
+                SetSize(Parent.ContentBounds.Size);
+        }
+
+        /// <summary>Gets the DPI of the host's monitor (the system DPI when the element has no host).</summary>
+        public int GetDeviceDPI()
+        {
+            Control host = HostControl;
+            return host == null ? C1.Win.Util.DpiHelper.SystemDpi : GetDpi(host);
+        }
+
         /// <summary>Gets whether the window of a handle, or one of its child windows, has the focus.</summary>
         public static bool ThreadHasFocus(IntPtr handle)
         {

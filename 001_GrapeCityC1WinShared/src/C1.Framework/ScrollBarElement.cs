@@ -114,7 +114,7 @@ namespace C1.Framework
         /// <summary>Gets the page-up (left) area.</summary>
         public Element PageUpButton => Children[1];
         /// <summary>Gets the thumb.</summary>
-        public Element Thumb => Children[2];
+        public ImageElement Thumb => (ImageElement)Children[2];
         /// <summary>Gets the page-down (right) area.</summary>
         public Element PageDownButton => Children[3];
         /// <summary>Gets the line-down (right) button.</summary>

@@ -193,6 +193,18 @@ namespace C1.Framework
                 Math.Max(_scrollSize.Width, view.Width), Math.Max(_scrollSize.Height, view.Height));
         }
 
+        /// <summary>Gets the DPI of the view's monitor.</summary>
+        public int GetDeviceDpi() => Element.GetDpi(this);
+
+        /// <summary>Gets or sets how far a notch of the mouse wheel scrolls (its height); empty stops the wheel scrolling.</summary>
+        public Size SmallChange
+        {
+            get => _smallChange ?? new Size(Font.Height, Font.Height);
+            set => _smallChange = value;
+        }
+
+        private Size? _smallChange;
+
         /// <summary>Scales a thickness in 96-dpi units to the DPI of the view.</summary>
         public Thickness LogicalToDeviceThickness(Thickness value)
         {
@@ -233,7 +245,7 @@ namespace C1.Framework
         {
             base.OnMouseWheel(e);
             if (_vScroll.Visible)
-                ScrollPosition = new Point(_scrollPosition.X, _scrollPosition.Y - e.Delta * SystemInformation.MouseWheelScrollLines * Font.Height / 120);
+                ScrollPosition = new Point(_scrollPosition.X, _scrollPosition.Y - e.Delta * SystemInformation.MouseWheelScrollLines * SmallChange.Height / 120);
         }
 
         private void UpdateScrollBars()
