@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Ribbon;
+using DropDownAlignment = C1.Win.Ribbon.DropDownAlignment;
 
 internal class RibbonPopupNavigator : DropDownForm
 {

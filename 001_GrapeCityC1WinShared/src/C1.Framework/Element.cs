@@ -539,7 +539,13 @@ namespace C1.Framework
         {
             if (!Visible || !_bounds.IntersectsWith(clipRect))
                 return;
-            Style s = RenderStyle;
+            RenderBackground(g, RenderStyle);
+            RenderContent(g, clipRect);
+        }
+
+        // Draws the background, border and background image of a style in the element's bounds.
+        private void RenderBackground(Graphics g, Style s)
+        {
             Rectangle r = s.Margins.Deflate(_bounds);
             if (r.Width > 0 && r.Height > 0)
             {
@@ -569,7 +575,19 @@ namespace C1.Framework
                 }
                 g.SmoothingMode = mode;
             }
-            RenderContent(g, clipRect);
+        }
+
+        /// <summary>
+        /// Draws with the given style: a text in the element's content area, or, with no text, the background and
+        /// border as <see cref="Render"/> does.
+        /// </summary>
+        public void RenderContent(Style style, Graphics g, string text, Rectangle clipRect)
+        {
+            if (text == null)
+                RenderBackground(g, style);
+            else if (text.Length > 0)
+                TextRenderer.DrawText(g, text, style.Font ?? GetFont(this), style.Deflate(_bounds),
+                    style.ForeColor.IsEmpty ? GetForeColor(this, false) : style.ForeColor, GetTextFormatFlags(style));
         }
 
         /// <summary>Draws the content: by default the visible children.</summary>

@@ -185,6 +185,9 @@ namespace C1.Framework
         /// <summary>Returns a content height grown by the vertical margins, border and padding.</summary>
         public int InflateHeight(int height) => Inflate(0, height).Height;
 
+        /// <summary>Returns a size shrunk by the margins, border and padding.</summary>
+        public Size Deflate(Size size) => Deflate(new Rectangle(Point.Empty, size)).Size;
+
         /// <summary>Returns the rectangle shrunk by the margins, border and padding.</summary>
         public Rectangle Deflate(Rectangle r)
         {

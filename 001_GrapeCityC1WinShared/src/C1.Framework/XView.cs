@@ -205,6 +205,9 @@ namespace C1.Framework
 
         private Size? _smallChange;
 
+        /// <summary>Scales the four sides of a thickness in 96-dpi units to the DPI of the view.</summary>
+        public Thickness LogicalToDeviceUnits(int left, int top, int right, int bottom) => LogicalToDeviceThickness(new Thickness(left, top, right, bottom));
+
         /// <summary>Scales a thickness in 96-dpi units to the DPI of the view.</summary>
         public Thickness LogicalToDeviceThickness(Thickness value)
         {

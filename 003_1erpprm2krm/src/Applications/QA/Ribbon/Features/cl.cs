@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using C1.Win.Ribbon;
 using C1.Framework;
+using DropDownAlignment = C1.Win.Ribbon.DropDownAlignment;
 
 internal class GalleryPopup : DropDownForm
 {
