@@ -121,5 +121,53 @@ namespace C1.Win.Tests
                 Assert.Equal(Color.Blue.ToArgb(), target.GetPixel(4, 4).ToArgb());
             }
         }
+
+        class Clickable : Element
+        {
+            public int Clicks, LostCaptures;
+            public bool SuppressHover;
+            public Clickable() { HitTestable = true; }
+            public override void OnClick(EventArgs e) => Clicks++;
+            public override void OnMouseLostCapture(MouseEventArgs e) => LostCaptures++;
+            public override void OnMouseEnterHover(EventArgs e)
+            {
+                if (!SuppressHover)
+                    base.OnMouseEnterHover(e);
+            }
+        }
+
+        static void Raise(Control c, string method, MouseButtons b, int x) =>
+            c.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(c, new object[] { new MouseEventArgs(b, 1, x, 10, 0) });
+
+        [Fact]
+        public void HostClicksAnElementReleasedOverItAndAlwaysEndsItsCapture()
+        {
+            using (var view = new XViewLight { Size = new Size(100, 20) })
+            {
+                var panel = new RowPanel();
+                var a = new Clickable { Size = new Size(40, 20) };
+                var b = new Clickable { Size = new Size(40, 20), SuppressHover = true };
+                panel.Children.AddRange(new[] { a, b });
+                view.Element = panel;
+                view.CreateControl();
+
+                Raise(view, "OnMouseMove", MouseButtons.None, 10);
+                Assert.True(a.IsHot);
+                Raise(view, "OnMouseDown", MouseButtons.Left, 10);
+                Raise(view, "OnMouseUp", MouseButtons.Left, 10);
+                Assert.Equal(1, a.Clicks);
+                Assert.Equal(1, a.LostCaptures);
+
+                Raise(view, "OnMouseDown", MouseButtons.Left, 10);
+                Raise(view, "OnMouseUp", MouseButtons.Left, 60); // released over b: no click
+                Assert.Equal(1, a.Clicks);
+                Assert.Equal(2, a.LostCaptures);
+
+                Raise(view, "OnMouseMove", MouseButtons.None, 60); // b keeps its hover off
+                Assert.False(b.IsHot);
+                Assert.False(a.IsHot);
+            }
+        }
     }
 }
