@@ -51,6 +51,9 @@ namespace C1.Framework
         /// <summary>Raises <see cref="LostFocus"/>.</summary>
         protected void RaiseLostFocus(EventArgs e) => LostFocus?.Invoke(this, e);
 
+        /// <summary>Gets the point of the element's content shown at its top-left corner (none unless it scrolls).</summary>
+        public virtual Point GetScrollOrigin() => Point.Empty;
+
         /// <summary>Gets whether the element can take the focus now: it is focusable and shown.</summary>
         public bool IsFocusable => Focusable && IsVisible;
 

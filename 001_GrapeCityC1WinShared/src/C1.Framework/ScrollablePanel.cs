@@ -65,6 +65,9 @@ namespace C1.Framework
             }
         }
 
+        /// <summary>Gets the scroll position: the point of the content shown at the top-left corner.</summary>
+        public override Point GetScrollOrigin() => _position;
+
         private Point Clamp(Point p)
         {
             Rectangle view = ContentBounds;
