@@ -59,6 +59,8 @@ namespace C1.Win.Accessibility
         public Element Element { get; }
         /// <summary>Gets the object reporting state and bounds.</summary>
         public ISupportUia Owner { get; }
+        /// <summary>Gets the control of the root item (the control whose window hosts the tree).</summary>
+        public Control RootControl => Parent != null ? Parent.RootControl : Control;
         /// <summary>Gets whether <see cref="Initialize"/> was called.</summary>
         public bool Initialized { get; private set; }
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using C1.Framework;
 
 namespace C1.Win.Ribbon
 {
@@ -92,13 +93,8 @@ namespace C1.Win.Ribbon
         internal bool IsFormFocused => _active || _keepActive;
         /// <summary>Gets whether the frame is drawn active: the form is focused and enabled.</summary>
         internal bool IsFormActive => IsFormFocused && Enabled;
-        /// <summary>Gets whether the ribbon's caption text is drawn active.</summary>
-        internal bool dd => IsFormActive;
-        /// <summary>Gets whether the ribbon's header is drawn active.</summary>
-        internal bool de => IsFormActive;
+        /// <summary>Gets the font of the title (the form's, the ribbon's caption and the backstage's).</summary>
         internal Font TitleFont => SystemFonts.CaptionFont;
-        /// <summary>Gets the font of the ribbon's caption text.</summary>
-        internal Font cl => TitleFont;
         internal bool HasTitleBar => FormBorderStyle != FormBorderStyle.None && (ControlBox || Text.Length > 0);
         internal bool ShowControlBox => ControlBox && HasTitleBar;
         internal bool IsCloseEnabled => Enabled;

@@ -659,7 +659,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 				return;
 
 			C1Ribbon ribbon = this.Ribbon;
-			string title = this.Parent.TitleBar.Text; // custom title.
+			string title = this.Parent.Text; // custom title.
 			if (title.Length == 0 || !ribbon.IsFormManaged)
 				return;
 
@@ -702,8 +702,8 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 				return;
 
 
-			Font titleFont = parent.FormFont;
-			Color titleColor = ribbonStyle.ColorSet[parent.IsActive ? StyleColor.FormActiveText : StyleColor.FormInactiveText];
+			Font titleFont = parent.TitleFont;
+			Color titleColor = ribbonStyle.ColorSet[parent.IsFormActive ? StyleColor.FormActiveText : StyleColor.FormInactiveText];
 
 			// Use different flags for drawing strings
 			TextFormatFlags flags = TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine;

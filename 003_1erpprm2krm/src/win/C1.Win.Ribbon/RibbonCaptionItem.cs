@@ -223,8 +223,8 @@ internal class RibbonCaptionItem : XRibbonElement
 			}
 			if (R.Width >= ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(20))
 			{
-				var font = c1RibbonForm.cl;
-				var color = ribbonStyle.ColorSet[c1RibbonForm.dd ? StyleColor.WindowCaptionTextColor : StyleColor.WindowCaptionInactiveTextColor];
+				var font = c1RibbonForm.TitleFont;
+				var color = ribbonStyle.ColorSet[c1RibbonForm.IsFormActive ? StyleColor.WindowCaptionTextColor : StyleColor.WindowCaptionInactiveTextColor];
 				var textFormatFlags = TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis;
 				int num4 = ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetY]);
 				R.Height -= num4;

@@ -1651,7 +1651,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		if (style.Name == "RibbonHeaderArea")
 		{
 			C1RibbonForm form = _ribbon.ActiveForm as C1RibbonForm;
-			if (form != null && form.de)
+			if (form != null && form.IsFormActive)
 			{
 				style.BackBrushProvider = current.BrushSet.CreateProvider(StyleBrush.FormBackground2);
 			}
