@@ -1671,7 +1671,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
 
     ISupportUia ISupportUia.Parent
     {
-        get { return _dropDown; }
+        get { return _dropDown as ISupportUia; }
     }
 
     Point ISupportUia.Location
