@@ -21,14 +21,41 @@ namespace C1.Framework
         [DefaultValue(null)]
         public string Key { get; set; }
 
+        /// <summary>Gets or sets the icon's own colour, drawn instead of the element's (empty: the element's).</summary>
+        public Color Color { get; set; }
+
+        /// <summary>Gets whether the icon is drawn sharp at any size (a vector icon), not only at its <see cref="Size"/>.</summary>
+        public virtual bool IsFreeScale => false;
+
         /// <summary>Draws the icon into the rectangle with the given colour.</summary>
         protected internal abstract void Draw(Graphics g, Rectangle bounds, Color color);
+
+        /// <summary>Gets or sets the space left around the icon inside its bounds.</summary>
+        public Thickness Padding { get; set; }
+
+        // Draws the icon inside its padding, in its own colour, else in the given one.
+        internal void DrawIn(Graphics g, Rectangle bounds, Color color) => Draw(g, Padding.Deflate(bounds), Color.IsEmpty ? color : Color);
+    }
+
+    /// <summary>
+    /// An icon drawn from vectors mapped from a view box to the icon's bounds: it scales to any size.
+    /// </summary>
+    public abstract class C1VectorIcon : C1Icon
+    {
+        /// <summary>Gets or sets the area of the vector coordinates that is mapped to the icon (empty: the bounds of the drawing).</summary>
+        public Rectangle ViewBox { get; set; }
+
+        /// <summary>Gets or sets whether the vectors are drawn anti-aliased.</summary>
+        [DefaultValue(true)]
+        public bool AllowSmoothing { get; set; } = true;
+
+        public override bool IsFreeScale => true;
     }
 
     /// <summary>
     /// An icon drawn from vector path data (SVG path syntax: M, L, H, V, C, Q, Z, absolute or relative) in a view box.
     /// </summary>
-    public class C1PathIcon : C1Icon
+    public class C1PathIcon : C1VectorIcon
     {
         private string _data;
         private GraphicsPath _path;
@@ -39,13 +66,6 @@ namespace C1.Framework
             get => _data;
             set { _data = value; _path = null; }
         }
-
-        /// <summary>Gets or sets the area of the path coordinates that is mapped to the icon.</summary>
-        public Rectangle ViewBox { get; set; }
-
-        /// <summary>Gets or sets whether the path is drawn anti-aliased.</summary>
-        [DefaultValue(true)]
-        public bool AllowSmoothing { get; set; } = true;
 
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
@@ -151,8 +171,8 @@ namespace C1.Framework
         /// <summary>Gets or sets the image.</summary>
         public Image Source { get; set; }
 
-        /// <summary>Gets or sets the image list the image comes from.</summary>
-        public ImageList ImageList { get; set; }
+        /// <summary>Gets or sets the image list the image comes from (an <see cref="System.Windows.Forms.ImageList"/>, or the name of a preset list).</summary>
+        public object ImageList { get; set; }
 
         /// <summary>Gets or sets the index of the image in <see cref="ImageList"/>.</summary>
         public int ImageIndex { get; set; } = -1;
@@ -160,11 +180,68 @@ namespace C1.Framework
         /// <summary>Gets or sets the key of the image in <see cref="ImageList"/>.</summary>
         public string ImageKey { get; set; } = string.Empty;
 
+        /// <summary>Gets or sets whether the icon may be drawn monochrome (see the element's setting).</summary>
+        public ShowAsMonochrome ShowAsMonochrome { get; set; } = ShowAsMonochrome.Partial;
+
+        /// <summary>Gets or sets how the image is fitted to the icon's bounds.</summary>
+        public Stretch Stretch { get; set; } = Stretch.Uniform;
+
+        /// <summary>Gets the image: <see cref="Source"/>, else the one of <see cref="ImageList"/>.</summary>
+        internal Image GetImage()
+        {
+            if (Source != null || !(ImageList is ImageList list))
+                return Source;
+            return ImageIndex >= 0 && ImageIndex < list.Images.Count ? list.Images[ImageIndex]
+                : !string.IsNullOrEmpty(ImageKey) && list.Images.ContainsKey(ImageKey) ? list.Images[ImageKey] : null;
+        }
+
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
-            if (Source != null)
-                g.DrawImage(Source, bounds);
+            Image img = GetImage();
+            if (img != null)
+                DrawImage(g, img, bounds, Stretch, null);
         }
+
+        // Draws an image fitted to the bounds; with a colour, as a silhouette of that colour (its alpha kept).
+        internal static void DrawImage(Graphics g, Image img, Rectangle bounds, Stretch stretch, Color? mono)
+        {
+            Rectangle r = bounds;
+            if (stretch != Stretch.Fill)
+            {
+                float k = stretch == Stretch.None ? 1 : Math.Min((float)bounds.Width / img.Width, (float)bounds.Height / img.Height);
+                Size size = new Size((int)(img.Width * k), (int)(img.Height * k));
+                r = new Rectangle(bounds.X + (bounds.Width - size.Width) / 2, bounds.Y + (bounds.Height - size.Height) / 2, size.Width, size.Height);
+            }
+            if (mono == null)
+            {
+                g.DrawImage(img, r);
+                return;
+            }
+            Color c = mono.Value;
+            var m = new System.Drawing.Imaging.ColorMatrix(new[]
+            {
+                new float[] { 0, 0, 0, 0, 0 }, new float[] { 0, 0, 0, 0, 0 }, new float[] { 0, 0, 0, 0, 0 },
+                new float[] { 0, 0, 0, c.A / 255f, 0 }, new float[] { c.R / 255f, c.G / 255f, c.B / 255f, 0, 1 }
+            });
+            using (var attributes = new System.Drawing.Imaging.ImageAttributes())
+            {
+                attributes.SetColorMatrix(m);
+                g.DrawImage(img, r, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, attributes);
+            }
+        }
+    }
+
+    /// <summary>
+    /// How an image is fitted to the bounds it is drawn in.
+    /// </summary>
+    public enum Stretch
+    {
+        /// <summary>At its own size, centred.</summary>
+        None,
+        /// <summary>Filling the bounds.</summary>
+        Fill,
+        /// <summary>As large as fits, keeping its aspect ratio, centred.</summary>
+        Uniform
     }
 
     /// <summary>
@@ -178,7 +255,7 @@ namespace C1.Framework
         protected internal override void Draw(Graphics g, Rectangle bounds, Color color)
         {
             foreach (C1Icon icon in Icons)
-                icon.Draw(g, bounds, color);
+                icon.DrawIn(g, bounds, color);
         }
     }
 
