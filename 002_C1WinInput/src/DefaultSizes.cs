@@ -35,4 +35,10 @@ internal static class DefaultSizes
     public static readonly Size ItemArrowSize = new Size(4, 8);
     /// <summary>The size of the default (check mark) icon of a drop-down item.</summary>
     public static readonly Size ItemIconSize = new Size(12, 12);
+
+    /// <summary>The padding of an item of a combo box's drop-down list.</summary>
+    public static readonly C1.Framework.Thickness ItemPadding = new C1.Framework.Thickness(4, 2);
+
+    /// <summary>The size of a drop-down control's drop-down when it hosts no control.</summary>
+    public static readonly Size DropDownFormSize = new Size(150, 100);
 }

@@ -301,7 +301,11 @@ namespace C1.Framework
 
         #region bounds and layout
 
+        /// <summary>Occurs when the bounds changed (moved or resized).</summary>
+        public event EventHandler BoundsChanged;
+
         /// <summary>Gets or sets the bounds in host client coordinates.</summary>
+
         public Rectangle Bounds
         {
             get => _bounds;
@@ -315,6 +319,7 @@ namespace C1.Framework
                     Offset(value.X - _bounds.X, value.Y - _bounds.Y);
                     _bounds = value;
                     Invalidate();
+                    BoundsChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }
@@ -464,6 +469,12 @@ namespace C1.Framework
         {
             Bounds = new Rectangle(_bounds.Location, size);
         }
+
+        /// <summary>Sets the width without ending the automatic sizing.</summary>
+        public void SetWidth(int width) => SetSize(new Size(width, _bounds.Height));
+
+        /// <summary>Sets the height without ending the automatic sizing.</summary>
+        public void SetHeight(int height) => SetSize(new Size(_bounds.Width, height));
 
         /// <summary>Gets the size the content needs, without the style's margins, border and padding.</summary>
         protected virtual Size MeasureContent(Graphics g)
@@ -732,6 +743,9 @@ namespace C1.Framework
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static int DeviceDpiOf(Control host) => host.DeviceDpi;
+
+        /// <summary>Scales a size in 96-dpi units to the DPI of the host.</summary>
+        public Size ScaleToDeviceDPI(Size s) => new Size(ScaleToDeviceDPI(s.Width), ScaleToDeviceDPI(s.Height));
 
         /// <summary>Scales a thickness in 96-dpi units to the DPI of the host.</summary>
         public Thickness ScaleToDeviceDPI(Thickness t)

@@ -183,6 +183,9 @@ namespace C1.Framework
         /// <summary>Returns a content width grown by the horizontal margins, border and padding.</summary>
         public int InflateWidth(int width) => Inflate(width, 0).Width;
 
+        /// <summary>Gets the content width left of a width less the margins, border and padding.</summary>
+        public int DeflateWidth(int width) => Math.Max(0, width - InflateWidth(0));
+
         /// <summary>Returns a content height grown by the vertical margins, border and padding.</summary>
         public int InflateHeight(int height) => Inflate(0, height).Height;
 

@@ -132,6 +132,7 @@ namespace C1.Framework
                     Math.Max(0, Math.Min(value.Y, _scrollSize.Height - view.Height)));
                 if (_scrollPosition != value)
                 {
+                    ScrollBars moved = value.Y != _scrollPosition.Y ? ScrollBars.Vertical : ScrollBars.Horizontal;
                     _scrollPosition = value;
                     if (_hScroll.Visible)
                         _hScroll.Value = Math.Min(value.X, _hScroll.Maximum);
@@ -139,6 +140,7 @@ namespace C1.Framework
                         _vScroll.Value = Math.Min(value.Y, _vScroll.Maximum);
                     Element?.SetDirty();
                     Invalidate();
+                    Scroll?.Invoke(this, moved);
                 }
             }
         }

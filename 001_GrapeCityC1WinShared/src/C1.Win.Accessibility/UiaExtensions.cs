@@ -25,5 +25,8 @@ namespace C1.Win.Accessibility
 
         /// <summary>Converts a rectangle to the UI Automation rectangle.</summary>
         public static Rect ToDouble(this System.Drawing.Rectangle r) => new Rect(r.X, r.Y, r.Width, r.Height);
+
+        /// <summary>Gives a rectangle as the four numbers (left, top, width, height) of a UIA bounding rectangle value.</summary>
+        public static double[] ToDouble(this Rect r) => new[] { r.X, r.Y, r.Width, r.Height };
     }
 }

@@ -135,7 +135,7 @@ namespace C1.Win.Input
         /// </summary>
         protected override UIAutomation.UiaControl CreateUiaControl()
         {
-            return new DropDownUiaControl(this);
+            return new DropDownEditorProvider(this);
         }
     }
 }

@@ -98,12 +98,12 @@ namespace C1.Win.Input
       this.ContentView.AutoSizeElement = AutoSizeElement.None;
       this.ContentView.ScrollBars = ScrollBars.Vertical;
       this.ContentView.RightToLeft = this.DropDownOwner.IsRightToLeft ? RightToLeft.Yes : RightToLeft.No;
-      this.panel.IsRightToLeft = this.DropDownOwner.IsRightToLeft;
+      this.panel.RightToLeft = this.DropDownOwner.IsRightToLeft;
       this.panel.SetItemHeight(this.comboBox.ItemHeight);
       this.panel.Width = this.comboBox.DropDownWidth;
       this.panel.Layout();
       int num1 = this.PlainBorders ? this.LogicalToDeviceUnits(4) : 0;
-      Size size = XViewExtensions.GetSizeWithBorder(this.ContentView, this.panel.Borders.Inflate(this.panel.Bounds.Size));
+      Size size = XViewExtensions.GetSizeWithBorder(this.ContentView, this.panel.Bounds.Size);
       size.Height += num1;
       this.ContentView.ScrollSize = size;
       bool flag = this.comboBox.DropDownWidth == -1;
@@ -120,12 +120,12 @@ namespace C1.Win.Input
         height = Math.Min(height, num2);
       else if (this.comboBox.MaxDropDownItems > 0)
       {
-        int num3 = XViewExtensions.GetHeightWithBorder(this.ContentView, this.panel.Borders.InflateHeight(this.panel.GetFirstItemHeight() * this.comboBox.MaxDropDownItems));
+        int num3 = XViewExtensions.GetHeightWithBorder(this.ContentView, this.panel.GetFirstItemHeight() * this.comboBox.MaxDropDownItems);
         height = Math.Min(num3, num2);
       }
       if (height < this.ContentView.Height)
       {
-        int verticalScrollBarWidth = this.ContentView.ThemeScrollBars.VerticalScrollBarWidth;
+        int verticalScrollBarWidth = SystemInformation.VerticalScrollBarWidth;
         bool isRightToLeft = this.DropDownOwner.IsRightToLeft;
         if (isRightToLeft)
           this.panel.Width = this.ContentView.ScrollableRectangle.Width;
@@ -138,7 +138,7 @@ namespace C1.Win.Input
           this.panel.Width -= isRightToLeft && this.PlainBorders || !isRightToLeft ? verticalScrollBarWidth : 0;
       }
       this.panel.Width -= num1;
-      this.panel.UpdateItemsLayout(true);
+      this.panel.SetChildrenDirty(true);
       this.ApplyDropDownAlign(ref x, ref y, ref width, ref height, rectangle);
       return true;
     }
@@ -160,8 +160,8 @@ namespace C1.Win.Input
       this.ClearSelection();
       foreach (ComboBoxItemElement element in (ArrayList) this.panel.Items)
       {
-        element.ItemClick -= new System.EventHandler(this.OnItemClick);
-        element.HighlightChanged -= new System.EventHandler(this.OnItemHighlightChanged);
+        element.Clicked -= new System.EventHandler(this.OnItemClick);
+        element.HotChanged2 -= new System.EventHandler(this.OnItemHighlightChanged);
       }
       this.OpenItems.Clear();
     }
@@ -236,8 +236,8 @@ namespace C1.Win.Input
       if (item != null)
       {
         if (((ArrayList) this.panel.Items).Count == 0)
-          ((ArrayList) this.panel.Items).AddRange((ICollection) this.itemViews.GetViews().Select<ComboBoxItemElement, Element>((Func<ComboBoxItemElement, Element>) (x => x.GetElement())).ToArray<Element>());
-        return this.itemViews.GetElement(item) is C1.Framework.Html.HtmlElement element ? ElementExtensions.FindImage(element) : (Image) null;
+          ((ArrayList) this.panel.Items).AddRange((ICollection) this.itemViews.GetViews().Select<ComboBoxItemElement, Element>((Func<ComboBoxItemElement, Element>) (x => x.AsElement())).ToArray<Element>());
+        return this.itemViews.GetElement(item) is Element element ? ElementExtensions.FindImage(element) : (Image) null;
       }
       return (Image) null;
     }
@@ -272,17 +272,15 @@ namespace C1.Win.Input
       List<ComboBoxItemElement> notLoaded = new List<ComboBoxItemElement>();
       foreach (ComboBoxItemElement x in views)
       {
-        if (!x.IsLoaded)
+        if (x.IsDirty)
           notLoaded.Add(x);
         x.Visible = true;
-        x.ItemClick += new System.EventHandler(this.OnItemClick);
-        x.HighlightChanged += new System.EventHandler(this.OnItemHighlightChanged);
-        ((ArrayList) this.panel.Items).Add((Element) x.GetElement());
+        x.Clicked += new System.EventHandler(this.OnItemClick);
+        x.HotChanged2 += new System.EventHandler(this.OnItemHighlightChanged);
+        ((ArrayList) this.panel.Items).Add((Element) x.AsElement());
       }
-      foreach (ComboBoxItemElement element in notLoaded)
-        element.Load();
       if (notLoaded.Count == ((ArrayList) this.panel.Items).Count)
-        this.panel.UpdateItemsLayout(false);
+        this.panel.SetChildrenDirty(true);
       this.itemsList.ClearHighlight();
     }
 
@@ -291,7 +289,7 @@ namespace C1.Win.Input
       List<ComboBoxItemElement> list = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
       for (int index = 0; index < list.Count; ++index)
       {
-        if (list[index].IsHighlighted)
+        if (list[index].IsHot)
           return index;
       }
       return -1;
@@ -302,7 +300,7 @@ namespace C1.Win.Input
       List<ComboBoxItemElement> list = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
       for (int index = 0; index < list.Count; ++index)
       {
-        if (list[index].IsHighlighted)
+        if (list[index].IsHot)
           return (list[index], index);
       }
       return ((ComboBoxItemElement) null, -1);
@@ -324,7 +322,7 @@ namespace C1.Win.Input
         element.Visible = true;
         if (!string.IsNullOrEmpty(text))
         {
-          int num = element.GetItem().FilterText.IndexOf(text, StringComparison.CurrentCultureIgnoreCase);
+          int num = element.GetComboBoxItem().SearchText.IndexOf(text, StringComparison.CurrentCultureIgnoreCase);
           element.Visible = num == 0 || mode == AutoSuggestMode.Contains && num >= 0;
         }
       }
@@ -333,7 +331,7 @@ namespace C1.Win.Input
 
     public int CountVisibleItems() => ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Count<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible));
 
-    public C1.Win.Input.ComboBoxItem GetVisibleItemAt(int index) => ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ElementAt<ComboBoxItemElement>(index).GetItem();
+    public C1.Win.Input.ComboBoxItem GetVisibleItemAt(int index) => ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ElementAt<ComboBoxItemElement>(index).GetComboBoxItem();
 
     public C1.Win.Input.ComboBoxItem FindItemByPrefix(string text)
     {
@@ -341,7 +339,7 @@ namespace C1.Win.Input
       int num = this.IndexOfHighlighted();
       IEnumerable<ComboBoxItemElement> elements = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible));
       ComboBoxItemElement element = elements.Skip<ComboBoxItemElement>(num + 1).FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix))) ?? elements.FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix)));
-      return element == null ? (C1.Win.Input.ComboBoxItem) null : element.GetItem();
+      return element == null ? (C1.Win.Input.ComboBoxItem) null : element.GetComboBoxItem();
     }
 
     public void ReloadItems()
@@ -374,18 +372,18 @@ namespace C1.Win.Input
       if (!this.IsPendingSetup)
       {
         ComboBoxItemElement element = (ComboBoxItemElement) sender;
-        if (element == this.selectedItem && !element.IsHighlighted)
+        if (element == this.selectedItem && !element.IsHot)
         {
           this.IsPendingSetup = true;
           this.ClearSelection();
           this.IsPendingSetup = false;
           return;
         }
-        if (!element.IsHighlighted || element == this.selectedItem)
+        if (!element.IsHot || element == this.selectedItem)
           return;
-        this.selectedItem = element.GetItem();
-        this.ContentView.ScrollIntoView(element.GetElement());
-        this.SetHot(element.GetElement(), true);
+        this.selectedItem = element.GetComboBoxItem();
+        this.ContentView.ScrollIntoView(element.AsElement());
+        this.SetHot(element.AsElement(), true);
         this.itemsList.ShowItemTooltip();
       }
       else
@@ -395,8 +393,8 @@ namespace C1.Win.Input
     private void OnItemClick(object sender, EventArgs e)
     {
       ComboBoxItemElement element = sender as ComboBoxItemElement;
-      this.SelectedItem = element.GetItem();
-      this.ClickItem(element.GetElement());
+      this.SelectedItem = element.GetComboBoxItem();
+      this.ClickItem(element.AsElement());
     }
 
     private void ScrollToElement(Element element)

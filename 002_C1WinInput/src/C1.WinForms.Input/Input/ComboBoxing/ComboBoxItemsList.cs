@@ -29,7 +29,7 @@ namespace C1.Win.Input
       (ComboBoxItemElement element, int index) = this.owner.FindHighlighted();
       if (element == null)
         return;
-      Rectangle rectangle = this.RectangleToScreen(this.GetBounds(element.GetElement()));
+      Rectangle rectangle = this.RectangleToScreen(this.GetBounds(element.AsElement()));
       ItemTooltipShowingEventArgs args = new ItemTooltipShowingEventArgs(index, e.Text, rectangle, rectangle.Right + TooltipOffset, rectangle.Top, this.EffectiveTooltip);
       this.OnTooltipShowing(args);
       e.Location = new Point(args.X, args.Y);
@@ -63,12 +63,12 @@ namespace C1.Win.Input
       if (element == null || element == this.hoveredItem)
         return;
       if (this.hoveredItem != null)
-        this.hoveredItem.IsHighlighted = false;
+        this.hoveredItem.IsHot = false;
       this.hoveredItem = element;
-      this.hoveredItem.IsHighlighted = true;
+      this.hoveredItem.IsHot = true;
     }
 
-    internal double GetVerticalScrollPercentage() => C1.Framework.ScrollableControl.GetScrollPercent(this.Handle, 277);
+    internal double GetVerticalScrollPercentage() => this.GetScrollPercent(277);
 
     internal double GetVerticalScrollSize() => this.GetScrollSize(277);
 

@@ -891,7 +891,7 @@ namespace C1.Win.Input
 
             if (itemElement != null)
             {
-                ApplyItem(itemElement.GetItem());
+                ApplyItem(itemElement.GetComboBoxItem());
                 EditorCore2.UpdateSelection();
             }
         }
@@ -1479,7 +1479,7 @@ namespace C1.Win.Input
         #region Automation Peer
         protected override UiaControl CreateUiaControl()
         {
-            return new ComboBoxUiaControl(this);
+            return new DropDownEditorProvider(this);
         }
         #endregion
     }

@@ -53,7 +53,7 @@ namespace C1.Win.Input
         /// <param name="dpi">Dpi</param>
         public override void ApplyStyle(BaseStyle style, int dpi)
         {
-            var _style = style as IDropDownStyles<DropDownStyle>;
+            var _style = style as IDropDownStyles<C1.Win.Input.Styles.DropDownStyle>;
             BackColor = _style.DropDown.BackColor;
             _borderColor = _style.DropDown.BorderColor;
             Corners = _style.DropDown.Corners;

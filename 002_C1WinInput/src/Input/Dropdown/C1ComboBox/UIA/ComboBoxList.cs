@@ -52,7 +52,7 @@ internal class DropDownListProvider : UiaControl, IRawElementProviderFragmentRoo
         var items = _form.ComboBox.Items.ToList<ComboBoxItem>();
         for (int i = 0; i < items.Count; i++)
         {
-            var childInfo = new ComboBoxItemProvider(items[i], _form.ComboBox, (_form.ItemProvider.GetItemElement(items[i]) as ButtonElementBase), i);
+            var childInfo = new ComboBoxItemProvider(items[i], _form.ComboBox, (_form.ItemProvider.GetElement(items[i]) as ButtonElementBase), i);
             childInfo.Subscribe();
             _childInfos.Add(childInfo);
         }

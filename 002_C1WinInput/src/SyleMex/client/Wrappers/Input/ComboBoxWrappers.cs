@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 using System.Windows.Forms;
+using C1.Framework;
 using C1.Win.Accessibility;
 using C1.Win.Input;
 using C1.Win.Input.Localization;

@@ -73,7 +73,7 @@ internal class DropDownPanel : InputPanel, IDropDownPanel, IDisposable, IAccessi
     {
         string name = e.IsHot ? "ItemHotPressed" : "ItemPressed";
         var selStyle = GetStyle(name);
-        return selStyle.BorderBrush;
+        return selStyle.BorderBrush?.GetBrush(e.Bounds);
     }
 
     /// <summary>
@@ -117,7 +117,7 @@ internal class DropDownPanel : InputPanel, IDropDownPanel, IDisposable, IAccessi
         style.DropDown.ApplyToStyle(this.Style);
         this.Style.Border = Thickness.Empty;
         this.Style.Font = style.Font;
-        this.Style.Corners = Corners.None;
+        this.Style.Corners = Corners.Empty;
         C1.Win.Util.DpiHelper.ScaleToDPI(this.Style, deviceDpi);
 
         style.Item.Default.ApplyToStyle(this.CreateStyle("ItemDefault"));

@@ -50,7 +50,7 @@ internal class ItemViewCache : IDisposable
 
     public IEnumerable<ComboBoxItemElement> GetViews()
     {
-        List<ComboBoxItem> itemList = owner.GetItems();
+        List<ComboBoxItem> itemList = owner.GetNewFormItems();
         Dictionary<string, System.Drawing.Image> il = null;
         bool items_viewsCollectionsMatched = UpdateItemViewsCollection(itemList);
         if (!items_viewsCollectionsMatched)
@@ -69,13 +69,6 @@ internal class ItemViewCache : IDisposable
                 ComboBoxItemElement view;
                 switch (_itemMode)
                 {
-                    case ComboBoxItemMode.HtmlPattern:
-                    case ComboBoxItemMode.Html:
-
-                        if (il == null)
-                            il = ConvertImageListToDictionary(item.ImageList);
-                        view = new ComboBoxItemElement2(item, owner, il, owner.IsRightToLeft);
-                        break;
                     case ComboBoxItemMode.Default:
                     default:
                         view = new ComboBoxItemElement3(item, owner, owner.Styles.Item);
