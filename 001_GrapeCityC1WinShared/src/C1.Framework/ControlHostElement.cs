@@ -123,6 +123,9 @@ namespace C1.Framework
             return new Size(s.Width, Math.Max(s.Height, font.Height + 2));
         }
 
+        /// <summary>Gets the height of a line of the text box's text (the width comes from the layout).</summary>
+        protected override Size MeasureContent(Graphics g) => new Size(0, Measure(RenderStyle, g, "Wg").Height);
+
         /// <summary>Aligns the text of the text box as the style aligns it.</summary>
         protected void UpdateAlignment()
         {

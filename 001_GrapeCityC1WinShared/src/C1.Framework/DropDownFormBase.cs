@@ -69,6 +69,9 @@ namespace C1.Framework
     /// </summary>
     public class DropDownFormBase : Form, IDropDownForm
     {
+        /// <summary>Scales a value in 96-dpi units to the DPI of the form (the system DPI where WinForms has no per-monitor DPI, as in Mono).</summary>
+        public new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * Element.GetDpi(this) / 96.0);
+
         private readonly IDropDownOwner _owner;
         private Control _control;
         private Element _clicked;

@@ -129,6 +129,7 @@ namespace C1.Framework
             foreach (GridCell cell in _cells.Values)
                 if (cell.Element != null && cell.Element.Visible && (columns ? cell.Column == index && cell.ColSpan == 1 : cell.Row == index && cell.RowSpan == 1))
                 {
+                    cell.Element.SetDirty(); // measured afresh: a layout in a smaller band may have left it smaller
                     cell.Element.Layout(g);
                     size = Math.Max(size, columns ? cell.Element.Width : cell.Element.Height);
                 }

@@ -55,6 +55,7 @@ namespace C1.Framework
             {
                 if (!c.Visible)
                     continue;
+                c.SetDirty(); // measured afresh: a layout in a smaller space may have left it smaller
                 c.Layout(g);
                 switch (GetDock(c))
                 {
@@ -137,6 +138,7 @@ namespace C1.Framework
             {
                 if (!c.Visible)
                     continue;
+                c.SetDirty(); // measured afresh: a layout in a smaller space may have left it smaller
                 c.Layout(g);
                 along += h ? c.Width : c.Height;
                 across = Math.Max(across, h ? c.Height : c.Width);

@@ -21,6 +21,10 @@ namespace C1.Framework
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
         }
 
+        /// <summary>Gets the DPI of the control's monitor; the system DPI where WinForms has no per-monitor DPI (Mono).</summary>
+        [Browsable(false)]
+        public new int DeviceDpi => Element.GetDpi(this);
+
         /// <summary>Gets or sets the root element.</summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Element Element

@@ -67,8 +67,22 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern bool MessageBeep(int uType);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr SetFocus(IntPtr hWnd);
+        /// <summary>Gives the focus to a window; where there is no user32 (Mono), to the control of that window.</summary>
+        public static IntPtr SetFocus(IntPtr hWnd)
+        {
+            try
+            {
+                return NativeSetFocus(hWnd);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                System.Windows.Forms.Control.FromHandle(hWnd)?.Focus();
+                return IntPtr.Zero;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "SetFocus")]
+        private static extern IntPtr NativeSetFocus(IntPtr hWnd);
 
         [DllImport("user32.dll")]
         public static extern IntPtr GetParent(IntPtr hWnd);
@@ -89,10 +103,36 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "WindowFromPoint")]
         private static extern IntPtr NativeWindowFromPoint(POINT pt);
 
-        [DllImport("user32.dll")]
-        public static extern bool ShowCaret(IntPtr hWnd);
+        /// <summary>Shows the caret of a window; where there is no user32 (Mono) the text box keeps its own caret.</summary>
+        public static bool ShowCaret(IntPtr hWnd)
+        {
+            try
+            {
+                return NativeShowCaret(hWnd);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return false;
+            }
+        }
 
-        [DllImport("user32.dll")]
-        public static extern bool HideCaret(IntPtr hWnd);
+        [DllImport("user32.dll", EntryPoint = "ShowCaret")]
+        private static extern bool NativeShowCaret(IntPtr hWnd);
+
+        /// <summary>Hides the caret of a window; where there is no user32 (Mono) the text box keeps its own caret.</summary>
+        public static bool HideCaret(IntPtr hWnd)
+        {
+            try
+            {
+                return NativeHideCaret(hWnd);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return false;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "HideCaret")]
+        private static extern bool NativeHideCaret(IntPtr hWnd);
     }
 }

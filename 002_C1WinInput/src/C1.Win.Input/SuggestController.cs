@@ -69,6 +69,9 @@ namespace C1.Win.Input
                 string item = Host.GetDisplayText(i);
                 if (item != null && item.Length > text.Length && item.StartsWith(text, StringComparison.CurrentCultureIgnoreCase))
                 {
+                    // the typed text now names the item: pick it (its index counts in Items unless a custom source lists)
+                    if (_comboBox.AutoCompleteSource != AutoCompleteSource.CustomSource)
+                        _comboBox.SelectedIndex = i;
                     Host.SetText(text + item.Substring(text.Length));
                     _lastText = _comboBox.Text;
                     _comboBox.Select(text.Length, item.Length - text.Length);

@@ -26,7 +26,7 @@ namespace C1.Win.Input.Base
 	/// </summary>
 	[ToolboxItem(false)]
 	public abstract class C1DropDownEditorBase : C1DropDownControlBase, IDropDownEditorBase, IDropDownControlBase, IErrorTextUpdater, IErrorTextSource,
-	IInputHost, ITypedValueEditor, ILabelHost, EditorCore, DropDownEditorHost, ElementOwner
+	IInputHost, ITypedValueEditor, ILabelHost, EditorCore, DropDownEditorHost, ElementOwner, IView
 	{
 
 		private IDropDownEditorViewBase _view;
@@ -1835,6 +1835,10 @@ namespace C1.Win.Input.Base
 		bool EditorCore.Visible => Visible;
 
 		bool EditorCore.IsControlDisposed => IsDisposed;
+
+		Rectangle IView.GetBounds(Element element, bool includeMargins, bool includeBorder) => element.GetBounds(null, includeMargins, includeBorder);
+
+		bool IView.IsInputKey(Control control, Keys keyData) => IsInputKey(keyData);
 
 		#endregion Overrides
 	}

@@ -1,0 +1,84 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.Input;
+using C1.Win.Input.Base.Editors;
+using GrapeCity.Common;
+using Xunit;
+
+namespace C1.Win.Tests.Input
+{
+    [Collection("Licensing")]
+    public class ComboBoxTests
+    {
+        // Types a character in the control's text editor (WM_CHAR).
+        static void Type(Control box, char c)
+        {
+            var editor = (InputTextEditor)box.Controls[0];
+            Message m = Message.Create(editor.Handle, 0x0102, (IntPtr)c, IntPtr.Zero);
+            editor.RaiseWndProc(ref m);
+        }
+
+        // A left click at a point of a control, as its mouse messages raise it.
+        static void Click(Control c, Point p)
+        {
+            foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                c.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+        }
+
+        [Fact]
+        public void ComboBoxBoundToItemsPicksAnItemByTypingItsStartAndFromTheList()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var combo = new C1ComboBox { AutoCompleteMode = AutoCompleteMode.Append };
+                combo.ItemsDataSource = new[] { "Apple", "Banana", "Cherry" };
+                form.Controls.Add(combo);
+                form.Show();
+                Application.DoEvents();
+                Type(combo, 'b');
+                Assert.Equal("banana", combo.Text); // the typed start, completed from the item
+                Assert.Equal(1, combo.SelectedIndex);
+
+                // Mono activates the drop-down when it shows, which would take the focus from the typing
+                var other = new TextBox { Top = 40 };
+                form.Controls.Add(other);
+                other.Focus();
+                combo.DroppedDown = true;
+                var list = ((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First();
+                Element cherry = list.Element.Children[2];
+                Click(list, new Point(cherry.Bounds.Left + 5, cherry.Bounds.Top + cherry.Height / 2));
+                Assert.False(combo.DroppedDown);
+                Assert.Equal("Cherry", combo.SelectedItem.DisplayText);
+                Assert.Equal("Cherry", combo.Text);
+            }
+        }
+
+        [Fact]
+        public void DropDownControlOpensItsFormWithTheHostedControlAndTakesItsValue()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var list = new ListBox { Size = new Size(120, 80) };
+                list.Items.AddRange(new object[] { "Red", "Green" });
+                var box = new C1DropDownControl { Control = list };
+                list.SelectedIndexChanged += (s, e) => { box.Value = list.SelectedItem; box.DroppedDown = false; };
+                form.Controls.Add(box);
+                form.Show();
+                box.DroppedDown = true;
+                var dropDown = (Form)((IDropDownOwner)box).DropDownForm;
+                Assert.True(dropDown.Visible);
+                Assert.Same(dropDown, list.FindForm());
+                list.SelectedIndex = 1;
+                Assert.False(dropDown.Visible);
+                Assert.Equal("Green", box.Text);
+            }
+        }
+    }
+}
