@@ -16,7 +16,7 @@ namespace InputExample
         public MainForm()
         {
             Text = "C1.Win.Input example";
-            ClientSize = new Size(360, 260);
+            ClientSize = new Size(360, 300);
 
             _rangeSlider = new C1RangeSlider
             {
@@ -43,6 +43,14 @@ namespace InputExample
             var number = new C1TextBox { Location = new Point(12, 180), Size = new Size(160, 24), DataType = typeof(decimal), FormatType = FormatType.StandardNumber, Value = 1234.5m };
             var phone = new C1MaskedTextBox { Location = new Point(188, 180), Size = new Size(160, 24), EditMask = "(000) 000-0000" };
             Controls.AddRange(new Control[] { button, _clicksLabel, checkBox, radio1, radio2, number, phone });
+
+            var fruit = new C1ComboBox { Location = new Point(12, 216), Size = new Size(160, 24), AutoCompleteMode = AutoCompleteMode.SuggestAppend };
+            fruit.ItemsDataSource = new[] { "Apple", "Banana", "Cherry", "Grape", "Orange" };
+            var colors = new ListBox { Size = new Size(160, 80) };
+            colors.Items.AddRange(new object[] { "Red", "Green", "Blue" });
+            var color = new C1DropDownControl { Location = new Point(188, 216), Size = new Size(160, 24), Control = colors };
+            colors.Click += (s, e) => { color.Value = colors.SelectedItem; color.DroppedDown = false; };
+            Controls.AddRange(new Control[] { fruit, color });
         }
 
         private void ShowRange()
