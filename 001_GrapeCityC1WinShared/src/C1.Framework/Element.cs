@@ -470,12 +470,6 @@ namespace C1.Framework
             Bounds = new Rectangle(_bounds.Location, size);
         }
 
-        /// <summary>Sets the width without ending the automatic sizing.</summary>
-        public void SetWidth(int width) => SetSize(new Size(width, _bounds.Height));
-
-        /// <summary>Sets the height without ending the automatic sizing.</summary>
-        public void SetHeight(int height) => SetSize(new Size(_bounds.Width, height));
-
         /// <summary>Gets the size the content needs, without the style's margins, border and padding.</summary>
         protected virtual Size MeasureContent(Graphics g)
         {
@@ -501,7 +495,7 @@ namespace C1.Framework
         }
 
         /// <summary>Measures a text with the font and options of a style, wrapped at <paramref name="width"/>.</summary>
-        public static Size Measure(Style style, Graphics g, string text, int width)
+        public Size Measure(Style style, Graphics g, string text, int width)
         {
             if (string.IsNullOrEmpty(text))
                 return Size.Empty;
@@ -550,7 +544,13 @@ namespace C1.Framework
         {
             if (!Visible || !_bounds.IntersectsWith(clipRect))
                 return;
-            Style s = RenderStyle;
+            RenderBackground(g, RenderStyle);
+            RenderContent(g, clipRect);
+        }
+
+        // Draws the background, border and background image of a style in the element's bounds.
+        private void RenderBackground(Graphics g, Style s)
+        {
             Rectangle r = s.Margins.Deflate(_bounds);
             if (r.Width > 0 && r.Height > 0)
             {
@@ -569,12 +569,7 @@ namespace C1.Framework
                     RenderBackImage(g, s, s.Border.Deflate(r));
                 if (s.BorderBrush != null && !s.Border.IsEmpty)
                     using (GraphicsPath border = GetBorderPath(s, r, s.Border))
-                    {
-                        Brush b = s.BorderBrush.GetBrush(r);
-                        g.FillPath(b, border);
-                        if (s.BorderBrush.DisposeBrushAfterUse)
-                            b.Dispose();
-                    }
+                        g.FillPath(s.BorderBrush, border);
                 if (s is DynamicStyle d)
                 {
                     Thickness b = s.Border;
@@ -585,7 +580,19 @@ namespace C1.Framework
                 }
                 g.SmoothingMode = mode;
             }
-            RenderContent(g, clipRect);
+        }
+
+        /// <summary>
+        /// Draws with the given style: a text in the element's content area, or, with no text, the background and
+        /// border as <see cref="Render"/> does.
+        /// </summary>
+        public void RenderContent(Style style, Graphics g, string text, Rectangle clipRect)
+        {
+            if (text == null)
+                RenderBackground(g, style);
+            else if (text.Length > 0)
+                TextRenderer.DrawText(g, text, style.Font ?? GetFont(this), style.Deflate(_bounds),
+                    style.ForeColor.IsEmpty ? GetForeColor(this, false) : style.ForeColor, GetTextFormatFlags(style));
         }
 
         /// <summary>Draws the content: by default the visible children.</summary>
@@ -597,51 +604,19 @@ namespace C1.Framework
                         c.Render(g, clipRect);
         }
 
-        private static void FillSide(Graphics g, IBrushProvider brush, Rectangle side)
+        private static void FillSide(Graphics g, Brush brush, Rectangle side)
         {
-            if (brush == null || side.Width <= 0 || side.Height <= 0)
-                return;
-            Brush b = brush.GetBrush(side);
-            g.FillRectangle(b, side);
-            if (brush.DisposeBrushAfterUse)
-                b.Dispose();
+            if (brush != null && side.Width > 0 && side.Height > 0)
+                g.FillRectangle(brush, side);
         }
 
         /// <summary>Gets the area the border is painted in: the outline of <paramref name="bounds"/> less the inside of <paramref name="border"/> (filled alternate).</summary>
         protected virtual GraphicsPath GetBorderPath(Style style, Rectangle bounds, Thickness border)
         {
-            GraphicsPath p = CreatePath(style, bounds);
-            using (GraphicsPath inner = CreatePath(style, border.Deflate(bounds)))
-                p.AddPath(inner, false);
-            return p;
+            return DrawUtil.CreateBorderPath(style.Corners, style.Ellipse, bounds, border);
         }
 
-        private static GraphicsPath CreatePath(Style s, Rectangle r)
-        {
-            GraphicsPath p = new GraphicsPath();
-            Corners c = s.Corners;
-            if (s.Ellipse)
-                p.AddEllipse(r);
-            else if (c.IsEmpty || r.Width < 2 || r.Height < 2)
-                p.AddRectangle(r);
-            else
-            {
-                AddCorner(p, r.X, r.Y, c.LeftTop, 180);
-                AddCorner(p, r.Right - 2 * c.RightTop, r.Y, c.RightTop, 270);
-                AddCorner(p, r.Right - 2 * c.RightBottom, r.Bottom - 2 * c.RightBottom, c.RightBottom, 0);
-                AddCorner(p, r.X, r.Bottom - 2 * c.LeftBottom, c.LeftBottom, 90);
-                p.CloseFigure();
-            }
-            return p;
-        }
-
-        private static void AddCorner(GraphicsPath p, int x, int y, int radius, float angle)
-        {
-            if (radius <= 0)
-                p.AddLine(x, y, x, y);
-            else
-                p.AddArc(x, y, 2 * radius, 2 * radius, angle, 90);
-        }
+        private static GraphicsPath CreatePath(Style s, Rectangle r) => DrawUtil.CreatePath(s.Corners, s.Ellipse, r);
 
         private static void RenderBackImage(Graphics g, Style s, Rectangle r)
         {
@@ -762,7 +737,7 @@ namespace C1.Framework
             style.Padding = ScaleToDeviceDPI(style.Padding);
             style.Margins = ScaleToDeviceDPI(style.Margins);
             Corners c = style.Corners;
-            style.Corners = new Corners(ScaleToDeviceDPI(c.LeftTop), ScaleToDeviceDPI(c.RightTop), ScaleToDeviceDPI(c.RightBottom), ScaleToDeviceDPI(c.LeftBottom));
+            style.Corners = new Corners(ScaleToDeviceDPI(c.LeftTop), ScaleToDeviceDPI(c.RightTop), ScaleToDeviceDPI(c.LeftBottom), ScaleToDeviceDPI(c.RightBottom));
         }
 
         /// <summary>Called on the whole tree when the DPI of the host changes.</summary>

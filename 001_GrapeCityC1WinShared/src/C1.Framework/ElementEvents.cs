@@ -61,4 +61,10 @@ namespace C1.Framework
                         yield return found;
         }
     }
+
+    public partial class Style
+    {
+        /// <summary>Gets or sets whether an icon of the element is mirrored when its host lays out right to left.</summary>
+        public bool ImageAllowFlip { get; set; }
+    }
 }

@@ -62,11 +62,11 @@ namespace C1.Framework
         public ScrollBarElement(bool horizontal)
         {
             _orientation = horizontal ? Orientation.Horizontal : Orientation.Vertical;
-            Children.Add(new Part(this, -1, true));
-            Children.Add(new Part(this, -1, false));
+            Children.Add(new ScrollBarLineButton());
+            Children.Add(new PageButton());
             Children.Add(new ThumbElement(this));
-            Children.Add(new Part(this, 1, false));
-            Children.Add(new Part(this, 1, true));
+            Children.Add(new PageButton());
+            Children.Add(new ScrollBarLineButton());
         }
 
         /// <summary>Occurs when <see cref="Value"/> changes.</summary>
@@ -106,13 +106,15 @@ namespace C1.Framework
         public bool ProportionalThumb { get; set; }
         /// <summary>Gets or sets whether the scrolled content moves gradually (it moves at once here).</summary>
         public bool SmoothScrolling { get; set; }
+        /// <summary>Gets or sets the factor a caller applies to the system's scroll bar thickness to size the bar.</summary>
+        public float ZoomFactor { get; set; } = 1f;
 
         /// <summary>Gets the line-up (left) button.</summary>
         public Element LineUpButton => Children[0];
         /// <summary>Gets the page-up (left) area.</summary>
         public Element PageUpButton => Children[1];
         /// <summary>Gets the thumb.</summary>
-        public Element Thumb => Children[2];
+        public ImageElement Thumb => (ImageElement)Children[2];
         /// <summary>Gets the page-down (right) area.</summary>
         public Element PageDownButton => Children[3];
         /// <summary>Gets the line-down (right) button.</summary>
@@ -157,24 +159,28 @@ namespace C1.Framework
                 e.Bounds = b;
         }
 
-        // A line button (repeating, step SmallChange) or a page area (repeating, step LargeChange).
-        private class Part : RepeatButtonElement
+        /// <summary>
+        /// A line button of a scroll bar (a caller may put its own in the bar's first or last place): it changes the
+        /// value of its bar by <see cref="SmallChange"/>, down in the first place, up in the last, repeating while pressed.
+        /// </summary>
+        public class ScrollBarLineButton : RepeatButtonElement
         {
-            private readonly ScrollBarElement _bar;
-            private readonly int _direction;
-            private readonly bool _line;
-
-            public Part(ScrollBarElement bar, int direction, bool line)
-            {
-                _bar = bar;
-                _direction = direction;
-                _line = line;
-            }
-
             protected override void OnClick()
             {
                 base.OnClick();
-                _bar.Value += _direction * (_line ? _bar._smallChange : _bar._largeChange);
+                if (Parent is ScrollBarElement bar)
+                    bar.Value += (bar.LineUpButton == this ? -1 : 1) * bar._smallChange;
+            }
+        }
+
+        // A page area: changes the value by LargeChange, repeating while pressed.
+        private class PageButton : RepeatButtonElement
+        {
+            protected override void OnClick()
+            {
+                base.OnClick();
+                if (Parent is ScrollBarElement bar)
+                    bar.Value += (bar.PageUpButton == this ? -1 : 1) * bar._largeChange;
             }
         }
 

@@ -15,7 +15,8 @@ namespace C1.Framework
     /// </remarks>
     public partial class Style : IDisposable
     {
-        private IBrushProvider _backBrush, _borderBrush;
+        private IBrushProvider _backBrush;
+        private Brush _borderBrush;
         private Color? _foreColor;
         private Thickness? _border, _padding, _margins;
         private Corners? _corners;
@@ -30,7 +31,6 @@ namespace C1.Framework
         private Size? _childSpacing;
         private ImageAlignment? _imageAlignment;
         private ImageScaling? _imageScaling;
-        private bool? _imageAllowFlip;
         internal object _creator;
         internal DynamicStyle _frozen;
 
@@ -54,6 +54,7 @@ namespace C1.Framework
         {
             Merge(baseStyle);
             _creator = baseStyle._creator;
+            ImageAllowFlip = baseStyle.ImageAllowFlip;
             Hot = baseStyle.Hot; Pressed = baseStyle.Pressed; HotPressed = baseStyle.HotPressed; Disabled = baseStyle.Disabled;
         }
 
@@ -89,13 +90,13 @@ namespace C1.Framework
         }
 
         /// <summary>Gets or sets the brush that paints the border.</summary>
-        public IBrushProvider BorderBrush { get => _borderBrush; set { _borderBrush = value; Changed(); } }
+        public Brush BorderBrush { get => _borderBrush; set { _borderBrush = value; Changed(); } }
 
         /// <summary>Gets or sets the border colour.</summary>
         public Color BorderColor
         {
-            get => _borderBrush?.GetBrushColor() ?? Color.Empty;
-            set => BorderBrush = value.IsEmpty ? null : new SolidBrushProvider(value);
+            get => (_borderBrush as SolidBrush)?.Color ?? Color.Empty;
+            set => BorderBrush = value.IsEmpty ? null : new SolidBrush(value);
         }
 
         /// <summary>Gets or sets the text colour.</summary>
@@ -140,8 +141,6 @@ namespace C1.Framework
         public ImageAlignment ImageAlignment { get => _imageAlignment ?? ImageAlignment.Center; set { _imageAlignment = value; Changed(); } }
         /// <summary>Gets or sets how the image of an image element is scaled.</summary>
         public ImageScaling ImageScaling { get => _imageScaling ?? ImageScaling.Squeeze; set { _imageScaling = value; Changed(true); } }
-        /// <summary>Gets or sets whether the image of an image element is mirrored in a right-to-left layout.</summary>
-        public bool ImageAllowFlip { get => _imageAllowFlip ?? false; set { _imageAllowFlip = value; Changed(); } }
 
         /// <summary>Gets whether the element of the style is laid out from right to left.</summary>
         public bool RightToLeft => Owner != null && Owner.RightToLeft;
@@ -188,6 +187,9 @@ namespace C1.Framework
 
         /// <summary>Returns a content height grown by the vertical margins, border and padding.</summary>
         public int InflateHeight(int height) => Inflate(0, height).Height;
+
+        /// <summary>Returns a size shrunk by the margins, border and padding.</summary>
+        public Size Deflate(Size size) => Deflate(new Rectangle(Point.Empty, size)).Size;
 
         /// <summary>Returns the rectangle shrunk by the margins, border and padding.</summary>
         public Rectangle Deflate(Rectangle r)
@@ -236,7 +238,6 @@ namespace C1.Framework
             _childSpacing = source._childSpacing ?? _childSpacing;
             _imageAlignment = source._imageAlignment ?? _imageAlignment;
             _imageScaling = source._imageScaling ?? _imageScaling;
-            _imageAllowFlip = source._imageAllowFlip ?? _imageAllowFlip;
             Name = source.Name ?? Name;
         }
 
@@ -288,12 +289,12 @@ namespace C1.Framework
         public new object Owner => _creator ?? base.Owner;
 
         /// <summary>Gets or sets the brush of the left side of the border (instead of <see cref="Style.BorderBrush"/>).</summary>
-        public IBrushProvider BorderLeft { get; set; }
+        public Brush BorderLeft { get; set; }
         /// <summary>Gets or sets the brush of the top side of the border.</summary>
-        public IBrushProvider BorderTop { get; set; }
+        public Brush BorderTop { get; set; }
         /// <summary>Gets or sets the brush of the right side of the border.</summary>
-        public IBrushProvider BorderRight { get; set; }
+        public Brush BorderRight { get; set; }
         /// <summary>Gets or sets the brush of the bottom side of the border.</summary>
-        public IBrushProvider BorderBottom { get; set; }
+        public Brush BorderBottom { get; set; }
     }
 }

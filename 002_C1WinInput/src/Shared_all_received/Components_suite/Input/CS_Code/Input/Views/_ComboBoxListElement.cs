@@ -73,7 +73,7 @@ internal class DropDownPanel : InputPanel, IDropDownPanel, IDisposable, IAccessi
     {
         string name = e.IsHot ? "ItemHotPressed" : "ItemPressed";
         var selStyle = GetStyle(name);
-        return selStyle.BorderBrush?.GetBrush(e.Bounds);
+        return selStyle.BorderBrush;
     }
 
     /// <summary>
