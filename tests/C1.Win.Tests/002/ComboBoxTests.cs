@@ -22,6 +22,14 @@ namespace C1.Win.Tests.Input
             editor.RaiseWndProc(ref m);
         }
 
+        // Presses a key in the control's text editor as the keyboard does (WM_KEYDOWN).
+        static void Press(Control box, Keys key)
+        {
+            var editor = (InputTextEditor)box.Controls[0];
+            Message m = Message.Create(editor.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            editor.RaiseWndProc(ref m);
+        }
+
         // A left click at a point of a control, as its mouse messages raise it.
         static void Click(Control c, Point p)
         {
@@ -56,6 +64,28 @@ namespace C1.Win.Tests.Input
                 Assert.False(combo.DroppedDown);
                 Assert.Equal("Cherry", combo.SelectedItem.DisplayText);
                 Assert.Equal("Cherry", combo.Text);
+            }
+        }
+
+        [Theory]
+        [InlineData(true, 0)]
+        [InlineData(false, 2)]
+        public void ComboBoxArrowKeysStepThroughTheItemsAndLoopOnlyWhenAllowed(bool loop, int afterLast)
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var combo = new C1ComboBox { AllowSpinLoop = loop };
+                combo.ItemsDataSource = new[] { "Apple", "Banana", "Cherry" };
+                form.Controls.Add(combo);
+                form.Show();
+                Application.DoEvents();
+                Press(combo, Keys.Down);
+                Assert.Equal("Apple", combo.SelectedItem.DisplayText);
+                Press(combo, Keys.Down);
+                Press(combo, Keys.Down);
+                Press(combo, Keys.Down);
+                Assert.Equal(afterLast, combo.SelectedIndex);
             }
         }
 
