@@ -305,7 +305,6 @@ namespace C1.Framework
         public event EventHandler BoundsChanged;
 
         /// <summary>Gets or sets the bounds in host client coordinates.</summary>
-
         public Rectangle Bounds
         {
             get => _bounds;

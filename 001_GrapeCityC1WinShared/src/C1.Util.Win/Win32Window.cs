@@ -85,7 +85,6 @@ namespace C1.Util.Win
         /// <summary>Gets the signed y coordinate of a mouse message's lParam.</summary>
         public static int GET_Y_LPARAM(IntPtr lParam) => (short)((lParam.ToInt64() >> 16) & 0xFFFF);
 
-
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, string lParam);
 
