@@ -301,6 +301,9 @@ namespace C1.Framework
 
         #region bounds and layout
 
+        /// <summary>Occurs when the bounds changed (moved or resized).</summary>
+        public event EventHandler BoundsChanged;
+
         /// <summary>Gets or sets the bounds in host client coordinates.</summary>
         public Rectangle Bounds
         {
@@ -315,6 +318,7 @@ namespace C1.Framework
                     Offset(value.X - _bounds.X, value.Y - _bounds.Y);
                     _bounds = value;
                     Invalidate();
+                    BoundsChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }
@@ -713,6 +717,9 @@ namespace C1.Framework
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static int DeviceDpiOf(Control host) => host.DeviceDpi;
+
+        /// <summary>Scales a size in 96-dpi units to the DPI of the host.</summary>
+        public Size ScaleToDeviceDPI(Size s) => new Size(ScaleToDeviceDPI(s.Width), ScaleToDeviceDPI(s.Height));
 
         /// <summary>Scales a thickness in 96-dpi units to the DPI of the host.</summary>
         public Thickness ScaleToDeviceDPI(Thickness t)
