@@ -490,7 +490,7 @@ namespace C1.Framework
         }
 
         /// <summary>Measures a text with the font and options of a style, wrapped at <paramref name="width"/>.</summary>
-        public static Size Measure(Style style, Graphics g, string text, int width)
+        public Size Measure(Style style, Graphics g, string text, int width)
         {
             if (string.IsNullOrEmpty(text))
                 return Size.Empty;
@@ -539,7 +539,13 @@ namespace C1.Framework
         {
             if (!Visible || !_bounds.IntersectsWith(clipRect))
                 return;
-            Style s = RenderStyle;
+            RenderBackground(g, RenderStyle);
+            RenderContent(g, clipRect);
+        }
+
+        // Draws the background, border and background image of a style in the element's bounds.
+        private void RenderBackground(Graphics g, Style s)
+        {
             Rectangle r = s.Margins.Deflate(_bounds);
             if (r.Width > 0 && r.Height > 0)
             {
@@ -569,7 +575,19 @@ namespace C1.Framework
                 }
                 g.SmoothingMode = mode;
             }
-            RenderContent(g, clipRect);
+        }
+
+        /// <summary>
+        /// Draws with the given style: a text in the element's content area, or, with no text, the background and
+        /// border as <see cref="Render"/> does.
+        /// </summary>
+        public void RenderContent(Style style, Graphics g, string text, Rectangle clipRect)
+        {
+            if (text == null)
+                RenderBackground(g, style);
+            else if (text.Length > 0)
+                TextRenderer.DrawText(g, text, style.Font ?? GetFont(this), style.Deflate(_bounds),
+                    style.ForeColor.IsEmpty ? GetForeColor(this, false) : style.ForeColor, GetTextFormatFlags(style));
         }
 
         /// <summary>Draws the content: by default the visible children.</summary>
@@ -590,38 +608,10 @@ namespace C1.Framework
         /// <summary>Gets the area the border is painted in: the outline of <paramref name="bounds"/> less the inside of <paramref name="border"/> (filled alternate).</summary>
         protected virtual GraphicsPath GetBorderPath(Style style, Rectangle bounds, Thickness border)
         {
-            GraphicsPath p = CreatePath(style, bounds);
-            using (GraphicsPath inner = CreatePath(style, border.Deflate(bounds)))
-                p.AddPath(inner, false);
-            return p;
+            return DrawUtil.CreateBorderPath(style.Corners, style.Ellipse, bounds, border);
         }
 
-        private static GraphicsPath CreatePath(Style s, Rectangle r)
-        {
-            GraphicsPath p = new GraphicsPath();
-            Corners c = s.Corners;
-            if (s.Ellipse)
-                p.AddEllipse(r);
-            else if (c.IsEmpty || r.Width < 2 || r.Height < 2)
-                p.AddRectangle(r);
-            else
-            {
-                AddCorner(p, r.X, r.Y, c.LeftTop, 180);
-                AddCorner(p, r.Right - 2 * c.RightTop, r.Y, c.RightTop, 270);
-                AddCorner(p, r.Right - 2 * c.RightBottom, r.Bottom - 2 * c.RightBottom, c.RightBottom, 0);
-                AddCorner(p, r.X, r.Bottom - 2 * c.LeftBottom, c.LeftBottom, 90);
-                p.CloseFigure();
-            }
-            return p;
-        }
-
-        private static void AddCorner(GraphicsPath p, int x, int y, int radius, float angle)
-        {
-            if (radius <= 0)
-                p.AddLine(x, y, x, y);
-            else
-                p.AddArc(x, y, 2 * radius, 2 * radius, angle, 90);
-        }
+        private static GraphicsPath CreatePath(Style s, Rectangle r) => DrawUtil.CreatePath(s.Corners, s.Ellipse, r);
 
         private static void RenderBackImage(Graphics g, Style s, Rectangle r)
         {

@@ -106,13 +106,15 @@ namespace C1.Framework
         public bool ProportionalThumb { get; set; }
         /// <summary>Gets or sets whether the scrolled content moves gradually (it moves at once here).</summary>
         public bool SmoothScrolling { get; set; }
+        /// <summary>Gets or sets the factor a caller applies to the system's scroll bar thickness to size the bar.</summary>
+        public float ZoomFactor { get; set; } = 1f;
 
         /// <summary>Gets the line-up (left) button.</summary>
         public Element LineUpButton => Children[0];
         /// <summary>Gets the page-up (left) area.</summary>
         public Element PageUpButton => Children[1];
         /// <summary>Gets the thumb.</summary>
-        public Element Thumb => Children[2];
+        public ImageElement Thumb => (ImageElement)Children[2];
         /// <summary>Gets the page-down (right) area.</summary>
         public Element PageDownButton => Children[3];
         /// <summary>Gets the line-down (right) button.</summary>
