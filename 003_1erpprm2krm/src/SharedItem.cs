@@ -551,7 +551,7 @@ namespace C1.Win.Ribbon
 
 					if (participant.fp_ is DropDownForm chBase)
                     {
-						chBase.OwnerDropDown.es_.a();
+						chBase.OwnerDropDown.es_.ApplyStyles();
                     }
 					// either fall-back to parent
 					else

@@ -339,7 +339,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
                 if (value == false)
                 {
                     ApplyPendingText();
-                    ((StackPanel)Button).Orientation = System.Windows.Forms.Orientation.Horizontal;
+                    Button.Orientation = System.Windows.Forms.Orientation.Horizontal;
                     _simpleText = false;
                 }
             }

@@ -616,7 +616,7 @@ namespace C1.Win.Ribbon
 
 			this._scrollPosition = scrollablePanel.ScrollPosition;
 			_defaultSelection = SelectedItem;
-			var galleryLayout = (GalleryPopup)DropDownContent;
+			var galleryLayout = (GalleryPopup)DropDownForm;
 			if (_defaultSelection != null)
 			{
 				galleryLayout.SelectedElement = _defaultSelection;

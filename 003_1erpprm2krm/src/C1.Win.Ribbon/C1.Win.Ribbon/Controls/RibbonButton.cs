@@ -870,7 +870,7 @@ namespace C1.Win.Ribbon
                     break;
                 case "ComboItem":
                     if (((global::RibbonComboBoxElement)RibbonItem.Owner.ThisElement)
-                        .DropDownPane.ScrollSurface.ForceScrollBars == true)
+                        .DropDownPane.ScrollBarPanel.ForceScrollBars == true)
                     {
                         // Remove right border as we have to overwrite it while scrolling.
                         ds.Border = this.RibbonItem.LogicalToDeviceUnits(0, 0, 1, 0);
