@@ -123,7 +123,7 @@ internal class GalleryPopup : DropDownForm
 			extraHeight += _galleryPanel.TopSeparator.Height + _galleryPanel.HeaderRow.Height;
 		if (_galleryPanel.ItemsColumn.HasChildren)
 			extraHeight += _galleryPanel.ItemsSeparator.Height + _galleryPanel.ItemsColumn.Height;
-		if (_rg._showResizer)
+		if (_galleryPanel.GripRow.Visible)
 			extraHeight += _galleryPanel.GripRow.Height;
 
 		Rectangle itemBounds = rectWorkScreen;
@@ -151,7 +151,7 @@ internal class GalleryPopup : DropDownForm
 		}
 		else
 		{
-			if(_rg.ScalingMedium)
+			if(_rg.IsMediumSize)
 				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedMediumGalleryHeight] - 4);
 			else
 				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedGalleryHeight] - 4);
@@ -169,7 +169,7 @@ internal class GalleryPopup : DropDownForm
 
 		int vsWidth = LogicalToDeviceUnits(1);
 
-		if (_rg._showResizer || height - extraHeight - margin < maxHeight)
+		if (_galleryPanel.GripRow.Visible || height - extraHeight - margin < maxHeight)
 		{
 			if (_rg.HasItemsPanel)
 			{
