@@ -339,7 +339,10 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>Gets whether the element shows its drop-down arrow under its text (large layout).</summary>
-        internal virtual bool HasDropDownArrow() => IsVertical;
+        internal virtual bool HasDropDownArrow() => HasDropDownButton || IsVertical;
+
+        /// <summary>Gets or sets whether the element always has its drop-down button (a gallery's), whatever its layout.</summary>
+        internal bool HasDropDownButton { get; set; }
 
         #endregion
 

@@ -1429,7 +1429,7 @@ namespace C1.Win.Ribbon
 				ZoomForm.InnerItem.ApplyStyleSet(dstRender);
 			}
 			base.AutoWidth = true;
-			if (IsMediumSize && !UseParagraphLayout)
+			if (IsMediumSize && !IsInMenu)
 			{
 				if (IsMenuLayout)
 				{
@@ -1674,6 +1674,13 @@ namespace C1.Win.Ribbon
 				SetSmallIconSize();
 				return;
 			}
+		}
+
+		// Hides the enlarged copy of a hovered item (the gallery's hot state changed or its drop-down closed).
+		private void ClearZoomGalleryItemsPanel()
+		{
+			if (ZoomForm.Visible)
+				ZoomForm.Close();
 		}
 
 		protected override void OnStateChanged(ElementFlags oldFlags)
