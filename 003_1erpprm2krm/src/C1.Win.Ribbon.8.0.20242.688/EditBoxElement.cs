@@ -374,7 +374,7 @@ namespace C1.Win.Ribbon
 				if (!m.WParam.Equals(IntPtr.Zero))
 				{
 					Control control = Control.FromHandle(m.WParam);
-					if (control == null || control is Form || control is C1Ribbon || control is C1StatusBar || control is DropDownForm || control is RibbonToolControl || (control is TextBox && ((TextBox) control).Tag is C1.Framework.Element))
+					if (control == null || control is Form || control is C1Ribbon || control is C1StatusBar || control is DropDownForm || (control is TextBox && ((TextBox) control).Tag is C1.Framework.Element))
 					{
 						return;
 					}

@@ -1106,7 +1106,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
 
             if (c != null)
             {
-                if (c is PopupControl)
+                if (c is PopupView)
                     return true;
 
                 bestMatch = c.FindForm();

@@ -185,7 +185,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 
 	private void UpdateTexts()
 	{
-		ToolTip = RootElement?.TabStrip?.MoreButton.ToolTip;
+		ToolTip = Strings.RibbonCustomization.MoreControls;
 	}
 }
 #endregion

@@ -3749,12 +3749,19 @@ namespace C1.Win.Ribbon
             DoRedoLayout();
         }
 
-        // Lays the ribbon out again and repaints it (after another tab was selected).
+        // The group sizes are computed again at the next layout (another tab is being selected).
+        internal void UpdateResizing()
+        {
+            _needRecalcLayout = true;
+        }
+
+        // Lays the ribbon out again, repaints it and tells that another tab was selected.
         internal void ShowChanges()
         {
             _needRecalcLayout = true;
             DoRedoLayout();
             Invalidate();
+            RaiseSelectedTabChanged();
         }
 
         void DoRedoLayout()

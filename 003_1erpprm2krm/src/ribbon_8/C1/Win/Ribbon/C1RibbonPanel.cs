@@ -762,7 +762,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 			base.Layout(gfx);
 			return;
 		}
-		_ribbon.at();
+		_ribbon.UpdateGroupLayoutOfTabs();
 		base.Layout(gfx);
 		_scScrollableArea.ScrollIntoViewIfRequested(SelectedTab);
 
@@ -1078,7 +1078,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		{
 			if (spec != null)       // select
 			{
-				if (IsHidden && ((IRibbonFormHost)_ribbon).bv)
+				if (IsHidden && _ribbon.IsSelectionDeferred)
 				{
 					return;
 				}
@@ -1448,7 +1448,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		}
 		_pnlAppMenu.BackgroundImage = null;
 		_ribbon.UpdateState(true, true);
-		_ribbon.ak();
+		_ribbon.Invalidate();
 	}
 
 	internal void MoveQatItemsToDropDown(int dd)

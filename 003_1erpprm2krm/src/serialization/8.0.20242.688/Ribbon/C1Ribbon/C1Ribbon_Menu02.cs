@@ -47,7 +47,7 @@ namespace C1.Win.Ribbon {
 		internal override bool HasDropDownArrow() { return true; }
 		internal override Point GetPopupLocation(Size size, Rectangle bounds) {
 			int xCenter = (bounds.Width - size.Width) / 2 + bounds.X;
-			int yCenter = (pane == null || !pane.IsFloat) ?
+			int yCenter = (pane == null || !IsSimplifiedMode) ?
 				(bounds.Height * 3 / 4 + bounds.Y + 1) : (bounds.Height * 2 / 3 + bounds.Y) - RibbonItem.LogicalToDeviceUnits(1);
 			return new Point(xCenter, yCenter);
 		}

@@ -154,6 +154,14 @@ namespace C1.Win.Ribbon
 				((IRibbonItem)list[i]).RibbonControl = rc;
 		}
 
+		// The view mode changed: each item of the groups is shown in the simplified view or not, as it says.
+		internal void UpdateVisibilityMode()
+		{
+			foreach (RibbonGroup group in InnerList)
+				foreach (RibbonItem item in group.Items)
+					item.XRibbonElement.IsVisibleInSimplifiedMode = item.ShowInSimplified;
+		}
+
 		internal void NotifyParentVisibleUpdated()
 		{
 			ArrayList list = InnerList;
