@@ -94,7 +94,10 @@ namespace C1.Win.Ribbon
         internal DropDownForm et_ => _dropDownForm;
 
         /// <summary>Gets the popup that holds this element (a sub-menu's parent menu).</summary>
-        internal DropDownForm ParentPopup => HostChildPanel;
+        internal DropDownForm ParentPopup => PopupHost ?? HostChildPanel;
+
+        /// <summary>Gets or sets the popup the element is shown in when its host is not that popup itself (the filter of a gallery popup).</summary>
+        internal DropDownForm PopupHost { get; set; }
 
         /// <summary>Gets the element the popup is placed against.</summary>
         internal new Element Owner => GetDropDownSpot();

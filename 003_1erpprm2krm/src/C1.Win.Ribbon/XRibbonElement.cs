@@ -864,6 +864,13 @@ namespace C1.Win.Ribbon
         /// <summary>Gets whether the element may be shown in accessibility when it is not visible (hidden group items).</summary>
         internal bool ex_ => _hidedInFull || IsInListItem;
 
+        /// <summary>Sets whether the element is a panel that lays out other elements and whether it stays in the layout while hidden in the full view.</summary>
+        internal void SetFlags(bool isLayoutPanel, bool hidedInFull)
+        {
+            _isLayoutPanel = isLayoutPanel;
+            _hidedInFull = hidedInFull;
+        }
+
         // Keyboard navigation in popups marks an element hot or pressed as the mouse would.
         internal static void SetHot(Element element, bool value)
         {

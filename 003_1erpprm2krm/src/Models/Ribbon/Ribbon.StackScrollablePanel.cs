@@ -35,7 +35,7 @@ namespace C1.Win.Ribbon
 
             switch (ds.Name)
             {
-                case XMenuStyles.StackScrollButton:
+                case nameof(XMenuStyles.StackScrollButton):
                     ds.Border = _riControl.LogicalToDeviceUnits(1);
                     if (e.IsHot)
                     {
@@ -48,11 +48,11 @@ namespace C1.Win.Ribbon
                     }
                     return true;
 
-                case XMenuStyles.StackScrollArrowHPrev:
+                case nameof(XMenuStyles.StackScrollArrowHPrev):
                     ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.SmallArrowLeft, csm[this.ButtonPrevious.IsHot ? StyleColor.IconHotFill : StyleColor.TextNormal], false);
                     return true;
 
-                case XMenuStyles.StackScrollArrowHNext:
+                case nameof(XMenuStyles.StackScrollArrowHNext):
                     ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.SmallArrowRight, csm[this.ButtonNext.IsHot ? StyleColor.IconHotFill : StyleColor.TextNormal], false);
                     return true;
             }

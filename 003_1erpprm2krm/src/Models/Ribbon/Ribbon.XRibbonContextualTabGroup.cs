@@ -19,7 +19,7 @@ namespace C1.Win.Ribbon
         {
             RibbonStyle rs = ((XStyleSet)ds.Owner).CurrentRibbonStyle;
 
-            if (ds.Name == XRibbonStyles.ContextTabPlace)
+            if (ds.Name == nameof(XRibbonStyles.ContextTabPlace))
             {
                 ds.Border = new Thickness(0, 0, 0, rs.ConstSet[StyleConst.TabGroupTopLineHeight]);
 

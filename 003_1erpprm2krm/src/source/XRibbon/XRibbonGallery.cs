@@ -69,7 +69,7 @@ namespace C1.Win.Ribbon
 		{
 			ZoomForm = new ZoomGalleryItemPopup(this);
 			HasDropDownButton = true;
-			PrepareUIElements(true, false);
+			ApplyLayoutMode(true);
 		}
 		#endregion Constructor
 
@@ -610,7 +610,7 @@ namespace C1.Win.Ribbon
 		}
 		protected override void HookupDropDown()
 		{
-			zoomGalleryItemsPanel.ItemHost.PopupHost = DropDownContent;
+			zoomGalleryItemsPanel.ItemHost.PopupHost = DropDownForm;
 			scrollablePanel.Children.Clear();
 			zoomGalleryItemsPanel.ScrollContainer.ContentElement = itemPanel;
 

@@ -84,7 +84,7 @@ namespace C1.Win.Ribbon
 			var scs = srs.ColorSet;
 			switch (style.Name)
 			{
-				case XMenuStyles.StackScrollButton:
+				case nameof(XMenuStyles.StackScrollButton):
 					style.Border = ((ISupportDpi)_ribbon).LogicalToDeviceUnits(1);
 					if (element.IsHot)
 					{
@@ -96,10 +96,10 @@ namespace C1.Win.Ribbon
 						style.BorderBrush = scs.GetBrush(StyleColor.ButtonBoxBorder);
 					}
 					return true;
-				case XMenuStyles.StackScrollArrowHPrev:
+				case nameof(XMenuStyles.StackScrollArrowHPrev):
 					style.BackImage = srs.GlyphSet.GetColored(StyleGlyph.SmallArrowLeft, scs[this.ButtonPrevious.IsHot ? StyleColor.RibbonTabHotText : StyleColor.IconSelectionBorder], false);
 					return true;
-				case XMenuStyles.StackScrollArrowHNext:
+				case nameof(XMenuStyles.StackScrollArrowHNext):
 					style.BackImage = srs.GlyphSet.GetColored(StyleGlyph.SmallArrowRight, scs[this.ButtonNext.IsHot ? StyleColor.RibbonTabHotText : StyleColor.IconSelectionBorder], false);
 					return true;
 			}
