@@ -43,13 +43,13 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 	}
 	internal void ClearOverflowGroups()
 	{
-		var items = ((SimpleDropDownPane)_pane).ContentItems;
+		var items = ((SimpleDropDownPane)DropDownPane).ContentItems;
 		items.Clear();
 	}
 
 	internal void PopulateOverflowGroups(List<XRibbonGroup> targetXGrps)
 	{
-		var items = ((SimpleDropDownPane)_pane).ContentItems;
+		var items = ((SimpleDropDownPane)DropDownPane).ContentItems;
 		items.Clear();
 
 		foreach (XRibbonGroup xg in targetXGrps)
@@ -92,7 +92,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 	internal override void UpdateItemsEnabled()
 	{
 		// disable those given
-		var items = ((SimpleDropDownPane)_pane).ContentItems;
+		var items = ((SimpleDropDownPane)DropDownPane).ContentItems;
 
 		foreach(XRibbonElement xe in items)
 		{
@@ -114,7 +114,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 
 	internal override void SyncItemsEnabled()
 	{
-		var items = ((SimpleDropDownPane)_pane).ContentItems;
+		var items = ((SimpleDropDownPane)DropDownPane).ContentItems;
 		foreach(XRibbonElement xe in items)
 		{
 			RibbonItem ri = xe.RibbonItem as RibbonItem;
