@@ -94,7 +94,10 @@ namespace C1.Win.Ribbon
         internal DropDownForm et_ => _dropDownForm;
 
         /// <summary>Gets the popup that holds this element (a sub-menu's parent menu).</summary>
-        internal DropDownForm ParentPopup => HostChildPanel;
+        internal DropDownForm ParentPopup => PopupHost ?? HostChildPanel;
+
+        /// <summary>Gets or sets the popup the element is shown in when its host is not that popup itself (the filter of a gallery popup).</summary>
+        internal DropDownForm PopupHost { get; set; }
 
         /// <summary>Gets the element the popup is placed against.</summary>
         internal new Element Owner => GetDropDownSpot();
@@ -339,7 +342,10 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>Gets whether the element shows its drop-down arrow under its text (large layout).</summary>
-        internal virtual bool HasDropDownArrow() => IsVertical;
+        internal virtual bool HasDropDownArrow() => HasDropDownButton || IsVertical;
+
+        /// <summary>Gets or sets whether the element always has its drop-down button (a gallery's), whatever its layout.</summary>
+        internal bool HasDropDownButton { get; set; }
 
         #endregion
 

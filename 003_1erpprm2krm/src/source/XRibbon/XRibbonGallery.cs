@@ -69,7 +69,7 @@ namespace C1.Win.Ribbon
 		{
 			ZoomForm = new ZoomGalleryItemPopup(this);
 			HasDropDownButton = true;
-			PrepareUIElements(true, false);
+			ApplyLayoutMode(true);
 		}
 		#endregion Constructor
 
@@ -610,13 +610,13 @@ namespace C1.Win.Ribbon
 		}
 		protected override void HookupDropDown()
 		{
-			zoomGalleryItemsPanel.ItemHost.PopupHost = DropDownContent;
+			zoomGalleryItemsPanel.ItemHost.PopupHost = DropDownForm;
 			scrollablePanel.Children.Clear();
 			zoomGalleryItemsPanel.ScrollContainer.ContentElement = itemPanel;
 
 			this._scrollPosition = scrollablePanel.ScrollPosition;
 			_defaultSelection = SelectedItem;
-			var galleryLayout = (GalleryPopup)DropDownContent;
+			var galleryLayout = (GalleryPopup)DropDownForm;
 			if (_defaultSelection != null)
 			{
 				galleryLayout.SelectedElement = _defaultSelection;
@@ -1429,7 +1429,7 @@ namespace C1.Win.Ribbon
 				ZoomForm.InnerItem.ApplyStyleSet(dstRender);
 			}
 			base.AutoWidth = true;
-			if (IsMediumSize && !UseParagraphLayout)
+			if (IsMediumSize && !IsInMenu)
 			{
 				if (IsMenuLayout)
 				{
@@ -1674,6 +1674,13 @@ namespace C1.Win.Ribbon
 				SetSmallIconSize();
 				return;
 			}
+		}
+
+		// Hides the enlarged copy of a hovered item (the gallery's hot state changed or its drop-down closed).
+		private void ClearZoomGalleryItemsPanel()
+		{
+			if (ZoomForm.Visible)
+				ZoomForm.Close();
 		}
 
 		protected override void OnStateChanged(ElementFlags oldFlags)
