@@ -315,7 +315,7 @@ namespace C1.Win.Chart
         /// </summary>
         public List<object> GetXItems()
         {
-            IEnumerable src = _dataSource is IListSource ? ((IListSource)_dataSource).GetList() : _dataSource as IEnumerable;
+            IEnumerable src = GetItems(_dataSource);
             if (src == null || string.IsNullOrEmpty(_bindingX))
                 return null;
             var items = new List<object>();

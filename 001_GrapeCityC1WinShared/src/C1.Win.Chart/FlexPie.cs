@@ -34,7 +34,6 @@ namespace C1.Win.Chart
         PieDataLabel _dataLabel;
         double[] _values;
         string[] _names;
-        CollectionObserver _observer;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="FlexPie"/> class.
@@ -239,7 +238,7 @@ namespace C1.Win.Chart
 
         IList Items()
         {
-            var src = _dataSource is IListSource ? ((IListSource)_dataSource).GetList() : _dataSource as IEnumerable;
+            var src = GetItems(_dataSource);
             return src == null ? null : src as IList ?? src.Cast<object>().ToList();
         }
 
@@ -268,16 +267,6 @@ namespace C1.Win.Chart
                 var hti = HitTest(e.Location);
                 SelectedIndex = hti != null && hti.Distance < 2 ? hti.PointIndex : -1;
             }
-        }
-
-        /// <summary>
-        /// Stops listening to the data source.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                _observer.Unobserve();
-            base.Dispose(disposing);
         }
 
         #endregion

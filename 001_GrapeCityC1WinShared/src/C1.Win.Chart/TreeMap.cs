@@ -31,7 +31,6 @@ namespace C1.Win.Chart
         object _selectedItem;
         DataLabel _dataLabel;
         ChartStyle _selectionStyle = new ChartStyle { Stroke = Brushes.Black, StrokeWidth = 3 };
-        CollectionObserver _observer;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="TreeMap"/> class.
@@ -250,23 +249,13 @@ namespace C1.Win.Chart
             return base.GetStyle(name);
         }
 
-        /// <summary>
-        /// Stops listening to the data collections.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                _observer.Unobserve();
-            base.Dispose(disposing);
-        }
-
         #endregion
 
         #region ITreeMap
 
         IEnumerable ITreeMap.Items
         {
-            get { return _dataSource is IListSource ? ((IListSource)_dataSource).GetList() : _dataSource as IEnumerable; }
+            get { return GetItems(_dataSource); }
         }
 
         IDataLabel ITreeMap.DataLabel
