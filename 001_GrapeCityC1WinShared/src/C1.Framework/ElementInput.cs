@@ -60,6 +60,25 @@ namespace C1.Framework
         /// <summary>Sets the size without ending the automatic sizing.</summary>
         public void SetSize(int width, int height) => SetSize(new Size(width, height));
 
+        /// <summary>
+        /// Sizes the element to a content size, its style's margins, border and padding added: in the directions
+        /// it sizes automatically, or in both when <paramref name="always"/> is set.
+        /// </summary>
+        protected void SizeToContent(Graphics g, bool always, Size contentSize)
+        {
+            Size s = Style == null ? contentSize : Style.Inflate(new Rectangle(Point.Empty, contentSize)).Size;
+            SetSizeToContent(s.Width, s.Height, always);
+        }
+
+        /// <summary>
+        /// Sets the outer size the content needs: in the directions the element sizes automatically, or in both
+        /// when <paramref name="always"/> is set.
+        /// </summary>
+        protected void SetSizeToContent(int width, int height, bool always)
+        {
+            SetSize(always || AutoWidth ? width : Width, always || AutoHeight ? height : Height);
+        }
+
         /// <summary>Sizes the element to the content area of its parent.</summary>
         protected void SizeToParent()
         {
