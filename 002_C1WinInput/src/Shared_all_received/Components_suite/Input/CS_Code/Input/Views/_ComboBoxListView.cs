@@ -69,6 +69,13 @@ internal class ItemViewCache : IDisposable
                 ComboBoxItemElement view;
                 switch (_itemMode)
                 {
+                    case ComboBoxItemMode.HtmlPattern:
+                    case ComboBoxItemMode.Html:
+
+                        if (il == null)
+                            il = ConvertImageListToDictionary(item.ImageList);
+                        view = new ComboBoxItemElement2(item, owner, il, owner.IsRightToLeft);
+                        break;
                     case ComboBoxItemMode.Default:
                     default:
                         view = new ComboBoxItemElement3(item, owner, owner.Styles.Item);
