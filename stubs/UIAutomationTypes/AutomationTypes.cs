@@ -41,6 +41,7 @@ namespace System.Windows.Automation
         public static readonly ControlType Edit = new ControlType(50004, "Edit");
         public static readonly ControlType ListItem = new ControlType(50007, "ListItem");
         public static readonly ControlType List = new ControlType(50008, "List");
+        public static readonly ControlType Menu = new ControlType(50009, "Menu");
         public static readonly ControlType RadioButton = new ControlType(50013, "RadioButton");
         public static readonly ControlType Slider = new ControlType(50015, "Slider");
         public static readonly ControlType Spinner = new ControlType(50016, "Spinner");

@@ -142,18 +142,7 @@ namespace C1.Framework
             RaiseClick();
         }
 
-        /// <summary>Gets the radio glyph drawn by the system for a state.</summary>
-        public override Image GetCheckboxImage(CheckBoxState state)
-        {
-            int n = (int)state;
-            RadioButtonState rs = (RadioButtonState)(n > 8 ? n - 4 : n);
-            Size size;
-            using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
-                size = RadioButtonRenderer.GetGlyphSize(screen, rs);
-            Bitmap bmp = new Bitmap(Math.Max(1, size.Width), Math.Max(1, size.Height));
-            using (Graphics g = Graphics.FromImage(bmp))
-                RadioButtonRenderer.DrawRadioButton(g, Point.Empty, rs);
-            return bmp;
-        }
+        /// <summary>Shows no glyph: the checked button of the group is told by its style (as a ribbon's selected tab).</summary>
+        public override Image GetCheckboxImage(CheckBoxState state) => null;
     }
 }

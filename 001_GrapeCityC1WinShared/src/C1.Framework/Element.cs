@@ -85,6 +85,7 @@ namespace C1.Framework
 
         private ElementFlags _flags = ElementFlags.Dirty | ElementFlags.AutoWidth | ElementFlags.AutoHeight | ElementFlags.Enabled | ElementFlags.Visible;
         private Style _style;
+        private StyleFlags _clientFlags = StyleFlags.OuterSortOnChanged;
         private ElementList _children;
         private Rectangle _bounds;
         internal XViewLight _host;
@@ -408,6 +409,12 @@ namespace C1.Framework
                 r.Offset(-relativeTo._bounds.X, -relativeTo._bounds.Y);
             return r;
         }
+
+        /// <summary>Gets whether the given <see cref="StyleFlags"/> are set.</summary>
+        public bool GetClientFlags(StyleFlags flags) => (_clientFlags & flags) == flags;
+
+        /// <summary>Sets or clears <see cref="StyleFlags"/>, which say how the element answers a change of its style.</summary>
+        public void SetClientFlags(StyleFlags flags, bool value) => _clientFlags = value ? _clientFlags | flags : _clientFlags & ~flags;
 
         /// <summary>Gets whether the element needs a new layout.</summary>
         public bool IsDirty => GetFlags(ElementFlags.Dirty);
@@ -822,7 +829,8 @@ namespace C1.Framework
         protected virtual void InsertItem(int index, Element item)
         {
             item.Parent?.Children.Remove(item);
-            base.Insert(index, item);
+            // A list that its owner rebuilds (a ribbon tab's groups) may have been cleared since the index was taken: the item goes last.
+            base.Insert(Math.Min(index, Count), item);
             item.Parent = Owner;
             item.SetDirty();
             Changed();

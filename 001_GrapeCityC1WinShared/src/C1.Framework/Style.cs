@@ -80,7 +80,7 @@ namespace C1.Framework
         public Style Disabled { get; set; }
 
         /// <summary>Gets or sets the brush that paints the background.</summary>
-        public IBrushProvider BackBrushProvider { get => _backBrush; set { _backBrush = value; Changed(); } }
+        public IBrushProvider BackBrushProvider { get => _backBrush; set => Set(ref _backBrush, value); }
 
         /// <summary>Gets or sets the background colour.</summary>
         public Color BackColor
@@ -90,7 +90,7 @@ namespace C1.Framework
         }
 
         /// <summary>Gets or sets the brush that paints the border.</summary>
-        public Brush BorderBrush { get => _borderBrush; set { _borderBrush = value; Changed(); } }
+        public Brush BorderBrush { get => _borderBrush; set => Set(ref _borderBrush, value); }
 
         /// <summary>Gets or sets the border colour.</summary>
         public Color BorderColor
@@ -100,47 +100,47 @@ namespace C1.Framework
         }
 
         /// <summary>Gets or sets the text colour.</summary>
-        public Color ForeColor { get => _foreColor ?? Color.Empty; set { _foreColor = value.IsEmpty ? (Color?)null : value; Changed(); } }
+        public Color ForeColor { get => _foreColor ?? Color.Empty; set => Set(ref _foreColor, value.IsEmpty ? (Color?)null : value); }
 
         /// <summary>Gets or sets the widths of the border.</summary>
-        public Thickness Border { get => _border ?? Thickness.Empty; set { _border = value; Changed(true); } }
+        public Thickness Border { get => _border ?? Thickness.Empty; set => Set(ref _border, value, true); }
         /// <summary>Gets or sets the space between the border and the content.</summary>
-        public Thickness Padding { get => _padding ?? Thickness.Empty; set { _padding = value; Changed(true); } }
+        public Thickness Padding { get => _padding ?? Thickness.Empty; set => Set(ref _padding, value, true); }
         /// <summary>Gets or sets the space outside the border.</summary>
-        public Thickness Margins { get => _margins ?? Thickness.Empty; set { _margins = value; Changed(true); } }
+        public Thickness Margins { get => _margins ?? Thickness.Empty; set => Set(ref _margins, value, true); }
         /// <summary>Gets or sets the radii of the corners.</summary>
-        public Corners Corners { get => _corners ?? Corners.Empty; set { _corners = value; Changed(); } }
+        public Corners Corners { get => _corners ?? Corners.Empty; set => Set(ref _corners, value); }
 
         /// <summary>Gets or sets how the content is placed horizontally.</summary>
-        public Alignment HorizontalAlignment { get => _horizontal ?? Alignment.Near; set { _horizontal = value; Changed(true); } }
+        public Alignment HorizontalAlignment { get => _horizontal ?? Alignment.Near; set => Set(ref _horizontal, value, true); }
         /// <summary>Gets or sets how the content is placed vertically.</summary>
-        public Alignment VerticalAlignment { get => _vertical ?? Alignment.Center; set { _vertical = value; Changed(true); } }
+        public Alignment VerticalAlignment { get => _vertical ?? Alignment.Center; set => Set(ref _vertical, value, true); }
 
         /// <summary>Gets or sets the background image.</summary>
-        public Image BackImage { get => _backImage; set { _backImage = value; Changed(); } }
+        public Image BackImage { get => _backImage; set => Set(ref _backImage, value); }
         /// <summary>Gets or sets where the background image is placed.</summary>
-        public ImageAlignment BackImageAlignment { get => _backImageAlignment ?? ImageAlignment.LeftTop; set { _backImageAlignment = value; Changed(); } }
+        public ImageAlignment BackImageAlignment { get => _backImageAlignment ?? ImageAlignment.LeftTop; set => Set(ref _backImageAlignment, value); }
         /// <summary>Gets or sets how the background image is scaled.</summary>
-        public ImageScaling BackImageScaling { get => _backImageScaling ?? ImageScaling.Clip; set { _backImageScaling = value; Changed(); } }
+        public ImageScaling BackImageScaling { get => _backImageScaling ?? ImageScaling.Clip; set => Set(ref _backImageScaling, value); }
 
         /// <summary>Gets or sets whether text wraps at the end of a line.</summary>
-        public bool WordWrap { get => _wordWrap ?? true; set { _wordWrap = value; Changed(true); } }
+        public bool WordWrap { get => _wordWrap ?? true; set => Set(ref _wordWrap, value, true); }
         /// <summary>Gets or sets whether text keeps the font's own padding at its sides.</summary>
-        public bool FontPadding { get => _fontPadding ?? false; set { _fontPadding = value; Changed(true); } }
+        public bool FontPadding { get => _fontPadding ?? false; set => Set(ref _fontPadding, value, true); }
         /// <summary>Gets or sets whether the background and border are drawn as an ellipse.</summary>
-        public bool Ellipse { get => _ellipse ?? false; set { _ellipse = value; Changed(); } }
+        public bool Ellipse { get => _ellipse ?? false; set => Set(ref _ellipse, value); }
         /// <summary>Gets or sets the font of the text.</summary>
-        public Font Font { get => _font; set { _font = value; Changed(true); } }
+        public Font Font { get => _font; set => Set(ref _font, value, true); }
         /// <summary>Gets or sets how text that does not fit is trimmed.</summary>
-        public StringTrimming Trimming { get => _trimming ?? StringTrimming.None; set { _trimming = value; Changed(true); } }
+        public StringTrimming Trimming { get => _trimming ?? StringTrimming.None; set => Set(ref _trimming, value, true); }
         /// <summary>Gets or sets how an ampersand in the text is shown.</summary>
-        public HotkeyPrefix HotkeyPrefix { get => _hotkeyPrefix ?? HotkeyPrefix.None; set { _hotkeyPrefix = value; Changed(); } }
+        public HotkeyPrefix HotkeyPrefix { get => _hotkeyPrefix ?? HotkeyPrefix.None; set => Set(ref _hotkeyPrefix, value); }
         /// <summary>Gets or sets the space between the children of a panel.</summary>
-        public Size ChildSpacing { get => _childSpacing ?? Size.Empty; set { _childSpacing = value; Changed(true); } }
+        public Size ChildSpacing { get => _childSpacing ?? Size.Empty; set => Set(ref _childSpacing, value, true); }
         /// <summary>Gets or sets where the image of an image element is placed.</summary>
-        public ImageAlignment ImageAlignment { get => _imageAlignment ?? ImageAlignment.Center; set { _imageAlignment = value; Changed(); } }
+        public ImageAlignment ImageAlignment { get => _imageAlignment ?? ImageAlignment.Center; set => Set(ref _imageAlignment, value); }
         /// <summary>Gets or sets how the image of an image element is scaled.</summary>
-        public ImageScaling ImageScaling { get => _imageScaling ?? ImageScaling.Squeeze; set { _imageScaling = value; Changed(true); } }
+        public ImageScaling ImageScaling { get => _imageScaling ?? ImageScaling.Squeeze; set => Set(ref _imageScaling, value, true); }
 
         /// <summary>Gets whether the element of the style is laid out from right to left.</summary>
         public bool RightToLeft => Owner != null && Owner.RightToLeft;
@@ -251,12 +251,21 @@ namespace C1.Framework
             _hotkeyPrefix = _hotkeyPrefix ?? parent._hotkeyPrefix;
         }
 
+        // A value set again unchanged (as elements do while they are drawn) neither lays out nor draws again.
+        private void Set<T>(ref T field, T value, bool layout = false)
+        {
+            if (Equals(field, value))
+                return;
+            field = value;
+            Changed(layout);
+        }
+
         private void Changed(bool layout = false)
         {
             if (Owner == null || Owner.Style != this)
                 return;
             if (layout)
-                Owner.SetDirty(true, true);
+                Owner.SetDirty(true, Owner.GetClientFlags(StyleFlags.OuterSortOnChanged));
             Owner.Invalidate();
         }
     }
@@ -296,5 +305,16 @@ namespace C1.Framework
         public Brush BorderRight { get; set; }
         /// <summary>Gets or sets the brush of the bottom side of the border.</summary>
         public Brush BorderBottom { get; set; }
+    }
+
+    /// <summary>
+    /// How an element answers a change of its style.
+    /// </summary>
+    [Flags]
+    public enum StyleFlags
+    {
+        None = 0,
+        /// <summary>A change of the style's sizes lays out the outer elements (the ancestors) again, not the element alone.</summary>
+        OuterSortOnChanged = 0x1
     }
 }

@@ -207,6 +207,20 @@ namespace C1.Framework
 
         private Size? _smallChange;
 
+        /// <summary>Scales a value in 96-dpi units to the DPI of the view (the system DPI where WinForms has no per-monitor DPI, as in Mono).</summary>
+        public new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * GetDeviceDpi() / 96.0);
+
+        /// <summary>Scales a size in 96-dpi units to the DPI of the view.</summary>
+        public new Size LogicalToDeviceUnits(Size value) => new Size(LogicalToDeviceUnits(value.Width), LogicalToDeviceUnits(value.Height));
+
+        /// <summary>Replaces a bitmap drawn for 96 dpi with one scaled to the DPI of the view.</summary>
+        public new void ScaleBitmapLogicalToDevice(ref Bitmap logicalBitmap)
+        {
+            Size size = LogicalToDeviceUnits(logicalBitmap.Size);
+            if (size != logicalBitmap.Size)
+                logicalBitmap = new Bitmap(logicalBitmap, size);
+        }
+
         /// <summary>Scales the four sides of a thickness in 96-dpi units to the DPI of the view.</summary>
         public Thickness LogicalToDeviceUnits(int left, int top, int right, int bottom) => LogicalToDeviceThickness(new Thickness(left, top, right, bottom));
 

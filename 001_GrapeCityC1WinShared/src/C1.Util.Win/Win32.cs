@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace C1.Util.Win
 {
@@ -84,8 +85,11 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "SetFocus")]
         private static extern IntPtr NativeSetFocus(IntPtr hWnd);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetParent(IntPtr hWnd);
+        /// <summary>Gets the parent window (where there is no user32 (Mono), that of the WinForms control).</summary>
+        public static IntPtr GetParent(IntPtr hWnd) => NoUser32(() => NativeGetParent(hWnd), () => HandleOf(Control.FromHandle(hWnd)?.Parent));
+
+        [DllImport("user32.dll", EntryPoint = "GetParent")]
+        private static extern IntPtr NativeGetParent(IntPtr hWnd);
 
         // The window under a screen point; none where there is no user32 (Mono), where the mouse moves tell where it is.
         public static IntPtr WindowFromPoint(POINT pt)

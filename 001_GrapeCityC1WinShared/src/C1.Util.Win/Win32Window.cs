@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
 using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace C1.Util.Win
 {
@@ -91,35 +94,129 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern IntPtr SendMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetFocus();
+        // Mono's WinForms answers SendMessage, GetWindowLong and SetWindowPos of user32; the calls below it lacks are
+        // answered from the WinForms controls of the handles (Control.FromHandle), which is all this process has there.
+        static T NoUser32<T>(Func<T> call, Func<T> instead)
+        {
+            try
+            {
+                return call();
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return instead();
+            }
+        }
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetForegroundWindow();
+        static IntPtr HandleOf(Control c) => c != null ? c.Handle : IntPtr.Zero;
 
-        [DllImport("user32.dll")]
-        public static extern int GetWindowThreadProcessId(IntPtr hWnd, ref int processId);
+        /// <summary>Gets the window that has the keyboard focus.</summary>
+        public static IntPtr GetFocus() => NoUser32(NativeGetFocus, () =>
+        {
+            Control c = Form.ActiveForm;
+            while (c is ContainerControl cc && cc.ActiveControl != null)
+                c = cc.ActiveControl;
+            return HandleOf(c != null && c.Focused ? c : null);
+        });
 
-        [DllImport("user32.dll")]
-        public static extern bool GetWindowInfo(IntPtr hWnd, ref WINDOWINFO info);
+        [DllImport("user32.dll", EntryPoint = "GetFocus")]
+        private static extern IntPtr NativeGetFocus();
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetWindow(IntPtr hWnd, uint cmd);
+        /// <summary>Gets the active top-level window.</summary>
+        public static IntPtr GetForegroundWindow() => NoUser32(NativeGetForegroundWindow, () => HandleOf(Form.ActiveForm));
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetAncestor(IntPtr hWnd, uint flags);
+        [DllImport("user32.dll", EntryPoint = "GetForegroundWindow")]
+        private static extern IntPtr NativeGetForegroundWindow();
+
+        /// <summary>Gets the thread of a window and its process (where there is no user32, this process and thread: the only ones with windows here).</summary>
+        public static int GetWindowThreadProcessId(IntPtr hWnd, ref int processId)
+        {
+            try
+            {
+                return NativeGetWindowThreadProcessId(hWnd, ref processId);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                processId = System.Diagnostics.Process.GetCurrentProcess().Id;
+                return Thread.CurrentThread.ManagedThreadId;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "GetWindowThreadProcessId")]
+        private static extern int NativeGetWindowThreadProcessId(IntPtr hWnd, ref int processId);
+
+        /// <summary>Gets the bounds of a window and of its client area in screen coordinates.</summary>
+        public static bool GetWindowInfo(IntPtr hWnd, ref WINDOWINFO info)
+        {
+            try
+            {
+                return NativeGetWindowInfo(hWnd, ref info);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                Control c = Control.FromHandle(hWnd);
+                if (c == null)
+                    return false;
+                Rectangle w = c.Parent == null ? c.Bounds : c.Parent.RectangleToScreen(c.Bounds), r = c.RectangleToScreen(c.ClientRectangle);
+                info.rcWindow = new RECT { left = w.Left, top = w.Top, right = w.Right, bottom = w.Bottom };
+                info.rcClient = new RECT { left = r.Left, top = r.Top, right = r.Right, bottom = r.Bottom };
+                info.cxWindowBorders = (uint)Math.Max(0, r.Left - w.Left);
+                info.cyWindowBorders = (uint)Math.Max(0, w.Bottom - r.Bottom);
+                return true;
+            }
+        }
+
+        [DllImport("user32.dll", EntryPoint = "GetWindowInfo")]
+        private static extern bool NativeGetWindowInfo(IntPtr hWnd, ref WINDOWINFO info);
+
+        /// <summary>Walks the windows in z-order; where there is no user32 there is no such list, and the walk ends at once.</summary>
+        public static IntPtr GetWindow(IntPtr hWnd, uint cmd) => NoUser32(() => NativeGetWindow(hWnd, cmd), () => IntPtr.Zero);
+
+        [DllImport("user32.dll", EntryPoint = "GetWindow")]
+        private static extern IntPtr NativeGetWindow(IntPtr hWnd, uint cmd);
+
+        /// <summary>Gets an ancestor of a window (the top-level window of its control where there is no user32).</summary>
+        public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => NoUser32(() => NativeGetAncestor(hWnd, flags), () => HandleOf(Control.FromChildHandle(hWnd)?.TopLevelControl));
+
+        [DllImport("user32.dll", EntryPoint = "GetAncestor")]
+        private static extern IntPtr NativeGetAncestor(IntPtr hWnd, uint flags);
 
         [DllImport("user32.dll")]
         public static extern int GetWindowLong(IntPtr hWnd, int index);
 
-        [DllImport("user32.dll")]
-        public static extern bool IsChild(IntPtr hWndParent, IntPtr hWnd);
+        /// <summary>Gets whether a window lies inside another.</summary>
+        public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => NoUser32(() => NativeIsChild(hWndParent, hWnd), () =>
+        {
+            Control parent = Control.FromHandle(hWndParent), c = Control.FromChildHandle(hWnd);
+            return parent != null && c != null && c != parent && parent.Contains(c);
+        });
 
-        [DllImport("user32.dll")]
-        public static extern bool MoveWindow(IntPtr hWnd, int x, int y, int width, int height, bool repaint);
+        [DllImport("user32.dll", EntryPoint = "IsChild")]
+        private static extern bool NativeIsChild(IntPtr hWndParent, IntPtr hWnd);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
+        /// <summary>Moves and sizes a window.</summary>
+        public static bool MoveWindow(IntPtr hWnd, int x, int y, int width, int height, bool repaint) => NoUser32(() => NativeMoveWindow(hWnd, x, y, width, height, repaint), () =>
+        {
+            Control c = Control.FromHandle(hWnd);
+            c?.SetBounds(x, y, width, height);
+            return c != null;
+        });
+
+        [DllImport("user32.dll", EntryPoint = "MoveWindow")]
+        private static extern bool NativeMoveWindow(IntPtr hWnd, int x, int y, int width, int height, bool repaint);
+
+        /// <summary>Moves a window under another parent (none: makes it top-level).</summary>
+        public static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent) => NoUser32(() => NativeSetParent(hWndChild, hWndNewParent), () =>
+        {
+            Control c = Control.FromHandle(hWndChild);
+            IntPtr old = HandleOf(c?.Parent);
+            if (c != null && !(c is Form && hWndNewParent == IntPtr.Zero))
+                c.Parent = Control.FromHandle(hWndNewParent);
+            return old;
+        });
+
+        [DllImport("user32.dll", EntryPoint = "SetParent")]
+        private static extern IntPtr NativeSetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
         [DllImport("user32.dll")]
         public static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
@@ -128,8 +225,8 @@ namespace C1.Util.Win
         public static extern IntPtr CallWindowProc(IntPtr prevWndFunc, IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>Sets a pointer-sized value of a window (SetWindowLong on 32-bit Windows).</summary>
-        public static IntPtr SetWindowLongPtr(IntPtr hWnd, int index, IntPtr value)
-            => IntPtr.Size == 8 ? SetWindowLongPtr64(hWnd, index, value) : new IntPtr(SetWindowLong32(hWnd, index, value.ToInt32()));
+        public static IntPtr SetWindowLongPtr(IntPtr hWnd, int index, IntPtr value) => NoUser32(
+            () => IntPtr.Size == 8 ? SetWindowLongPtr64(hWnd, index, value) : new IntPtr(SetWindowLong32(hWnd, index, value.ToInt32())), () => IntPtr.Zero);
 
         [DllImport("user32.dll", EntryPoint = "SetWindowLongPtr")]
         private static extern IntPtr SetWindowLongPtr64(IntPtr hWnd, int index, IntPtr value);
@@ -137,7 +234,20 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
         private static extern int SetWindowLong32(IntPtr hWnd, int index, int value);
 
-        [DllImport("ntdll.dll")]
-        public static extern int RtlGetVersion(ref OSVERSIONINFOEX versionInfo);
+        /// <summary>Gets the version of Windows; where there is no ntdll (Mono) it fails (-1), and callers use Environment.OSVersion.</summary>
+        public static int RtlGetVersion(ref OSVERSIONINFOEX versionInfo)
+        {
+            try
+            {
+                return NativeRtlGetVersion(ref versionInfo);
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                return -1;
+            }
+        }
+
+        [DllImport("ntdll.dll", EntryPoint = "RtlGetVersion")]
+        private static extern int NativeRtlGetVersion(ref OSVERSIONINFOEX versionInfo);
     }
 }

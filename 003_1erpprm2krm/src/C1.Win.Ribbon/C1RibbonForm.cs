@@ -40,6 +40,15 @@ namespace C1.Win.Ribbon
 
         const int EdgeLeft = 1, EdgeTop = 2, EdgeRight = 4, EdgeBottom = 8;
 
+        /// <summary>Gets the DPI of the form's monitor (the system DPI where WinForms has no per-monitor DPI, as in Mono).</summary>
+        public new int DeviceDpi => Element.GetDpi(this);
+
+        /// <summary>Scales a value in 96-dpi units to the DPI of the form.</summary>
+        public new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * DeviceDpi / 96.0);
+
+        /// <summary>Scales a size in 96-dpi units to the DPI of the form.</summary>
+        public new Size LogicalToDeviceUnits(Size value) => new Size(LogicalToDeviceUnits(value.Width), LogicalToDeviceUnits(value.Height));
+
         /// <summary>Creates the form; the window has no system frame (see <see cref="CreateParams"/>), the form draws its own.</summary>
         public C1RibbonForm()
         {

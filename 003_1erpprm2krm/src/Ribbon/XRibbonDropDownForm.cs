@@ -16,6 +16,9 @@ using Win32 = C1.Util.Win.Win32;
 /// </summary>
 internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
 {
+    // Control.LogicalToDeviceUnits is missing in Mono's WinForms.
+    internal new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * Element.GetDpi(this) / 96.0);
+
     #region Fields (DropDownForm)
 
     [ThreadStatic]

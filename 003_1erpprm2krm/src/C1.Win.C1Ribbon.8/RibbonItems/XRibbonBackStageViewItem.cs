@@ -677,7 +677,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 			// Get ribbon style
 			RibbonStyle ribbonStyle = ribbon.RibbonStyle;
 
-			int offsetX = ((Control)ribbon).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetX]);
+			int offsetX = ribbon.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetX]);
 			int offset2X = ((((offsetX) + 1) / 2));
 
 			// Calculate bounds based on alignment
