@@ -829,8 +829,7 @@ namespace C1.Framework
         protected virtual void InsertItem(int index, Element item)
         {
             item.Parent?.Children.Remove(item);
-            // A list that its owner rebuilds (a ribbon tab's groups) may have been cleared since the index was taken: the item goes last.
-            base.Insert(Math.Min(index, Count), item);
+            base.Insert(index, item);
             item.Parent = Owner;
             item.SetDirty();
             Changed();

@@ -354,7 +354,7 @@ namespace C1.Win.Ribbon
 		{
 			RibbonGroup group = (RibbonGroup)value;
 			((IRibbonItem)group).SetOwner(Tab, this);
-			Tab.XRibbonTab.ContentElement.Children.Insert(index, group.XRibbonGroup);
+			Tab.XRibbonTab.Groups.Insert(index, group.XRibbonGroup);
 			SyncInnerList();
 			AddGroupToContainer(group);
 		}
@@ -370,7 +370,7 @@ namespace C1.Win.Ribbon
 			RemoveGroupFromQat(group);
 			((IRibbonItem)group).SetOwner(null, null);
 			group.XRibbonGroup.SetParent(null);
-			Tab.XRibbonTab.ContentElement.Children.RemoveAt(index);
+			Tab.XRibbonTab.Groups.RemoveAt(index);
 			SyncInnerList();
 		}
 
@@ -388,7 +388,7 @@ namespace C1.Win.Ribbon
 			oldGroup.XRibbonGroup.SetParent(null);
 			RibbonGroup newGroup = (RibbonGroup)newValue;
 			((IRibbonItem)newGroup).SetOwner(Tab, this);
-			Tab.XRibbonTab.ContentElement.Children[index] = newGroup.XRibbonGroup;
+			Tab.XRibbonTab.Groups[index] = newGroup.XRibbonGroup;
 			SyncInnerList();
 			AddGroupToContainer(newGroup);
 		}
@@ -398,14 +398,14 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		protected override void OnClearComplete()
 		{
-			foreach (XRibbonGroup el in Tab.XRibbonTab.ContentElement.Children)
+			foreach (XRibbonGroup el in Tab.XRibbonTab.Groups)
 			{
 				IRibbonItem item = el.RibbonItem;
 				RemoveGroupFromQat((RibbonGroup)item);
 				item.SetOwner(null, null);
 				el.SetParent(null);
 			}
-			Tab.XRibbonTab.ContentElement.Children.Clear();
+			Tab.XRibbonTab.Groups.Clear();
 			SyncInnerList();
 		}
 
