@@ -16,7 +16,7 @@ namespace InputExample
         public MainForm()
         {
             Text = "C1.Win.Input example";
-            ClientSize = new Size(360, 300);
+            ClientSize = new Size(360, 336);
 
             _rangeSlider = new C1RangeSlider
             {
@@ -48,6 +48,14 @@ namespace InputExample
             split.Items.Add(new SplitButtonItem { Text = "Save all" });
             split.Click += (s, e) => _clicksLabel.Value = "Save clicked";
             Controls.AddRange(new Control[] { button, _clicksLabel, checkBox, radio1, radio2, number, phone, spin, split });
+
+            var fruit = new C1ComboBox { Location = new Point(12, 252), Size = new Size(160, 24), AutoCompleteMode = AutoCompleteMode.SuggestAppend };
+            fruit.ItemsDataSource = new[] { "Apple", "Banana", "Cherry", "Grape", "Orange" };
+            var colors = new ListBox { Size = new Size(160, 80) };
+            colors.Items.AddRange(new object[] { "Red", "Green", "Blue" });
+            var color = new C1DropDownControl { Location = new Point(188, 252), Size = new Size(160, 24), Control = colors };
+            colors.Click += (s, e) => { color.Value = colors.SelectedItem; color.DroppedDown = false; };
+            Controls.AddRange(new Control[] { fruit, color });
         }
 
         private void ShowRange()

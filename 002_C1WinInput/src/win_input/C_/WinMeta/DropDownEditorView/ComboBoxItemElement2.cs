@@ -1,6 +1,7 @@
 using C1.Framework;
 using C1.Framework.Accessibility;
 using C1.Framework.Html;
+using HtmlElement = C1.Framework.Html.HtmlElement;
 using C1.Win.Input;
 using C1.Win.Input.Styles;
 using System;
@@ -25,7 +26,7 @@ internal class ComboBoxItemElement2 : HtmlElement, ComboBoxItemElement, IDisposa
         _p = p;
 
         this.Style.Name = "Item";
-        this.Style.Padding = DefaultSizes.h;
+        this.Style.Padding = DefaultSizes.ItemPadding;
         this.Style.ChildSpacing = new Size(2, 0);
         this.Style.Margins = p.Styles.Item.Margins;
         this.Style.Corners = p.Styles.Item.Corners;
@@ -33,7 +34,7 @@ internal class ComboBoxItemElement2 : HtmlElement, ComboBoxItemElement, IDisposa
 
         this.HitTestable = true;
 
-        this.UpdateHtml();
+        this.RefreshText();
     }
 
     #region IDisposable
@@ -69,40 +70,40 @@ internal class ComboBoxItemElement2 : HtmlElement, ComboBoxItemElement, IDisposa
         get { return DoGetText(this); }
     }
 
-    public void UpdateHtml()
+    public void RefreshText()
     {
         if (_p.ItemMode == ComboBoxItemMode.Html)
         {
-            Html = ValueHelpers.FormatSingle(_item.DisplayText, _p.v());
+            Html = ValueHelpers.FormatSingle(_item.DisplayText, _p.StyleIndices());
         }
         else
         {
-            Html = ValueHelpers.FormatTemplate(_item.h, _item.DisplayText, _p.v());
+            Html = ValueHelpers.FormatTemplate(_item.DataSourceItem, _item.DisplayText, _p.StyleIndices());
         }
     }
 
-    public Element GetElement()
+    public Element AsElement()
     {
         return this;
     }
 
-    public ComboBoxItem GetItem()
+    public ComboBoxItem GetComboBoxItem()
     {
         return _item;
     }
 
-    public event EventHandler ItemHotChanged;
+    public event EventHandler HotChanged2;
 
     private void RaiseHotChanged()
     {
-        this.ItemHotChanged?.Invoke(this, EventArgs.Empty);
+        this.HotChanged2?.Invoke(this, EventArgs.Empty);
     }
 
-    public event EventHandler ItemClicked;
+    public event EventHandler Clicked;
 
     private void RaiseClick()
     {
-        this.ItemClicked?.Invoke(this, EventArgs.Empty);
+        this.Clicked?.Invoke(this, EventArgs.Empty);
     }
 
     public void ClearDirtyFlags()
@@ -264,7 +265,7 @@ internal class ComboBoxItemElement2 : HtmlElement, ComboBoxItemElement, IDisposa
 
     private void RenderHighlightSelection(Graphics g, Rectangle clipRect)
     {
-        if (_sv == SelectionView.Off)
+        if (_sv == SelectionView.None)
         {
             return;
         }
@@ -334,13 +335,13 @@ internal class ComboBoxItemElement2 : HtmlElement, ComboBoxItemElement, IDisposa
 
     #region Explicit IDropDownItemElement implementation
 
-    bool ComboBoxItemElement.w
+    bool ComboBoxItemElement.IsHot
     {
         get { return IsHot; }
         set { IsHot = value; }
     }
 
-    bool ComboBoxItemElement.x
+    bool ComboBoxItemElement.IsDirty
     {
         get { return IsDirty; }
     }
