@@ -160,7 +160,23 @@ namespace C1.Framework
                 (_owner.GetFocusableControl() ?? _control)?.Focus();
             }
             else
-                Show();
+            {
+                // Mono shows a form activated (it has no ShowWithoutActivation): the owner, losing the focus meanwhile,
+                // must not close the drop-down, and takes the focus back
+                bool closing = _owner.IsClosing;
+                Control focused = host != null && host.ContainsFocus ? parent?.ActiveControl : null;
+                _owner.IsClosing = true;
+                try
+                {
+                    Show();
+                }
+                finally
+                {
+                    _owner.IsClosing = closing;
+                }
+                if (focused != null && !focused.Focused)
+                    focused.Focus();
+            }
             OnOwnerDropDownOpened();
             CheckHover();
         }

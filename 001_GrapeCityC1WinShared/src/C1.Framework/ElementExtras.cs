@@ -16,6 +16,12 @@ namespace C1.Framework
             }
         }
 
+        /// <summary>Gets the left edge of the bounds.</summary>
+        public int Left => Bounds.Left;
+
+        /// <summary>Gets the top edge of the bounds.</summary>
+        public int Top => Bounds.Top;
+
         /// <summary>Lays out and repaints the element again, as an editor does after its state changed.</summary>
         public void RefreshEditor()
         {

@@ -17,7 +17,7 @@ namespace C1.Win.Input
         }
 
         /// <summary>Gets the button.</summary>
-        protected C1ButtonBase Button { get; }
+        internal C1ButtonBase Button { get; }
 
         public override object GetPatternProvider(int patternId)
         {

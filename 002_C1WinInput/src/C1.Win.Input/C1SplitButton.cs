@@ -107,6 +107,14 @@ namespace C1.Win.Input
 
 		internal SplitDropDownForm ActiveDropDownForm => _form;
 
+		/// <summary>Gets the element of the button, whose arrow part opens the list.</summary>
+		internal SplitButton2 ButtonCore => (SplitButton2)ButtonElement;
+
+		protected override UIAutomation.UiaControl CreateUiaControl()
+		{
+			return new SplitButtonProvider(this);
+		}
+
 		internal DropDownManager j => _manager;
 
 		protected override void Dispose(bool disposing)

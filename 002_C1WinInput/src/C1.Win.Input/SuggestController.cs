@@ -38,9 +38,9 @@ namespace C1.Win.Input
                     Append(text);
                 if (mode != AutoCompleteMode.Append)
                 {
+                    _comboBox.DroppedDown = true; // the list is filled as it opens, then filtered
                     Host.SetItems(_comboBox.AutoSuggestMode, text);
                     _filtered = true;
-                    _comboBox.DroppedDown = true;
                 }
             }
             finally

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -28,6 +29,20 @@ namespace C1.Win.Tests.Input
             var editor = (InputTextEditor)box.Controls[0];
             Message m = Message.Create(editor.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
             editor.RaiseWndProc(ref m);
+        }
+
+        // A turn of the mouse wheel over a control.
+        static void Wheel(Control c, int delta)
+        {
+            typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(c, new object[] { new HandledMouseEventArgs(MouseButtons.None, 0, 5, 5, delta) });
+        }
+
+        // The item elements the open drop-down list of a combo box shows.
+        static Element[] ShownItems(C1ComboBox combo)
+        {
+            var list = ((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First();
+            return list.Element.Children.Cast<Element>().Where(e => e.Visible).ToArray();
         }
 
         // A left click at a point of a control, as its mouse messages raise it.
@@ -70,7 +85,7 @@ namespace C1.Win.Tests.Input
         [Theory]
         [InlineData(true, 0)]
         [InlineData(false, 2)]
-        public void ComboBoxArrowKeysStepThroughTheItemsAndLoopOnlyWhenAllowed(bool loop, int afterLast)
+        public void ComboBoxArrowKeysAndWheelStepThroughTheItemsAndLoopOnlyWhenAllowed(bool loop, int afterLast)
         {
             using (new LicenseState(ActivationState.TrialActivated))
             using (var form = new Form())
@@ -86,6 +101,54 @@ namespace C1.Win.Tests.Input
                 Press(combo, Keys.Down);
                 Press(combo, Keys.Down);
                 Assert.Equal(afterLast, combo.SelectedIndex);
+                Wheel(combo, 120); // up: back from the first item to the last only with the loop
+                Assert.Equal(loop ? 2 : 1, combo.SelectedIndex);
+                Wheel(combo, -120);
+                Assert.Equal(loop ? 0 : 2, combo.SelectedIndex);
+            }
+        }
+
+        [Theory]
+        [InlineData(AutoSuggestMode.Default, "b", "Banana")]
+        [InlineData(AutoSuggestMode.Contains, "an", "Banana Orange")]
+        public void ComboBoxSuggestListsTheItemsThatMatchTheTypedText(AutoSuggestMode mode, string typed, string shown)
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var combo = new C1ComboBox { AutoCompleteMode = AutoCompleteMode.Suggest, AutoSuggestMode = mode };
+                combo.ItemsDataSource = new[] { "Apple", "Banana", "Cherry", "Orange" };
+                form.Controls.Add(combo);
+                form.Show();
+                combo.Controls[0].Focus(); // as a click in the text puts it there
+                foreach (char c in typed)
+                    Type(combo, c);
+                Assert.True(combo.DroppedDown);
+                Assert.Equal(typed, combo.Text);
+                Assert.Equal(shown, string.Join(" ", ShownItems(combo).Select(e => ((ComboBoxItemElement)e).GetComboBoxItem().DisplayText)));
+            }
+        }
+
+        [Fact]
+        public void ComboBoxInHtmlPatternModeShowsItsItemsAsHtml()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            using (var images = new ImageList())
+            {
+                images.Images.Add("dot", new Bitmap(16, 16));
+                var combo = new C1ComboBox { Width = 200, ItemMode = ComboBoxItemMode.HtmlPattern, HtmlPattern = "<img src='dot'><b>{Text}</b> <font color='red'>fruit</font>", ItemsImageList = images };
+                combo.ItemsDataSource = new[] { "Apple", "Banana" };
+                form.Controls.Add(combo);
+                form.Show();
+                combo.DroppedDown = true;
+                Element apple = ShownItems(combo)[0];
+                Assert.IsAssignableFrom<C1.Framework.Html.HtmlElement>(apple);
+                Assert.Equal("Apple fruit", ((ComboBoxItemElement)apple).Text);
+                Assert.NotNull(((ImageElement)apple.Children[0]).Image);
+                Assert.True(apple.Children[1].RenderStyle.Font.Bold);
+                Assert.Equal(Color.Red, apple.Children[2].RenderStyle.ForeColor);
+                Assert.True(apple.Children[2].Left > apple.Children[1].Left && apple.Children[2].Top == apple.Children[1].Top); // one line
             }
         }
 

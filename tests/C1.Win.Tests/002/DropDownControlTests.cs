@@ -115,6 +115,38 @@ namespace C1.Win.Tests.Input
             }
         }
 
+        class Picker : C1DropDownControl
+        {
+            public int Posted;
+            protected override void OnPostChanges(Element clickedElement) => Posted++;
+        }
+
+        [Fact]
+        public void DropDownControlClosesOnEnterPostingAndOnEscapeCancelling()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var text = new TextBox();
+                var box = new Picker { Control = text };
+                int closed = 0;
+                box.DropDownClosed += (s, e) => closed++;
+                form.Controls.Add(box);
+                form.Show();
+                box.DroppedDown = true;
+                var dropDown = (Form)((IDropDownOwner)box).DropDownForm;
+                Assert.Same(dropDown, text.FindForm());
+                Key(dropDown, Keys.Enter);
+                Assert.False(box.DroppedDown);
+                Assert.Equal(1, box.Posted);
+                box.DroppedDown = true;
+                Key(dropDown, Keys.Escape);
+                Assert.False(box.DroppedDown);
+                Assert.Equal(1, box.Posted);
+                Assert.Equal(2, closed);
+            }
+        }
+
         [Fact]
         public void SplitButtonOpensItsItemsAndAnItemRaisesItsClickAndClosesTheList()
         {

@@ -242,5 +242,28 @@ namespace C1.Win.Tests
             Assert.Equal(Color.Black, styles.Hot.ForeColor);
             Assert.Equal(Color.White, styles.Hot.Back);
         }
+
+        [Fact]
+        public void HtmlElementLaysOutStyledWordsLineBreaksImagesAndTableCells()
+        {
+            var image = new Bitmap(16, 16);
+            var html = new C1.Framework.Html.HtmlElement(new Style(), false) { ImageDictionary = new System.Collections.Hashtable { ["k"] = image } };
+            html.Html = "<b>Big</b> <font color='red'>red&amp;co</font><br><img src='k'><img src='none'><table><tr><td>A</td><td>B</td></tr></table>";
+            using (var g = ScreenGraphics())
+                html.Layout(g);
+            var runs = html.Children;
+            Assert.Equal(new[] { "Big", " red&co" }, new[] { ((TextElement)runs[0]).Text, ((TextElement)runs[1]).Text });
+            Assert.True(runs[0].Style.Font.Bold);
+            Assert.Equal(Color.Red, runs[1].Style.ForeColor);
+            Assert.Equal(runs[0].Bounds.Right, runs[1].Left);
+            var img = html.Children[3]; // after the line break; the unknown image is left out
+            Assert.Same(image, ((ImageElement)img).Image);
+            Assert.True(img.Top >= runs[0].Bounds.Bottom);
+            var row = html.Children[4];
+            Assert.Equal(5, html.Children.Count);
+            Assert.True(row.Top >= img.Bounds.Bottom);
+            Assert.True(row.Children[1].Left >= row.Children[0].Bounds.Right);
+            Assert.Equal("B", ((TextElement)row.Children[1].Children[0]).Text);
+        }
     }
 }

@@ -70,7 +70,7 @@ internal class SplitButtonProvider : ButtonBaseProvider, IExpandCollapseProvider
 		{
 			if (_textBox == null)
 			{
-				var buttonElement = splitButton.ButtonCore.ButtonElement;
+				var buttonElement = splitButton.ButtonCore.DropDownButton;
 				_textBox = new ButtonElementProvider(buttonElement, splitButton, buttonElement.Left, buttonElement.Top);
             }
 
