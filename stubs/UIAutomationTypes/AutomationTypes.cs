@@ -90,6 +90,7 @@ namespace System.Windows.Automation
     public static class ExpandCollapsePatternIdentifiers
     {
         public static readonly AutomationPattern Pattern = new AutomationPattern(10005, "ExpandCollapsePatternIdentifiers.Pattern");
+        public static readonly AutomationProperty ExpandCollapseStateProperty = new AutomationProperty(30070, "ExpandCollapsePatternIdentifiers.ExpandCollapseStateProperty");
     }
 
     public enum ExpandCollapseState

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Reflection;
+using System.Windows.Automation;
+using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input;
@@ -205,6 +207,16 @@ namespace C1.Win.Tests.Input
                 Assert.False(button.DroppedDown);
                 Click(button, new Point(button.Width - 5, 10));
                 Assert.Equal(1, clicks);
+                Assert.True(button.DroppedDown);
+
+                // UI Automation: a split button that expands and collapses, with its arrow button and open list as children
+                var uia = (IExpandCollapseProvider)button.UiaElement;
+                Assert.Equal(ExpandCollapseState.Expanded, uia.ExpandCollapseState);
+                Assert.Equal(2, ((IRawElementProviderFragment)uia).GetEmbeddedFragmentRoots().Length);
+                uia.Collapse();
+                Assert.False(button.DroppedDown);
+                Assert.Single(((IRawElementProviderFragment)uia).GetEmbeddedFragmentRoots());
+                uia.Expand();
                 Assert.True(button.DroppedDown);
             }
         }
