@@ -74,11 +74,8 @@ internal class DropDownElementHost : Element, ElementBase
 
 	protected IDropDownOwner Owner { get; }
 
-	/// <summary>Gets the item elements.</summary>
-	internal ItemsElement z => _items;
-
-	/// <summary>Gets the panel of the items.</summary>
-	internal ItemsElement ar => _items;
+	/// <summary>Gets the panel of the item elements.</summary>
+	internal ItemsElement ItemsHost => _items;
 
 	/// <summary>Gets the style of the frame around the items.</summary>
 	internal Style aa => Style;
@@ -143,7 +140,7 @@ internal class SplitDropDownElement : DropDownElementHost
 		if (style is SplitButtonStyles styles)
 		{
 			Style.ForeColor = styles.Item.Default.ForeColor;
-			foreach (Element e in z.Children)
+			foreach (Element e in ItemsHost.Children)
 				if (e is IconTextItem item)
 				{
 					item.ApplyStyles(styles);
@@ -163,9 +160,15 @@ internal class SplitDropDownView : DropDownContentView
 		OwnerForm = form;
 	}
 
+	/// <summary>Gets how far the list is scrolled down, in percent (-1 when it does not scroll).</summary>
+	internal double GetScrollPercentValue() => GetScrollPercent(0x115); // WM_VSCROLL
+
+	/// <summary>Gets the part of the list in view, in percent.</summary>
+	internal double GetScrollSizeValue() => GetScrollSize(0x115);
+
 	protected override UiaControl CreateUiaControl()
 	{
-		return new SplitButtonUiaControl((SplitDropDownForm)OwnerForm, OwnerForm.DropDownOwner as C1SplitButton ?? ((IItemOwner)OwnerForm.DropDownOwner).l);
+		return new SplitButtonListProvider(this, (SplitDropDownForm)OwnerForm);
 	}
 }
 

@@ -82,6 +82,23 @@ namespace System.Windows.Automation.Provider
         bool IsSelectionRequired { get; }
     }
 
+    public interface IScrollProvider
+    {
+        void Scroll(ScrollAmount horizontalAmount, ScrollAmount verticalAmount);
+        void SetScrollPercent(double horizontalPercent, double verticalPercent);
+        double HorizontalScrollPercent { get; }
+        double VerticalScrollPercent { get; }
+        double HorizontalViewSize { get; }
+        double VerticalViewSize { get; }
+        bool HorizontallyScrollable { get; }
+        bool VerticallyScrollable { get; }
+    }
+
+    public interface IScrollItemProvider
+    {
+        void ScrollIntoView();
+    }
+
     public interface IRangeValueProvider
     {
         void SetValue(double value);

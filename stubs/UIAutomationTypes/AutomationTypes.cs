@@ -93,6 +93,28 @@ namespace System.Windows.Automation
         public static readonly AutomationProperty ExpandCollapseStateProperty = new AutomationProperty(30070, "ExpandCollapsePatternIdentifiers.ExpandCollapseStateProperty");
     }
 
+    public static class ScrollPatternIdentifiers
+    {
+        public static readonly AutomationPattern Pattern = new AutomationPattern(10004, "ScrollPatternIdentifiers.Pattern");
+        public static readonly AutomationProperty VerticalScrollPercentProperty = new AutomationProperty(30055, "ScrollPatternIdentifiers.VerticalScrollPercentProperty");
+        public static readonly AutomationProperty VerticalViewSizeProperty = new AutomationProperty(30056, "ScrollPatternIdentifiers.VerticalViewSizeProperty");
+        public static readonly AutomationProperty VerticallyScrollableProperty = new AutomationProperty(30058, "ScrollPatternIdentifiers.VerticallyScrollableProperty");
+    }
+
+    public static class ScrollItemPatternIdentifiers
+    {
+        public static readonly AutomationPattern Pattern = new AutomationPattern(10017, "ScrollItemPatternIdentifiers.Pattern");
+    }
+
+    public enum ScrollAmount
+    {
+        LargeDecrement,
+        SmallDecrement,
+        NoAmount,
+        LargeIncrement,
+        SmallIncrement
+    }
+
     public enum ExpandCollapseState
     {
         Collapsed,

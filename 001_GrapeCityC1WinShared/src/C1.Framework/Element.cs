@@ -302,7 +302,7 @@ namespace C1.Framework
         #region bounds and layout
 
         /// <summary>Occurs when the bounds changed (moved or resized).</summary>
-        public event EventHandler BoundsChanged;
+        public event EventHandler<C1.Win.Util.BoundsChangedEventArgs> BoundsChanged;
 
         /// <summary>Gets or sets the bounds in host client coordinates.</summary>
         public Rectangle Bounds
@@ -316,9 +316,10 @@ namespace C1.Framework
                     if (_bounds.Size != value.Size)
                         SetDirty();
                     Offset(value.X - _bounds.X, value.Y - _bounds.Y);
+                    Rectangle old = _bounds;
                     _bounds = value;
                     Invalidate();
-                    BoundsChanged?.Invoke(this, EventArgs.Empty);
+                    BoundsChanged?.Invoke(this, new C1.Win.Util.BoundsChangedEventArgs(old, value));
                 }
             }
         }

@@ -84,7 +84,7 @@ internal class SplitButtonItemProvider : ElementProviderBase,
     public override IRawElementProviderFragment Navigate(NavigateDirection direction)
     {
         var columns = ((IRawElementProviderFragment)_listBoxBehavior.AutomationProvider).GetEmbeddedFragmentRoots();
-        var elements = uiaSplitButton.ActiveDropDownForm?.ItemsPanel.Items;
+        var elements = uiaSplitButton.ActiveDropDownForm?.SplitElement.ItemsHost.Children;
 
         switch (direction)
         {

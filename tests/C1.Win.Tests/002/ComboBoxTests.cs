@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Automation;
+using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input;
@@ -74,6 +76,8 @@ namespace C1.Win.Tests.Input
                 other.Focus();
                 combo.DroppedDown = true;
                 var list = ((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First();
+                var uiaItems = ((IRawElementProviderFragment)((DropDownContentView)list).AutomationProvider).GetEmbeddedFragmentRoots();
+                Assert.Equal("Cherry", uiaItems[2].GetPropertyValue(AutomationElementIdentifiers.NameProperty.Id));
                 Element cherry = list.Element.Children[2];
                 Click(list, new Point(cherry.Bounds.Left + 5, cherry.Bounds.Top + cherry.Height / 2));
                 Assert.False(combo.DroppedDown);

@@ -197,10 +197,12 @@ namespace C1.Win.Tests.Input
             using (var form = new Form())
             {
                 var button = new C1SplitButton { Text = "Save", Width = 100 };
-                button.Items.Add(new SplitButtonItem { Text = "Save as" });
+                var saveAs = new SplitButtonItem { Text = "Save as" };
+                button.Items.Add(saveAs);
                 form.Controls.Add(button);
                 form.Show();
-                int clicks = 0;
+                int clicks = 0, saved = 0;
+                saveAs.Click += (s, e) => saved++;
                 button.Click += (s, e) => clicks++;
                 Click(button, new Point(20, 10));
                 Assert.Equal(1, clicks);
@@ -218,6 +220,12 @@ namespace C1.Win.Tests.Input
                 Assert.Single(((IRawElementProviderFragment)uia).GetEmbeddedFragmentRoots());
                 uia.Expand();
                 Assert.True(button.DroppedDown);
+                var view = (DropDownContentView)((DropDownEditorForm)((IDropDownOwner)button).DropDownForm).ContentView;
+                var items = ((IRawElementProviderFragment)view.AutomationProvider).GetEmbeddedFragmentRoots();
+                Assert.Equal("Save as", items[0].GetPropertyValue(AutomationElementIdentifiers.NameProperty.Id));
+                ((IInvokeProvider)items[0]).Invoke();
+                Assert.Equal(1, saved);
+                Assert.False(button.DroppedDown);
             }
         }
     }

@@ -61,8 +61,8 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
 
     public void SetItems(IEnumerable<IItemOwner> a)
     {
-        _elementHost.z.Clear();
-        _elementHost.z.AddRange(a.Select(x => ((IDropDownOwnerExtended)x).ContentElement).ToArray());
+        _elementHost.ItemsHost.Clear();
+        _elementHost.ItemsHost.AddRange(a.Select(x => ((IDropDownOwnerExtended)x).ContentElement).ToArray());
     }
 
     public override void ApplyStyle(C1.Win.Themes.BaseStyle style, int states)
@@ -75,7 +75,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
     {
         ContentView.AutoSizeElement = AutoSizeElement.Both;
         _elementHost.y = DropDownOwner.IsRightToLeft;
-        var panel = _elementHost.ar;
+        var panel = _elementHost.ItemsHost;
         panel.ScrollPosition = Point.Empty;
         panel.Width = -1;
         panel.Height = -1;
