@@ -153,6 +153,10 @@ namespace C1.Win.Tests.Input
                 Assert.True(apple.Children[1].RenderStyle.Font.Bold);
                 Assert.Equal(Color.Red, apple.Children[2].RenderStyle.ForeColor);
                 Assert.True(apple.Children[2].Left > apple.Children[1].Left && apple.Children[2].Top == apple.Children[1].Top); // one line
+                Element banana = ShownItems(combo)[1];
+                Click(((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First(), new Point(banana.Left + 30, banana.Top + banana.Height / 2));
+                Assert.False(combo.DroppedDown);
+                Assert.Equal("Banana", combo.Text);
             }
         }
 
