@@ -70,10 +70,6 @@ namespace C1.Win.Tests.Input
                 Assert.Equal("banana", combo.Text); // the typed start, completed from the item
                 Assert.Equal(1, combo.SelectedIndex);
 
-                // Mono activates the drop-down when it shows, which would take the focus from the typing
-                var other = new TextBox { Top = 40 };
-                form.Controls.Add(other);
-                other.Focus();
                 combo.DroppedDown = true;
                 var list = ((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First();
                 var uiaItems = ((IRawElementProviderFragment)((DropDownContentView)list).AutomationProvider).GetEmbeddedFragmentRoots();
