@@ -1,7 +1,10 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Automation;
+using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input;
@@ -30,6 +33,20 @@ namespace C1.Win.Tests.Input
             editor.RaiseWndProc(ref m);
         }
 
+        // A turn of the mouse wheel over a control.
+        static void Wheel(Control c, int delta)
+        {
+            typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(c, new object[] { new HandledMouseEventArgs(MouseButtons.None, 0, 5, 5, delta) });
+        }
+
+        // The item elements the open drop-down list of a combo box shows.
+        static Element[] ShownItems(C1ComboBox combo)
+        {
+            var list = ((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First();
+            return list.Element.Children.Cast<Element>().Where(e => e.Visible).ToArray();
+        }
+
         // A left click at a point of a control, as its mouse messages raise it.
         static void Click(Control c, Point p)
         {
@@ -53,12 +70,10 @@ namespace C1.Win.Tests.Input
                 Assert.Equal("banana", combo.Text); // the typed start, completed from the item
                 Assert.Equal(1, combo.SelectedIndex);
 
-                // Mono activates the drop-down when it shows, which would take the focus from the typing
-                var other = new TextBox { Top = 40 };
-                form.Controls.Add(other);
-                other.Focus();
                 combo.DroppedDown = true;
                 var list = ((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First();
+                var uiaItems = ((IRawElementProviderFragment)((DropDownContentView)list).AutomationProvider).GetEmbeddedFragmentRoots();
+                Assert.Equal("Cherry", uiaItems[2].GetPropertyValue(AutomationElementIdentifiers.NameProperty.Id));
                 Element cherry = list.Element.Children[2];
                 Click(list, new Point(cherry.Bounds.Left + 5, cherry.Bounds.Top + cherry.Height / 2));
                 Assert.False(combo.DroppedDown);
@@ -70,7 +85,7 @@ namespace C1.Win.Tests.Input
         [Theory]
         [InlineData(true, 0)]
         [InlineData(false, 2)]
-        public void ComboBoxArrowKeysStepThroughTheItemsAndLoopOnlyWhenAllowed(bool loop, int afterLast)
+        public void ComboBoxArrowKeysAndWheelStepThroughTheItemsAndLoopOnlyWhenAllowed(bool loop, int afterLast)
         {
             using (new LicenseState(ActivationState.TrialActivated))
             using (var form = new Form())
@@ -86,6 +101,58 @@ namespace C1.Win.Tests.Input
                 Press(combo, Keys.Down);
                 Press(combo, Keys.Down);
                 Assert.Equal(afterLast, combo.SelectedIndex);
+                Wheel(combo, 120); // up: back from the first item to the last only with the loop
+                Assert.Equal(loop ? 2 : 1, combo.SelectedIndex);
+                Wheel(combo, -120);
+                Assert.Equal(loop ? 0 : 2, combo.SelectedIndex);
+            }
+        }
+
+        [Theory]
+        [InlineData(AutoSuggestMode.Default, "b", "Banana")]
+        [InlineData(AutoSuggestMode.Contains, "an", "Banana Orange")]
+        public void ComboBoxSuggestListsTheItemsThatMatchTheTypedText(AutoSuggestMode mode, string typed, string shown)
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var combo = new C1ComboBox { AutoCompleteMode = AutoCompleteMode.Suggest, AutoSuggestMode = mode };
+                combo.ItemsDataSource = new[] { "Apple", "Banana", "Cherry", "Orange" };
+                form.Controls.Add(combo);
+                form.Show();
+                combo.Controls[0].Focus(); // as a click in the text puts it there
+                foreach (char c in typed)
+                    Type(combo, c);
+                Assert.True(combo.DroppedDown);
+                Assert.Equal(typed, combo.Text);
+                Assert.Equal(shown, string.Join(" ", ShownItems(combo).Select(e => ((ComboBoxItemElement)e).GetComboBoxItem().DisplayText)));
+            }
+        }
+
+        [Fact]
+        public void ComboBoxInHtmlPatternModeShowsItsItemsAsHtml()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            using (var images = new ImageList())
+            {
+                images.Images.Add("dot", new Bitmap(16, 16));
+                var combo = new C1ComboBox { Width = 200, ItemMode = ComboBoxItemMode.HtmlPattern, HtmlPattern = "<img src='dot'><b>{Text}</b> <font color='red'>fruit</font>", ItemsImageList = images };
+                combo.ItemsDataSource = new[] { "Apple", "Banana" };
+                form.Controls.Add(combo);
+                form.Show();
+                combo.DroppedDown = true;
+                Element apple = ShownItems(combo)[0];
+                Assert.IsAssignableFrom<C1.Framework.Html.HtmlElement>(apple);
+                Assert.Equal("Apple fruit", ((ComboBoxItemElement)apple).Text);
+                Assert.NotNull(((ImageElement)apple.Children[0]).Image);
+                Assert.True(apple.Children[1].RenderStyle.Font.Bold);
+                Assert.Equal(Color.Red, apple.Children[2].RenderStyle.ForeColor);
+                Assert.True(apple.Children[2].Left > apple.Children[1].Left && apple.Children[2].Top == apple.Children[1].Top); // one line
+                Element banana = ShownItems(combo)[1];
+                Click(((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First(), new Point(banana.Left + 30, banana.Top + banana.Height / 2));
+                Assert.False(combo.DroppedDown);
+                Assert.Equal("Banana", combo.Text);
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Reflection;
+using System.Windows.Automation;
+using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input;
@@ -115,6 +117,38 @@ namespace C1.Win.Tests.Input
             }
         }
 
+        class Picker : C1DropDownControl
+        {
+            public int Posted;
+            protected override void OnPostChanges(Element clickedElement) => Posted++;
+        }
+
+        [Fact]
+        public void DropDownControlClosesOnEnterPostingAndOnEscapeCancelling()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var text = new TextBox();
+                var box = new Picker { Control = text };
+                int closed = 0;
+                box.DropDownClosed += (s, e) => closed++;
+                form.Controls.Add(box);
+                form.Show();
+                box.DroppedDown = true;
+                var dropDown = (Form)((IDropDownOwner)box).DropDownForm;
+                Assert.Same(dropDown, text.FindForm());
+                Key(dropDown, Keys.Enter);
+                Assert.False(box.DroppedDown);
+                Assert.Equal(1, box.Posted);
+                box.DroppedDown = true;
+                Key(dropDown, Keys.Escape);
+                Assert.False(box.DroppedDown);
+                Assert.Equal(1, box.Posted);
+                Assert.Equal(2, closed);
+            }
+        }
+
         [Fact]
         public void SplitButtonOpensItsItemsAndAnItemRaisesItsClickAndClosesTheList()
         {
@@ -163,10 +197,12 @@ namespace C1.Win.Tests.Input
             using (var form = new Form())
             {
                 var button = new C1SplitButton { Text = "Save", Width = 100 };
-                button.Items.Add(new SplitButtonItem { Text = "Save as" });
+                var saveAs = new SplitButtonItem { Text = "Save as" };
+                button.Items.Add(saveAs);
                 form.Controls.Add(button);
                 form.Show();
-                int clicks = 0;
+                int clicks = 0, saved = 0;
+                saveAs.Click += (s, e) => saved++;
                 button.Click += (s, e) => clicks++;
                 Click(button, new Point(20, 10));
                 Assert.Equal(1, clicks);
@@ -174,6 +210,22 @@ namespace C1.Win.Tests.Input
                 Click(button, new Point(button.Width - 5, 10));
                 Assert.Equal(1, clicks);
                 Assert.True(button.DroppedDown);
+
+                // UI Automation: a split button that expands and collapses, with its arrow button and open list as children
+                var uia = (IExpandCollapseProvider)button.UiaElement;
+                Assert.Equal(ExpandCollapseState.Expanded, uia.ExpandCollapseState);
+                Assert.Equal(2, ((IRawElementProviderFragment)uia).GetEmbeddedFragmentRoots().Length);
+                uia.Collapse();
+                Assert.False(button.DroppedDown);
+                Assert.Single(((IRawElementProviderFragment)uia).GetEmbeddedFragmentRoots());
+                uia.Expand();
+                Assert.True(button.DroppedDown);
+                var view = (DropDownContentView)((DropDownEditorForm)((IDropDownOwner)button).DropDownForm).ContentView;
+                var items = ((IRawElementProviderFragment)view.AutomationProvider).GetEmbeddedFragmentRoots();
+                Assert.Equal("Save as", items[0].GetPropertyValue(AutomationElementIdentifiers.NameProperty.Id));
+                ((IInvokeProvider)items[0]).Invoke();
+                Assert.Equal(1, saved);
+                Assert.False(button.DroppedDown);
             }
         }
     }
