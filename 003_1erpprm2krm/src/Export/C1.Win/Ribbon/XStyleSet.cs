@@ -909,6 +909,9 @@ namespace C1.Win.Ribbon
 				style2.ImageAlignment = C1.Framework.ImageAlignment.Center;
 				style2.ImageAllowFlip = true;
 				this[XQatStyles.QatButtonImageFlip] = style2;
+				// the glyph and icon keys of the newer item elements: the button image's style
+				for (XQatStyles k = XQatStyles.LargeIcon; k <= XQatStyles.QatBitmap; k++)
+					this[k] = this[XQatStyles.QatButtonImage].Clone();
 
 
 
@@ -1193,6 +1196,8 @@ namespace C1.Win.Ribbon
 			this[XCommonStyles.ConfigButtonImageFlip] = this[XCommonStyles.ButtonImageFlip].Clone();
 			this[XCommonStyles.OuterButtonImage] = this[XCommonStyles.ButtonImage].Clone();
 			this[XCommonStyles.OuterButtonImageFlip] = this[XCommonStyles.ButtonImageFlip].Clone();
+			for (XCommonStyles k = XCommonStyles.LargeIcon; k <= XCommonStyles.NormalOuterBitmap; k++)
+				this[k] = this[XCommonStyles.ButtonImage].Clone();
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Stretch;
@@ -2023,6 +2028,8 @@ namespace C1.Win.Ribbon
 
 			this[XMenuStyles.MenuButtonImage] = this[XCommonStyles.ButtonImage].Clone();
 			this[XMenuStyles.MenuButtonImageFlip] = this[XCommonStyles.ButtonImageFlip].Clone();
+			for (XMenuStyles k = XMenuStyles.LargeMenuImage; k <= XMenuStyles.PressedLargeMenuImage; k++)
+				this[k] = this[XCommonStyles.ButtonImage].Clone();
 		}
 	}
 }
