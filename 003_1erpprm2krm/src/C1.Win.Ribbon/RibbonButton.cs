@@ -353,22 +353,14 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>
-        /// Clicks the button: a toggle button toggles (a pressed one only if it can be released),
-        /// a check box changes its check; then Click and the control's RibbonEvent are raised.
+        /// Raises Click and the control's RibbonEvent (a click on a toggle button or check box has toggled it
+        /// through its element, XRibbonToggleButton.ExecuteDefaultAction, before it calls this).
         /// </summary>
         public void PerformClick()
         {
             if (!IsDisposed)
             {
                 Win32.ReleaseCapture();
-                RibbonToggleButton toggle = this as RibbonToggleButton;
-                if (toggle != null)
-                {
-                    if (!toggle.Pressed || toggle.CanDepress)
-                        toggle.Pressed = !toggle.Pressed;
-                }
-                else if (this is RibbonCheckBox)
-                    ((RibbonCheckBox)this).Checked = !((RibbonCheckBox)this).Checked;
                 OnClick(EventArgs.Empty);
                 PerformRibbonEvent(RibbonEventType.Click);
             }
