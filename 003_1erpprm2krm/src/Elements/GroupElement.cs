@@ -652,6 +652,7 @@ namespace C1.Win.Ribbon
             _launcherButton.ApplyStyleSet(set);
 
             ContentOffset = contentAreaHeight - m_groupLabelArea.Height;
+            _contentPanel.Height = ContentOffset;
 
             foreach (Element childElement in _contentPanel.Children)
             {
