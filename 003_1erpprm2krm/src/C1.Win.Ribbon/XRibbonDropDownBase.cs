@@ -88,13 +88,13 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the popup form, if the drop-down was opened.</summary>
         internal DropDownForm PopupForm => _dropDownForm;
         internal DropDownForm DropDownForm => _dropDownForm;
-        internal DropDownForm HostForm => _dropDownForm;
         internal DropDownForm RibbonDropDown => _dropDownForm;
         internal DropDownForm Popup => _dropDownForm;
         internal DropDownForm et_ => _dropDownForm;
 
         /// <summary>Gets the popup that holds this element (a sub-menu's parent menu).</summary>
         internal DropDownForm ParentPopup => PopupHost ?? HostChildPanel;
+        internal DropDownForm HostForm => ParentPopup;
 
         /// <summary>Gets or sets the popup the element is shown in when its host is not that popup itself (the filter of a gallery popup).</summary>
         internal DropDownForm PopupHost { get; set; }
