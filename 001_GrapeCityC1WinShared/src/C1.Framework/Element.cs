@@ -567,9 +567,10 @@ namespace C1.Framework
                     using (GraphicsPath p = CreatePath(s, r))
                     {
                         Brush b = s.BackBrushProvider.GetBrush(r);
-                        g.FillPath(b, p);
+                        if (b != null) // a provider of an empty color gives none: nothing to paint
+                            g.FillPath(b, p);
                         if (s.BackBrushProvider.DisposeBrushAfterUse)
-                            b.Dispose();
+                            b?.Dispose();
                     }
                 if (s.BackImage != null && s.BackImageScaling != ImageScaling.Hide)
                     RenderBackImage(g, s, s.Border.Deflate(r));
