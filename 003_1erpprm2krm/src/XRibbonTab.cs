@@ -297,7 +297,7 @@ namespace C1.Win.Ribbon
 		{
 			foreach (XRibbonGroupButton xRibbonGroupButton in _visibleGroupButtons)
 			{
-				((Element)xRibbonGroupButton.DropDownContent).Children.RemoveAt(0);
+				((Element)xRibbonGroupButton.DropDownContent).Children.Remove(xRibbonGroupButton.Group); // the group may have moved on
 			}
 			_visibleGroupButtons.Clear();
 		}
