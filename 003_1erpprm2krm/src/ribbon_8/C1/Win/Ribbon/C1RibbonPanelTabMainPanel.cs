@@ -62,6 +62,14 @@ partial class RibbonLayoutPanel
 			this._ribbon = ribbon;
 		}
 
+		// placed by its parent: its own layout (the arrow panel and the page), not only the column's
+		public override void SetBounds(Graphics gfx, Rectangle bounds)
+		{
+			Bounds = bounds;
+			SetDirty();
+			Layout(gfx);
+		}
+
 		public override void Layout(Graphics gfx)
 		{
 			if (!IsDirty) return;
@@ -73,6 +81,8 @@ partial class RibbonLayoutPanel
 			TabArrowPanel2 prtcTabGrp = this.Children.Last as TabArrowPanel2;
 			if (prtcTabGrp != null)
 			{
+				prtcTabGrp.SetDirty(); // the column gave it the width of the pages: back to its own
+				prtcTabGrp.Layout(gfx);
 				wPrtcWidth = prtcTabGrp.Width;
 				Rectangle bounds = prtcTabGrp.Bounds;
 				bounds.Location = new Point(RightToLeft ? 0 : Width - prtcTabGrp.Width - margins.Right,
