@@ -831,7 +831,7 @@ namespace C1.Win.Ribbon
         internal virtual void OnHotStateChanged() => HotChanged?.Invoke(this, EventArgs.Empty);
         internal void bg(bool hot) { IsHot = hot; OnHotStateChanged(); }
         internal void bh() => ExecuteDefaultAction();
-        internal void bd() => ClearHotState();
+        internal void bd() => ExecuteDefaultAction();
         internal void v() => ClearHotState();
 
         internal virtual void ClearHotState()
