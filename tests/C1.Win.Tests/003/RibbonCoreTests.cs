@@ -1,0 +1,249 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.Ribbon;
+using GrapeCity.Common;
+using Xunit;
+using TextImageRelation = C1.Win.Ribbon.TextImageRelation;
+
+namespace C1.Win.Tests
+{
+    // A C1Ribbon built in code on a shown form; the mouse is the cursor over an item and the ribbon's mouse events.
+    [Collection("Licensing")]
+    public class RibbonCoreTests
+    {
+        sealed class Host : IDisposable
+        {
+            internal readonly Form Form = new Form { ClientSize = new Size(640, 300) };
+            internal readonly C1Ribbon Ribbon;
+            internal readonly RibbonTab Home, View;
+            internal readonly RibbonGroup Clipboard, Font, More, Zoom;
+            internal readonly RibbonButton Paste, Cut, Copy, Item1, Item2;
+            internal readonly RibbonToggleButton Bold, Left, Center;
+            internal readonly RibbonCheckBox Ruler = new RibbonCheckBox { Text = "Ruler" };
+            internal readonly RibbonSplitButton Split = new RibbonSplitButton { Text = "Split" };
+            internal readonly RibbonMenu Menu = new RibbonMenu { Text = "Menu" };
+
+            internal Host()
+            {
+                using (new LicenseState(ActivationState.TrialActivated))
+                    Ribbon = new C1Ribbon();
+                Home = Ribbon.Tabs.Add("Home");
+                Clipboard = Home.Groups.Add("Clipboard");
+                Clipboard.Items.Add(Paste = new RibbonButton("Paste", new Bitmap(16, 16), new Bitmap(32, 32)));
+                Clipboard.Items.Add(Cut = new RibbonButton("Cut", new Bitmap(16, 16)));
+                Clipboard.Items.Add(Copy = new RibbonButton("Copy", new Bitmap(16, 16)));
+                foreach (RibbonButton b in new[] { Paste, Cut, Copy })
+                    b.TextImageRelation = TextImageRelation.Overlay; // large image above, small ones beside the text
+                Font = Home.Groups.Add("Font");
+                Font.Items.Add(Bold = new RibbonToggleButton { Text = "Bold" });
+                Font.Items.Add(Left = new RibbonToggleButton { Text = "Left", ToggleGroupName = "align" });
+                Font.Items.Add(Center = new RibbonToggleButton { Text = "Center", ToggleGroupName = "align" });
+                Font.Items.Add(Ruler);
+                More = Home.Groups.Add("More");
+                Split.Items.Add(new RibbonButton("One"));
+                Menu.Items.Add(Item1 = new RibbonButton("Item1"));
+                Menu.Items.Add(Item2 = new RibbonButton("Item2"));
+                More.Items.Add(Split);
+                More.Items.Add(Menu);
+                View = Ribbon.Tabs.Add("View");
+                Zoom = View.Groups.Add("Zoom");
+                Zoom.Items.Add(new RibbonButton("Zoom"));
+                Form.Controls.Add(Ribbon);
+                Form.Show();
+                Pump();
+            }
+
+            internal static void Pump()
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+            }
+
+            internal void Raise(string name, EventArgs e) =>
+                typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ribbon, new object[] { e });
+
+            // A left click at the centre of the item: the cursor over it, then the ribbon's mouse down and up.
+            internal void Click(Component item)
+            {
+                Rectangle r = Ribbon.GetItemBounds(item);
+                Assert.False(r.IsEmpty, item + " is not shown");
+                var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+                Cursor.Position = Ribbon.PointToScreen(e.Location);
+                Raise("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, e.X, e.Y, 0));
+                Raise("OnMouseDown", e);
+                Raise("OnMouseUp", e);
+                Pump();
+            }
+
+            internal void Resize(int width)
+            {
+                Form.ClientSize = new Size(width, 300);
+                Pump();
+            }
+
+            public void Dispose()
+            {
+                Ribbon.CloseAllPopups();
+                Form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SelectingATabShowsItsGroups()
+        {
+            using (var h = new Host())
+            {
+                Assert.Same(h.Home, h.Ribbon.SelectedTab);
+                h.Click(h.View);
+                Assert.Same(h.View, h.Ribbon.SelectedTab);
+                Assert.True(h.Zoom.XRibbonGroup.IsVisible);
+                Assert.False(h.Clipboard.XRibbonGroup.IsVisible);
+                h.Click(h.Home);
+                Assert.True(h.Clipboard.XRibbonGroup.IsVisible);
+                Assert.False(h.Zoom.XRibbonGroup.IsVisible);
+            }
+        }
+
+        [Fact]
+        public void GroupsLayOutLargeButtonsBesideColumnsOfSmallOnes()
+        {
+            using (var h = new Host())
+            {
+                Rectangle paste = h.Ribbon.GetItemBounds(h.Paste), cut = h.Ribbon.GetItemBounds(h.Cut), copy = h.Ribbon.GetItemBounds(h.Copy);
+                Assert.True(paste.Height > 2 * cut.Height);
+                Assert.True(cut.Left >= paste.Right);
+                Assert.Equal(cut.Left, copy.Left);
+                Assert.True(copy.Top >= cut.Bottom);
+                // three small items to a column: the fourth of the Font group starts the next one
+                Rectangle bold = h.Ribbon.GetItemBounds(h.Bold), ruler = h.Ribbon.GetItemBounds(h.Ruler);
+                Assert.True(ruler.Left > bold.Left);
+                Assert.Equal(bold.Top, ruler.Top);
+            }
+        }
+
+        [Fact]
+        public void GroupsShrinkInCollapseIndexOrderThenCollapseWhenTheFormNarrows()
+        {
+            using (var h = new Host())
+            {
+                h.More.CollapseIndex = 1; // shrinks before the groups of index 0
+                int full = h.Ribbon.GetItemBounds(h.Paste).Height;
+                h.Resize(200);
+                Assert.True(h.Ribbon.GetItemBounds(h.More).IsEmpty); // collapsed to its button
+                Assert.True(h.Ribbon.GetItemBounds(h.Paste).Height < full); // then Clipboard made its large button small
+                h.Resize(120);
+                Assert.True(h.Ribbon.GetItemBounds(h.Clipboard).IsEmpty);
+                h.Resize(640);
+                foreach (RibbonGroup g in new[] { h.Clipboard, h.Font, h.More })
+                    Assert.False(h.Ribbon.GetItemBounds(g).IsEmpty);
+                Assert.Equal(full, h.Ribbon.GetItemBounds(h.Paste).Height);
+            }
+        }
+
+        [Fact]
+        public void ButtonRaisesClickFromTheMouseAndPerformClick()
+        {
+            using (var h = new Host())
+            {
+                int clicks = 0;
+                h.Cut.Click += (s, e) => clicks++;
+                h.Click(h.Cut);
+                Assert.Equal(1, clicks);
+                h.Cut.PerformClick();
+                Assert.Equal(2, clicks);
+            }
+        }
+
+        [Fact]
+        public void ToggleButtonTogglesAndItsToggleGroupKeepsOnePressed()
+        {
+            using (var h = new Host())
+            {
+                h.Click(h.Bold);
+                Assert.True(h.Bold.Pressed);
+                h.Click(h.Bold);
+                Assert.False(h.Bold.Pressed);
+                h.Click(h.Left);
+                h.Click(h.Center);
+                Assert.True(h.Center.Pressed);
+                Assert.False(h.Left.Pressed);
+                Assert.False(h.Bold.Pressed); // another group's button is left alone
+            }
+        }
+
+        [Fact]
+        public void CheckBoxChecks()
+        {
+            using (var h = new Host())
+            {
+                int changes = 0;
+                h.Ruler.CheckedChanged += (s, e) => changes++;
+                h.Click(h.Ruler);
+                Assert.True(h.Ruler.Checked);
+                h.Click(h.Ruler);
+                Assert.False(h.Ruler.Checked);
+                Assert.Equal(2, changes);
+            }
+        }
+
+        [Fact]
+        public void SplitButtonAndMenuOpenTheirItems()
+        {
+            using (var h = new Host())
+            {
+                h.Click(h.Split);
+                Assert.True(h.Split.DroppedDown);
+                h.Ribbon.CloseAllPopups();
+                Host.Pump();
+                Assert.False(h.Split.DroppedDown);
+                h.Click(h.Menu);
+                Assert.True(h.Menu.DroppedDown);
+                Assert.True(h.Item1.XRibbonElement.HostControl.FindForm().Visible);
+            }
+        }
+
+        [Fact]
+        public void ArrowKeysMoveBetweenTheItemsOfAnOpenMenu()
+        {
+            using (var h = new Host())
+            {
+                int clicks = 0;
+                h.Item2.Click += (s, e) => clicks++;
+                h.Click(h.Menu);
+                Form popup = h.Item1.XRibbonElement.HostControl.FindForm();
+                MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Down) });
+                Assert.True(h.Item1.XRibbonElement.IsHot);
+                keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Down) });
+                Assert.False(h.Item1.XRibbonElement.IsHot);
+                Assert.True(h.Item2.XRibbonElement.IsHot);
+                keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Enter) });
+                Assert.Equal(1, clicks);
+            }
+        }
+
+        [Fact]
+        public void RibbonMinimizesAndADoubleClickOnATabRestoresIt()
+        {
+            using (var h = new Host())
+            {
+                int height = h.Ribbon.Height;
+                h.Ribbon.Minimized = true;
+                Host.Pump();
+                Assert.True(h.Ribbon.Height < height);
+                Assert.False(h.Clipboard.XRibbonGroup.IsVisible);
+                h.Click(h.Home);
+                h.Raise("OnDoubleClick", EventArgs.Empty);
+                Host.Pump();
+                Assert.False(h.Ribbon.Minimized);
+                Assert.Equal(height, h.Ribbon.Height);
+            }
+        }
+    }
+}
