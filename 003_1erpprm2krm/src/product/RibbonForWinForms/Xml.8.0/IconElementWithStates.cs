@@ -520,6 +520,14 @@ namespace C1.Win.Ribbon
             }
         }
 
+        // The icon's element is not a child: it is placed here, where the framework places the children.
+        protected override void LayoutChildren(Graphics g)
+        {
+            base.LayoutChildren(g);
+            if (_element != null)
+                _element.SetBounds(g, new Rectangle(ContentBounds.Location, _element.Size));
+        }
+
         /// <summary>
         /// Sizes and positions child UI elements.
         /// </summary>
