@@ -632,6 +632,7 @@ namespace C1.Win.Ribbon
                  this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Any))
             {
                 this.IsVertical = false;
+                this.Height = -1; // sized to the image and text (a smaller sizing measured before set a height)
                 // ImageExtent changes but the layout is not dirty, call SetDirty here.
                 this.SetFlags(global::C1.Framework.Element.ElementFlags.LayoutIsDirty, true, false);
                 this.SetDirty(true, true);
