@@ -209,7 +209,8 @@ namespace C1.Win.Ribbon
         }
         internal virtual void ShowDropDown() => ShowPopup();
         internal void OpenDropDown() => ShowPopup();
-        internal void ShowDropDownInternal() => ShowPopup();
+        // A press on a split button's button part: its open list closes (the release clicks the button).
+        internal void ShowDropDownInternal() => CloseDropDown();
         internal void cp() => ShowPopup();
 
         /// <summary>Closes the drop-down (and the sub-menus it opened).</summary>
@@ -607,6 +608,13 @@ namespace C1.Win.Ribbon
         internal virtual void DoSelfAccHotTracking0() => IsHot = false;
 
         internal virtual void DoSelfAccMouseDown() => ShowPopup();
+
+        /// <summary>Runs the action of the drop-down: a split button clicks its button part, the others open (DoSelfAccMouseDown).</summary>
+        internal override void ExecuteDefaultAction()
+        {
+            PrepareAction();
+            DoSelfAccMouseDown();
+        }
 
         internal virtual void DoSelfAccMouseNavigation0() => ResetHotState();
 
