@@ -68,12 +68,13 @@ namespace C1.Win.Tests
             internal void Raise(string name, EventArgs e) =>
                 typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ribbon, new object[] { e });
 
-            // A left click at the centre of the item: the cursor over it, then the ribbon's mouse down and up.
-            internal void Click(Component item)
+            // A left click at the centre of the item (or near its right end): the cursor over it, then the ribbon's
+            // mouse down and up.
+            internal void Click(Component item, bool rightEnd = false)
             {
                 Rectangle r = Ribbon.GetItemBounds(item);
                 Assert.False(r.IsEmpty, item + " is not shown");
-                var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+                var e = new MouseEventArgs(MouseButtons.Left, 1, rightEnd ? r.Right - 4 : r.X + r.Width / 2, r.Y + r.Height / 2, 0);
                 Cursor.Position = Ribbon.PointToScreen(e.Location);
                 Raise("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, e.X, e.Y, 0));
                 Raise("OnMouseDown", e);
@@ -193,12 +194,18 @@ namespace C1.Win.Tests
         }
 
         [Fact]
-        public void SplitButtonAndMenuOpenTheirItems()
+        public void SplitButtonClicksOrOpensAndMenuOpensItsItems()
         {
             using (var h = new Host())
             {
-                h.Click(h.Split);
+                int clicks = 0;
+                h.Split.Click += (s, e) => clicks++;
+                h.Click(h.Split); // its button part
+                Assert.Equal(1, clicks);
+                Assert.False(h.Split.DroppedDown);
+                h.Click(h.Split, true); // its arrow
                 Assert.True(h.Split.DroppedDown);
+                Assert.Equal(1, clicks);
                 h.Ribbon.CloseAllPopups();
                 Host.Pump();
                 Assert.False(h.Split.DroppedDown);
