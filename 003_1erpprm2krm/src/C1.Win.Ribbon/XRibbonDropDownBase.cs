@@ -88,13 +88,13 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the popup form, if the drop-down was opened.</summary>
         internal DropDownForm PopupForm => _dropDownForm;
         internal DropDownForm DropDownForm => _dropDownForm;
-        internal DropDownForm HostForm => _dropDownForm;
         internal DropDownForm RibbonDropDown => _dropDownForm;
         internal DropDownForm Popup => _dropDownForm;
         internal DropDownForm et_ => _dropDownForm;
 
         /// <summary>Gets the popup that holds this element (a sub-menu's parent menu).</summary>
         internal DropDownForm ParentPopup => PopupHost ?? HostChildPanel;
+        internal DropDownForm HostForm => ParentPopup;
 
         /// <summary>Gets or sets the popup the element is shown in when its host is not that popup itself (the filter of a gallery popup).</summary>
         internal DropDownForm PopupHost { get; set; }
@@ -209,7 +209,8 @@ namespace C1.Win.Ribbon
         }
         internal virtual void ShowDropDown() => ShowPopup();
         internal void OpenDropDown() => ShowPopup();
-        internal void ShowDropDownInternal() => ShowPopup();
+        // A press on a split button's button part: its open list closes (the release clicks the button).
+        internal void ShowDropDownInternal() => CloseDropDown();
         internal void cp() => ShowPopup();
 
         /// <summary>Closes the drop-down (and the sub-menus it opened).</summary>
@@ -607,6 +608,13 @@ namespace C1.Win.Ribbon
         internal virtual void DoSelfAccHotTracking0() => IsHot = false;
 
         internal virtual void DoSelfAccMouseDown() => ShowPopup();
+
+        /// <summary>Runs the action of the drop-down: a split button clicks its button part, the others open (DoSelfAccMouseDown).</summary>
+        internal override void ExecuteDefaultAction()
+        {
+            PrepareAction();
+            DoSelfAccMouseDown();
+        }
 
         internal virtual void DoSelfAccMouseNavigation0() => ResetHotState();
 
