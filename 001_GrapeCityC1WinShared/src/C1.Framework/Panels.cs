@@ -91,29 +91,31 @@ namespace C1.Framework
             {
                 if (!c.Visible)
                     continue;
+                c.SetDirty(); // measured afresh, as in MeasureContent
                 c.Layout(g);
                 Rectangle r = rest;
+                // a docked child keeps its size where the rest is too small (squeezed once, a fixed size would be lost)
                 switch (GetDock(c))
                 {
                     case DockStyle.Left:
-                        r.Width = Math.Min(c.Width, rest.Width);
-                        rest.X += r.Width;
-                        rest.Width -= r.Width;
+                        r.Width = c.Width;
+                        rest.X += Math.Min(r.Width, rest.Width);
+                        rest.Width = Math.Max(0, rest.Width - r.Width);
                         break;
                     case DockStyle.Right:
-                        r.Width = Math.Min(c.Width, rest.Width);
+                        r.Width = c.Width;
                         r.X = rest.Right - r.Width;
-                        rest.Width -= r.Width;
+                        rest.Width = Math.Max(0, rest.Width - r.Width);
                         break;
                     case DockStyle.Top:
-                        r.Height = Math.Min(c.Height, rest.Height);
-                        rest.Y += r.Height;
-                        rest.Height -= r.Height;
+                        r.Height = c.Height;
+                        rest.Y += Math.Min(r.Height, rest.Height);
+                        rest.Height = Math.Max(0, rest.Height - r.Height);
                         break;
                     case DockStyle.Bottom:
-                        r.Height = Math.Min(c.Height, rest.Height);
+                        r.Height = c.Height;
                         r.Y = rest.Bottom - r.Height;
-                        rest.Height -= r.Height;
+                        rest.Height = Math.Max(0, rest.Height - r.Height);
                         break;
                 }
                 c.SetBounds(g, r);
