@@ -338,14 +338,15 @@ namespace C1.Framework
         /// <summary>Gets or sets the location.</summary>
         public Point Location { get => _bounds.Location; set => Bounds = new Rectangle(value, _bounds.Size); }
 
-        /// <summary>Gets or sets the size; setting it ends the automatic sizing.</summary>
+        /// <summary>Gets or sets the size; setting it ends the automatic sizing, and -1 (any negative value) in a dimension starts it there.</summary>
         public Size Size
         {
             get => _bounds.Size;
             set
             {
-                SetFlags(ElementFlags.AutoWidth | ElementFlags.AutoHeight, false);
-                Bounds = new Rectangle(_bounds.Location, value);
+                AutoWidth = value.Width < 0;
+                AutoHeight = value.Height < 0;
+                Bounds = new Rectangle(_bounds.Location, new Size(Math.Max(0, value.Width), Math.Max(0, value.Height)));
             }
         }
 
