@@ -238,7 +238,7 @@ namespace C1.Win.Ribbon
             }
             else
                 color = colors[IsFormColorStrong ? StyleColor.FormInactiveGlyph : StyleColor.FormActiveGlyph];
-            style.BackImage = rs.GlyphSet.GetColored(GlyphOf(b), color, style.RightToLeft);
+            style.BackImage = b.GetImage(GlyphOf(b), rs, color, style.RightToLeft, RibbonItem.LogicalToDeviceUnits(96));
             return true;
         }
 
@@ -268,6 +268,24 @@ namespace C1.Win.Ribbon
             internal FormButtonStyle ButtonStyle { get; }
 
             internal int HitCode { get; }
+
+            private StyleGlyph _glyph;
+            private PathIconRenderer _renderer;
+
+            // the glyph drawn from its vector icon, as FormButtonBase and the MDI child buttons draw theirs
+            internal Image GetImage(StyleGlyph glyph, RibbonStyle rs, Color color, bool rtl, int dpi)
+            {
+                if (_renderer == null || _glyph != glyph)
+                {
+                    _glyph = glyph;
+                    _renderer?.Dispose();
+                    _renderer = new PathIconRenderer(rs.GlyphSet.CreateIcon(glyph), 96);
+                }
+                _renderer.Color = color;
+                _renderer.DeviceDpi = dpi;
+                _renderer.RightToLeft = rtl;
+                return _renderer.GetImage();
+            }
         }
     }
 }
