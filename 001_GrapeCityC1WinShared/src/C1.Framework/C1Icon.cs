@@ -72,7 +72,8 @@ namespace C1.Framework
                 return;
             if (_path == null)
                 _path = ParsePath(_data);
-            RectangleF vb = ViewBox.IsEmpty ? _path.GetBounds() : ViewBox;
+            // without a view box the path is in the icon's own units (0, 0, Size), as the window button glyphs are
+            RectangleF vb = !ViewBox.IsEmpty ? ViewBox : !Size.IsEmpty ? new RectangleF(PointF.Empty, Size) : _path.GetBounds();
             using (GraphicsPath p = (GraphicsPath)_path.Clone())
             using (Matrix m = new Matrix())
             using (Brush b = new SolidBrush(color.IsEmpty ? SystemColors.ControlText : color))
