@@ -90,8 +90,8 @@ namespace C1.Framework
         internal void EnsureLayout(Graphics g = null)
         {
             Rectangle bounds = GetElementBounds();
-            if (_element == null || (!_element.IsDirty && _element.Bounds == bounds))
-                return;
+            if (_element == null || (!_element.IsDirty && _element.Bounds == bounds) || IsDisposed)
+                return; // (a button that closed the form disposed the view in its mouse handler)
             if (g != null)
                 _element.SetBounds(g, bounds);
             else
