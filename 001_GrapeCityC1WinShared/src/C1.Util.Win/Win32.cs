@@ -91,7 +91,8 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "GetParent")]
         private static extern IntPtr NativeGetParent(IntPtr hWnd);
 
-        // The window under a screen point; none where there is no user32 (Mono), where the mouse moves tell where it is.
+        // The window under a screen point; where there is no user32 (Mono), the deepest visible control there of the
+        // open top-level forms (the last opened first).
         public static IntPtr WindowFromPoint(POINT pt)
         {
             try
@@ -100,6 +101,16 @@ namespace C1.Util.Win
             }
             catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
             {
+                Point p = new Point(pt.x, pt.y);
+                for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+                {
+                    Control c = Application.OpenForms[i];
+                    if (!((Form)c).TopLevel || !c.Visible || !c.Bounds.Contains(p))
+                        continue;
+                    for (Control child; (child = c.GetChildAtPoint(c.PointToClient(p), GetChildAtPointSkip.Invisible)) != null;)
+                        c = child;
+                    return c.Handle;
+                }
                 return IntPtr.Zero;
             }
         }
