@@ -146,10 +146,12 @@ namespace C1.Win.Ribbon
             _flagSet[StyleFlag.TooltipShadow] = true;
             _fontSet[StyleFont.MenuBold].Bold = true;
             _fontSet[StyleFont.MenuHeader].Bold = true;
-            // the glyph art is not in the repository: blank placeholders (white is transparent in a glyph)
+            // the glyph art is not in the repository: blank placeholders (white is transparent in a glyph); the window
+            // buttons have none, so that they draw the vector glyphs of StyleGlyphSet.CreateIcon
             foreach (StyleGlyph glyph in Enum.GetValues(typeof(StyleGlyph)))
             {
-                if (glyph == StyleGlyph.None)
+                if (glyph == StyleGlyph.None || glyph == StyleGlyph.CloseButton || glyph == StyleGlyph.RestoreButton
+                    || glyph == StyleGlyph.MinimizeButton || glyph == StyleGlyph.MaximizeButton || glyph == StyleGlyph.HelpButton)
                     continue;
                 Bitmap bmp = new Bitmap(8, 8);
                 using (Graphics g = Graphics.FromImage(bmp))
