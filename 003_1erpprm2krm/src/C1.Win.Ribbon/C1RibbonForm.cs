@@ -533,6 +533,32 @@ namespace C1.Win.Ribbon
         protected override void OnMdiChildActivate(EventArgs e)
         {
             base.OnMdiChildActivate(e);
+            if (_mdiChild != null)
+            {
+                _mdiChild.SizeChanged -= MdiChild_SizeChanged;
+                _mdiChild.FormClosed -= MdiChild_FormClosed;
+            }
+            _mdiChild = ActiveMdiChild;
+            if (_mdiChild != null)
+            {
+                _mdiChild.SizeChanged += MdiChild_SizeChanged; // maximized or restored later
+                _mdiChild.FormClosed += MdiChild_FormClosed;
+            }
+            MdiChild_SizeChanged(this, e);
+        }
+
+        Form _mdiChild;
+
+        // (Mono raises no MdiChildActivate when the last child closes)
+        void MdiChild_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (sender == _mdiChild && _ribbon != null)
+                ((IRibbonFormHost)_ribbon).RefreshState();
+        }
+
+        // the ribbon shows the buttons of the active child while it is maximized
+        void MdiChild_SizeChanged(object sender, EventArgs e)
+        {
             if (_ribbon != null)
             {
                 Form child = ActiveMdiChild;

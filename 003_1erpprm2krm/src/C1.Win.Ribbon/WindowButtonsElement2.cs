@@ -238,7 +238,8 @@ namespace C1.Win.Ribbon
             }
             else
                 color = colors[IsFormColorStrong ? StyleColor.FormInactiveGlyph : StyleColor.FormActiveGlyph];
-            style.BackImage = b.GetImage(GlyphOf(b), rs, color, style.RightToLeft, RibbonItem.LogicalToDeviceUnits(96));
+            style.BackImage = rs.GlyphSet.GetColored(GlyphOf(b), color, style.RightToLeft)
+                ?? b.GetImage(GlyphOf(b), rs, color, style.RightToLeft, RibbonItem.LogicalToDeviceUnits(96));
             return true;
         }
 
@@ -272,7 +273,7 @@ namespace C1.Win.Ribbon
             private StyleGlyph _glyph;
             private PathIconRenderer _renderer;
 
-            // the glyph drawn from its vector icon, as FormButtonBase and the MDI child buttons draw theirs
+            // the glyph drawn from its vector icon where the style has no image, as FormButtonBase and the MDI child buttons do
             internal Image GetImage(StyleGlyph glyph, RibbonStyle rs, Color color, bool rtl, int dpi)
             {
                 if (_renderer == null || _glyph != glyph)
