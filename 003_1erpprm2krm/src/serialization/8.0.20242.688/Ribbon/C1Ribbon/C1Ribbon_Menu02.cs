@@ -76,7 +76,7 @@ namespace C1.Win.Ribbon {
 		#endregion
 		#endregion
 		#region Public properties
-		internal AppMenuPane CurrentPane { get { return this.menuDropDown; } }
+		internal AppMenuPane CurrentPane { get { return this.menuDropDown ?? (AppMenuPane)DropDownPane; } }
 		#endregion
 		#region Public methods
 		internal void RefreshContents() {
