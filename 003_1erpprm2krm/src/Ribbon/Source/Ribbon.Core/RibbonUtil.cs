@@ -125,6 +125,7 @@ namespace C1.Win.Ribbon
 					if (scroll != null)
 					{
 						rcScrollContent = scroll.ContentBounds;
+						rcScrollContent.Offset(-scroll.Bounds.X, -scroll.Bounds.Y); // (relative to the panel, as GetBounds(scroll) is)
 					}
 				}
 				
