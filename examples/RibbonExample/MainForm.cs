@@ -6,7 +6,8 @@ using C1.Win.Ribbon;
 namespace RibbonExample
 {
     // A ribbon form: a Home tab with a Clipboard group (Paste, Copy) and a Font group (Bold toggle), a text area,
-    // and a status bar with a message on the left and the line count on the right.
+    // and a status bar with a message on the left and the line count on the right. Alt shows the key tips
+    // (H for the tab, then V, C or B), and each button has a tooltip.
     class MainForm : C1RibbonForm
     {
         private readonly TextBox _text;
@@ -20,13 +21,14 @@ namespace RibbonExample
 
             var ribbon = new C1Ribbon();
             RibbonTab home = ribbon.Tabs.Add("Home");
+            home.KeyTip = "H";
             RibbonGroup clipboard = home.Groups.Add("Clipboard");
-            var paste = new RibbonButton { Text = "Paste" };
-            var copy = new RibbonButton { Text = "Copy" };
+            var paste = new RibbonButton { Text = "Paste", KeyTip = "V", ToolTip = "Paste the clipboard's text" };
+            var copy = new RibbonButton { Text = "Copy", KeyTip = "C", ToolTip = "Copy the selected text" };
             clipboard.Items.Add(paste);
             clipboard.Items.Add(copy);
             RibbonGroup font = home.Groups.Add("Font");
-            var bold = new RibbonToggleButton { Text = "Bold" };
+            var bold = new RibbonToggleButton { Text = "Bold", KeyTip = "B", ToolTip = "Show the text in bold" };
             font.Items.Add(bold);
 
             var statusBar = new C1StatusBar();
