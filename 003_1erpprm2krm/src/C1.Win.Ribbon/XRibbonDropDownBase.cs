@@ -88,7 +88,7 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the popup form, if the drop-down was opened.</summary>
         internal DropDownForm PopupForm => _dropDownForm;
         internal DropDownForm DropDownForm => _dropDownForm;
-        internal DropDownForm HostForm => _dropDownForm;
+        internal DropDownForm HostForm => ParentPopup; // (the popup the element sits in: DropDownForm.IsPopup walks up the chain with it)
         internal DropDownForm RibbonDropDown => _dropDownForm;
         internal DropDownForm Popup => _dropDownForm;
         internal DropDownForm et_ => _dropDownForm;
@@ -210,7 +210,14 @@ namespace C1.Win.Ribbon
         internal virtual void ShowDropDown() => ShowPopup();
         internal void OpenDropDown() => ShowPopup();
         internal void ShowDropDownInternal() => ShowPopup();
-        internal void cp() => ShowPopup();
+        // opens a closed drop-down, closes an open one (RibbonSplitButton's UIA Expand and Collapse both call it)
+        internal void cp()
+        {
+            if (_droppedDown)
+                CloseDropDown();
+            else
+                ShowPopup();
+        }
 
         /// <summary>Closes the drop-down (and the sub-menus it opened).</summary>
         internal void CloseDropDown()
