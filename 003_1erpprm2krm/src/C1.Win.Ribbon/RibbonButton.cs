@@ -15,7 +15,7 @@ namespace C1.Win.Ribbon
     /// </summary>
     [DefaultEvent("Click")]
     [DefaultProperty("Text")]
-    public class RibbonButton : RibbonIconItem
+    public class RibbonButton : RibbonIconItem, System.Windows.Automation.Provider.IInvokeProvider
     {
         private bool _selectableInListItem = true;
         private bool _ownerDraw;
@@ -350,6 +350,12 @@ namespace C1.Win.Ribbon
         protected virtual void OnClick(EventArgs e)
         {
             SharedButtonItem.GetMouseEntered()?.Invoke(this, e);
+        }
+
+        /// <summary>UI Automation's Invoke (the button's UiaButton peer): clicks the button.</summary>
+        void System.Windows.Automation.Provider.IInvokeProvider.Invoke()
+        {
+            PerformClick();
         }
 
         /// <summary>
