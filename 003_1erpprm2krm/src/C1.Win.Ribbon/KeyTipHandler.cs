@@ -127,6 +127,7 @@ namespace C1.Win.Ribbon
                 return;
             List<IPopupLocator> locators = new List<IPopupLocator>();
             _levels.Peek().RegisterPopups(locators);
+            Control focused = FocusedControl();
             RibbonStyle style = Host.RibbonStyle;
             Color back = style != null ? style.ColorSet[StyleColor.KeyTipBackground] : SystemColors.Info;
             Color fore = style != null ? style.ColorSet[StyleColor.KeyTipText] : SystemColors.InfoText;
@@ -142,6 +143,22 @@ namespace C1.Win.Ribbon
                 _tips.Add(tip);
                 tip.Show();
             }
+            if (focused != null && !focused.ContainsFocus)
+                focused.Focus(); // (Mono gives the keyboard to a window as it shows, whatever ShowWithoutActivation says)
+        }
+
+        // The control with the keyboard focus, where one of the open forms has it.
+        private static Control FocusedControl()
+        {
+            foreach (Form f in Application.OpenForms)
+                if (f.ContainsFocus)
+                {
+                    Control c = f;
+                    while (c is ContainerControl cc && cc.ActiveControl != null)
+                        c = cc.ActiveControl;
+                    return c;
+                }
+            return null;
         }
 
         private void HideWindows()
