@@ -114,6 +114,16 @@ namespace C1.Win.Ribbon
         internal Image FormIconImage => IconImage(Icon, ref _iconSource, ref _iconImage);
         internal Image MdiChildIconImage => IconImage(ActiveMdiChild?.Icon, ref _mdiIconSource, ref _mdiIconImage);
 
+        // the form's text without the " - [child]" Mono adds to it while an MDI child is maximized (the ribbon shows the child's text itself)
+        string CaptionText
+        {
+            get
+            {
+                string suffix = ActiveMdiChild != null ? " - [" + ActiveMdiChild.Text + "]" : null;
+                return suffix != null && Text.EndsWith(suffix) ? Text.Substring(0, Text.Length - suffix.Length) : Text;
+            }
+        }
+
         bool Sizable => FormBorderStyle == FormBorderStyle.Sizable || FormBorderStyle == FormBorderStyle.SizableToolWindow;
         bool RibbonShowsTitle => _ribbon != null && _ribbon.Visible && !DesignMode;
         bool MdiChildMaximized => ActiveMdiChild != null && ActiveMdiChild.WindowState == FormWindowState.Maximized && !(_ribbon?.Visible ?? false);
@@ -430,7 +440,7 @@ namespace C1.Win.Ribbon
             if (e.Control is C1Ribbon ribbon && _ribbon == null)
             {
                 _ribbon = ribbon;
-                ((IRibbonFormHost)ribbon).Attach(this, Visible, WindowState, FormBorderStyle, FormIconImage, Text, MinimizeBox, MaximizeBox, ControlBox,
+                ((IRibbonFormHost)ribbon).Attach(this, Visible, WindowState, FormBorderStyle, FormIconImage, CaptionText, MinimizeBox, MaximizeBox, ControlBox,
                     Sizable, WindowState == FormWindowState.Maximized, IsMdiContainer, IsMdiChild);
                 ribbon.MouseDown += Ribbon_MouseDown;
                 ribbon.MouseMove += Ribbon_MouseMove;
@@ -506,7 +516,7 @@ namespace C1.Win.Ribbon
         {
             base.OnTextChanged(e);
             if (_ribbon != null)
-                ((IRibbonFormHost)_ribbon).SetWindowText(Text);
+                ((IRibbonFormHost)_ribbon).SetWindowText(CaptionText);
             UpdateFrame();
         }
 
