@@ -211,7 +211,14 @@ namespace C1.Win.Ribbon
         internal void OpenDropDown() => ShowPopup();
         // A press on a split button's button part: its open list closes (the release clicks the button).
         internal void ShowDropDownInternal() => CloseDropDown();
-        internal void cp() => ShowPopup();
+        // opens a closed drop-down, closes an open one (RibbonSplitButton's UIA Expand and Collapse both call it)
+        internal void cp()
+        {
+            if (_droppedDown)
+                CloseDropDown();
+            else
+                ShowPopup();
+        }
 
         /// <summary>Closes the drop-down (and the sub-menus it opened).</summary>
         internal void CloseDropDown()
