@@ -153,6 +153,7 @@ namespace C1.Win.Tests.Input
                 Click(((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First(), new Point(banana.Left + 30, banana.Top + banana.Height / 2));
                 Assert.False(combo.DroppedDown);
                 Assert.Equal("Banana", combo.Text);
+                Assert.Equal(1, combo.SelectedIndex); // picked with nothing selected before
             }
         }
 

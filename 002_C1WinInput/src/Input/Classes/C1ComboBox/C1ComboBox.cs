@@ -961,7 +961,7 @@ namespace C1.Win.Input
         /// <param name="e"></param>
         protected override void OnTextChanged(EventArgs e)
         {
-            if (TranslateValue && !(SelectedIndex > -1 && IsItemAlreadyEqualsToText()))
+            if (TranslateValue && !IsItemAlreadyEqualsToText())
             {
                 SelectedIndex = -1;
             }
