@@ -134,7 +134,7 @@ namespace C1.Win.Ribbon
         internal XView XView => HostControl as XView;
 
         /// <summary>Gets the drop-down form that hosts the element, if any.</summary>
-        internal DropDownForm HostChildPanel => HostControl as DropDownForm;
+        internal DropDownForm HostChildPanel => (HostControl as DropDownForm.PopupView)?.HostDropDown;
         internal Control fp_ => HostChildPanel;
 
         /// <summary>Gets whether the ribbon is being designed.</summary>
