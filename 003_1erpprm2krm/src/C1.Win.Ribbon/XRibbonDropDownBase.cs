@@ -88,7 +88,7 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the popup form, if the drop-down was opened.</summary>
         internal DropDownForm PopupForm => _dropDownForm;
         internal DropDownForm DropDownForm => _dropDownForm;
-        internal DropDownForm HostForm => _dropDownForm;
+        internal DropDownForm HostForm => HostChildPanel;
         internal DropDownForm RibbonDropDown => _dropDownForm;
         internal DropDownForm Popup => _dropDownForm;
         internal DropDownForm et_ => _dropDownForm;
