@@ -91,18 +91,22 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "GetParent")]
         private static extern IntPtr NativeGetParent(IntPtr hWnd);
 
-        // The window under a screen point; none where there is no user32 (Mono), where the mouse moves tell where it is.
-        public static IntPtr WindowFromPoint(POINT pt)
+        // The window under a screen point; where there is no user32 (Mono), the innermost visible control of the
+        // last opened form there (popups open after their owners).
+        public static IntPtr WindowFromPoint(POINT pt) => NoUser32(() => NativeWindowFromPoint(pt), () =>
         {
-            try
+            Point p = new Point(pt.x, pt.y);
+            for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
             {
-                return NativeWindowFromPoint(pt);
+                Control c = Application.OpenForms[i];
+                if (!c.Visible || !c.Bounds.Contains(p))
+                    continue;
+                for (Control child; (child = c.GetChildAtPoint(c.PointToClient(p), GetChildAtPointSkip.Invisible)) != null; )
+                    c = child;
+                return HandleOf(c);
             }
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
-            {
-                return IntPtr.Zero;
-            }
-        }
+            return IntPtr.Zero;
+        });
 
         [DllImport("user32.dll", EntryPoint = "WindowFromPoint")]
         private static extern IntPtr NativeWindowFromPoint(POINT pt);
