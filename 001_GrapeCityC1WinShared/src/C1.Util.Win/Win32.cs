@@ -92,18 +92,19 @@ namespace C1.Util.Win
         private static extern IntPtr NativeGetParent(IntPtr hWnd);
 
         // The window under a screen point; where there is no user32 (Mono), the innermost visible control of the
-        // last opened form there (popups open after their owners).
+        // last opened top-level form there (popups open after their owners).
         public static IntPtr WindowFromPoint(POINT pt) => NoUser32(() => NativeWindowFromPoint(pt), () =>
         {
             Point p = new Point(pt.x, pt.y);
             for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
             {
-                Control c = Application.OpenForms[i];
-                if (!c.Visible || !c.Bounds.Contains(p))
+                Form c = Application.OpenForms[i];
+                if (!c.Visible || !c.TopLevel || !c.Bounds.Contains(p))
                     continue;
-                for (Control child; (child = c.GetChildAtPoint(c.PointToClient(p), GetChildAtPointSkip.Invisible)) != null; )
-                    c = child;
-                return HandleOf(c);
+                Control w = c;
+                for (Control child; (child = w.GetChildAtPoint(w.PointToClient(p), GetChildAtPointSkip.Invisible)) != null; )
+                    w = child;
+                return HandleOf(w);
             }
             return IntPtr.Zero;
         });
