@@ -197,7 +197,9 @@ namespace C1.Win.Ribbon
             try
             {
                 _dropDownForm.ApplyStyle();
-                _dropDownForm.PositionToElement();
+                // an embedded popup (the backstage) is placed in its form as it shows
+                if (!_dropDownForm.IsEmbedded)
+                    _dropDownForm.PositionToElement();
                 _dropDownForm.ShowDropDown();
             }
             finally
