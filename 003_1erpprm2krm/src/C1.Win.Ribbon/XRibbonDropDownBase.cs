@@ -182,10 +182,13 @@ namespace C1.Win.Ribbon
         /// <summary>Opens the drop-down: creates the pane and the popup, styles, places and shows it.</summary>
         internal void ShowPopup()
         {
-            if (_droppedDown || !AllowsDropDown() || DropDownIsEmpty || HostControl == null)
+            if (_droppedDown || !AllowsDropDown() || HostControl == null)
+                return;
+            XRibbonDropDownPane pane = DropDownPane;
+            RebuildMenu(); // a menu built from its model is built as it opens (the QAT's customize menu)
+            if (DropDownIsEmpty)
                 return;
             OnDropDownOpening();
-            XRibbonDropDownPane pane = DropDownPane;
             if (_dropDownForm == null || _dropDownForm.IsDisposed)
                 _dropDownForm = CreatePopupState();
             _droppedDown = true;
