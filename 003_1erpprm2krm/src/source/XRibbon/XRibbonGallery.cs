@@ -1388,6 +1388,8 @@ namespace C1.Win.Ribbon
 			else
 			{
 				System.Drawing.Color setRGB = System.Drawing.Color.Transparent;
+				if (iconElement.Style == null) // in a group, the sizing styles the icon after this
+					iconElement.Style = new Style();
 				iconElement.Style.ForeColor = setRGB;
 				if (ribbonStyle != null)
 				{
