@@ -1,0 +1,142 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.Ribbon;
+using GrapeCity.Common;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    // The ribbon's features on a shown form, driven with the mouse as a user does (the cursor is moved there too:
+    // ribbon buttons check that it is over their window).
+    [Collection("Licensing")]
+    public class RibbonFeatureTests
+    {
+        static void Run(Action<Form, C1Ribbon, RibbonGroup> test)
+        {
+            Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form { ClientSize = new Size(640, 300), StartPosition = FormStartPosition.Manual })
+            {
+                var ribbon = new C1Ribbon();
+                RibbonGroup group = ribbon.Tabs.Add("Home").Groups.Add("Clipboard");
+                group.Items.Add(new RibbonButton { Text = "Copy" });
+                form.Controls.Add(ribbon);
+                try
+                {
+                    test(form, ribbon, group);
+                }
+                finally
+                {
+                    // the popups the test opened
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Except(before).Where(f => f != form).ToList())
+                        f.Dispose();
+                }
+            }
+        }
+
+        static void Pump()
+        {
+            for (int i = 0; i < 10; i++)
+                Application.DoEvents();
+        }
+
+        static void Click(Element e)
+        {
+            Control c = e.HostControl;
+            var p = new Point(e.Bounds.X + e.Bounds.Width / 2, e.Bounds.Y + e.Bounds.Height / 2);
+            Cursor.Position = c.PointToScreen(p);
+            foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+                    .Invoke(c, new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, p.X, p.Y, 0) });
+            Pump();
+        }
+
+        static Element Find(Element e, Func<Element, bool> match)
+        {
+            if (match(e))
+                return e;
+            return e.Children.Cast<Element>().Select(c => Find(c, match)).FirstOrDefault(r => r != null);
+        }
+
+        static Element Root(Control view) => (Element)typeof(XViewLight).GetField("_element", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+
+        [Fact]
+        public void ApplicationMenuOpensFromTheAppButtonAndRunsItsItem()
+        {
+            Run((form, ribbon, group) =>
+            {
+                int clicks = 0;
+                var open = new RibbonButton { Text = "Open" };
+                open.Click += (s, e) => clicks++;
+                ribbon.ApplicationMenu.LeftPaneItems.Add(open);
+                form.Show();
+                Pump();
+
+                Click(ribbon.ApplicationMenu.XRibbonElement);
+                Assert.True(ribbon.ApplicationMenu.DroppedDown);
+                Assert.True(open.XRibbonElement.HostControl.FindForm().Visible);
+                Click(open.XRibbonElement);
+                Assert.Equal(1, clicks);
+            });
+        }
+
+        [Fact]
+        public void QatCustomizeMenuAddsAndRemovesAnItemThatTheQatShows()
+        {
+            Run((form, ribbon, group) =>
+            {
+                RibbonItem copy = group.Items[0];
+                ribbon.Qat.HotItemLinks.Add(copy);
+                form.Show();
+                Pump();
+                Element customize = Find(Root(ribbon), e => e.GetType().Name == "QatCustomizeButton");
+
+                Click(customize);
+                Click(Find(PaneOf(customize), e => (e as TextElement)?.Text == "Copy"));
+                Assert.Single(ribbon.Qat.Items);
+                Assert.Equal(1, ribbon.Qat.ItemLinks.Count);
+                Element shown = ribbon.Qat.Items[0].XRibbonElement;
+                Assert.True(shown.IsVisible);
+                Assert.True(shown.Width > 0 && ribbon.Qat.XRibbonElement.Bounds.Contains(shown.Bounds));
+
+                Click(customize);
+                Click(Find(PaneOf(customize), e => (e as TextElement)?.Text == "Copy"));
+                Assert.Empty(ribbon.Qat.Items);
+            });
+        }
+
+        static Element PaneOf(Element dropDown) =>
+            (Element)dropDown.GetType().GetProperty("DropDownPane", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dropDown);
+
+        [Fact]
+        public void ContextualTabGroupShowsItsTabsWhenMadeVisible()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var picture = new RibbonContextualTabGroup { Text = "Picture" };
+                ribbon.ContextualTabGroups.Add(picture);
+                RibbonTab format = picture.Tabs.Add("Format");
+                picture.Visible = false;
+                form.Show();
+                Pump();
+                Assert.False(format.XRibbonTab.IsVisible);
+
+                picture.Visible = true;
+                Pump();
+                Assert.True(format.XRibbonTab.IsVisible && format.XRibbonTab.Width > 0);
+                Assert.True(picture.XTabGroup.IsVisible);
+                Click(format.XRibbonTab);
+                Assert.Same(format, ribbon.SelectedTab);
+
+                picture.Visible = false;
+                Pump();
+                Assert.False(format.XRibbonTab.IsVisible);
+                Assert.NotSame(format, ribbon.SelectedTab);
+            });
+        }
+    }
+}
