@@ -58,18 +58,27 @@ namespace C1.Framework
                 return;
             Control panel = HostPanel;
             Rectangle r = GetBounds(null, false, false);
-            if (panel != null)
+            // the tree places the control: the host does not lay the tree out again for that (it may be laying it out)
+            host.SuspendLayout();
+            try
             {
-                if (panel.Parent != host)
-                    panel.Parent = host;
-                panel.Bounds = r;
-                panel.Visible = IsVisible;
-                r.Location = Point.Empty;
+                if (panel != null)
+                {
+                    if (panel.Parent != host)
+                        panel.Parent = host;
+                    panel.Bounds = r;
+                    panel.Visible = IsVisible;
+                    r.Location = Point.Empty;
+                }
+                if (_control.Parent != (panel ?? host))
+                    _control.Parent = panel ?? host;
+                _control.Bounds = r;
+                _control.Visible = IsVisible;
             }
-            if (_control.Parent != (panel ?? host))
-                _control.Parent = panel ?? host;
-            _control.Bounds = r;
-            _control.Visible = IsVisible;
+            finally
+            {
+                host.ResumeLayout(false);
+            }
             ApplyStyle();
         }
 
