@@ -475,6 +475,13 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
         }
     }
 
+    // the list is built from the items as the drop-down opens
+    internal override void RebuildMenu()
+    {
+        RefreshItems(true);
+        base.RebuildMenu();
+    }
+
     internal void RebuildItems()
     {
         _firstVisibleItem = null;
