@@ -100,7 +100,7 @@ namespace C1.Win.Ribbon
         internal DropDownForm PopupHost { get; set; }
 
         /// <summary>Gets the element the popup is placed against.</summary>
-        internal new Element Owner => GetDropDownSpot();
+        internal new Element Owner => GetDropDownSpot() ?? this; // none: the drop-down opens under the whole element (the font combo box)
 
         /// <summary>Gets the element lists of the drop-down, for the model's item collections.</summary>
         internal ElementList GetItemList(ItemListType listType) => DropDownPane.GetItemList(listType);
