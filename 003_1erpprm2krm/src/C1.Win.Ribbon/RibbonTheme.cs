@@ -129,7 +129,8 @@ namespace C1.Win.Ribbon
             Set(Role.Back, StyleBrush.FormBackground2, StyleBrush.FormInactiveBackground2, StyleBrush.FormBackground3, StyleBrush.FormTitle,
                 StyleBrush.FormInactiveTitle, StyleBrush.FormBackstageTitle, StyleBrush.StatusBar, StyleBrush.GroupButtonBox,
                 StyleBrush.BottomToolBarBackground, StyleBrush.ConfigToolBarBackground, StyleBrush.CheckBoxDisabled,
-                StyleBrush.RadioMarkDisabled, StyleBrush.BackstageTopPanelBackground, StyleBrush.MenuHeader, StyleBrush.ScrollBarTrack);
+                StyleBrush.RadioMarkDisabled, StyleBrush.BackstageTopPanelBackground, StyleBrush.MenuHeader, StyleBrush.ScrollBarTrack,
+                StyleBrush.ScrollBarButton);
             Set(Role.Content, StyleBrush.TabBackground2, StyleBrush.GroupPopupBackground, StyleBrush.CheckBox, StyleBrush.RadioMark,
                 StyleBrush.CalendarHeader, StyleBrush.GalleryItem, StyleBrush.AppMenuBackground, StyleBrush.MenuCheckBox);
             Set(Role.HotBack, StyleBrush.FormHotButton, StyleBrush.FormInactiveHotButton, StyleBrush.FormAppMenuHotButton,
