@@ -62,6 +62,19 @@ namespace C1.Win.Tests
             return e.Children.Cast<Element>().Select(c => Find(c, match)).FirstOrDefault(r => r != null);
         }
 
+        // Clicks into the editor's box, types the text over what it shows and presses Enter.
+        static TextBoxBase Type(RibbonItem item, string text)
+        {
+            var box = (ControlHostElement)Find(item.XRibbonElement, e => e is ControlHostElement);
+            Click(box);
+            var textBox = (TextBoxBase)box.Control;
+            textBox.SelectAll();
+            textBox.SelectedText = text;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(textBox, new object[] { new KeyEventArgs(Keys.Enter) });
+            Pump();
+            return textBox;
+        }
+
         static Element Root(Control view) => (Element)typeof(XViewLight).GetField("_element", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
 
         [Fact]
@@ -136,6 +149,67 @@ namespace C1.Win.Tests
                 Pump();
                 Assert.False(format.XRibbonTab.IsVisible);
                 Assert.NotSame(format, ribbon.SelectedTab);
+            });
+        }
+    
+        [Fact]
+        public void ComboBoxesPickFromTheirListAndTakeATypedItem()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var fruit = new RibbonComboBox();
+                foreach (string text in new[] { "Apple", "Banana", "Cherry" })
+                    fruit.Items.Add(new RibbonButton(text));
+                var font = new RibbonFontComboBox();
+                group.Items.Add(fruit);
+                group.Items.Add(font);
+                form.Show();
+                Pump();
+
+                Click(Find(fruit.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(fruit.DroppedDown);
+                Click(Find(fruit.Items[1].XRibbonElement, e => e.IsEnabled && e.GetType().Name == "RepeatButtonElement2"));
+                Assert.Equal(1, fruit.SelectedIndex);
+                Assert.Equal("Banana", fruit.Text);
+                Assert.False(fruit.DroppedDown);
+
+                Type(fruit, "Cherry");
+                Assert.Equal(2, fruit.SelectedIndex);
+
+                // the font combo box lists the system's font families; a typed name picks one
+                string name = FontFamily.Families.Last().Name;
+                Assert.Equal(FontFamily.Families.Length, font.Items.Count);
+                Click(Find(font.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(font.DroppedDown);
+                Type(font, name);
+                Assert.Equal(font.Items.Count - 1, font.SelectedIndex);
+                Assert.Equal(name, font.Text);
+            });
+        }
+
+        [Fact]
+        public void EditorsTakeTypedInputAndShowItFormatted()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var text = new RibbonTextBox();
+                var number = new RibbonNumericBox { DecimalPlaces = 2 };
+                var date = new RibbonDatePicker();
+                var time = new RibbonTimePicker();
+                foreach (RibbonItem item in new RibbonItem[] { text, number, date, time })
+                    group.Items.Add(item);
+                form.Show();
+                Pump();
+
+                Type(text, "hello");
+                Assert.Equal("hello", text.Text);
+                Assert.Equal("12.50", Type(number, "12.5").Text);
+                Assert.Equal(12.5m, number.Value);
+                var day = new DateTime(2024, 3, 5);
+                Assert.Equal(day.ToShortDateString(), Type(date, "2024-03-05").Text);
+                Assert.Equal(day, date.Value);
+                Assert.Equal("13:45", Type(time, "13:45").Text);
+                Assert.Equal(new TimeSpan(13, 45, 0), time.Value);
             });
         }
     }
