@@ -413,7 +413,7 @@ namespace C1.Win.Ribbon
         {
             if (!IsDisposed && !XColorPickerItemShared.GroupSizing)
             {
-                this.Color = Color.Transparent;
+                this.Color = this.XColorPickerItem.ColorGrid.SelectedColor;
             }
         }
 
