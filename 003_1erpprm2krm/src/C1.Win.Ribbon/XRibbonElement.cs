@@ -799,7 +799,9 @@ namespace C1.Win.Ribbon
         internal bool IsMouseDown() => _mouseDown && Control.MouseButtons != MouseButtons.None;
 
         /// <summary>Gets whether the application has the focus (or, with <paramref name="anyWindow"/>, any window).</summary>
-        internal bool ApplicationHasFocus(bool anyWindow) => Form.ActiveForm != null || anyWindow;
+        // a form of the application is active; under Mono with no window manager none is, but one holds the focus
+        internal bool ApplicationHasFocus(bool anyWindow) =>
+            Form.ActiveForm != null || anyWindow || System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<Form>(Application.OpenForms), f => f.ContainsFocus);
 
         /// <summary>Captures the mouse for the host control.</summary>
         internal void Capture()
