@@ -44,10 +44,11 @@ namespace C1.Win.Tests
                 Application.DoEvents();
         }
 
-        static void Click(Element e)
+        static void Click(Element e) => Click(e, new Point(e.Bounds.X + e.Bounds.Width / 2, e.Bounds.Y + e.Bounds.Height / 2));
+
+        static void Click(Element e, Point p)
         {
             Control c = e.HostControl;
-            var p = new Point(e.Bounds.X + e.Bounds.Width / 2, e.Bounds.Y + e.Bounds.Height / 2);
             Cursor.Position = c.PointToScreen(p);
             foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
                 c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
@@ -210,6 +211,38 @@ namespace C1.Win.Tests
                 Assert.Equal(day, date.Value);
                 Assert.Equal("13:45", Type(time, "13:45").Text);
                 Assert.Equal(new TimeSpan(13, 45, 0), time.Value);
+            });
+        }
+    
+        [Fact]
+        public void ColorPickerPicksFromItsPaletteAndTrackBarTakesAClickOnItsTrack()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var color = new RibbonColorPicker { Text = "Color" };
+                var zoom = new RibbonTrackBar();
+                group.Items.Add(color);
+                ribbon.Tabs[0].Groups.Add("Zoom").Items.Add(zoom);
+                int colorChanges = 0, valueChanges = 0;
+                color.SelectedColorChanged += (s, e) => colorChanges++;
+                zoom.ValueChanged += (s, e) => valueChanges++;
+                form.Show();
+                form.Activate();
+                Pump();
+
+                Click(Find(color.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(color.DroppedDown);
+                // the second swatch of the standard colors (the second palette)
+                Element standard = Find(PaneOf(color.XDropDown), e => e.GetType().Name == "ColorPalettePanel" && e.Bounds.Height < 30);
+                Click(standard, new Point(standard.Bounds.X + standard.Bounds.Width * 3 / 20, standard.Bounds.Y + standard.Bounds.Height / 2));
+                Assert.Equal(Color.Red.ToArgb(), color.Color.ToArgb());
+                Assert.Equal(1, colorChanges);
+                Assert.False(color.DroppedDown);
+
+                Element track = Find(zoom.XRibbonElement, e => e.GetType().Name == "TrackBarSlider2");
+                Click(track, new Point(track.Bounds.X + track.Bounds.Width * 3 / 4, track.Bounds.Y + track.Bounds.Height / 2));
+                Assert.InRange(zoom.Value, 70, 80);
+                Assert.Equal(1, valueChanges);
             });
         }
     }
