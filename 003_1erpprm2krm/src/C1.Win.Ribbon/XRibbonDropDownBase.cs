@@ -188,9 +188,10 @@ namespace C1.Win.Ribbon
             RebuildMenu(); // a menu built from its model is built as it opens (the QAT's customize menu)
             if (DropDownIsEmpty)
                 return;
-            OnDropDownOpening();
+            // the popup first: the gallery hooks its items into it as it opens
             if (_dropDownForm == null || _dropDownForm.IsDisposed)
                 _dropDownForm = CreatePopupState();
+            OnDropDownOpening();
             _droppedDown = true;
             _openedByMouse = Control.MouseButtons != MouseButtons.None;
             _dropDownTick = DateTime.UtcNow.Ticks;
