@@ -176,6 +176,8 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
         else
             Text = Strings.MiscStrings.GalleryFilterAll;
 
+        if (_filterPane == null) // made as the filter first opens
+            return;
         foreach (GalleryFilterCheckBox filterItem in _filterPane.ContentItems)
         {
             if (filterItem.Tag?.ToString() == groupFilter)
