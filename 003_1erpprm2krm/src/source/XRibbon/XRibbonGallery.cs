@@ -481,7 +481,7 @@ namespace C1.Win.Ribbon
 				scrollablePanel.SmoothScrolling = false;
 				scrollablePanel.ScrollPosition = Point.Empty;
 				scrollablePanel.ScrollIntoView(item);
-				scrollBarElement.Value = -scrollablePanel.ScrollPosition.Y;
+				scrollBarElement.Value = scrollablePanel.ScrollPosition.Y;
 				scrollablePanel.SmoothScrolling = true;
 				EnableScrollButtons();
 			}
@@ -503,7 +503,7 @@ namespace C1.Win.Ribbon
 			{
 				scrollablePanel.ScrollPosition = Point.Empty;
 			}
-			scrollBarElement.Value = -scrollablePanel.ScrollPosition.Y;
+			scrollBarElement.Value = scrollablePanel.ScrollPosition.Y;
 			scrollablePanel.SmoothScrolling = true;
 			EnableScrollButtons();
 		}
@@ -1924,14 +1924,15 @@ namespace C1.Win.Ribbon
 		}
 		private void ScrollBarElement_ValueChanged(object sender, EventArgs e)
 		{
-			scrollablePanel.ScrollPosition = new Point(0, -scrollBarElement.Value);
+			// C1.Framework's scroll position is the offset of the content shown (positive)
+			scrollablePanel.ScrollPosition = new Point(0, scrollBarElement.Value);
 			EnableScrollButtons();
 		}
 		private void EnableScrollButtons()
 		{
 			int pos = scrollablePanel.ScrollPosition.Y;
-			scrollBarElement.LineUpButton.Enabled = pos < 0;
-			scrollBarElement.LineDownButton.Enabled = pos > -scrollBarElement.Maximum;
+			scrollBarElement.LineUpButton.Enabled = pos > 0;
+			scrollBarElement.LineDownButton.Enabled = pos < scrollBarElement.Maximum;
 		}
 
 		public void RewrapText()
