@@ -245,5 +245,42 @@ namespace C1.Win.Tests
                 Assert.Equal(1, valueChanges);
             });
         }
+    
+        [Fact]
+        public void GalleryScrollsItsRowsAndPicksItemsInTheRibbonAndInItsDropDown()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var gallery = new RibbonGallery { Text = "Styles" };
+                for (int i = 0; i < 12; i++)
+                    gallery.Items.Add(new RibbonGalleryItem("S" + i));
+                ribbon.Tabs[0].Groups.Add("Styles").Items.Add(gallery);
+                int clicked = -1;
+                gallery.ItemClicked += (s, e) => clicked = gallery.SelectedIndex;
+                form.Show();
+                Pump();
+                Element Button(int i) => Find(gallery.Items[i].XRibbonElement, e => e.GetType().Name == "ItemContentButton");
+                Element view = Find(gallery.XRibbonElement, e => e is ScrollablePanel);
+                Assert.True(view.Bounds.Contains(Button(0).Bounds) && !view.Bounds.IntersectsWith(Button(4).Bounds));
+
+                // the down scroll button shows the next row
+                var bar = (ScrollBarElement)Find(gallery.XRibbonElement, e => e is ScrollBarElement);
+                Click(bar.LineDownButton);
+                Assert.False(view.Bounds.IntersectsWith(Button(0).Bounds));
+                Assert.True(view.Bounds.Contains(Button(4).Bounds));
+                Click(Button(4));
+                Assert.Equal(4, gallery.SelectedIndex);
+                Assert.Equal(4, clicked);
+
+                // the drop-down shows all the items; a click picks one and closes it
+                Click(Find(gallery.XRibbonElement, e => e is ObjectModelPanel && e.Style?.Name == "DropDownButton"));
+                Assert.True(gallery.DroppedDown);
+                Assert.NotSame(form, Button(11).HostControl.FindForm());
+                Click(Button(11));
+                Assert.Equal(11, gallery.SelectedIndex);
+                Assert.Equal(11, clicked);
+                Assert.False(gallery.DroppedDown);
+            });
+        }
     }
 }
