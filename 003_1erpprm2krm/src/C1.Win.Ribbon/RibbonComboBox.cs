@@ -465,13 +465,9 @@ namespace C1.Win.Ribbon
         /// The settings and the list state that the copies of a combo box (in its group, in the QAT) share, with the
         /// application's event handlers.
         /// </summary>
-        internal class ComboSettings : RibbonItemSettings
+        internal class ComboSettings : EditorSettings
         {
-            private string _label = string.Empty;
-            private int _labelWidth = -1;
-            private int _textAreaWidth = -1;
             private string _cueBanner = string.Empty;
-            private bool _readOnly;
             private RibbonComboBoxStyle _style = RibbonComboBoxStyle.DropDown;
             private int _pageStep = 8;
             private int _selectedIndex = -1;
@@ -482,19 +478,19 @@ namespace C1.Win.Ribbon
             {
             }
 
-            internal EventHandlerList Handlers { get; } = new EventHandlerList();
+            protected override int DefaultTextAreaWidth => -1;
 
             internal override void ApplyTo(XRibbonElement element)
             {
                 base.ApplyTo(element);
                 RibbonComboBoxElement combo = (RibbonComboBoxElement)element;
-                combo.Label = _label;
-                if (_labelWidth >= 0)
-                    combo.LabelWidth = _labelWidth;
-                if (_textAreaWidth >= 0)
-                    combo.EditWidth = _textAreaWidth;
+                combo.Label = Label;
+                if (LabelWidth >= 0)
+                    combo.LabelWidth = LabelWidth;
+                if (TextAreaWidth >= 0)
+                    combo.EditWidth = TextAreaWidth;
                 combo.EditHint = _cueBanner;
-                combo.TextBoxLocked = _readOnly;
+                combo.TextBoxLocked = ReadOnly;
                 combo.ComboStyle = _style == RibbonComboBoxStyle.DropDownList ? RibbonComboBoxStyle.DropDownList : RibbonComboBoxStyle.DropDown;
                 combo.AutoCompleteMode = _style == RibbonComboBoxStyle.AutoComplete ? ComboBoxAutoCompleteMode.Suggest : ComboBoxAutoCompleteMode.Append;
                 combo.PageStep = _pageStep;
@@ -502,21 +498,7 @@ namespace C1.Win.Ribbon
                     combo.SetText(((RibbonComboBoxElement)SyncElements[0]).Text);
             }
 
-            private void ApplyAll()
-            {
-                foreach (XRibbonElement el in SyncElements)
-                    ApplyTo(el);
-            }
-
-            internal string Label { get { return _label; } set { _label = value; ApplyAll(); } }
-
-            internal int LabelWidth { get { return _labelWidth; } set { _labelWidth = value; ApplyAll(); } }
-
-            internal int TextAreaWidth { get { return _textAreaWidth; } set { _textAreaWidth = value; ApplyAll(); } }
-
             internal string CueBanner { get { return _cueBanner; } set { _cueBanner = value; ApplyAll(); } }
-
-            internal bool ReadOnly { get { return _readOnly; } set { _readOnly = value; ApplyAll(); } }
 
             internal RibbonComboBoxStyle Style { get { return _style; } set { _style = value; ApplyAll(); } }
 

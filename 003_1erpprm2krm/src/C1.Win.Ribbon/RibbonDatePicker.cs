@@ -267,37 +267,28 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The date, format and box settings shared by the copies of the date picker.
         /// </summary>
-        private class DateSettings : RibbonItemSettings
+        private class DateSettings : EditorSettings
         {
             private DateTime _value = DateTime.Today;
             private RibbonDateFormat _format = RibbonDateFormat.ShortDate;
             private string _customFormat = string.Empty;
-            private string _label = string.Empty;
-            private int _labelWidth = -1;
-            private int _textAreaWidth = 80;
 
             internal DateSettings(CalendarRibbonItem firstElement)
                 : base(firstElement)
             {
             }
 
-            internal EventHandlerList Handlers { get; } = new EventHandlerList();
+            protected override int DefaultTextAreaWidth => 80;
 
             internal override void ApplyTo(XRibbonElement element)
             {
                 base.ApplyTo(element);
                 CalendarRibbonItem box = (CalendarRibbonItem)element;
-                box.Label = _label;
-                box.SetLabelWidth(_labelWidth);
-                box.EditWidth = _textAreaWidth;
+                box.Label = Label;
+                box.SetLabelWidth(LabelWidth);
+                box.EditWidth = TextAreaWidth;
                 if (SyncElements.Count > 0) // not while the first element is added: the item has no settings yet
                     box.ShowValue();
-            }
-
-            private void ApplyAll()
-            {
-                foreach (XRibbonElement el in SyncElements)
-                    ApplyTo(el);
             }
 
             internal DateTime Value { get { return _value; } set { _value = value; ApplyAll(); } }
@@ -305,12 +296,6 @@ namespace C1.Win.Ribbon
             internal RibbonDateFormat Format { get { return _format; } set { _format = value; ApplyAll(); } }
 
             internal string CustomFormat { get { return _customFormat; } set { _customFormat = value; ApplyAll(); } }
-
-            internal string Label { get { return _label; } set { _label = value; ApplyAll(); } }
-
-            internal int LabelWidth { get { return _labelWidth; } set { _labelWidth = value; ApplyAll(); } }
-
-            internal int TextAreaWidth { get { return _textAreaWidth; } set { _textAreaWidth = value; ApplyAll(); } }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Globalization;
 
 namespace C1.Win.Ribbon
@@ -72,5 +73,42 @@ namespace C1.Win.Ribbon
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// The settings that the copies of an editor item (text box, combo box, numeric box, date and time picker)
+    /// share besides their value: the label, the widths of the label and of the text area, the read-only state and
+    /// the event handlers. A change is applied to every copy.
+    /// </summary>
+    internal abstract class EditorSettings : RibbonItemSettings
+    {
+        private string _label = string.Empty;
+        private int _labelWidth = -1;
+        private int? _textAreaWidth;
+        private bool _readOnly;
+
+        internal EditorSettings(XRibbonElement firstElement)
+            : base(firstElement)
+        {
+        }
+
+        // the width of the text area until one is set (read as the base adds the first element)
+        protected abstract int DefaultTextAreaWidth { get; }
+
+        internal EventHandlerList Handlers { get; } = new EventHandlerList();
+
+        protected void ApplyAll()
+        {
+            foreach (XRibbonElement el in SyncElements)
+                ApplyTo(el);
+        }
+
+        internal string Label { get { return _label; } set { _label = value; ApplyAll(); } }
+
+        internal int LabelWidth { get { return _labelWidth; } set { _labelWidth = value; ApplyAll(); } }
+
+        internal int TextAreaWidth { get { return _textAreaWidth ?? DefaultTextAreaWidth; } set { _textAreaWidth = value; ApplyAll(); } }
+
+        internal bool ReadOnly { get { return _readOnly; } set { _readOnly = value; ApplyAll(); } }
     }
 }

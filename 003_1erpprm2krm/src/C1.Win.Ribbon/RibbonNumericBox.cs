@@ -393,7 +393,7 @@ namespace C1.Win.Ribbon
         /// The value, range, format and box settings shared by the copies of the numeric box; a change shows the
         /// value again in every copy.
         /// </summary>
-        private class NumericSettings : RibbonItemSettings
+        private class NumericSettings : EditorSettings
         {
             private decimal _value;
             private decimal _minimum;
@@ -401,16 +401,13 @@ namespace C1.Win.Ribbon
             private RibbonNumberFormat _format = RibbonNumberFormat.Decimal;
             private string _customFormat = string.Empty;
             private int _decimalPlaces;
-            private string _label = string.Empty;
-            private int _textAreaWidth = 60;
-            private bool _readOnly;
 
             internal NumericSettings(SpinEditor firstElement)
                 : base(firstElement)
             {
             }
 
-            internal EventHandlerList Handlers { get; } = new EventHandlerList();
+            protected override int DefaultTextAreaWidth => 60;
 
             internal decimal Increment { get; set; } = 1;
 
@@ -418,17 +415,11 @@ namespace C1.Win.Ribbon
             {
                 base.ApplyTo(element);
                 SpinEditor box = (SpinEditor)element;
-                box.Label = _label;
-                box.EditWidth = _textAreaWidth;
-                box.ReadOnly = _readOnly;
+                box.Label = Label;
+                box.EditWidth = TextAreaWidth;
+                box.ReadOnly = ReadOnly;
                 if (SyncElements.Count > 0) // not while the first element is added: the item has no settings yet
                     box.ShowValue();
-            }
-
-            private void ApplyAll()
-            {
-                foreach (XRibbonElement el in SyncElements)
-                    ApplyTo(el);
             }
 
             internal decimal Value { get { return _value; } set { _value = value; ApplyAll(); } }
@@ -442,12 +433,6 @@ namespace C1.Win.Ribbon
             internal string CustomFormat { get { return _customFormat; } set { _customFormat = value; ApplyAll(); } }
 
             internal int DecimalPlaces { get { return _decimalPlaces; } set { _decimalPlaces = value; ApplyAll(); } }
-
-            internal string Label { get { return _label; } set { _label = value; ApplyAll(); } }
-
-            internal int TextAreaWidth { get { return _textAreaWidth; } set { _textAreaWidth = value; ApplyAll(); } }
-
-            internal bool ReadOnly { get { return _readOnly; } set { _readOnly = value; ApplyAll(); } }
         }
     }
 }

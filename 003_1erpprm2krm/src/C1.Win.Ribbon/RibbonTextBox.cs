@@ -295,13 +295,9 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The settings that the copies of a text box (in its group, in the QAT) share, with the application's handlers.
         /// </summary>
-        private class TextBoxSettings : RibbonItemSettings
+        private class TextBoxSettings : EditorSettings
         {
-            private string _label = string.Empty;
-            private int _labelWidth = -1;
-            private int _textAreaWidth = 80;
             private string _cueBanner = string.Empty;
-            private bool _readOnly;
             private int _maxLength = 250;
 
             internal TextBoxSettings(RibbonTextBoxElement firstElement)
@@ -309,37 +305,23 @@ namespace C1.Win.Ribbon
             {
             }
 
-            internal EventHandlerList Handlers { get; } = new EventHandlerList();
+            protected override int DefaultTextAreaWidth => 80;
 
             internal override void ApplyTo(XRibbonElement element)
             {
                 base.ApplyTo(element);
                 RibbonTextBoxElement box = (RibbonTextBoxElement)element;
-                box.Label = _label;
-                box.LabelWidth = _labelWidth;
-                box.EditWidth = _textAreaWidth;
+                box.Label = Label;
+                box.LabelWidth = LabelWidth;
+                box.EditWidth = TextAreaWidth;
                 box.CueText = _cueBanner;
-                box.ReadOnly = _readOnly;
+                box.ReadOnly = ReadOnly;
                 box.EditBox.MaxLength = _maxLength;
                 if (SyncElements.Count > 0 && SyncElements[0] != element)
                     box.Text = ((RibbonTextBoxElement)SyncElements[0]).Text;
             }
 
-            private void ApplyAll()
-            {
-                foreach (XRibbonElement el in SyncElements)
-                    ApplyTo(el);
-            }
-
-            internal string Label { get { return _label; } set { _label = value; ApplyAll(); } }
-
-            internal int LabelWidth { get { return _labelWidth; } set { _labelWidth = value; ApplyAll(); } }
-
-            internal int TextAreaWidth { get { return _textAreaWidth; } set { _textAreaWidth = value; ApplyAll(); } }
-
             internal string CueBanner { get { return _cueBanner; } set { _cueBanner = value; ApplyAll(); } }
-
-            internal bool ReadOnly { get { return _readOnly; } set { _readOnly = value; ApplyAll(); } }
 
             internal int MaxLength { get { return _maxLength; } set { _maxLength = value; ApplyAll(); } }
         }

@@ -257,37 +257,28 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The time, format and box settings shared by the copies of the time picker.
         /// </summary>
-        private class TimeSettings : RibbonItemSettings
+        private class TimeSettings : EditorSettings
         {
             private TimeSpan _value;
             private RibbonTimeFormat _format = RibbonTimeFormat.ShortTime;
             private string _customFormat = string.Empty;
-            private string _label = string.Empty;
-            private int _textAreaWidth = 60;
-            private bool _readOnly;
 
             internal TimeSettings(SpinEditor firstElement)
                 : base(firstElement)
             {
             }
 
-            internal EventHandlerList Handlers { get; } = new EventHandlerList();
+            protected override int DefaultTextAreaWidth => 60;
 
             internal override void ApplyTo(XRibbonElement element)
             {
                 base.ApplyTo(element);
                 SpinEditor box = (SpinEditor)element;
-                box.Label = _label;
-                box.EditWidth = _textAreaWidth;
-                box.ReadOnly = _readOnly;
+                box.Label = Label;
+                box.EditWidth = TextAreaWidth;
+                box.ReadOnly = ReadOnly;
                 if (SyncElements.Count > 0) // not while the first element is added: the item has no settings yet
                     box.ShowValue();
-            }
-
-            private void ApplyAll()
-            {
-                foreach (XRibbonElement el in SyncElements)
-                    ApplyTo(el);
             }
 
             internal TimeSpan Value { get { return _value; } set { _value = value; ApplyAll(); } }
@@ -295,12 +286,6 @@ namespace C1.Win.Ribbon
             internal RibbonTimeFormat Format { get { return _format; } set { _format = value; ApplyAll(); } }
 
             internal string CustomFormat { get { return _customFormat; } set { _customFormat = value; ApplyAll(); } }
-
-            internal string Label { get { return _label; } set { _label = value; ApplyAll(); } }
-
-            internal int TextAreaWidth { get { return _textAreaWidth; } set { _textAreaWidth = value; ApplyAll(); } }
-
-            internal bool ReadOnly { get { return _readOnly; } set { _readOnly = value; ApplyAll(); } }
         }
     }
 }
