@@ -711,7 +711,9 @@ internal class BackstagePopup : DropDownForm
 
 	protected override bool TryPositionOverride(ref int x, ref int y, ref int w, ref int h, Rectangle popupRect)
 	{
-		ContentView.AutoSizeElement = AutoSizeElement.Both;
+		// the backstage fills the form: here Both makes the view follow the element's size
+		ContentView.AutoSizeElement = AutoSizeElement.None;
+		ContentView.Element.AutoWidth = ContentView.Element.AutoHeight = false;
 		x = ParentForm.ClientRectangle.X;
 		y = ParentForm.ClientRectangle.Y;
 		w = ParentForm.ClientRectangle.Width;
