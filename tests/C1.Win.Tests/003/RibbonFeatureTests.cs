@@ -99,6 +99,39 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void BackstageViewOpensOverTheFormShowsTheSelectedTabAndRunsItsButton()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var info = new BackstageViewTab("Info") { Control = new Label { Text = "info" } };
+                var save = new BackstageViewTab("Save") { Control = new Label { Text = "save" } };
+                var exit = new RibbonButton { Text = "Exit" };
+                int clicks = 0;
+                exit.Click += (s, e) => clicks++;
+                var backstage = new C1BackstageView();
+                foreach (RibbonItem item in new RibbonItem[] { info, save, exit })
+                    backstage.LeftPaneItems.Add(item);
+                ribbon.BackstageView = backstage;
+                form.ClientSize = new Size(800, 400);
+                form.Show();
+                Pump();
+
+                Click(backstage.XRibbonElement);
+                Control view = info.XRibbonElement.HostControl;
+                Assert.Equal(form.ClientSize, view.Size);
+                Assert.True(info.Selected && view.Contains(info.Control) && info.Control.Visible);
+
+                Click(Find(save.XRibbonElement, e => e.GetType().Name == "RibbonCheckButton"));
+                Assert.True(save.Selected && !info.Selected);
+                Assert.True(view.Contains(save.Control) && save.Control.Visible && save.Control.Width > form.ClientSize.Width / 2);
+
+                Click(Find(exit.XRibbonElement, e => e.GetType().Name == "RepeatButtonElement2"));
+                Assert.Equal(1, clicks);
+                Assert.False(backstage.DroppedDown);
+            });
+        }
+
+        [Fact]
         public void QatCustomizeMenuAddsAndRemovesAnItemThatTheQatShows()
         {
             Run((form, ribbon, group) =>
