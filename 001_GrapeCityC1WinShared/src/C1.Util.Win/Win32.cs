@@ -99,7 +99,7 @@ namespace C1.Util.Win
             for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
             {
                 Control c = Application.OpenForms[i];
-                if (!c.Visible || !c.Bounds.Contains(p))
+                if (!((Form)c).TopLevel || !c.Visible || !c.Bounds.Contains(p))
                     continue;
                 for (Control child; (child = c.GetChildAtPoint(c.PointToClient(p), GetChildAtPointSkip.Invisible)) != null;)
                     c = child;

@@ -100,7 +100,7 @@ namespace C1.Win.Ribbon
         internal DropDownForm PopupHost { get; set; }
 
         /// <summary>Gets the element the popup is placed against.</summary>
-        internal new Element Owner => GetDropDownSpot();
+        internal new Element Owner => GetDropDownSpot() ?? this; // none: the drop-down opens under the whole element (the font combo box)
 
         /// <summary>Gets the element lists of the drop-down, for the model's item collections.</summary>
         internal ElementList GetItemList(ItemListType listType) => DropDownPane.GetItemList(listType);
@@ -182,12 +182,16 @@ namespace C1.Win.Ribbon
         /// <summary>Opens the drop-down: creates the pane and the popup, styles, places and shows it.</summary>
         internal void ShowPopup()
         {
-            if (_droppedDown || !AllowsDropDown() || DropDownIsEmpty || HostControl == null)
+            if (_droppedDown || !AllowsDropDown() || HostControl == null)
                 return;
-            OnDropDownOpening();
             XRibbonDropDownPane pane = DropDownPane;
+            RebuildMenu(); // a menu built from its model is built as it opens (the QAT's customize menu)
+            if (DropDownIsEmpty)
+                return;
+            // the popup first: the gallery hooks its items into it as it opens
             if (_dropDownForm == null || _dropDownForm.IsDisposed)
                 _dropDownForm = CreatePopupState();
+            OnDropDownOpening();
             _droppedDown = true;
             _openedByMouse = Control.MouseButtons != MouseButtons.None;
             _dropDownTick = DateTime.UtcNow.Ticks;
@@ -197,7 +201,9 @@ namespace C1.Win.Ribbon
             try
             {
                 _dropDownForm.ApplyStyle();
-                _dropDownForm.PositionToElement();
+                // an embedded popup (the backstage) is placed in its form as it shows
+                if (!_dropDownForm.IsEmbedded)
+                    _dropDownForm.PositionToElement();
                 _dropDownForm.ShowDropDown();
             }
             finally

@@ -1,0 +1,319 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.Ribbon;
+using GrapeCity.Common;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    // The ribbon's features on a shown form, driven with the mouse as a user does (the cursor is moved there too:
+    // ribbon buttons check that it is over their window).
+    [Collection("Licensing")]
+    public class RibbonFeatureTests
+    {
+        static void Run(Action<Form, C1Ribbon, RibbonGroup> test)
+        {
+            Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form { ClientSize = new Size(640, 300), StartPosition = FormStartPosition.Manual })
+            {
+                var ribbon = new C1Ribbon();
+                RibbonGroup group = ribbon.Tabs.Add("Home").Groups.Add("Clipboard");
+                group.Items.Add(new RibbonButton { Text = "Copy" });
+                form.Controls.Add(ribbon);
+                try
+                {
+                    test(form, ribbon, group);
+                }
+                finally
+                {
+                    // the popups the test opened
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Except(before).Where(f => f != form).ToList())
+                        f.Dispose();
+                }
+            }
+        }
+
+        static void Pump()
+        {
+            for (int i = 0; i < 10; i++)
+                Application.DoEvents();
+        }
+
+        static void Click(Element e) => Click(e, new Point(e.Bounds.X + e.Bounds.Width / 2, e.Bounds.Y + e.Bounds.Height / 2));
+
+        static void Click(Element e, Point p)
+        {
+            Control c = e.HostControl;
+            Cursor.Position = c.PointToScreen(p);
+            foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+                    .Invoke(c, new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, p.X, p.Y, 0) });
+            Pump();
+        }
+
+        static Element Find(Element e, Func<Element, bool> match)
+        {
+            if (match(e))
+                return e;
+            return e.Children.Cast<Element>().Select(c => Find(c, match)).FirstOrDefault(r => r != null);
+        }
+
+        // Clicks into the editor's box, types the text over what it shows and presses Enter.
+        static TextBoxBase Type(RibbonItem item, string text)
+        {
+            var box = (ControlHostElement)Find(item.XRibbonElement, e => e is ControlHostElement);
+            Click(box);
+            var textBox = (TextBoxBase)box.Control;
+            textBox.SelectAll();
+            textBox.SelectedText = text;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(textBox, new object[] { new KeyEventArgs(Keys.Enter) });
+            Pump();
+            return textBox;
+        }
+
+        static Element Root(Control view) => (Element)typeof(XViewLight).GetField("_element", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+
+        [Fact]
+        public void ApplicationMenuOpensFromTheAppButtonAndRunsItsItem()
+        {
+            Run((form, ribbon, group) =>
+            {
+                int clicks = 0;
+                var open = new RibbonButton { Text = "Open" };
+                open.Click += (s, e) => clicks++;
+                ribbon.ApplicationMenu.LeftPaneItems.Add(open);
+                form.Show();
+                Pump();
+
+                Click(ribbon.ApplicationMenu.XRibbonElement);
+                Assert.True(ribbon.ApplicationMenu.DroppedDown);
+                Assert.True(open.XRibbonElement.HostControl.FindForm().Visible);
+                Click(open.XRibbonElement);
+                Assert.Equal(1, clicks);
+            });
+        }
+
+        [Fact]
+        public void BackstageViewOpensOverTheFormShowsTheSelectedTabAndRunsItsButton()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var info = new BackstageViewTab("Info") { Control = new Label { Text = "info" } };
+                var save = new BackstageViewTab("Save") { Control = new Label { Text = "save" } };
+                var exit = new RibbonButton { Text = "Exit" };
+                int clicks = 0;
+                exit.Click += (s, e) => clicks++;
+                var backstage = new C1BackstageView();
+                foreach (RibbonItem item in new RibbonItem[] { info, save, exit })
+                    backstage.LeftPaneItems.Add(item);
+                ribbon.BackstageView = backstage;
+                form.ClientSize = new Size(800, 400);
+                form.Show();
+                Pump();
+
+                Click(backstage.XRibbonElement);
+                Control view = info.XRibbonElement.HostControl;
+                Assert.Equal(form.ClientSize, view.Size);
+                Assert.True(info.Selected && view.Contains(info.Control) && info.Control.Visible);
+
+                Click(Find(save.XRibbonElement, e => e.GetType().Name == "RibbonCheckButton"));
+                Assert.True(save.Selected && !info.Selected);
+                Assert.True(view.Contains(save.Control) && save.Control.Visible && save.Control.Width > form.ClientSize.Width / 2);
+
+                Click(Find(exit.XRibbonElement, e => e.GetType().Name == "RepeatButtonElement2"));
+                Assert.Equal(1, clicks);
+                Assert.False(backstage.DroppedDown);
+            });
+        }
+
+        [Fact]
+        public void QatCustomizeMenuAddsAndRemovesAnItemThatTheQatShows()
+        {
+            Run((form, ribbon, group) =>
+            {
+                RibbonItem copy = group.Items[0];
+                ribbon.Qat.HotItemLinks.Add(copy);
+                form.Show();
+                Pump();
+                Element customize = Find(Root(ribbon), e => e.GetType().Name == "QatCustomizeButton");
+
+                Click(customize);
+                Click(Find(PaneOf(customize), e => (e as TextElement)?.Text == "Copy"));
+                Assert.Single(ribbon.Qat.Items);
+                Assert.Equal(1, ribbon.Qat.ItemLinks.Count);
+                Element shown = ribbon.Qat.Items[0].XRibbonElement;
+                Assert.True(shown.IsVisible);
+                Assert.True(shown.Width > 0 && ribbon.Qat.XRibbonElement.Bounds.Contains(shown.Bounds));
+
+                Click(customize);
+                Click(Find(PaneOf(customize), e => (e as TextElement)?.Text == "Copy"));
+                Assert.Empty(ribbon.Qat.Items);
+            });
+        }
+
+        static Element PaneOf(Element dropDown) =>
+            (Element)dropDown.GetType().GetProperty("DropDownPane", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dropDown);
+
+        [Fact]
+        public void ContextualTabGroupShowsItsTabsWhenMadeVisible()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var picture = new RibbonContextualTabGroup { Text = "Picture" };
+                ribbon.ContextualTabGroups.Add(picture);
+                RibbonTab format = picture.Tabs.Add("Format");
+                picture.Visible = false;
+                form.Show();
+                Pump();
+                Assert.False(format.XRibbonTab.IsVisible);
+
+                picture.Visible = true;
+                Pump();
+                Assert.True(format.XRibbonTab.IsVisible && format.XRibbonTab.Width > 0);
+                Assert.True(picture.XTabGroup.IsVisible);
+                Click(format.XRibbonTab);
+                Assert.Same(format, ribbon.SelectedTab);
+
+                picture.Visible = false;
+                Pump();
+                Assert.False(format.XRibbonTab.IsVisible);
+                Assert.NotSame(format, ribbon.SelectedTab);
+            });
+        }
+    
+        [Fact]
+        public void ComboBoxesPickFromTheirListAndTakeATypedItem()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var fruit = new RibbonComboBox();
+                foreach (string text in new[] { "Apple", "Banana", "Cherry" })
+                    fruit.Items.Add(new RibbonButton(text));
+                var font = new RibbonFontComboBox();
+                group.Items.Add(fruit);
+                group.Items.Add(font);
+                form.Show();
+                Pump();
+
+                Click(Find(fruit.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(fruit.DroppedDown);
+                Click(Find(fruit.Items[1].XRibbonElement, e => e.IsEnabled && e.GetType().Name == "RepeatButtonElement2"));
+                Assert.Equal(1, fruit.SelectedIndex);
+                Assert.Equal("Banana", fruit.Text);
+                Assert.False(fruit.DroppedDown);
+
+                Type(fruit, "Cherry");
+                Assert.Equal(2, fruit.SelectedIndex);
+
+                // the font combo box lists the system's font families; a typed name picks one
+                string name = FontFamily.Families.Last().Name;
+                Assert.Equal(FontFamily.Families.Length, font.Items.Count);
+                Click(Find(font.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(font.DroppedDown);
+                Type(font, name);
+                Assert.Equal(font.Items.Count - 1, font.SelectedIndex);
+                Assert.Equal(name, font.Text);
+            });
+        }
+
+        [Fact]
+        public void EditorsTakeTypedInputAndShowItFormatted()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var text = new RibbonTextBox();
+                var number = new RibbonNumericBox { DecimalPlaces = 2 };
+                var date = new RibbonDatePicker();
+                var time = new RibbonTimePicker();
+                foreach (RibbonItem item in new RibbonItem[] { text, number, date, time })
+                    group.Items.Add(item);
+                form.Show();
+                Pump();
+
+                Type(text, "hello");
+                Assert.Equal("hello", text.Text);
+                Assert.Equal("12.50", Type(number, "12.5").Text);
+                Assert.Equal(12.5m, number.Value);
+                var day = new DateTime(2024, 3, 5);
+                Assert.Equal(day.ToShortDateString(), Type(date, "2024-03-05").Text);
+                Assert.Equal(day, date.Value);
+                Assert.Equal("13:45", Type(time, "13:45").Text);
+                Assert.Equal(new TimeSpan(13, 45, 0), time.Value);
+            });
+        }
+    
+        [Fact]
+        public void ColorPickerPicksFromItsPaletteAndTrackBarTakesAClickOnItsTrack()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var color = new RibbonColorPicker { Text = "Color" };
+                var zoom = new RibbonTrackBar();
+                group.Items.Add(color);
+                ribbon.Tabs[0].Groups.Add("Zoom").Items.Add(zoom);
+                int colorChanges = 0, valueChanges = 0;
+                color.SelectedColorChanged += (s, e) => colorChanges++;
+                zoom.ValueChanged += (s, e) => valueChanges++;
+                form.Show();
+                form.Activate();
+                Pump();
+
+                Click(Find(color.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(color.DroppedDown);
+                // the second swatch of the standard colors (the second palette)
+                Element standard = Find(PaneOf(color.XDropDown), e => e.GetType().Name == "ColorPalettePanel" && e.Bounds.Height < 30);
+                Click(standard, new Point(standard.Bounds.X + standard.Bounds.Width * 3 / 20, standard.Bounds.Y + standard.Bounds.Height / 2));
+                Assert.Equal(Color.Red.ToArgb(), color.Color.ToArgb());
+                Assert.Equal(1, colorChanges);
+                Assert.False(color.DroppedDown);
+
+                Element track = Find(zoom.XRibbonElement, e => e.GetType().Name == "TrackBarSlider2");
+                Click(track, new Point(track.Bounds.X + track.Bounds.Width * 3 / 4, track.Bounds.Y + track.Bounds.Height / 2));
+                Assert.InRange(zoom.Value, 70, 80);
+                Assert.Equal(1, valueChanges);
+            });
+        }
+    
+        [Fact]
+        public void GalleryScrollsItsRowsAndPicksItemsInTheRibbonAndInItsDropDown()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var gallery = new RibbonGallery { Text = "Styles" };
+                for (int i = 0; i < 12; i++)
+                    gallery.Items.Add(new RibbonGalleryItem("S" + i));
+                ribbon.Tabs[0].Groups.Add("Styles").Items.Add(gallery);
+                int clicked = -1;
+                gallery.ItemClicked += (s, e) => clicked = gallery.SelectedIndex;
+                form.Show();
+                Pump();
+                Element Button(int i) => Find(gallery.Items[i].XRibbonElement, e => e.GetType().Name == "ItemContentButton");
+                Element view = Find(gallery.XRibbonElement, e => e is ScrollablePanel);
+                Assert.True(view.Bounds.Contains(Button(0).Bounds) && !view.Bounds.IntersectsWith(Button(4).Bounds));
+
+                // the down scroll button shows the next row
+                var bar = (ScrollBarElement)Find(gallery.XRibbonElement, e => e is ScrollBarElement);
+                Click(bar.LineDownButton);
+                Assert.False(view.Bounds.IntersectsWith(Button(0).Bounds));
+                Assert.True(view.Bounds.Contains(Button(4).Bounds));
+                Click(Button(4));
+                Assert.Equal(4, gallery.SelectedIndex);
+                Assert.Equal(4, clicked);
+
+                // the drop-down shows all the items; a click picks one and closes it
+                Click(Find(gallery.XRibbonElement, e => e is ObjectModelPanel && e.Style?.Name == "DropDownButton"));
+                Assert.True(gallery.DroppedDown);
+                Assert.NotSame(form, Button(11).HostControl.FindForm());
+                Click(Button(11));
+                Assert.Equal(11, gallery.SelectedIndex);
+                Assert.Equal(11, clicked);
+                Assert.False(gallery.DroppedDown);
+            });
+        }
+    }
+}
