@@ -2023,6 +2023,14 @@ namespace C1.Win.Ribbon
 
 			this[XMenuStyles.MenuButtonImage] = this[XCommonStyles.ButtonImage].Clone();
 			this[XMenuStyles.MenuButtonImageFlip] = this[XCommonStyles.ButtonImageFlip].Clone();
+
+			// the glyph, icon and bitmap styles of menus, toggle buttons and gallery items: the button image's
+			for (var k = XCommonStyles.LargeIcon; k <= XCommonStyles.NormalOuterBitmap; k++)
+				this[k] = this[XCommonStyles.ButtonImage].Clone();
+			for (var k = XMenuStyles.MoreMenuDefaultGlyph; k <= XMenuStyles.LargeMenuGlyph; k++)
+				this[k] = this[XCommonStyles.ButtonImage].Clone();
+			for (var k = XQatStyles.QatDefaultGlyph; _qatStyles != null && k <= XQatStyles.QatGlyph; k++)
+				this[k] = this[XCommonStyles.ButtonImage].Clone();
 		}
 	}
 }
