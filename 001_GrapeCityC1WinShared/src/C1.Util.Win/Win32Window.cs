@@ -88,8 +88,11 @@ namespace C1.Util.Win
         /// <summary>Gets the signed y coordinate of a mouse message's lParam.</summary>
         public static int GET_Y_LPARAM(IntPtr lParam) => (short)((lParam.ToInt64() >> 16) & 0xFFFF);
 
-        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-        public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, string lParam);
+        /// <summary>Sends a message with a text (where there is no user32 nothing takes it: a text box shows no cue banner).</summary>
+        public static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, string lParam) => NoUser32(() => NativeSendMessage(hWnd, msg, wParam, lParam), () => IntPtr.Zero);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode, EntryPoint = "SendMessage")]
+        private static extern IntPtr NativeSendMessage(IntPtr hWnd, int msg, IntPtr wParam, string lParam);
 
         [DllImport("user32.dll")]
         public static extern IntPtr SendMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
