@@ -58,6 +58,7 @@ namespace C1.Framework
                 return;
             Control panel = HostPanel;
             Rectangle r = GetBounds(null, false, false);
+            host.SuspendLayout(); // placing the control is part of the host's layout: it does not lay the host out again
             if (panel != null)
             {
                 if (panel.Parent != host)
@@ -70,6 +71,7 @@ namespace C1.Framework
                 _control.Parent = panel ?? host;
             _control.Bounds = r;
             _control.Visible = IsVisible;
+            host.ResumeLayout(false);
             ApplyStyle();
         }
 
