@@ -129,6 +129,7 @@ namespace C1.Win.Ribbon
                 case RibbonItemTypeCode.ListItem:
                 case RibbonItemTypeCode.ToggleGroup:
                 case RibbonItemTypeCode.ToolBar:
+                case RibbonItemTypeCode.TextBox: // the chart toolbar's axis menu edits its minimum and maximum in one
                     return true;
             }
             return false;
