@@ -122,9 +122,9 @@ namespace C1.Win.Chart.Ribbon
 			}
 		}
 
-		internal static T Create<T>(this IDesignerHost host)
+		internal static T Create<T>(this IDesignerHost host) where T : new()
 		{
-			return (T)host.CreateComponent(typeof(T));
+			return host == null ? new T() : (T)host.CreateComponent(typeof(T));
 		}
 	}
 }
