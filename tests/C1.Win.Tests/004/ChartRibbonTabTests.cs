@@ -1,0 +1,185 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Chart;
+using C1.Win.Chart;
+using C1.Win.Chart.Ribbon;
+using C1.Win.Ribbon;
+using GrapeCity.Common;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    [Collection("Licensing")]
+    public class ChartRibbonTabTests : IDisposable
+    {
+        FlexChart chart;
+        C1Ribbon ribbon;
+
+        class Item
+        {
+            public DateTime Date { get; set; }
+            public double A { get; set; }
+            public double B { get; set; }
+        }
+
+        // The chart tab that RibbonTools.InitRibbon builds (no designer host) on a ribbon over a chart, with more groups.
+        ChartRibbonTab Tab(params RibbonGroup[] groups)
+        {
+            var data = Enumerable.Range(0, 400).Select(i => new Item { Date = new DateTime(2020, 1, 1).AddDays(i), A = i, B = 2 * i }).ToList();
+            chart = new FlexChart { Size = new Size(400, 300), DataSource = data, BindingX = "Date" };
+            chart.Series.Add(new Series { Name = "A", Binding = "A" });
+            using (new LicenseState(ActivationState.TrialActivated))
+                ribbon = new C1Ribbon();
+            RibbonTools.InitRibbon(ribbon, chart, null);
+            var tab = (ChartRibbonTab)ribbon.Tabs[0];
+            foreach (var g in groups)
+                tab.Groups.Add(g);
+            foreach (IRefreshable g in tab.Groups)
+                g.Refresh(); // what the toolbar's timer does each second: the groups find the chart
+            return tab;
+        }
+
+        public void Dispose()
+        {
+            ribbon?.Dispose();
+            chart?.Dispose();
+        }
+
+        static T Get<T>(RibbonItemCollection items, string text = null) where T : RibbonItem
+        {
+            return items.OfType<T>().First(i => text == null || (i as RibbonButton)?.Text == text || (i as RibbonMenu)?.Text == text);
+        }
+
+        static RibbonItemCollection Items(RibbonGroup g, int menu)
+        {
+            return ((RibbonMenu)g.Items[menu]).Items;
+        }
+
+        [Fact]
+        public void ChartTypeGroupSetsTheTypeAndStacking()
+        {
+            var g = Tab().Groups[0];
+            Get<RibbonToggleButton>(Items(g, 0), "Bar").PerformClick();
+            Get<RibbonToggleButton>(Items(g, 1), "Stacked").PerformClick();
+            Assert.Equal(ChartType.Bar, chart.ChartType);
+            Assert.Equal(Stacking.Stacked, chart.Stacking);
+        }
+
+        [Fact]
+        public void SettingsGroupSetsPaletteDataLabelsAndLegend()
+        {
+            var g = Tab().Groups[1];
+            Get<RibbonToggleButton>(Items(g, 0), "Dark").PerformClick();
+            Get<RibbonToggleButton>(Items(g, 1), "Top").PerformClick();
+            Get<RibbonToggleButton>(Items(g, 2), "Left").PerformClick();
+            Assert.Equal(new object[] { Palette.Dark, LabelPosition.Top, "{value}", Position.Left },
+                new object[] { chart.Palette, chart.DataLabel.Position, chart.DataLabel.Content, chart.Legend.Position });
+        }
+
+        [Fact]
+        public void AxesGroupSetsPositionGridReverseTicksRangeAndTitle()
+        {
+            var g = new AxesRibbonGroup();
+            Tab(g);
+            var y = Items(g, 4);
+            Get<RibbonToggleButton>(y, "Right").PerformClick();
+            Get<RibbonToggleButton>(y, "Minor Grid").PerformClick();
+            Get<RibbonToggleButton>(y, "Reversed").PerformClick();
+            Get<RibbonToggleButton>(Get<RibbonMenu>(y, "Major Ticks").Items, "Cross").PerformClick();
+            y.OfType<RibbonTextBox>().First().Text = "5";
+            g.Items.OfType<RibbonTextBox>().Last().Text = "Sales";
+            var a = chart.AxisY;
+            Assert.Equal(new object[] { Position.Right, true, true, TickMark.Cross, 5.0, "Sales" },
+                new object[] { a.Position, a.MinorGrid, a.Reversed, a.MajorTickMarks, a.Min, a.Title });
+        }
+
+        [Fact]
+        public void ElementsGroupSetsHeaderAndFooter()
+        {
+            var g = new ChartElementsRibbonGroup();
+            Tab(g);
+            g.Items.OfType<RibbonTextBox>().First().Text = "Sales";
+            g.Items.OfType<RibbonTextBox>().Last().Text = "2020";
+            Assert.Equal(new[] { "Sales", "2020" }, new[] { chart.Header.Content, chart.Footer.Content });
+        }
+
+        [Fact]
+        public void AppearanceGroupSetsColoursAndFont()
+        {
+            var g = new ChartAppearanceRibbonGroup();
+            Tab(g);
+            var pickers = g.Items.OfType<ChartRibbonColorPicker>().ToList();
+            pickers[0].Color = Color.Red;
+            pickers[1].Color = Color.Yellow;
+            var font = g.Items.OfType<RibbonFontComboBox>().First();
+            font.SelectedIndex = font.Items.IndexOf(SystemFonts.DialogFont.FontFamily.Name);
+            var size = g.Items.OfType<RibbonComboBox>().Last();
+            size.SelectedIndex = size.Items.IndexOf("14");
+            Assert.Equal(new object[] { Color.Red, Color.Yellow, SystemFonts.DialogFont.FontFamily.Name, 14f },
+                new object[] { chart.ForeColor, chart.BackColor, chart.Font.FontFamily.Name, chart.Font.Size });
+        }
+
+        [Fact]
+        public void SeriesMenuAddsAFreeFieldAndRemovesASeries()
+        {
+            var g = new ChartRibbonGroup("Series");
+            var menu = new SeriesRibbonMenu();
+            g.Items.Add(menu);
+            Tab(g);
+            Get<RibbonButton>(Get<RibbonMenu>(menu.Items, "Add").Items, "B").PerformClick();
+            Assert.Equal(new[] { "A", "B" }, chart.Series.Select(s => s.Binding));
+            Assert.Empty(menu.Items.OfType<RibbonMenu>().Where(m => m.Text == "Add"));
+            Get<RibbonButton>(Get<RibbonMenu>(menu.Items, "A").Items, "Remove").PerformClick();
+            Assert.Equal(new[] { "B" }, chart.Series.Select(s => s.Binding));
+        }
+
+        [Fact]
+        public void TrendLineGroupAddsAFitOfTheOrderAndRemovesIt()
+        {
+            var g = new TrendLineRibbonGroup();
+            Tab(g);
+            var fits = ((RibbonToggleGroup)Items(g, 0)[0]).Items;
+            Get<RibbonToggleButton>(fits, "Polynom").PerformClick();
+            g.Items.OfType<RibbonNumericBox>().First().Value = 3;
+            var trend = chart.Series.OfType<TrendLine>().Single();
+            Assert.Equal(new object[] { FitType.Polynom, 3, "A", "Polynom (A)" }, new object[] { trend.FitType, trend.Order, trend.Binding, trend.Name });
+            Get<RibbonToggleButton>(fits, "None").PerformClick();
+            Assert.Empty(chart.Series.OfType<TrendLine>());
+        }
+
+        [Fact]
+        public void CopyPutsTheChartOnTheClipboard()
+        {
+            var g = Tab().Groups[2];
+            Clipboard.SetText("text");
+            Get<RibbonButton>(g.Items, "Copy").PerformClick();
+            Assert.True(Clipboard.ContainsImage());
+        }
+
+        // Export and print open their dialogs (save file, print, print preview) on the chart the button finds.
+        [Fact]
+        public void ExportAndPrintButtonsFindTheTabsChart()
+        {
+            var tab = Tab();
+            var chartOf = typeof(ChartRibbonButton).GetProperty("Chart", BindingFlags.NonPublic | BindingFlags.Instance);
+            var buttons = tab.Groups[2].Items.Cast<RibbonItem>().Concat(tab.Groups[3].Items.Cast<RibbonItem>()).OfType<ChartRibbonButton>().ToList();
+            Assert.Equal(6, buttons.Count);
+            Assert.All(buttons, b => Assert.Same(chart, chartOf.GetValue(b)));
+        }
+
+        [Fact]
+        public void TimeRangeGroupPresetAndDatesSetTheXRange()
+        {
+            var g = new TimeRangeRibbonGroup();
+            Tab(g);
+            Get<RibbonToggleButton>(g.Items.OfType<RibbonToggleGroup>().First().Items, "1M").PerformClick();
+            var last = new DateTime(2020, 1, 1).AddDays(399);
+            Assert.Equal(new[] { last.AddMonths(-1).ToOADate(), last.ToOADate() }, new[] { chart.AxisX.Min, chart.AxisX.Max });
+            g.Items.OfType<RibbonDatePicker>().First().Value = new DateTime(2020, 3, 1);
+            Assert.Equal(new DateTime(2020, 3, 1).ToOADate(), chart.AxisX.Min);
+        }
+    }
+}
