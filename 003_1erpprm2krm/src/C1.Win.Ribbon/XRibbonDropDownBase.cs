@@ -88,7 +88,8 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the popup form, if the drop-down was opened.</summary>
         internal DropDownForm PopupForm => _dropDownForm;
         internal DropDownForm DropDownForm => _dropDownForm;
-        internal DropDownForm HostForm => _dropDownForm;
+        /// <summary>Gets the popup form that shows this drop-down's element (a submenu's), none on the ribbon itself.</summary>
+        internal DropDownForm HostForm => HostControl?.FindForm() as DropDownForm;
         internal DropDownForm RibbonDropDown => _dropDownForm;
         internal DropDownForm Popup => _dropDownForm;
         internal DropDownForm et_ => _dropDownForm;
