@@ -2027,9 +2027,9 @@ namespace C1.Win.Ribbon
 			// the glyph, icon and bitmap styles of menus, toggle buttons and gallery items: the button image's
 			for (var k = XCommonStyles.LargeIcon; k <= XCommonStyles.NormalOuterBitmap; k++)
 				this[k] = this[XCommonStyles.ButtonImage].Clone();
-			for (var k = XMenuStyles.MoreMenuDefaultGlyph; k <= XMenuStyles.LargeMenuGlyph; k++)
+			for (var k = XMenuStyles.LargeMenuImage; k <= XMenuStyles.PressedLargeMenuImage; k++)
 				this[k] = this[XCommonStyles.ButtonImage].Clone();
-			for (var k = XQatStyles.QatDefaultGlyph; _qatStyles != null && k <= XQatStyles.QatGlyph; k++)
+			for (var k = XQatStyles.LargeIcon; _qatStyles != null && k <= XQatStyles.QatBitmap; k++)
 				this[k] = this[XCommonStyles.ButtonImage].Clone();
 		}
 	}
