@@ -655,6 +655,9 @@ namespace C1.Win.Ribbon
 		internal static bool IsMouseOverWindow(IntPtr window)
 		{
 			IntPtr mouseWnd = Win32.WindowFromPoint(new Win32.POINT(Control.MousePosition));
+			Control c = mouseWnd == IntPtr.Zero ? Control.FromHandle(window) : null;
+			if (c != null) // no user32 (Mono) tells the window under the mouse: the window's bounds on the screen do
+				return c.Visible && c.RectangleToScreen(c.ClientRectangle).Contains(Control.MousePosition);
 			while (mouseWnd != IntPtr.Zero && mouseWnd != window)
 				mouseWnd = Win32.GetParent(mouseWnd);
 			return mouseWnd != IntPtr.Zero;
