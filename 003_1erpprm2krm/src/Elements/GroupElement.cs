@@ -635,6 +635,7 @@ namespace C1.Win.Ribbon
             }
             _centerPanel.Style = set[XGroupStyles.CenterGroupPane];
             _contentPanel.Style = set[XGroupStyles.GroupContentArea];
+            _contentPanel.Orientation = GroupSizingByGallerySize ? Orientation.Horizontal : Orientation.Vertical; // simplified: one row
             _labelAreaPanel.Style = set[XGroupStyles.GroupCaptionArea];
             _label.Height = -1;
             _label.Style = set[XGroupStyles.GroupLabelText];
