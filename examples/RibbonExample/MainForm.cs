@@ -28,6 +28,7 @@ namespace RibbonExample
             RibbonGroup font = home.Groups.Add("Font");
             var bold = new RibbonToggleButton { Text = "Bold" };
             font.Items.Add(bold);
+            ChartForm.AddButtons(home);
 
             var statusBar = new C1StatusBar();
             _message = new RibbonLabel { Text = "Ready" };
