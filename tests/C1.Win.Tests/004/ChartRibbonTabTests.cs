@@ -69,6 +69,21 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void ChartTypeMenuOpensItsListOnTheShownRibbon()
+        {
+            var menu = (RibbonMenu)Tab().Groups[0].Items[0];
+            using (var f = new Form())
+            {
+                f.Controls.Add(chart);
+                f.Controls.Add(ribbon);
+                f.Show();
+                menu.DroppedDown = true;
+                Assert.True(menu.DroppedDown);
+                menu.DroppedDown = false;
+            }
+        }
+
+        [Fact]
         public void SettingsGroupSetsPaletteDataLabelsAndLegend()
         {
             var g = Tab().Groups[1];
