@@ -51,7 +51,7 @@ namespace C1.Win.Chart.Ribbon
         void IChartChanged.OnChartChanged()
         {
             var chart = GetChart();
-            if (chart != null)
+            if (chart != null && Color != (_isFG ? chart.ForeColor : chart.BackColor)) // called on each render: a new image lays the ribbon out
             {
                 Color = _isFG ? chart.ForeColor : chart.BackColor;
                 SmallImage = GetColorImage(Color);
