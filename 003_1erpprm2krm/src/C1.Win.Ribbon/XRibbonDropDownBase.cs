@@ -494,7 +494,7 @@ namespace C1.Win.Ribbon
         internal bool IsMenuSplittableQATControl => IsInQuickAccessToolBar;
         internal bool IsMenuSplittableGroupControlInGroup => IsInGroup;
         internal bool IsMenuInRibbonLauncher => IsInGroupPopup;
-        internal bool _isMoreMenu => IsInMoreMenu;
+        internal bool _isMoreMenu => IsInMoreMenu || IsInRibbonMenu; // a submenu is laid out as a menu item too
         internal bool _isMoreMenuItem => IsInMoreMenu;
         internal bool _isMainMenu => IsInAppMenu;
         internal bool _isLargeMenuItem => IsLargeMenuItem;
