@@ -586,7 +586,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
         {
             OnHiding();
             Control control = (Control)_dropDown.RibbonItem.RibbonControl;
-            if (control.Parent is C1RibbonForm && this.IsEmbedded) 
+            if (control?.Parent is C1RibbonForm && this.IsEmbedded) // none when its item left the ribbon while open
                 control.Invalidate();
         }
         else
