@@ -110,6 +110,14 @@ namespace C1.Win.Ribbon
                 : null;
         }
 
+        /// <summary>An item that leaves the ribbon lets its popup go (a menu emptied while its submenu was open).</summary>
+        internal override void SetRibbonControl(IRibbonControl rc)
+        {
+            if (rc == null)
+                XDropDown.ClearPopup();
+            base.SetRibbonControl(rc);
+        }
+
         internal override bool IsValidItem(IRibbonItem item, ItemListType listType)
         {
             if (listType != ItemListType.Items)
