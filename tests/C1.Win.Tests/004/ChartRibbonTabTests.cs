@@ -144,7 +144,16 @@ namespace C1.Win.Tests
             var menu = new SeriesRibbonMenu();
             g.Items.Add(menu);
             Tab(g);
-            Get<RibbonButton>(Get<RibbonMenu>(menu.Items, "Add").Items, "B").PerformClick();
+            using (var f = new Form { Controls = { chart, ribbon } })
+            {
+                f.Show();
+                menu.DroppedDown = true;
+                var add = Get<RibbonMenu>(menu.Items, "Add");
+                add.DroppedDown = true;
+                Get<RibbonButton>(add.Items, "B").PerformClick();
+                Assert.False(add.DroppedDown); // the menu rebuilt its items: the open submenu let its popup go
+                f.Controls.Clear();
+            }
             Assert.Equal(new[] { "A", "B" }, chart.Series.Select(s => s.Binding));
             Assert.Empty(menu.Items.OfType<RibbonMenu>().Where(m => m.Text == "Add"));
             Get<RibbonButton>(Get<RibbonMenu>(menu.Items, "A").Items, "Remove").PerformClick();
