@@ -53,6 +53,9 @@ namespace C1.Win.Tests
             return items.OfType<T>().First(i => text == null || (i as RibbonButton)?.Text == text || (i as RibbonMenu)?.Text == text);
         }
 
+        // A click on a toggle button as its element takes it: it toggles (as its group allows), then raises Click.
+        static void Click(RibbonToggleButton t) => t.XRibbonElement.ExecuteDefaultAction();
+
         static RibbonItemCollection Items(RibbonGroup g, int menu)
         {
             return ((RibbonMenu)g.Items[menu]).Items;
@@ -62,8 +65,8 @@ namespace C1.Win.Tests
         public void ChartTypeGroupSetsTheTypeAndStacking()
         {
             var g = Tab().Groups[0];
-            Get<RibbonToggleButton>(Items(g, 0), "Bar").PerformClick();
-            Get<RibbonToggleButton>(Items(g, 1), "Stacked").PerformClick();
+            Click(Get<RibbonToggleButton>(Items(g, 0), "Bar"));
+            Click(Get<RibbonToggleButton>(Items(g, 1), "Stacked"));
             Assert.Equal(ChartType.Bar, chart.ChartType);
             Assert.Equal(Stacking.Stacked, chart.Stacking);
         }
@@ -87,9 +90,9 @@ namespace C1.Win.Tests
         public void SettingsGroupSetsPaletteDataLabelsAndLegend()
         {
             var g = Tab().Groups[1];
-            Get<RibbonToggleButton>(Items(g, 0), "Dark").PerformClick();
-            Get<RibbonToggleButton>(Items(g, 1), "Top").PerformClick();
-            Get<RibbonToggleButton>(Items(g, 2), "Left").PerformClick();
+            Click(Get<RibbonToggleButton>(Items(g, 0), "Dark"));
+            Click(Get<RibbonToggleButton>(Items(g, 1), "Top"));
+            Click(Get<RibbonToggleButton>(Items(g, 2), "Left"));
             Assert.Equal(new object[] { Palette.Dark, LabelPosition.Top, "{value}", Position.Left },
                 new object[] { chart.Palette, chart.DataLabel.Position, chart.DataLabel.Content, chart.Legend.Position });
         }
@@ -100,10 +103,10 @@ namespace C1.Win.Tests
             var g = new AxesRibbonGroup();
             Tab(g);
             var y = Items(g, 4);
-            Get<RibbonToggleButton>(y, "Right").PerformClick();
-            Get<RibbonToggleButton>(y, "Minor Grid").PerformClick();
-            Get<RibbonToggleButton>(y, "Reversed").PerformClick();
-            Get<RibbonToggleButton>(Get<RibbonMenu>(y, "Major Ticks").Items, "Cross").PerformClick();
+            Click(Get<RibbonToggleButton>(y, "Right"));
+            Click(Get<RibbonToggleButton>(y, "Minor Grid"));
+            Click(Get<RibbonToggleButton>(y, "Reversed"));
+            Click(Get<RibbonToggleButton>(Get<RibbonMenu>(y, "Major Ticks").Items, "Cross"));
             y.OfType<RibbonTextBox>().First().Text = "5";
             g.Items.OfType<RibbonTextBox>().Last().Text = "Sales";
             var a = chart.AxisY;
@@ -166,11 +169,11 @@ namespace C1.Win.Tests
             var g = new TrendLineRibbonGroup();
             Tab(g);
             var fits = ((RibbonToggleGroup)Items(g, 0)[0]).Items;
-            Get<RibbonToggleButton>(fits, "Polynom").PerformClick();
+            Click(Get<RibbonToggleButton>(fits, "Polynom"));
             g.Items.OfType<RibbonNumericBox>().First().Value = 3;
             var trend = chart.Series.OfType<TrendLine>().Single();
             Assert.Equal(new object[] { FitType.Polynom, 3, "A", "Polynom (A)" }, new object[] { trend.FitType, trend.Order, trend.Binding, trend.Name });
-            Get<RibbonToggleButton>(fits, "None").PerformClick();
+            Click(Get<RibbonToggleButton>(fits, "None"));
             Assert.Empty(chart.Series.OfType<TrendLine>());
         }
 
@@ -199,7 +202,7 @@ namespace C1.Win.Tests
         {
             var g = new TimeRangeRibbonGroup();
             Tab(g);
-            Get<RibbonToggleButton>(g.Items.OfType<RibbonToggleGroup>().First().Items, "1M").PerformClick();
+            Click(Get<RibbonToggleButton>(g.Items.OfType<RibbonToggleGroup>().First().Items, "1M"));
             var last = new DateTime(2020, 1, 1).AddDays(399);
             Assert.Equal(new[] { last.AddMonths(-1).ToOADate(), last.ToOADate() }, new[] { chart.AxisX.Min, chart.AxisX.Max });
             g.Items.OfType<RibbonDatePicker>().First().Value = new DateTime(2020, 3, 1);
