@@ -82,6 +82,13 @@ namespace C1.Framework
             ApplyStyle();
         }
 
+        /// <summary>Hides the control with the element or an ancestor (a panel hidden is not laid out, so its controls stayed).</summary>
+        protected override void OnIsVisibleChanged()
+        {
+            if (_control != null && _control.Parent != null)
+                _control.Visible = IsVisible;
+        }
+
         /// <summary>Gives the control the element's font and colours.</summary>
         public virtual void ApplyStyle()
         {

@@ -163,7 +163,10 @@ namespace C1.Framework
             {
                 OnStateChanged(old);
                 if ((changed & ElementFlags.Hidden) != 0)
+                {
                     SetDirty(true, true);
+                    OnIsVisibleChanged();
+                }
                 Invalidate();
                 RaiseStateEvents(changed);
             }
@@ -200,6 +203,14 @@ namespace C1.Framework
 
         /// <summary>Called when the hot, pressed, enabled or visible state changes, with the flags as they were before the change.</summary>
         protected virtual void OnStateChanged(ElementFlags oldFlags) { }
+
+        /// <summary>Called on the element and its descendants when it or an ancestor was shown or hidden.</summary>
+        protected virtual void OnIsVisibleChanged()
+        {
+            if (HasChildren)
+                foreach (Element c in _children)
+                    c.OnIsVisibleChanged();
+        }
 
         /// <summary>Gets or sets whether the mouse is over the element.</summary>
         public bool IsHot { get => GetFlags(ElementFlags.Hot); set => SetFlags(ElementFlags.Hot, value); }

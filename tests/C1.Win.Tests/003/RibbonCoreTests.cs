@@ -112,6 +112,24 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void InTheSimplifiedViewATabsTextBoxShowsAndHidesWithItsTab()
+        {
+            using (var h = new Host())
+            {
+                h.Zoom.Items.Add(new RibbonTextBox());
+                h.Ribbon.ViewMode = ViewMode.Simplified;
+                h.Click(h.View);
+                TextBox box = null;
+                foreach (Control c in h.Ribbon.Controls)
+                    box = c as TextBox ?? box;
+                Assert.True(box.Visible);
+                h.Click(h.Home);
+                Assert.False(box.Visible); // its hosted control stayed over the Home tab's items
+                Assert.True(h.Clipboard.XRibbonGroup.IsVisible);
+            }
+        }
+
+        [Fact]
         public void GroupsLayOutLargeButtonsBesideColumnsOfSmallOnes()
         {
             using (var h = new Host())
