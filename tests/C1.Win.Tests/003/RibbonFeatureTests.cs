@@ -176,6 +176,7 @@ namespace C1.Win.Tests
                 Pump();
                 Assert.True(format.XRibbonTab.IsVisible && format.XRibbonTab.Width > 0);
                 Assert.True(picture.XTabGroup.IsVisible);
+                Assert.Equal(format.XRibbonTab.Bounds.X, picture.XTabGroup.Bounds.X); // its header above its tab
                 Click(format.XRibbonTab);
                 Assert.Same(format, ribbon.SelectedTab);
 

@@ -3838,6 +3838,8 @@ namespace C1.Win.Ribbon
                 clientSize.Height = clientSize.Height - _visibleParent.Padding.Vertical;
                 RecalculateTabsLayout(clientSize.Width);
                 clientSize.Height = Root.Height;
+                if (ClientSize == clientSize)
+                    PerformLayout(); // no resize lays the tree out in place of the measuring (the contextual group headers)
                 ClientSize = clientSize;
             }
         }
