@@ -254,6 +254,26 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void ASplitButtonWhoseButtonIsDisabledRaisesNoClick()
+        {
+            using (var h = new Host())
+            {
+                int clicks = 0;
+                var split = new RibbonSplitButton { Text = "Split2", ButtonEnabled = false };
+                split.Items.Add(new RibbonButton("Two"));
+                split.Click += (s, e) => clicks++;
+                h.Menu.Items.Insert(0, split);
+                h.Click(h.Menu);
+                Form popup = h.Item1.XRibbonElement.HostControl.FindForm();
+                MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Down) });
+                keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Enter) });
+                Host.Pump();
+                Assert.Equal(0, clicks);
+            }
+        }
+
+        [Fact]
         public void RibbonMinimizesAndADoubleClickOnATabRestoresIt()
         {
             using (var h = new Host())

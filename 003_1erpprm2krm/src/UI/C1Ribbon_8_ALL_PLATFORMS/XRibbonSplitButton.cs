@@ -1903,6 +1903,8 @@ namespace C1.Win.Ribbon
 		internal override void DoSelfAccMouseDown()
 		{
 			ClearState();
+			if (!_buttonElement.Enabled)
+				return; // ButtonEnabled off: the keyboard (Enter in a menu, a key tip) does not click the button part
 			if (IsToggleMode)
 			{
 				RibbonSplitButton rs = RibbonItem as RibbonSplitButton;
