@@ -112,6 +112,24 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void InTheSimplifiedViewATabsTextBoxShowsAndHidesWithItsTab()
+        {
+            using (var h = new Host())
+            {
+                h.Zoom.Items.Add(new RibbonTextBox());
+                h.Ribbon.ViewMode = ViewMode.Simplified;
+                h.Click(h.View);
+                TextBox box = null;
+                foreach (Control c in h.Ribbon.Controls)
+                    box = c as TextBox ?? box;
+                Assert.True(box.Visible);
+                h.Click(h.Home);
+                Assert.False(box.Visible); // its hosted control stayed over the Home tab's items
+                Assert.True(h.Clipboard.XRibbonGroup.IsVisible);
+            }
+        }
+
+        [Fact]
         public void GroupsLayOutLargeButtonsBesideColumnsOfSmallOnes()
         {
             using (var h = new Host())
@@ -232,6 +250,26 @@ namespace C1.Win.Tests
                 Assert.True(h.Item2.XRibbonElement.IsHot);
                 keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Enter) });
                 Assert.Equal(1, clicks);
+            }
+        }
+
+        [Fact]
+        public void ASplitButtonWhoseButtonIsDisabledRaisesNoClick()
+        {
+            using (var h = new Host())
+            {
+                int clicks = 0;
+                var split = new RibbonSplitButton { Text = "Split2", ButtonEnabled = false };
+                split.Items.Add(new RibbonButton("Two"));
+                split.Click += (s, e) => clicks++;
+                h.Menu.Items.Insert(0, split);
+                h.Click(h.Menu);
+                Form popup = h.Item1.XRibbonElement.HostControl.FindForm();
+                MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Down) });
+                keyDown.Invoke(popup, new object[] { new KeyEventArgs(Keys.Enter) });
+                Host.Pump();
+                Assert.Equal(0, clicks);
             }
         }
 
