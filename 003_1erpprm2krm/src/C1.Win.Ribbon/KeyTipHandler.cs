@@ -294,6 +294,9 @@ namespace C1.Win.Ribbon
                     }
                     _otherKey = true;
                     _altTimer.Stop();
+                    // the shortcut keys of the ribbon's buttons (C1Ribbon.ProcessShortcut, which nothing else calls)
+                    if (!IsActive && _ribbon.ProcessShortcut(ref m, key | Control.ModifierKeys))
+                        return true;
                     if (key == Keys.F10 && m.Msg == WM_SYSKEYDOWN && Host.CaptureF10Key && !IsShellTab)
                         return ToggleKeyTipMode();
                     if (IsActive && key == Keys.Escape)

@@ -124,6 +124,9 @@ namespace C1.Win.Tests
                 Send(0x102, 'v');
                 Assert.Equal(1, clicks);
                 Assert.False(ribbon.KeyTipsVisible);
+                paste.ShortcutKeys = Keys.F5; // a button's shortcut keys click it too
+                Send(0x100, (int)Keys.F5);
+                Assert.Equal(2, clicks);
             }
         }
 
