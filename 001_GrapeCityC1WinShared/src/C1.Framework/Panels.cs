@@ -147,7 +147,24 @@ namespace C1.Framework
             set { _orientation = value; SetDirty(true, true); }
         }
 
+        // A layout pass is the outermost measure or layout of a stack panel: within it a panel measures its children
+        // once (laid out again at each level, nested stacks took a time exponential in their depth).
+        private static int s_depth, s_pass;
+        private int _pass;
+        private Size _measured;
+
         protected override Size MeasureContent(Graphics g)
+        {
+            if (s_depth > 0 && _pass == s_pass)
+                return _measured;
+            if (s_depth++ == 0)
+                s_pass++;
+            try { _measured = Measure(g); _pass = s_pass; }
+            finally { s_depth--; }
+            return _measured;
+        }
+
+        private Size Measure(Graphics g)
         {
             int along = 0, across = 0, n = 0;
             bool h = _orientation == Orientation.Horizontal;
@@ -168,18 +185,24 @@ namespace C1.Framework
 
         protected override void LayoutChildren(Graphics g)
         {
-            Style s = RenderStyle;
-            bool h = _orientation == Orientation.Horizontal;
-            Rectangle block = Align(ContentBounds, MeasureContent(g), s.HorizontalAlignment, s.VerticalAlignment);
-            int pos = h ? block.X : block.Y;
-            foreach (Element c in Children)
+            if (s_depth++ == 0)
+                s_pass++;
+            try
             {
-                if (!c.Visible)
-                    continue;
-                Rectangle r = h ? new Rectangle(pos, block.Y, c.Width, block.Height) : new Rectangle(block.X, pos, block.Width, c.Height);
-                c.SetBounds(g, r);
-                pos += (h ? c.Width : c.Height) + Spacing(s, h);
+                Style s = RenderStyle;
+                bool h = _orientation == Orientation.Horizontal;
+                Rectangle block = Align(ContentBounds, MeasureContent(g), s.HorizontalAlignment, s.VerticalAlignment);
+                int pos = h ? block.X : block.Y;
+                foreach (Element c in Children)
+                {
+                    if (!c.Visible)
+                        continue;
+                    Rectangle r = h ? new Rectangle(pos, block.Y, c.Width, block.Height) : new Rectangle(block.X, pos, block.Width, c.Height);
+                    c.SetBounds(g, r);
+                    pos += (h ? c.Width : c.Height) + Spacing(s, h);
+                }
             }
+            finally { s_depth--; }
         }
 
         // The spacing along the stack: the width of ChildSpacing in a row, its height in a column.
