@@ -53,6 +53,7 @@ namespace RibbonExample
             FlexChart chart = CreateChart();
             var ribbon = new C1Ribbon();
             RibbonTools.InitRibbon(ribbon, chart, null);
+            ribbon.Tabs[0].Groups.Add(new ChartAppearanceRibbonGroup()); // the colours and font of the chart
 
             // more chart groups on a second ribbon below (one tab each: the ribbon does not switch tabs in the simplified view yet)
             var more = new C1Ribbon { HideTabHeaderRow = true, ViewMode = ViewMode.Simplified };
