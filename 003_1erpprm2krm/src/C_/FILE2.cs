@@ -122,6 +122,8 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
 
     internal override void RebuildFilterItems()
     {
+        if (_filterPane == null)
+            DropDownPane = CreatePane();
         foreach (GalleryFilterCheckBox oldItem in _filterPane.ContentItems)
             oldItem.Click -= FilterItemClick;
         _filterPane.ContentItems.Clear();
@@ -234,6 +236,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
 
             Style = xss[XCommonStyles.SpreadContents];
             _button.IsPressed = false;
+            AutoWidth = true; // as a check box: the filter's list is as wide as its widest group name
 
             Element checkImage = CheckButton.CheckboxImageElement;
             checkImage.Style = xss[XElementStyles.CheckBoxImage];

@@ -315,5 +315,34 @@ namespace C1.Win.Tests
                 Assert.False(gallery.DroppedDown);
             });
         }
+
+        [Fact]
+        public void GalleryDropDownFiltersItsItemsByGroup()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var gallery = new RibbonGallery { Text = "Styles" };
+                for (int i = 0; i < 8; i++)
+                    gallery.Items.Add(new RibbonGalleryItem("S" + i) { GroupName = i < 4 ? "Warm" : "Cool" });
+                ribbon.Tabs[0].Groups.Add("Styles").Items.Add(gallery);
+                form.Show();
+                Pump();
+                Click(Find(gallery.XRibbonElement, e => e is ObjectModelPanel && e.Style?.Name == "DropDownButton"));
+                Assert.True(gallery.DroppedDown);
+                Element Button(int i) => Find(gallery.Items[i].XRibbonElement, e => e.GetType().Name == "ItemContentButton");
+                Assert.True(Button(0).IsVisible && Button(5).IsVisible);
+
+                // the filter above the items lists their groups; picking one shows only its items
+                var filter = (GalleryFilterDropDown)Find(gallery.XDropDown.DropDownPane, e => e is GalleryFilterDropDown);
+                Click(filter);
+                Click(Find(filter.DropDownPane, e => (e as TextElement)?.Text == "Cool"));
+                Assert.Equal("Cool", gallery.SelectedGroupName);
+                Assert.True(gallery.DroppedDown);
+                Assert.False(Button(0).IsVisible);
+                Assert.True(Button(5).IsVisible);
+                Click(Button(5));
+                Assert.Equal(5, gallery.SelectedIndex);
+            });
+        }
     }
 }

@@ -1706,6 +1706,9 @@ namespace C1.Win.Ribbon
 			}
 			base.OnDropDownOpening();
 			itemPanel.RegroupItems();
+			GroupFilterActive = itemPanel.GroupHeaders.Any(); // items in groups: the drop-down filters them by group
+			if (GroupFilterActive)
+				zoomGalleryItemsPanel.ItemHost.RebuildFilterItems();
 			zoomGalleryItemsPanel.ApplyStyles();
 		}
 
