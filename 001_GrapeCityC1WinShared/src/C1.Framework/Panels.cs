@@ -193,11 +193,16 @@ namespace C1.Framework
                 bool h = _orientation == Orientation.Horizontal;
                 Rectangle block = Align(ContentBounds, MeasureContent(g), s.HorizontalAlignment, s.VerticalAlignment);
                 int pos = h ? block.X : block.Y;
+                // stretched along the stack, a single child fills it (a menu row takes clicks over its whole width)
+                int shown = 0;
+                foreach (Element c in Children)
+                    shown += c.Visible ? 1 : 0;
+                bool fill = shown == 1 && (h ? s.HorizontalAlignment : s.VerticalAlignment) == Alignment.Stretch;
                 foreach (Element c in Children)
                 {
                     if (!c.Visible)
                         continue;
-                    Rectangle r = h ? new Rectangle(pos, block.Y, c.Width, block.Height) : new Rectangle(block.X, pos, block.Width, c.Height);
+                    Rectangle r = h ? new Rectangle(pos, block.Y, fill ? block.Width : c.Width, block.Height) : new Rectangle(block.X, pos, block.Width, fill ? block.Height : c.Height);
                     c.SetBounds(g, r);
                     pos += (h ? c.Width : c.Height) + Spacing(s, h);
                 }

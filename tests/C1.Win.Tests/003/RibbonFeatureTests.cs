@@ -334,7 +334,7 @@ namespace C1.Win.Tests
 
                 // the filter above the items lists their groups; picking one shows only its items
                 var filter = (GalleryFilterDropDown)Find(gallery.XDropDown.DropDownPane, e => e is GalleryFilterDropDown);
-                Click(filter);
+                Click(filter.HostElement);
                 Click(Find(filter.DropDownPane, e => (e as TextElement)?.Text == "Cool"));
                 Assert.Equal("Cool", gallery.SelectedGroupName);
                 Assert.True(gallery.DroppedDown);
