@@ -322,14 +322,14 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 		{
 			XRibbonElement xe = o as XRibbonElement;
 			if (xe != null)
-				xe.ApplyStyle(styleSet);
+				xe.ApplyStyleSet(styleSet); // the items' own style sets (ApplyStyle is further down the chain)
 		}
 		this._pnlLeft.LeftBottomItems.Style = styleSet[XBackStageViewStyles.LeftPane];
 		foreach (object o in _pnlLeft.LeftBottomItems.Children)
 		{
 			XRibbonElement xe = o as XRibbonElement;
 			if (xe != null)
-				xe.ApplyStyle(styleSet);
+				xe.ApplyStyleSet(styleSet); // the items' own style sets (ApplyStyle is further down the chain)
 		}
 
 		this._pnlTopArea.Style = styleSet[XBackStageViewStyles.TopArea];
