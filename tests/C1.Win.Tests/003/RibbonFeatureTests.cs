@@ -112,7 +112,6 @@ namespace C1.Win.Tests
                 foreach (RibbonItem item in new RibbonItem[] { info, save, exit })
                     backstage.LeftPaneItems.Add(item);
                 ribbon.BackstageView = backstage;
-                form.ClientSize = new Size(800, 400);
                 form.Show();
                 Pump();
 
@@ -121,7 +120,7 @@ namespace C1.Win.Tests
                 Assert.Equal(form.ClientSize, view.Size);
                 Assert.True(info.Selected && view.Contains(info.Control) && info.Control.Visible);
 
-                Click(Find(save.XRibbonElement, e => e.GetType().Name == "RibbonCheckButton"));
+                Click(save.XRibbonElement); // the whole row of a tab takes the click
                 Assert.True(save.Selected && !info.Selected);
                 Assert.True(view.Contains(save.Control) && save.Control.Visible && save.Control.Width > form.ClientSize.Width / 2);
 

@@ -297,6 +297,28 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 			}
 		}
 
+		// placed by its parent after its layout: the content and the scroll bars that layout shows share the bounds
+		// (not each over all of them: a page button covered the left pane)
+		public override void SetBounds(Graphics g, Rectangle bounds)
+		{
+			Bounds = bounds;
+			ScrollBarElement hScroll = this.HorizontalScrollBar;
+			ScrollBarElement vScroll = this.VerticalScrollBar;
+			Rectangle r = this.ContentBounds;
+			int vw = vScroll.Visible ? vScroll.Width : 0;
+			int hh = hScroll.Visible ? hScroll.Height : 0;
+			r.Width -= vw;
+			r.Height -= hh;
+			if (this.RightToLeft)
+				r.X += vw;
+			this.ScrollContent.SetBounds(g, r);
+			this.ScrollContent.SetDirty();
+			this.ScrollContent.Layout(g);
+			vScroll.SetBounds(g, new Rectangle(this.RightToLeft ? r.X - vw : r.Right, r.Y, vw, r.Height));
+			hScroll.SetBounds(g, new Rectangle(r.X, r.Bottom, r.Width, hh));
+			SetDirty(false);
+		}
+
 		#endregion Overrides
 
 
