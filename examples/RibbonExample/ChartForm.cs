@@ -55,9 +55,8 @@ namespace RibbonExample
             RibbonTools.InitRibbon(ribbon, chart, null);
             ribbon.Tabs[0].Groups.Add(new ChartAppearanceRibbonGroup()); // the colours and font of the chart
 
-            // more chart groups on a second ribbon below (one tab each: the ribbon does not switch tabs in the simplified view yet)
-            var more = new C1Ribbon { HideTabHeaderRow = true, ViewMode = ViewMode.Simplified };
-            more.ApplicationMenu.Visible = more.TopToolBar.Visible = more.Qat.Visible = false;
+            // more chart groups on a second tab (InitRibbon hides the tab row, made for its one tab)
+            ribbon.HideTabHeaderRow = false;
             var format = new ChartRibbonTab(chart, "Format");
             format.Groups.Add(new AxesRibbonGroup());
             format.Groups.Add(new ChartElementsRibbonGroup());
@@ -65,10 +64,9 @@ namespace RibbonExample
             series.Items.Add(new SeriesRibbonMenu());
             format.Groups.Add(series);
             format.Groups.Add(new TrendLineRibbonGroup());
-            more.Tabs.Add(format);
+            ribbon.Tabs.Add(format);
 
             Controls.Add(chart);
-            Controls.Add(more);
             Controls.Add(ribbon);
         }
     }
