@@ -6,8 +6,9 @@ using System.Windows.Forms.VisualStyles;
 namespace C1.Framework
 {
     /// <summary>
-    /// A button with a checked state: a click toggles it. It shows a check box glyph in its
-    /// <see cref="CheckboxImageElement"/> child unless <see cref="GetCheckboxImage()"/> gives none (toggle buttons).
+    /// A button with a checked state: a click toggles it. Its <see cref="CheckboxImageElement"/> child shows the glyph that
+    /// <see cref="GetCheckboxImage()"/> gives; it is hidden where a subclass gives none (none here: the ribbon's toggle
+    /// buttons, backstage tabs and colour swatches show their state through their styles).
     /// </summary>
     public class CheckButtonElement : ButtonElement
     {
@@ -76,17 +77,8 @@ namespace C1.Framework
         /// <summary>Gets the check box glyph for the current state, or null for none.</summary>
         protected virtual Image GetCheckboxImage() => GetCheckboxImage(GetCheckBoxState());
 
-        /// <summary>Gets the check box glyph drawn by the system for a state, or null for none.</summary>
-        public virtual Image GetCheckboxImage(CheckBoxState state)
-        {
-            Size size;
-            using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
-                size = CheckBoxRenderer.GetGlyphSize(screen, state);
-            Bitmap bmp = new Bitmap(Math.Max(1, size.Width), Math.Max(1, size.Height));
-            using (Graphics g = Graphics.FromImage(bmp))
-                CheckBoxRenderer.DrawCheckBox(g, Point.Empty, state);
-            return bmp;
-        }
+        /// <summary>Gets a check box glyph for a state: none here.</summary>
+        public virtual Image GetCheckboxImage(CheckBoxState state) => null;
 
         /// <summary>Gets the system state of the glyph from the check state and the hot, pressed and enabled states.</summary>
         protected CheckBoxState GetCheckBoxState()
@@ -141,8 +133,5 @@ namespace C1.Framework
             }
             RaiseClick();
         }
-
-        /// <summary>Shows no glyph: the checked button of the group is told by its style (as a ribbon's selected tab).</summary>
-        public override Image GetCheckboxImage(CheckBoxState state) => null;
     }
 }

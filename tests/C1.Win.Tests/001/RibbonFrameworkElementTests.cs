@@ -35,9 +35,9 @@ namespace C1.Win.Tests
             Assert.Equal(2, clicks);
         }
 
-        class ToggleElement : CheckButtonElement
+        class GlyphElement : CheckButtonElement
         {
-            protected override Image GetCheckboxImage() => null;
+            protected override Image GetCheckboxImage() => new Bitmap(13, 13);
         }
 
         [Fact]
@@ -52,14 +52,14 @@ namespace C1.Win.Tests
             Assert.False(check.Checked);
             Assert.Equal(2, changes);
 
-            var toggle = new ToggleElement();
+            var glyph = new GlyphElement();
             using (var g = Graphics.FromImage(new Bitmap(1, 1)))
             {
                 check.Layout(g);
-                toggle.Layout(g);
+                glyph.Layout(g);
             }
-            Assert.True(check.CheckboxImageElement.Visible);
-            Assert.False(toggle.CheckboxImageElement.Visible);
+            Assert.False(check.CheckboxImageElement.Visible); // no glyph of its own (toggle buttons, backstage tabs)
+            Assert.True(glyph.CheckboxImageElement.Visible);
         }
 
         [Fact]
