@@ -92,11 +92,11 @@ namespace C1.Framework
             }
         }
 
-        /// <summary>Hides the glyph's child where there is no glyph, then lays out.</summary>
+        /// <summary>Hides the glyph's child where there is no glyph and no style to show the state, then lays out.</summary>
         public override void Layout(Graphics g)
         {
             using (Image img = GetCheckboxImage())
-                _checkImage.Visible = img != null;
+                _checkImage.Visible = img != null || _checkImage.Style != null;
             base.Layout(g);
         }
 
