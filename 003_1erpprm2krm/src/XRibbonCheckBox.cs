@@ -11,6 +11,7 @@ namespace C1.Win.Ribbon
 		internal XRibbonCheckBox(IRibbonItem item) : base(item)
 		{
 			CheckButton.CheckBoxIndex = 1;
+			CheckButton.Orientation = System.Windows.Forms.Orientation.Horizontal; // the box before the text (its group sizing sets none)
 		}
 
 		// ** overrides

@@ -212,6 +212,21 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void CheckBoxShowsItsBoxBesideTheTextAndToggleButtonNone()
+        {
+            using (var h = new Host())
+            {
+                var button = ((XRibbonToggleButton)h.Ruler.XRibbonElement).CheckButton;
+                C1.Framework.Element box = button.CheckboxImageElement;
+                Assert.True(box.Visible);
+                Assert.True(button.Bounds.Contains(box.Bounds));
+                foreach (C1.Framework.Element c in button.Children)
+                    Assert.False(c != box && c.Visible && c.Bounds.IntersectsWith(box.Bounds), "the text covers the box");
+                Assert.False(((XRibbonToggleButton)h.Bold.XRibbonElement).CheckButton.CheckboxImageElement.Visible);
+            }
+        }
+
+        [Fact]
         public void SplitButtonClicksOrOpensAndMenuOpensItsItems()
         {
             using (var h = new Host())
