@@ -155,7 +155,11 @@ namespace C1.Win.Ribbon
                     continue;
                 Bitmap bmp = new Bitmap(8, 8);
                 using (Graphics g = Graphics.FromImage(bmp))
+                {
                     g.Clear(Color.White);
+                    if (glyph == StyleGlyph.CheckMark || glyph == StyleGlyph.MenuCheckMark) // a plain check mark
+                        g.DrawLines(Pens.Black, new[] { new Point(1, 3), new Point(3, 5), new Point(6, 0) });
+                }
                 _glyphSet.Update(glyph, bmp, true);
             }
             a();
