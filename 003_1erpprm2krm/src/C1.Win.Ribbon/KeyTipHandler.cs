@@ -297,6 +297,11 @@ namespace C1.Win.Ribbon
                     // the shortcut keys of the ribbon's buttons (C1Ribbon.ProcessShortcut, which nothing else calls)
                     if (!IsActive && _ribbon.ProcessShortcut(ref m, key | Control.ModifierKeys))
                         return true;
+                    // and those of the items of the form's status bar (C1StatusBar.TryProcessShortcut)
+                    if (!IsActive)
+                        foreach (Control sc in _ribbon.FindForm().Controls)
+                            if (sc is C1StatusBar bar && bar.TryProcessShortcut(ref m, key | Control.ModifierKeys))
+                                return true;
                     if (key == Keys.F10 && m.Msg == WM_SYSKEYDOWN && Host.CaptureF10Key && !IsShellTab)
                         return ToggleKeyTipMode();
                     if (IsActive && key == Keys.Escape)

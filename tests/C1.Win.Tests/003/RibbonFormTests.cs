@@ -102,10 +102,14 @@ namespace C1.Win.Tests
             using (new LicenseState(ActivationState.TrialActivated))
             using (C1Ribbon ribbon = NewRibbon(out RibbonButton paste, out _, out _))
             using (var text = new TextBox { Dock = DockStyle.Bottom })
-            using (Form form = Show(new Form(), text, ribbon))
+            using (var statusBar = new C1StatusBar())
+            using (Form form = Show(new Form(), text, ribbon, statusBar))
             {
                 int clicks = 0;
                 paste.Click += (s, e) => clicks++;
+                var zoom = new RibbonButton("Zoom") { ShortcutKeys = Keys.F6 };
+                zoom.Click += (s, e) => clicks += 10;
+                statusBar.LeftPaneItems.Add(zoom);
                 text.Focus();
                 var keys = (IMessageFilter)((IRibbonKeyboardHost)ribbon).KeyHandler;
                 void Send(int msg, int wParam)
@@ -127,6 +131,8 @@ namespace C1.Win.Tests
                 paste.ShortcutKeys = Keys.F5; // a button's shortcut keys click it too
                 Send(0x100, (int)Keys.F5);
                 Assert.Equal(2, clicks);
+                Send(0x100, (int)Keys.F6); // and a status bar item's
+                Assert.Equal(12, clicks);
             }
         }
 
