@@ -118,13 +118,20 @@ namespace C1.Win.Ribbon
             Set(Role.Accent, StyleColor.BoxFocusedBorder, StyleColor.DayTodayBorder);
             Set(Role.White, StyleColor.FormHotCloseButton, StyleColor.FormInactiveHotCloseButton, StyleColor.FormPressedCloseButton,
                 StyleColor.AppButtonText, StyleColor.AppButtonHotText, StyleColor.AppButtonPressedText);
-            Set(Role.Blue, StyleColor.TabText_Blue, StyleColor.HotTabText_Blue, StyleColor.TabGroupText_Blue, StyleColor.TabGroupLine_Blue);
-            Set(Role.Cyan, StyleColor.TabText_Cyan, StyleColor.HotTabText_Cyan, StyleColor.TabGroupText_Cyan, StyleColor.TabGroupLine_Cyan);
-            Set(Role.Green, StyleColor.TabText_Green, StyleColor.HotTabText_Green, StyleColor.TabGroupText_Green, StyleColor.TabGroupLine_Green);
-            Set(Role.Orange, StyleColor.TabText_Orange, StyleColor.HotTabText_Orange, StyleColor.TabGroupText_Orange, StyleColor.TabGroupLine_Orange);
-            Set(Role.Red, StyleColor.TabText_Red, StyleColor.HotTabText_Red, StyleColor.TabGroupText_Red, StyleColor.TabGroupLine_Red);
-            Set(Role.Violet, StyleColor.TabText_Violet, StyleColor.HotTabText_Violet, StyleColor.TabGroupText_Violet, StyleColor.TabGroupLine_Violet);
-            Set(Role.Yellow, StyleColor.TabText_Yellow, StyleColor.HotTabText_Yellow, StyleColor.TabGroupText_Yellow, StyleColor.TabGroupLine_Yellow);
+            // the texts of a contextual tab group's header and tabs, drawn on the group's colour
+            Set(Role.White, StyleColor.TabText_Blue, StyleColor.TabText_Cyan, StyleColor.TabText_Green, StyleColor.TabText_Orange,
+                StyleColor.TabText_Red, StyleColor.TabText_Violet, StyleColor.TabText_Yellow, StyleColor.HotTabText_Blue,
+                StyleColor.HotTabText_Cyan, StyleColor.HotTabText_Green, StyleColor.HotTabText_Orange, StyleColor.HotTabText_Red,
+                StyleColor.HotTabText_Violet, StyleColor.HotTabText_Yellow, StyleColor.TabGroupText_Blue,
+                StyleColor.TabGroupText_Cyan, StyleColor.TabGroupText_Green, StyleColor.TabGroupText_Orange,
+                StyleColor.TabGroupText_Red, StyleColor.TabGroupText_Violet, StyleColor.TabGroupText_Yellow);
+            Set(Role.Blue, StyleColor.TabGroupLine_Blue);
+            Set(Role.Cyan, StyleColor.TabGroupLine_Cyan);
+            Set(Role.Green, StyleColor.TabGroupLine_Green);
+            Set(Role.Orange, StyleColor.TabGroupLine_Orange);
+            Set(Role.Red, StyleColor.TabGroupLine_Red);
+            Set(Role.Violet, StyleColor.TabGroupLine_Violet);
+            Set(Role.Yellow, StyleColor.TabGroupLine_Yellow);
 
             Set(Role.Back, StyleBrush.FormBackground2, StyleBrush.FormInactiveBackground2, StyleBrush.FormBackground3, StyleBrush.FormTitle,
                 StyleBrush.FormInactiveTitle, StyleBrush.FormBackstageTitle, StyleBrush.StatusBar, StyleBrush.GroupButtonBox,

@@ -176,6 +176,8 @@ namespace C1.Win.Tests
                 Assert.True(format.XRibbonTab.IsVisible && format.XRibbonTab.Width > 0);
                 Assert.True(picture.XTabGroup.IsVisible);
                 Assert.Equal(format.XRibbonTab.Bounds.X, picture.XTabGroup.Bounds.X); // its header above its tab
+                // its text is drawn on the group's colour
+                Assert.NotEqual(ribbon.RibbonStyle.ColorSet[StyleColor.TabGroupLine_Orange], format.XRibbonTab.TextElement.RenderStyle.ForeColor);
                 Click(format.XRibbonTab);
                 Assert.Same(format, ribbon.SelectedTab);
 
