@@ -333,6 +333,7 @@ namespace C1.Win.Tests
                 Assert.True(gallery.DroppedDown);
                 Element Button(int i) => Find(gallery.Items[i].XRibbonElement, e => e.GetType().Name == "ItemContentButton");
                 Assert.True(Button(0).IsVisible && Button(5).IsVisible);
+                Assert.Equal(Button(0).Bounds.X, Button(4).Bounds.X); // each group's header starts a new row
 
                 // the filter above the items lists their groups; picking one shows only its items
                 var filter = (GalleryFilterDropDown)Find(gallery.XDropDown.DropDownPane, e => e is GalleryFilterDropDown);

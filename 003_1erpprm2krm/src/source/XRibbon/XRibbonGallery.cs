@@ -2153,6 +2153,8 @@ namespace C1.Win.Ribbon
 						}
 						if (e.Visible == false)
 							continue;
+						if (header != null && header.Width != rc.Width)
+							header.SetDirty(); // the flow's measuring sized it to its text: it takes the whole row (below)
 						if (e.IsDirty)
 						{
 							var container = e as ControlHostContainer;
