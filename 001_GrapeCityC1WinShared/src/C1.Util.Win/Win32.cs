@@ -34,33 +34,13 @@ namespace C1.Util.Win
         public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>Gets the state of a key; where there is no user32 (Mono) every key is up.</summary>
-        public static short GetKeyState(int nVirtKey)
-        {
-            try
-            {
-                return NativeGetKeyState(nVirtKey);
-            }
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
-            {
-                return 0;
-            }
-        }
+        public static short GetKeyState(int nVirtKey) => NoUser32(() => NativeGetKeyState(nVirtKey), () => (short)0);
 
         [DllImport("user32.dll", EntryPoint = "GetKeyState")]
         private static extern short NativeGetKeyState(int nVirtKey);
 
         /// <summary>Releases the mouse capture of the thread's window; where there is no user32 (Mono) nothing holds one.</summary>
-        public static bool ReleaseCapture()
-        {
-            try
-            {
-                return NativeReleaseCapture();
-            }
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
-            {
-                return false;
-            }
-        }
+        public static bool ReleaseCapture() => NoUser32(() => NativeReleaseCapture(), () => false);
 
         [DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
         private static extern bool NativeReleaseCapture();
@@ -69,18 +49,11 @@ namespace C1.Util.Win
         public static extern bool MessageBeep(int uType);
 
         /// <summary>Gives the focus to a window; where there is no user32 (Mono), to the control of that window.</summary>
-        public static IntPtr SetFocus(IntPtr hWnd)
+        public static IntPtr SetFocus(IntPtr hWnd) => NoUser32(() => NativeSetFocus(hWnd), () =>
         {
-            try
-            {
-                return NativeSetFocus(hWnd);
-            }
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
-            {
-                System.Windows.Forms.Control.FromHandle(hWnd)?.Focus();
-                return IntPtr.Zero;
-            }
-        }
+            Control.FromHandle(hWnd)?.Focus();
+            return IntPtr.Zero;
+        });
 
         [DllImport("user32.dll", EntryPoint = "SetFocus")]
         private static extern IntPtr NativeSetFocus(IntPtr hWnd);
@@ -112,33 +85,13 @@ namespace C1.Util.Win
         private static extern IntPtr NativeWindowFromPoint(POINT pt);
 
         /// <summary>Shows the caret of a window; where there is no user32 (Mono) the text box keeps its own caret.</summary>
-        public static bool ShowCaret(IntPtr hWnd)
-        {
-            try
-            {
-                return NativeShowCaret(hWnd);
-            }
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
-            {
-                return false;
-            }
-        }
+        public static bool ShowCaret(IntPtr hWnd) => NoUser32(() => NativeShowCaret(hWnd), () => false);
 
         [DllImport("user32.dll", EntryPoint = "ShowCaret")]
         private static extern bool NativeShowCaret(IntPtr hWnd);
 
         /// <summary>Hides the caret of a window; where there is no user32 (Mono) the text box keeps its own caret.</summary>
-        public static bool HideCaret(IntPtr hWnd)
-        {
-            try
-            {
-                return NativeHideCaret(hWnd);
-            }
-            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
-            {
-                return false;
-            }
-        }
+        public static bool HideCaret(IntPtr hWnd) => NoUser32(() => NativeHideCaret(hWnd), () => false);
 
         [DllImport("user32.dll", EntryPoint = "HideCaret")]
         private static extern bool NativeHideCaret(IntPtr hWnd);
