@@ -70,7 +70,7 @@ namespace C1.Framework
     public class DropDownFormBase : Form, IDropDownForm
     {
         /// <summary>Scales a value in 96-dpi units to the DPI of the form (the system DPI where WinForms has no per-monitor DPI, as in Mono).</summary>
-        public new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * Element.GetDpi(this) / 96.0);
+        public new int LogicalToDeviceUnits(int value) => Element.ScaleToDeviceDPI(this, value);
 
         private readonly IDropDownOwner _owner;
         private Control _control;

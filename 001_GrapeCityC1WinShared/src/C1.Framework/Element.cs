@@ -716,8 +716,11 @@ namespace C1.Framework
         public int ScaleToDeviceDPI(int value)
         {
             Control host = HostControl;
-            return host == null ? value : (int)Math.Round(value * GetDpi(host) / 96.0);
+            return host == null ? value : ScaleToDeviceDPI(host, value);
         }
+
+        /// <summary>Scales a length in 96-dpi units to the DPI of a control (Control.LogicalToDeviceUnits, which Mono lacks).</summary>
+        public static int ScaleToDeviceDPI(Control control, int value) => (int)Math.Round(value * GetDpi(control) / 96.0);
 
         private static bool _noDeviceDpi;
 

@@ -208,7 +208,7 @@ namespace C1.Framework
         private Size? _smallChange;
 
         /// <summary>Scales a value in 96-dpi units to the DPI of the view (the system DPI where WinForms has no per-monitor DPI, as in Mono).</summary>
-        public new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * GetDeviceDpi() / 96.0);
+        public new int LogicalToDeviceUnits(int value) => Element.ScaleToDeviceDPI(this, value);
 
         /// <summary>Scales a size in 96-dpi units to the DPI of the view.</summary>
         public new Size LogicalToDeviceUnits(Size value) => new Size(LogicalToDeviceUnits(value.Width), LogicalToDeviceUnits(value.Height));

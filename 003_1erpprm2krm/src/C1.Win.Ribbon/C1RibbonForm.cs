@@ -44,7 +44,7 @@ namespace C1.Win.Ribbon
         public new int DeviceDpi => Element.GetDpi(this);
 
         /// <summary>Scales a value in 96-dpi units to the DPI of the form.</summary>
-        public new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * DeviceDpi / 96.0);
+        public new int LogicalToDeviceUnits(int value) => Element.ScaleToDeviceDPI(this, value);
 
         /// <summary>Scales a size in 96-dpi units to the DPI of the form.</summary>
         public new Size LogicalToDeviceUnits(Size value) => new Size(LogicalToDeviceUnits(value.Width), LogicalToDeviceUnits(value.Height));

@@ -17,7 +17,7 @@ using Win32 = C1.Util.Win.Win32;
 internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
 {
     // Control.LogicalToDeviceUnits is missing in Mono's WinForms.
-    internal new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * Element.GetDpi(this) / 96.0);
+    internal new int LogicalToDeviceUnits(int value) => Element.ScaleToDeviceDPI(this, value);
 
     #region Fields (DropDownForm)
 
