@@ -76,7 +76,7 @@ namespace RibbonExample
         public ChartMenuForm()
         {
             Text = "Chart menus";
-            ClientSize = new Size(900, 480);
+            ClientSize = new Size(1000, 480);
             FlexChart chart = ChartForm.CreateChart();
             var strip = new MenuStrip();
             strip.Items.AddRange(new ToolStripItem[]

@@ -74,6 +74,42 @@ namespace C1.Win.Tests
             Assert.Equal(Stacking.Stacked100pc, chart.Stacking);
         }
 
+        // The items straight on a menu strip inside the chart, as RibbonExample's "Chart menus" form has them, the strip put
+        // into the chart after them: a click on each opens its menu with its content
+        [Fact]
+        public void ItemsOnAStripInsideTheChartOpenTheirMenusOnAClick()
+        {
+            var items = new ChartMenuItemBase[] { new ChartTypeMenuItem(), new StackingMenuItem(), new PaletteMenuItem(), new LegendMenuItem(),
+                new DataLabelMenuItem(), new AxisMenuItem(AxisType.X), new AxisMenuItem(AxisType.Y), new SeriesMenuItem(), new ExportMenuItem(), new PrintMenuItem() };
+            var data = Enumerable.Range(0, 10).Select(i => new Item { Date = new DateTime(2020, 1, 1).AddDays(i), A = i, B = 2 * i }).ToList();
+            chart = new FlexChart { Dock = DockStyle.Fill, DataSource = data, BindingX = "Date" };
+            chart.Series.Add(new Series { Name = "A", Binding = "A" });
+            var strip = new MenuStrip();
+            strip.Items.AddRange(items);
+            chart.Controls.Add(strip);
+            using (var form = new Form { ClientSize = new Size(1000, 300) })
+            {
+                form.Controls.Add(chart);
+                form.Show();
+                void Click(ToolStripItem item)
+                {
+                    Point p = new Point(item.Bounds.X + item.Bounds.Width / 2, item.Bounds.Y + item.Bounds.Height / 2);
+                    foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                        typeof(ToolStrip).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(strip, new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, p.X, p.Y, 0) });
+                }
+                foreach (var item in items)
+                {
+                    Click(item);
+                    Assert.True(item.DropDown.Visible && item.DropDownItems.Count > 1, item.Text);
+                    Click(item); // closes it
+                }
+                Find(items[0], "Bar").PerformClick();
+                Assert.Equal(ChartType.Bar, chart.ChartType);
+                Dispose();
+            }
+        }
+
         [Fact]
         public void StackingMenuStacksTheSeries()
         {

@@ -51,6 +51,12 @@ namespace C1.Win.Chart.Toolbar
 			{
 				menu.Opening += Menu_Opening;
 			}
+			else if (Owner != null)
+			{
+				// on a strip inside the chart: the drop-down is built once the strip is in the chart
+				Owner.ParentChanged += (s, a) => OnChartChanged();
+				OnChartChanged();
+			}
 		}
 
 		private void Menu_Opening(object sender, CancelEventArgs e)
