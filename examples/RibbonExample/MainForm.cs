@@ -54,6 +54,7 @@ namespace RibbonExample
             bold.PressedChanged += (s, e) =>
             {
                 _text.Font = new Font(_text.Font, bold.Pressed ? FontStyle.Bold : FontStyle.Regular);
+                PerformLayout(); // Mono lays out only the text box on a font change, and a multiline one takes back its first height
                 _message.Text = bold.Pressed ? "Bold" : "Regular";
             };
 

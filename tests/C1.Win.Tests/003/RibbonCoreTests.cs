@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.Ribbon;
@@ -65,20 +66,24 @@ namespace C1.Win.Tests
                 }
             }
 
-            internal void Raise(string name, EventArgs e) =>
-                typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ribbon, new object[] { e });
+            internal void Raise(string name, EventArgs e) => Raise(Ribbon, name, e);
+
+            static void Raise(C1Ribbon ribbon, string name, EventArgs e) =>
+                typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ribbon, new object[] { e });
+
+            internal void Click(Component item, bool rightEnd = false) => Click(Ribbon, item, rightEnd);
 
             // A left click at the centre of the item (or near its right end): the cursor over it, then the ribbon's
             // mouse down and up.
-            internal void Click(Component item, bool rightEnd = false)
+            internal static void Click(C1Ribbon ribbon, Component item, bool rightEnd = false)
             {
-                Rectangle r = Ribbon.GetItemBounds(item);
+                Rectangle r = ribbon.GetItemBounds(item);
                 Assert.False(r.IsEmpty, item + " is not shown");
                 var e = new MouseEventArgs(MouseButtons.Left, 1, rightEnd ? r.Right - 4 : r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-                Cursor.Position = Ribbon.PointToScreen(e.Location);
-                Raise("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, e.X, e.Y, 0));
-                Raise("OnMouseDown", e);
-                Raise("OnMouseUp", e);
+                Cursor.Position = ribbon.PointToScreen(e.Location);
+                Raise(ribbon, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, e.X, e.Y, 0));
+                Raise(ribbon, "OnMouseDown", e);
+                Raise(ribbon, "OnMouseUp", e);
                 Pump();
             }
 
@@ -303,6 +308,24 @@ namespace C1.Win.Tests
                 Host.Pump();
                 Assert.False(h.Ribbon.Minimized);
                 Assert.Equal(height, h.Ribbon.Height);
+            }
+        }
+
+        // The example's Bold button turns its text bold, and the text box keeps filling the form between the ribbon and
+        // the status bar
+        [Fact]
+        public void TheExamplesBoldButtonLeavesItsTextBoxFillingTheForm()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = (C1RibbonForm)Activator.CreateInstance(Assembly.Load("RibbonExample").GetType("RibbonExample.MainForm"), true))
+            {
+                form.Show();
+                Host.Pump();
+                TextBox box = form.Controls.OfType<TextBox>().Single();
+                Rectangle docked = box.Bounds;
+                Host.Click(form.Ribbon, form.Ribbon.Tabs[0].Groups[1].Items[0]);
+                Assert.True(box.Font.Bold);
+                Assert.Equal(docked, box.Bounds);
             }
         }
     }
