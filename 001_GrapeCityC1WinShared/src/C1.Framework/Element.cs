@@ -577,7 +577,7 @@ namespace C1.Framework
                 if (s.Ellipse || !s.Corners.IsEmpty)
                     g.SmoothingMode = SmoothingMode.AntiAlias;
                 if (s.BackBrushProvider != null)
-                    using (GraphicsPath p = CreatePath(s, r))
+                    using (GraphicsPath p = CreatePath(s, s.Border.Deflate(r))) // inside the border (a border with no brush stays clear)
                     {
                         Brush b = s.BackBrushProvider.GetBrush(r);
                         if (b != null) // a provider of an empty color gives none: nothing to paint

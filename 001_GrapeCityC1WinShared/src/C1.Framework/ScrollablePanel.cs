@@ -31,7 +31,7 @@ namespace C1.Framework
             get => _content;
             set
             {
-                if (_content == value)
+                if (_content == value && value?.Parent == this) // (set again after its owner took it out of the children)
                     return;
                 if (_content != null)
                     Children.Remove(_content);

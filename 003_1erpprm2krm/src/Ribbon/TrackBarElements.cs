@@ -359,7 +359,7 @@ namespace C1.Win.Ribbon
 		}
 
 		public override Element HitTest(Point pt) { 
-			if (!IsHot && !IsMouseDown())
+			if (!IsHot && !IsMouseDown() && !trackbar.IsHot && !thumb.IsHot && !minusButton.IsHot && !plusButton.IsHot) // (the part under the mouse is hot, not the track bar: a button pressed there is taken)
 			{
 				if (!ApplicationHasFocus(false) || Control.MouseButtons != MouseButtons.None)
 					return null;

@@ -492,6 +492,7 @@ namespace C1.Win.Ribbon
 
             public override void RenderContent(Graphics g, Rectangle bounds)
             {
+                bounds = Bounds; // (the rectangle passed is the area being repainted, not the swatch's)
                 Brush brush = new SolidBrush(_color);
                 g.FillRectangle(brush, bounds);
                 brush.Dispose();
