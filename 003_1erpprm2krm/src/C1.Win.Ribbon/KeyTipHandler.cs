@@ -298,8 +298,8 @@ namespace C1.Win.Ribbon
                     if (!IsActive && _ribbon.ProcessShortcut(ref m, key | Control.ModifierKeys))
                         return true;
                     // and those of the items of the form's status bar (C1StatusBar.TryProcessShortcut)
-                    if (!IsActive)
-                        foreach (Control sc in _ribbon.FindForm().Controls)
+                    if (!IsActive && _ribbon.FindForm() is Form form) // (none while the ribbon is on no form)
+                        foreach (Control sc in form.Controls)
                             if (sc is C1StatusBar bar && bar.TryProcessShortcut(ref m, key | Control.ModifierKeys))
                                 return true;
                     if (key == Keys.F10 && m.Msg == WM_SYSKEYDOWN && Host.CaptureF10Key && !IsShellTab)

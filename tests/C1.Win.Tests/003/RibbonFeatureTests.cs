@@ -15,12 +15,14 @@ namespace C1.Win.Tests
     [Collection("Licensing")]
     public class RibbonFeatureTests
     {
-        static void Run(Action<Form, C1Ribbon, RibbonGroup> test)
+        static void Run(Action<Form, C1Ribbon, RibbonGroup> test, Form form = null)
         {
             Form[] before = Application.OpenForms.Cast<Form>().ToArray();
             using (new LicenseState(ActivationState.TrialActivated))
-            using (var form = new Form { ClientSize = new Size(640, 300), StartPosition = FormStartPosition.Manual })
+            using (form = form ?? new Form())
             {
+                form.ClientSize = new Size(640, 300);
+                form.StartPosition = FormStartPosition.Manual;
                 var ribbon = new C1Ribbon();
                 RibbonGroup group = ribbon.Tabs.Add("Home").Groups.Add("Clipboard");
                 group.Items.Add(new RibbonButton { Text = "Copy" });
@@ -119,6 +121,10 @@ namespace C1.Win.Tests
                 Control view = info.XRibbonElement.HostControl;
                 Assert.Equal(form.ClientSize, view.Size);
                 Assert.True(info.Selected && view.Contains(info.Control) && info.Control.Visible);
+                var shown = new Bitmap(view.Width, view.Height); // the form's title is drawn (left of its window buttons)
+                view.DrawToBitmap(shown, new Rectangle(Point.Empty, view.Size));
+                Rectangle title = Find(Root(view), e => e.GetType().Name == "CaptionTextPanel").Bounds;
+                Assert.Contains(Enumerable.Range(title.X, title.Width / 2), x => shown.GetPixel(x, title.Y + title.Height / 2) != shown.GetPixel(title.X, title.Y));
 
                 Click(save.XRibbonElement); // the whole row of a tab takes the click
                 Assert.True(save.Selected && !info.Selected);
@@ -127,7 +133,7 @@ namespace C1.Win.Tests
                 Click(Find(exit.XRibbonElement, e => e.GetType().Name == "RepeatButtonElement2"));
                 Assert.Equal(1, clicks);
                 Assert.False(backstage.DroppedDown);
-            });
+            }, new C1RibbonForm { Text = "Backstage" });
         }
 
         [Fact]

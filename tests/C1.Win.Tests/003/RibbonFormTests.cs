@@ -137,6 +137,30 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void KeysInADropDownAndInItsEditorPassTheKeyFilterOfEveryRibbon()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (C1Ribbon ribbon = NewRibbon(out _, out _, out RibbonSplitButton split))
+            using (var offForm = new C1Ribbon()) // a ribbon on no form: loaded from XML, say, or taken off its form
+            using (Form form = Show(new Form(), ribbon))
+            {
+                var box = new RibbonTextBox();
+                split.Items.Add(box);
+                split.DroppedDown = true;
+                Pump();
+                Control editor = ((RibbonTextBoxElement)box.XRibbonElement).EditBox;
+                Assert.IsAssignableFrom<DropDownForm>(editor.FindForm()); // the editor is in the drop-down's window
+                foreach (IntPtr hwnd in new[] { editor.FindForm().Handle, editor.Handle })
+                    foreach (C1Ribbon r in new[] { ribbon, offForm })
+                        foreach (int msg in new[] { 0x100, 0x102, 0x101 }) // WM_KEYDOWN, WM_CHAR, WM_KEYUP
+                        {
+                            Message m = Message.Create(hwnd, msg, (IntPtr)Keys.A, IntPtr.Zero);
+                            Assert.False(((IMessageFilter)((IRibbonKeyboardHost)r).KeyHandler).PreFilterMessage(ref m));
+                        }
+            }
+        }
+
+        [Fact]
         public void TheStatusBarLaysOutItsPanesAndSizingGrip()
         {
             using (new LicenseState(ActivationState.TrialActivated))

@@ -720,7 +720,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 			}
 
 			// Don't draw it if there is not enough room
-			if (rect.Width < ((Control)ribbon).LogicalToDeviceUnits(20))
+			if (rect.Width < ribbon.LogicalToDeviceUnits(20))
 				return;
 
 
@@ -730,7 +730,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 			// Use different flags for drawing strings
 			TextFormatFlags flags = TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine;
 
-			int offsetY = ((Control)ribbon).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetY]);
+			int offsetY = ribbon.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetY]);
 
 			rect.Height -= offsetY;
 			rect.Y += offsetY;
