@@ -132,6 +132,9 @@ internal class CalendarRibbonItem : RibbonElementBase, IFocusableItem
         return new ListDropDownLayout(this);
     }
 
+    // the calendar is not an item list (its pane lists no items): there is always something to show
+    public override bool DropDownIsEmpty => false;
+
     internal override void ActivateInput()
     {
         _editBox.FocusAndSelectAll();

@@ -499,7 +499,8 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
 
             if (!AcceptsFocus)
             {
-                cp.Style |= 0x42000000; //WS_CHILD | WS_CLIPCHILDREN
+                // no WS_CHILD: Mono keeps a child window without a parent hidden (under its foster parent); WS_EX_NOACTIVATE keeps the activation away
+                cp.Style |= 0x02000000; //WS_CLIPCHILDREN
                 cp.ExStyle |= 0x08000000; //WS_EX_NOACTIVATE
             }
 
