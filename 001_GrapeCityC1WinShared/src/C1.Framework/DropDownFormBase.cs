@@ -258,12 +258,14 @@ namespace C1.Framework
         /// <summary>Sizes and places the form beside its owner.</summary>
         protected virtual void RefreshBounds()
         {
+            SuspendLayout(); // a derived form may size its docked control first: the form takes those bounds
             Size size = GetContentSize();
             int x = 0, y = 0, width = size.Width, height = size.Height;
             Rectangle ownerBounds = GetOwnerBounds();
             if (!PrepareDropDownLocation(ref x, ref y, ref width, ref height, ownerBounds))
                 ApplyDropDownAlign(ref x, ref y, ref width, ref height, ownerBounds);
             SetBounds(x, y, width, height);
+            ResumeLayout();
         }
 
         protected virtual Size GetContentSize()

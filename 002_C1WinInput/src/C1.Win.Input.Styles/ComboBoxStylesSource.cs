@@ -22,7 +22,11 @@ namespace C1.Win.Input.Styles
     {
         public ComboBoxStylesSource()
         {
-            CurrentTheme = DropDownEditorSettings.SetLook(new ComboBoxStyles(this));
+            ComboBoxStyles styles = DropDownEditorSettings.SetLook(new ComboBoxStyles(this));
+            styles.DropDown.BackColor = SystemColors.Window;
+            styles.DropDown.BorderColor = DefaultLooks.Border;
+            styles.Item.Hot.BackColor = DefaultLooks.HotBack;
+            CurrentTheme = styles;
         }
     }
 }

@@ -29,7 +29,8 @@ namespace C1.Win.Input
             bool grew = text.Length > _lastText.Length && text.StartsWith(_lastText, StringComparison.CurrentCultureIgnoreCase);
             _lastText = text;
             AutoCompleteMode mode = _comboBox.AutoCompleteMode;
-            if (IsSuggesting || mode == AutoCompleteMode.None || Host.IsImeCharComposition || !grew)
+            // the text of an item picked (by the arrow keys, the list or the wheel) is not typed
+            if (IsSuggesting || mode == AutoCompleteMode.None || Host.IsImeCharComposition || !grew || text == _comboBox.SelectedItem?.DisplayText)
                 return;
             IsSuggesting = true;
             try

@@ -55,6 +55,79 @@ namespace C1.Win.Tests.Input
                     .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
         }
 
+        // A key pressed as the message loop delivers it: pre-processed by the focused control, then sent to it.
+        static void Key(Form form, Keys key)
+        {
+            Control c = form;
+            while (c.Controls.Cast<Control>().FirstOrDefault(k => k.ContainsFocus) is Control k)
+                c = k;
+            Message m = Message.Create(c.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
+        }
+
+        // A combo box of five fruits, opened by a click on its drop-down button.
+        static C1ComboBox OpenFruits(Form form)
+        {
+            var combo = new C1ComboBox { Top = 30, Size = new Size(160, 24), AutoCompleteMode = AutoCompleteMode.SuggestAppend };
+            combo.ItemsDataSource = new[] { "Apple", "Banana", "Cherry", "Grape", "Orange" };
+            form.Controls.Add(combo);
+            form.Show();
+            Click(combo, new Point(combo.Width - 8, combo.Height / 2));
+            Application.DoEvents(); // the list is painted
+            return combo;
+        }
+
+        [Fact]
+        public void ComboBoxListOpenedByItsButtonShowsARowPerItemAndAClickedRowPicksItsItem()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                C1ComboBox combo = OpenFruits(form);
+                var list = ((Form)((IDropDownOwner)combo).DropDownForm).Controls.OfType<XView>().First();
+                for (int opening = 0; opening < 2; opening++)
+                {
+                    Element[] rows = ShownItems(combo);
+                    int h = rows[0].Height;
+                    Assert.True(h > 10);
+                    for (int i = 0; i < 5; i++)
+                        Assert.Equal(new Rectangle(0, i * h, combo.Width, h), rows[i].Bounds);
+                    Assert.Equal(new Size(list.ClientSize.Width, 5 * h), list.ScrollableRectangle.Size); // all rows, no scroll bar
+                    if (opening == 1)
+                        using (var bmp = new Bitmap(list.Width, list.Height))
+                        {
+                            list.DrawToBitmap(bmp, new Rectangle(Point.Empty, list.Size));
+                            Assert.NotEqual(bmp.GetPixel(list.Width - 20, 2 * h + h / 2), bmp.GetPixel(list.Width - 20, h / 2)); // Cherry marked
+                        }
+                    Click(list, new Point(rows[2].Left + 5, rows[2].Top + h / 2));
+                    Assert.False(combo.DroppedDown);
+                    Assert.Equal("Cherry", combo.Text);
+                    list.GetType().GetMethod("OnMouseLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty }); // off the closed list
+                    System.Threading.Thread.Sleep(200); // the button opens the list again once its closing is past
+                    Click(combo, new Point(combo.Width - 8, combo.Height / 2));
+                    Application.DoEvents();
+                }
+            }
+        }
+
+        [Fact]
+        public void ComboBoxDownKeyWithTheListOpenMovesThroughTheRowsAndKeepsTheListOpen()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                form.Controls.Add(new TextBox());
+                C1ComboBox combo = OpenFruits(form);
+                Key(form, Keys.Down);
+                Key(form, Keys.Down);
+                Assert.True(combo.DroppedDown);
+                Assert.Equal("Banana", combo.Text);
+                Assert.Equal(5, ShownItems(combo).Length);
+                Assert.True(ShownItems(combo)[1].IsHot);
+            }
+        }
+
         [Fact]
         public void ComboBoxBoundToItemsPicksAnItemByTypingItsStartAndFromTheList()
         {

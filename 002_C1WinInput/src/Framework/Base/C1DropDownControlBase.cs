@@ -310,6 +310,16 @@ namespace C1.Win.Input.Base
 		}
 
 		/// <summary>
+		/// Gives the focus to the text editor (a click on the drop-down button focuses the control): keys reach the editor, not the form's dialog keys.
+		/// </summary>
+		protected override void OnGotFocus(EventArgs e)
+		{
+			if (HostedControl != null && HostedControl.CanFocus && !HostedControl.Focused)
+				HostedControl.Focus();
+			base.OnGotFocus(e);
+		}
+
+		/// <summary>
 		/// Occurs when the input focus of the editor is lost.
 		/// </summary>
 		/// <param name="e">An <see cref="System.EventArgs"/> that contains the event data.</param>

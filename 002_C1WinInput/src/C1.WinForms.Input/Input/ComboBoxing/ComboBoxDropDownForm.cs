@@ -105,7 +105,7 @@ namespace C1.Win.Input
       int num1 = this.PlainBorders ? this.LogicalToDeviceUnits(4) : 0;
       Size size = XViewExtensions.GetSizeWithBorder(this.ContentView, this.panel.Bounds.Size);
       size.Height += num1;
-      this.ContentView.ScrollSize = size;
+      this.ContentView.ScrollSize = new Size(this.panel.Bounds.Width, this.panel.Bounds.Height + num1); // the list's client area is inside its border
       bool flag = this.comboBox.DropDownWidth == -1;
       if (flag)
         this.ContentView.Width = size.Width;

@@ -222,7 +222,7 @@ internal class ComboBoxItemElement3 : ButtonElementBase, ComboBoxItemElement, ID
 
             if (_textElement.Visible)
             {
-                Rectangle bound = new Rectangle(pt, new Size(panelEdge, this.Height));
+                Rectangle bound = new Rectangle(pt, new Size(panelEdge, r.Height));
                 // TextElement doesn't handle margins and alignment
                 bound = _textElement.RenderStyle.Inflate(bound);
                 _textElement.SetSize(bound.Size);

@@ -146,6 +146,13 @@ internal class DropDownPanel : InputPanel, IDropDownPanel, IDisposable, IAccessi
         }
     }
 
+    // placed by its view: its own layout (a row per item), not the dock panel's
+    public override void SetBounds(Graphics g, Rectangle bounds)
+    {
+        Location = bounds.Location;
+        Layout(g);
+    }
+
     public override void Layout(Graphics g)
     {
         if (IsDirty)
