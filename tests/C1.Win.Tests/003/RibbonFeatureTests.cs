@@ -46,7 +46,9 @@ namespace C1.Win.Tests
                 Application.DoEvents();
         }
 
-        static void Click(Element e) => Click(e, new Point(e.Bounds.X + e.Bounds.Width / 2, e.Bounds.Y + e.Bounds.Height / 2));
+        static void Click(Element e) => Click(e, Center(e.Bounds));
+
+        static Point Center(Rectangle r) => new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
 
         static void Click(Element e, Point p)
         {
@@ -79,6 +81,56 @@ namespace C1.Win.Tests
         }
 
         static Element Root(Control view) => (Element)typeof(XViewLight).GetField("_element", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+
+        // The button state Control.MouseButtons answers while a real button is down (Mono's X11 driver keeps it).
+        static readonly FieldInfo MouseState = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11")
+            .GetField("MouseState", BindingFlags.Static | BindingFlags.NonPublic);
+
+        static void Mouse(Control c, string name, Point p, MouseButtons down)
+        {
+            Cursor.Position = c.PointToScreen(p);
+            MouseState.SetValue(null, down);
+            c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(c, new object[] { new MouseEventArgs(name == "OnMouseMove" && down == MouseButtons.None ? MouseButtons.None : MouseButtons.Left, 1, p.X, p.Y, 0) });
+        }
+
+        // Like Click, with the button down as a real one: moves the mouse to the point, presses the left button there,
+        // drags it to 'to' (if given) and releases it.
+        static void Press(Element e, Point p, Point? to = null)
+        {
+            Control c = e.HostControl;
+            Mouse(c, "OnMouseMove", p, MouseButtons.None);
+            Mouse(c, "OnMouseDown", p, MouseButtons.Left);
+            if (to != null)
+                Mouse(c, "OnMouseMove", to.Value, MouseButtons.Left);
+            Mouse(c, "OnMouseUp", to ?? p, MouseButtons.None);
+            Pump();
+        }
+
+        static void Press(Element e) => Press(e, Center(e.Bounds));
+
+        static Bitmap Draw(Control c)
+        {
+            var bmp = new Bitmap(c.Width, c.Height);
+            c.DrawToBitmap(bmp, new Rectangle(0, 0, c.Width, c.Height));
+            return bmp;
+        }
+
+        // Whether the screen shows dark (text) pixels where the element is drawn.
+        static bool ShownOnScreen(Element e)
+        {
+            Rectangle r = e.HostControl.RectangleToScreen(e.Bounds);
+            using (var bmp = new Bitmap(r.Width, r.Height))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                    g.CopyFromScreen(r.Location, Point.Empty, r.Size);
+                for (int x = 0; x < r.Width; x++)
+                    for (int y = 0; y < r.Height; y++)
+                        if (bmp.GetPixel(x, y).GetBrightness() < 0.4f)
+                            return true;
+            }
+            return false;
+        }
 
         [Fact]
         public void ApplicationMenuOpensFromTheAppButtonAndRunsItsItem()
@@ -351,6 +403,150 @@ namespace C1.Win.Tests
                 Assert.True(Button(5).IsVisible);
                 Click(Button(5));
                 Assert.Equal(5, gallery.SelectedIndex);
+            });
+        }
+
+        // The editors' drop-downs, opened through the ribbon's mouse handling, are shown on the screen.
+        [Fact]
+        public void ComboBoxDropDownButtonShowsTheListAndAltDownOpensItFromTheBox()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var fruit = new RibbonComboBox { Label = "Fruit" };
+                foreach (string text in new[] { "Apple", "Banana", "Cherry" })
+                    fruit.Items.Add(new RibbonButton(text));
+                group.Items.Add(fruit);
+                form.Show();
+                Pump();
+
+                Click(Find(fruit.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(fruit.DroppedDown);
+                Element banana = fruit.Items[1].XRibbonElement;
+                Assert.True(ShownOnScreen(banana));
+                Click(banana);
+                Assert.Equal("Banana", fruit.Text);
+                Assert.False(fruit.DroppedDown);
+
+                // Alt+Down in the edit box opens the list
+                TextBox box = ((RibbonComboBoxElement)fruit.XRibbonElement).EditBox;
+                box.Focus();
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Alt | Keys.Down) });
+                Pump();
+                Assert.True(fruit.DroppedDown);
+                Assert.True(ShownOnScreen(banana));
+            });
+        }
+
+        [Fact]
+        public void DatePickerDropDownButtonShowsTheCalendarThatPicksADay()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var date = new RibbonDatePicker { Value = new DateTime(2024, 3, 5) };
+                group.Items.Add(date);
+                form.Show();
+                Pump();
+
+                var picker = (CalendarRibbonItem)date.XRibbonElement;
+                Click(Find(picker, e => e is ObjectModelPanel));
+                Assert.True(picker.IsDroppedDown);
+                // the day cells of the calendar's grid (rows 2 to 7)
+                CalendarPanel calendar = ((AppMenuContentPane)picker.DropDownPane).ContentPanel;
+                CalendarPanel.DayElement day = Enumerable.Range(14, 42).Select(i => (CalendarPanel.DayElement)calendar[i / 7, i % 7].Element.Children[0])
+                    .Single(d => d.Date == new DateTime(2024, 3, 20));
+                Assert.True(ShownOnScreen(day));
+                Click(day);
+                Assert.Equal(new DateTime(2024, 3, 20), date.Value);
+                Assert.False(picker.IsDroppedDown);
+            });
+        }
+
+        // Items used at the pixels where their parts are drawn, with the button down as a real one, and the pixels they draw.
+        [Fact]
+        public void ColorPickerDrawsItsSwatchesInTheirGridAndAClickedSwatchSetsTheColor()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var color = new RibbonColorPicker { Text = "Colour" };
+                group.Items.Add(color);
+                form.Show();
+                form.Activate();
+                Pump();
+
+                Press(Find(color.XRibbonElement, e => e is ObjectModelPanel)); // its arrow part
+                Assert.True(color.DroppedDown);
+                // the standard colors: one row of ten swatches, each drawn in its colour
+                Element standard = Find(PaneOf(color.XDropDown), e => e.GetType().Name == "ColorPalettePanel" && e.Bounds.Height < 30);
+                Rectangle r = standard.Bounds;
+                Point Swatch(int i) => new Point(r.X + r.Width * (2 * i + 1) / 20, r.Y + r.Height / 2);
+                using (Bitmap bmp = Draw(standard.HostControl))
+                    Assert.InRange(Enumerable.Range(0, 10).Select(i => bmp.GetPixel(Swatch(i).X, Swatch(i).Y)).Distinct().Count(), 8, 10);
+
+                Press(standard, Swatch(1));
+                Assert.Equal(Color.Red.ToArgb(), color.Color.ToArgb());
+                Assert.False(color.DroppedDown);
+            });
+        }
+
+        [Fact]
+        public void TrackBarDrawsItsTrackAndThumbWhichAClickOrADragMoves()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var zoom = new RibbonTrackBar { Minimum = 0, Maximum = 100, Value = 50 };
+                group.Items.Add(zoom);
+                form.Show();
+                form.Activate();
+                Pump();
+
+                Element track = Find(zoom.XRibbonElement, e => e.GetType().Name == "TrackBarSlider2");
+                Element thumb = Find(track, e => e.GetType().Name == "TrackBarThumb2");
+                Rectangle r = track.Bounds;
+                using (Bitmap bmp = Draw(ribbon))
+                {
+                    // a thin track across, the thumb on it, the ribbon's background above them
+                    Color ink = bmp.GetPixel(Center(thumb.Bounds).X, Center(thumb.Bounds).Y);
+                    Assert.Contains(Enumerable.Range(r.Y, r.Height), y => bmp.GetPixel(r.X + 1, y) == ink);
+                    Assert.NotEqual(ink, bmp.GetPixel(r.X + 1, r.Y + 1));
+                    Assert.NotEqual(ink, bmp.GetPixel(Center(thumb.Bounds).X, r.Y + 1));
+                }
+
+                Press(track, new Point(r.X + r.Width * 3 / 4, r.Y + r.Height / 2));
+                Assert.InRange(zoom.Value, 70, 80);
+                Press(thumb, Center(thumb.Bounds), new Point(r.X + r.Width / 4, r.Y + r.Height / 2));
+                Assert.InRange(zoom.Value, 20, 30);
+            });
+        }
+
+        [Fact]
+        public void GalleryRowIsDrawnAgainAfterItsDropDownClosesWithEscape()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var gallery = new RibbonGallery { Text = "Styles" };
+                for (int i = 0; i < 8; i++)
+                    gallery.Items.Add(new RibbonGalleryItem("S" + i) { GroupName = i < 4 ? "Warm" : "Cool" });
+                group.Items.Add(gallery);
+                form.Show();
+                form.Activate();
+                Pump();
+
+                Rectangle row = Find(gallery.XRibbonElement, e => e is ScrollablePanel).Bounds;
+                Color[] Row()
+                {
+                    using (Bitmap bmp = Draw(ribbon))
+                        return Enumerable.Range(row.Y, row.Height).SelectMany(y => Enumerable.Range(row.X, row.Width).Select(x => bmp.GetPixel(x, y))).ToArray();
+                }
+                Color[] shown = Row();
+                Assert.True(shown.Distinct().Count() > 1); // the items' texts
+
+                Press(Find(gallery.XRibbonElement, e => e is ObjectModelPanel && e.Style?.Name == "DropDownButton"));
+                Assert.True(gallery.DroppedDown);
+                Form popup = gallery.Items[0].XRibbonElement.HostControl.FindForm();
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(popup, new object[] { new KeyEventArgs(Keys.Escape) });
+                Pump();
+                Assert.False(gallery.DroppedDown);
+                Assert.Equal(shown, Row());
             });
         }
     }
