@@ -89,6 +89,13 @@ namespace C1.Framework
                 _control.Visible = IsVisible;
         }
 
+        /// <summary>Hides the control (and its panel) when the element is taken out of the tree, e.g. a backstage tab's page.</summary>
+        protected override void FinalizeUI()
+        {
+            if (_control != null && _control.Parent != null)
+                (HostPanel ?? _control).Visible = false;
+        }
+
         /// <summary>Gives the control the element's font and colours.</summary>
         public virtual void ApplyStyle()
         {

@@ -271,6 +271,30 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void TheBackstageShowsTheControlOfTheTabClickedInItsPlace()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (C1Ribbon ribbon = NewRibbon(out _, out _, out _))
+            using (var form = new C1RibbonForm { Text = "Backstage" })
+            {
+                var info = new BackstageViewTab("Info") { Control = new Label { Text = "info" } };
+                var save = new BackstageViewTab("Save") { Control = new Label { Text = "save" } };
+                var backstage = new C1BackstageView();
+                foreach (RibbonItem item in new RibbonItem[] { info, save, new RibbonButton { Text = "Exit" } })
+                    backstage.LeftPaneItems.Add(item);
+                ribbon.BackstageView = backstage;
+                Show(form, ribbon);
+                Click(ribbon, Center(backstage.XRibbonElement));
+                Control view = save.XRibbonElement.HostControl;
+                Click(view, Center(save.XRibbonElement));
+                Assert.True(save.Control.Visible && !info.Control.Visible);
+                Point p = view.PointToClient(save.Control.PointToScreen(Point.Empty)); // the top control there is the save tab's
+                Assert.Same(save.Control, view.GetChildAtPoint(p, GetChildAtPointSkip.Invisible).GetChildAtPoint(Point.Empty));
+                backstage.DroppedDown = false;
+            }
+        }
+
+        [Fact]
         public void TheExamplesFormBuildsItsRibbonAndStatusBar()
         {
             using (new LicenseState(ActivationState.TrialActivated))
