@@ -247,10 +247,12 @@ namespace C1.Win.Ribbon
             _dropDownForm = null;
             if (f != null && !f.IsDisposed)
             {
+                // the controls its items host (editors, backstage pages) live on with the items: out of the view first
+                MethodInvoker dispose = () => { f.ContentView.Controls.Clear(); f.Dispose(); };
                 if (f.IsHandleCreated)
-                    f.BeginInvoke(new MethodInvoker(f.Dispose));
+                    f.BeginInvoke(dispose);
                 else
-                    f.Dispose();
+                    dispose();
             }
             _dropDownElement.IsPressed = false;
             DoDropDownClose();

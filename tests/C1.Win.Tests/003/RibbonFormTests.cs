@@ -280,7 +280,8 @@ namespace C1.Win.Tests
                 var info = new BackstageViewTab("Info") { Control = new Label { Text = "info" } };
                 var save = new BackstageViewTab("Save") { Control = new Label { Text = "save" } };
                 var backstage = new C1BackstageView();
-                foreach (RibbonItem item in new RibbonItem[] { info, save, new RibbonButton { Text = "Exit" } })
+                var exit = new RibbonButton { Text = "Exit" };
+                foreach (RibbonItem item in new RibbonItem[] { info, save, exit })
                     backstage.LeftPaneItems.Add(item);
                 ribbon.BackstageView = backstage;
                 Show(form, ribbon);
@@ -290,6 +291,10 @@ namespace C1.Win.Tests
                 Assert.True(save.Control.Visible && !info.Control.Visible);
                 Point p = view.PointToClient(save.Control.PointToScreen(Point.Empty)); // the top control there is the save tab's
                 Assert.Same(save.Control, view.GetChildAtPoint(p, GetChildAtPointSkip.Invisible).GetChildAtPoint(Point.Empty));
+                Click(view, Center(exit.XRibbonElement)); // closes it
+                Pump();
+                Click(ribbon, Center(backstage.XRibbonElement)); // opened again, on its first tab: the pages are kept
+                Assert.True(info.Selected && info.Control.Visible && !save.Control.IsDisposed);
                 backstage.DroppedDown = false;
             }
         }
