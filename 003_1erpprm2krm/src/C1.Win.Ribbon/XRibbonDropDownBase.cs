@@ -100,7 +100,7 @@ namespace C1.Win.Ribbon
         internal DropDownForm PopupHost { get; set; }
 
         /// <summary>Gets the element the popup is placed against.</summary>
-        internal new Element Owner => GetDropDownSpot() ?? this; // none: the drop-down opens under the whole element (the font combo box)
+        internal new Element Owner => this;
 
         /// <summary>Gets the element lists of the drop-down, for the model's item collections.</summary>
         internal ElementList GetItemList(ItemListType listType) => DropDownPane.GetItemList(listType);
@@ -310,7 +310,7 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the control of the popup that takes the focus (none: the popup itself).</summary>
         internal virtual Control GetFocusControl() => null;
 
-        /// <summary>Gets the element the popup is placed against (the whole element; a split button's arrow part).</summary>
+        /// <summary>Gets the element that shows the drop-down arrow.</summary>
         public virtual Element GetDropDownSpot() => this;
 
         #endregion
@@ -321,7 +321,7 @@ namespace C1.Win.Ribbon
         internal bool DownsideUp => IsInStatusBar;
 
         /// <summary>Gets whether the popup opens beside the element (a sub-menu) rather than under it.</summary>
-        internal bool ay => IsVertical;
+        internal bool ay => IsDropDown;
 
         /// <summary>Gets whether the layout is right to left.</summary>
         internal bool IsRightToLeft => ActualRightToLeft;

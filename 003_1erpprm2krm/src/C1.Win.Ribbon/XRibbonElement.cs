@@ -286,8 +286,8 @@ namespace C1.Win.Ribbon
         /// <summary>Gets whether the element is hot with the mouse over a child form (MDI child buttons).</summary>
         internal bool gg_ => HostControl != null && HostControl.FindForm() is Form f && f.IsMdiChild;
 
-        /// <summary>Gets whether the element shows a drop-down.</summary>
-        internal bool IsDropDown => this is XRibbonDropDownBase;
+        /// <summary>Gets whether the element is an item of a drop-down menu (its own drop-down opens beside it, as a sub-menu).</summary>
+        internal bool IsDropDown => IsInMenu;
 
         /// <summary>Gets whether a control host element can show its control in place.</summary>
         internal bool CanShowOnPanel => !IsHostedInQAT && (HostChildPanel == null || IsInRibbonMenu);

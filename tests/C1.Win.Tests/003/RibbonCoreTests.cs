@@ -273,6 +273,41 @@ namespace C1.Win.Tests
             }
         }
 
+        // A combo box's list opens under the combo at its left; a sub-menu of an open menu opens beside its item
+        [Fact]
+        public void AComboBoxsListOpensBelowTheComboAndASubMenuBesideItsItem()
+        {
+            using (var h = new Host())
+            {
+                var fruit = new RibbonComboBox { Label = "Fruit" };
+                foreach (string text in new[] { "Apple", "Banana", "Cherry" })
+                    fruit.Items.Add(new RibbonButton(text));
+                h.Home.Groups.Add("Edit").Items.Add(fruit);
+                var sub = new RibbonMenu { Text = "Sub" };
+                sub.Items.Add(new RibbonButton("SubA"));
+                h.Menu.Items.Add(sub);
+                Host.Pump();
+                h.Click(fruit, true); // its drop-down button
+                Rectangle combo = h.Ribbon.RectangleToScreen(h.Ribbon.GetItemBounds(fruit));
+                Rectangle list = ((XRibbonDropDownBase)fruit.XRibbonElement).Popup.Bounds;
+                Assert.InRange(list.Top, combo.Bottom - 2, combo.Bottom + 4);
+                Assert.InRange(list.Left, combo.Left - 4, combo.Left + 4);
+
+                h.Click(h.Menu);
+                C1.Framework.Element item = sub.XRibbonElement;
+                var p = new Point(item.Bounds.X + item.Bounds.Width / 2, item.Bounds.Y + item.Bounds.Height / 2);
+                Cursor.Position = item.HostControl.PointToScreen(p);
+                foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item.HostControl,
+                        new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, p.X, p.Y, 0) });
+                Host.Pump();
+                Rectangle menuItem = item.HostControl.RectangleToScreen(item.Bounds);
+                Rectangle subMenu = ((XRibbonDropDownBase)sub.XRibbonElement).Popup.Bounds;
+                Assert.InRange(subMenu.Left, menuItem.Right - 2, menuItem.Right + 4);
+                Assert.InRange(subMenu.Top, menuItem.Top - 4, menuItem.Top + 4);
+            }
+        }
+
         [Fact]
         public void ASplitButtonWhoseButtonIsDisabledRaisesNoClick()
         {
