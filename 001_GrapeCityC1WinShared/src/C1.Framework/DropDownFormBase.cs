@@ -106,6 +106,7 @@ namespace C1.Framework
                 _control = value;
                 if (_control != null)
                 {
+                    ClientSize = _control.Size + Padding.Size; // the docked control keeps its own size
                     _control.Dock = DockStyle.Fill;
                     Controls.Add(_control);
                 }

@@ -150,6 +150,27 @@ namespace C1.Win.Tests.Input
         }
 
         [Fact]
+        public void DropDownControlOpenedByItsButtonTakesTheHostedListBoxSize()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var list = new ListBox { Size = new Size(160, 80), IntegralHeight = false };
+                list.Items.AddRange(new object[] { "Red", "Green", "Blue" });
+                var box = new C1DropDownControl { Size = new Size(160, 24), Control = list };
+                form.Controls.Add(box);
+                form.Show();
+                Click(box, new Point(box.Width - 8, box.Height / 2));
+                Assert.True(box.DroppedDown);
+                var dropDown = (Form)((IDropDownOwner)box).DropDownForm;
+                Assert.Equal(new Size(box.DropDownWidth, 80 + dropDown.Padding.Vertical), dropDown.Size);
+                Assert.True(list.Visible);
+                Assert.Same(dropDown, list.Parent);
+                Assert.Equal(new Rectangle(0, 0, 160, 80), list.Bounds);
+            }
+        }
+
+        [Fact]
         public void SplitButtonOpensItsItemsAndAnItemRaisesItsClickAndClosesTheList()
         {
             using (new LicenseState(ActivationState.TrialActivated))
