@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Ribbon;
+using GrapeCity.Common;
 using Xunit;
 
 namespace C1.Win.Tests
@@ -52,6 +53,46 @@ namespace C1.Win.Tests
                 Assert.Equal("Press", button.DefaultAction);
                 button.DoDefaultAction();
                 Assert.Equal(1, target.Actions);
+            }
+        }
+    }
+
+    // The key filter each ribbon installs, with two ribbons open in one program.
+    [Collection("Licensing")]
+    public class RibbonKeyFilterTests
+    {
+        [Fact]
+        public void AKeyInTheEditorOfARibbonsDropDownRunsNoShortcutOfAnotherRibbon()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (C1Ribbon a = new C1Ribbon(), b = new C1Ribbon())
+            using (Form formA = new Form(), formB = new Form())
+            {
+                int clicks = 0;
+                var bold = new RibbonButton { Text = "Bold", ShortcutKeys = Keys.F5 };
+                bold.Click += (s, e) => clicks++;
+                a.Tabs.Add("Home").Groups.Add("Font").Items.Add(bold);
+                var own = new RibbonButton { Text = "Own", ShortcutKeys = Keys.F5 };
+                own.Click += (s, e) => clicks += 10;
+                var menu = new RibbonMenu { Text = "Menu" };
+                var box = new RibbonTextBox();
+                menu.Items.Add(box);
+                RibbonGroup group = b.Tabs.Add("Chart").Groups.Add("Chart");
+                group.Items.Add(menu);
+                group.Items.Add(own);
+                formA.Controls.Add(a);
+                formB.Controls.Add(b);
+                formA.Show();
+                formB.Show();
+                menu.DroppedDown = true;
+                for (int i = 0; i < 20; i++)
+                    Application.DoEvents();
+                Control editor = ((RibbonTextBoxElement)box.XRibbonElement).EditBox;
+                Message m = Message.Create(editor.Handle, 0x100, (IntPtr)Keys.F5, IntPtr.Zero); // WM_KEYDOWN
+                Assert.False(((IMessageFilter)((IRibbonKeyboardHost)a).KeyHandler).PreFilterMessage(ref m));
+                Assert.Equal(0, clicks); // ribbon A's button is not clicked
+                Assert.True(((IMessageFilter)((IRibbonKeyboardHost)b).KeyHandler).PreFilterMessage(ref m));
+                Assert.Equal(10, clicks); // ribbon B's is
             }
         }
     }
