@@ -353,7 +353,7 @@ namespace C1.Win.Ribbon
             if (c == null)
                 return false;
             Form form = c.FindForm();
-            if (form is DropDownForm dropDown && dropDown.OwnerDropDown.RibbonControl == _ribbon || form is KeyTipWindow)
+            if (form is DropDownForm dropDown && dropDown.OwnerDropDown.RibbonControl == _ribbon || form is KeyTipWindow tip && _tips.Contains(tip))
                 return true; // (under Mono a key tip window takes the keyboard as it shows)
             return form != null && form == _ribbon.FindForm() && form.ContainsFocus;
         }
