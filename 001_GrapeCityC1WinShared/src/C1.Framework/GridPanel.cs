@@ -138,12 +138,12 @@ namespace C1.Framework
         private int ContentSize(Graphics g, bool columns, int index)
         {
             int size = 0;
-            foreach (GridCell cell in _cells.Values)
-                if (cell.Element != null && cell.Element.Visible && (columns ? cell.Column == index && cell.ColSpan == 1 : cell.Row == index && cell.RowSpan == 1))
+            foreach (GridCell cell in _cells.Values) // a cell spanning columns needs its share of its width in each
+                if (cell.Element != null && cell.Element.Visible && (columns ? cell.Column <= index && index < cell.Column + cell.ColSpan : cell.Row == index && cell.RowSpan == 1))
                 {
                     cell.Element.SetDirty(); // measured afresh: a layout in a smaller band may have left it smaller
                     cell.Element.Layout(g);
-                    size = Math.Max(size, columns ? cell.Element.Width : cell.Element.Height);
+                    size = Math.Max(size, columns ? (cell.Element.Width + cell.ColSpan - 1) / cell.ColSpan : cell.Element.Height);
                 }
             return size;
         }

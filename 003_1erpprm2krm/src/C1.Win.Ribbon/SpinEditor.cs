@@ -59,7 +59,7 @@ namespace C1.Win.Ribbon
             Children.Add(_frame);
             _frame.Children.Add(_editBox);
             _frame.Children.Add(_upDown);
-            _upDown.Children.Add(_up);
+            _upDown.AddChild(_up, DockStyle.Top);
             _upDown.Children.Add(_down);
             _up.Children.Add(_upArrow);
             _down.Children.Add(_downArrow);

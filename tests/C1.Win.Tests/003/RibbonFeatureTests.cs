@@ -448,10 +448,8 @@ namespace C1.Win.Tests
                 Pump();
 
                 var picker = (CalendarRibbonItem)date.XRibbonElement;
-                Click(Find(picker, e => e is ObjectModelPanel));
-                Assert.True(picker.IsDroppedDown);
+                CalendarPanel calendar = OpenCalendar(date);
                 // the day cells of the calendar's grid (rows 2 to 7)
-                CalendarPanel calendar = ((AppMenuContentPane)picker.DropDownPane).ContentPanel;
                 CalendarPanel.DayElement day = Enumerable.Range(14, 42).Select(i => (CalendarPanel.DayElement)calendar[i / 7, i % 7].Element.Children[0])
                     .Single(d => d.Date == new DateTime(2024, 3, 20));
                 Assert.True(ShownOnScreen(day));
@@ -459,6 +457,15 @@ namespace C1.Win.Tests
                 Assert.Equal(new DateTime(2024, 3, 20), date.Value);
                 Assert.False(picker.IsDroppedDown);
             });
+        }
+
+        // Opens the date picker's calendar with a click on its drop-down button.
+        static CalendarPanel OpenCalendar(RibbonDatePicker date)
+        {
+            var picker = (CalendarRibbonItem)date.XRibbonElement;
+            Click(Find(picker, e => e is ObjectModelPanel));
+            Assert.True(picker.IsDroppedDown);
+            return ((AppMenuContentPane)picker.DropDownPane).ContentPanel;
         }
 
         // Items used at the pixels where their parts are drawn, with the button down as a real one, and the pixels they draw.
@@ -547,6 +554,57 @@ namespace C1.Win.Tests
                 Pump();
                 Assert.False(gallery.DroppedDown);
                 Assert.Equal(shown, Row());
+            });
+        }
+
+        [Fact]
+        public void NumericBoxSpinButtonsStepTheValueUpAndDown()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var number = new RibbonNumericBox { Minimum = 0, Maximum = 100, Value = 5, Increment = 2 };
+                group.Items.Add(number);
+                form.Show();
+                form.Activate();
+                Pump();
+
+                Element spin = Find(number.XRibbonElement, e => e.GetType().Name == "UpDownPanel");
+                Rectangle r = spin.Bounds;
+                Press(spin, new Point(r.X + r.Width / 2, r.Y + r.Height / 4)); // the up part above
+                Assert.Equal(7m, number.Value);
+                Press(spin, new Point(r.X + r.Width / 2, r.Y + r.Height * 3 / 4)); // the down part below
+                Press(spin, new Point(r.X + r.Width / 2, r.Y + r.Height * 3 / 4));
+                Assert.Equal(3m, number.Value);
+            });
+        }
+
+        [Fact]
+        public void DatePickerCalendarShowsItsMonthAndYearOnOneLine()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var date = new RibbonDatePicker { Value = new DateTime(2024, 5, 5) };
+                group.Items.Add(date);
+                form.Show();
+                Pump();
+
+                CalendarPanel calendar = OpenCalendar(date);
+                Element header = calendar[0, 0].Element;
+                for (int i = 0; i < 4; i++) // on to September
+                    Press(header.Children.Cast<Element>().Where(e => e.GetType().Name == "MonthButton").OrderBy(e => e.Bounds.X).Last());
+                var title = (TextElement)Find(header, e => e is TextElement);
+                Assert.Contains(new DateTime(2024, 9, 1).ToString("MMMM"), title.Text);
+                // the rows of the title that show text are one band (wrapped, it showed two lines, each cut)
+                Rectangle t = title.Bounds;
+                using (Bitmap bmp = Draw(title.HostControl))
+                {
+                    int[] ink = Enumerable.Range(t.Y, t.Height).Where(y => Enumerable.Range(t.X, t.Width).Any(x => bmp.GetPixel(x, y).GetBrightness() < 0.4f)).ToArray();
+                    Assert.NotEmpty(ink);
+                    Assert.Equal(ink.Length, ink.Last() - ink.First() + 1);
+                }
+                // the today mark of the bottom row is drawn beside its text, not over it
+                Element today = calendar[8, 0].Element.Children[0];
+                Assert.False(today.Children[0].Bounds.IntersectsWith(today.Children[1].Bounds));
             });
         }
     }

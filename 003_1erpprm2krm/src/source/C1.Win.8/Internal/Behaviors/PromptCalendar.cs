@@ -338,6 +338,7 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 			this._date = shift ? this._date.AddYears(dm) : this._date.AddMonths(dm);
 			this.UpdateCalendar(false);
 			this._owner._tab.Invalidate();
+			this._owner.AdjustSize();
 
 			return true;
 		}
@@ -859,6 +860,7 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 			this._owner = owner;
 			this._motif = new RowPanel();
 			this._label = new TextElement();
+			this.Orientation = Orientation.Horizontal;
 			this.Children.Add(this._motif);
 			this.Children.Add(this._label);
 		}
