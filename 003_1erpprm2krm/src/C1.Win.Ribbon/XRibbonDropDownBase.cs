@@ -230,7 +230,10 @@ namespace C1.Win.Ribbon
         internal void CloseDropDown()
         {
             if (_dropDownForm != null && _droppedDown && !IsClosing)
+            {
+                _dropDownForm.IsClosing &= !_dropDownForm.IsEmbedded; // the backstage's form holds it while open: cleared as its Escape does
                 _dropDownForm.CloseDropDown(false);
+            }
             else if (_droppedDown)
                 ClearPopup();
         }

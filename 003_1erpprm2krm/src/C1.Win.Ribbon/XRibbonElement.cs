@@ -213,7 +213,7 @@ namespace C1.Win.Ribbon
         /// <summary>Gets whether the element is in the application menu.</summary>
         internal bool IsInAppMenu => OwnerChainHas<RibbonApplicationMenu>();
         internal bool aj => IsInAppMenu;
-        internal bool IsAppMenuMode => IsInAppMenu;
+        internal bool IsAppMenuMode => IsInAppMenu || ak; // and the backstage's rows (XRibbonButton's second app menu branch)
         internal bool UseAppMenuColors => IsInAppMenu;
 
         /// <summary>Gets whether the element is in a sub-menu of the application menu (the right pane).</summary>
@@ -227,8 +227,8 @@ namespace C1.Win.Ribbon
         internal bool IsListItemMode => OwnerItem is RibbonApplicationMenu && GetParent<ColumnPanel>() != null;
         internal bool IsInListItem => IsListItemMode;
 
-        /// <summary>Gets whether the element is in the backstage view.</summary>
-        internal bool IsBackStageViewItem => OwnerChainHas<C1BackstageView>();
+        /// <summary>Gets whether the element is in the backstage view, not as a row of its left pane (styled as the app menu's rows).</summary>
+        internal bool IsBackStageViewItem => ak && GetParent<ColumnPanel>() == null;
         internal bool IsBackStageViewMode => IsBackStageViewItem;
 
         /// <summary>Gets whether the element is an option of a combo box.</summary>
@@ -330,7 +330,7 @@ namespace C1.Win.Ribbon
         internal bool IsInItemContainer => OwnerItem is RibbonItemContainer;
         internal bool IsHostedInFloatingForm => HostChildPanel != null;
         internal bool IsInPopupForm => HostChildPanel != null;
-        internal bool ak => IsBackStageViewItem;
+        internal bool ak => OwnerChainHas<C1BackstageView>();
         internal bool bf => HostChildPanel != null && !IsInMenu;
 
         internal bool ax => IsHostedInQAT;

@@ -300,6 +300,38 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void TheBackstagesRowsStartUnderItsBackButtonAButtonRowLikeATabRowAndTheBackButtonClosesIt()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (C1Ribbon ribbon = NewRibbon(out _, out _, out _))
+            using (var form = new C1RibbonForm { Text = "Backstage" })
+            {
+                var info = new BackstageViewTab("Info") { Control = new Label() };
+                var exit = new RibbonButton { Text = "Exit" };
+                var backstage = new C1BackstageView();
+                backstage.LeftPaneItems.Add(info);
+                backstage.LeftPaneItems.Add(exit);
+                ribbon.BackstageView = backstage;
+                Show(form, ribbon);
+                Click(ribbon, Center(backstage.XRibbonElement));
+                Control view = info.XRibbonElement.HostControl;
+                Element back = backstage.InternalSurfaceLayer.AppButton;
+                Rectangle tab = info.XRibbonElement.Bounds, button = exit.XRibbonElement.Bounds;
+                Assert.Equal(back.Bounds.Bottom, tab.Top); // the rows start right under the back button
+                Assert.Equal((tab.X, tab.Size), (button.X, button.Size));
+                using (var bmp = new Bitmap(view.Width, view.Height))
+                {
+                    view.DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
+                    int TextX(Rectangle r) => Enumerable.Range(r.X, r.Width).First(x => Enumerable.Range(r.Y, r.Height).Any(y => bmp.GetPixel(x, y).GetBrightness() < 0.4f));
+                    Assert.Equal(TextX(tab), TextX(button)); // their texts drawn at the same place
+                }
+                System.Threading.Thread.Sleep(SystemInformation.DoubleClickTime); // not the second click of a double click on the app button
+                Click(view, Center(back));
+                Assert.False(backstage.DroppedDown);
+            }
+        }
+
+        [Fact]
         public void TheExamplesFormBuildsItsRibbonAndStatusBar()
         {
             using (new LicenseState(ActivationState.TrialActivated))

@@ -789,6 +789,7 @@ namespace C1.Win.Ribbon
 
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Stretch;
+				style2.VerticalAlignment = C1.Framework.Alignment.Near;
 				this[XBackStageViewStyles.LeftPane] = style2;
 
 				style2 = new Framework.Style(this);
