@@ -154,8 +154,9 @@ namespace C1.Framework
             Element hit = HitTest(e.Location);
             if (hit != null && hit.IsEnabled)
             {
-                // a drop-down that does not take the focus leaves it with its owner (Mono would move it on a click)
-                if (CanFocus && !Focused && !(FindForm() is DropDownFormBase d && !d.Focusable))
+                // a click focuses a selectable view only (not the ribbon); a drop-down that does not take the focus
+                // leaves it with its owner (Mono would move it on a click)
+                if (CanSelect && !Focused && !(FindForm() is DropDownFormBase d && !d.Focusable))
                     Focus();
                 Focus(hit.Focusable ? hit : FocusedElement);
                 SetHot(hit);

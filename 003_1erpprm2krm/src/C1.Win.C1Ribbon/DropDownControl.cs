@@ -324,6 +324,11 @@ namespace C1.Win.Ribbon
 
 		private class ComboDropDownView : DropDownForm.PopupView, ISupportUiaContainer, ISelectionProvider
 		{
+			public ComboDropDownView()
+			{
+				SetStyle(ControlStyles.Selectable, false); // a click on the list leaves the focus where it is (the editable combo's box)
+			}
+
 			private RibbonComboBox dropDown
 			{
 				get { return (RibbonComboBox)((XRibbonDropDownPane)Element).HostRibbonItem; }

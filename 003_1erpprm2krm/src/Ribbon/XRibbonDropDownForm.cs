@@ -1034,6 +1034,8 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
             }
 
             Visible = true;
+            if (!AcceptsFocus) // Mono focuses a form as it shows: the focus goes back to the drop-down's box
+                _dropDown.GetFocusControl()?.Focus();
 
             if (!IsDisposed)
                 Activate(false);

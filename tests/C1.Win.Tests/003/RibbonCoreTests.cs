@@ -308,6 +308,61 @@ namespace C1.Win.Tests
             }
         }
 
+        // An editable combo box of three fruits in a group of its own.
+        static RibbonComboBox AddFruit(Host h)
+        {
+            var fruit = new RibbonComboBox { Label = "Fruit" };
+            foreach (string text in new[] { "Apple", "Banana", "Cherry" })
+                fruit.Items.Add(new RibbonButton(text));
+            h.Home.Groups.Add("Edit").Items.Add(fruit);
+            Host.Pump();
+            return fruit;
+        }
+
+        // A key pressed as the message loop delivers it: pre-processed by the focused control, then sent to it.
+        static void Key(Form form, Keys key)
+        {
+            Control c = form;
+            while (c.Controls.Cast<Control>().FirstOrDefault(k => k.ContainsFocus) is Control k)
+                c = k;
+            Message m = Message.Create(c.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
+        }
+
+        // With the list open (the list's window took the focus under Mono), Down reaches the combo's box, which marks
+        // and selects the next item of the list and keeps it open
+        [Fact]
+        public void DownInAComboBoxWithTheListOpenMovesToTheNextItem()
+        {
+            using (var h = new Host())
+            {
+                RibbonComboBox fruit = AddFruit(h);
+                h.Click(fruit, true); // its drop-down button
+                Key(h.Form, Keys.Down);
+                Key(h.Form, Keys.Down);
+                Assert.True(fruit.DroppedDown);
+                Assert.Equal(1, fruit.HighlightedIndex);
+                Assert.Equal(1, fruit.SelectedIndex);
+                Assert.Equal("Banana", fruit.Text);
+            }
+        }
+
+        // A second click on the drop-down button closes the list (the ribbon, taking the focus from the box, closed it
+        // and the click opened it again)
+        [Fact]
+        public void ASecondClickOnAComboBoxsButtonClosesTheList()
+        {
+            using (var h = new Host())
+            {
+                RibbonComboBox fruit = AddFruit(h);
+                h.Click(fruit, true);
+                Assert.True(fruit.DroppedDown);
+                h.Click(fruit, true);
+                Assert.False(fruit.DroppedDown);
+            }
+        }
+
         [Fact]
         public void ASplitButtonWhoseButtonIsDisabledRaisesNoClick()
         {
