@@ -223,7 +223,8 @@ namespace C1.Win.Tests
                 Point p = Center(paste.XRibbonElement);
                 Cursor.Position = ribbon.PointToScreen(p);
                 typeof(C1Ribbon).GetMethod("OnMouseMove", Any).Invoke(ribbon, new object[] { new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0) });
-                Pump();
+                for (int i = 0; i < 20 && shown == null; i++)
+                    Pump(); // until the tooltip's timer runs (late on a busy machine)
                 Assert.Equal("Paste it", shown);
                 Assert.True(ribbon.InnerTooltip.IsVisible);
             }
