@@ -52,7 +52,8 @@ namespace C1.Win.Input
 
         public void NotifySelectedIndexChanged()
         {
-            _lastText = _comboBox.Text ?? string.Empty;
+            if (_comboBox.SelectedIndex > -1) // a typed text that names no item unselects it before its TextChanged is told
+                _lastText = _comboBox.Text ?? string.Empty;
         }
 
         public void NotifyDropDownClosed()
@@ -74,7 +75,7 @@ namespace C1.Win.Input
                     if (_comboBox.AutoCompleteSource != AutoCompleteSource.CustomSource)
                         _comboBox.SelectedIndex = i;
                     Host.SetText(text + item.Substring(text.Length));
-                    _lastText = _comboBox.Text;
+                    _lastText = text; // the typed text: a next letter typed over the appended part grows it
                     _comboBox.Select(text.Length, item.Length - text.Length);
                     return;
                 }

@@ -155,6 +155,26 @@ namespace C1.Win.Tests.Input
             }
         }
 
+        [Fact]
+        public void ComboBoxSuggestAppendCompletesAgainOnEachTypedLetterThatStillMatches()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var combo = new C1ComboBox { AutoCompleteMode = AutoCompleteMode.SuggestAppend };
+                combo.ItemsDataSource = new[] { "Apple", "Banana", "Cherry", "Grape", "Orange" };
+                form.Controls.Add(combo);
+                form.Show();
+                combo.Controls[0].Focus();
+                Type(combo, 'C');
+                Assert.Equal("Cherry", combo.Text);
+                Assert.Equal("herry", combo.SelectedText);
+                Type(combo, 'h'); // replaces the appended part
+                Assert.Equal("Cherry", combo.Text);
+                Assert.Equal("erry", combo.SelectedText);
+            }
+        }
+
         [Theory]
         [InlineData(true, 0)]
         [InlineData(false, 2)]
