@@ -154,8 +154,7 @@ namespace C1.Win.Ribbon
                 Owner.CommitText(EditBox.Text);
             Owner.Spin(delta);
             EditBox.Text = Owner.GetText();
-            if (_hasTextFocus)
-                EditBox.SelectAll();
+            _editBox.FocusAndSelectAll();
         }
 
         #region edit box

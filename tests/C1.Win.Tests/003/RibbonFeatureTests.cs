@@ -578,6 +578,38 @@ namespace C1.Win.Tests
             });
         }
 
+        // A key pressed as the message loop delivers it: pre-processed by the focused control, then sent to it.
+        static void Key(Form form, Keys key)
+        {
+            Control c = form;
+            while (c.Controls.Cast<Control>().FirstOrDefault(k => k.ContainsFocus) is Control k)
+                c = k;
+            Message m = Message.Create(c.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
+            Pump();
+        }
+
+        // After a click on its up button the numeric box has the keyboard: Up steps its value again.
+        [Fact]
+        public void NumericBoxKeysStepTheValueAfterASpinButtonClick()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var number = new RibbonNumericBox { Minimum = 0, Maximum = 100, Value = 5 };
+                group.Items.Add(number);
+                form.Show();
+                form.Activate();
+                Pump();
+
+                Rectangle r = Find(number.XRibbonElement, e => e.GetType().Name == "UpDownPanel").Bounds;
+                Press(number.XRibbonElement, new Point(r.X + r.Width / 2, r.Y + r.Height / 4));
+                Assert.Equal(6m, number.Value);
+                Key(form, Keys.Up);
+                Assert.Equal(7m, number.Value);
+            });
+        }
+
         [Fact]
         public void DatePickerCalendarShowsItsMonthAndYearOnOneLine()
         {
@@ -605,6 +637,38 @@ namespace C1.Win.Tests
                 // the today mark of the bottom row is drawn beside its text, not over it
                 Element today = calendar[8, 0].Element.Children[0];
                 Assert.False(today.Children[0].Bounds.IntersectsWith(today.Children[1].Bounds));
+            });
+        }
+
+        // The calendar opened on the month before today's and moved on with its next-month button marks today (its
+        // border) and the selected day (the cell's background) on their own cells, no others.
+        [Fact]
+        public void DatePickerCalendarMarksTodayAndTheSelectedDayInTheMonthItMovesTo()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var date = new RibbonDatePicker { Value = DateTime.Today.AddMonths(-1) };
+                group.Items.Add(date);
+                form.Show();
+                Pump();
+
+                CalendarPanel calendar = OpenCalendar(date);
+                Element header = calendar[0, 0].Element;
+                Press(header.Children.Cast<Element>().Where(e => e.GetType().Name == "MonthButton").OrderBy(e => e.Bounds.X).Last());
+                var cells = Enumerable.Range(14, 42).Select(i => calendar[i / 7, i % 7].Element).ToArray();
+                Color todayBorder = ribbon.RibbonStyle.ColorSet[StyleColor.DayTodayBorder];
+                using (Bitmap bmp = Draw(calendar.HostControl))
+                {
+                    Color back = cells.Select(c => bmp.GetPixel(c.Bounds.X + 2, c.Bounds.Y + 2)).GroupBy(c => c).OrderBy(g => g.Count()).Last().Key;
+                    foreach (Element cell in cells)
+                    {
+                        Element day = cell.Children[0];
+                        DateTime d = ((CalendarPanel.DayElement)day).Date;
+                        Rectangle b = day.Bounds; // its left and top edges (a neighbour's border can touch one of them)
+                        Assert.Equal(d == DateTime.Today, new[] { bmp.GetPixel(b.X, b.Y + b.Height / 2), bmp.GetPixel(b.X + b.Width / 2, b.Y) }.All(c => c.ToArgb() == todayBorder.ToArgb()));
+                        Assert.Equal(d == date.Value, bmp.GetPixel(cell.Bounds.X + 2, cell.Bounds.Y + 2) != back);
+                    }
+                }
             });
         }
     }

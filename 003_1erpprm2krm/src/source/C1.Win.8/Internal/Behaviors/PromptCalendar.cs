@@ -338,7 +338,7 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 			this._date = shift ? this._date.AddYears(dm) : this._date.AddMonths(dm);
 			this.UpdateCalendar(false);
 			this._owner._tab.Invalidate();
-			this._owner.AdjustSize();
+			this._owner.RefreshGroupItems();
 
 			return true;
 		}
