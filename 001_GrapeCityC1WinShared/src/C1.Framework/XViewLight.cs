@@ -93,10 +93,13 @@ namespace C1.Framework
             if (_element == null || (!_element.IsDirty && _element.Bounds == bounds) || IsDisposed)
                 return; // (a button that closed the form disposed the view in its mouse handler)
             if (g != null)
+            {
                 _element.SetBounds(g, bounds);
+                _element.Layout(g); // the root's own layout steps too (a combo's list marks its current item once shown)
+            }
             else
                 using (g = IsHandleCreated ? CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero))
-                    _element.SetBounds(g, bounds);
+                    EnsureLayout(g);
         }
 
         protected override void OnPaint(PaintEventArgs e)

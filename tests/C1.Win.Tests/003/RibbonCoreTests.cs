@@ -363,6 +363,37 @@ namespace C1.Win.Tests
             }
         }
 
+        // The first opening of the list marks the current item, and Down moves on to the next one
+        [Fact]
+        public void TheFirstOpeningOfAComboBoxsListMarksItsCurrentItem()
+        {
+            using (var h = new Host())
+            {
+                RibbonComboBox fruit = AddFruit(h);
+                fruit.SelectedIndex = 1; // as the chart toolbar's Size combo is set
+                h.Click(fruit, true);
+                Assert.Equal(1, fruit.HighlightedIndex);
+                Key(h.Form, Keys.Down);
+                Assert.Equal("Cherry", fruit.Text);
+            }
+        }
+
+        // Escape in the list opened by a click (the box had not the focus) gives back the text the combo had
+        [Fact]
+        public void EscapeInAComboBoxsListOpenedByAClickRestoresItsText()
+        {
+            using (var h = new Host())
+            {
+                RibbonComboBox fruit = AddFruit(h);
+                fruit.Text = "Banana";
+                h.Click(fruit, true);
+                Key(h.Form, Keys.Down);
+                Key(h.Form, Keys.Escape);
+                Assert.False(fruit.DroppedDown);
+                Assert.Equal("Banana", fruit.Text);
+            }
+        }
+
         [Fact]
         public void ASplitButtonWhoseButtonIsDisabledRaisesNoClick()
         {

@@ -1433,8 +1433,8 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
 
     private void OnEditBoxGotFocus(object sender, EventArgs e)
     {
-        // If we're in focus handling or otherwise ignoring events, get out
-        if (IsProcessingFocus || IsPopupTransition || EditBox.Parent == null)
+        // If we're in focus handling or otherwise ignoring events, get out (the focus the opening list gives the box is taken)
+        if (IsProcessingFocus || IsClosing || EditBox.Parent == null)
             return;
         if (DropDownHost != null && DropDownHost.IsTraversed)
             return;
