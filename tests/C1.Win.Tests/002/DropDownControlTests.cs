@@ -74,6 +74,22 @@ namespace C1.Win.Tests.Input
             }
         }
 
+        [Fact]
+        public void NumericEditSpinButtonsShareTheHeightOfTheBox()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var box = new C1NumericEdit { Size = new Size(160, 24), Value = 5m };
+                form.Controls.Add(box);
+                form.Show();
+                Click(box, new Point(box.Width - 5, box.Height * 3 / 4));
+                Assert.Equal(4m, box.Value);
+                Click(box, new Point(box.Width - 5, box.Height / 4));
+                Assert.Equal(5m, box.Value);
+            }
+        }
+
         // A drop-down owner as a control that derives its own drop-down from DropDownFormBase sees it.
         class Owner : IDropDownOwner
         {

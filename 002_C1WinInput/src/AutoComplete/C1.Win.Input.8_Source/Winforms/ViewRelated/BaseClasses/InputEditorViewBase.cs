@@ -1222,7 +1222,9 @@ namespace C1.Win.Input.Base.Views
 
                 this.Columns.Add();
                 this.Rows.Add();
+                (this.Rows[0] as GridRow).AutoHeight = false;
                 this.Rows.Add();
+                (this.Rows[1] as GridRow).AutoHeight = false;
                 this[0, 0].Element = this.PrimaryPanel;
                 this[1, 0].Element = this.SecondaryPanel;
             }
