@@ -17,7 +17,8 @@ namespace C1.Win.Ribbon
         public RibbonFontComboBox()
         {
             foreach (FontFamily family in FontFamily.Families)
-                Items.Add(new RibbonButton(family.Name));
+                if (Items.IndexOf(family.Name) < 0) // Mono lists a family once per style or file
+                    Items.Add(new RibbonButton(family.Name));
         }
 
         internal override RibbonItemTypeCode GetItemTypeCode()

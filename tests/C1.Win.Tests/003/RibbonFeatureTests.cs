@@ -270,9 +270,9 @@ namespace C1.Win.Tests
                 Type(fruit, "Cherry");
                 Assert.Equal(2, fruit.SelectedIndex);
 
-                // the font combo box lists the system's font families; a typed name picks one
+                // the font combo box lists the system's font families, each name once; a typed name picks one
                 string name = FontFamily.Families.Last().Name;
-                Assert.Equal(FontFamily.Families.Length, font.Items.Count);
+                Assert.Equal(FontFamily.Families.Select(f => f.Name).Distinct().Count(), font.Items.Count);
                 Click(Find(font.XRibbonElement, e => e is ObjectModelPanel));
                 Assert.True(font.DroppedDown);
                 Type(font, name);
@@ -588,6 +588,40 @@ namespace C1.Win.Tests
             if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
                 typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
             Pump();
+        }
+
+        // In the chart's appearance group, a font name typed into the Font box keeps the typed part when the chart
+        // repaints in between (as it does when the suggestion list over it shrinks): only a change of the chart's font
+        // puts its name back into the box.
+        [Fact]
+        public void ChartFontBoxKeepsTheTypedTextWhenTheChartRepaints()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var chart = new C1.Win.Chart.FlexChart { Dock = DockStyle.Fill, Font = new Font("DejaVu Sans", 8) };
+                var tab = new C1.Win.Chart.Ribbon.ChartRibbonTab(chart);
+                tab.Groups.Add(new C1.Win.Chart.Ribbon.ChartAppearanceRibbonGroup());
+                ribbon.Tabs.Add(tab);
+                ribbon.SelectedTab = tab;
+                form.Controls.Add(chart);
+                form.Controls.SetChildIndex(chart, 0);
+                form.Show();
+                form.Activate();
+                for (int i = 0; i < 10; i++) { System.Threading.Thread.Sleep(50); Pump(); } // the group finds its chart
+
+                var font = (RibbonFontComboBox)tab.Groups[0].Items.Cast<RibbonItem>().First(item => item is RibbonFontComboBox);
+                var box = (ControlHostElement)Find(font.XRibbonElement, e => e is ControlHostElement);
+                Click(box);
+                foreach (string keys in new[] { "DejaVu S", "e" })
+                {
+                    foreach (char c in keys)
+                        typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(box.Control, new object[] { Message.Create(box.Control.Handle, 0x0102, (IntPtr)c, IntPtr.Zero) });
+                    chart.Refresh();
+                    Pump();
+                }
+                Assert.StartsWith("DejaVu Se", font.Text);
+            });
         }
 
         // After a click on its up button the numeric box has the keyboard: Up steps its value again.

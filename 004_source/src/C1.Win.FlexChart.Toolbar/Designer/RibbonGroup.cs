@@ -260,6 +260,7 @@ namespace C1.Win.Chart.Ribbon
 
         RibbonFontComboBox _fontCombo;
         RibbonComboBox _sizeCombo;
+        System.Drawing.Font _chartFont; // the chart's font the combo boxes show: each render syncs them only when it changes
         /// <summary>
         /// Initializes a new instance of the <see cref="T:C1.Win.Chart.Ribbon.ChartAppearanceRibbonGroup" /> class.
         /// </summary>
@@ -324,8 +325,9 @@ namespace C1.Win.Chart.Ribbon
         void IChartChanged.OnChartChanged()
         {
             var chart = GetChart();
-            if (chart != null)
+            if (chart != null && chart.Font != _chartFont)
             {
+                _chartFont = chart.Font;
                 _fontCombo.SelectedIndex = _fontCombo.Items.IndexOf(chart.Font.Name);
                 _sizeCombo.SelectedIndex = Array.IndexOf(_sizes, (int)chart.Font.Size);
             }
