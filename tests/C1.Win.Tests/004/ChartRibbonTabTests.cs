@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Chart;
+using C1.Framework;
 using C1.Win.Chart;
 using C1.Win.Chart.Ribbon;
 using C1.Win.Ribbon;
@@ -207,6 +208,59 @@ namespace C1.Win.Tests
             Assert.Equal(new[] { last.AddMonths(-1).ToOADate(), last.ToOADate() }, new[] { chart.AxisX.Min, chart.AxisX.Max });
             g.Items.OfType<RibbonDatePicker>().First().Value = new DateTime(2020, 3, 1);
             Assert.Equal(new DateTime(2020, 3, 1).ToOADate(), chart.AxisX.Min);
+        }
+
+        // The BackColor picker of the appearance group (on the first tab, in the Simplified view InitRibbon sets) opens
+        // its palette on a press on its arrow part, and a swatch picked there colours the chart's background.
+        [Fact]
+        public void AppearanceGroupBackColorPickerOpensItsPaletteOnItsArrow()
+        {
+            var g = new ChartAppearanceRibbonGroup();
+            Tab(g);
+            var picker = g.Items.OfType<ChartRibbonColorPicker>().Last();
+            using (var f = new Form { ClientSize = new Size(1500, 400), Controls = { chart, ribbon } }) // wide enough for the whole tab
+            {
+                f.Show();
+                f.Activate();
+                Pump();
+                Press(Find(picker.XRibbonElement, e => e is ObjectModelPanel)); // its arrow part
+                Assert.True(picker.DroppedDown);
+                var pane = (Element)picker.XDropDown.GetType().GetProperty("DropDownPane", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(picker.XDropDown);
+                Rectangle r = Find(pane, e => e.GetType().Name == "ColorPalettePanel" && e.Bounds.Height < 30).Bounds; // the standard colours
+                Press(pane, new Point(r.X + r.Width * 11 / 20, r.Y + r.Height / 2)); // the sixth: green
+                Assert.Equal(Color.FromArgb(0, 176, 80).ToArgb(), chart.BackColor.ToArgb());
+                f.Controls.Clear();
+            }
+        }
+
+        static void Pump()
+        {
+            for (int i = 0; i < 10; i++)
+                Application.DoEvents();
+        }
+
+        static Element Find(Element e, Func<Element, bool> match)
+        {
+            if (match(e))
+                return e;
+            return e.Children.Cast<Element>().Select(c => Find(c, match)).FirstOrDefault(r => r != null);
+        }
+
+        // The mouse moved to the element's centre (or p), pressed and released there through its host control's handling,
+        // with the button state Control.MouseButtons answers (Mono's X11 driver keeps it) as a real one gives.
+        static void Press(Element e, Point? p = null)
+        {
+            Control c = e.HostControl;
+            Point at = p ?? new Point(e.Bounds.X + e.Bounds.Width / 2, e.Bounds.Y + e.Bounds.Height / 2);
+            var state = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", BindingFlags.Static | BindingFlags.NonPublic);
+            Cursor.Position = c.PointToScreen(at);
+            foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+            {
+                state.SetValue(null, name == "OnMouseDown" ? MouseButtons.Left : MouseButtons.None);
+                c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+                    .Invoke(c, new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, at.X, at.Y, 0) });
+            }
+            Pump();
         }
     }
 }

@@ -465,7 +465,7 @@ namespace C1.Win.Ribbon
 			}
 			bool bSmallFound = _iconElement.HasSmallImage(IconVisualState.Normal);
 
-			if (_isQuickAccessButton)
+			if (IsMediumButton)
 			{
 				IsVerticalText = false;
 				Orientation = Orientation.Horizontal;
