@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Resources;
+using System.Windows.Forms;
+using C1.Framework;
 using C1.Win.Ribbon;
 using C1.Win.Ribbon.Localization;
+using GrapeCity.Common;
 using Xunit;
 
 namespace C1.Win.Tests
@@ -81,6 +85,72 @@ namespace C1.Win.Tests
             {
                 DesignStrings.ResourceManager = null;
             }
+        }
+    }
+
+    // The chart menus' items, opened through the ribbon's mouse handling and drawn as a user sees them.
+    [Collection("Licensing")]
+    public class RibbonMenuStyleTests
+    {
+        static Element Find(Element e, Func<Element, bool> match) =>
+            match(e) ? e : e.Children.Cast<Element>().Select(c => Find(c, match)).FirstOrDefault(r => r != null);
+
+        // Opens the menu with a click on it in the ribbon and checks that the pressed item draws dark (check mark)
+        // pixels inside its image cell.
+        static void AssertCheckMarkDrawn(RibbonMenu menu, Func<RibbonToggleButton> pressed)
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form { ClientSize = new Size(640, 300) })
+            {
+                var ribbon = new C1Ribbon();
+                ribbon.Tabs.Add("Home").Groups.Add("Chart").Items.Add(menu);
+                form.Controls.Add(ribbon);
+                form.Show();
+                Application.DoEvents();
+                Control host = menu.XRibbonElement.HostControl;
+                Rectangle r = menu.XRibbonElement.Bounds;
+                var p = new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+                Cursor.Position = host.PointToScreen(p);
+                foreach (string name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                    host.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+                        .Invoke(host, new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, p.X, p.Y, 0) });
+                for (int i = 0; i < 10; i++)
+                    Application.DoEvents();
+                try
+                {
+                    Assert.True(menu.DroppedDown);
+                    Element cell = Find(pressed().XRibbonElement, e => e.Style?.Name == "MenuToggleImageCell");
+                    Assert.NotNull(cell);
+                    Control popup = cell.HostControl;
+                    using (var bmp = new Bitmap(popup.Width, popup.Height))
+                    {
+                        popup.DrawToBitmap(bmp, new Rectangle(Point.Empty, popup.Size));
+                        Rectangle inside = Rectangle.Inflate(cell.Bounds, -3, -3); // within a square's border
+                        Assert.Contains(Enumerable.Range(inside.X, inside.Width).SelectMany(x => Enumerable.Range(inside.Y, inside.Height), (x, y) => bmp.GetPixel(x, y)),
+                            c => c.GetBrightness() < 0.4f);
+                    }
+                }
+                finally
+                {
+                    menu.DroppedDown = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void PressedToggleButtonOfAChartMenuDrawsACheckMark()
+        {
+            RibbonMenu menu = new C1.Win.Chart.Ribbon.LegendRibbonMenu(); // its items with the chart's icons
+            var top = (RibbonToggleButton)menu.Items[2];
+            top.Pressed = true;
+            AssertCheckMarkDrawn(menu, () => top);
+        }
+
+        [Fact]
+        public void TrendLineMenuDrawsItsItemsAsMenuItemsWithTheCheckMarkOfTheCurrentChoice()
+        {
+            var menu = new C1.Win.Chart.Ribbon.TrendLineMenu(); // its items in a toggle group; None pressed
+            AssertCheckMarkDrawn(menu, () => (RibbonToggleButton)((RibbonToggleGroup)menu.Items[0]).Items[0]);
         }
     }
 }

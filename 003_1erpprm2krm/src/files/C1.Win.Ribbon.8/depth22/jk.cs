@@ -88,6 +88,8 @@ internal class CollapsibleGroupElement : XRibbonElement
     override internal void ApplyStyleSet(XStyleSet styleSet)
     {
         base.ApplyStyleSet(styleSet);
+        foreach (XRibbonElement item in Children) // the toggle buttons (XRibbonElement applies no style to its children)
+            item.ApplyStyleSet(styleSet);
         
         if (IsInQuickAccessToolBar || IsContentSupplyPane || IsInGroupPopup)
         {
