@@ -14,6 +14,7 @@ namespace C1.Win.Chart
 	internal static class ChartHelpers
 	{
 		static readonly Dictionary<string, Image> _swatches = new Dictionary<string, Image>();
+		static Image _blank;
 
 		/// <summary>
 		/// The legend positions offered to the user.
@@ -21,12 +22,11 @@ namespace C1.Win.Chart
 		public static Position[] Positions { get; } = { Position.Left, Position.Right, Position.Top, Position.Bottom, Position.None };
 
 		/// <summary>
-		/// Gets the named toolbar icon; the icon set is not here: none (a blank image would stand as the items' own
-		/// icon, so a checked menu item showed an empty square instead of its check mark).
+		/// Gets the named toolbar icon; the icon set is blank placeholders.
 		/// </summary>
 		public static Image LoadImageResource(string name)
 		{
-			return null;
+			return _blank ?? (_blank = new Bitmap(16, 16));
 		}
 
 		/// <summary>

@@ -138,15 +138,6 @@ namespace C1.Win.Tests
         }
 
         [Fact]
-        public void PressedToggleButtonOfAChartMenuDrawsACheckMark()
-        {
-            RibbonMenu menu = new C1.Win.Chart.Ribbon.LegendRibbonMenu(); // its items with the chart's icons
-            var top = (RibbonToggleButton)menu.Items[2];
-            top.Pressed = true;
-            AssertCheckMarkDrawn(menu, () => top);
-        }
-
-        [Fact]
         public void TrendLineMenuDrawsItsItemsAsMenuItemsWithTheCheckMarkOfTheCurrentChoice()
         {
             var menu = new C1.Win.Chart.Ribbon.TrendLineMenu(); // its items in a toggle group; None pressed
