@@ -889,7 +889,7 @@ namespace C1.Win.Ribbon
                 _imageElement.SetIconSet(IconVisualState.Normal,  glyph);
                 RefreshIconVisibility();
             }
-            _imageElement.AllowImageScaling = _isDefaultImageEnabled;
+            _imageElement.AllowImageScaling = AllowImageScaling;
         }
 
         internal override void SetDefaultStyle(XStyleSet styleSet)

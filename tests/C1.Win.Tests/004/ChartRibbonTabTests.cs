@@ -208,5 +208,38 @@ namespace C1.Win.Tests
             g.Items.OfType<RibbonDatePicker>().First().Value = new DateTime(2020, 3, 1);
             Assert.Equal(new DateTime(2020, 3, 1).ToOADate(), chart.AxisX.Min);
         }
+
+        // The ribbon of a shown form, drawn as the form draws it, with the pixels where an element is drawn.
+        static Bitmap Draw(Control c)
+        {
+            var bmp = new Bitmap(c.Width, c.Height);
+            c.DrawToBitmap(bmp, new Rectangle(Point.Empty, c.Size));
+            return bmp;
+        }
+
+        static System.Collections.Generic.IEnumerable<Color> Pixels(Bitmap bmp, Rectangle r)
+        {
+            return Enumerable.Range(r.X, r.Width).SelectMany(x => Enumerable.Range(r.Y, r.Height).Select(y => bmp.GetPixel(x, y)));
+        }
+
+        // In the simplified view the export and print buttons show their text (beside their blank placeholder image),
+        // also when their groups are made small to fit; the palette's swatch, wider than an icon, is fitted beside its text.
+        [Fact]
+        public void ExportPrintButtonsDrawTheirTextAndThePaletteImageSitsBesideItsText()
+        {
+            var tab = Tab(new ChartAppearanceRibbonGroup());
+            using (var f = new Form { ClientSize = new Size(1270, 400), Controls = { chart, ribbon } })
+            {
+                f.Show();
+                Application.DoEvents();
+                var palette = tab.Groups[1].Items[0].XRibbonElement;
+                Bitmap bmp = Draw(palette.HostControl);
+                var buttons = tab.Groups[2].Items.Cast<RibbonItem>().Concat(tab.Groups[3].Items.Cast<RibbonItem>()).OfType<ChartRibbonButton>();
+                Assert.All(buttons, b => Assert.Contains(Pixels(bmp, b.XRibbonElement.Bounds), c => c.GetBrightness() < 0.4f));
+                var text = palette.Children[0].Children.Cast<C1.Framework.Element>().First(e => e.GetType().GetProperty("Text")?.GetValue(e) as string == "Palette");
+                Assert.DoesNotContain(Pixels(bmp, text.Bounds), c => c.GetSaturation() > 0.5f && c.GetBrightness() > 0.2f);
+                f.Controls.Clear();
+            }
+        }
     }
 }

@@ -605,7 +605,8 @@ namespace C1.Win.Ribbon
                 _button.Orientation = global::System.Windows.Forms.Orientation.Horizontal;
                 if ((sizing & global::C1.Win.Ribbon.GroupSizing.SmallToCG) == 0 ||
                     this.HasCustomIcon == false ||
-                    this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Any)
+                    this.SupportedGroupSizings != global::C1.Win.Ribbon.SupportedGroupSizing.Any ||
+                    this.TextImageRelation != global::C1.Win.Ribbon.TextImageRelation.Overlay)
                 {
                     _textElement.Style = newStyles[XCommonStyles.NormalText];
                     _textElement.Height = _textElement.Style.InflateHeight(newStyles.TextRowHeight);
