@@ -227,10 +227,12 @@ namespace C1.Win.Tests
         [Fact]
         public void ExportPrintButtonsDrawTheirTextAndThePaletteImageSitsBesideItsText()
         {
-            var tab = Tab(new ChartAppearanceRibbonGroup());
+            var tab = Tab(new ChartAppearanceRibbonGroup()); // as the example's chart form has it: the groups are made small to fit
             using (var f = new Form { ClientSize = new Size(1270, 400), Controls = { chart, ribbon } })
             {
                 f.Show();
+                Application.DoEvents();
+                chart.Palette = Palette.Dark; // the chart draws again: the groups' menus take its settings
                 Application.DoEvents();
                 var palette = tab.Groups[1].Items[0].XRibbonElement;
                 Bitmap bmp = Draw(palette.HostControl);
