@@ -49,7 +49,7 @@ namespace RibbonExample
         public ChartForm()
         {
             Text = "Chart ribbon";
-            ClientSize = new Size(1270, 560);
+            ClientSize = new Size(1520, 560); // wide enough for the whole chart tab
             FlexChart chart = CreateChart();
             var ribbon = new C1Ribbon();
             RibbonTools.InitRibbon(ribbon, chart, null);
