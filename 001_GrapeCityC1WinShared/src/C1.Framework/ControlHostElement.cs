@@ -86,7 +86,7 @@ namespace C1.Framework
         protected override void OnIsVisibleChanged()
         {
             if (_control != null && _control.Parent != null)
-                _control.Visible = IsVisible;
+                _control.Visible = IsVisible && HostControl != null;
         }
 
         /// <summary>Hides the control (and its panel) when the element is taken out of the tree, e.g. a backstage tab's page.</summary>

@@ -784,6 +784,7 @@ namespace C1.Framework
         {
             FinalizeUI();
             Parent = null;
+            OnIsVisibleChanged(); // out of its host's tree: the hosted controls of its descendants hide
         }
 
         #endregion

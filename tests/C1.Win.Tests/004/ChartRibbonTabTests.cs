@@ -177,6 +177,31 @@ namespace C1.Win.Tests
             Assert.Empty(chart.Series.OfType<TrendLine>());
         }
 
+        // The Format tab of the example's chart form, shown: it is too wide for the form, so the Trend Line group's Name
+        // and Auto go to the tab's More menu; the Name box's text box stayed shown on the ribbon past the group (its
+        // element was taken out of the group, and only the element taken out hid its own control).
+        [Fact]
+        public void TextBoxesShownOnTheFormatTabLieInTheirGroups()
+        {
+            Tab();
+            ribbon.HideTabHeaderRow = false;
+            var format = new ChartRibbonTab(chart, "Format");
+            format.Groups.Add(new AxesRibbonGroup());
+            format.Groups.Add(new ChartElementsRibbonGroup());
+            format.Groups.Add(new TrendLineRibbonGroup());
+            ribbon.Tabs.Add(format);
+            using (var f = new Form { ClientSize = new Size(1270, 560) })
+            {
+                f.Controls.Add(chart);
+                f.Controls.Add(ribbon);
+                f.Show();
+                ribbon.SelectedTab = format;
+                Application.DoEvents();
+                var groups = format.Groups.Cast<RibbonGroup>().Select(g => g.XRibbonGroup.Bounds).ToList();
+                Assert.All(ribbon.Controls.OfType<TextBox>().Where(c => c.Visible), c => Assert.Contains(groups, b => b.Contains(c.Bounds)));
+            }
+        }
+
         [Fact]
         public void CopyPutsTheChartOnTheClipboard()
         {
