@@ -652,7 +652,7 @@ namespace C1.Win.Ribbon
             m_groupLabelArea.Height = Math.Max(m_groupLabelArea.Style.InflateHeight(set.GroupTextRowHeight), smallestButtonSize);
             _launcherButton.ApplyStyleSet(set);
 
-            ContentOffset = contentAreaHeight - m_groupLabelArea.Height;
+            ContentOffset = contentAreaHeight - (_labelAreaPanel.Visible ? m_groupLabelArea.Height : 0); // simplified: no caption row under the items
             _contentPanel.Height = ContentOffset;
 
             foreach (Element childElement in _contentPanel.Children)

@@ -179,9 +179,10 @@ namespace C1.Win.Tests
 
         // The Format tab of the example's chart form, shown: it is too wide for the form, so the Trend Line group's Name
         // and Auto go to the tab's More menu; the Name box's text box stayed shown on the ribbon past the group (its
-        // element was taken out of the group, and only the element taken out hid its own control).
+        // element was taken out of the group, and only the element taken out hid its own control). The Trend Line
+        // group's separator is as high as the group.
         [Fact]
-        public void TextBoxesShownOnTheFormatTabLieInTheirGroups()
+        public void TextBoxesShownOnTheFormatTabLieInTheirGroupsAndSeparatorsFillTheRow()
         {
             Tab();
             ribbon.HideTabHeaderRow = false;
@@ -197,8 +198,10 @@ namespace C1.Win.Tests
                 f.Show();
                 ribbon.SelectedTab = format;
                 Application.DoEvents();
-                var groups = format.Groups.Cast<RibbonGroup>().Select(g => g.XRibbonGroup.Bounds).ToList();
+                var groups = format.Groups.Cast<RibbonGroup>().Select(x => x.XRibbonGroup.Bounds).ToList();
                 Assert.All(ribbon.Controls.OfType<TextBox>().Where(c => c.Visible), c => Assert.Contains(groups, b => b.Contains(c.Bounds)));
+                var g = format.Groups[2]; // with no caption row under the items in this view, a separator is as high as the row
+                Assert.Equal(g.XRibbonGroup.Height, g.Items.OfType<RibbonSeparator>().Single().XRibbonElement.Height);
             }
         }
 
