@@ -56,7 +56,7 @@ namespace C1.Win.Tests.Input
         }
 
         // A key pressed as the message loop delivers it: pre-processed by the focused control, then sent to it.
-        static void Key(Form form, Keys key)
+        internal static void Key(Form form, Keys key)
         {
             Control c = form;
             while (c.Controls.Cast<Control>().FirstOrDefault(k => k.ContainsFocus) is Control k)

@@ -320,15 +320,7 @@ namespace C1.Win.Tests
         }
 
         // A key pressed as the message loop delivers it: pre-processed by the focused control, then sent to it.
-        static void Key(Form form, Keys key)
-        {
-            Control c = form;
-            while (c.Controls.Cast<Control>().FirstOrDefault(k => k.ContainsFocus) is Control k)
-                c = k;
-            Message m = Message.Create(c.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
-            if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
-                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
-        }
+        static void Key(Form form, Keys key) => Input.ComboBoxTests.Key(form, key);
 
         // With the list open (the list's window took the focus under Mono), Down reaches the combo's box, which marks
         // and selects the next item of the list and keeps it open

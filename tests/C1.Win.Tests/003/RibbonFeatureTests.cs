@@ -581,12 +581,7 @@ namespace C1.Win.Tests
         // A key pressed as the message loop delivers it: pre-processed by the focused control, then sent to it.
         static void Key(Form form, Keys key)
         {
-            Control c = form;
-            while (c.Controls.Cast<Control>().FirstOrDefault(k => k.ContainsFocus) is Control k)
-                c = k;
-            Message m = Message.Create(c.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
-            if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
-                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
+            Input.ComboBoxTests.Key(form, key);
             Pump();
         }
 
