@@ -700,5 +700,32 @@ namespace C1.Win.Tests
                 }
             });
         }
+
+        // PageDown on the 31st of January moves the calendar on to February: its title and cells show February, with the 28th marked.
+        [Fact]
+        public void DatePickerCalendarShowsTheMonthAKeyMovesTo()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var date = new RibbonDatePicker { Value = new DateTime(2025, 1, 31) };
+                group.Items.Add(date);
+                form.Show();
+                Pump();
+
+                CalendarPanel calendar = OpenCalendar(date);
+                Press(calendar[1, 0].Element); // a click on the day names gives the calendar the keys
+                Key(calendar.HostControl.FindForm(), Keys.PageDown);
+                var title = (TextElement)Find(calendar[0, 0].Element, e => e is TextElement);
+                Assert.Contains(new DateTime(2025, 2, 1).ToString("MMMM"), title.Text);
+                var cells = Enumerable.Range(14, 42).Select(i => calendar[i / 7, i % 7].Element).ToArray();
+                Assert.Contains(cells, c => ((CalendarPanel.DayElement)c.Children[0]).Date == new DateTime(2025, 2, 28));
+                using (Bitmap bmp = Draw(calendar.HostControl))
+                {
+                    Color back = cells.Select(c => bmp.GetPixel(c.Bounds.X + 2, c.Bounds.Y + 2)).GroupBy(c => c).OrderBy(g => g.Count()).Last().Key;
+                    foreach (Element cell in cells)
+                        Assert.Equal(((CalendarPanel.DayElement)cell.Children[0]).Date == new DateTime(2025, 2, 28), bmp.GetPixel(cell.Bounds.X + 2, cell.Bounds.Y + 2) != back);
+                }
+            });
+        }
     }
 }

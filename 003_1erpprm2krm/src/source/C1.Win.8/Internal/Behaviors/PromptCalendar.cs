@@ -309,6 +309,11 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 			default:
 				return;
 		}
+		if (!this._owner._isClosed)
+		{
+			this._date = this._owner._date;
+			this.AddMonths(0, false);
+		}
 
 		e.Handled = true;
 	}
