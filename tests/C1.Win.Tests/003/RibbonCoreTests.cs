@@ -386,6 +386,24 @@ namespace C1.Win.Tests
             }
         }
 
+        // A drop-down-list combo has no text box to take the focus: the list's opening records what Escape restores
+        [Fact]
+        public void EscapeInADropDownListComboRestoresItsSelection()
+        {
+            using (var h = new Host())
+            {
+                RibbonComboBox fruit = AddFruit(h);
+                fruit.DropDownStyle = RibbonComboBoxStyle.DropDownList;
+                fruit.SelectedIndex = 1;
+                h.Click(fruit, true);
+                Form list = fruit.Items[0].XRibbonElement.HostControl.FindForm();
+                Key(list, Keys.Down);
+                Key(list, Keys.Escape);
+                Assert.Equal("Banana", fruit.Text);
+                Assert.Equal(1, fruit.SelectedIndex);
+            }
+        }
+
         [Fact]
         public void ASplitButtonWhoseButtonIsDisabledRaisesNoClick()
         {

@@ -1375,6 +1375,14 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
         ClearTypeBuffer();
     }
 
+    // The list opens: a drop-down list has no text box to take the focus, so record here what Escape restores
+    internal override void DoDropDownOpen()
+    {
+        base.DoDropDownOpen();
+        if (!IsEditable)
+            _textOnFocus = Text;
+    }
+
     internal override void OnDeactivate()
     {
         base.OnDeactivate();
