@@ -153,6 +153,7 @@ namespace C1.Framework
             Form parent = host?.FindForm();
             if (parent != null && parent != this && Owner != parent)
                 Owner = parent;
+            _ = _control?.Handle; // the control takes its own size first (a ListBox its integral height), which the form then takes
             RefreshBounds();
             if (Focusable)
             {

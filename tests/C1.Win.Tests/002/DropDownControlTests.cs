@@ -187,6 +187,24 @@ namespace C1.Win.Tests.Input
         }
 
         [Fact]
+        public void DropDownControlOpenedFirstTakesTheIntegralHeightOfTheHostedListBox()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var list = new ListBox { Size = new Size(160, 80) };
+                list.Items.AddRange(new object[] { "Red", "Green", "Blue" });
+                var box = new C1DropDownControl { Size = new Size(160, 24), Control = list };
+                form.Controls.Add(box);
+                form.Show();
+                Click(box, new Point(box.Width - 8, box.Height / 2));
+                var dropDown = (Form)((IDropDownOwner)box).DropDownForm;
+                Assert.True(list.Height < 80);
+                Assert.Equal(dropDown.ClientRectangle, list.Bounds);
+            }
+        }
+
+        [Fact]
         public void SplitButtonOpensItsItemsAndAnItemRaisesItsClickAndClosesTheList()
         {
             using (new LicenseState(ActivationState.TrialActivated))
