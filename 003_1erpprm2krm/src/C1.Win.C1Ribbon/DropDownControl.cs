@@ -715,6 +715,12 @@ namespace C1.Win.Ribbon
 					CapturedElement = null;
 			}
 
+			// the calendar takes the arrow keys (WinForms would use them as dialog keys)
+			protected override bool IsInputKey(Keys keyData)
+			{
+				return (keyData >= Keys.Left && keyData <= Keys.Down) || base.IsInputKey(keyData);
+			}
+
 		}
 
 		#endregion

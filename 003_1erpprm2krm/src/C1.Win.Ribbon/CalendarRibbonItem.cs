@@ -151,6 +151,7 @@ internal class CalendarRibbonItem : RibbonElementBase, IFocusableItem
         _needFlip = ActualRightToLeft;
         _isClosed = false;
         ((AppMenuContentPane)DropDownPane).ContentPanel.UpdateCalendar(true);
+        ((AppMenuContentPane)DropDownPane).ContentPanel.Focus(); // the calendar takes the keys as it opens
         base.OnDropDownOpening();
     }
 

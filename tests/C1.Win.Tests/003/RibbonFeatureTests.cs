@@ -727,5 +727,23 @@ namespace C1.Win.Tests
                 }
             });
         }
+
+        // The calendar opened by its drop-down button takes the keys at once: Right then Enter picks the next day.
+        [Fact]
+        public void DatePickerCalendarTakesTheArrowKeysAsItOpens()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var date = new RibbonDatePicker { Value = new DateTime(2025, 1, 15) };
+                group.Items.Add(date);
+                form.Show();
+                Pump();
+
+                CalendarPanel calendar = OpenCalendar(date);
+                Key(calendar.HostControl.FindForm(), Keys.Right);
+                Key(calendar.HostControl.FindForm(), Keys.Enter);
+                Assert.Equal(new DateTime(2025, 1, 16), date.Value);
+            });
+        }
     }
 }
