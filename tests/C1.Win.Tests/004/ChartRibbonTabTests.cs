@@ -325,5 +325,24 @@ namespace C1.Win.Tests
                 f.Controls.Clear();
             }
         }
+
+        // The ForeColor picker of the appearance group (a split button laid out medium in the simplified view) draws its
+        // black swatch beside its label, not over the label's first letter.
+        [Fact]
+        public void AppearanceGroupColorPickerSwatchSitsBesideItsText()
+        {
+            var g = new ChartAppearanceRibbonGroup();
+            Tab(g);
+            using (var f = new Form { ClientSize = new Size(1500, 400), Controls = { chart, ribbon } })
+            {
+                f.Show();
+                Application.DoEvents();
+                var picker = g.Items.OfType<ChartRibbonColorPicker>().First().XRibbonElement;
+                Bitmap bmp = Draw(picker.HostControl);
+                var text = Find(picker, e => e.Visible && e.GetType().GetProperty("Text")?.GetValue(e) as string == "ForeColor").Bounds;
+                Assert.DoesNotContain(Pixels(bmp, new Rectangle(text.X, text.Y, 4, text.Height)), c => c.GetBrightness() < 0.1f);
+                f.Controls.Clear();
+            }
+        }
     }
 }

@@ -464,6 +464,7 @@ namespace C1.Win.Ribbon
 				bLargeIconFound = _iconElement.HasLargeImage(IconVisualState.Normal);
 			}
 			bool bSmallFound = _iconElement.HasSmallImage(IconVisualState.Normal);
+			_buttonElement.Orientation = Orientation.Horizontal;
 
 			if (IsMediumButton)
 			{
