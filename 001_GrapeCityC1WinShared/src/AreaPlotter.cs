@@ -210,7 +210,21 @@ namespace C1.Chart.Plotters
 			if (hasXLength)
 			{
 				y = (double[])y.Clone();
-				Array.Sort(x, y);
+				var order = Enumerable.Range(0, x.Length).ToArray();
+				Array.Sort(x, order);
+				var ySrc = (double[])y.Clone();
+				for (int k = 0; k < order.Length; k++)
+					y[k] = ySrc[order[k]];
+				if (syLow != null)
+				{
+					var lowSrc = syLow.ToArray();
+					var highSrc = syHigh.ToArray();
+					for (int k = 0; k < order.Length; k++)
+					{
+						syLow[k] = lowSrc[order[k]];
+						syHigh[k] = highSrc[order[k]];
+					}
+				}
 			}
 
 			var xs = new List<double>();
