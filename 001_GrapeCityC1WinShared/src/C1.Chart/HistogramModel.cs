@@ -140,7 +140,7 @@ namespace C1.Chart
                 double mean = data.Average();
                 double sd = Math.Sqrt(data.Sum(v => (v - mean) * (v - mean)) / Math.Max(1, data.Length - 1));
                 width = HistogramBinCalculator.NiceWidth(3.49 * sd / Math.Pow(data.Length, 1.0 / 3));
-                if (!under)
+                if (!under && width > 0)
                     start = Math.Floor(start / width) * width;
             }
             if (!(width > 0))
