@@ -88,7 +88,7 @@ namespace C1.Framework.Html
                     case "b": case "strong": formats.Push((f.Style | FontStyle.Bold, f.Color)); break;
                     case "i": case "em": formats.Push((f.Style | FontStyle.Italic, f.Color)); break;
                     case "u": formats.Push((f.Style | FontStyle.Underline, f.Color)); break;
-                    case "font": case "span": formats.Push((f.Style, color != null ? ColorTranslator.FromHtml(color) : f.Color)); break;
+                    case "font": case "span": formats.Push((f.Style, color != null ? ParseColor(color, f.Color) : f.Color)); break;
                     case "br": top.Children.Add(new Break()); break;
                     case "div": case "p": EndLine(top); break;
                     case "img":
@@ -107,6 +107,13 @@ namespace C1.Framework.Html
                         break;
                 }
             }
+        }
+
+        // Reads an HTML colour; a colour that is not recognised keeps the colour around it.
+        private static Color ParseColor(string color, Color fallback)
+        {
+            try { return ColorTranslator.FromHtml(color); }
+            catch (System.Exception) { return fallback; }
         }
 
         private static void EndLine(Element e)
