@@ -272,7 +272,7 @@ namespace C1.Framework
 
         protected virtual Size GetContentSize()
         {
-            return _control != null ? _control.Size : Size;
+            return _control != null ? _control.Size + Padding.Size : Size;
         }
 
         /// <summary>The screen bounds of the owner.</summary>
