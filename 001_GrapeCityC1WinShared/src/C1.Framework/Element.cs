@@ -846,6 +846,9 @@ namespace C1.Framework
 
         protected virtual void InsertItem(int index, Element item)
         {
+            int old = item.Parent == Owner ? IndexOf(item) : -1;
+            if (old >= 0 && old < index)
+                index--;
             item.Parent?.Children.Remove(item);
             base.Insert(index, item);
             item.Parent = Owner;
