@@ -104,7 +104,7 @@ namespace C1.Framework
             int n = bands.Count, used = 0, shared = 0;
             int[] sizes = new int[n];
             bool[] share = new bool[n];
-            bool uniform = columns && UniformColumnWidths && space >= 0;
+            bool uniform = columns && UniformColumnWidths;
             for (int i = 0; i < n; i++)
             {
                 Element band = bands[i];
@@ -121,6 +121,14 @@ namespace C1.Framework
                 }
                 sizes[i] = auto || share[i] ? ContentSize(g, columns, i) : (columns ? band.Width : band.Height);
                 used += sizes[i];
+            }
+            if (uniform && space < 0)
+            {
+                int max = 0;
+                foreach (int s in sizes) max = Math.Max(max, s);
+                for (int i = 0; i < n; i++)
+                    if (share[i])
+                        sizes[i] = max;
             }
             if (space >= 0 && shared > 0)
             {
@@ -259,7 +267,12 @@ namespace C1.Framework
                 if (_element?.Parent is GridRow oldRow)
                     oldRow.Children[oldRow.Children.IndexOf(_element)] = placeholder;
                 if (value?.Parent is GridRow otherRow)
-                    otherRow.Children[otherRow.Children.IndexOf(value)] = new Element { Visible = false };
+                {
+                    int r = _grid.Rows.IndexOf(otherRow), c = otherRow.Children.IndexOf(value);
+                    if (r >= 0 && c < _grid.Columns.Count)
+                        _grid[r, c]._element = null;
+                    otherRow.Children[c] = new Element { Visible = false };
+                }
                 else
                     value?.Parent?.Children.Remove(value);
                 _element = value;
