@@ -179,7 +179,7 @@ namespace C1.Framework
                 n++;
             }
             if (n > 1)
-                along += (n - 1) * Spacing(Style, h);
+                along += (n - 1) * Spacing(RenderStyle, h);
             return h ? new Size(along, across) : new Size(across, along);
         }
 
