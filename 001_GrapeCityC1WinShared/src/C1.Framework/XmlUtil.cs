@@ -49,7 +49,8 @@ namespace C1.Framework
             if (string.IsNullOrEmpty(s))
                 return null;
             using (var ms = new MemoryStream(Convert.FromBase64String(s)))
-                return new Bitmap(ms);
+            using (var img = new Bitmap(ms))
+                return new Bitmap(img);
         }
 
         public static void Write(XmlWriter writer, string name, string value, string defValue)
