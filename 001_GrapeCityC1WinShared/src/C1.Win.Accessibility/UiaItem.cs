@@ -83,7 +83,7 @@ namespace C1.Win.Accessibility
             {
                 Owner.VisibleChanged += (s, e) => this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, null, !IsVisible));
                 Owner.EnabledChanged += (s, e) => this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsEnabledProperty, null, IsEnabled));
-                Owner.BoundsChanged += (s, e) => this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.BoundingRectangleProperty, null, BoundingRectangle));
+                Owner.BoundsChanged += (s, e) => this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.BoundingRectangleProperty, null, BoundingRectangle.ToDouble()));
                 Owner.GotFocus += (s, e) => this.RaiseUiaEvent(AutomationElementIdentifiers.AutomationFocusChangedEvent);
             }
             Initialized = true;
