@@ -82,7 +82,7 @@ namespace C1.Win.Chart.Interaction
             if (Orientation == Orientation.Horizontal)
                 SetBounds((int)plot.Left, (int)(_axis.Position == Position.Top ? r.Top + m : r.Bottom - Height - m), (int)plot.Width, Height);
             else
-                SetBounds((int)(_axis.Position == Position.Right ? r.Left + r.Height - Width - m : r.Left + m), (int)plot.Top, Width, (int)plot.Height);
+                SetBounds((int)(_axis.Position == Position.Right ? r.Left + r.Width - Width - m : r.Left + m), (int)plot.Top, Width, (int)plot.Height);
         }
     }
 }
