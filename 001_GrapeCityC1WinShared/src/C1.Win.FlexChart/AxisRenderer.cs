@@ -3412,9 +3412,9 @@ namespace C1.Chart
             }
             if (_axis.Reversed)
             {
-                return _axrect.Bottom - (_customConvert(val, _axrect.Top, _axrect.Height) - _axrect.Top);
+                return _axrect.Bottom - (_customConvert(val, _axrect.Top, _axrect.Bottom) - _axrect.Top);
             }
-            return _customConvert(val, _axrect.Top, _axrect.Height);
+            return _customConvert(val, _axrect.Top, _axrect.Bottom);
         }
 
         private Dictionary<double, string> GetCustomLabels(IEnumerable itemsSource, string binding)
@@ -3452,7 +3452,7 @@ namespace C1.Chart
                                     var txt = DataUtils.GetValue(obj, fy) as string;
                                     if (txt != null)
                                     {
-                                        _labels.Add(System.Convert.ToDouble(val), txt);
+                                        _labels[System.Convert.ToDouble(val)] = txt;
                                     }
                                 }
                             }
