@@ -119,8 +119,13 @@ internal abstract class ChartRenderEngineBase : IRenderEngine2, IRenderEngine
 
     public void DrawDonutSegment(double cx, double cy, double radius, double innerRadius, double angle, double sweep)
     {
-        Add("path", true, "d", string.Format("M{0} L{1} Z", Arc(cx, cy, radius, angle, sweep, true),
-            Arc(cx, cy, innerRadius, angle + sweep, -sweep, false)));
+        if (Math.Abs(sweep) >= 2 * Math.PI)
+            Add("path", true, "d", string.Format("M{0} L{1} Z M{2} L{3} Z", Arc(cx, cy, radius, angle, Math.PI, true),
+                Arc(cx, cy, radius, angle + Math.PI, Math.PI, true), Arc(cx, cy, innerRadius, angle, -Math.PI, false),
+                Arc(cx, cy, innerRadius, angle - Math.PI, -Math.PI, false)));
+        else
+            Add("path", true, "d", string.Format("M{0} L{1} Z", Arc(cx, cy, radius, angle, sweep, true),
+                Arc(cx, cy, innerRadius, angle + sweep, -sweep, false)));
     }
 
     public void DrawImage(object source, double x, double y, double w, double h)
