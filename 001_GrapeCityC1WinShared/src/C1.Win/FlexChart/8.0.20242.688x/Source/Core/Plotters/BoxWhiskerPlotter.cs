@@ -44,8 +44,11 @@ namespace C1.Chart.Plotters
                 dx = 1.0;
             }
 
-            maxY += CircleSymbol;
-            minY -= CircleSymbol;
+            _Rect area = chart.GetPlotRect(); // plotRect holds the data limits: the pixels are the chart's
+            double size = chart.IsRotated() ? area.Width : area.Height;
+            double pad = size > 0 ? CircleSymbol * (maxY - minY) / size : 0;
+            maxY += pad;
+            minY -= pad;
 
             if (chart.IsRotated())
             {
@@ -146,7 +149,15 @@ namespace C1.Chart.Plotters
                 return;
             }
 
-            int index = this.Chart.Series.IndexOf(series);
+            int index = 0;
+            int globalIndex = this.Chart.Series.IndexOf(series);
+            for (int si = 0; si < globalIndex; si++)
+            {
+                if (this.Chart.Series[si] is IBoxWhiskerData)
+                {
+                    index++;
+                }
+            }
             var groupWidth = ser.GroupWidth;
             var axisX = this.GetAxisX(series);
             var axisY = this.GetAxisY(series);
