@@ -355,7 +355,7 @@ namespace C1.Chart.Plotters
                         if (markers)
                         {
                             bool isSelected = selSym != null && selected == j;
-                            bool isNegative = isNeg != null && isNeg[j];
+                            bool isNegative = isNeg != null && j < yvalues.Length && yvalues[j] < 0;
                             if (isSelected)
                             {
                                 engine.SetFill(selSym.Fill);
