@@ -67,8 +67,8 @@ namespace C1.Chart.Plotters {
       bool isHistogram = false, isFrequency = false;
       if (!isRanged) {
         var app = hs.HistogramAppearance;
-        isHistogram = (app | HistogramAppearance.Histogram) == HistogramAppearance.Histogram;
-        isFrequency = (app | HistogramAppearance.FrequencyPolygon) == HistogramAppearance.FrequencyPolygon;
+        isHistogram = (app & HistogramAppearance.Histogram) == HistogramAppearance.Histogram;
+        isFrequency = (app & HistogramAppearance.FrequencyPolygon) == HistogramAppearance.FrequencyPolygon;
       }
       var ds = isRanged ? (IDistributionSeries)series : hs;
 
@@ -241,8 +241,8 @@ namespace C1.Chart.Plotters {
         for (int j = 0; j < len; ++j) {
           var x = ys != null ? ys[j] : j;
           var y = values[j];
-          symXs.Add(axisX.Convert(x + binWidth / 2));
-          symYs.Add(axisY.Convert(y));
+          symXs.Add(axisX.Convert(y));
+          symYs.Add(axisY.Convert(x + binWidth / 2));
           sx = axisX.Convert(GetSymbolOrigin(series, sym, j, len));
           _Style symStyle = GetSymbolStyle(series, j, len);
           if (symStyle != null) {
