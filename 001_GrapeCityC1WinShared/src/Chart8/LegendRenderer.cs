@@ -267,7 +267,7 @@ namespace C1.Chart
 					var g = GetItemGroupName(cs, i);
 					_Size size;
 					object img = GetItemImageSource(cs, i, out size);
-					if (string.IsNullOrEmpty(g) && string.IsNullOrEmpty(groupName))
+					if (string.IsNullOrEmpty(g) && (string.IsNullOrEmpty(groupName) || groupName == " "))
 						g = groupName;
 
 					if (string.IsNullOrEmpty(name) && img == null) continue;
@@ -559,7 +559,7 @@ namespace C1.Chart
 					var g = GetItemGroupName(cs, ic);
 					_Size size;
 					object img = GetItemImageSource(cs, ic, out size);
-					if (string.IsNullOrEmpty(g) && string.IsNullOrEmpty(groupName))
+					if (string.IsNullOrEmpty(g) && (string.IsNullOrEmpty(groupName) || groupName == " "))
 						g = groupName;
 
 					if (string.IsNullOrEmpty(name) && img == null) continue;
