@@ -198,6 +198,7 @@ namespace C1.Win.Chart.Interaction
                         {
                             
                             this._disabledBackColor = value;
+                            this._useVisualStyleDisabledBackColor = true;
                             _rangeSliderStyle._rangeSlider.Invalidate();
                         }
                     }
