@@ -90,9 +90,16 @@ internal class PropertyValueReader
         }
         else
         {
-          Expression<Func<object, double>> lambda = Expression.Lambda<Func<object, double>>(Expression.Convert(get, typeof(double)), exp);
           getMemberLambda.ObjectGetter = null;
-          getMemberLambda.NumericGetter = lambda.Compile();
+          try
+          {
+            Expression<Func<object, double>> lambda = Expression.Lambda<Func<object, double>>(Expression.Convert(get, typeof(double)), exp);
+            getMemberLambda.NumericGetter = lambda.Compile();
+          }
+          catch (InvalidOperationException)
+          {
+            getMemberLambda.NumericGetter = null;
+          }
         }
       }
     }
