@@ -324,8 +324,9 @@ namespace C1.Chart.Plotters
 
         private void DrawCustomSymbol(IRenderEngine engine, ISeries series, IAxis ax, IAxis ay, int si, int pi, double w, FinItem item, bool isCandle)
         {
-            double x = ax.Convert(item.X);
-            double y = 0.5 * (ay.Convert(item.High) + ay.Convert(item.Low));
+            bool isRotated = this.Chart.IsRotated();
+            double x = isRotated ? 0.5 * (ax.Convert(item.High) + ax.Convert(item.Low)) : ax.Convert(item.X);
+            double y = isRotated ? ay.Convert(item.X) : 0.5 * (ay.Convert(item.High) + ay.Convert(item.Low));
 
             if (series.OnSymbolRendering(engine, pi, x, y))
                 DrawSymbol(engine, ax, ay, si, pi, w, item, isCandle);
@@ -334,7 +335,7 @@ namespace C1.Chart.Plotters
 
         protected virtual FinItem GetItem(int i, double x)
         {
-            return new FinItem() { X = x, High = _highs[i], Low = _lows != null ? _lows[i] : double.NaN, Open = _opens != null ? _opens[i] : double.NaN, Close = _closes != null ? _closes[i] : double.NaN };
+            return new FinItem() { X = x, High = _highs[i], Low = _lows != null && i < _lows.Length ? _lows[i] : double.NaN, Open = _opens != null && i < _opens.Length ? _opens[i] : double.NaN, Close = _closes != null && i < _closes.Length ? _closes[i] : double.NaN };
         }
 
         protected virtual void Calculate(int len) { }
