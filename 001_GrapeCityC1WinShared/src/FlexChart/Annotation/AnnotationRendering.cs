@@ -81,6 +81,8 @@ internal class AnnotationRenderer
 
         _Size measure = engine.MeasureString(anno.Content);
         _Point pos = ApplyPosition(anno.Position, measure, loc);
+        pos.X -= measure.Width / 2;
+        pos.Y -= measure.Height / 2;
 
         engine.DrawString(anno.Content, pos);
 
@@ -322,8 +324,8 @@ internal class AnnotationRenderer
         }
         else if (anno.Attachment == AnnotationAttachment.Relative)
         {
-            locatoin.X = _plotRect.Width * rawPt.X;
-            locatoin.Y = _plotRect.Height * rawPt.Y;
+            locatoin.X = _plotRect.Left + _plotRect.Width * rawPt.X;
+            locatoin.Y = _plotRect.Top + _plotRect.Height * rawPt.Y;
         }
 
         return locatoin;
