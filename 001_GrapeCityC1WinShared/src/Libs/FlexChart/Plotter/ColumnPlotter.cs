@@ -193,8 +193,8 @@ namespace C1.Chart.Plotters
 			}
 			else
 			{
-				cntBar = 0;
-				ibar = 1;
+				cntBar = 1;
+				ibar = 0;
 				useAx = true;
 				axIndex = -1;
 			}
