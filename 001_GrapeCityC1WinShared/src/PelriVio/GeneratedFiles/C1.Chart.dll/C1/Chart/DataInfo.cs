@@ -137,6 +137,13 @@ namespace C1.Chart
 							{
 								maxX = x;
 							}
+							if (x > 0)
+							{
+								if (double.IsNaN(minXp) || minXp > x)
+								{
+									minXp = x;
+								}
+							}
 							if (j > 0)
 							{
 								double d = Math.Abs(x - xvalues[j - 1]);
