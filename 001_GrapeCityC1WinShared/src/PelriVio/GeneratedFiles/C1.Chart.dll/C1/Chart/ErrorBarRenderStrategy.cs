@@ -23,7 +23,7 @@ internal class ErrorBarRenderer
 			{
 				_plusValues = ComputeErrorValues(valueType);
 			}
-			return _plusValues[count];
+			return _plusValues != null ? _plusValues[count] : double.NaN;
 		}
 		else
 		{
@@ -31,7 +31,7 @@ internal class ErrorBarRenderer
 			{
 				_minusValues = ComputeErrorValues(valueType);
 			}
-			return _minusValues[count];
+			return _minusValues != null ? _minusValues[count] : double.NaN;
 		}
 	}
 
@@ -176,6 +176,10 @@ internal class ErrorBarRenderer
 					if (DataUtils.IsValid(values[i]))
 					{
 						upValues[i] = average + stdv * factory;
+					}
+					else
+					{
+						upValues[i] = double.NaN;
 					}
 				}
 			}
