@@ -1115,6 +1115,11 @@ internal class TreePieChartRenderer : PieChartRenderer
         {
             _renderedItems = value;
             _legendByLabels.Clear();
+            _axisXLabels.Clear();
+            _seriesValues.Clear();
+            _sliceInedixes.Clear();
+            _itemIdx = 0;
+            _sliceIdx = 0;
             _maxDepth = 1;
             _sumData = GetItemsInfo(_renderedItems, 1);
         }
