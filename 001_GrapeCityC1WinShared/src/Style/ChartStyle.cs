@@ -363,7 +363,7 @@ namespace C1.Win.Chart
 			Stroke = style.Stroke is int ? new SolidBrush(Color.FromArgb((int)style.Stroke)) : null;
 			Fill = style.Fill is int ? new SolidBrush(Color.FromArgb((int)style.Fill)) : null;
 			StrokeWidth = (int)style.StrokeThickness;
-			if (this._ignore == null || this._ignore.Length == 0 || this._ignore.First(p => p == "Font") == null)
+			if (this._ignore == null || this._ignore.Length == 0 || this._ignore.FirstOrDefault(p => p == "Font") == null)
 			{
 				Font = style.Font as System.Drawing.Font;
 			}
