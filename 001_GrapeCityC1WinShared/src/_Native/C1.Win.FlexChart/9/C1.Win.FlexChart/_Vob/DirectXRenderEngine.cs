@@ -581,7 +581,7 @@ internal partial class DirectXRenderEngine : IRenderEngine, IDisposable, IRender
 
     _context.SetTransform(ref newTransform);
 
-    _context.DrawTextLayout(new Point2F((float)location.X, (float)(location.Y - size.Height)), textLayout, _fillBrush);
+    _context.DrawTextLayout(new Point2F((float)location.X, (float)(location.Y - size.Height)), textLayout, _fillBrush ?? _strokeBrush);
 
     _context.SetTransform(ref oldTransform);
 
@@ -619,7 +619,10 @@ internal partial class DirectXRenderEngine : IRenderEngine, IDisposable, IRender
     else if (color is System.Drawing.SolidBrush)
       SetFillColor(((System.Drawing.SolidBrush)color).Color.ToArgb());
     else if (color is System.Drawing.Drawing2D.LinearGradientBrush)
+    {
+      DXUtil.Dispose(ref _fillBrush);
       _fillBrush = CreateLinearGradientBrush((System.Drawing.Drawing2D.LinearGradientBrush)color);
+    }
     else if (color == null)
     {
       DXUtil.Dispose(ref _fillBrush);
