@@ -28,7 +28,7 @@ namespace C1.Win.Input
 		private ErrorProviderHolder _errorHandler;
 		private FormatType _formatType;
 		private string _customFormat, _nullText;
-		private bool _trimStart, _trimEnd;
+		private bool _trimStart, _trimEnd = true;
 
 		private readonly IThemedElement _labelElement = new LabelElement();
 
@@ -960,6 +960,7 @@ namespace C1.Win.Input
 				if (e.Element != null && !e.Element.Equals(b)) return;
 				_dataSource = b.DataSource;
 				_dataMember = b.BindingMemberInfo.BindingMember;
+				_propertyDescriptor = null;
 
 				if (DesignMode && b.BindingManagerBase != null && this.propertyDescriptor != null)
 				{
