@@ -72,6 +72,8 @@ namespace C1.Framework.Drawing.Gdi
 
 			if (((int)style & 1) != 0)
 				logFontW.lfWeight = 700;
+			else
+				logFontW.lfWeight = 400;
 			if (((int)style & 2) != 0)
 				logFontW.lfItalic = 1;
 			else
@@ -108,7 +110,7 @@ namespace C1.Framework.Drawing.Gdi
 			NativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(a.LOGFONT)), ref logFontW);
 
 			// Pixel Height = MulDiv(PointSize, GetDeviceCaps(hDC, LOGPIXELSY), 72) 
-			logFontW.lfHeight = ((int)(size * Font.DPI)) / 72;
+			logFontW.lfHeight = -(((int)(size * Font.DPI)) / 72);
 
 			IntPtr hfont = NativeMethods.CreateFontIndirect(ref logFontW);
 
@@ -447,7 +449,7 @@ namespace C1.Framework.Drawing.Gdi
 					break;
 
 				case GraphicsUnit.Document:
-					size *= 264;
+					size *= 300f;
 					break;
 
 				case GraphicsUnit.Point:
