@@ -236,6 +236,7 @@ namespace C1.Framework.Drawing.Gdi
 			this.Escapement = escapement;
 			this.Orientation = orientation;
 			this.Pitch = pitch;
+			this.Family = family;
 		}
 
 		#endregion
