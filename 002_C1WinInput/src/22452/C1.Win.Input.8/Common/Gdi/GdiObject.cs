@@ -68,7 +68,7 @@ namespace C1.Framework.Drawing.Gdi
 		{
 			if (_handle != IntPtr.Zero)
 			{
-				if (!NativeMethods.DeleteObject(_handle))
+				if (!NativeMethods.DeleteObject(_handle) && disposing)
 				{
 					throw new SystemErrorException();
 				}
