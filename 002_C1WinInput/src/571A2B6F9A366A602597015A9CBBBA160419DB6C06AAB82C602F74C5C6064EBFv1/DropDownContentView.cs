@@ -77,9 +77,10 @@ internal class DropDownContentView : XView
 
 	protected override void WndProc(ref Message m)
 	{
-		if (m.Msg == (int)NativeMethods.WM_GETOBJECT && m.LParam == NativeMethods.UiaRootObjectId && !DesignMode)
+		IRawElementProviderSimple provider;
+		if (m.Msg == (int)NativeMethods.WM_GETOBJECT && m.LParam == NativeMethods.UiaRootObjectId && !DesignMode && (provider = AutomationProvider) != null)
 		{
-			m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, AutomationProvider);
+			m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, provider);
 		}
 		else
 		{
@@ -105,7 +106,7 @@ internal class DropDownContentView : XView
 				_uiaElement = CreateUiaControl();
 			}
 
-			_uiaElement.Initialize();
+			_uiaElement?.Initialize();
 			return _uiaElement;
 		}
 	}
