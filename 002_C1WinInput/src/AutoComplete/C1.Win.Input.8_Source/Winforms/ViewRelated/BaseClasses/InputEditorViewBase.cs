@@ -762,7 +762,7 @@ namespace C1.Win.Input.Base.Views
                                 this.Height - width,
                                 this.Width - (indent * 2),
                                 width);
-            if (!r.Contains(rect))
+            if (!r.IntersectsWith(rect))
             {
                 return;
             }
