@@ -230,8 +230,8 @@ namespace C1.Win.Input.Formating
 		{
 			content = content ?? string.Empty;
 			char[] text = GetEmptyText().ToCharArray();
-			bool withLiterals = content.Length == Length;
-			for (int i = 0; withLiterals && i < Length; i++)
+			bool withLiterals = content.Length == Length || SaveLiterals && content.Length < Length;
+			for (int i = 0; withLiterals && i < content.Length; i++)
 				withLiterals = Places[i].Editable || content[i] == Places[i].Char;
 			int k = 0;
 			for (int i = 0; i < Length && k < content.Length; i++)
