@@ -112,7 +112,7 @@ namespace C1.Win.Input
 			if (e.KeyChar == '\b')
 			{
 				int from = SelectionLength > 0 ? SelectionStart : SelectionStart - 1;
-				while (from >= 0 && from < mask.Length && !mask.IsEditable(from))
+				while (SelectionLength == 0 && from >= 0 && from < mask.Length && !mask.IsEditable(from))
 					from--;
 				if (from < 0)
 					return;
