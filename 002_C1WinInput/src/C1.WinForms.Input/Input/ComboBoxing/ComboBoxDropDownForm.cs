@@ -372,14 +372,14 @@ namespace C1.Win.Input
       if (!this.IsPendingSetup)
       {
         ComboBoxItemElement element = (ComboBoxItemElement) sender;
-        if (element == this.selectedItem && !element.IsHot)
+        if (element.GetComboBoxItem() == this.selectedItem && !element.IsHot)
         {
           this.IsPendingSetup = true;
           this.ClearSelection();
           this.IsPendingSetup = false;
           return;
         }
-        if (!element.IsHot || element == this.selectedItem)
+        if (!element.IsHot || element.GetComboBoxItem() == this.selectedItem)
           return;
         this.selectedItem = element.GetComboBoxItem();
         this.ContentView.ScrollIntoView(element.AsElement());
