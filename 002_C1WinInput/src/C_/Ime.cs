@@ -160,7 +160,7 @@ namespace C1.Win.Input.GrapeCity.Framework.Input
         /// </summary>
         public bool IsActive
         {
-            get { return (!_isDisposed && _host.Handle == NativeMethods.GetActiveWindow()); }
+            get { return (!_isDisposed && (_host.Handle == NativeMethods.GetActiveWindow() || (_host is Control && ((Control)_host).Focused))); }
         }
         /// <summary>
         /// Whether the device is editing.
@@ -567,6 +567,11 @@ namespace C1.Win.Input.GrapeCity.Framework.Input
                             _imm32HandleToRestore = IntPtr.Zero;
                         }
                         _isNewImeContext = false;
+                    }
+                    else if (bDisposing && _imm32Context != IntPtr.Zero)
+                    {
+                        NativeMethods.ImmReleaseContext(_device._host.Handle, _imm32Context);
+                        _imm32Context = IntPtr.Zero;
                     }
                 }
             }
@@ -1829,7 +1834,7 @@ namespace C1.Win.Input.GrapeCity.Framework.Input
                         {
                             IntPtr value = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)) * Ime._candidateWindows.Length);
                             NativeMethods.ImmGetCandidateListCount(context.Handle, value);
-                            int candidateWindowFlags = Marshal.ReadInt32(value, Marshal.SizeOf(typeof(int)) * _index);
+                            int candidateWindowFlags = _index < Marshal.ReadInt32(value) ? 1 : 0;
                             Marshal.FreeHGlobal(value);
                             return candidateWindowFlags != 0;
                         }
@@ -1860,7 +1865,7 @@ namespace C1.Win.Input.GrapeCity.Framework.Input
                         {
                             IntPtr candidateFlags = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)) * Ime._candidateWindows.Length);
                             int requierd_capacity = NativeMethods.ImmGetCandidateListCount(context.Handle, candidateFlags);
-                            int candidateItemCount = Marshal.ReadInt32(candidateFlags, Marshal.SizeOf(typeof(int)) * _index);
+                            int candidateItemCount = _index < Marshal.ReadInt32(candidateFlags) ? 1 : 0;
                             Marshal.FreeHGlobal(candidateFlags);
                             if (candidateItemCount == 0)
                                 return ImeCandidateList.Empty;
@@ -1973,7 +1978,7 @@ namespace C1.Win.Input.GrapeCity.Framework.Input
                     {
                         IntPtr candidateFlags = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)) * Ime._candidateWindows.Length);
                         int required_capacity = NativeMethods.ImmGetCandidateListCount(context.Handle, candidateFlags);
-                        int candidateItemCount = Marshal.ReadInt32(candidateFlags, Marshal.SizeOf(typeof(int)) * _index);
+                        int candidateItemCount = _index < Marshal.ReadInt32(candidateFlags) ? 1 : 0;
                         Marshal.FreeHGlobal(candidateFlags);
                         if (candidateItemCount == 0)
                             return;
