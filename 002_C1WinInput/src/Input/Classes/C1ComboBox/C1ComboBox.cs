@@ -144,10 +144,14 @@ namespace C1.Win.Input
             {
                 case NotifyCollectionChangedAction.Remove:
                 case NotifyCollectionChangedAction.Reset:
-                    if (_selectedIndex == e.OldStartingIndex
-                        || (e.OldItems != null && _selectedIndex >= e.OldStartingIndex && _selectedIndex <= e.OldItems.Count + e.OldStartingIndex))
+                    if (e.Action == NotifyCollectionChangedAction.Reset || _selectedIndex == e.OldStartingIndex
+                        || (e.OldItems != null && _selectedIndex >= e.OldStartingIndex && _selectedIndex < e.OldItems.Count + e.OldStartingIndex))
                     {
                         SelectedIndex = -1;
+                    }
+                    else if (e.OldItems != null && _selectedIndex > e.OldStartingIndex)
+                    {
+                        SelectedIndex = _selectedIndex - e.OldItems.Count;
                     }
                     SetActiveAutoComeleteSource();
                     break;
@@ -1422,9 +1426,9 @@ namespace C1.Win.Input
 
                     Items.Add(lbi);
                 }
-
-                Items.AllowNotifyCollectionChanged = true;
             }
+
+            Items.AllowNotifyCollectionChanged = true;
         }
 
         private void SetActiveAutoComeleteSource()
