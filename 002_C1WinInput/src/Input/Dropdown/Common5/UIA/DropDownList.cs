@@ -240,11 +240,11 @@ internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragment
     public IRawElementProviderFragment GetFocus()
     {
         var children = this.GetEmbeddedFragmentRoots();
-        foreach (ComboBoxItemProvider child in children)
+        foreach (var child in children)
         {
-            if (child.IsSelected)
+            if (child is ISelectionItemProvider item && item.IsSelected)
             {
-                return child;
+                return child as IRawElementProviderFragment;
             }
         }
 
@@ -256,7 +256,7 @@ internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragment
         var children = this.GetEmbeddedFragmentRoots();
         if (children.Length != 0)
         {
-            (children[0] as ComboBoxItemProvider).SetFocus();
+            (children[0] as IRawElementProviderFragment).SetFocus();
         }
     }
     #endregion
