@@ -40,12 +40,12 @@ internal static class ObjectConversions
 		}
 		if ((type.Equals(typeof(short)) || type.Equals(typeof(int)) || type.Equals(typeof(long))) && obj.GetType().Equals(typeof(bool)))
 		{
-			return ((bool)obj) ? 1 : 0;
+			return Convert.ChangeType(((bool)obj) ? 1 : 0, type, culture);
 		}
 		bool flag;
 		if ((type.Equals(typeof(short)) || type.Equals(typeof(int)) || type.Equals(typeof(long))) && obj.GetType().Equals(typeof(string)) && bool.TryParse((string)obj, out flag))
 		{
-			return flag ? 1 : 0;
+			return Convert.ChangeType(flag ? 1 : 0, type, culture);
 		}
 		converter = TypeDescriptor.GetConverter(type);
 		if (converter == null)
@@ -109,7 +109,7 @@ internal static class ObjectConversions
 		object result = null;
 		if (type == typeof(byte))
 		{
-			result = (byte)value + (byte)addValue;
+			result = (byte)((byte)value + (byte)addValue);
 		}
 		else if (type == typeof(decimal))
 		{
@@ -121,7 +121,7 @@ internal static class ObjectConversions
 		}
 		else if (type == typeof(short))
 		{
-			result = (short)value + (short)addValue;
+			result = (short)((short)value + (short)addValue);
 		}
 		else if (type == typeof(int))
 		{
@@ -133,7 +133,7 @@ internal static class ObjectConversions
 		}
 		else if (type == typeof(ushort))
 		{
-			result = (ushort)value + (ushort)addValue;
+			result = (ushort)((ushort)value + (ushort)addValue);
 		}
 		else if (type == typeof(uint))
 		{
@@ -155,7 +155,7 @@ internal static class ObjectConversions
 		object result = null;
 		if (type == typeof(byte))
 		{
-			result = (byte)value - (byte)subtractValue;
+			result = (byte)((byte)value - (byte)subtractValue);
 		}
 		else if (type == typeof(decimal))
 		{
@@ -167,7 +167,7 @@ internal static class ObjectConversions
 		}
 		else if (type == typeof(short))
 		{
-			result = (short)value - (short)subtractValue;
+			result = (short)((short)value - (short)subtractValue);
 		}
 		else if (type == typeof(int))
 		{
@@ -179,7 +179,7 @@ internal static class ObjectConversions
 		}
 		else if (type == typeof(ushort))
 		{
-			result = (ushort)value - (ushort)subtractValue;
+			result = (ushort)((ushort)value - (ushort)subtractValue);
 		}
 		else if (type == typeof(uint))
 		{
