@@ -30,8 +30,8 @@ static class DateTimeExtensions
         {
             // get year from calendar, and then get the adjustments only for this year
             int year = CalendarHelper.GetYear(dt, calendar);
-            var adj = TimeZoneInfo.Local.GetAdjustmentRules().FirstOrDefault(x => year > x.DateStart.Year && year <= x.DateEnd.Year);
-            if (adj != null && (dt > adj.DateStart && dt <= adj.DateEnd))
+            var adj = TimeZoneInfo.Local.GetAdjustmentRules().FirstOrDefault(x => year >= x.DateStart.Year && year <= x.DateEnd.Year);
+            if (adj != null && TimeZoneInfo.Local.IsDaylightSavingTime(dt))
             {
                 if (dstAdjustment == C1.Win.Input.DaylightTimeAdjustment.AdvanceGMTOffsetForTheDaylightSavingTime)
                 {
