@@ -162,7 +162,7 @@ internal class ItemViewCache : IDisposable
             holder = new Dictionary<string, System.Drawing.Image>();
             foreach (string key in imageList.Images.Keys)
             {
-                holder.Add(key, imageList.Images[key]);
+                holder[key] = imageList.Images[key];
             }
         }
         return holder;
