@@ -72,7 +72,8 @@ internal class ComboBoxItemProvider : ElementProviderBase, ISelectionItemProvide
 
     private void OwnerSelectionChanged(object sender, EventArgs e)
     {
-        this.RaiseUiaEvent(SelectionItemPattern.ElementSelectedEvent, null);
+        if (IsSelected)
+            this.RaiseUiaEvent(SelectionItemPattern.ElementSelectedEvent, null);
     }
 
     #region Overrides
