@@ -100,7 +100,7 @@ internal class ButtonElementProvider : ElementProviderBase, IInvokeProvider
         int selfIndex = 0;
         for (; selfIndex < days.Length; selfIndex++)
         {
-            if ((string)days[selfIndex].GetPropertyValue(AutomationElementIdentifiers.NameProperty.Id) == element.Caption)
+            if (Equals(days[selfIndex]))
                 break;
 
         }
@@ -212,13 +212,13 @@ internal abstract class ElementProviderBase : IRawElementProviderFragment, IRawE
 
     private void Element_StatusChanged(object sender, EventArgs e)
     {
-        bool value = (sender as System.Windows.Forms.Control).Enabled;
+        bool value = m_Element.Enabled;
         this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsEnabledProperty, !value, value));
     }
 
     private void Element_VisibilityChanged(object sender, EventArgs e)
     {
-        bool value = (sender as System.Windows.Forms.Control).Visible;
+        bool value = m_Element.Visible;
         this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, !value, value));
     }
 
