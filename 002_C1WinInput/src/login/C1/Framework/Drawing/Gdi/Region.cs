@@ -208,7 +208,7 @@ namespace C1.Framework.Drawing.Gdi
 		/// <param name="rectangle"></param>
 		public void Complement(Rectangle rectangle)
 		{
-			CombineRegion(rectangle, NativeMethods.RGN_COPY);
+			CombineRegion(rectangle, NativeMethods.RGN_DIFF);
 		}
 
 		/// <summary>
@@ -218,7 +218,7 @@ namespace C1.Framework.Drawing.Gdi
 		/// <param name="region"></param>
 		public void Complement(Region region)
 		{
-			CombineRegion(region.Handle, NativeMethods.RGN_COPY);
+			CombineRegion(region.Handle, NativeMethods.RGN_DIFF);
 		}
 
 		/// <summary>
@@ -412,7 +412,8 @@ namespace C1.Framework.Drawing.Gdi
 				{
 					if (_generatedTransform != TransformMatrix.Unit)
 					{
-						IntPtr h = base.Handle;
+						TransformMatrix transform = _generatedTransform;
+						_generatedTransform = null;
 						Rectangle[] rects = Scan(this);
 
 						this.MakeEmpty();
@@ -427,7 +428,7 @@ namespace C1.Framework.Drawing.Gdi
 							for (int i = 0; i < 4; ++i)
 							{
 								Coordinate c = points[i];
-								points[i] = _generatedTransform.InverseTransform(c);
+								points[i] = transform.InverseTransform(c);
 							}
 							
 						using (Region tempRegion = CreatePolygonRegion(points))
@@ -435,8 +436,6 @@ namespace C1.Framework.Drawing.Gdi
 							this.Union(tempRegion);
 						}
 					}
-
-						Handle = h;
 					}
 					else
 					{
