@@ -230,7 +230,7 @@ namespace C1.Framework.Drawing.Gdi
 
 		public void BackslashReflect(TransformOrder order)
 		{
-			TransformMatrix temp = new TransformMatrix(0, 1, 1, 0);
+			TransformMatrix temp = new TransformMatrix(0, -1, -1, 0);
 			if (order == TransformOrder.Prepend)
 			{
 				LeftMultiply(temp);
