@@ -119,7 +119,7 @@ internal class NumericEditProvider : UiaInputBoxValueProvider, IRangeValueProvid
 	public override IRawElementProviderFragment Navigate(NavigateDirection direction)
 	{
         var fragmentRoots = GetEmbeddedFragmentRoots();
-        if(fragmentRoots.Length > 0)
+        if(fragmentRoots != null && fragmentRoots.Length > 0)
             switch (direction)
             {
             case NavigateDirection.FirstChild:
@@ -145,7 +145,7 @@ internal class NumericEditProvider : UiaInputBoxValueProvider, IRangeValueProvid
 		else if (targetType == typeof(UInt64)) c1NumericEdit.Value = Convert.ToUInt64(value);
 		else if (targetType == typeof(Single)) c1NumericEdit.Value = Convert.ToSingle(value);
 
-		c1NumericEdit.Value = value;
+		else c1NumericEdit.Value = value;
 	}
     public void SetValue(double val)
     {
@@ -162,12 +162,12 @@ internal class NumericEditProvider : UiaInputBoxValueProvider, IRangeValueProvid
         else if (targetType == typeof(UInt64)) c1NumericEdit.Value = Convert.ToUInt64(val);
         else if (targetType == typeof(Single)) c1NumericEdit.Value = Convert.ToSingle(val);
 
-        c1NumericEdit.Value = val.ToString();
+        else c1NumericEdit.Value = val.ToString();
     }
 
 	public IRawElementProviderFragment ElementProviderFromPoint(double x, double y)
 	{
-        foreach (IRawElementProviderFragment el in GetEmbeddedFragmentRoots())
+        foreach (IRawElementProviderFragment el in GetEmbeddedFragmentRoots() ?? new IRawElementProviderSimple[0])
             if (el.BoundingRectangle.Contains(x, y))
                 return el;
         return null;
@@ -177,7 +177,7 @@ internal class NumericEditProvider : UiaInputBoxValueProvider, IRangeValueProvid
 	{
         if (c1NumericEdit.Focused)
             return this;
-        else foreach (var el in GetEmbeddedFragmentRoots().Cast<ButtonElementProvider>())
+        else foreach (var el in (GetEmbeddedFragmentRoots() ?? new IRawElementProviderSimple[0]).Cast<ButtonElementProvider>())
             if (el.element.Focused)
                 return el;
         return null;
