@@ -199,7 +199,7 @@ internal class CharacterFilter
             KeyPressEventArgs args = new KeyPressEventArgs(c);
             ApplyCharCategories(args);
             if (!args.Handled)
-                chars[idx++] = c;
+                chars[idx++] = args.KeyChar;
         }
         return new string(chars.Take(idx).ToArray());
     }
