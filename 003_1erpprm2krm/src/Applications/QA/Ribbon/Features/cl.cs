@@ -637,7 +637,7 @@ internal class GalleryPopup : DropDownForm
 	private void SelectAbove()
 	{
 		int i = _items.Count - 1;
-		bool isItemPanelFocused = false;
+		bool isItemPanelFocused = _items.Count == 0;
 
 		if (_selectedElement != null)
 		{
