@@ -395,7 +395,7 @@ namespace C1.Win.Ribbon
 
 			System.Windows.Automation.Provider.IRawElementProviderSimple[] ISelectionProvider.GetSelection()
 			{
-				System.Windows.Automation.Provider.IRawElementProviderSimple[] retVal = Element != null ?
+				System.Windows.Automation.Provider.IRawElementProviderSimple[] retVal = Element != null && dropDown.SelectedItem != null ?
 					new Accessibility.UiaItem[] { dropDown.SelectedItem.UiaElement } : null;
 				return retVal;
 			}
