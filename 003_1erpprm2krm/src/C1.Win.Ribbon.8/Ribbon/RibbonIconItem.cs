@@ -62,7 +62,7 @@ namespace C1.Win.Ribbon
             var smallIcon = new C1BitmapIcon
             {
                 ImageIndex = XmlUtil.Read(node, "smallImageIndex", -1),
-                ImageKey = XmlUtil.Read(node, "largeImageKey", string.Empty),
+                ImageKey = XmlUtil.Read(node, "smallImageKey", string.Empty),
                 Source = XmlUtil.ReadImage(node, "image"),
                 Size = new Size(16, 16),
             };
