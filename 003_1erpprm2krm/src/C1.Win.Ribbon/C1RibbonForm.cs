@@ -314,9 +314,10 @@ namespace C1.Win.Ribbon
                     Location = new Point(r.X + dx, r.Y + dy);
                 return;
             }
-            if ((_dragEdges & EdgeLeft) != 0) { r.X += dx; r.Width -= dx; }
+            Size min = new Size(Math.Max(MinimumSize.Width, SystemInformation.MinWindowTrackSize.Width), Math.Max(MinimumSize.Height, SystemInformation.MinWindowTrackSize.Height));
+            if ((_dragEdges & EdgeLeft) != 0) { dx = Math.Min(dx, r.Width - min.Width); r.X += dx; r.Width -= dx; }
             if ((_dragEdges & EdgeRight) != 0) r.Width += dx;
-            if ((_dragEdges & EdgeTop) != 0) { r.Y += dy; r.Height -= dy; }
+            if ((_dragEdges & EdgeTop) != 0) { dy = Math.Min(dy, r.Height - min.Height); r.Y += dy; r.Height -= dy; }
             if ((_dragEdges & EdgeBottom) != 0) r.Height += dy;
             Bounds = r;
         }
