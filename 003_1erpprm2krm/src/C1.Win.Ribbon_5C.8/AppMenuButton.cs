@@ -344,7 +344,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
     internal void HideDropDown()
     {
         if (IsDroppedDown)
-            base.PopupForm?.PositionToElement();
+            CloseDropDown();
     }
     #endregion
 }
