@@ -182,8 +182,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
             return;
         foreach (GalleryFilterCheckBox filterItem in _filterPane.ContentItems)
         {
-            if (filterItem.Tag?.ToString() == groupFilter)
-                filterItem.IsChecked2 = true;
+            filterItem.IsChecked2 = filterItem.Tag?.ToString() == groupFilter;
         }
     }
 
