@@ -874,8 +874,7 @@ namespace C1.Win.Ribbon
 
 		internal void Rescale(int logicalDpi, int deviceDpi)
 		{
-			this._switchedBaseFont = null;
-			this._switchedFont = null;
+			this.ClearFontSwitcher();
 			StyleFontDelta.ScaleContext scaleContext = new StyleFontDelta.ScaleContext()
 			{
 				scaleFactorFont = (float)deviceDpi / (float)logicalDpi
