@@ -137,7 +137,7 @@ namespace C1.Win.Ribbon
                             ColorSwatch child = (ColorSwatch)cell.Children[0];
                             if (child.SwatchColor.Equals(color))
                             {
-                                return i;
+                                return (_showShades && !_largeSwatches) ? i : j * cols + i;
                             }
                         }
                     }
