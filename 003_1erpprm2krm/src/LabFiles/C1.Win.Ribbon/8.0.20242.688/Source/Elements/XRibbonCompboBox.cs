@@ -1537,7 +1537,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
         var host = (ScrollableDropDownLayout)DropDownHost;
         if (host != null && host.Visible && EnabledButtons.Count > 0)
         {
-            int delta = e.Delta < 0 ? -20 : 20;
+            int delta = e.Delta < 0 ? 20 : -20;
             if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
             {
                 delta *= _pageStep;
