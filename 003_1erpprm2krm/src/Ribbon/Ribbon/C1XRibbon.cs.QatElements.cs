@@ -315,8 +315,8 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 
 	private void DoShowBelow(object sender, EventArgs e)
 	{
-		XRibbonQat elts = RootElement.QuickAccessToolbar;
-		elts.SetQatShown(!elts.IsQatShown);
+		RibbonQat qat = ((C1Ribbon)RibbonItem.RibbonControl).Qat;
+		qat.BelowRibbon = !qat.BelowRibbon;
 	}
 
 	private void DoMinimize(object sender, EventArgs e)
