@@ -380,7 +380,7 @@ namespace C1.Win.Ribbon
 		{
 			base.RescaleConstantsForDpi(oldDpi, newDpi);
 
-			if (TrackWidth > -1)
+			if (_innerWidth > -1)
 			{
 				panel.Width = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(_innerWidth);
 
