@@ -724,7 +724,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
 
         if (m.Msg == 0x0104) // WM_SYSKEYDOWN
         {
-            C1RibbonForm ribbonForm = ((Control)_dropDown.RibbonItem.RibbonControl).Parent as C1RibbonForm;
+            C1RibbonForm ribbonForm = ((Control)_dropDown.RibbonItem.RibbonControl)?.Parent as C1RibbonForm;
             if (ribbonForm != null)
             {
                 IRibbonKeyboardHost ribbon = ribbonForm.Ribbon;
