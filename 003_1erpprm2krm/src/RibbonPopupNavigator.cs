@@ -35,6 +35,9 @@ internal class RibbonPopupNavigator : DropDownForm
             {
                 return;
             }
+            IsLocked = true;
+            ClearActiveElement();
+            IsLocked = false;
             activeElement = value;
             if (activeElement == null)
             {
