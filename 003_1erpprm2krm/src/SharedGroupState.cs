@@ -19,6 +19,7 @@ class SharedGroupState
 	internal SharedGroupState(XRibbonGroup firstGroup)
 	{
 		this.Groups.Add(firstGroup);
+		this.icons.CollectionChanged += new NotifyCollectionChangedEventHandler(this.OnIconsChanged);
 	}
 
 	/// <summary>
