@@ -22,6 +22,7 @@ class SharedMenuItem : RibbonItemSettings
 		element.Text = this.text;
 		element.hp_ = this.maxItems;
 		element.hq_ = this.minItems;
+		element.ho_ = this.itemSize;
 		element.ep_ = this.isDropDown;
 		element.hn_ = this.showLabel;
 		element.fn_ = this.collapsible;
