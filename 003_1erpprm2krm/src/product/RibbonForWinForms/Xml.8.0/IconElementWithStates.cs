@@ -481,7 +481,6 @@ namespace C1.Win.Ribbon
                     g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Bilinear;
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                     RenderContent(g, new Rectangle(Point.Empty, _icon.Size));
-                    g.DrawImage(img, Point.Empty);
                     return img;
                 }
             }
