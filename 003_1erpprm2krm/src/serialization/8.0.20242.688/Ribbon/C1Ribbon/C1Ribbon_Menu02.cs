@@ -211,7 +211,7 @@ namespace C1.Win.Ribbon {
 		}
 		private void ApplyStyleToElement() {
 			C1Ribbon ribbon = (C1Ribbon)RibbonItem.RibbonControl;
-			if (ribbon == null && IsInstallingControl()) return;
+			if (ribbon == null) return;
 			XStyleSet styleSet = ribbon.Root.RibbonStyleSet;
 			Style textStyle = styleSet[XAppMenuStyles.AppButtonText];
 			Size size = System.Windows.Forms.TextRenderer.MeasureText(Text, textStyle.Font);
