@@ -80,7 +80,8 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 		if (this._owner._isClosed || this._owner._date != now)
 		{
 			this._owner._date = now;
-			return;
+			if (this._owner._isClosed)
+				return;
 		}
 
 		this.UpdateCalendar(true);
