@@ -472,7 +472,7 @@ namespace C1.Win.Ribbon
 			else
 			{
 				Rectangle rect = item;
-				rect.Offset(scrollablePanel.ScrollPosition);
+				rect.Offset(scrollablePanel.ContentBounds.X - scrollablePanel.ScrollPosition.X, scrollablePanel.ContentBounds.Y - scrollablePanel.ScrollPosition.Y);
 				if (scrollablePanel.ContentBounds.Contains(rect))
 				{
 					return;
