@@ -80,7 +80,7 @@ class ChartDataSource
                 var dict = (IDictionary<string, object>)row;
                 foreach (string key in dict.Keys)
                 {
-                    AddColumn(key, dict[key].GetType());
+                    AddColumn(key, dict[key] == null ? typeof(object) : dict[key].GetType());
                 }
             }
             else if (row is DataRowView)
