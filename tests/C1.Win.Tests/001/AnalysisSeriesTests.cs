@@ -221,5 +221,16 @@ namespace C1.Win.Tests
                 Assert.NotEqual(Color.Lime.ToArgb(), Pixel(bmp, c, 1, 18));
             }
         }
+
+        [Fact]
+        public void CustomErrorBarWithOnlyAPlusValueDrawsThePlusBar()
+        {
+            var e = new ErrorBar { Name = "e", Binding = "V", ErrorAmount = ErrorAmount.Custom, CustomPlusErrorValue = 4 };
+            e.ErrorBarStyle.StrokeColor = Color.Lime;
+            e.ErrorBarStyle.StrokeWidth = 3;
+            var c = Chart(Items(10, 20), "Name", e);
+            using (var bmp = Draw(c))
+                Assert.Equal(Color.Lime.ToArgb(), Pixel(bmp, c, 1, 22));
+        }
     }
 }

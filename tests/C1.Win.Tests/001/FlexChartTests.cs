@@ -272,5 +272,47 @@ namespace C1.Win.Tests
                 Assert.Equal(4, svg.Descendants(svg.Name.Namespace + "rect").Count(r => (string)r.Attribute("fill") == "#5B9BD5"));
             }
         }
+
+        [Fact]
+        public void LineSymbolsAfterANullPointDrawTheNegativeMarkerInTheAltStyle()
+        {
+            var c = Chart(ChartType.LineSymbols, Items(10, double.NaN, 20, -30), "X", "A");
+            var s = (Series)c.Series[0];
+            s.SymbolSize = 12;
+            s.AltStyle = new ChartStyle { FillColor = Color.Red, StrokeColor = Color.Red };
+            using (var bmp = Draw(c))
+            {
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel((int)c.AxisX.Convert(4), (int)c.AxisY.Convert(-30)).ToArgb());
+                Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel((int)c.AxisX.Convert(3), (int)c.AxisY.Convert(20)).ToArgb());
+            }
+        }
+
+        class Span
+        {
+            public double X { get; set; }
+            public System.TimeSpan T { get; set; }
+        }
+
+        [Fact]
+        public void ASeriesOfTwoThousandItemsReadsATimeSpanAsFewerItemsDo()
+        {
+            var items = Enumerable.Range(0, 2000).Select(i => new Span { X = i, T = System.TimeSpan.FromHours(12 * i) }).ToList();
+            var c = Chart(ChartType.Line, items, "X", "T");
+            Draw(c).Dispose();
+            Assert.Equal(new[] { 0, 0.5, 1 }, ((ISeries)c.Series[0]).GetValues(0).Take(3));
+        }
+
+        [Fact]
+        public void ARotatedCandleGivesItsSymbolEventAPointOnTheCandle()
+        {
+            var c = Chart(ChartType.Bar, Items(10, 20, 30), "X", "A,B,X,A");
+            var s = c.Series[0];
+            ((ISeries)s).ChartType = ChartType.Candlestick;
+            var points = new List<PointF>();
+            s.SymbolRendering += (o, e) => points.Add(e.Point);
+            Draw(c).Dispose();
+            Assert.Equal(3, points.Count);
+            Assert.Equal(2, c.HitTest(Point.Round(points[2])).PointIndex);
+        }
     }
 }

@@ -123,5 +123,22 @@ namespace C1.Win.Tests
             public bool Equals(double a, double b) { return Math.Abs(a - b) < 1e-4; }
             public int GetHashCode(double a) { return 0; }
         }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(0.5)]
+        public void EveryPointOfThePieOrDonutRingHitsASlice(double innerRadius)
+        {
+            var p = Pie();
+            p.InnerRadius = innerRadius;
+            p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
+            var c = p._renderer.CenterPoint;
+            double r = 0.8 * p._renderer.Radius;
+            for (int deg = 0; deg < 360; deg += 3)
+            {
+                double a = deg * Math.PI / 180;
+                Assert.Equal(0, p.HitTest(new Point((int)(c.X + r * Math.Cos(a)), (int)(c.Y + r * Math.Sin(a)))).Distance);
+            }
+        }
     }
 }
