@@ -188,5 +188,23 @@ namespace C1.Win.Tests
             Draw(c).Dispose();
             Assert.True(((IChart)c).GetPlotRect().Bottom < bottom - 20);
         }
+
+        [Fact]
+        public void TextAnnotationIsCentredOnItsPoint()
+        {
+            var c = Chart(ChartType.LineSymbols, "X", 10, 20, 30, 40);
+            var layer = new AnnotationLayer(c);
+            layer.Annotations.Add(new Text("Annotation text") { Attachment = AnnotationAttachment.DataCoordinate, Location = new PointF(2.5f, 15), TooltipText = "text" });
+            var form = new Form { ClientSize = c.Size };
+            form.Controls.Add(c);
+            form.Show();
+            Draw(c).Dispose();
+            var pt = At(c, 2.5, 15);
+            MouseMove(c, new Point(pt.X - 15, pt.Y - 3));
+            Assert.False(c._trackTooltip);
+            MouseMove(c, new Point(pt.X + 50, pt.Y + 3));
+            Assert.True(c._trackTooltip);
+            form.Dispose();
+        }
     }
 }
