@@ -369,13 +369,13 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         if (!IsPendingSetup)
         {
             IItemElement se = (IItemElement)a;
-            if (se == _currentItem && !se.IsHot)
+            if (se.GetItem() == _currentItem && !se.IsHot)
             {
                 IsPendingSetup = true;
                 ClearCurrent();
                 IsPendingSetup = false;
             }
-            else if (se.IsHot && se != _currentItem)
+            else if (se.IsHot && se.GetItem() != _currentItem)
             {
                 _currentItem = se.GetItem();
                 _elementHost.dq(se.GetElement());
