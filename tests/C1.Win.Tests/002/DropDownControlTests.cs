@@ -283,5 +283,44 @@ namespace C1.Win.Tests.Input
                 Assert.False(button.DroppedDown);
             }
         }
+
+        [Fact]
+        public void SplitButtonListItemUnderTheMouseIsTheOneEnterClicks()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var button = new C1SplitButton { Text = "Save" };
+                var saveAs = new SplitButtonItem { Text = "Save as" };
+                var open = new SplitButtonItem { Text = "Open" };
+                button.Items.Add(saveAs);
+                button.Items.Add(open);
+                form.Controls.Add(button);
+                form.Show();
+                int clicks = 0;
+                open.Click += (s, e) => clicks++;
+                saveAs.Click += (s, e) => clicks += 10;
+                button.DroppedDown = true;
+                var list = (DropDownEditorForm)((IDropDownOwner)button).DropDownForm;
+                Element row = ((IDropDownOwnerExtended)open).ContentElement;
+                Point p = new Point(row.Width / 2, row.Height / 2);
+                for (Element e = row; e != null; e = e.Parent)
+                    p.Offset(e.Location);
+                Move(list.ContentView, p);
+                Key(list, Keys.Enter);
+                Assert.Equal(1, clicks);                        // the row under the mouse
+
+                button.DroppedDown = true;
+                Move(list.ContentView, p);
+                list.ContentView.GetType().GetMethod("OnMouseLeave", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(list.ContentView, new object[] { EventArgs.Empty });
+                Key(list, Keys.Enter);
+                Assert.Equal(1, clicks);                        // no row once the mouse has left the list
+            }
+        }
+
+        static void Move(Control c, Point p) =>
+            c.GetType().GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0) });
     }
 }

@@ -57,5 +57,14 @@ namespace C1.Win.Tests.Input
             Assert.Throws<ArgumentException>(() => mask.CustomPlaceholders.Add('<', false, "xyz", false));
             Assert.Throws<ArgumentException>(() => mask.CustomPlaceholders.Add('Z', false, "", false));
         }
+
+        [Fact]
+        public void APartlyFilledContentStoredWithItsLiteralsIsRestoredInPlace()
+        {
+            var mask = new MaskInfo(new Control(), false) { EditMask = "(000) 000-0000", SaveLiterals = true };
+            string content = mask.GetContent("(555) 123-4___");
+            Assert.Equal("(555) 123-4", content);
+            Assert.Equal("(555) 123-4___", mask.ApplyContent(content));
+        }
     }
 }

@@ -124,5 +124,20 @@ namespace C1.Win.Tests.Input
                 Assert.Equal("5551234567", box.Value);
             }
         }
+
+        [Fact]
+        public void MaskedTextBoxBackspaceEmptiesJustTheSelectedPlaces()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var box = OnForm(form, new C1MaskedTextBox { EditMask = "(000) 000-0000" });
+                TypeAndLeave(box, null, "5551234567");
+                box.Select(5, 4);                               // " 123", from the literal space on
+                var m = Message.Create(box.Controls[0].Handle, 0x0102, (IntPtr)'\b', IntPtr.Zero);
+                ((InputTextEditor)box.Controls[0]).RaiseWndProc(ref m);
+                Assert.Equal("(555) ___-4567", box.Text);
+            }
+        }
     }
 }
