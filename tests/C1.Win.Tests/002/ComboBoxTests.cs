@@ -271,5 +271,41 @@ namespace C1.Win.Tests.Input
                 Assert.Equal("Green", box.Text);
             }
         }
+
+        [Fact]
+        public void ComboBoxKeepsItsSelectedItemWhenItemsBeforeItAreRemovedAndLosesItWhenTheItemsAreCleared()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            {
+                var combo = new C1ComboBox();
+                foreach (string fruit in new[] { "Apple", "Banana", "Cherry" })
+                    combo.Items.Add(new ComboBoxItem { DisplayText = fruit });
+                combo.SelectedIndex = 2;
+                combo.Items.RemoveAt(1);
+                Assert.Equal(1, combo.SelectedIndex);
+                Assert.Equal("Cherry", combo.SelectedItem.DisplayText);
+                combo.Items.Clear();
+                Assert.Equal(-1, combo.SelectedIndex);
+                Assert.Null(combo.SelectedItem);
+            }
+        }
+
+        [Fact]
+        public void ComboBoxInHtmlModeOpensWithAnImageListOfImagesWithoutKeys()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            using (var images = new ImageList())
+            {
+                images.Images.Add(new Bitmap(16, 16));
+                images.Images.Add(new Bitmap(16, 16));
+                var combo = new C1ComboBox { Width = 200, ItemMode = ComboBoxItemMode.Html, ItemsImageList = images };
+                combo.ItemsDataSource = new[] { "Apple", "<b>Banana</b>" };
+                form.Controls.Add(combo);
+                form.Show();
+                combo.DroppedDown = true;
+                Assert.Equal(2, ShownItems(combo).Length);
+            }
+        }
     }
 }

@@ -156,5 +156,18 @@ namespace C1.Win.Tests
                 Assert.Equal("Hello", plain.Text);
             }
         }
+
+        [Fact]
+        public void CheckBoxValueTakesTheIntegerDataTypeItIsGiven()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            {
+                var box = new C1CheckBox { Value = true };
+                box.DataType = typeof(long);
+                Assert.Equal(1L, box.Value);
+                box.DataType = typeof(short);
+                Assert.Equal((short)1, box.Value);
+            }
+        }
     }
 }

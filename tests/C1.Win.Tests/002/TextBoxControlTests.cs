@@ -139,5 +139,22 @@ namespace C1.Win.Tests.Input
                 Assert.Equal("(555) ___-4567", box.Text);
             }
         }
+
+        [Fact]
+        public void PastedTextIsConvertedToTheCharCategoriesOfTheEditor()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var box = OnForm(form, new C1TextBox());
+                var editor = (InputTextEditor)box.Controls[0];
+                editor.CharCategories = CharCategories.Letter | CharCategories.UpperCase | CharCategories.AutoConvert;
+                box.Focus();
+                Clipboard.SetText("ab1c");
+                Message m = Message.Create(editor.Handle, 0x0302, IntPtr.Zero, IntPtr.Zero); // WM_PASTE
+                editor.RaiseWndProc(ref m);
+                Assert.Equal("ABC", box.Text);
+            }
+        }
     }
 }
