@@ -745,5 +745,70 @@ namespace C1.Win.Tests
                 Assert.Equal(new DateTime(2025, 1, 16), date.Value);
             });
         }
+
+        // The Today button of a calendar opened on another month shows today's month at the first click.
+        [Fact]
+        public void DatePickerCalendarTodayButtonShowsTodaysMonth()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var date = new RibbonDatePicker { Value = DateTime.Today.AddYears(-1) };
+                group.Items.Add(date);
+                form.Show();
+                Pump();
+
+                CalendarPanel calendar = OpenCalendar(date);
+                Press(Find(calendar[8, 0].Element, e => e.GetType().Name == "TodayButton"));
+                Assert.Contains(Enumerable.Range(14, 42), i => ((CalendarPanel.DayElement)calendar[i / 7, i % 7].Element.Children[0]).Date == DateTime.Today);
+            });
+        }
+
+        // The QAT customize menu's "Show Below the Ribbon" item moves the QAT below the ribbon (its BelowRibbon).
+        [Fact]
+        public void QatCustomizeMenuShowsTheQatBelowTheRibbon()
+        {
+            Run((form, ribbon, group) =>
+            {
+                ribbon.Qat.HotItemLinks.Add(group.Items[0]);
+                form.Show();
+                Pump();
+                Element customize = Find(Root(ribbon), e => e.GetType().Name == "QatCustomizeButton");
+                Click(customize);
+                Click(Find(PaneOf(customize), e => (e as TextElement)?.Text?.Replace("&", "") == "Show Below the Ribbon"));
+                Assert.True(ribbon.Qat.BelowRibbon);
+            });
+        }
+
+        // The mouse wheel turned down over a combo box's edit box scrolls its open list down.
+        [Fact]
+        public void ComboBoxWheelOverTheBoxScrollsTheOpenListDown()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var numbers = new RibbonComboBox { Label = "N" };
+                for (int i = 0; i < 40; i++)
+                    numbers.Items.Add(new RibbonButton("Item " + i));
+                group.Items.Add(numbers);
+                form.Show();
+                Pump();
+
+                Click(Find(numbers.XRibbonElement, e => e is ObjectModelPanel));
+                Assert.True(numbers.DroppedDown);
+                var combo = (RibbonComboBoxElement)numbers.XRibbonElement;
+                typeof(Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(combo.EditBox, new object[] { new MouseEventArgs(MouseButtons.None, 0, 5, 5, -120) });
+                Assert.True(combo.DropDownPane.ScrollablePanel.ScrollPosition.Y > 0);
+            });
+        }
+
+        // An application menu's text set before it is in a ribbon.
+        [Fact]
+        public void ApplicationMenuTakesItsTextOutsideARibbon()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            {
+                var menu = new RibbonApplicationMenu { Text = "File" };
+                Assert.Equal("File", menu.Text);
+            }
+        }
     }
 }

@@ -239,5 +239,17 @@ namespace C1.Win.Tests
             var last = new DateTime(2020, 1, 1).AddDays(399);
             Assert.Equal(new[] { last.AddMonths(-1).ToOADate(), last.ToOADate() }, new[] { chart.AxisX.Min, chart.AxisX.Max });
         }
+
+        // Rows of ExpandoObjects with an empty field (null): the toolbar still finds their number fields.
+        [Fact]
+        public void ChartDataSourceTakesExpandoRowsWithAnEmptyField()
+        {
+            IDictionary<string, object> row = new System.Dynamic.ExpandoObject();
+            row["Name"] = null;
+            row["A"] = 1.0;
+            var source = new ChartDataSource();
+            source.SetDataSource(new List<object> { row });
+            Assert.Equal(new[] { "A" }, source.ValueColumns.Select(c => ((ColumnInfo)c).Name));
+        }
     }
 }
