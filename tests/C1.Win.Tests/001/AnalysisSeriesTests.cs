@@ -232,5 +232,21 @@ namespace C1.Win.Tests
             using (var bmp = Draw(c))
                 Assert.Equal(Color.Lime.ToArgb(), Pixel(bmp, c, 1, 22));
         }
+
+        [Fact]
+        public void BoxWhiskerOfSmallValuesAfterAnotherSeriesIsDrawnInItsGroupAtItsScale()
+        {
+            var items = Items(0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, 0.9);
+            items.ForEach(i => i.Name = "a");
+            var box = new BoxWhisker { Name = "box", Binding = "V" };
+            box.Style.FillColor = Color.Red;
+            var c = Chart(items, "Name", new Series { Name = "s", Binding = "V", Visibility = SeriesVisibility.Legend });
+            c.Series.Add(box);
+            using (var bmp = Draw(c))
+            {
+                Assert.InRange(c.AxisY.ActualMax - c.AxisY.ActualMin, 0.8, 2);
+                Assert.Equal(Color.Red.ToArgb(), Pixel(bmp, c, 0, 0.5));
+            }
+        }
     }
 }

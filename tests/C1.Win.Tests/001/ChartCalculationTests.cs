@@ -74,5 +74,14 @@ namespace C1.Win.Tests
             Assert.Same(tree[0], tree[0].Items[1].ParentItem);
             Assert.Same(items[1], tree[0].Items[1].OriginalItem);
         }
+
+        [Fact]
+        public void HistogramOfEqualValuesCountsThemInOneBin()
+        {
+            var model = new HistogramModel();
+            model.calculate(null, new double[] { 4, 4, 4 }, ChartType.RangedHistogram, null);
+            Assert.Equal(new[] { "[4, 4]" }, model.ToStrings());
+            Assert.Equal(new[] { 3.0 }, model.YValues);
+        }
     }
 }

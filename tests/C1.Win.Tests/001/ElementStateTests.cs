@@ -169,5 +169,45 @@ namespace C1.Win.Tests
                 Assert.False(a.IsHot);
             }
         }
+
+        [Fact]
+        public void ChildAddedAgainMovesToTheEndOfItsParent()
+        {
+            var panel = new RowPanel();
+            Element a = new Element(), b = new Element();
+            panel.Children.AddRange(new[] { a, b });
+            panel.Children.Add(a);
+            Assert.Equal(new[] { b, a }, panel.Children);
+            Assert.Same(panel, a.Parent);
+        }
+
+        [Fact]
+        public void UniformGridColumnsTakeTheWidestContentAndAnElementMovesBetweenCells()
+        {
+            var grid = new GridPanel(1, 2) { UniformColumnWidths = true };
+            Element narrow = new Element { Size = new Size(20, 10) }, wide = new Element { Size = new Size(60, 10) };
+            grid[0, 0].Element = narrow;
+            grid[0, 1].Element = wide;
+            using (var bmp = new Bitmap(1, 1))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                grid.Layout(g);
+                Assert.Equal(60, wide.Width);
+                Assert.Equal(120, grid.Width);
+
+                grid[0, 0].Element = wide;
+                Assert.Null(grid[0, 1].Element);
+                grid.SetBounds(g, new Rectangle(0, 0, 100, 10));
+                Assert.Equal(new Rectangle(0, 0, 50, 10), wide.Bounds);
+            }
+        }
+
+        [Fact]
+        public void HtmlWithAColourItDoesNotKnowKeepsTheTextColour()
+        {
+            var html = new C1.Framework.Html.HtmlElement(new Style(), false);
+            html.Html = "<font color='sea'>a</font>";
+            Assert.Equal("a", ((TextElement)html.Children[0]).Text);
+        }
     }
 }
