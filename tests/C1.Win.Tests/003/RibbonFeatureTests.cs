@@ -810,5 +810,28 @@ namespace C1.Win.Tests
                 Assert.Equal("File", menu.Text);
             }
         }
+
+        [Fact]
+        public void PickingAGalleryFilterGroupUnchecksTheOthers()
+        {
+            Run((form, ribbon, group) =>
+            {
+                var gallery = new RibbonGallery { Text = "Styles" };
+                for (int i = 0; i < 4; i++)
+                    gallery.Items.Add(new RibbonGalleryItem("S" + i) { GroupName = i < 2 ? "Warm" : "Cool" });
+                group.Items.Add(gallery);
+                form.Show();
+                Pump();
+                Click(Find(gallery.XRibbonElement, e => e is ObjectModelPanel && e.Style?.Name == "DropDownButton"));
+                var filter = (GalleryFilterDropDown)Find(gallery.XDropDown.DropDownPane, e => e is GalleryFilterDropDown);
+                XRibbonCheckBox Box(string text) => (XRibbonCheckBox)Find(filter.DropDownPane, e => e is XRibbonCheckBox && Find(e, t => (t as TextElement)?.Text == text) != null);
+                Click(filter.HostElement);
+                Assert.True(Box("All").IsChecked2);
+                Click(Box("Cool"));
+                Assert.Equal("Cool", gallery.SelectedGroupName);
+                Click(filter.HostElement);
+                Assert.False(Box("All").IsChecked2);
+            });
+        }
     }
 }

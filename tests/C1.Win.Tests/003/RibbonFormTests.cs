@@ -344,5 +344,59 @@ namespace C1.Win.Tests
                 Assert.Equal("Ready", ((RibbonLabel)statusBar.LeftPaneItems[0]).Text);
             }
         }
+
+        [Fact]
+        public void DraggingTheLeftAndTopBorderPastTheMinimumSizeKeepsTheRightAndBottomEdges()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new C1RibbonForm { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(50, 50, 400, 300) })
+            {
+                form.Show();
+                Pump();
+                Cursor.Position = form.PointToScreen(new Point(1, 1)); // the top left corner of the border
+                void Mouse(string name) => typeof(C1RibbonForm).GetMethod(name, Any, null, new[] { typeof(MouseEventArgs) }, null)
+                    .Invoke(form, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+                Mouse("OnMouseDown");
+                Cursor.Position += new Size(390, 290);
+                Mouse("OnMouseMove");
+                Mouse("OnMouseUp");
+                Pump();
+                Assert.Equal((450, 350), (form.Right, form.Bottom));
+            }
+        }
+
+        [Fact]
+        public void AComboListWithNoItemSelectedAnswersUiAutomationForItsSelection()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (C1Ribbon ribbon = NewRibbon(out _, out _, out _))
+            using (Form form = Show(new Form(), ribbon))
+            {
+                var fruit = new RibbonComboBox { Label = "Fruit" };
+                fruit.Items.Add(new RibbonButton("Apple"));
+                ribbon.Tabs[0].Groups[0].Items.Add(fruit);
+                Pump();
+                fruit.DroppedDown = true;
+                Pump();
+                var list = (ISelectionProvider)((XRibbonDropDownBase)fruit.XRibbonElement).PopupForm.ContentView;
+                Assert.Null(list.GetSelection());
+                fruit.SelectedIndex = 0;
+                Assert.Single(list.GetSelection());
+                fruit.DroppedDown = false;
+            }
+        }
+
+        [Fact]
+        public void AButtonLoadedFromXmlTakesItsSmallAndLargeImagesByTheirOwnKeys()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var ribbon = new C1Ribbon { SmallImageList = new ImageList(), LargeImageList = new ImageList() })
+            {
+                string xml = "<ribbon><tabs><tab text='Home'><group text='G'><button text='B' smallImageKey='s' largeImageKey='l' /></group></tab></tabs></ribbon>";
+                Assert.True(ribbon.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml))));
+                var icons = ((RibbonButton)ribbon.Tabs[0].Groups[0].Items[0]).IconSet.Cast<C1BitmapIcon>();
+                Assert.Equal(new[] { "s", "l" }, icons.OrderBy(i => i.Size.Width).Select(i => i.ImageKey));
+            }
+        }
     }
 }
