@@ -57,13 +57,13 @@ internal class DropDownElementHost : Element, ElementBase
 	private readonly ItemsElement _items = new ItemsElement();
 
 	/// <summary>Whether the items are laid out right to left.</summary>
-	internal bool y;
+	internal bool IsRightToLeft;
 	/// <summary>The ticks of the last keyboard navigation: a mouse enter right after it comes from the scrolling, not the user.</summary>
-	internal long aw;
+	internal long KeyNavigationTicks;
 	/// <summary>The smallest height of the visible part of the list.</summary>
-	internal int av;
+	internal int MinVisibleHeight;
 	/// <summary>The height of the whole list.</summary>
-	internal int au;
+	internal int ListHeight;
 
 	public DropDownElementHost(IDropDownOwner owner)
 	{
@@ -83,7 +83,7 @@ internal class DropDownElementHost : Element, ElementBase
 	/// <summary>Gets the element the drop-down view shows.</summary>
 	internal Element @as => this;
 
-	internal long MouseOutTicks => aw;
+	internal long MouseOutTicks => KeyNavigationTicks;
 
 	public Element GetElement() => this;
 
@@ -99,7 +99,7 @@ internal class DropDownElementHost : Element, ElementBase
 			offset = top;
 		else if (bottom > offset + content.Height)
 			offset = bottom - content.Height;
-		_items.ScrollPosition = new Point(0, Math.Max(0, Math.Min(offset, Math.Max(0, au - content.Height))));
+		_items.ScrollPosition = new Point(0, Math.Max(0, Math.Min(offset, Math.Max(0, ListHeight - content.Height))));
 		SetDirty(true, false);
 		Layout();
 		Invalidate();

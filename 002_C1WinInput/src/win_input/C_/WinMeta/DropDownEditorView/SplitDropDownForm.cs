@@ -74,7 +74,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
     protected override bool PrepareDropDownLocation(ref int x, ref int y, ref int width, ref int height, Rectangle popupLocation)
     {
         ContentView.AutoSizeElement = AutoSizeElement.Both;
-        _elementHost.y = DropDownOwner.IsRightToLeft;
+        _elementHost.IsRightToLeft = DropDownOwner.IsRightToLeft;
         var panel = _elementHost.ItemsHost;
         panel.ScrollPosition = Point.Empty;
         panel.Width = -1;
@@ -84,8 +84,8 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         _elementHost.@as.Size = size;
         width = size.Width;
         height = size.Height;
-        _elementHost.av = Math.Min(height, 72);
-        _elementHost.au = panel.Height;
+        _elementHost.MinVisibleHeight = Math.Min(height, 72);
+        _elementHost.ListHeight = panel.Height;
         Rectangle rect = popupLocation;
         Rectangle screen = Screen.FromRectangle(rect).WorkingArea;
 
@@ -397,13 +397,13 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
     private void SelectFirst()
     {
         CurrentItem = Items[0];
-        _elementHost.aw = DateTime.UtcNow.Ticks;
+        _elementHost.KeyNavigationTicks = DateTime.UtcNow.Ticks;
     }
 
     private void SelectLast()
     {
         CurrentItem = Items[Items.Count - 1];
-        _elementHost.aw = DateTime.UtcNow.Ticks;
+        _elementHost.KeyNavigationTicks = DateTime.UtcNow.Ticks;
     }
 
     private void SelectNext()
@@ -419,7 +419,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         }
 
         CurrentItem = Items[i];
-        _elementHost.aw = DateTime.UtcNow.Ticks;
+        _elementHost.KeyNavigationTicks = DateTime.UtcNow.Ticks;
     }
 
     private void SelectPrevious()
@@ -435,7 +435,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         }
 
         CurrentItem = Items[i];
-        _elementHost.aw = DateTime.UtcNow.Ticks;
+        _elementHost.KeyNavigationTicks = DateTime.UtcNow.Ticks;
     }
 
     private DropDownManager Manager
