@@ -88,7 +88,7 @@ internal class DropDownElementHost : Element, ElementBase
 	public Element GetElement() => this;
 
 	/// <summary>Scrolls the list so that an item is in view.</summary>
-	internal void dq(Element e)
+	internal void ScrollIntoView(Element e)
 	{
 		if (e == null)
 			return;

@@ -43,7 +43,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
                 {
                     IsPendingSetup = true;
                     SetHot(((IDropDownOwnerExtended)_currentItem).ContentElement, true);
-                    _elementHost.dq(((IDropDownOwnerExtended)_currentItem).ContentElement);
+                    _elementHost.ScrollIntoView(((IDropDownOwnerExtended)_currentItem).ContentElement);
                     SetActiveItem(null);
                     IsPendingSetup = false;
                 }
@@ -378,7 +378,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
             else if (se.IsHot && se.GetItem() != _currentItem)
             {
                 _currentItem = se.GetItem();
-                _elementHost.dq(se.GetElement());
+                _elementHost.ScrollIntoView(se.GetElement());
                 SetActiveItem(_currentItem);
             }
         }
