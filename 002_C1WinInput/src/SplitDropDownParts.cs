@@ -77,12 +77,6 @@ internal class DropDownElementHost : Element, ElementBase
 	/// <summary>Gets the panel of the item elements.</summary>
 	internal ItemsElement ItemsHost => _items;
 
-	/// <summary>Gets the style of the frame around the items.</summary>
-	internal Style aa => Style;
-
-	/// <summary>Gets the element the drop-down view shows.</summary>
-	internal Element @as => this;
-
 	internal long MouseOutTicks => KeyNavigationTicks;
 
 	public Element GetElement() => this;

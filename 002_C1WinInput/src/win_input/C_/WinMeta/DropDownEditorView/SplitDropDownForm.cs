@@ -80,8 +80,8 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         panel.Width = -1;
         panel.Height = -1;
         panel.Layout();
-        Size size = _elementHost.aa.Inflate(panel.Bounds).Size;
-        _elementHost.@as.Size = size;
+        Size size = _elementHost.Style.Inflate(panel.Bounds).Size;
+        _elementHost.Size = size;
         width = size.Width;
         height = size.Height;
         _elementHost.MinVisibleHeight = Math.Min(height, 72);
@@ -117,7 +117,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
                 {
                     y = screen.Top;
                     height = screen.Bottom - y;
-                    _elementHost.@as.Height = height;
+                    _elementHost.Height = height;
                 }
             }
         }
@@ -137,7 +137,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
                 {
                     y = rect.Bottom;
                     height = screen.Bottom - y;
-                    _elementHost.@as.Height = height;
+                    _elementHost.Height = height;
                 }
             }
         }
