@@ -174,7 +174,7 @@ internal class DropDownManager
 	private IItemOwner _active;
 
 	/// <summary>Makes an item the active one: closes the sub-list of the item before, opens the item's own.</summary>
-	internal void a(IItemOwner item)
+	internal void SetActiveItem(IItemOwner item)
 	{
 		if (_active == item)
 			return;

@@ -158,7 +158,7 @@ namespace C1.Win.Input
 
 		void IDropDownOwner.HandleDropDownClosed()
 		{
-			_manager.a(null);
+			_manager.SetActiveItem(null);
 			_button.IsDroppedDown = false;
 			DropDownClosed?.Invoke(this, EventArgs.Empty);
 		}
@@ -242,7 +242,7 @@ namespace C1.Win.Input
 			C1SplitButton button = SplitButton;
 			if (HasVisibleItems)
 			{
-				button?.j.a(this);
+				button?.j.SetActiveItem(this);
 				OpenDropDown();
 				return;
 			}

@@ -450,11 +450,11 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
     {
         if (value == null)
         {
-            Manager.a(value);
+            Manager.SetActiveItem(value);
         }
         else
         {
-            Manager.a(value);
+            Manager.SetActiveItem(value);
         }
     }
 
