@@ -115,7 +115,7 @@ namespace C1.Win.Input
 			return new SplitButtonProvider(this);
 		}
 
-		internal DropDownManager j => _manager;
+		internal DropDownManager Manager => _manager;
 
 		protected override void Dispose(bool disposing)
 		{
@@ -242,7 +242,7 @@ namespace C1.Win.Input
 			C1SplitButton button = SplitButton;
 			if (HasVisibleItems)
 			{
-				button?.j.SetActiveItem(this);
+				button?.Manager.SetActiveItem(this);
 				OpenDropDown();
 				return;
 			}
