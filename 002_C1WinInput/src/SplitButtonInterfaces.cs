@@ -20,7 +20,7 @@ internal interface IItemOwner : IDropDownOwner
 	IEnumerable<SplitButtonItem> Items { get; }
 
 	/// <summary>Gets the split button the item belongs to.</summary>
-	C1SplitButton l { get; }
+	C1SplitButton SplitButton { get; }
 
 	/// <summary>Gets whether the item is a separator line.</summary>
 	bool IsSeparator { get; }

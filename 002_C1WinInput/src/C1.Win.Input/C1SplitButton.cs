@@ -139,7 +139,7 @@ namespace C1.Win.Input
 
 		#region IItemOwner
 		IEnumerable<SplitButtonItem> IItemOwner.Items => Items;
-		C1SplitButton IItemOwner.l => this;
+		C1SplitButton IItemOwner.SplitButton => this;
 		bool IItemOwner.IsSeparator => false;
 		Control IDropDownOwner.HostControl => this;
 		bool IDropDownOwner.IsRightToLeft => RightToLeft == RightToLeft.Yes;
@@ -280,7 +280,7 @@ namespace C1.Win.Input
 
 		#region IItemOwner
 		IEnumerable<SplitButtonItem> IItemOwner.Items => Items;
-		C1SplitButton IItemOwner.l => SplitButton;
+		C1SplitButton IItemOwner.SplitButton => SplitButton;
 		/// <summary>Gets whether the item is a separator line (its text is "-").</summary>
 		[Browsable(false)]
 		public bool IsSeparator => Text == "-";

@@ -442,7 +442,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
     {
         get
         {
-            return _owner.l.Manager;
+            return _owner.SplitButton.Manager;
         }
     }
 
