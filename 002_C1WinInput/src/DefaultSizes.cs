@@ -18,9 +18,9 @@ internal static class DefaultSizes
     /// <summary>The size of a radio button glyph.</summary>
     public static readonly Size IconSize = new Size(14, 14);
     /// <summary>The size of a check box glyph.</summary>
-    public static readonly Size al = new Size(13, 13);
+    public static readonly Size CheckBoxIconSize = new Size(13, 13);
     /// <summary>The default size of an image shown by a button.</summary>
-    public static readonly Size at = new Size(16, 16);
+    public static readonly Size ButtonImageSize = new Size(16, 16);
     /// <summary>The default size of a text box control.</summary>
     public static readonly Size InputHost = new Size(100, 23);
     /// <summary>The size of the arrows of the small up and down buttons of an editor.</summary>

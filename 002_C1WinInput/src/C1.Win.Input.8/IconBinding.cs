@@ -15,7 +15,7 @@ internal sealed class IconBinding : IDisposable
 
 	private string _imageKey = string.Empty;
 
-	private Size _imageSize = DefaultSizes.at;
+	private Size _imageSize = DefaultSizes.ButtonImageSize;
 
 	public event EventHandler Invalidated;
 

@@ -12,7 +12,7 @@ internal class CheckBoxIconElement : CheckBoxBase, CheckBoxStateBase, IAppearanc
     public CheckBoxIconElement()
     {
         C1Icon defaultIcon = IconLibrary.CheckBoxIcon;
-        defaultIcon.Size = DefaultSizes.al;
+        defaultIcon.Size = DefaultSizes.CheckBoxIconSize;
         SetIcon(defaultIcon);
     }
 
@@ -82,7 +82,7 @@ internal class CheckBoxIconElement : CheckBoxBase, CheckBoxStateBase, IAppearanc
 
         if (ico.Size.IsEmpty)
         {
-            ico.Size = DefaultSizes.al;
+            ico.Size = DefaultSizes.CheckBoxIconSize;
         }
 
         SetIcon(ico);
