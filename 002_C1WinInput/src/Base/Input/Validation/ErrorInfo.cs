@@ -20,7 +20,7 @@ namespace C1.Win.Input.Validation
     private bool canLoseFocus;
     ErrorAction errorAction = ErrorAction.None;
     private readonly Control owner;
-    private readonly IInputHost ip;
+    private readonly IInputHost inputHost;
     private readonly ErrorProviderHolder providerHolder = new ErrorProviderHolder();
     #endregion
     /// <summary>
@@ -29,7 +29,7 @@ namespace C1.Win.Input.Validation
     internal ErrorInfo(Control owner)
     {
       this.owner = owner;
-      this.ip = (IInputHost)owner;
+      this.inputHost = (IInputHost)owner;
     }
 
     #region Public properties
@@ -127,7 +127,7 @@ namespace C1.Win.Input.Validation
             if (value.GetType().Equals(this.dataType) || this.dataType.Equals(typeof(object)))
               this.valueOnError = value;
             else
-              this.valueOnError = ObjectConversions.ConvertTo(value, this.dataType, this.ip.CultureInfo);
+              this.valueOnError = ObjectConversions.ConvertTo(value, this.dataType, this.inputHost.CultureInfo);
           }
         }
       }
@@ -216,7 +216,7 @@ namespace C1.Win.Input.Validation
         {
           try
           {
-            this.valueOnError = ObjectConversions.ConvertTo(this.valueOnError, ct, this.ip.CultureInfo);
+            this.valueOnError = ObjectConversions.ConvertTo(this.valueOnError, ct, this.inputHost.CultureInfo);
           }
           catch (System.Exception)
           {
