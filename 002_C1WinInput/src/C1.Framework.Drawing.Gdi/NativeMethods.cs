@@ -21,10 +21,10 @@ namespace C1.Framework.Drawing.Gdi
 		internal static extern bool DeleteObject(IntPtr hObject);
 
 		[DllImport("gdi32.dll", EntryPoint = "GetObjectW")]
-		internal static extern int GetObject(IntPtr hgdiobj, int cbBuffer, ref a.LOGFONT lpvObject);
+		internal static extern int GetObject(IntPtr hgdiobj, int cbBuffer, ref Win32Structs.LOGFONT lpvObject);
 
 		[DllImport("gdi32.dll", EntryPoint = "CreateFontIndirectW")]
-		internal static extern IntPtr CreateFontIndirect(ref a.LOGFONT lplf);
+		internal static extern IntPtr CreateFontIndirect(ref Win32Structs.LOGFONT lplf);
 
 		[DllImport("gdi32.dll")]
 		internal static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
@@ -163,10 +163,10 @@ namespace C1.Framework.Drawing.Gdi
 		internal static extern bool ImmSetCompositionWindow(IntPtr hIMC, ref COMPOSITIONFORM lpCompForm);
 
 		[DllImport("imm32.dll", EntryPoint = "ImmGetCompositionFontW")]
-		internal static extern bool ImmGetCompositionFont(IntPtr hIMC, ref a.LOGFONT lplf);
+		internal static extern bool ImmGetCompositionFont(IntPtr hIMC, ref Win32Structs.LOGFONT lplf);
 
 		[DllImport("imm32.dll", EntryPoint = "ImmSetCompositionFontW")]
-		internal static extern bool ImmSetCompositionFont(IntPtr hIMC, ref a.LOGFONT lplf);
+		internal static extern bool ImmSetCompositionFont(IntPtr hIMC, ref Win32Structs.LOGFONT lplf);
 
 		[DllImport("imm32.dll")]
 		internal static extern bool ImmGetCandidateWindow(IntPtr hIMC, int dwIndex, ref CANDIDATEFORM lpCandidate);

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using C1.Framework.Drawing.Gdi;
-using LOGFONT = a.LOGFONT;
+using LOGFONT = Win32Structs.LOGFONT;
 
 
 namespace C1.Win.Input.GrapeCity.Framework.Input

@@ -67,8 +67,8 @@ namespace C1.Framework.Drawing.Gdi
 		/// <param name="style">The new FontStyle enumeration for the copy of font.</param>
 		public Font(Font font, FontStyle style)
 		{
-			a.LOGFONT logFontW = new a.LOGFONT();
-			NativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(a.LOGFONT)), ref logFontW);
+			Win32Structs.LOGFONT logFontW = new Win32Structs.LOGFONT();
+			NativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(Win32Structs.LOGFONT)), ref logFontW);
 
 			if (((int)style & 1) != 0)
 				logFontW.lfWeight = 700;
@@ -106,8 +106,8 @@ namespace C1.Framework.Drawing.Gdi
 		/// <param name="size">The size of font.</param>
 		public Font(Font font, float size)
 		{
-			a.LOGFONT logFontW = new a.LOGFONT();
-			NativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(a.LOGFONT)), ref logFontW);
+			Win32Structs.LOGFONT logFontW = new Win32Structs.LOGFONT();
+			NativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(Win32Structs.LOGFONT)), ref logFontW);
 
 			// Pixel Height = MulDiv(PointSize, GetDeviceCaps(hDC, LOGPIXELSY), 72) 
 			logFontW.lfHeight = -(((int)(size * Font.DPI)) / 72);
@@ -146,8 +146,8 @@ namespace C1.Framework.Drawing.Gdi
 			System.Drawing.Font gdiFont = new System.Drawing.Font(fontName, size, style, GraphicsUnit.Point, charSet);
 			IntPtr hfont = (gdiFont != null) ? gdiFont.ToHfont() : Control.DefaultFont.ToHfont();
 
-			a.LOGFONT logFontW = new a.LOGFONT();
-			NativeMethods.GetObject(hfont, Marshal.SizeOf(typeof(a.LOGFONT)), ref logFontW);
+			Win32Structs.LOGFONT logFontW = new Win32Structs.LOGFONT();
+			NativeMethods.GetObject(hfont, Marshal.SizeOf(typeof(Win32Structs.LOGFONT)), ref logFontW);
 
 			IntPtr pFont = NativeMethods.CreateFontIndirect(ref logFontW);
 
@@ -162,7 +162,7 @@ namespace C1.Framework.Drawing.Gdi
 			gdiFont.Dispose();
 		}
 
-		internal Font(a.LOGFONT lf)
+		internal Font(Win32Structs.LOGFONT lf)
 		{
 			IntPtr hfont = NativeMethods.CreateFontIndirect(ref lf);
 			if (hfont == IntPtr.Zero)
@@ -348,8 +348,8 @@ namespace C1.Framework.Drawing.Gdi
 		/// <returns>A copy of this Font object</returns>
 		public override object Clone()
 		{
-			a.LOGFONT lf = new a.LOGFONT();
-			NativeMethods.GetObject(Handle, Marshal.SizeOf(typeof(a.LOGFONT)), ref lf);
+			Win32Structs.LOGFONT lf = new Win32Structs.LOGFONT();
+			NativeMethods.GetObject(Handle, Marshal.SizeOf(typeof(Win32Structs.LOGFONT)), ref lf);
 			return new Font(lf);
 		}
 
@@ -367,8 +367,8 @@ namespace C1.Framework.Drawing.Gdi
 
 			this.Handle = hfont;
 
-			a.LOGFONT lf = new a.LOGFONT();
-			NativeMethods.GetObject(Handle, Marshal.SizeOf(typeof(a.LOGFONT)), ref lf);
+			Win32Structs.LOGFONT lf = new Win32Structs.LOGFONT();
+			NativeMethods.GetObject(Handle, Marshal.SizeOf(typeof(Win32Structs.LOGFONT)), ref lf);
 
 			_style = FontStyle.Regular;
 			if (lf.lfItalic != 0)
@@ -384,7 +384,7 @@ namespace C1.Framework.Drawing.Gdi
 			_height = lf.lfHeight;
 		}
 
-		private void setAttrFromPlatform(a.LOGFONT lf)
+		private void setAttrFromPlatform(Win32Structs.LOGFONT lf)
 		{
 			_style = FontStyle.Regular;
 			if (lf.lfItalic != 0)
@@ -400,9 +400,9 @@ namespace C1.Framework.Drawing.Gdi
 			_height = lf.lfHeight;
 		}
 
-		private IntPtr createFromLogFont(IntPtr font, ref a.LOGFONT lf)
+		private IntPtr createFromLogFont(IntPtr font, ref Win32Structs.LOGFONT lf)
 		{
-			NativeMethods.GetObject(font, Marshal.SizeOf(typeof(a.LOGFONT)), ref lf);
+			NativeMethods.GetObject(font, Marshal.SizeOf(typeof(Win32Structs.LOGFONT)), ref lf);
 			return NativeMethods.CreateFontIndirect(ref lf);
 		}
 		#endregion
@@ -418,8 +418,8 @@ namespace C1.Framework.Drawing.Gdi
 		public static Font FromGdiplusFont(System.Drawing.Font gdiplusFont)
 		{
 			IntPtr hfont = (gdiplusFont != null) ? gdiplusFont.ToHfont() : Control.DefaultFont.ToHfont();
-			a.LOGFONT lf = new a.LOGFONT();
-			NativeMethods.GetObject(hfont, Marshal.SizeOf(typeof(a.LOGFONT)), ref lf);
+			Win32Structs.LOGFONT lf = new Win32Structs.LOGFONT();
+			NativeMethods.GetObject(hfont, Marshal.SizeOf(typeof(Win32Structs.LOGFONT)), ref lf);
 			try
 			{
 				return new Font(lf)

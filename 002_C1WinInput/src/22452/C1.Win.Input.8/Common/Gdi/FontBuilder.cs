@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using Platform = a;
+using Platform = Win32Structs;
 using System.Windows.Forms;
 
 namespace C1.Framework.Drawing.Gdi

@@ -1,9 +1,9 @@
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// Win32 structures shared by the GDI font classes and the IME (the class keeps its obfuscated name, which its callers use).
+/// Win32 structures shared by the GDI font classes and the IME.
 /// </summary>
-internal static class a
+internal static class Win32Structs
 {
 	/// <summary>
 	/// The Win32 LOGFONTW structure.
