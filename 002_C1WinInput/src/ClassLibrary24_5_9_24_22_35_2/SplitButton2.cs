@@ -14,7 +14,7 @@ internal class SplitButton2 :
 {
   private readonly SplitButton2.DropDownButtonElement _dropDownButtonElement;
   private readonly Element _splitButtonElement;
-  private bool _flag;
+  private bool _isDroppedDown;
 
   public SplitButton2()
   {
@@ -188,12 +188,12 @@ internal class SplitButton2 :
   /// <summary>Gets or sets a value indicating whether the drop-down is visible.</summary>
   public bool IsDroppedDown
   {
-    get => this._flag;
+    get => this._isDroppedDown;
     set
     {
-      if (this._flag == value)
+      if (this._isDroppedDown == value)
         return;
-      this._flag = value;
+      this._isDroppedDown = value;
       this.Invalidate();
     }
   }
