@@ -74,11 +74,11 @@ internal class ItemViewCache : IDisposable
 
                         if (il == null)
                             il = ConvertImageListToDictionary(item.ImageList);
-                        view = new ComboBoxItemElement2(item, owner, il, owner.IsRightToLeft);
+                        view = new HtmlComboBoxItemElement(item, owner, il, owner.IsRightToLeft);
                         break;
                     case ComboBoxItemMode.Default:
                     default:
-                        view = new ComboBoxItemElement3(item, owner, owner.Styles.Item);
+                        view = new DefaultComboBoxItemElement(item, owner, owner.Styles.Item);
                         break;
                 }
                 if (_itemViews.Count <= viewIndex)

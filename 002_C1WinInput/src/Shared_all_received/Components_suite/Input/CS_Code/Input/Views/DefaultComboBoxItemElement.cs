@@ -4,14 +4,14 @@ using C1.Framework;
 using C1.Win.Input;
 using C1.Win.Input.Styles;
 
-internal class ComboBoxItemElement3 : ButtonElementBase, ComboBoxItemElement, IDisposable
+internal class DefaultComboBoxItemElement : ButtonElementBase, ComboBoxItemElement, IDisposable
 {
     private readonly ComboBoxItem _comboBoxItem;
     private readonly ComboBoxOwner _comboBox;
     private readonly SelectionView _selectionView;
     private bool _isDisposed;
 
-    public ComboBoxItemElement3(ComboBoxItem comboBoxItem, ComboBoxOwner comboBox, ComboBoxItemStyle style)
+    public DefaultComboBoxItemElement(ComboBoxItem comboBoxItem, ComboBoxOwner comboBox, ComboBoxItemStyle style)
     {
         this._comboBoxItem = comboBoxItem;
         this._comboBox = comboBox;

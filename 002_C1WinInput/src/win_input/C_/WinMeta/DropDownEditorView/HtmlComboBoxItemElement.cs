@@ -10,14 +10,14 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-internal class ComboBoxItemElement2 : HtmlElement, ComboBoxItemElement, IDisposable, IToolTipElement, IAccessibleElement
+internal class HtmlComboBoxItemElement : HtmlElement, ComboBoxItemElement, IDisposable, IToolTipElement, IAccessibleElement
 {
     private readonly ComboBoxItem _item;
     private readonly ComboBoxOwner _p;
     private readonly SelectionView _sv;
     private bool _disposedValue = false;
 
-    public ComboBoxItemElement2(ComboBoxItem item, ComboBoxOwner p, IDictionary imageDictionary, bool calculateContent) : base(new Style(item), calculateContent)
+    public HtmlComboBoxItemElement(ComboBoxItem item, ComboBoxOwner p, IDictionary imageDictionary, bool calculateContent) : base(new Style(item), calculateContent)
     {
         ImageDictionary = imageDictionary;
         AccessibleObject = new ElementAccessibleObject(this);
