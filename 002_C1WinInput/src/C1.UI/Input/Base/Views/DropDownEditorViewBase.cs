@@ -180,7 +180,7 @@ namespace C1.Win.Input.Base.Views
         /// <returns>The editor element.</returns>
         protected override IInputEditorElement GetEditorElement()
         {
-            return new DropDownTextBoxElement2(this);
+            return new DropDownTextEditorElement(this);
         }
 
         /// <summary>

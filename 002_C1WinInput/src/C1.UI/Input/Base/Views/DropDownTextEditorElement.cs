@@ -4,9 +4,9 @@ using C1.Win.Input.Base.Views;
 /// <summary>
 /// Text box element used by drop-down editors.
 /// </summary>
-internal class DropDownTextBoxElement2 : InputTextBoxElement
+internal class DropDownTextEditorElement : InputTextBoxElement
 {
-    internal DropDownTextBoxElement2(IDropDownEditorViewBase owner)
+    internal DropDownTextEditorElement(IDropDownEditorViewBase owner)
         : base(owner)
     {
     }
