@@ -22,7 +22,7 @@ namespace C1.Win.Input
 	[ToolboxBitmap(typeof(C1SplitButton), "C1SplitButton.png")]
 	public class C1SplitButton : C1ButtonControl, IItemOwner, ElementOwner
 	{
-		private SplitButton2 _button;
+		private SplitButtonPanel _button;
 		private SplitDropDownForm _form;
 		private readonly DropDownManager _manager = new DropDownManager();
 
@@ -41,7 +41,7 @@ namespace C1.Win.Input
 			{
 				if (_button == null)
 				{
-					_button = new SplitButton2();
+					_button = new SplitButtonPanel();
 					_button.DropDownClick += (s, e) => DroppedDown = !DroppedDown;
 				}
 				return _button;
@@ -108,7 +108,7 @@ namespace C1.Win.Input
 		internal SplitDropDownForm ActiveDropDownForm => _form;
 
 		/// <summary>Gets the element of the button, whose arrow part opens the list.</summary>
-		internal SplitButton2 ButtonCore => (SplitButton2)ButtonElement;
+		internal SplitButtonPanel ButtonCore => (SplitButtonPanel)ButtonElement;
 
 		protected override UIAutomation.UiaControl CreateUiaControl()
 		{

@@ -4,7 +4,7 @@ using C1.Framework;
 using C1.Win.Input.Styles;
 using C1.Win.Themes;
 
-internal class SplitButton2 :
+internal class SplitButtonPanel :
   InputEditorPanel,
   ElementBase,
   IPressableElement,
@@ -12,15 +12,15 @@ internal class SplitButton2 :
   IDisposableElement,
   IDisposable
 {
-  private readonly SplitButton2.DropDownButtonElement _dropDownButtonElement;
+  private readonly SplitButtonPanel.DropDownButtonElement _dropDownButtonElement;
   private readonly Element _splitButtonElement;
   private bool _isDroppedDown;
 
-  public SplitButton2()
+  public SplitButtonPanel()
   {
     C1Icon c1Icon = IconLibrary.ArrowDownIcon;
     c1Icon.Size = DefaultSizes.DropDownArrowSize;
-    this._dropDownButtonElement = new SplitButton2.DropDownButtonElement();
+    this._dropDownButtonElement = new SplitButtonPanel.DropDownButtonElement();
     this._dropDownButtonElement.Click += new EventHandler(this.DropDownButtonClick);
     this._dropDownButtonElement.Children.Add((Element) IconElement.CreateElement(c1Icon));
     this.AddChild((Element) this._dropDownButtonElement, DockStyle.Right);
@@ -208,7 +208,7 @@ internal class SplitButton2 :
 
   private void DropDownButtonClick(object sender, EventArgs e) => this.OnDropDownClick();
 
-  internal SplitButton2.DropDownButtonElement DropDownButton => this._dropDownButtonElement;
+  internal SplitButtonPanel.DropDownButtonElement DropDownButton => this._dropDownButtonElement;
 
   bool IPressableElement.IsPressed
   {
