@@ -148,7 +148,7 @@ namespace C1.Win.Input
 		bool IDropDownOwner.StickDropDownToSideBorder => false;
 		void IDropDownOwner.CloseForm() => DroppedDown = false;
 		Control IDropDownOwner.GetFocusableControl() => null;
-		void IDropDownOwner.OnPostChanges(Element a) { }
+		void IDropDownOwner.OnPostChanges(Element element) { }
 
 		void IDropDownOwner.HandleDropDownOpened()
 		{
@@ -294,7 +294,7 @@ namespace C1.Win.Input
 		Control IDropDownOwner.GetFocusableControl() => null;
 		void IDropDownOwner.HandleDropDownOpened() => _element.IconHidden = false;
 		void IDropDownOwner.HandleDropDownClosed() { }
-		void IDropDownOwner.OnPostChanges(Element a) { }
+		void IDropDownOwner.OnPostChanges(Element element) { }
 		#endregion
 
 		public override string ToString() => Text;

@@ -737,9 +737,9 @@ namespace C1.Win.Input.Base
 			OnDropDownOpened(EventArgs.Empty);
 		}
 
-		void IDropDownOwner.OnPostChanges(Element a)
+		void IDropDownOwner.OnPostChanges(Element clickedElement)
 		{
-			OnPostChanges(a);
+			OnPostChanges(clickedElement);
 		}
 		Control IDropDownHost.GetControl()
 		{

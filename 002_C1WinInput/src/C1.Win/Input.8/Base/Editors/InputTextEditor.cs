@@ -1305,12 +1305,12 @@ namespace C1.Win.Input.Base.Editors
 		}
 		#endregion MethodsP
 
-		void BindingManager_ItemChanged(object a, ItemChangedEventArgs b)
+		void BindingManager_ItemChanged(object sender, ItemChangedEventArgs e)
 		{
 			this.TryBindingDisablePositionChangedEvent();
 		}
 
-		void BindingManager_PositionChanged(object a, EventArgs b)
+		void BindingManager_PositionChanged(object sender, EventArgs e)
 		{
 			this.TryBindingDisablePositionChangedEvent();
 		}

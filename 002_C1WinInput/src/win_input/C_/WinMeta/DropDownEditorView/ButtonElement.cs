@@ -140,24 +140,24 @@ internal class ButtonElement : InputEditorPanel, ButtonStateBase, IPressableElem
         return null;
     }
 
-    protected override bool UpdateStyle(DynamicStyle a, Element b)
+    protected override bool UpdateStyle(DynamicStyle style, Element element)
     {
-        if (a.Name == "Button")
+        if (style.Name == "Button")
         {
-            Style state = GetActualStyle(a.Name);
+            Style state = GetActualStyle(style.Name);
             Style s = this.ShowFocusRectangle ? GetStyle("FocusedBorder") : state;
 
-            a.BackBrushProvider = state.BackBrushProvider;
-            a.Border = s.Border;
-            a.BorderBrush = s.BorderBrush;
-            a.ForeColor = state.ForeColor;
+            style.BackBrushProvider = state.BackBrushProvider;
+            style.Border = s.Border;
+            style.BorderBrush = s.BorderBrush;
+            style.ForeColor = state.ForeColor;
 
-            a.BackImage = this.HostControl?.BackgroundImage;
+            style.BackImage = this.HostControl?.BackgroundImage;
 
             return true;
         }
 
-        return base.UpdateStyle(a, b);
+        return base.UpdateStyle(style, element);
     }
 
     public ButtonType ButtonType

@@ -67,10 +67,10 @@ internal class CheckBoxIconElement : CheckBoxBase, CheckBoxStateBase, IAppearanc
     /// <summary>
     /// Sets the check state of the check box.
     /// </summary>
-    public void SetCheckState(CheckState a)
+    public void SetCheckState(CheckState state)
     {
         C1Icon ico = this.CheckedIcon ?? IconLibrary.CheckBoxIcon;
-        switch (a)
+        switch (state)
         {
             case CheckState.Indeterminate:
                 ico = IndeterminateIcon ?? IconLibrary.CheckBoxIndeterminateIcon;
@@ -86,7 +86,7 @@ internal class CheckBoxIconElement : CheckBoxBase, CheckBoxStateBase, IAppearanc
         }
 
         SetIcon(ico);
-        _checkState = a;
+        _checkState = state;
         this.Invalidate();
     }
 

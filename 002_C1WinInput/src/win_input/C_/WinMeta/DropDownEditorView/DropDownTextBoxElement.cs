@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 internal class DropDownTextBoxElement : InputTextBoxElement
 {
-    internal DropDownTextBoxElement(IDropDownEditorViewBase a) : base(a)
+    internal DropDownTextBoxElement(IDropDownEditorViewBase owner) : base(owner)
     {
     }
 

@@ -59,10 +59,10 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         }
     }
 
-    public void SetItems(IEnumerable<IItemOwner> a)
+    public void SetItems(IEnumerable<IItemOwner> items)
     {
         _elementHost.ItemsHost.Clear();
-        _elementHost.ItemsHost.AddRange(a.Select(x => ((IDropDownOwnerExtended)x).ContentElement).ToArray());
+        _elementHost.ItemsHost.AddRange(items.Select(x => ((IDropDownOwnerExtended)x).ContentElement).ToArray());
     }
 
     public override void ApplyStyle(C1.Win.Themes.BaseStyle style, int states)
@@ -178,10 +178,10 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         Items.Clear();
     }
 
-    internal void ShowItem(IItemOwner a)
+    internal void ShowItem(IItemOwner item)
     {
         ClearCurrent();
-        CurrentItem = a;
+        CurrentItem = item;
     }
 
     protected override void OnKeyDown(KeyEventArgs e)
@@ -335,22 +335,22 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         return new SplitDropDownView(this);
     }
 
-    private void SetHot(Element a, bool b, IEnumerable<IItemOwner> c = null)
+    private void SetHot(Element element, bool isHot, IEnumerable<IItemOwner> owners = null)
     {
-        if (b)
+        if (isHot)
         {
-            if (c == null)
+            if (owners == null)
             {
-                c = this.Items;
+                owners = this.Items;
             }
 
-            foreach (var item in c)
+            foreach (var item in owners)
             {
-                SetHot(a, true, item.Items);
+                SetHot(element, true, item.Items);
                 Element ce = ((IDropDownOwnerExtended)item).ContentElement;
-                if (ce == a)
+                if (ce == element)
                 {
-                    a.IsHot = true;
+                    element.IsHot = true;
                 }
                 else
                 {
@@ -360,15 +360,15 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         }
         else
         {
-            a.IsHot = false;
+            element.IsHot = false;
         }
     }
 
-    private void OnItemHotChanged(Object a, EventArgs b)
+    private void OnItemHotChanged(Object sender, EventArgs e)
     {
         if (!IsPendingSetup)
         {
-            IItemElement se = (IItemElement)a;
+            IItemElement se = (IItemElement)sender;
             if (se.GetItem() == _currentItem && !se.IsHot)
             {
                 IsPendingSetup = true;
