@@ -32,7 +32,7 @@ namespace C1.Win.Input
         private object _dataSource;
         private BindingSource _bindingSource;
         private ComboBoxItem _selectedItem;
-        private readonly IDropDownEditorViewBase _dd;
+        private readonly IDropDownEditorViewBase _dropDownView;
         private readonly ComboTextBox _comboTextBox;
         private IComboDropDown _dropDownForm;
         private string _itemsDisplayMember = string.Empty;
@@ -85,9 +85,9 @@ namespace C1.Win.Input
 
             Items.CollectionChanged += OnItemsCollectionChanged;
 
-            _dd = new DropDownEditorView(null);
+            _dropDownView = new DropDownEditorView(null);
 
-            InitilizeView(_dd);
+            InitilizeView(_dropDownView);
 
             _comboTextBox = (ComboTextBox)HostedTextBox;
 
@@ -945,12 +945,12 @@ namespace C1.Win.Input
                     var img = _dropDownForm.GetItemImage(_selectedItem);
                     if (img != null)
                     {
-                        _dd.Icon = new C1BitmapIcon() { Size = DefaultIconSize, Source = img };
+                        _dropDownView.Icon = new C1BitmapIcon() { Size = DefaultIconSize, Source = img };
                     }
                 }
                 else
                 {
-                    _dd.Icon = SelectedItem.Icon;
+                    _dropDownView.Icon = SelectedItem.Icon;
                 }
             }
             else

@@ -13,24 +13,24 @@ using System.Windows.Forms;
 internal class HtmlComboBoxItemElement : HtmlElement, ComboBoxItemElement, IDisposable, IToolTipElement, IAccessibleElement
 {
     private readonly ComboBoxItem _item;
-    private readonly ComboBoxOwner _p;
-    private readonly SelectionView _sv;
+    private readonly ComboBoxOwner _comboBox;
+    private readonly SelectionView _selectionView;
     private bool _disposedValue = false;
 
-    public HtmlComboBoxItemElement(ComboBoxItem item, ComboBoxOwner p, IDictionary imageDictionary, bool calculateContent) : base(new Style(item), calculateContent)
+    public HtmlComboBoxItemElement(ComboBoxItem item, ComboBoxOwner comboBox, IDictionary imageDictionary, bool calculateContent) : base(new Style(item), calculateContent)
     {
         ImageDictionary = imageDictionary;
         AccessibleObject = new ElementAccessibleObject(this);
 
         _item = item;
-        _p = p;
+        _comboBox = comboBox;
 
         this.Style.Name = "Item";
         this.Style.Padding = DefaultSizes.ItemPadding;
         this.Style.ChildSpacing = new Size(2, 0);
-        this.Style.Margins = p.Styles.Item.Margins;
-        this.Style.Corners = p.Styles.Item.Corners;
-        _sv = p.Styles.Item.SelectionView;
+        this.Style.Margins = comboBox.Styles.Item.Margins;
+        this.Style.Corners = comboBox.Styles.Item.Corners;
+        _selectionView = comboBox.Styles.Item.SelectionView;
 
         this.HitTestable = true;
 
@@ -72,13 +72,13 @@ internal class HtmlComboBoxItemElement : HtmlElement, ComboBoxItemElement, IDisp
 
     public void RefreshText()
     {
-        if (_p.ItemMode == ComboBoxItemMode.Html)
+        if (_comboBox.ItemMode == ComboBoxItemMode.Html)
         {
-            Html = ValueHelpers.FormatSingle(_item.DisplayText, _p.StyleIndices());
+            Html = ValueHelpers.FormatSingle(_item.DisplayText, _comboBox.StyleIndices());
         }
         else
         {
-            Html = ValueHelpers.FormatTemplate(_item.DataSourceItem, _item.DisplayText, _p.StyleIndices());
+            Html = ValueHelpers.FormatTemplate(_item.DataSourceItem, _item.DisplayText, _comboBox.StyleIndices());
         }
     }
 
@@ -123,7 +123,7 @@ internal class HtmlComboBoxItemElement : HtmlElement, ComboBoxItemElement, IDisp
         get
         {
             var txt = this.Text;
-            if (_p.ItemMode == ComboBoxItemMode.HtmlPattern)
+            if (_comboBox.ItemMode == ComboBoxItemMode.HtmlPattern)
             {
                 return _item.DisplayText;
             }
@@ -265,7 +265,7 @@ internal class HtmlComboBoxItemElement : HtmlElement, ComboBoxItemElement, IDisp
 
     private void RenderHighlightSelection(Graphics g, Rectangle clipRect)
     {
-        if (_sv == SelectionView.None)
+        if (_selectionView == SelectionView.None)
         {
             return;
         }
@@ -274,7 +274,7 @@ internal class HtmlComboBoxItemElement : HtmlElement, ComboBoxItemElement, IDisp
         {
             if (IsHot)
             {
-                if (_p.SelectedItem == _item || IsPressed)
+                if (_comboBox.SelectedItem == _item || IsPressed)
                 {
                     DropDownPanel f = this.GetParent<DropDownPanel>();
                     clipRect = Style.Margins.Deflate(clipRect);
