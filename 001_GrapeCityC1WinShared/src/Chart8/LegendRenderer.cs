@@ -19,7 +19,7 @@ namespace C1.Chart
 		private IChartBase _chart;
 		private int npage;
 		private int current;
-		private int th;
+		private int totalHeight;
 		private _Rect rc;
 		private int largeChange;
 
@@ -390,7 +390,7 @@ namespace C1.Chart
 				chartSeries.Count.ToString();
 
 			rc = new _Rect(rect.Left, rect.Top, rect.Width, rect.Height);
-			this.current = this.npage = this.th = 0;
+			this.current = this.npage = this.totalHeight = 0;
 
 			var vertical = (pos == Position.Left | pos == Position.Right);
 
@@ -411,7 +411,7 @@ namespace C1.Chart
 							if (x.Y > this.rc.Top)
 								x.Y += 10; // add margin
 							rect.Top = x.Y;
-							this.th += 10;
+							this.totalHeight += 10;
 						}
 						else
 							rect.Top += rc.Height + GroupData.Gap;
@@ -528,8 +528,8 @@ namespace C1.Chart
 					RenderUtils.RenderText(engine, groupName, new _Point(rect.Left + 0.5 * rect.Width, rect.Top), XAlign.Center, YAlign.Top);
 					point.Y += sizeOfGroup.Height * 1.1;
 				}
-				this.th += (int)(sizeOfGroup.Height * 1.1);
-				if (this.th <= this.rc.Height)
+				this.totalHeight += (int)(sizeOfGroup.Height * 1.1);
+				if (this.totalHeight <= this.rc.Height)
 				{
 					this.npage++;
 				}
@@ -606,8 +606,8 @@ namespace C1.Chart
 								point.Y -= szItem.Height;
 							}
 
-							this.th += (int)szItem.Height;
-							if (this.th <= this.rc.Height)
+							this.totalHeight += (int)szItem.Height;
+							if (this.totalHeight <= this.rc.Height)
 							{
 								this.npage++;
 							}
