@@ -241,8 +241,6 @@ namespace C1.Framework
         /// <summary>Scrolls the least needed to show an element of the content.</summary>
         public void EnsureVisible(Element element) => _panel.ScrollIntoView(element);
 
-        internal void a(Element element) => EnsureVisible(element);
-
         private bool Vertical => _orientation == Orientation.Vertical;
 
         /// <summary>Scrolls one step back (-1) or forward (1).</summary>

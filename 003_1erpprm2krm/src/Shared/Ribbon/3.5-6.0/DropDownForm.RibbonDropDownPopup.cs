@@ -93,7 +93,7 @@ namespace C1.Win.Ribbon
                             this.Parts.ScrollSurface.ScrollIntoView(allaccessiblechildren[index]);
                         }
                         this.Parts.ScrollSurface.ScrollIntoView(this.activeElement);
-                        this.Parts.ScrollStack.a(this.activeElement);
+                        this.Parts.ScrollStack.EnsureVisible(this.activeElement);
                         this.IsLocked = false;
                     }
                 }
@@ -572,7 +572,7 @@ namespace C1.Win.Ribbon
                 {
                     this.activeElement = element;
                     this.Parts.ScrollSurface.ScrollIntoView(element);
-                    this.Parts.ScrollStack.a(element);
+                    this.Parts.ScrollStack.EnsureVisible(element);
                 }
             }
         }
