@@ -12,7 +12,7 @@ namespace C1.Chart
         /// <summary>
         /// The 9 values of the box as a series point list: Min, Q1, Median, Q3, Max, Mean, (box), lowest and highest outlier.
         /// </summary>
-        internal double[] o;
+        internal double[] PointValues;
 
         public BoxPlotSeries(object category, List<double> values, QuartileCalculation quartileCalculation, bool showOutliers)
         {
@@ -21,7 +21,7 @@ namespace C1.Chart
             Outliers = new List<double>();
             InnerPoints = new List<double>();
             Coords = new double[7];
-            o = Enumerable.Repeat(double.NaN, 9).ToArray();
+            PointValues = Enumerable.Repeat(double.NaN, 9).ToArray();
             if (Data.Count == 0)
             {
                 for (int i = 0; i < Coords.Length; i++)
@@ -47,11 +47,11 @@ namespace C1.Chart
             Min = InnerPoints.Count > 0 ? InnerPoints.First() : Q1;
             Max = InnerPoints.Count > 0 ? InnerPoints.Last() : Q3;
             Coords = new[] { Min, Q1, Median, Q3, Max, Mean, double.NaN };
-            Array.Copy(Coords, o, Coords.Length);
+            Array.Copy(Coords, PointValues, Coords.Length);
             if (Outliers.Count > 0)
             {
-                o[7] = Outliers.First();
-                o[8] = Outliers.Last();
+                PointValues[7] = Outliers.First();
+                PointValues[8] = Outliers.Last();
             }
         }
 

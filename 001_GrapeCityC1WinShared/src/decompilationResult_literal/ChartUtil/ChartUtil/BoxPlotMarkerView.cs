@@ -65,7 +65,7 @@ internal class BoxPlotSeriesBuilder
     public double[] GetAllValues()
     {
         return (from i in _series
-                from y in i.o
+                from y in i.PointValues
                 select y).ToArray();
     }
 }
