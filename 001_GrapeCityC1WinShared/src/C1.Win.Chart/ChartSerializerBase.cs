@@ -11,34 +11,34 @@ namespace C1.Win.Chart
         const string k_chart = "C1Chart\\FlexChart\\";
 
         // the chart colours from the settings; missing keys keep the current values
-        internal void Deserialize(ChartSettings t, FlexChart u)
+        internal void Deserialize(ChartSettings settings, FlexChart chart)
         {
-            u.BackColor = t.GetColor(k_chart + "BackColor", u.BackColor);
-            u.ForeColor = t.GetColor(k_chart + "ForeColor", u.ForeColor);
+            chart.BackColor = settings.GetColor(k_chart + "BackColor", chart.BackColor);
+            chart.ForeColor = settings.GetColor(k_chart + "ForeColor", chart.ForeColor);
         }
 
         // back to the default chart colours
-        internal void Serialize(FlexChart t)
+        internal void Serialize(FlexChart chart)
         {
-            t.ResetBackColor();
-            t.ResetForeColor();
+            chart.ResetBackColor();
+            chart.ResetForeColor();
         }
 
-        internal static void Deserialize(ChartSettings t, ChartStyle u, string prefixName)
+        internal static void Deserialize(ChartSettings settings, ChartStyle style, string prefixName)
         {
-            var fill = t.GetColor(prefixName + "Fill", Color.Empty);
+            var fill = settings.GetColor(prefixName + "Fill", Color.Empty);
             if (!fill.IsEmpty)
-                u.FillColor = fill;
-            var stroke = t.GetColor(prefixName + "Stroke", Color.Empty);
+                style.FillColor = fill;
+            var stroke = settings.GetColor(prefixName + "Stroke", Color.Empty);
             if (!stroke.IsEmpty)
-                u.StrokeColor = stroke;
-            u.StrokeWidth = t.GetInt(prefixName + "StrokeWidth", (int)u.StrokeWidth);
+                style.StrokeColor = stroke;
+            style.StrokeWidth = settings.GetInt(prefixName + "StrokeWidth", (int)style.StrokeWidth);
         }
 
-        internal static void Serialize(ChartStyle t)
+        internal static void Serialize(ChartStyle style)
         {
-            t.Fill = null;
-            t.Stroke = null;
+            style.Fill = null;
+            style.Stroke = null;
         }
     }
 }

@@ -26,62 +26,62 @@ class AxisSerializer : ChartSerializerBase
 
   // deserialize
   // all
-  internal void LoadAxes(ChartSettings t, C1.Win.Chart.FlexChart u)
+  internal void LoadAxes(ChartSettings settings, C1.Win.Chart.FlexChart chart)
   {
-    u.BeginUpdate();
+    chart.BeginUpdate();
 
     // do all the rest
-    base.Deserialize(t, u);
+    base.Deserialize(settings, chart);
 
     // and deal with all attached styles
     // AxisX, AxisY
-    Deserialize(t, u.AxisX, k_axisX);
-    Deserialize(t, u.AxisY, k_axisY);
+    Deserialize(settings, chart.AxisX, k_axisX);
+    Deserialize(settings, chart.AxisY, k_axisY);
 
-    u.EndUpdate();
+    chart.EndUpdate();
   }
 
-  static void Deserialize(ChartSettings t, C1.Win.Chart.Axis u, string prefixName)
+  static void Deserialize(ChartSettings settings, C1.Win.Chart.Axis axis, string prefixName)
   {
-    bool isSet = u.ShouldSerializeTickLength();
-    u.DefaultTickLength = t.GetInt(prefixName + "TickLength", C1.Win.Chart.Axis.DefaultTickLengthValue);
+    bool isSet = axis.ShouldSerializeTickLength();
+    axis.DefaultTickLength = settings.GetInt(prefixName + "TickLength", C1.Win.Chart.Axis.DefaultTickLengthValue);
     if (isSet == false)
-      u.ResetTickLength();
+      axis.ResetTickLength();
 
-    Deserialize(t, u.Style,      prefixName + k_Base);
-    Deserialize(t, u.GroupStyle, prefixName + k_Group);
-    Deserialize(t, u.TitleStyle, prefixName + k_Title);
-    Deserialize(t, u.MajorGridStyle, prefixName + k_MajorGrid);
-    Deserialize(t, u.MinorGridStyle, prefixName + k_MinorGrid);
+    Deserialize(settings, axis.Style,      prefixName + k_Base);
+    Deserialize(settings, axis.GroupStyle, prefixName + k_Group);
+    Deserialize(settings, axis.TitleStyle, prefixName + k_Title);
+    Deserialize(settings, axis.MajorGridStyle, prefixName + k_MajorGrid);
+    Deserialize(settings, axis.MinorGridStyle, prefixName + k_MinorGrid);
   }
 
   // serialize
   // all
-  internal void ResetAxes(C1.Win.Chart.FlexChart t)
+  internal void ResetAxes(C1.Win.Chart.FlexChart chart)
   {
-    t.BeginUpdate();
-    base.Serialize(t);
+    chart.BeginUpdate();
+    base.Serialize(chart);
 
     // and all attached styles
     // AxisX, AxisY
-    Serialize(t.AxisX);
-    Serialize(t.AxisY);
+    Serialize(chart.AxisX);
+    Serialize(chart.AxisY);
 
-    t.EndUpdate();
+    chart.EndUpdate();
   }
 
-  static void Serialize(C1.Win.Chart.Axis t)
+  static void Serialize(C1.Win.Chart.Axis axis)
   {
-    if (t.ShouldSerializeTickLength() == false)
+    if (axis.ShouldSerializeTickLength() == false)
     {
-      t.DefaultTickLength = C1.Win.Chart.Axis.DefaultTickLengthValue;
-      t.ResetTickLength();
+      axis.DefaultTickLength = C1.Win.Chart.Axis.DefaultTickLengthValue;
+      axis.ResetTickLength();
     }
 
-    Serialize(t.Style);
-    Serialize(t.GroupStyle);
-    Serialize(t.TitleStyle);
-    Serialize(t.MajorGridStyle);
-    Serialize(t.MinorGridStyle);
+    Serialize(axis.Style);
+    Serialize(axis.GroupStyle);
+    Serialize(axis.TitleStyle);
+    Serialize(axis.MajorGridStyle);
+    Serialize(axis.MinorGridStyle);
   }
 }
