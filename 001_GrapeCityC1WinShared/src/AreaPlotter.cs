@@ -147,9 +147,9 @@ namespace C1.Chart.Plotters
 		/// </summary>
 		/// <param name="a">Series to test.</param>
 		/// <returns>true if series has values, false otherwise.</returns>
-		private bool SerHasValues(ISeries a)
+		private bool SerHasValues(ISeries series)
 		{
-			double[] values = a.GetValues(2);
+			double[] values = series.GetValues(2);
 			return values != null && values.Length != 0;
 		}
 

@@ -983,9 +983,9 @@ namespace C1.Win.Chart
             return renderer.GetHeight(engine, maxWidth) + scrollbarHeight;
         }
 
-        double IAxis.GetHeight(C1.Chart.IRenderEngine a, double b)
+        double IAxis.GetHeight(C1.Chart.IRenderEngine engine, double maxWidth)
         {
-            return GetHeight(a, b);
+            return GetHeight(engine, maxWidth);
         }
 
 
@@ -1026,26 +1026,26 @@ namespace C1.Win.Chart
             get { return renderer.HasHeader; }
         }
 
-        void IAxis.Layout(C1.Chart._Rect a, C1.Chart._Rect b)
+        void IAxis.Layout(C1.Chart._Rect axisRect, C1.Chart._Rect plotRect)
         {
-            renderer.Layout(a, b);
+            renderer.Layout(axisRect, plotRect);
         }
 
-        void IAxis.Render(C1.Chart.IRenderEngine a)
+        void IAxis.Render(C1.Chart.IRenderEngine engine)
         {
-            renderer.Render(a);
+            renderer.Render(engine);
         }
 
-        void IAxis.RenderPolar(C1.Chart.IRenderEngine a, C1.Chart.IRadarChart b)
+        void IAxis.RenderPolar(C1.Chart.IRenderEngine engine, C1.Chart.IRadarChart chart)
         {
-            renderer.RenderPolar(a, b);
+            renderer.RenderPolar(engine, chart);
         }
 
-        void IAxis.UpdateActualLimits(C1.Chart.DataType? a, double b, double c, List<string> d, List<double> e)
+        void IAxis.UpdateActualLimits(C1.Chart.DataType? dataType, double min, double max, List<string> labels, List<double> values)
         {
-            _actMin = b;
-            _actMax = c;
-            renderer.UpdateActualLimits(a, b, c, d, e);
+            _actMin = min;
+            _actMax = max;
+            renderer.UpdateActualLimits(dataType, min, max, labels, values);
         }
 
         [Browsable(false)]
