@@ -16,7 +16,7 @@ internal class ColorPickerSplitButton : XRibbonSplitButton
 	protected override void UpdateImages(RibbonStyle style, StyleImagePalette palette = StyleImagePalette.RibbonItem)
 	{
 		base.UpdateImages(style, palette);
-		IconSet icons = ((XRibbonElement)this).k();
+		IconSet icons = ((XRibbonElement)this).IconSet;
 		RibbonColorPicker picker = RibbonItem as RibbonColorPicker;
 		if (picker != null && icons != null && ((KeyedCollection<Size, C1Icon>)icons).Contains(RibbonConst.Ribbon_SmallImageSize))
 		{

@@ -67,13 +67,13 @@ internal class RepeatButtonElement2 : ButtonElement
 			if (pane != null && Math.Abs(DateTime.UtcNow.Ticks - pane.ScrollPosition) < HoverSuppressTicks)
 				return;
 		}
-		else if (button.fp_ is RibbonDropDownPopup)
+		else if (button.HostChildPanel is RibbonDropDownPopup)
 		{
 			ComboDropDownPane pane = (ComboDropDownPane)((Element)button).GetParentOfType(typeof(ComboDropDownPane));
 			if (pane != null && Math.Abs(DateTime.UtcNow.Ticks - pane.StateBits) < HoverSuppressTicks)
 				return;
 		}
-		else if (button.fp_ is GalleryPopup)
+		else if (button.HostChildPanel is GalleryPopup)
 		{
 			GalleryDropDownPane pane = (GalleryDropDownPane)((Element)button).GetParentOfType(typeof(GalleryDropDownPane));
 			if (pane != null && Math.Abs(DateTime.UtcNow.Ticks - pane.StateStamp) < HoverSuppressTicks)
@@ -84,7 +84,7 @@ internal class RepeatButtonElement2 : ButtonElement
 	public override void OnMouseDown(MouseEventArgs e)
 	{
 		if (e.Button == MouseButtons.Right)
-			((XRibbonElement)Parent).m(e);
+			((XRibbonElement)Parent).OnMouseDownRClick(e);
 		_simplePress = false;
 		if (IsEnabled)
 		{
@@ -139,7 +139,7 @@ internal class RepeatButtonElement2 : ButtonElement
 			return;
 		}
 		if (e.Button == MouseButtons.Right)
-			((XRibbonElement)Parent).n(e);
+			((XRibbonElement)Parent).ProcessRightButtonUp(e);
 	}
 	public override void OnMouseLostCapture(MouseEventArgs e)
 	{
@@ -173,7 +173,7 @@ internal class RepeatButtonElement2 : ButtonElement
 						}
 						else if (sibling is XRibbonDropDownBase)
 						{
-							((Element)((XRibbonDropDownBase)sibling).er_).IsHot = false;
+							((Element)((XRibbonDropDownBase)sibling).DropDownPart).IsHot = false;
 							if (sibling is XRibbonSplitButton)
 								((Element)((XRibbonSplitButton)sibling).ButtonPanel).IsHot = false;
 						}

@@ -112,7 +112,7 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		internal virtual void AddElement(XRibbonElement element)
 		{
-			element.fv_ = this.groupSizing;
+			element.SupportedGroupSizings = this.groupSizing;
 			element.z = this.label;
 			element.ToolTip = this.toolTip;
 			element.TextImageRelation = this.imageRelation;
@@ -153,7 +153,7 @@ namespace C1.Win.Ribbon
 			IRibbonItem owner = toRemove.RibbonItem.Owner;
 			while (owner != null)
 			{
-				if (owner is RibbonQat && toRemove.gb_)
+				if (owner is RibbonQat && toRemove.IsInQuickAccessToolBar)
 				{
 					break;
 				}
@@ -263,7 +263,7 @@ namespace C1.Win.Ribbon
 					foreach (XRibbonElement e in this.SyncElements)
 					{
 						// next line HAS to be before updating the value
-						e.fg_ = false;
+						e.IsTooltipByGroupSizing = false;
 						e.ToolTip = value;
 					}
 				}
@@ -364,7 +364,7 @@ namespace C1.Win.Ribbon
 					// update synchronized
 					foreach (XRibbonElement e in this.SyncElements)
 					{
-						e.fv_ = value;
+						e.SupportedGroupSizings = value;
 					}
 				}
 			}
@@ -541,7 +541,7 @@ namespace C1.Win.Ribbon
 			foreach (XRibbonElement participant in this.SyncElements)
 			{
 				// update each sharing element object
-				if (participant.IsVisible && !participant.ag)
+				if (participant.IsVisible && !participant.IsHostedInQAT)
 				{
 					// if owner is group, update it first
 					if ((participant.RibbonItem.Owner is RibbonGroup group) && group.XRibbonGroup != null)
@@ -549,9 +549,9 @@ namespace C1.Win.Ribbon
 						group.XRibbonGroup.ClearSizeCaches();
 					}
 
-					if (participant.fp_ is DropDownForm chBase)
+					if (participant.HostChildPanel is DropDownForm chBase)
                     {
-						chBase.OwnerDropDown.es_.ApplyStyles();
+						chBase.OwnerDropDown.DropDownPane.ApplyStyles();
                     }
 					// either fall-back to parent
 					else

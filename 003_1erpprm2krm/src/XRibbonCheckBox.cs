@@ -35,12 +35,12 @@ namespace C1.Win.Ribbon
 		}
 		internal override bool ApplyGroupSizing(GroupSizing sizing, XStyleSet styleSet)
 		{
-			if (fg_)
+			if (IsTooltipByGroupSizing)
 			{
 				ToolTip = string.Empty;
-				fg_ = false;
+				IsTooltipByGroupSizing = false;
 			}
-			if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || fv_ != 0)
+			if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || SupportedGroupSizings != 0)
 			{
 				((Element)_textElement).Visible = true;
 			}
@@ -50,7 +50,7 @@ namespace C1.Win.Ribbon
 				if (ToolTip.Length == 0)
 				{
 					ToolTip = UiHelper.RemoveMnemonics(Text);
-					fg_ = true;
+					IsTooltipByGroupSizing = true;
 				}
 			}
 			return true;
@@ -70,7 +70,7 @@ namespace C1.Win.Ribbon
 					return true;
 				case "QatButtonImage":
 				case "QatButtonImageFlip":
-					if (ax)
+					if (IsHostedInQAT)
 						ds.ForeColor = colors[StyleColor.FormActiveTitleText];
 					else
 						ds.ForeColor = colors[fz_ ? StyleColor.QatTitleBarText : StyleColor.QatText];
@@ -124,7 +124,7 @@ namespace C1.Win.Ribbon
 				case "QatText":
 					if (fz_)
 						args.ForeColor = colors[IsEnabled ? StyleColor.QatTitleBarText : StyleColor.QatTitleBarDisabledText];
-					else if (ax)
+					else if (IsHostedInQAT)
 						args.ForeColor = colors[IsEnabled ? StyleColor.FormActiveTitleText : StyleColor.FormActiveTitleDisabledText];
 					else
 						args.ForeColor = colors[IsEnabled ? StyleColor.QatText : StyleColor.QatDisabledText];
@@ -145,12 +145,12 @@ namespace C1.Win.Ribbon
 			checkImage.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Width;
 			checkImage.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Height;
 			AutoWidth = true;
-			if (ah && !ac)
+			if (IsHidden && !IsInStatusBar)
 			{
 				Width = 0;
 				return;
 			}
-			if (aw)
+			if (IsInQuickAccessToolBar)
 			{
 				UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
 				_iconElement.Style = styleSet[fl_ ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage];
@@ -162,7 +162,7 @@ namespace C1.Win.Ribbon
 				ApplySmallIconSize();
 				return;
 			}
-			if (ai)
+			if (IsInMoreMenu)
 			{
 				UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
 				((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
@@ -174,13 +174,13 @@ namespace C1.Win.Ribbon
 				ApplySmallIconSize();
 				return;
 			}
-			if (ap || gd_)
+			if (IsInGroup || IsInToolBar)
 			{
-				if (!gc_ && ah)
+				if (!IsInConfigToolBar && IsHidden)
 				{
 					UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
 					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
-					RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = ap, IsHostedInToolBar = gd_ });
+					RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = IsInGroup, IsHostedInToolBar = IsInToolBar });
 					_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 					Height = styleSet.ContentAreaHeight;
 					((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
@@ -189,9 +189,9 @@ namespace C1.Win.Ribbon
 					return;
 				}
 			}
-			if (ap || gd_)
+			if (IsInGroup || IsInToolBar)
 			{
-				if (gc_)
+				if (IsInConfigToolBar)
 				{
 					UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
 					((Element)_textElement).Style = styleSet[XCommonStyles.ConfigText];
@@ -201,7 +201,7 @@ namespace C1.Win.Ribbon
 					UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
 					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
 				}
-				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = gd_, IsHostedInGroup = ap });
+				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = IsInToolBar, IsHostedInGroup = IsInGroup });
 				_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
 				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);

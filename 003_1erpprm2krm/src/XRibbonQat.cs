@@ -64,7 +64,7 @@ namespace C1.Win.Ribbon
           object obj = obj2 is XRibbonElement ? obj2 : (XRibbonElement)null;
           if (obj != null)
           {
-            ((XRibbonElement)obj).an();
+            ((XRibbonElement)obj).Refresh();
           }
         }
       }
@@ -77,7 +77,7 @@ namespace C1.Win.Ribbon
 
     public override C1.Framework.Element HitTest(Point pt)
     {
-      if (!h())
+      if (!DesignMode)
       {
         return base.HitTest(pt);
       }
@@ -143,7 +143,7 @@ namespace C1.Win.Ribbon
       base.OnStateChanged(oldFlags);
       if (IsHot ^ (((int)oldFlags & 512) == 512))
       {
-        aq();
+        InvalidateParent();
       }
     }
 
@@ -188,12 +188,12 @@ internal class RadioButtonItem
 
   internal override bool ApplyGroupSizing(GroupSizing sizing, XStyleSet styleSet)
   {
-    if (fg_)
+    if (IsTooltipByGroupSizing)
     {
       ToolTip = string.Empty;
-      fg_ = false;
+      IsTooltipByGroupSizing = false;
     }
-    if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || (int)fv_ != 0)
+    if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || (int)SupportedGroupSizings != 0)
     {
       _textElement.Visible = true;
     }
@@ -203,7 +203,7 @@ internal class RadioButtonItem
       if (ToolTip.Length == 0)
       {
         ToolTip = UiHelper.RemoveMnemonics(Text);
-        fg_ = true;
+        IsTooltipByGroupSizing = true;
       }
     }
     return true;
@@ -248,7 +248,7 @@ internal class RadioButtonItem
         return true;
       case "QatButtonImage":
       case "QatButtonImageFlip":
-        if (ax)
+        if (IsHostedInQAT)
         {
           style.ForeColor = colorSet[StyleColor.FormActiveTitleText];
         }
@@ -304,7 +304,7 @@ internal class RadioButtonItem
         {
           e.ForeColor = colorSet[IsEnabled ? StyleColor.AppMenuGalleryText : StyleColor.AppMenuGalleryDisabledText];
         }
-        else if (ax)
+        else if (IsHostedInQAT)
         {
           e.ForeColor = colorSet[IsEnabled ? StyleColor.QatActiveButtonText : StyleColor.QatActiveButtonDisabled];
         }
@@ -332,12 +332,12 @@ internal class RadioButtonItem
     radioMark.Width = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.RadioMarkSize]) + radioMark.Style.Margins.Width;
     radioMark.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.RadioMarkSize]) + radioMark.Style.Margins.Height;
     AutoWidth = true;
-    if (ah && !ac)
+    if (IsHidden && !IsInStatusBar)
     {
       Width = 0;
       return;
     }
-    if (aw)
+    if (IsInQuickAccessToolBar)
     {
       UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
       _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage]);
@@ -352,7 +352,7 @@ internal class RadioButtonItem
       ApplySmallIconSize();
       return;
     }
-    if (ai)
+    if (IsInMoreMenu)
     {
       UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
       _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
@@ -367,16 +367,16 @@ internal class RadioButtonItem
       ApplySmallIconSize();
       return;
     }
-    if (ap || gd_)
+    if (IsInGroup || IsInToolBar)
     {
-      if (!gc_ && ah)
+      if (!IsInConfigToolBar && IsHidden)
       {
         UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
         _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
         RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
         {
-          IsHostedInGroup = ap,
-          IsHostedInToolBar = gd_
+          IsHostedInGroup = IsInGroup,
+          IsHostedInToolBar = IsInToolBar
         });
         _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
         Height = styleSet.ContentAreaHeight;
@@ -386,9 +386,9 @@ internal class RadioButtonItem
         return;
       }
     }
-    if (ap || gd_)
+    if (IsInGroup || IsInToolBar)
     {
-      if (gc_)
+      if (IsInConfigToolBar)
       {
         UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
         _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.ConfigText]);
@@ -400,8 +400,8 @@ internal class RadioButtonItem
       }
       RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
       {
-        IsHostedInToolBar = gd_,
-        IsHostedInGroup = ap
+        IsHostedInToolBar = IsInToolBar,
+        IsHostedInGroup = IsInGroup
       });
       _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
       Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
@@ -456,35 +456,35 @@ internal class SeparatorItem
     if (separatorHidden != value)
     {
       separatorHidden = value;
-      v();
+      ClearHotState();
     }
   }
 
   internal override void ApplyStyle(XStyleSet styleSet)
   {
-    if (h())
+    if (DesignMode)
     {
       base.HitTestable = true;
     }
     RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
     C1.Framework.Style style;
     Size size = default(Size);
-    if (ai)
+    if (IsInMoreMenu)
     {
-      if (fd_)
+      if (IsMenuItemLayout)
       {
         Children.Clear();
-        fd_ = false;
+        IsMenuItemLayout = false;
       }
       Style = styleSet[XGroupStyles.HiddenItemSeparator];
       Height = RibbonItem.LogicalToDeviceUnits(1);
       return;
     }
-    if (ap)
+    if (IsInGroup)
     {
       RibbonGroup ribbonGroup = RibbonItem.Owner as RibbonGroup;
       size.Height = ribbonGroup != null ? ribbonGroup.XRibbonGroup.ContentPanel.Height : RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
-      if (!separatorHidden && !ah)
+      if (!separatorHidden && !IsHidden)
       {
         style = ((C1.Framework.Style)styleSet[XGroupStyles.GroupItemSeparator]);
         size.Width = style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ItemSeparatorWidth]));
@@ -499,13 +499,13 @@ internal class SeparatorItem
       base.HitTestable = true;
       return;
     }
-    if (fx_)
+    if (IsInRibbonMenu)
     {
       Style = styleSet[XAppMenuStyles.ListItemSeparator];
       Height = Style.InflateHeight(RibbonItem.LogicalToDeviceUnits(1));
       return;
     }
-    if (IsHostedInQAT || aw)
+    if (IsHostedInQAT || IsInQuickAccessToolBar)
     {
       style = ((C1.Framework.Style)styleSet[XQatStyles.Separator]);
       Style = style;
@@ -515,7 +515,7 @@ internal class SeparatorItem
       base.HitTestable = true;
       return;
     }
-    if (gd_)
+    if (IsInToolBar)
     {
       style = ((C1.Framework.Style)styleSet[XCommonStyles.ToolBarSeparator]);
       Style = style;
@@ -525,7 +525,7 @@ internal class SeparatorItem
       base.HitTestable = true;
       return;
     }
-    if (ao)
+    if (IsStatusBarItem)
     {
       style = ((C1.Framework.Style)styleSet[XStatusBarStyles.ItemSeparator]);
       Style = style;
@@ -534,7 +534,7 @@ internal class SeparatorItem
       Size = size;
       return;
     }
-    if (aj)
+    if (IsInAppMenu)
     {
       Style = styleSet[XAppMenuStyles.AppMenuItemSeparator];
       Height = RibbonItem.LogicalToDeviceUnits(1);
@@ -546,7 +546,7 @@ internal class SeparatorItem
       Height = RibbonItem.LogicalToDeviceUnits(1);
       return;
     }
-    if (fy_)
+    if (InApplicationMenuMoreSubItems)
     {
       Style = styleSet[XMenuStyles.LargeItemSeparator];
       Height = RibbonItem.LogicalToDeviceUnits(3);
@@ -554,10 +554,10 @@ internal class SeparatorItem
     }
     if (@as)
     {
-      if (fd_)
+      if (IsMenuItemLayout)
       {
         Children.Clear();
-        fd_ = false;
+        IsMenuItemLayout = false;
       }
       if (bf)
       {
@@ -578,7 +578,7 @@ internal class SeparatorItem
     base.OnStateChanged(oldFlags);
     if (IsHot ^ (((int)oldFlags & 512) == 512))
     {
-      aq();
+      InvalidateParent();
     }
   }
 
@@ -590,7 +590,7 @@ internal class SeparatorItem
     }
     if (e.Button == System.Windows.Forms.MouseButtons.Right)
     {
-      m(e);
+      OnMouseDownRClick(e);
     }
   }
 
@@ -614,7 +614,7 @@ internal class SeparatorItem
     }
     if (e.Button == System.Windows.Forms.MouseButtons.Right)
     {
-      n(e);
+      ProcessRightButtonUp(e);
     }
   }
 }

@@ -18,12 +18,12 @@ namespace C1.Win.Ribbon
 		{
 			if (e.Button == MouseButtons.Left)
 			{
-				this.owner.bh();
+				this.owner.ExecuteDefaultAction();
 				return;
 			}
 			if (e.Button == MouseButtons.Right)
 			{
-				this.owner.m(e);
+				this.owner.OnMouseDownRClick(e);
 			}
 		}
 		
@@ -31,7 +31,7 @@ namespace C1.Win.Ribbon
 		{
 			if (e.Button == MouseButtons.Right)
 			{
-				this.owner.n(e);
+				this.owner.ProcessRightButtonUp(e);
 			}
 		}
 	}

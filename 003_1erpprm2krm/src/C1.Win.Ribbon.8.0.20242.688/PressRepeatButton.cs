@@ -101,7 +101,7 @@ namespace C1.Win.Ribbon
 			this.inMouseDown = false;
 			if (e.Button == MouseButtons.Right)
 			{
-				this.owner.m(e);
+				this.owner.OnMouseDownRClick(e);
 			}
 		}
 		
@@ -118,7 +118,7 @@ namespace C1.Win.Ribbon
 			}
 			else if (e.Button == MouseButtons.Right)
 			{
-				this.owner.n(e);
+				this.owner.ProcessRightButtonUp(e);
 			}
 		}
 		

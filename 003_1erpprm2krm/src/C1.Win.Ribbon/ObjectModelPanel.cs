@@ -48,7 +48,7 @@ namespace C1.Win.Ribbon
                     _owner.ShowPopup();
             }
             else if (e.Button == MouseButtons.Right)
-                _owner.m(e);
+                _owner.OnMouseDownRClick(e);
         }
 
         public override void OnMouseUp(MouseEventArgs e)
@@ -58,7 +58,7 @@ namespace C1.Win.Ribbon
             if (!_owner.IsDroppedDown)
                 IsPressed = false;
             if (e.Button == MouseButtons.Right)
-                _owner.n(e);
+                _owner.ProcessRightButtonUp(e);
         }
 
         public override void OnMouseEnter(EventArgs e)

@@ -79,8 +79,8 @@ namespace C1.Win.Ribbon
         /// </summary>
         internal void ShowContextMenu(MouseEventArgs e)
         {
-            Element.m(e);
-            Element.n(e);
+            Element.OnMouseDownRClick(e);
+            Element.ProcessRightButtonUp(e);
         }
 
         // the element raises the click on the ribbon

@@ -51,14 +51,14 @@ internal class RibbonListEntryElement : XRibbonElement, IPopupLocator
         if (e.Button == MouseButtons.Left && IsHot)
             OnClick(EventArgs.Empty);
         else if (e.Button == MouseButtons.Right)
-            n(e);
+            ProcessRightButtonUp(e);
     }
 
     public override void OnMouseDown(MouseEventArgs e)
     {
         base.OnMouseDown(e);
         if (e.Button == MouseButtons.Right)
-            m(e);
+            OnMouseDownRClick(e);
     }
 
     public override void OnMouseEnter(EventArgs e)

@@ -63,8 +63,6 @@ namespace C1.Win.Ribbon
 
         internal ObjectModelPanel ObjectModelPanel => _dropDownElement;
         internal ObjectModelPanel DropDownPart => _dropDownElement;
-        internal ObjectModelPanel er_ => _dropDownElement;
-        internal ObjectModelPanel _er => _dropDownElement;
         internal ObjectModelPanel DropDownButton => _dropDownElement;
         internal ObjectModelPanel m_SplitButtonExpandBox => _dropDownElement;
         internal ObjectModelPanel _RibbonContainer => _dropDownElement;
@@ -78,7 +76,6 @@ namespace C1.Win.Ribbon
         internal XRibbonDropDownPane Pane => DropDownPane;
         internal XRibbonDropDownPane _dropDownPane => DropDownPane;
         internal XRibbonDropDownPane _contentPanel => DropDownPane;
-        internal XRibbonDropDownPane es_ => DropDownPane;
         internal XRibbonDropDownPane pane => DropDownPane;
         internal XRibbonDropDownPane DropDownContent => DropDownPane;
         internal XRibbonDropDownPane PopupContent => DropDownPane;
@@ -90,7 +87,6 @@ namespace C1.Win.Ribbon
         internal DropDownForm DropDownForm => _dropDownForm;
         internal DropDownForm RibbonDropDown => _dropDownForm;
         internal DropDownForm Popup => _dropDownForm;
-        internal DropDownForm et_ => _dropDownForm;
 
         /// <summary>Gets the popup that holds this element (a sub-menu's parent menu).</summary>
         internal DropDownForm ParentPopup => PopupHost ?? HostChildPanel;
@@ -326,18 +322,15 @@ namespace C1.Win.Ribbon
         internal bool DownsideUp => IsInStatusBar;
 
         /// <summary>Gets whether the popup opens beside the element (a sub-menu) rather than under it.</summary>
-        internal bool ay => IsDropDown;
 
         /// <summary>Gets whether the layout is right to left.</summary>
         internal bool IsRightToLeft => ActualRightToLeft;
-        internal bool fq_ => ActualRightToLeft;
 
         /// <summary>Gets whether the popup is preferably placed at the right of the element.</summary>
         internal bool IsRightLocationPreferred => ActualRightToLeft;
 
         /// <summary>Gets how the popup is aligned with the element.</summary>
         internal DropDownAlignment DropDownAlignment { get; set; }
-        internal DropDownAlignment ew_ { get => DropDownAlignment; set => DropDownAlignment = value; }
 
         /// <summary>Gets the style of the ribbon the popup paints its background with.</summary>
         internal RibbonStyle _ribbonStyle => CurrentRibbonStyle;
@@ -475,8 +468,8 @@ namespace C1.Win.Ribbon
         internal ObjectModelPanel _button => _dropDownElement;
 
         // The right button over the part: the context menu of the item.
-        internal void OnRightMouseDown(MouseEventArgs e) => m(e);
-        internal void OnRightMouseUp(MouseEventArgs e) => n(e);
+        internal void OnRightMouseDown(MouseEventArgs e) => OnMouseDownRClick(e);
+        internal void OnRightMouseUp(MouseEventArgs e) => ProcessRightButtonUp(e);
         internal void OnIsPressedChanged() => ProcessPressedChanged();
 
         /// <summary>Sets whether the width and the height follow the contents (the subclasses' constructors).</summary>

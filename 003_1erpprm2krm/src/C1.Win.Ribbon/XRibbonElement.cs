@@ -98,7 +98,6 @@ namespace C1.Win.Ribbon
         internal IconSet GetIconSet() => IconSet;
         internal IconSet GetNormalIconSet() => IconSet;
         internal IconSet GetIcons() => IconSet;
-        internal IconSet k() => IconSet;
 
         /// <summary>Gets whether the item lets its images scale with the DPI.</summary>
         internal bool AllowImageScaling => (_ribbonItem as RibbonIconItem)?.AllowImageScaling ?? true;
@@ -135,11 +134,9 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets the drop-down form that hosts the element, if any.</summary>
         internal DropDownForm HostChildPanel => (HostControl as DropDownForm.PopupView)?.HostDropDown;
-        internal Control fp_ => HostChildPanel;
 
         /// <summary>Gets whether the ribbon is being designed.</summary>
         internal bool DesignMode => RibbonControl != null && RibbonControl.DesignMode;
-        internal bool h() => DesignMode;
         internal bool DoesDrawChildren() => DesignMode;
         internal bool IsInstallingControl() => DesignMode;
         internal bool IsDesignMode() => DesignMode;
@@ -172,53 +169,41 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets whether the element is an item of the QAT itself.</summary>
         internal bool IsInQuickAccessToolBar => OwnerItem is RibbonQat;
-        internal bool aw => IsInQuickAccessToolBar;
         internal bool IsQat => IsInQuickAccessToolBar;
-        internal bool gb_ => IsInQuickAccessToolBar;
-        internal bool ag => IsHostedInQAT;
 
         /// <summary>Gets whether the element is an item of a ribbon group.</summary>
         internal bool IsInGroup => OwnerItem is RibbonGroup;
-        internal bool ap => IsInGroup;
 
         /// <summary>Gets whether the element is in a tool bar of a group.</summary>
         internal bool IsInToolBar => OwnerItem is RibbonToolBar;
-        internal bool gd_ => IsInToolBar;
         internal bool IsToolBarMode => IsInToolBar;
         internal bool IsToolBarSubitem => IsInToolBar;
 
         /// <summary>Gets whether the element is in the configuration tool bar at the right of the tabs.</summary>
         internal bool IsInConfigToolBar => Parent is RibbonToolBarElement;
-        internal bool gc_ => IsInConfigToolBar;
         internal bool IsInHeaderToolBar => IsInConfigToolBar;
 
         /// <summary>Gets whether the element is in the top tool bar of the caption.</summary>
         internal bool IsInCaptionToolBar => OwnerItem is RibbonTopToolBar;
-        internal bool ba => IsInCaptionToolBar;
 
         /// <summary>Gets whether the element is an item of the status bar.</summary>
         internal bool IsInStatusBar => RibbonControl is C1StatusBar;
-        internal bool ac => IsInStatusBar;
 
         /// <summary>Gets whether the element stands directly in a pane of the status bar.</summary>
         internal bool IsStatusBarItem => IsInStatusBar && (OwnerItem == null || OwnerItem is C1StatusBar);
-        internal bool ao => IsStatusBarItem;
         internal bool MouseActived => IsStatusBarItem;
 
         /// <summary>Gets whether the element is an item of a drop-down menu (not the application menu).</summary>
         internal bool IsInRibbonMenu => OwnerItem is RibbonDropDownBase && !IsInAppMenu;
         internal bool @as => IsInRibbonMenu;
-        internal bool fx_ => IsInRibbonMenu;
 
         /// <summary>Gets whether the element is in the application menu.</summary>
         internal bool IsInAppMenu => OwnerChainHas<RibbonApplicationMenu>();
-        internal bool aj => IsInAppMenu;
         internal bool IsAppMenuMode => IsInAppMenu || ak; // and the backstage's rows (XRibbonButton's second app menu branch)
         internal bool UseAppMenuColors => IsInAppMenu;
 
         /// <summary>Gets whether the element is in a sub-menu of the application menu (the right pane).</summary>
         internal bool InApplicationMenuMoreSubItems => IsInAppMenu && !(OwnerItem is RibbonApplicationMenu);
-        internal bool fy_ => InApplicationMenuMoreSubItems;
 
         /// <summary>Gets whether the element is a button at the bottom of the application menu.</summary>
         internal bool MenuButtonMode => OwnerItem is RibbonApplicationMenu && GetParent<ColumnPanel>() == null;
@@ -237,7 +222,6 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets whether the element is in the overflow ("more") menu of a collapsed tool bar.</summary>
         internal bool IsInMoreMenu => GetParent<CollapsibleGroupElement>() != null && HostChildPanel != null;
-        internal bool ai => IsInMoreMenu;
 
         /// <summary>Gets whether the element is in the popup of a collapsed group.</summary>
         internal bool IsInGroupPopup => IsInGroup && HostChildPanel != null;
@@ -262,7 +246,6 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets whether the element is hidden (its item is not visible).</summary>
         internal bool IsHidden => _ribbonItem != null && !_ribbonItem.Visible;
-        internal bool ah => IsHidden;
         internal bool KeepInLayout => !IsHidden || DesignMode;
         internal bool IsVisibleElement => Visible && !IsHidden;
 
@@ -333,7 +316,6 @@ namespace C1.Win.Ribbon
         internal bool ak => OwnerChainHas<C1BackstageView>();
         internal bool bf => HostChildPanel != null && !IsInMenu;
 
-        internal bool ax => IsHostedInQAT;
         internal bool at => HostChildPanel != null;
         internal RibbonLayoutPanel RootElement => fr_;
         internal int Top => Bounds.Top;
@@ -360,7 +342,6 @@ namespace C1.Win.Ribbon
         internal bool CanChangeProperties() => QATItem == null;
 
         /// <summary>The item's collection changed: the element lays itself out again.</summary>
-        internal void ch() => WidthLayoutIsDirty();
 
         /// <summary>Gets whether the QAT holding the element is in a drop-down (its overflow pane).</summary>
         internal bool IsInQatDropDown => IsHostedInQAT && HostChildPanel != null;
@@ -405,7 +386,6 @@ namespace C1.Win.Ribbon
                 }
             }
         }
-        internal SupportedGroupSizing fv_ { get => SupportedGroupSizings; set => SupportedGroupSizings = value; }
 
 
         /// <summary>Gets or sets the description text (under the label of application menu items).</summary>
@@ -444,7 +424,6 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets or sets whether the tooltip was set by the group sizing (text hidden).</summary>
         internal bool IsTooltipByGroupSizing { get; set; }
-        internal bool fg_ { get => IsTooltipByGroupSizing; set => IsTooltipByGroupSizing = value; }
 
         /// <summary>Gets or sets the tooltip text.</summary>
         internal virtual string ToolTip
@@ -490,16 +469,12 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets or sets whether the element currently has the menu item layout.</summary>
         internal bool IsMenuItemLayout { get; set; }
-        internal bool fd_ { get => IsMenuItemLayout; set => IsMenuItemLayout = value; }
 
         internal bool IsAppMenuItemLayout { get; set; }
-        internal bool fb_ => IsAppMenuItemLayout;
 
         internal bool IsAppSubMenuItemLayout { get; set; }
-        internal bool fc_ => IsAppSubMenuItemLayout;
 
         internal bool IsStatusBarItemLayout { get; set; }
-        internal bool fe_ { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
         internal bool IsMenuLayout { get => IsMenuItemLayout; set => IsMenuItemLayout = value; }
         internal bool IsLargeMenuLayout { get => IsAppMenuItemLayout; set => IsAppMenuItemLayout = value; }
         internal bool IsStatusLayout { get => IsStatusBarItemLayout; set => IsStatusBarItemLayout = value; }
@@ -581,7 +556,6 @@ namespace C1.Win.Ribbon
         }
 
         internal void SetStyle(XStyleSet styleSet) => ApplyStyleSet(styleSet);
-        internal void ay(XStyleSet styleSet) => ApplyStyleSet(styleSet);
 
         /// <summary>Applies the current style set of the ribbon.</summary>
         public virtual void ApplyStyle()
@@ -597,7 +571,6 @@ namespace C1.Win.Ribbon
             ApplyStyle();
             Invalidate();
         }
-        internal void an() => Refresh();
         internal void UpdateSettings() => Refresh();
         internal void PerformUpdate() => Refresh();
 
@@ -624,7 +597,6 @@ namespace C1.Win.Ribbon
             else
                 Invalidate();
         }
-        internal void aq() => InvalidateParent();
 
         /// <summary>Sets whether the width and height of the element follow its contents.</summary>
         internal void SetAutoSize(bool autoWidth, bool autoHeight)
@@ -762,10 +734,8 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>Right button pressed over the element.</summary>
-        internal void m(MouseEventArgs e) => OnMouseDownRClick(e);
 
         /// <summary>Right button released over the element: shows the context menu.</summary>
-        internal void n(MouseEventArgs e) => ProcessRightButtonUp(e);
 
         internal void OnMouseDownRClick(MouseEventArgs e)
         {
@@ -819,7 +789,6 @@ namespace C1.Win.Ribbon
 
         /// <summary>Raised when the hot state changes.</summary>
         internal event EventHandler HotChanged;
-        internal event EventHandler b { add => HotChanged += value; remove => HotChanged -= value; }
 
         /// <summary>Raised when the hot, pressed, enabled or visible state changes.</summary>
         internal event EventHandler StateChanged;
@@ -832,9 +801,6 @@ namespace C1.Win.Ribbon
         /// <summary>Called when the hot state changes: raises <see cref="HotChanged"/>.</summary>
         internal virtual void OnHotStateChanged() => HotChanged?.Invoke(this, EventArgs.Empty);
         internal void bg(bool hot) { IsHot = hot; OnHotStateChanged(); }
-        internal void bh() => ExecuteDefaultAction();
-        internal void bd() => ExecuteDefaultAction();
-        internal void v() => ClearHotState();
 
         internal virtual void ClearHotState()
         {

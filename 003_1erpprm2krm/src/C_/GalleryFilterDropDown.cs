@@ -22,9 +22,9 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
         arrowImage = new ImageElement();
         contentRowPanel = new RowPanel();
 
-        _er.Children.Add(_cmdButton);
-        _er.Children.Add(contentRowPanel);
-        Children.Add(_er);
+        DropDownPart.Children.Add(_cmdButton);
+        DropDownPart.Children.Add(contentRowPanel);
+        Children.Add(DropDownPart);
         contentRowPanel.Children.Add(arrowImage);
     }
 
@@ -49,7 +49,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
     {
         get
         {
-            return _er;
+            return DropDownPart;
         }
     }
 
@@ -75,7 +75,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
             case "SmallButton":
                 if (IsDroppedDown)
                     ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Pressed);
-                else if (_er.IsHot)
+                else if (DropDownPart.IsHot)
                     ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
                 break;
             case "CenteredText":
@@ -83,7 +83,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
                     ds.ForeColor = csetah[StyleColor.DisabledText];
                 else if (IsDroppedDown)
                     ds.ForeColor = csetah[StyleColor.PressedText];
-                else if (_er.IsHot)
+                else if (DropDownPart.IsHot)
                     ds.ForeColor = csetah[StyleColor.HotText];
                 else
                     ds.ForeColor = csetah[StyleColor.Text];
@@ -92,7 +92,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
                 StyleColor col;
                 if (IsDroppedDown)
                     col = StyleColor.DropDownArrowPressed;
-                else if (_er.IsHot)
+                else if (DropDownPart.IsHot)
                     col = StyleColor.DropDownArrowHot;
                 else
                     col = IsEnabled ? StyleColor.DropDownArrow : StyleColor.DisabledText;
@@ -111,7 +111,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
 
         arrowImage.Image = null;
         Style = xss[XCommonStyles.FarHContents];
-        _er.Style = xss[XElementStyles.SmallButton];
+        DropDownPart.Style = xss[XElementStyles.SmallButton];
         _cmdButton.Style = xss[XCommonStyles.CenteredText];
         arrowImage.Style = xss[XCommonStyles.DropDownArrow];
         contentRowPanel.Style = xss[XElementStyles.Text2ArrowCell];

@@ -68,7 +68,7 @@ internal class ProgressBarItem : XRibbonElement
         {
             case "ProgressBarInner":
                 style.Border = (Thickness)RibbonItem.LogicalToDeviceUnits(1);
-                if (fe_)
+                if (IsStatusBarItemLayout)
                 {
                     if (this.IsEnabled == false)
                         style.BorderBrush = colorSet.GetBrush(StyleColor.StatusProgressDisabledBorder);
@@ -91,7 +91,7 @@ internal class ProgressBarItem : XRibbonElement
                 }
                 return true;
             case "ProgressBarProgress":
-                if (fe_)
+                if (IsStatusBarItemLayout)
                 {
                     if (this.IsEnabled == false)
                         style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.StatusDisabledProgress);
@@ -114,22 +114,22 @@ internal class ProgressBarItem : XRibbonElement
     {
         RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
         AutoWidth = true;
-        if (ah && !ac)
+        if (IsHidden && !IsInStatusBar)
         {
             this.Width = 0;
             return;
         }
-        if (ao)
+        if (IsStatusBarItem)
         {
             this.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
-            fe_ = true;
+            IsStatusBarItemLayout = true;
         }
         else
         {
-            this.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[aw ? StyleConst.QatItemHeight : StyleConst.SmallItemHeight]);
-            fe_ = false;
+            this.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[IsInQuickAccessToolBar ? StyleConst.QatItemHeight : StyleConst.SmallItemHeight]);
+            IsStatusBarItemLayout = false;
         }
-        if (ai)
+        if (IsInMoreMenu)
         {
             Style = styleSet[XCommonStyles.SpreadContents].Clone();
             Style.VerticalAlignment = Alignment.Center;
@@ -145,7 +145,7 @@ internal class ProgressBarItem : XRibbonElement
         if (this.progressBar != null)
         {
             if (((this.IsHot) ^ (((int)oldFlags & 512) == 512)))
-                aq();
+                InvalidateParent();
         }
     }
 

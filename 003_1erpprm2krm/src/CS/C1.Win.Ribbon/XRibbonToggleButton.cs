@@ -24,7 +24,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				if (((XRibbonElement)this).@as || aj)
+				if (((XRibbonElement)this).@as || IsInAppMenu)
 				{
 					return AccessibleRole.MenuItem;
 				}
@@ -49,7 +49,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				if (((XRibbonElement)this).@as || this.aj)
+				if (((XRibbonElement)this).@as || this.IsInAppMenu)
 				{
 					if (!this.IsChecked2)
 					{
@@ -112,7 +112,7 @@ namespace C1.Win.Ribbon
 					{
 						ds.ForeColor = cs[StyleColor.DropDownText];
 					}
-					else if (this.ax)
+					else if (this.IsHostedInQAT)
 					{
 						ds.ForeColor = cs[StyleColor.FormActiveTitleText];
 					}
@@ -153,7 +153,7 @@ namespace C1.Win.Ribbon
 					return true;
 				case "ConfigButtonImage":
 				case "ConfigButtonImageFlip":
-					if (ax)
+					if (IsHostedInQAT)
 					{
 						ds.ForeColor = cs[StyleColor.FormActiveTitleText];
 					}
@@ -168,7 +168,7 @@ namespace C1.Win.Ribbon
 					{
 						ds.ForeColor = cs[StyleColor.DropDownText];
 					}
-					else if (ax)
+					else if (IsHostedInQAT)
 					{
 						ds.ForeColor = cs[StyleColor.FormActiveTitleText];
 					}
@@ -186,7 +186,7 @@ namespace C1.Win.Ribbon
 				case "SmallButton":
 				case "VerticalButton":
 				case "MediumButton":
-					if (this.ax && !fz_)
+					if (this.IsHostedInQAT && !fz_)
 					{
 						if (this.IsChecked2)
 						{
@@ -424,7 +424,7 @@ namespace C1.Win.Ribbon
 					ds.ForeColor = args.ForeColor;
 					return true;
 				case "ConfigText":
-					if (ax)
+					if (IsHostedInQAT)
 					{
 						args.ForeColor = cs[IsEnabled ? StyleColor.FormActiveTitleText : StyleColor.FormDisabledGlyph];
 					}
@@ -475,7 +475,7 @@ namespace C1.Win.Ribbon
 							args.ForeColor = cs[StyleColor.DropDownText];
 						}
 					}
-					else if (ax)
+					else if (IsHostedInQAT)
 					{
 						if (!IsEnabled)
 						{
@@ -511,7 +511,7 @@ namespace C1.Win.Ribbon
 					return true;
 				case "OuterTextWithHotKey":
 				case "OuterText":
-					if (ax)
+					if (IsHostedInQAT)
 					{
 						args.ForeColor = cs[IsEnabled ? StyleColor.FormActiveTitleText : StyleColor.FormDisabledGlyph];
 					}
@@ -546,17 +546,17 @@ namespace C1.Win.Ribbon
 			Style = s[XCommonStyles.SpreadContents];
 			AutoWidth = true;
 
-			if (ah && !ac)
+			if (IsHidden && !IsInStatusBar)
 			{
-				if (fd_)
+				if (IsMenuItemLayout)
 				{
 					base.SetupDefaultMode();
 				}
 				Width = 0;
 			}
-			else if (ai)
+			else if (IsInMoreMenu)
 			{
-				if (!fd_)
+				if (!IsMenuItemLayout)
 				{
 					base.SetupMenuItemMode();
 				}
@@ -590,9 +590,9 @@ namespace C1.Win.Ribbon
 
 				_arrowCell.Size = _arrowCell.Style.Inflate(rs.GlyphSet.GetSize(StyleGlyph.SubmenuArrow));
 			}
-			else if (ap)// Ribbon!
+			else if (IsInGroup)// Ribbon!
 			{
-				if (fd_)
+				if (IsMenuItemLayout)
 				{
 					base.SetupDefaultMode();
 				}
@@ -603,9 +603,9 @@ namespace C1.Win.Ribbon
 				_text2Element.Height = _text2Element.Style.InflateHeight(s.TextRowHeight);
 				ApplyGroupSizing(fu_, s);
 			}
-			else if (aw)
+			else if (IsInQuickAccessToolBar)
 			{
-				if (fd_)
+				if (IsMenuItemLayout)
 				{
 					base.SetupDefaultMode();
 				}
@@ -614,7 +614,7 @@ namespace C1.Win.Ribbon
 
 				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 
-				if (ba)
+				if (IsInCaptionToolBar)
 				{
 					Button.Style = s[XElementStyles.ToolBarButton];
 
@@ -634,9 +634,9 @@ namespace C1.Win.Ribbon
 
 				ApplySmallIconSize();
 			}
-			else if (gd_ && !gc_ && ah)
+			else if (IsInToolBar && !IsInConfigToolBar && IsHidden)
 			{
-				if (fd_)
+				if (IsMenuItemLayout)
 				{
 					base.SetupDefaultMode();
 				}
@@ -655,15 +655,15 @@ namespace C1.Win.Ribbon
 
 				ApplyMediumIconSize();
 			}
-			else if (gd_)
+			else if (IsInToolBar)
 			{
 
-				if (fd_)
+				if (IsMenuItemLayout)
 				{
 					base.SetupDefaultMode();
 				}
 
-				if (gc_)
+				if (IsInConfigToolBar)
 				{
 					UpdateImages(rs, StyleImagePalette.FormItem);
 
@@ -686,9 +686,9 @@ namespace C1.Win.Ribbon
 
 				ApplySmallIconSize();
 			}
-			else if (this.aj)
+			else if (this.IsInAppMenu)
 			{
-				if (!fb_)
+				if (!IsAppMenuItemLayout)
 				{
 					base.SetupAppMenuItemMode();
 				}
@@ -714,9 +714,9 @@ namespace C1.Win.Ribbon
 				_arrowCell.Style = s[XMenuStyles.SubmenuArrowCell];// style for layout mode of Arrow
 				_arrowCell.Size = _arrowCell.Style.Inflate(rs.GlyphSet.GetSize(StyleGlyph.SubmenuArrow));
 			}
-			else if (this.fy_)
+			else if (this.InApplicationMenuMoreSubItems)
 			{
-				if (!fc_)
+				if (!IsAppSubMenuItemLayout)
 				{
 					base.SetupAppSubMenuItemMode();
 				}
@@ -765,7 +765,7 @@ namespace C1.Win.Ribbon
 			}
 			else if (((XRibbonElement)this).@as)
 			{
-				if (!fd_)
+				if (!IsMenuItemLayout)
 				{
 					base.SetupMenuItemMode();
 				}
@@ -800,7 +800,7 @@ namespace C1.Win.Ribbon
 			}
 			else if (IsHostedInQAT)// QAT
 			{
-				if (fd_)
+				if (IsMenuItemLayout)
 				{
 					base.SetupDefaultMode();
 				}
@@ -822,16 +822,16 @@ namespace C1.Win.Ribbon
 					_textElement.Visible = true;
 				}
 
-				if (fg_ || ToolTip.Length == 0)
+				if (IsTooltipByGroupSizing || ToolTip.Length == 0)
 				{
 					ToolTip = UiHelper.RemoveMnemonics(this.Text);
-					fg_ = true;
+					IsTooltipByGroupSizing = true;
 				}
 
 			}
-			else if (((XRibbonElement)this).ao)
+			else if (((XRibbonElement)this).IsStatusBarItem)
 			{
-				if (!fe_)
+				if (!IsStatusBarItemLayout)
 				{
 					base.SetupStatusBarItemMode();
 				}
@@ -858,9 +858,9 @@ namespace C1.Win.Ribbon
 
 				ApplySmallIconSize();
 			}
-			else if (fx_)
+			else if (IsInRibbonMenu)
 			{
-				if (fd_)
+				if (IsMenuItemLayout)
 				{
 					base.SetupDefaultMode();
 				}

@@ -726,7 +726,7 @@ namespace C1.Win.Ribbon
 			{
 				List<UiaItem> items = new List<UiaItem>();
 				items.Add(new UiaButton(bf_, XRibbonSplitButton.ButtonPanel, XRibbonSplitButton.ButtonPanel, null, null));
-				items.Add(new UiaButton(bf_, XRibbonSplitButton.er_, XRibbonSplitButton.er_, null, null));
+				items.Add(new UiaButton(bf_, XRibbonSplitButton.DropDownPart, XRibbonSplitButton.DropDownPart, null, null));
 				return items;
 			}
 		}
@@ -743,7 +743,7 @@ namespace C1.Win.Ribbon
 			get
 			{
 				if (!DroppedDown) return ExpandCollapseState.Collapsed;
-				if (((ArrayList)XDropDown.es_.GetItemList(ItemListType.Items)).Count != MaxDropDownItems)
+				if (((ArrayList)XDropDown.DropDownPane.GetItemList(ItemListType.Items)).Count != MaxDropDownItems)
 					return ExpandCollapseState.PartiallyExpanded;
 				return ExpandCollapseState.Expanded;
 			}

@@ -77,7 +77,7 @@ internal class RibbonCaptionItem : XRibbonElement
 
 	public override Element HitTest(Point point)
 	{
-		if (!this.h())
+		if (!this.DesignMode)
 		{
 			return base.HitTest(point);
 		}

@@ -18,7 +18,7 @@ namespace C1.Win.Ribbon
         public RibbonDropDownPopup(C1.Win.Ribbon.XRibbonDropDownBase owner) : 
                 base(owner)
         {
-            this.Parts = owner.es_ as global::ComboDropDownPane;
+            this.Parts = owner.DropDownPane as global::ComboDropDownPane;
             this.AcceptsFocus = true;
             this.RestoreOnClose = true;
             this.IsEnterBlocked = true;
@@ -50,12 +50,12 @@ namespace C1.Win.Ribbon
                         }
                         else if ((this.activeElement is global::RibbonComboBoxElement))
                         {
-                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).er_, true);
+                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).DropDownPart, true);
                             ((C1.Framework.Element)(((global::RibbonComboBoxElement)(this.activeElement)).ImageCellPanel)).IsHot = true;
                         }
                         else if ((this.activeElement is C1.Win.Ribbon.XRibbonDropDownBase))
                         {
-                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).er_, true);
+                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).DropDownPart, true);
                         }
                         int index;
                         C1.Framework.Element container = this.activeElement.Parent;
@@ -119,7 +119,7 @@ namespace C1.Win.Ribbon
         {
             int w = 0;
             int maxItems = 0;
-            if ((!this.OwnerDropDown.aj))
+            if ((!this.OwnerDropDown.IsInAppMenu))
             {
                 C1.Win.Ribbon.XRibbonMenu menu = (this.OwnerDropDown as C1.Win.Ribbon.XRibbonMenu);
                 if ((menu != null))
@@ -186,7 +186,7 @@ namespace C1.Win.Ribbon
             this.Parts.ScrollStack.Size = new Size(width, height);
 
             int toppanelheight = 0;
-            if ((this.OwnerDropDown.ep_ && !this.OwnerDropDown.fb_))
+            if ((this.OwnerDropDown.ep_ && !this.OwnerDropDown.IsAppMenuItemLayout))
             {
                 toppanelheight = this.Parts.GripPanel.Height;
                 this.Parts.GripPanel.Width = scrollpanel.Width;
@@ -204,10 +204,10 @@ namespace C1.Win.Ribbon
             Rectangle owner = ownerBounds;
             Rectangle workarea = Screen.FromRectangle(owner).WorkingArea;
             bool needvscroll = false;
-            bool rightToLeft = this.OwnerDropDown.fq_;
+            bool rightToLeft = this.OwnerDropDown.ActualRightToLeft;
             int borderWidth = LogicalToDeviceUnits(1);
 
-            if ((this.OwnerDropDown.ay))
+            if ((this.OwnerDropDown.IsDropDown))
             {
                 //right
                 if (!rightToLeft)
@@ -245,7 +245,7 @@ namespace C1.Win.Ribbon
             }
             else
             {
-                switch (this.OwnerDropDown.ew_)
+                switch (this.OwnerDropDown.DropDownAlignment)
                 {
                     case C1.Win.Ribbon.DropDownAlignment.Left:
                         if (!rightToLeft)
@@ -333,7 +333,7 @@ namespace C1.Win.Ribbon
                     {
                         XRibbonElement element = ((XRibbonElement)(item));
                         this.NavigableItems.Add(element);
-                        element.b += new EventHandler(this.OnElementHotChanged);
+                        element.HotChanged += new EventHandler(this.OnElementHotChanged);
                     }
                     else
                     {
@@ -343,7 +343,7 @@ namespace C1.Win.Ribbon
                             foreach (C1.Win.Ribbon.XRibbonToggleButton butt in ((System.Collections.IEnumerable)(panel.Children)))
                             {
                                 this.NavigableItems.Add(butt);
-                                butt.b += new EventHandler(this.OnElementHotChanged);
+                                butt.HotChanged += new EventHandler(this.OnElementHotChanged);
                             }
                         }
                     }
@@ -359,14 +359,14 @@ namespace C1.Win.Ribbon
             this.ClearActiveElement();
             for (int i = 0; i < this.NavigableItems.Count; i++)
             {
-                this.NavigableItems[i].b -= new EventHandler(this.OnElementHotChanged);
+                this.NavigableItems[i].HotChanged -= new EventHandler(this.OnElementHotChanged);
             }
             this.NavigableItems.Clear();
         }
         
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            bool rightToLeft = this.OwnerDropDown.fq_;
+            bool rightToLeft = this.OwnerDropDown.ActualRightToLeft;
             
             base.OnKeyDown(e);
             if ((!e.Handled 
@@ -383,7 +383,7 @@ namespace C1.Win.Ribbon
                                     || ((this.activeElement is C1.Win.Ribbon.XRibbonSplitButton) 
                                     || (this.activeElement is global::RibbonComboBoxElement))))
                         {
-                            this.activeElement.bd();
+                            this.activeElement.ExecuteDefaultAction();
                             e.Handled = true;
                         }
                         else
@@ -394,7 +394,7 @@ namespace C1.Win.Ribbon
                     case System.Windows.Forms.Keys.Escape:
                         if (this.IsComboDroppedDown())
                         {
-                            ((global::RibbonComboBoxElement)(this.activeElement)).et_.CloseDropDown(false);
+                            ((global::RibbonComboBoxElement)(this.activeElement)).PopupForm.CloseDropDown(false);
                         }
                         else
                         {
@@ -405,21 +405,21 @@ namespace C1.Win.Ribbon
                             }
                             this.CloseDropDown(false);
                             C1.Win.Ribbon.XRibbonDropDownBase dropdown = this.OwnerDropDown;
-                            C1.Win.Ribbon.RibbonDropDownPopup popup = (dropdown.fp_ as RibbonDropDownPopup);
+                            C1.Win.Ribbon.RibbonDropDownPopup popup = (dropdown.HostChildPanel as RibbonDropDownPopup);
                             if (popup != null)
                             {
                                 popup.ActivateElement(dropdown);
                             }
                             else
                             {
-                                global::RibbonDropDownNavigator navigator = (dropdown.fp_ as global::RibbonDropDownNavigator);
+                                global::RibbonDropDownNavigator navigator = (dropdown.HostChildPanel as global::RibbonDropDownNavigator);
                                 if (navigator != null)
                                 {
                                     navigator.SelectElement(dropdown);
                                 }
                                 else
                                 {
-                                    global::GalleryPopup gallery = (dropdown.fp_ as global::GalleryPopup);
+                                    global::GalleryPopup gallery = (dropdown.HostChildPanel as global::GalleryPopup);
                                     if (gallery != null)
                                     {
                                         gallery.SelectElement(dropdown);
@@ -439,7 +439,7 @@ namespace C1.Win.Ribbon
                         {
                             if (this.IsComboDroppedDown())
                             {
-                                ((global::RibbonComboBoxElement)(this.activeElement)).et_.RequestClose();
+                                ((global::RibbonComboBoxElement)(this.activeElement)).PopupForm.RequestClose();
                                 e.Handled = true;
                             }
                             else if(this.GetParentForm() is DropDownForm)
@@ -451,7 +451,7 @@ namespace C1.Win.Ribbon
                         {
                             C1.Win.Ribbon.XRibbonDropDownBase sub = ((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement));
                             sub.cp();
-                            C1.Win.Ribbon.RibbonDropDownPopup dropsub = (sub.et_ as C1.Win.Ribbon.RibbonDropDownPopup);
+                            C1.Win.Ribbon.RibbonDropDownPopup dropsub = (sub.PopupForm as C1.Win.Ribbon.RibbonDropDownPopup);
                             if (((dropsub != null) 
                                         && (dropsub.Visible && (dropsub.NavigableItems.Count > 0))))
                             {
@@ -472,7 +472,7 @@ namespace C1.Win.Ribbon
                             {
                                 C1.Win.Ribbon.XRibbonDropDownBase sub = ((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement));
                                 sub.cp();
-                                C1.Win.Ribbon.RibbonDropDownPopup dropsub = (sub.et_ as C1.Win.Ribbon.RibbonDropDownPopup);
+                                C1.Win.Ribbon.RibbonDropDownPopup dropsub = (sub.PopupForm as C1.Win.Ribbon.RibbonDropDownPopup);
                                 if (((dropsub != null) 
                                             && (dropsub.Visible && (dropsub.NavigableItems.Count > 0))))
                                 {
@@ -483,7 +483,7 @@ namespace C1.Win.Ribbon
                         }
                         else if (this.IsComboDroppedDown())
                         {
-                            ((global::RibbonComboBoxElement)(this.activeElement)).et_.RequestClose();
+                            ((global::RibbonComboBoxElement)(this.activeElement)).PopupForm.RequestClose();
                             e.Handled = true;
                         }
                         else if (this.GetParentForm() is DropDownForm)
@@ -605,7 +605,7 @@ namespace C1.Win.Ribbon
                 {
                     C1.Win.Ribbon.XRibbonButton butt = ((C1.Win.Ribbon.XRibbonButton)(this.activeElement));
                     C1.Win.Ribbon.XRibbonElement.g(butt.Button, false);
-                    if (butt.fd_)
+                    if (butt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(butt.ImageCell)).IsHot = false;
                     }
@@ -614,8 +614,8 @@ namespace C1.Win.Ribbon
                 {
                     XRibbonSplitButton splitbutt = ((XRibbonSplitButton)(this.activeElement));
                     XRibbonElement.g(splitbutt.ButtonPanel, false);
-                    XRibbonElement.g(splitbutt.er_, false);
-                    if (splitbutt.fd_)
+                    XRibbonElement.g(splitbutt.DropDownPart, false);
+                    if (splitbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(splitbutt.ImageCell)).IsHot = false;
                     }
@@ -624,8 +624,8 @@ namespace C1.Win.Ribbon
                 {
                     global::RibbonComboBoxElement dbutt = ((global::RibbonComboBoxElement)(this.activeElement));
                     XRibbonElement.g(dbutt, false);
-                    XRibbonElement.g(dbutt.er_, false);
-                    if (dbutt.fd_)
+                    XRibbonElement.g(dbutt.DropDownPart, false);
+                    if (dbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(dbutt.ImageCellPanel)).IsHot = false;
                         ((C1.Framework.Element)(dbutt.GetItemPanel())).IsHot = false;
@@ -634,8 +634,8 @@ namespace C1.Win.Ribbon
                 else if ((this.activeElement is C1.Win.Ribbon.XRibbonMenu))
                 {
                     C1.Win.Ribbon.XRibbonMenu dbutt = ((C1.Win.Ribbon.XRibbonMenu)(this.activeElement));
-                    XRibbonElement.g(dbutt.er_, false);
-                    if (dbutt.fd_)
+                    XRibbonElement.g(dbutt.DropDownPart, false);
+                    if (dbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(dbutt.ImageCell)).IsHot = false;
                     }
@@ -643,8 +643,8 @@ namespace C1.Win.Ribbon
                 else if ((this.activeElement is XRibbonGallery))
                 {
                     XRibbonGallery dbutt = ((XRibbonGallery)(this.activeElement));
-                    XRibbonElement.g(dbutt.er_, false);
-                    if (dbutt.fd_)
+                    XRibbonElement.g(dbutt.DropDownPart, false);
+                    if (dbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(dbutt.ImageCell)).IsHot = false;
                     }

@@ -1459,7 +1459,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		else
 			MoveQatToDropDown();
 
-		QatShevronPane pane = (QatShevronPane)_btnQatMore.es_;
+		QatShevronPane pane = (QatShevronPane)_btnQatMore.DropDownPane;
 		ElementList origin = _ribbonQat.Children;
 		int count = origin.Count;
 		ArrayList addBack = new ArrayList(dd);
@@ -1513,7 +1513,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 	{
 		_pnlQatTop.Children.Clear();
 		_pnlQatTop.Children.Add(_btnQatMore);
-		QatShevronPane pane = (QatShevronPane)_btnQatMore.es_;
+		QatShevronPane pane = (QatShevronPane)_btnQatMore.DropDownPane;
 		pane.RightPane.Children.Clear();
 		pane.RightPane.Children.Add(_tgQatToggleButton);
 	}
@@ -1521,7 +1521,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 	internal void RestoreQatFromDropDown()
 	{
 		_pnlQatTop.Children.Clear();
-		QatShevronPane pane = (QatShevronPane)_btnQatMore.es_;
+		QatShevronPane pane = (QatShevronPane)_btnQatMore.DropDownPane;
 		pane.RightPane.Children.Clear();
 		_pnlQatTop.Children.Add(_tgQatToggleButton);
 		ElementList children = pane.QatItems;
@@ -1565,7 +1565,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		_dpQatBottom.Children.Clear();
 		_dpQatBottom.AddChild(_btnQatMore, DockStyle.Right);
 		_dpQatBottom.AddChild(_pnlQatMain, DockStyle.Fill);
-		QatShevronPane pane = (QatShevronPane)_btnQatMore.es_;
+		QatShevronPane pane = (QatShevronPane)_btnQatMore.DropDownPane;
 		pane.RightPane.Children.Clear();
 		pane.RightPane.Children.Add(_tgQatToggleButton);
 	}
@@ -1573,7 +1573,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 	internal void RestoreQatFromBottomDropDown()
 	{
 		_dpQatBottom.Children.Clear();
-		QatShevronPane pane = (QatShevronPane)_btnQatMore.es_;
+		QatShevronPane pane = (QatShevronPane)_btnQatMore.DropDownPane;
 		pane.RightPane.Children.Clear();
 		_dpQatBottom.AddChild(_tgQatToggleButton, DockStyle.Right);
 		_dpQatBottom.AddChild(_pnlQatMain, DockStyle.Fill);
@@ -1737,7 +1737,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		}
 		if (_tbTopLeftToolbar.Visible)
 		{
-			_tbTopLeftToolbar.ay(styleSet);
+			_tbTopLeftToolbar.ApplyStyleSet(styleSet);
 		}
 		if (_tbBottomToolBar.Visible)
 		{

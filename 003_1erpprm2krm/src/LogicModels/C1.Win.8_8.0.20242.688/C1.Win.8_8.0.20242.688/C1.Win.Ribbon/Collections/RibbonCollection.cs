@@ -691,7 +691,7 @@ namespace C1.Win.Ribbon
 			for (int i = 0; i < list.Count; i++)
 			{
 				IRibbonItem item = (IRibbonItem)list[i];
-				((RibbonItem)item).XRibbonElement.ch();
+				((RibbonItem)item).XRibbonElement.WidthLayoutIsDirty();
 				RibbonItemCollectionBase items = item.GetItems(ItemListType.Items);
 				if (items != null)
 					items.RefreshItemElements();
