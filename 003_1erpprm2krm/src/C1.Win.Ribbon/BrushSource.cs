@@ -6,47 +6,47 @@ namespace C1.Win.Ribbon
     internal abstract class BrushSource
     {
         // Returns whether the two sources make the same brush.
-        internal static bool d(BrushSource x, BrushSource y)
+        internal static bool SameBrush(BrushSource x, BrushSource y)
         {
             return ReferenceEquals(x, y) || x != null && x.Equals(y);
         }
 
         // Returns whether the brush depends on the bounds it fills: then each brush is made for them and disposed after use.
-        internal abstract bool fg();
+        internal abstract bool DependsOnBounds();
 
         // Makes the brush for the bounds.
-        internal abstract Brush ff(Rectangle bounds);
+        internal abstract Brush CreateBrush(Rectangle bounds);
     }
 
     // A brush source of one color.
     internal sealed class ColorBrush : BrushSource
     {
-        internal readonly Color a;
+        internal readonly Color FillColor;
 
         internal ColorBrush(Color color)
         {
-            a = color;
+            FillColor = color;
         }
 
-        internal override bool fg()
+        internal override bool DependsOnBounds()
         {
             return false;
         }
 
-        internal override Brush ff(Rectangle bounds)
+        internal override Brush CreateBrush(Rectangle bounds)
         {
-            return new SolidBrush(a);
+            return new SolidBrush(FillColor);
         }
 
         public override bool Equals(object obj)
         {
             ColorBrush other = obj as ColorBrush;
-            return other != null && other.a.ToArgb() == a.ToArgb();
+            return other != null && other.FillColor.ToArgb() == FillColor.ToArgb();
         }
 
         public override int GetHashCode()
         {
-            return a.ToArgb();
+            return FillColor.ToArgb();
         }
     }
 }

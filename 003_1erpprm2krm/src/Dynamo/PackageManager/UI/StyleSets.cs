@@ -109,7 +109,7 @@ namespace C1.Win.Ribbon
 		internal void SetBrushSource(StyleBrush styleBrush, BrushSource brushSource)
 		{
 			int num = (int)styleBrush;
-			if (!BrushSource.d(this._brushes[num], brushSource))
+			if (!BrushSource.SameBrush(this._brushes[num], brushSource))
 			{
 				this._brushColors[num] = Color.Empty;
 				Brush brush = this._brushesCache[num];
@@ -173,7 +173,7 @@ namespace C1.Win.Ribbon
 				get
 				{
 					BrushSource provider = this._brushSet.GetBrushSource(this._brush);
-					return provider != null && provider.fg();
+					return provider != null && provider.DependsOnBounds();
 				}
 			}
 
@@ -207,9 +207,9 @@ namespace C1.Win.Ribbon
 				BrushSource provider = this._brushSet.GetBrushSource(this._brush);
 				if (provider != null)
 				{
-					if (!provider.fg())
+					if (!provider.DependsOnBounds())
 					{
-						brush = provider.ff(Rectangle.Empty);
+						brush = provider.CreateBrush(Rectangle.Empty);
 						this._brushSet.SetCachedBrush(this._brush, brush);
 						return brush;
 					}
@@ -218,7 +218,7 @@ namespace C1.Win.Ribbon
 						bounds = this._solidBorder;
 					}
 					bounds.Inflate(1, 1);
-					return provider.ff(bounds);
+					return provider.CreateBrush(bounds);
 				}
 				return null;
 			}
@@ -233,7 +233,7 @@ namespace C1.Win.Ribbon
 				ColorBrush provider = this._brushSet.GetBrushSource(this._brush) as ColorBrush;
 				if (provider != null)
 				{
-					return provider.a;
+					return provider.FillColor;
 				}
 				return Color.Empty;
 			}
