@@ -12,7 +12,5 @@ namespace C1.Win.Ribbon
         {
             return image == null ? null : new Bitmap(image);
         }
-
-        internal static Image a(Image image) => Copy(image);
     }
 }

@@ -1200,7 +1200,7 @@ namespace C1.Win.Ribbon
 					{
 						image1.Dispose();
 					}
-					this._sourceGlyphs[num] = ImageCopier.a(img);
+					this._sourceGlyphs[num] = ImageCopier.Copy(img);
 					if (this._colored.Count > 0)
 					{
 						this.RemoveCachedGlyphs();
@@ -1221,7 +1221,7 @@ namespace C1.Win.Ribbon
 			int num = (int)styleGlyph;
 			if (num > 0)
 			{
-				Image image = ImageCopier.a(this._sourceGlyphs[num]);
+				Image image = ImageCopier.Copy(this._sourceGlyphs[num]);
 				if (dpi > image.HorizontalResolution)
 				{
 					Bitmap bitmap = (Bitmap)image;
