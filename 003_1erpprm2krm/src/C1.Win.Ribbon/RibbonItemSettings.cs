@@ -38,7 +38,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The key tip (upper case).
         /// </summary>
-        internal string e
+        internal string KeyTip
         {
             get { return _keyTip; }
             set
@@ -56,7 +56,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// Where the drop-down opens relative to the item.
         /// </summary>
-        internal DropDownAlignment c
+        internal DropDownAlignment DropDownAlign
         {
             get { return _dropDownAlign; }
             set

@@ -117,8 +117,8 @@ namespace C1.Win.Ribbon
         [Localizable(true)]
         public string KeyTip
         {
-            get { return MenuItem.e; }
-            set { MenuItem.e = value; }
+            get { return MenuItem.KeyTip; }
+            set { MenuItem.KeyTip = value; }
         }
 
         /// <summary>

@@ -18,22 +18,22 @@ namespace C1.Win.Ribbon
         private bool _pressed;
 
         /// <summary>Click handlers.</summary>
-        internal EventHandler a;
+        internal EventHandler ClickHandler;
 
         /// <summary>PressedChanged handlers.</summary>
-        internal EventHandler b;
+        internal EventHandler PressedChangedHandler;
 
         /// <summary>ShowInMore: whether the item may move to the More drop-down of the simplified ribbon.</summary>
-        internal bool d = true;
+        internal bool ShowInMore = true;
 
         /// <summary>LargeItemDropDownWidth.</summary>
-        internal int g;
+        internal int LargeItemDropDownWidth;
 
         /// <summary>MaxDropDownItems.</summary>
-        internal int h;
+        internal int MaxDropDownItems;
 
         /// <summary>GripHandleVisible.</summary>
-        internal bool i;
+        internal bool GripHandleVisible;
 
         internal RibbonSplitButtonItem(XRibbonSplitButton firstElement)
             : base(firstElement)
@@ -72,14 +72,14 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>ShortcutKeys.</summary>
-        internal new Keys e
+        internal Keys ShortcutKeys
         {
             get { return _shortcutKeys; }
             set { _shortcutKeys = value; }
         }
 
         /// <summary>PreferredItemSize.</summary>
-        internal ItemSize f
+        internal ItemSize PreferredItemSize
         {
             get { return _preferredSize; }
             set
@@ -95,7 +95,7 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>ButtonEnabled: whether the button part can be clicked.</summary>
-        internal bool l
+        internal bool ButtonEnabled
         {
             get { return _buttonEnabled; }
             set
@@ -110,7 +110,7 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>ToggleOnClick: whether a click on the button part toggles the pressed state.</summary>
-        internal bool m
+        internal bool ToggleOnClick
         {
             get { return _toggleOnClick; }
             set
@@ -122,7 +122,7 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>Pressed.</summary>
-        internal bool n
+        internal bool Pressed
         {
             get { return _pressed; }
             set

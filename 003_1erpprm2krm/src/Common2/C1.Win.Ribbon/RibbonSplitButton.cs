@@ -325,11 +325,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.d;
+				return SharedSplitItem.ShowInMore;
 			}
 			set
 			{
-				SharedSplitItem.d = value;
+				SharedSplitItem.ShowInMore = value;
 			}
 		}
 		#endregion
@@ -380,11 +380,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return ((RibbonItemSettings)SharedSplitItem).e;
+				return ((RibbonItemSettings)SharedSplitItem).KeyTip;
 			}
 			set
 			{
-				((RibbonItemSettings)SharedSplitItem).e = value;
+				((RibbonItemSettings)SharedSplitItem).KeyTip = value;
 			}
 		}
 
@@ -403,7 +403,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.e;
+				return SharedSplitItem.ShortcutKeys;
 			}
 			set
 			{
@@ -414,7 +414,7 @@ namespace C1.Win.Ribbon
 					{
 						throw new InvalidEnumArgumentException(string.Format(Strings.MiscStrings.KeysNotShortcut, s));
 					}
-					SharedSplitItem.e = value;
+					SharedSplitItem.ShortcutKeys = value;
 					if (ItemOwner != null && ItemOwner.RibbonControl != null)
 					{
 						ItemOwner.RibbonControl.AddShortcut(SharedItem, value);
@@ -437,12 +437,12 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return ((RibbonItemSettings)SharedSplitItem).c;
+				return ((RibbonItemSettings)SharedSplitItem).DropDownAlign;
 			}
 
 			set
 			{
-				((RibbonItemSettings)SharedSplitItem).c = value;
+				((RibbonItemSettings)SharedSplitItem).DropDownAlign = value;
 			}
 		}
 
@@ -461,11 +461,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.g;
+				return SharedSplitItem.LargeItemDropDownWidth;
 			}
 			set
 			{
-				SharedSplitItem.g = value;
+				SharedSplitItem.LargeItemDropDownWidth = value;
 			}
 		}
 
@@ -483,11 +483,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.f;
+				return SharedSplitItem.PreferredItemSize;
 			}
 			set
 			{
-				SharedSplitItem.f = value;
+				SharedSplitItem.PreferredItemSize = value;
 			}
 		}
 
@@ -505,11 +505,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.h;
+				return SharedSplitItem.MaxDropDownItems;
 			}
 			set
 			{
-				SharedSplitItem.h = value;
+				SharedSplitItem.MaxDropDownItems = value;
 			}
 		}
 
@@ -527,11 +527,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.i;
+				return SharedSplitItem.GripHandleVisible;
 			}
 			set
 			{
-				SharedSplitItem.i = value;
+				SharedSplitItem.GripHandleVisible = value;
 			}
 		}
 
@@ -550,11 +550,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.l;
+				return SharedSplitItem.ButtonEnabled;
 			}
 			set
 			{
-				SharedSplitItem.l = value;
+				SharedSplitItem.ButtonEnabled = value;
 			}
 		}
 
@@ -572,11 +572,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.m;
+				return SharedSplitItem.ToggleOnClick;
 			}
 			set
 			{
-				SharedSplitItem.m = value;
+				SharedSplitItem.ToggleOnClick = value;
 			}
 		}
 		#endregion
@@ -612,13 +612,13 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SharedSplitItem.n;
+				return SharedSplitItem.Pressed;
 			}
 			set
 			{
-				if (SharedSplitItem.n != value)
+				if (SharedSplitItem.Pressed != value)
 				{
-					SharedSplitItem.n = value;
+					SharedSplitItem.Pressed = value;
 					RaisePressedChanged();
 				}
 			}
@@ -637,13 +637,13 @@ namespace C1.Win.Ribbon
 		{
 			add
 			{
-				SharedSplitItem.a += value;
+				SharedSplitItem.ClickHandler += value;
 			}
 			remove
 			{
 				if (SharedSplitItem != null)
 				{
-					SharedSplitItem.a -= value;
+					SharedSplitItem.ClickHandler -= value;
 				}
 			}
 		}
@@ -654,7 +654,7 @@ namespace C1.Win.Ribbon
 		/// <param name="e">An EventArgs that contains the event data.</param>
 		protected virtual void OnClick(EventArgs e)
 		{
-			var evandler = SharedSplitItem.a;
+			var evandler = SharedSplitItem.ClickHandler;
 			if (evandler != null)
 			{
 				evandler(this, e);
@@ -680,13 +680,13 @@ namespace C1.Win.Ribbon
 		{
 			add
 			{
-				SharedSplitItem.b += value;
+				SharedSplitItem.PressedChangedHandler += value;
 			}
 			remove
 			{
 				if (SharedSplitItem != null)
 				{
-					SharedSplitItem.b -= value;
+					SharedSplitItem.PressedChangedHandler -= value;
 				}
 			}
 		}
@@ -697,7 +697,7 @@ namespace C1.Win.Ribbon
 		/// <param name="e">An EventArgs that contains the event data.</param>
 		protected virtual void OnPressedChanged(EventArgs e)
 		{
-			var evandler = SharedSplitItem.b;
+			var evandler = SharedSplitItem.PressedChangedHandler;
 			if (evandler != null)
 			{
 				evandler(this, e);
