@@ -61,7 +61,7 @@ internal class RepeatButtonElement2 : ButtonElement
 	public override void OnMouseEnter(EventArgs e)
 	{
 		XRibbonButton button = (XRibbonButton)Parent;
-		if (button.at)
+		if (button.IsHostedInFloatingForm)
 		{
 			DropDownScrollPane pane = (DropDownScrollPane)((Element)button).GetParentOfType(typeof(DropDownScrollPane));
 			if (pane != null && Math.Abs(DateTime.UtcNow.Ticks - pane.ScrollPosition) < HoverSuppressTicks)
@@ -94,7 +94,7 @@ internal class RepeatButtonElement2 : ButtonElement
 				if (e.Button == MouseButtons.Left)
 				{
 					XRibbonButton button = (XRibbonButton)Parent;
-					button.r();
+					button.MarkLeftButtonDown();
 					if (_delay == 0)
 					{
 						_simplePress = true;

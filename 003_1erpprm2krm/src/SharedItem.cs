@@ -113,14 +113,14 @@ namespace C1.Win.Ribbon
 		internal virtual void AddElement(XRibbonElement element)
 		{
 			element.SupportedGroupSizings = this.groupSizing;
-			element.z = this.label;
+			element.DescriptionText = this.label;
 			element.ToolTip = this.toolTip;
 			element.TextImageRelation = this.imageRelation;
 			element.Enabled = this.enabled;
 			element.Visible = this.visible;
-			element.ab = this.Active;
-			element.fl_ = this.wordWrap;
-			element.fm_ = this.resizable;
+			element.IsItemActive = this.Active;
+			element.FlipImageSetting = this.wordWrap;
+			element.IsUserResizable = this.resizable;
 
 			this.SyncElements.Add(element);
 
@@ -233,7 +233,7 @@ namespace C1.Win.Ribbon
 					// update synchronized
 					foreach (XRibbonElement e in this.SyncElements)
 					{
-						e.z = value;
+						e.DescriptionText = value;
 					}
 				}
 			}
@@ -289,7 +289,7 @@ namespace C1.Win.Ribbon
 					// update synchronized
 					foreach (XRibbonElement e in this.SyncElements)
 					{
-						e.fl_ = value;
+						e.FlipImageSetting = value;
 					}
 				}
 			}
@@ -314,7 +314,7 @@ namespace C1.Win.Ribbon
 					// update synchronized
 					foreach (XRibbonElement e in this.SyncElements)
 					{
-						e.fm_ = value;
+						e.IsUserResizable = value;
 					}
 				}
 			}
@@ -556,7 +556,7 @@ namespace C1.Win.Ribbon
 					// either fall-back to parent
 					else
                     {
-						ribbonControl.Update(true, participant.fw_);
+						ribbonControl.Update(true, participant.ChangeNeedsRibbonLayout);
                         return;
                     }
 				}
@@ -572,7 +572,7 @@ namespace C1.Win.Ribbon
 			bool refreshQatItems = false;
 			foreach (XRibbonElement e in this.SyncElements)
 			{
-				e.ab = active;
+				e.IsItemActive = active;
 				if (e.RibbonItem.Owner is RibbonQat qat)
 				{
 					refreshQatItems |= qat.UpdateQatItemsVisibility(false);

@@ -25,7 +25,7 @@ class SharedMenuItem : RibbonItemSettings
 		element.ho_ = this.itemSize;
 		element.ep_ = this.isDropDown;
 		element.hn_ = this.showLabel;
-		element.fn_ = this.collapsible;
+		element.IsCollapsible = this.collapsible;
 
 		// then call base class
 		base.AddElement(firstElement);
@@ -49,7 +49,7 @@ class SharedMenuItem : RibbonItemSettings
 				// update each
 				foreach(XRibbonElement e in this.SyncElements)
 				{
-					e.fn_ = value;
+					e.IsCollapsible = value;
 				}
 			}
 		}

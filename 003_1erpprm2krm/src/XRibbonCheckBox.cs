@@ -73,7 +73,7 @@ namespace C1.Win.Ribbon
 					if (IsHostedInQAT)
 						ds.ForeColor = colors[StyleColor.FormActiveTitleText];
 					else
-						ds.ForeColor = colors[fz_ ? StyleColor.QatTitleBarText : StyleColor.QatText];
+						ds.ForeColor = colors[IsShownInFormCaption ? StyleColor.QatTitleBarText : StyleColor.QatText];
 					return true;
 				case "CheckBoxImage":
 					ds.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
@@ -122,7 +122,7 @@ namespace C1.Win.Ribbon
 					ds.ForeColor = args.ForeColor;
 					return true;
 				case "QatText":
-					if (fz_)
+					if (IsShownInFormCaption)
 						args.ForeColor = colors[IsEnabled ? StyleColor.QatTitleBarText : StyleColor.QatTitleBarDisabledText];
 					else if (IsHostedInQAT)
 						args.ForeColor = colors[IsEnabled ? StyleColor.FormActiveTitleText : StyleColor.FormActiveTitleDisabledText];
@@ -153,7 +153,7 @@ namespace C1.Win.Ribbon
 			if (IsInQuickAccessToolBar)
 			{
 				UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
-				_iconElement.Style = styleSet[fl_ ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage];
+				_iconElement.Style = styleSet[FlipImageSetting ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage];
 				((Element)_textElement).Style = styleSet[XQatStyles.QatText];
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = true });
 				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
@@ -167,7 +167,7 @@ namespace C1.Win.Ribbon
 				UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
 				((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = true });
-				_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
+				_iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
 				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
 				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
@@ -181,7 +181,7 @@ namespace C1.Win.Ribbon
 					UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
 					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
 					RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = IsInGroup, IsHostedInToolBar = IsInToolBar });
-					_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
+					_iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 					Height = styleSet.ContentAreaHeight;
 					((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
 					((Element)Button).Style = styleSet[XElementStyles.SmallButton];
@@ -202,7 +202,7 @@ namespace C1.Win.Ribbon
 					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
 				}
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = IsInToolBar, IsHostedInGroup = IsInGroup });
-				_iconElement.Style = styleSet[fl_ ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
+				_iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
 				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
 				((Element)Button).Style = styleSet[XElementStyles.SmallButton];

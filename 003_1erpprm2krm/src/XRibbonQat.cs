@@ -45,11 +45,11 @@ namespace C1.Win.Ribbon
           IsQatShown = value;
           return;
         }
-        fr_.CloseQatDropDown();
+        RibbonRootPanel.CloseQatDropDown();
         IsQatShown = value;
-        if (fr_.IsExpanded)
+        if (RibbonRootPanel.IsExpanded)
         {
-          fr_.UpdateMinimizedState(false, false);
+          RibbonRootPanel.UpdateMinimizedState(false, false);
         }
         NotifyQatChanged();
       }
@@ -105,8 +105,8 @@ namespace C1.Win.Ribbon
     internal override void ApplyStyle(XStyleSet styleSet)
     {
       RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
-      RibbonLayoutPanel layoutPanel = fr_;
-      Height = fr_.Ribbon.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+      RibbonLayoutPanel layoutPanel = RibbonRootPanel;
+      Height = RibbonRootPanel.Ribbon.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
       if (!IsQatShown)
       {
         base.Style = styleSet[XQatStyles.QatOuter];
@@ -152,7 +152,7 @@ namespace C1.Win.Ribbon
       RibbonQat ribbonQat = RibbonItem as RibbonQat;
       if (ribbonQat != null)
       {
-        ribbonQat.c();
+        ribbonQat.OnQatPositionChanged();
       }
     }
   }
@@ -254,7 +254,7 @@ internal class RadioButtonItem
         }
         else
         {
-          style.ForeColor = colorSet[fz_ ? StyleColor.AppMenuGalleryText : StyleColor.RibbonGroupButtonText];
+          style.ForeColor = colorSet[IsShownInFormCaption ? StyleColor.AppMenuGalleryText : StyleColor.RibbonGroupButtonText];
         }
         return true;
       case "RadioButtonImage":
@@ -300,7 +300,7 @@ internal class RadioButtonItem
         style.ForeColor = e.ForeColor;
         return true;
       case "QatText":
-        if (fz_)
+        if (IsShownInFormCaption)
         {
           e.ForeColor = colorSet[IsEnabled ? StyleColor.AppMenuGalleryText : StyleColor.AppMenuGalleryDisabledText];
         }
@@ -340,7 +340,7 @@ internal class RadioButtonItem
     if (IsInQuickAccessToolBar)
     {
       UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
-      _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage]);
+      _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage]);
       _textElement.Style = ((C1.Framework.Style)styleSet[XQatStyles.QatText]);
       RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
       {
@@ -360,7 +360,7 @@ internal class RadioButtonItem
       {
         IsHostedInGroup = true
       });
-      _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+      _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
       Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
       _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
       Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
@@ -378,7 +378,7 @@ internal class RadioButtonItem
           IsHostedInGroup = IsInGroup,
           IsHostedInToolBar = IsInToolBar
         });
-        _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+        _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
         Height = styleSet.ContentAreaHeight;
         _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
         Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
@@ -403,7 +403,7 @@ internal class RadioButtonItem
         IsHostedInToolBar = IsInToolBar,
         IsHostedInGroup = IsInGroup
       });
-      _iconElement.Style = ((C1.Framework.Style)styleSet[fl_ ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+      _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
       Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
       _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
       Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
@@ -540,7 +540,7 @@ internal class SeparatorItem
       Height = RibbonItem.LogicalToDeviceUnits(1);
       return;
     }
-    if (ak)
+    if (IsInBackstageView)
     {
       Style = styleSet[XBackStageViewStyles.ItemSeparator];
       Height = RibbonItem.LogicalToDeviceUnits(1);
@@ -559,7 +559,7 @@ internal class SeparatorItem
         Children.Clear();
         IsMenuItemLayout = false;
       }
-      if (bf)
+      if (IsInPopupOutsideMenu)
       {
         style = ((C1.Framework.Style)styleSet[XDropDownStyles.PanelSeparator]);
         Style = style;

@@ -19,7 +19,7 @@ namespace C1.Win.Ribbon
 			base.OnStateChanged(flags);
 			if (base.IsHot ^ (flags & Element.ElementFlags.MouseOver) == Element.ElementFlags.MouseOver)
 			{
-				this.owner.bg(true);
+				this.owner.SetHotState(true);
 			}
 		}
 	}

@@ -82,7 +82,7 @@ namespace C1.Win.Ribbon
 		
 		void IAccessibleElement.PerformDefaultAction()
 		{
-			if (this.IsEnabled && (base.IsVisible || this.owner.ex_))
+			if (this.IsEnabled && (base.IsVisible || this.owner.IsAccessibleWhenHidden))
 			{
 				base.OnClick();
 			}
@@ -94,7 +94,7 @@ namespace C1.Win.Ribbon
 		{
 			if (e.Button == MouseButtons.Left)
 			{
-				this.owner.r();
+				this.owner.MarkLeftButtonDown();
 			}
 			this.inMouseDown = true;
 			base.OnMouseDown(e);

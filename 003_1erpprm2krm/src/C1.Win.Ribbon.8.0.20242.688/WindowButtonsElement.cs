@@ -96,13 +96,13 @@ namespace C1.Win.Ribbon
 			{
 				if (element == this.closeButton)
 				{
-					color = colorSet[gg_ ? StyleColor.FormTrueHotCloseButton : StyleColor.FormHotCloseButton];
-					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(gg_ ? StyleBrush.FormTrueHotCloseButton : StyleBrush.FormHotCloseButton);
+					color = colorSet[IsInMdiChildForm ? StyleColor.FormTrueHotCloseButton : StyleColor.FormHotCloseButton];
+					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(IsInMdiChildForm ? StyleBrush.FormTrueHotCloseButton : StyleBrush.FormHotCloseButton);
 				}
 				else
 				{
-					color = colorSet[gg_ ? StyleColor.FormHotChildGlyph : StyleColor.FormHotGlyph];
-					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(gg_ ? StyleBrush.FormHotChildButton : StyleBrush.FormHotButton);
+					color = colorSet[IsInMdiChildForm ? StyleColor.FormHotChildGlyph : StyleColor.FormHotGlyph];
+					style.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(IsInMdiChildForm ? StyleBrush.FormHotChildButton : StyleBrush.FormHotButton);
 				}
 			}
 			else

@@ -239,7 +239,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The element moved the QAT above or below the ribbon.
         /// </summary>
-        internal void c()
+        internal void OnQatPositionChanged()
         {
             PerformRibbonEvent(RibbonEventType.QatPositionChanged);
         }

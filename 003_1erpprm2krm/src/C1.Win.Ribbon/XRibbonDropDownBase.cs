@@ -450,7 +450,7 @@ namespace C1.Win.Ribbon
         internal virtual bool ESSModeReady => Style != null;
 
         /// <summary>Gets whether the element can shrink in a narrow group.</summary>
-        internal virtual bool IsMinimizable() => fn_;
+        internal virtual bool IsMinimizable() => IsCollapsible;
 
         /// <summary>Gets whether the element is the drop-down of a tab (the minimized ribbon's tab popup).</summary>
         internal virtual bool IsTabActivatedMenu => false;
@@ -514,8 +514,8 @@ namespace C1.Win.Ribbon
         internal SupportedGroupSizing ForceImageSizeType => SupportedGroupSizings;
 
         /// <summary>Gets whether the element stands on the caption of the form (drawn without its own background).</summary>
-        internal bool IsTransparentBackground => IsInCaptionToolBar || fz_;
-        internal bool UseAppFormBrushes => fz_;
+        internal bool IsTransparentBackground => IsInCaptionToolBar || IsShownInFormCaption;
+        internal bool UseAppFormBrushes => IsShownInFormCaption;
 
         /// <summary>Gets whether an element without an image of its own shows the default image (QAT).</summary>
         internal bool AlwaysShowImage => IsHostedInQAT;

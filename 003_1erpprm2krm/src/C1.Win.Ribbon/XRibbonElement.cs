@@ -125,7 +125,7 @@ namespace C1.Win.Ribbon
         internal RibbonStyle CurrentRibbonStyle => RibbonControl?.RibbonStyle;
 
         /// <summary>Gets the layout panel of the ribbon (its root element).</summary>
-        internal RibbonLayoutPanel fr_ => (RibbonControl as C1Ribbon)?.Root;
+        internal RibbonLayoutPanel RibbonRootPanel => (RibbonControl as C1Ribbon)?.Root;
 
         internal C1RibbonForm C1RibbonForm => (RibbonControl as Control)?.FindForm() as C1RibbonForm;
 
@@ -199,7 +199,7 @@ namespace C1.Win.Ribbon
 
         /// <summary>Gets whether the element is in the application menu.</summary>
         internal bool IsInAppMenu => OwnerChainHas<RibbonApplicationMenu>();
-        internal bool IsAppMenuMode => IsInAppMenu || ak; // and the backstage's rows (XRibbonButton's second app menu branch)
+        internal bool IsAppMenuMode => IsInAppMenu || IsInBackstageView; // and the backstage's rows (XRibbonButton's second app menu branch)
         internal bool UseAppMenuColors => IsInAppMenu;
 
         /// <summary>Gets whether the element is in a sub-menu of the application menu (the right pane).</summary>
@@ -213,7 +213,7 @@ namespace C1.Win.Ribbon
         internal bool IsInListItem => IsListItemMode;
 
         /// <summary>Gets whether the element is in the backstage view, not as a row of its left pane (styled as the app menu's rows).</summary>
-        internal bool IsBackStageViewItem => ak && GetParent<ColumnPanel>() == null;
+        internal bool IsBackStageViewItem => IsInBackstageView && GetParent<ColumnPanel>() == null;
         internal bool IsBackStageViewMode => IsBackStageViewItem;
 
         /// <summary>Gets whether the element is an option of a combo box.</summary>
@@ -253,7 +253,7 @@ namespace C1.Win.Ribbon
         internal bool IsImageFlipped => _imageFlipped || ActualRightToLeft && !IsHostedInQAT;
 
         /// <summary>Gets or sets the item's image flag set by its settings.</summary>
-        internal bool fl_ { get => _imageFlipped; set { _imageFlipped = value; SetDirty(true, true); } }
+        internal bool FlipImageSetting { get => _imageFlipped; set { _imageFlipped = value; SetDirty(true, true); } }
 
         /// <summary>Gets whether the ribbon is laid out right to left.</summary>
         internal bool ActualRightToLeft => RibbonControl != null && RibbonControl.Rtl;
@@ -264,10 +264,10 @@ namespace C1.Win.Ribbon
         internal bool ForceImage => IsHostedInQAT;
 
         /// <summary>Gets whether the title bar of the ribbon form shows the element (QAT in the caption).</summary>
-        internal bool fz_ => GetParent<XRibbonQat>() is XRibbonQat q && !q.IsQatShown && C1RibbonForm != null;
+        internal bool IsShownInFormCaption => GetParent<XRibbonQat>() is XRibbonQat q && !q.IsQatShown && C1RibbonForm != null;
 
         /// <summary>Gets whether the element is hot with the mouse over a child form (MDI child buttons).</summary>
-        internal bool gg_ => HostControl != null && HostControl.FindForm() is Form f && f.IsMdiChild;
+        internal bool IsInMdiChildForm => HostControl != null && HostControl.FindForm() is Form f && f.IsMdiChild;
 
         /// <summary>Gets whether the element is an item of a drop-down menu (its own drop-down opens beside it, as a sub-menu).</summary>
         internal bool IsDropDown => IsInMenu;
@@ -313,11 +313,10 @@ namespace C1.Win.Ribbon
         internal bool IsInItemContainer => OwnerItem is RibbonItemContainer;
         internal bool IsHostedInFloatingForm => HostChildPanel != null;
         internal bool IsInPopupForm => HostChildPanel != null;
-        internal bool ak => OwnerChainHas<C1BackstageView>();
-        internal bool bf => HostChildPanel != null && !IsInMenu;
+        internal bool IsInBackstageView => OwnerChainHas<C1BackstageView>();
+        internal bool IsInPopupOutsideMenu => HostChildPanel != null && !IsInMenu;
 
-        internal bool at => HostChildPanel != null;
-        internal RibbonLayoutPanel RootElement => fr_;
+        internal RibbonLayoutPanel RootElement => RibbonRootPanel;
         internal int Top => Bounds.Top;
         internal int Left => Bounds.Left;
 
@@ -328,7 +327,7 @@ namespace C1.Win.Ribbon
         internal bool Ribbon_IsHostedInGroupPopup => IsInGroupPopup;
         internal bool Ribbon_IsHostedInGroup => IsInGroup && !IsInGroupPopup;
         internal bool Ribbon_IsHostedInQuickAccessToolBar => IsInQuickAccessToolBar;
-        internal bool Ribbon_IsHostedInTitleBar => fz_ || IsInCaptionToolBar;
+        internal bool Ribbon_IsHostedInTitleBar => IsShownInFormCaption || IsInCaptionToolBar;
         internal bool Ribbon_IsHostedInContextHeader => IsContextualGroupHeaderMode;
         internal bool Ribbon_IsHostedInStatusBar => IsInStatusBar;
         internal bool Ribbon_IsHostedInConfigToolBar => IsInConfigToolBar;
@@ -350,7 +349,7 @@ namespace C1.Win.Ribbon
         internal bool IsInactiveQatWindow => IsHostedInQAT && HostControl != null && Form.ActiveForm != HostControl.FindForm();
 
         /// <summary>Gets whether the ribbon shows its simplified (one row) view.</summary>
-        internal bool IsSimplifiedMode => fr_ != null && fr_.IsSimplifiedView;
+        internal bool IsSimplifiedMode => RibbonRootPanel != null && RibbonRootPanel.IsSimplifiedView;
         internal bool IsMediumSize => IsMediumButton;
 
         /// <summary>Gets or sets whether the item stays visible in the simplified view.</summary>
@@ -361,7 +360,7 @@ namespace C1.Win.Ribbon
         internal bool IsFormColorStrong => HostControl?.FindForm() is Form f && Form.ActiveForm != f;
 
         /// <summary>Gets whether a change of the item needs a new layout of the ribbon (not only a repaint).</summary>
-        internal bool fw_ => IsInGroup || IsInToolBar || IsInQuickAccessToolBar;
+        internal bool ChangeNeedsRibbonLayout => IsInGroup || IsInToolBar || IsInQuickAccessToolBar;
 
         /// <summary>Gets whether the element shows a selected item (combo boxes).</summary>
         internal virtual bool HasSelectedItem => false;
@@ -389,7 +388,7 @@ namespace C1.Win.Ribbon
 
 
         /// <summary>Gets or sets the description text (under the label of application menu items).</summary>
-        internal string z
+        internal string DescriptionText
         {
             get => _label;
             set
@@ -402,18 +401,17 @@ namespace C1.Win.Ribbon
                 }
             }
         }
-        internal string DescriptionText => _label;
         internal string Description => _label;
         internal string _description => _label;
 
         /// <summary>Gets or sets whether the item is active (its group shows it).</summary>
-        internal bool ab { get => _active; set { _active = value; Invalidate(); } }
+        internal bool IsItemActive { get => _active; set { _active = value; Invalidate(); } }
 
         /// <summary>Gets or sets whether the item can be resized by its user.</summary>
-        internal bool fm_ { get => _resizable; set => _resizable = value; }
+        internal bool IsUserResizable { get => _resizable; set => _resizable = value; }
 
         /// <summary>Gets or sets whether the item collapses in a narrow group.</summary>
-        internal bool fn_ { get => _collapsible; set { _collapsible = value; SetDirty(true, true); } }
+        internal bool IsCollapsible { get => _collapsible; set { _collapsible = value; SetDirty(true, true); } }
 
         /// <summary>Gets or sets the key tip of the item (the keys that activate it when the key tips show).</summary>
         internal string KeyTipText { get; set; } = string.Empty;
@@ -507,7 +505,6 @@ namespace C1.Win.Ribbon
         /// <summary>Gets the sizing of the group the element was last laid out for.</summary>
         internal GroupSizing UsedSizing => _usedSizing;
         internal GroupSizing CurrentGroupSizing => _usedSizing;
-        internal GroupSizing fu_ => _usedSizing;
         internal GroupSizing _groupSizing => _usedSizing;
         internal GroupSizing _GroupSize => _usedSizing;
         internal SupportedGroupSizing _supportedGroupSizing => _supportedSizing;
@@ -604,18 +601,17 @@ namespace C1.Win.Ribbon
             AutoWidth = autoWidth;
             AutoHeight = autoHeight;
         }
-        internal void i(bool autoWidth, bool autoHeight) => SetAutoSize(autoWidth, autoHeight);
         internal void InitializeOptions(bool autoWidth, bool autoHeight) => SetAutoSize(autoWidth, autoHeight);
 
         /// <summary>Renews the layout of the element; returns whether it was dirty.</summary>
-        internal bool j()
+        internal bool LayoutIfDirty()
         {
             bool dirty = IsDirty;
             if (dirty)
                 Layout();
             return dirty;
         }
-        internal bool ResetClip() => j();
+        internal bool ResetClip() => LayoutIfDirty();
 
         #endregion
 
@@ -757,7 +753,7 @@ namespace C1.Win.Ribbon
         internal void MaintainTaskList(MouseEventArgs e) => ProcessRightButtonUp(e);
 
         /// <summary>Left button pressed: takes the keyboard focus away from a hosted editor.</summary>
-        internal void r()
+        internal void MarkLeftButtonDown()
         {
             RibbonControl?.EnsureMouseEntered();
             _mouseDown = true;
@@ -800,7 +796,7 @@ namespace C1.Win.Ribbon
 
         /// <summary>Called when the hot state changes: raises <see cref="HotChanged"/>.</summary>
         internal virtual void OnHotStateChanged() => HotChanged?.Invoke(this, EventArgs.Empty);
-        internal void bg(bool hot) { IsHot = hot; OnHotStateChanged(); }
+        internal void SetHotState(bool hot) { IsHot = hot; OnHotStateChanged(); }
 
         internal virtual void ClearHotState()
         {
@@ -830,7 +826,7 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>Gets whether the element may be shown in accessibility when it is not visible (hidden group items).</summary>
-        internal bool ex_ => _hidedInFull || IsInListItem;
+        internal bool IsAccessibleWhenHidden => _hidedInFull || IsInListItem;
 
         /// <summary>Sets whether the element is a panel that lays out other elements and whether it stays in the layout while hidden in the full view.</summary>
         internal void SetFlags(bool isLayoutPanel, bool hidedInFull)
@@ -847,7 +843,6 @@ namespace C1.Win.Ribbon
         }
         internal static void SetState(Element element, bool value) => SetHot(element, value);
         internal static void SetElementIsHot(Element element, bool value) => SetHot(element, value);
-        internal static void g(Element element, bool value) => SetHot(element, value);
 
         internal static void UpdateButtonState(Element element, bool pressed)
         {
@@ -914,7 +909,7 @@ namespace C1.Win.Ribbon
 
         protected virtual void DoAccDefaultAction()
         {
-            if (IsEnabled && (IsVisible || ex_))
+            if (IsEnabled && (IsVisible || IsAccessibleWhenHidden))
                 ExecuteDefaultAction();
         }
 

@@ -10,7 +10,7 @@ internal class ProgressBarItem : XRibbonElement
     internal ProgressBarItem(IRibbonItem maOwner)
         : base(maOwner)
     {
-        this.i(true, false);
+        this.SetAutoSize(true, false);
     }
 
     protected override void Initialize()

@@ -108,7 +108,7 @@ namespace C1.Win.Ribbon
 				case "ButtonImageFlip":
 				case "InnerButtonImage":
 				case "InnerButtonImageFlip":
-					if (fz_)
+					if (IsShownInFormCaption)
 					{
 						ds.ForeColor = cs[StyleColor.DropDownText];
 					}
@@ -123,7 +123,7 @@ namespace C1.Win.Ribbon
 					return true;
 				case "MenuButtonImage":
 				case "MenuButtonImageFlip":
-					if (ak)
+					if (IsInBackstageView)
 					{
 						if (!this.IsEnabled)
 						{
@@ -164,7 +164,7 @@ namespace C1.Win.Ribbon
 					return true;
 				case "QatButtonImage":
 				case "QatButtonImageFlip":
-					if (fz_)
+					if (IsShownInFormCaption)
 					{
 						ds.ForeColor = cs[StyleColor.DropDownText];
 					}
@@ -186,7 +186,7 @@ namespace C1.Win.Ribbon
 				case "SmallButton":
 				case "VerticalButton":
 				case "MediumButton":
-					if (this.IsHostedInQAT && !fz_)
+					if (this.IsHostedInQAT && !IsShownInFormCaption)
 					{
 						if (this.IsChecked2)
 						{
@@ -202,7 +202,7 @@ namespace C1.Win.Ribbon
 							{
 								ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
 								ds.BorderBrush = cs.GetBrush(StyleColor.FormInactiveGlyph);
-								ds.BackBrushProvider = rs.BrushSet.CreateProvider(gg_ ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(IsInMdiChildForm ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
 							}
 						}
 						else
@@ -213,7 +213,7 @@ namespace C1.Win.Ribbon
 							}
 							else if (this.IsHot)
 							{
-								ds.BackBrushProvider = rs.BrushSet.CreateProvider(gg_ ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
+								ds.BackBrushProvider = rs.BrushSet.CreateProvider(IsInMdiChildForm ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
 							}
 						}
 					}
@@ -452,7 +452,7 @@ namespace C1.Win.Ribbon
 					ds.ForeColor = args.ForeColor;
 					return true;
 				case "QatText":
-					if (fz_)
+					if (IsShownInFormCaption)
 					{
 						if (!IsEnabled)
 						{
@@ -573,7 +573,7 @@ namespace C1.Win.Ribbon
 				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
-				_iconElement.Style = s[fl_ ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
+				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
 
 				ApplySmallIconSize();
 
@@ -601,7 +601,7 @@ namespace C1.Win.Ribbon
 
 				_text2Element.Style = s[XCommonStyles.CenteredText];// style for text(for large item) in "OuterDock"
 				_text2Element.Height = _text2Element.Style.InflateHeight(s.TextRowHeight);
-				ApplyGroupSizing(fu_, s);
+				ApplyGroupSizing(UsedSizing, s);
 			}
 			else if (IsInQuickAccessToolBar)
 			{
@@ -619,14 +619,14 @@ namespace C1.Win.Ribbon
 					Button.Style = s[XElementStyles.ToolBarButton];
 
 					_textElement.Style = s[XCommonStyles.ConfigText];
-					_iconElement.Style = s[fl_ ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
+					_iconElement.Style = s[FlipImageSetting ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
 				}
 				else
 				{
 					Button.Style = s[XElementStyles.SmallButton];
 
 					_textElement.Style = s[XQatStyles.QatText];
-					_iconElement.Style = s[fl_ ? XQatStyles.LargeIcon : XQatStyles.NormalIcon];
+					_iconElement.Style = s[FlipImageSetting ? XQatStyles.LargeIcon : XQatStyles.NormalIcon];
 				}
 
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = true });
@@ -649,7 +649,7 @@ namespace C1.Win.Ribbon
 				Button.Style = s[XElementStyles.MediumButton];
 				Height = s.ContentAreaHeight;
 
-				_iconElement.Style = s[fl_ ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
+				_iconElement.Style = s[FlipImageSetting ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
 
 				_textElement.Height = _textElement.Style.InflateHeight(s.TextRowHeight);
 
@@ -681,7 +681,7 @@ namespace C1.Win.Ribbon
 
 				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.SmallItemHeight]);
 
-				_iconElement.Style = s[fl_ ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
+				_iconElement.Style = s[FlipImageSetting ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
 				_textElement.Height = _textElement.Style.InflateHeight(s.TextRowHeight);
 
 				ApplySmallIconSize();
@@ -704,7 +704,7 @@ namespace C1.Win.Ribbon
 				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
-				_iconElement.Style = s[fl_ ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
+				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
 				_iconElement.Size = _iconElement.Style.Inflate(size, size);
 
 				_textCell.Style = s[XMenuStyles.MenuLabelCell];// style for layout mode of TEXT
@@ -725,13 +725,13 @@ namespace C1.Win.Ribbon
 				_iconElement.SetFlags(ElementFlags.Horizontal, true);
 				_iconElement.SetFlags(ElementFlags.Vertical, true);
 
-				if (z != _lastDescription)
+				if (DescriptionText != _lastDescription)
 				{
 					_descriptionElement.Children.Clear();
-					_descriptionElement.AddText(this.z);
-					_lastDescription = z;
+					_descriptionElement.AddText(this.DescriptionText);
+					_lastDescription = DescriptionText;
 				}
-				_dockPanel.SetDock(_textCell, string.IsNullOrEmpty(this.z) ? DockStyle.Fill : DockStyle.Top);
+				_dockPanel.SetDock(_textCell, string.IsNullOrEmpty(this.DescriptionText) ? DockStyle.Fill : DockStyle.Top);
 
 				Button.Style = s[XMenuStyles.MenuItem];// layout mode(left)
 
@@ -748,7 +748,7 @@ namespace C1.Win.Ribbon
 				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
-				_iconElement.Style = s[fl_ ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
+				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
 				_iconElement.Size = _iconElement.Style.Inflate(size, size);
 
 				_textCell.Style = s[XMenuStyles.LargeLabelCell];// style for layout mode of TEXT
@@ -780,7 +780,7 @@ namespace C1.Win.Ribbon
 				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
-				_iconElement.Style = s[fl_ ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
+				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
 
 				ApplySmallIconSize();
 
@@ -812,7 +812,7 @@ namespace C1.Win.Ribbon
 
 				if (HasCustomIcon)
 				{
-					_iconElement.Style = s[fl_ ? XQatStyles.LargeIcon : XQatStyles.NormalIcon];
+					_iconElement.Style = s[FlipImageSetting ? XQatStyles.LargeIcon : XQatStyles.NormalIcon];
 					_textElement.Visible = false;
 				}
 				else
@@ -841,7 +841,7 @@ namespace C1.Win.Ribbon
 				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.StatusBarHeight]);
 				Button.Style = s[XStatusBarStyles.StatusButton];
 
-				_iconElement.Style = s[fl_ ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
+				_iconElement.Style = s[FlipImageSetting ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
 
 				_textCell.Style = s[XCommonStyles.SpreadContents];
 				var statusBar = RibbonItem.RibbonControl as C1StatusBar;
@@ -868,7 +868,7 @@ namespace C1.Win.Ribbon
 				UpdateImages(rs, StyleImagePalette.DropDown);
 
 				Button.Style = s[XAppMenuStyles.ListItemButton];
-				_iconElement.Style = s[fl_ ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
+				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
 
 				_textElement.Style = s[XMenuStyles.LabelText];
 				_textElement.Height = _textElement.Style.InflateHeight(s.TextRowHeight);

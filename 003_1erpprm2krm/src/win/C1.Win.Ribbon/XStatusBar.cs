@@ -182,7 +182,7 @@ namespace C1.Win.Ribbon
                     {
                         break;
                     }
-                    flag |= ((XRibbonElement)children2[k]).j();
+                    flag |= ((XRibbonElement)children2[k]).LayoutIfDirty();
                     num2 -= array2[k];
                 }
                 if (RightPaneArea.AutoWidth || RightPaneArea.Width < statusBar.RightPaneWidth)
@@ -190,7 +190,7 @@ namespace C1.Win.Ribbon
                     foreach (object obj3 in children)
                     {
                         XRibbonElement xribbonElement5 = (XRibbonElement)obj3;
-                        flag |= xribbonElement5.j();
+                        flag |= xribbonElement5.LayoutIfDirty();
                     }
                 }
             }
@@ -216,7 +216,7 @@ namespace C1.Win.Ribbon
                         }
                         else
                         {
-                            flag |= xribbonElement6.j();
+                            flag |= xribbonElement6.LayoutIfDirty();
                         }
                     }
                 }

@@ -23,7 +23,7 @@ internal class ButtonItem : SharedItem
         button.MinHeight = Checked;
         button.ShortcutText = Enabled;
         button.ShortcutKeys = Visible;
-        button.fn_ = IsEnabled;
+        button.IsCollapsible = IsEnabled;
 
         base.AddElement(element);
     }
@@ -37,7 +37,7 @@ internal class ButtonItem : SharedItem
             {
                 _visible = value;
                 foreach (XRibbonElement element in SyncElements)
-                    element.fn_ = value;
+                    element.IsCollapsible = value;
             }
         }
     }

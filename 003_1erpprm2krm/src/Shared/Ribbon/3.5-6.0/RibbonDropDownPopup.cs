@@ -42,20 +42,20 @@ namespace C1.Win.Ribbon
                         this.IsLocked = true;
                         if ((this.activeElement is C1.Win.Ribbon.XRibbonButton))
                         {
-                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonButton)(this.activeElement)).Button, true);
+                            C1.Win.Ribbon.XRibbonElement.SetHot(((C1.Win.Ribbon.XRibbonButton)(this.activeElement)).Button, true);
                         }
                         else if ((this.activeElement is C1.Win.Ribbon.XRibbonSplitButton))
                         {
-                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonSplitButton)(this.activeElement)).ButtonPanel, true);
+                            C1.Win.Ribbon.XRibbonElement.SetHot(((C1.Win.Ribbon.XRibbonSplitButton)(this.activeElement)).ButtonPanel, true);
                         }
                         else if ((this.activeElement is global::RibbonComboBoxElement))
                         {
-                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).DropDownPart, true);
+                            C1.Win.Ribbon.XRibbonElement.SetHot(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).DropDownPart, true);
                             ((C1.Framework.Element)(((global::RibbonComboBoxElement)(this.activeElement)).ImageCellPanel)).IsHot = true;
                         }
                         else if ((this.activeElement is C1.Win.Ribbon.XRibbonDropDownBase))
                         {
-                            C1.Win.Ribbon.XRibbonElement.g(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).DropDownPart, true);
+                            C1.Win.Ribbon.XRibbonElement.SetHot(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).DropDownPart, true);
                         }
                         int index;
                         C1.Framework.Element container = this.activeElement.Parent;
@@ -604,7 +604,7 @@ namespace C1.Win.Ribbon
                 if ((this.activeElement is C1.Win.Ribbon.XRibbonButton))
                 {
                     C1.Win.Ribbon.XRibbonButton butt = ((C1.Win.Ribbon.XRibbonButton)(this.activeElement));
-                    C1.Win.Ribbon.XRibbonElement.g(butt.Button, false);
+                    C1.Win.Ribbon.XRibbonElement.SetHot(butt.Button, false);
                     if (butt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(butt.ImageCell)).IsHot = false;
@@ -613,8 +613,8 @@ namespace C1.Win.Ribbon
                 else if ((this.activeElement is XRibbonSplitButton))
                 {
                     XRibbonSplitButton splitbutt = ((XRibbonSplitButton)(this.activeElement));
-                    XRibbonElement.g(splitbutt.ButtonPanel, false);
-                    XRibbonElement.g(splitbutt.DropDownPart, false);
+                    XRibbonElement.SetHot(splitbutt.ButtonPanel, false);
+                    XRibbonElement.SetHot(splitbutt.DropDownPart, false);
                     if (splitbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(splitbutt.ImageCell)).IsHot = false;
@@ -623,8 +623,8 @@ namespace C1.Win.Ribbon
                 else if ((this.activeElement is global::RibbonComboBoxElement))
                 {
                     global::RibbonComboBoxElement dbutt = ((global::RibbonComboBoxElement)(this.activeElement));
-                    XRibbonElement.g(dbutt, false);
-                    XRibbonElement.g(dbutt.DropDownPart, false);
+                    XRibbonElement.SetHot(dbutt, false);
+                    XRibbonElement.SetHot(dbutt.DropDownPart, false);
                     if (dbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(dbutt.ImageCellPanel)).IsHot = false;
@@ -634,7 +634,7 @@ namespace C1.Win.Ribbon
                 else if ((this.activeElement is C1.Win.Ribbon.XRibbonMenu))
                 {
                     C1.Win.Ribbon.XRibbonMenu dbutt = ((C1.Win.Ribbon.XRibbonMenu)(this.activeElement));
-                    XRibbonElement.g(dbutt.DropDownPart, false);
+                    XRibbonElement.SetHot(dbutt.DropDownPart, false);
                     if (dbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(dbutt.ImageCell)).IsHot = false;
@@ -643,7 +643,7 @@ namespace C1.Win.Ribbon
                 else if ((this.activeElement is XRibbonGallery))
                 {
                     XRibbonGallery dbutt = ((XRibbonGallery)(this.activeElement));
-                    XRibbonElement.g(dbutt.DropDownPart, false);
+                    XRibbonElement.SetHot(dbutt.DropDownPart, false);
                     if (dbutt.IsMenuItemLayout)
                     {
                         ((C1.Framework.Element)(dbutt.ImageCell)).IsHot = false;

@@ -754,7 +754,7 @@ namespace C1.Win.Ribbon
 				ownerDropDownBase.DroppedDown = false;
 			RibbonBottomToolBar ownerSb = Owner as RibbonBottomToolBar;
 			if (ownerSb != null)
-				ownerSb.XRibbonElement.fr_?.RefreshRibbonState();
+				ownerSb.XRibbonElement.RibbonRootPanel?.RefreshRibbonState();
 		}
 
 		internal virtual void RefreshOwnerState()
