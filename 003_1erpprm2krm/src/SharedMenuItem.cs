@@ -20,11 +20,11 @@ class SharedMenuItem : RibbonItemSettings
 	{
 		XRibbonMenu element = (XRibbonMenu)firstElement;
 		element.Text = this.text;
-		element.hp_ = this.maxItems;
-		element.hq_ = this.minItems;
-		element.ho_ = this.itemSize;
-		element.ep_ = this.isDropDown;
-		element.hn_ = this.showLabel;
+		element.MaxItems = this.maxItems;
+		element.MinItems = this.minItems;
+		element.MenuItemSize = this.itemSize;
+		element.IsDropDownResizable = this.isDropDown;
+		element.ShowLabel = this.showLabel;
 		element.IsCollapsible = this.collapsible;
 
 		// then call base class
@@ -98,7 +98,7 @@ class SharedMenuItem : RibbonItemSettings
 				// update each
 				foreach (XRibbonElement e in this.SyncElements)
 				{
-					((XRibbonMenu)e).ho_ = value;
+					((XRibbonMenu)e).MenuItemSize = value;
 				}
 			}
 		}
@@ -127,7 +127,7 @@ class SharedMenuItem : RibbonItemSettings
                 // update each
                 foreach (XRibbonElement e in this.SyncElements)
                 {
-                    ((XRibbonMenu)e).hp_ = value;
+                    ((XRibbonMenu)e).MaxItems = value;
                 }
             }
         }
@@ -156,7 +156,7 @@ class SharedMenuItem : RibbonItemSettings
 				// update each
 				foreach (XRibbonElement e in this.SyncElements)
 				{
-					((XRibbonMenu)e).hq_ = value;
+					((XRibbonMenu)e).MinItems = value;
 				}
 			}
 		}
@@ -180,7 +180,7 @@ class SharedMenuItem : RibbonItemSettings
 				// update each
 				foreach (XRibbonElement e in this.SyncElements)
 				{
-					((XRibbonMenu)e).ep_ = value;
+					((XRibbonMenu)e).IsDropDownResizable = value;
 				}
 			}
 		}
@@ -204,7 +204,7 @@ class SharedMenuItem : RibbonItemSettings
 				// update each
 				foreach (XRibbonElement e in this.SyncElements)
 				{
-					((XRibbonMenu)e).hn_ = value;
+					((XRibbonMenu)e).ShowLabel = value;
 				}
 			}
 		}

@@ -395,7 +395,7 @@ namespace C1.Win.Ribbon
 				SpinEditor editor = this.OwnerItem as SpinEditor;
 				if (editor != null && !base.ReadOnly)
 				{
-					editor.s();
+					editor.PasteText();
 					return true;
 				}
 				return false;
@@ -406,7 +406,7 @@ namespace C1.Win.Ribbon
 				SpinEditor editor = this.OwnerItem as SpinEditor;
 				if (editor != null && !base.ReadOnly)
 				{
-					editor.t();
+					editor.DeleteSelection();
 					return true;
 				}
 				return false;
@@ -417,8 +417,8 @@ namespace C1.Win.Ribbon
 				SpinEditor editor = this.OwnerItem as SpinEditor;
 				if (editor != null && !base.ReadOnly)
 				{
-					editor.r();
-					editor.t();
+					editor.CopySelection();
+					editor.DeleteSelection();
 					return true;
 				}
 				return false;
@@ -429,7 +429,7 @@ namespace C1.Win.Ribbon
 				SpinEditor editor = this.OwnerItem as SpinEditor;
 				if (editor != null)
 				{
-					editor.r();
+					editor.CopySelection();
 					return true;
 				}
 				return false;
@@ -437,13 +437,13 @@ namespace C1.Win.Ribbon
 			
 			internal void EnsureUiaProvider()
 			{
-				if (this.uiaEdit == null && this.OwnerItem.RibbonItem.bf_ != null)
+				if (this.uiaEdit == null && this.OwnerItem.RibbonItem.UiaPeer != null)
 				{
-					UiaItemContainer uiaitemContainer = (UiaItemContainer) this.OwnerItem.RibbonItem.bf_;
+					UiaItemContainer uiaitemContainer = (UiaItemContainer) this.OwnerItem.RibbonItem.UiaPeer;
 					this.uiaEdit = new UiaEdit(uiaitemContainer, this.Tag as ISupportUia, this, "Value", this);
 					uiaitemContainer.AddUiaItem(this.uiaEdit);
 				}
-				if (this.uiaEdit != null && this.OwnerItem.RibbonItem.bf_.Initialized)
+				if (this.uiaEdit != null && this.OwnerItem.RibbonItem.UiaPeer.Initialized)
 				{
 					this.uiaEdit.Initialize();
 				}

@@ -80,7 +80,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The application button that opens the backstage (the ribbon shows it in place of the application menu's).
         /// </summary>
-        internal AppButtonDropDown a_
+        internal AppButtonDropDown AppButtonElement
         {
             get { return (AppButtonDropDown)XRibbonElement; }
         }
@@ -98,7 +98,7 @@ namespace C1.Win.Ribbon
         /// </summary>
         internal BackstageDropDown InternalSurfaceLayer
         {
-            get { return a_.Pane; }
+            get { return AppButtonElement.Pane; }
         }
 
         /// <summary>

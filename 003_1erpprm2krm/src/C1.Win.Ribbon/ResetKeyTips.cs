@@ -20,7 +20,7 @@ namespace C1.Win.Ribbon
         }
 
         /// <summary>HiddenMode.</summary>
-        internal bool a
+        internal bool HiddenMode
         {
             get { return _hidden; }
             set

@@ -34,7 +34,7 @@ namespace C1.Win.Ribbon
         internal override void CreateSharedItem()
         {
             SharedItem = new DateSettings((CalendarRibbonItem)XRibbonElement);
-            au_.ShowValue();
+            CalendarElement.ShowValue();
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The element of this copy of the date picker.
         /// </summary>
-        internal CalendarRibbonItem au_
+        internal CalendarRibbonItem CalendarElement
         {
             get { return (CalendarRibbonItem)XRibbonElement; }
         }

@@ -28,7 +28,6 @@ internal class RibbonElementBase : XRibbonDropDownBase
 
     /// <summary>Gets or sets whether the text box of the editor has the focus.</summary>
     internal bool HasTextFocus { get; set; }
-    internal bool cz_ => HasTextFocus;
 
     /// <summary>Gets or sets whether the text was typed and not committed yet.</summary>
     internal bool IsTextDirty { get; set; }
@@ -46,7 +45,7 @@ internal class RibbonElementBase : XRibbonDropDownBase
     internal bool UsesDefaultToolTip { get => IsTooltipByGroupSizing; set => IsTooltipByGroupSizing = value; }
 
     /// <summary>Gets or sets whether the items of the list must be read again from the model.</summary>
-    internal bool cx_ { get; set; }
+    internal bool IsListDirty { get; set; }
 
     #endregion
 

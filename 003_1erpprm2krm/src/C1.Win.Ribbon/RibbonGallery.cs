@@ -128,7 +128,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The settings and the selection that the copies of the gallery share.
         /// </summary>
-        internal GallerySettings az_
+        internal GallerySettings SharedSettings
         {
             get { return (GallerySettings)SharedItem; }
         }
@@ -147,9 +147,9 @@ namespace C1.Win.Ribbon
         internal void OnItemClicked(RibbonGalleryItem item)
         {
             int index = SelectedIndex;
-            if (index != az_.p)
+            if (index != SharedSettings.SelectedIndex)
             {
-                az_.p = index;
+                SharedSettings.SelectedIndex = index;
                 OnSelectedIndexChanged(EventArgs.Empty);
             }
             ItemClicked?.Invoke(this, new GalleryEventArgs(item));
@@ -258,8 +258,8 @@ namespace C1.Win.Ribbon
         [Localizable(true)]
         public string Text
         {
-            get { return az_.Text; }
-            set { az_.Text = value ?? string.Empty; }
+            get { return SharedSettings.Text; }
+            set { SharedSettings.Text = value ?? string.Empty; }
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace C1.Win.Ribbon
                     throw new ArgumentOutOfRangeException("value");
                 if (value != SelectedIndex)
                 {
-                    az_.p = value;
+                    SharedSettings.SelectedIndex = value;
                     OnSelectedIndexChanged(EventArgs.Empty);
                 }
             }
@@ -368,7 +368,7 @@ namespace C1.Win.Ribbon
             /// <summary>
             /// The selected index: every copy selects that item.
             /// </summary>
-            internal int p
+            internal int SelectedIndex
             {
                 get { return _selectedIndex; }
                 set

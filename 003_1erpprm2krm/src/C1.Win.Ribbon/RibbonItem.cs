@@ -32,8 +32,8 @@ namespace C1.Win.Ribbon
         private bool _showInSimplified = true;
 
         // UI Automation peers set by the owners (RibbonUiaPeer, C1Ribbon)
-        internal UiaItem bf_;
-        internal UiaItem UiaElement => bf_;
+        internal UiaItem UiaPeer;
+        internal UiaItem UiaElement => UiaPeer;
         internal UiaPane _uiaPane;
 
         /// <summary>

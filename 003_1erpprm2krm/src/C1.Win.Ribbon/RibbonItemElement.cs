@@ -75,7 +75,7 @@ namespace C1.Win.Ribbon
         {
             _text.MinWidth = _minWidth > 0 ? RibbonItem.LogicalToDeviceUnits(_minWidth) : 0;
             _text.MaxWidth = _maxWidth > 0 ? RibbonItem.LogicalToDeviceUnits(_maxWidth) : 0;
-            _text.h = 0;
+            _text.TextWidthLimit = 0;
             WidthLayoutIsDirty();
         }
 
@@ -120,7 +120,7 @@ namespace C1.Win.Ribbon
             internal int MaxWidth { get; set; }
 
             /// <summary>Sets the width the status bar leaves for the text (0: no limit).</summary>
-            internal int h
+            internal int TextWidthLimit
             {
                 get => _limit;
                 set

@@ -35,7 +35,7 @@ namespace C1.Win.Ribbon
         internal override void CreateSharedItem()
         {
             SharedItem = new NumericSettings((SpinEditor)XRibbonElement);
-            bh_.ShowValue();
+            SpinEditorElement.ShowValue();
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace C1.Win.Ribbon
         /// <summary>
         /// The element of this copy of the numeric box.
         /// </summary>
-        internal SpinEditor bh_
+        internal SpinEditor SpinEditorElement
         {
             get { return (SpinEditor)XRibbonElement; }
         }

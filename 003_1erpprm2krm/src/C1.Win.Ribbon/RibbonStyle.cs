@@ -63,7 +63,7 @@ namespace C1.Win.Ribbon
                 if (_applyMonochromeIconForDarkTheme != value)
                 {
                     _applyMonochromeIconForDarkTheme = value;
-                    a();
+                    NotifyChanged();
                 }
             }
         }
@@ -98,7 +98,7 @@ namespace C1.Win.Ribbon
         }
 
         // Called by the sets on each change.
-        internal void a()
+        internal void NotifyChanged()
         {
             if (_updateCount > 0)
                 _changed = true;
@@ -128,7 +128,7 @@ namespace C1.Win.Ribbon
             foreach (StyleGlyph glyph in Enum.GetValues(typeof(StyleGlyph)))
                 if (_glyphSet[glyph] != null)
                     _glyphSet.ScaleForDpi(glyph, null, newDpi, source);
-            a();
+            NotifyChanged();
             EndUpdate();
         }
 
@@ -162,7 +162,7 @@ namespace C1.Win.Ribbon
                 }
                 _glyphSet.Update(glyph, bmp, true);
             }
-            a();
+            NotifyChanged();
             EndUpdate();
         }
 

@@ -160,21 +160,21 @@ namespace C1.Win.Ribbon
         #region edit box
 
         /// <summary>Copies the selected text.</summary>
-        internal new void r()
+        internal void CopySelection()
         {
             if (EditBox.SelectionLength > 0)
                 Clipboard.SetText(EditBox.SelectedText);
         }
 
         /// <summary>Pastes the text of the clipboard over the selection.</summary>
-        internal void s()
+        internal void PasteText()
         {
             if (Clipboard.ContainsText())
                 EditBox.SelectedText = Clipboard.GetText();
         }
 
         /// <summary>Deletes the selected text.</summary>
-        internal void t()
+        internal void DeleteSelection()
         {
             EditBox.SelectedText = string.Empty;
         }

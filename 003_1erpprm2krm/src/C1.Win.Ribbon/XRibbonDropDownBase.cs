@@ -214,7 +214,7 @@ namespace C1.Win.Ribbon
         // A press on a split button's button part: its open list closes (the release clicks the button).
         internal void ShowDropDownInternal() => CloseDropDown();
         // opens a closed drop-down, closes an open one (RibbonSplitButton's UIA Expand and Collapse both call it)
-        internal void cp()
+        internal void ToggleDropDown()
         {
             if (_droppedDown)
                 CloseDropDown();
@@ -637,13 +637,13 @@ namespace C1.Win.Ribbon
         #region settings of the menu kept by the shared item
 
         /// <summary>Gets or sets the most items the drop-down shows before it scrolls.</summary>
-        internal int hp_ { get => _maxItems; set => _maxItems = value; }
+        internal int MaxItems { get => _maxItems; set => _maxItems = value; }
 
         /// <summary>Gets or sets the fewest items the drop-down shows when resized.</summary>
-        internal int hq_ { get => _minItems; set => _minItems = value; }
+        internal int MinItems { get => _minItems; set => _minItems = value; }
 
         /// <summary>Gets or sets whether the drop-down can be resized by its grip.</summary>
-        internal bool ep_ { get => _resizable; set => _resizable = value; }
+        internal bool IsDropDownResizable { get => _resizable; set => _resizable = value; }
         internal bool ResizeGripVisible => _resizable && !IsAppMenuItemLayout;
         internal bool ResizingAllowed => _resizable;
         internal bool IsResizable => _resizable;
@@ -652,10 +652,10 @@ namespace C1.Win.Ribbon
         internal bool MenuResizeOnly => _resizable && !(this is XRibbonGallery);
 
         /// <summary>Gets or sets whether the label of the element is shown.</summary>
-        internal bool hn_ { get => _showLabel; set { _showLabel = value; WidthLayoutIsDirty(); } }
+        internal bool ShowLabel { get => _showLabel; set { _showLabel = value; WidthLayoutIsDirty(); } }
 
         /// <summary>Gets or sets the size of the drop-down's items.</summary>
-        internal ItemSize ho_ { get => _itemSize; set { _itemSize = value; _pane?.SetDirty(); } }
+        internal ItemSize MenuItemSize { get => _itemSize; set { _itemSize = value; _pane?.SetDirty(); } }
         internal bool IsLargeMenuItem => _itemSize == ItemSize.Large;
 
         #endregion

@@ -146,12 +146,12 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return SeparatorSettings.a;
+				return SeparatorSettings.HiddenMode;
 			}
 
 			set
 			{
-				SeparatorSettings.a = value;
+				SeparatorSettings.HiddenMode = value;
 			}
 		}
 

@@ -725,8 +725,8 @@ namespace C1.Win.Ribbon
 			get
 			{
 				List<UiaItem> items = new List<UiaItem>();
-				items.Add(new UiaButton(bf_, XRibbonSplitButton.ButtonPanel, XRibbonSplitButton.ButtonPanel, null, null));
-				items.Add(new UiaButton(bf_, XRibbonSplitButton.DropDownPart, XRibbonSplitButton.DropDownPart, null, null));
+				items.Add(new UiaButton(UiaPeer, XRibbonSplitButton.ButtonPanel, XRibbonSplitButton.ButtonPanel, null, null));
+				items.Add(new UiaButton(UiaPeer, XRibbonSplitButton.DropDownPart, XRibbonSplitButton.DropDownPart, null, null));
 				return items;
 			}
 		}
@@ -763,7 +763,7 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		void System.Windows.Automation.Provider.IExpandCollapseProvider.Expand()
 		{
-			XDropDown.cp();
+			XDropDown.ToggleDropDown();
 		}
 
 		/// <summary>
@@ -771,7 +771,7 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		void System.Windows.Automation.Provider.IExpandCollapseProvider.Collapse()
 		{
-			XDropDown.cp();
+			XDropDown.ToggleDropDown();
 		}
 
 		#endregion

@@ -211,7 +211,7 @@ namespace C1.Win.Ribbon
 
                         if (itemElement != null && num <= width2 - statusBar.LogicalToDeviceUnits(30))
                         {
-                            itemElement.HasCustomImage.h = width2 - num - statusBar.LogicalToDeviceUnits(6);
+                            itemElement.HasCustomImage.TextWidthLimit = width2 - num - statusBar.LogicalToDeviceUnits(6);
                             flag = true;
                         }
                         else

@@ -10,7 +10,7 @@ using C1.Win.Ribbon;
 internal class RibbonUiaPeer : UiaItemContainer
 {
     // Fields
-    private C1Ribbon axu;
+    private C1Ribbon _ribbon;
 
     // Properties
     protected override int UiaControlType
@@ -22,7 +22,7 @@ internal class RibbonUiaPeer : UiaItemContainer
     internal RibbonUiaPeer(C1Ribbon ribbon)
         : base(null, ribbon, ribbon, ribbon, null, null)
     {
-        axu = ribbon;
+        _ribbon = ribbon;
     }
 
     // Methods
@@ -45,15 +45,15 @@ internal class RibbonUiaPeer : UiaItemContainer
             if (comboBox != null)
             {
                 uiaItem = new UiaComboBox(container, comboBox._comboListHost, comboBox, comboBox, comboBox, null, null);
-                comboBox.bf_ = uiaItem;
+                comboBox.UiaPeer = uiaItem;
             }
             else
             {
                 RibbonDatePicker datePicker = item as RibbonDatePicker;
                 if (datePicker != null)
                 {
-                    uiaItem = new UiaComboBox(container, datePicker.au_, datePicker, datePicker, datePicker, !string.IsNullOrEmpty(datePicker.Name) ? datePicker.Name : "Calendar", null);
-                    datePicker.bf_ = uiaItem;
+                    uiaItem = new UiaComboBox(container, datePicker.CalendarElement, datePicker, datePicker, datePicker, !string.IsNullOrEmpty(datePicker.Name) ? datePicker.Name : "Calendar", null);
+                    datePicker.UiaPeer = uiaItem;
                 }
                 else
                 {
@@ -61,15 +61,15 @@ internal class RibbonUiaPeer : UiaItemContainer
                     if (label != null)
                     {
                         uiaItem = new UiaText(container, label.XRibbonElement, null, null);
-                        label.bf_ = uiaItem;
+                        label.UiaPeer = uiaItem;
                     }
                     else
                     {
                         RibbonNumericBox numericBox = item as RibbonNumericBox;
                         if (numericBox != null)
                         {
-                            uiaItem = new UiaSpinner(container, numericBox.bh_, numericBox, numericBox, string.IsNullOrEmpty(numericBox.Label) ? numericBox.Name : numericBox.Label, null);
-                            numericBox.bf_ = uiaItem;
+                            uiaItem = new UiaSpinner(container, numericBox.SpinEditorElement, numericBox, numericBox, string.IsNullOrEmpty(numericBox.Label) ? numericBox.Name : numericBox.Label, null);
+                            numericBox.UiaPeer = uiaItem;
                         }
                         else
                         {
@@ -77,7 +77,7 @@ internal class RibbonUiaPeer : UiaItemContainer
                             if (splitButton != null)
                             {
                                 uiaItem = new UiaSplitButton(container, splitButton.XRibbonSplitButton, splitButton, splitButton, null, null);
-                                splitButton.bf_ = uiaItem;
+                                splitButton.UiaPeer = uiaItem;
                             }
                             else
                             {
@@ -85,7 +85,7 @@ internal class RibbonUiaPeer : UiaItemContainer
                                 if (toggleButton != null)
                                 {
                                     uiaItem = new UiaToggleButton(container, toggleButton.XToggleButtonElement, toggleButton, null, null);
-                                    toggleButton.bf_ = uiaItem;
+                                    toggleButton.UiaPeer = uiaItem;
                                 }
                                 else
                                 {
@@ -93,7 +93,7 @@ internal class RibbonUiaPeer : UiaItemContainer
                                     if (checkBox != null)
                                     {
                                         uiaItem = new UiaCheckBox(container, checkBox.XRibbonElement, checkBox, null, null);
-                                        checkBox.bf_ = uiaItem;
+                                        checkBox.UiaPeer = uiaItem;
                                     }
                                     else
                                     {
@@ -101,7 +101,7 @@ internal class RibbonUiaPeer : UiaItemContainer
                                         if (button != null)
                                         {
                                             uiaItem = new UiaButton(container, button.XRibbonButton, button, null, null);
-                                            button.bf_ = uiaItem;
+                                            button.UiaPeer = uiaItem;
                                         }
                                     }
                                 }
@@ -126,7 +126,7 @@ internal class RibbonUiaPeer : UiaItemContainer
             {
                 return Rect.Empty;
             }
-            return axu.RectangleToScreen(axu.Bounds).ToDouble();
+            return _ribbon.RectangleToScreen(_ribbon.Bounds).ToDouble();
         }
     }
 
@@ -139,11 +139,11 @@ internal class RibbonUiaPeer : UiaItemContainer
     {
         get
         {
-            if (axu == null || axu.IsDisposed)
+            if (_ribbon == null || _ribbon.IsDisposed)
             {
                 return null;
             }
-            return AutomationInteropProvider.HostProviderFromHandle(axu.Handle);
+            return AutomationInteropProvider.HostProviderFromHandle(_ribbon.Handle);
         }
     }
 

@@ -77,7 +77,7 @@ namespace C1.Win.Ribbon
 					this._brushesCache[num] = null;
 					brush.Dispose();
 				}
-				this._style.a();
+				this._style.NotifyChanged();
 			}
 			return;
 		}
@@ -101,7 +101,7 @@ namespace C1.Win.Ribbon
 				{
 					brush1.Dispose();
 				}
-				this._style.a();
+				this._style.NotifyChanged();
 			}
 			return;
 		}
@@ -119,7 +119,7 @@ namespace C1.Win.Ribbon
 					brush.Dispose();
 				}
 				this._brushes[num] = brushSource;
-				this._style.a();
+				this._style.NotifyChanged();
 			}
 			return;
 		}
@@ -302,7 +302,7 @@ namespace C1.Win.Ribbon
 						this._brushes[num] = null;
 						brush.Dispose();
 					}
-					this._style.a();
+					this._style.NotifyChanged();
 				}
 			}
 		}
@@ -431,7 +431,7 @@ namespace C1.Win.Ribbon
 				if (this._constValues[num] != value && num > 0)
 				{
 					this._constValues[num] = value;
-					this._style.a();
+					this._style.NotifyChanged();
 				}
 			}
 		}
@@ -495,7 +495,7 @@ namespace C1.Win.Ribbon
 				if (this._flags[num] != value && num > 0)
 				{
 					this._flags[num] = value;
-					this._style.a();
+					this._style.NotifyChanged();
 				}
 			}
 		}
@@ -1016,7 +1016,7 @@ namespace C1.Win.Ribbon
 				this._maxSize = float.NaN;
 				this._sizeFactor = 1f;
 				this._sizeDelta = 0f;
-				this._style.a();
+				this._style.NotifyChanged();
 			}
 			return;
 		}
@@ -1052,7 +1052,7 @@ namespace C1.Win.Ribbon
 		private void RemoveCachedFont()
 		{
 			this.ClearFontSwitcher();
-			this._style.a();
+			this._style.NotifyChanged();
 		}
 
 		private static FontStyle FindFontStyle(FontFamily family, FontStyle style)
@@ -1210,7 +1210,7 @@ namespace C1.Win.Ribbon
 					{
 						image.Dispose();
 					}
-					this._style.a();
+					this._style.NotifyChanged();
 				}
 			}
 			return;
@@ -1243,7 +1243,7 @@ namespace C1.Win.Ribbon
 					{
 						image1.Dispose();
 					}
-					this._style.a();
+					this._style.NotifyChanged();
 				}
 			}
 			return;

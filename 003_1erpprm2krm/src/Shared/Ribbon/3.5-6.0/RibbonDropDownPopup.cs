@@ -124,8 +124,8 @@ namespace C1.Win.Ribbon
                 C1.Win.Ribbon.XRibbonMenu menu = (this.OwnerDropDown as C1.Win.Ribbon.XRibbonMenu);
                 if ((menu != null))
                 {
-                    w = this.LogicalToDeviceUnits(menu.hp_);
-                    maxItems = menu.hq_;
+                    w = this.LogicalToDeviceUnits(menu.MaxItems);
+                    maxItems = menu.MinItems;
                 }
                 else
                 {
@@ -186,7 +186,7 @@ namespace C1.Win.Ribbon
             this.Parts.ScrollStack.Size = new Size(width, height);
 
             int toppanelheight = 0;
-            if ((this.OwnerDropDown.ep_ && !this.OwnerDropDown.IsAppMenuItemLayout))
+            if ((this.OwnerDropDown.IsDropDownResizable && !this.OwnerDropDown.IsAppMenuItemLayout))
             {
                 toppanelheight = this.Parts.GripPanel.Height;
                 this.Parts.GripPanel.Width = scrollpanel.Width;
@@ -450,7 +450,7 @@ namespace C1.Win.Ribbon
                         else if ((this.activeElement is C1.Win.Ribbon.XRibbonDropDownBase))
                         {
                             C1.Win.Ribbon.XRibbonDropDownBase sub = ((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement));
-                            sub.cp();
+                            sub.ToggleDropDown();
                             C1.Win.Ribbon.RibbonDropDownPopup dropsub = (sub.PopupForm as C1.Win.Ribbon.RibbonDropDownPopup);
                             if (((dropsub != null) 
                                         && (dropsub.Visible && (dropsub.NavigableItems.Count > 0))))
@@ -471,7 +471,7 @@ namespace C1.Win.Ribbon
                             if ((this.activeElement is C1.Win.Ribbon.XRibbonDropDownBase))
                             {
                                 C1.Win.Ribbon.XRibbonDropDownBase sub = ((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement));
-                                sub.cp();
+                                sub.ToggleDropDown();
                                 C1.Win.Ribbon.RibbonDropDownPopup dropsub = (sub.PopupForm as C1.Win.Ribbon.RibbonDropDownPopup);
                                 if (((dropsub != null) 
                                             && (dropsub.Visible && (dropsub.NavigableItems.Count > 0))))
@@ -710,7 +710,7 @@ namespace C1.Win.Ribbon
             RibbonComboBoxElement sub = (this.activeElement as global::RibbonComboBoxElement);
             if ((sub != null))
             {
-                return (sub.cz_ && sub.EditBox.Focused);
+                return (sub.HasTextFocus && sub.EditBox.Focused);
             }
             return false;
         }

@@ -734,7 +734,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 	{
 		if (backstageView != null)
 		{
-			_pnlBackstageContent = backstageView.a_;
+			_pnlBackstageContent = backstageView.AppButtonElement;
 			_pnlAppMenu.Children.Add(_pnlBackstageContent);
 			_appMenu.Visible = false;
 		}

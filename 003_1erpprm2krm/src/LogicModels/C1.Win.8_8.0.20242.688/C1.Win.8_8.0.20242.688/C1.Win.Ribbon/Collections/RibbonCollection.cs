@@ -98,12 +98,12 @@ namespace C1.Win.Ribbon
 		{
 			IRibbonControl rc = Owner.RibbonControl;
 			RibbonGallery gallery = (RibbonGallery)Owner;
-			var contentElement = gallery.az_;
+			var contentElement = gallery.SharedSettings;
 			if (rc != null && contentElement != null)
 			{
 				XRibbonGalleryItem checkedItem = gallery.XRibbonGallery.SelectedItem;
 				if (checkedItem != null)
-					contentElement.p = gallery.XRibbonGallery.ItemList.IndexOf(checkedItem);
+					contentElement.SelectedIndex = gallery.XRibbonGallery.ItemList.IndexOf(checkedItem);
 				foreach (XRibbonGallery element in contentElement.SyncElements)
 				{
 					if (element.ScrollLayout && element.IsVisible)
@@ -779,7 +779,7 @@ namespace C1.Win.Ribbon
 					{
 						RibbonComboBoxElement comboElement = element as RibbonComboBoxElement;
 						if (comboElement != null)
-							comboElement.cx_ = false;
+							comboElement.IsListDirty = false;
 					}
 				}
 			}
