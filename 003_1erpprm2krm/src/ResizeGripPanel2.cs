@@ -9,7 +9,7 @@ internal class ResizeGripPanel2 : RowPanel
 {
 	internal ResizeGripPanel2(ComboDropDownPane cdp)
 	{
-		_cdp = cdp;
+		_pane = cdp;
 		HitTestable = true;
 	}
 
@@ -18,8 +18,8 @@ internal class ResizeGripPanel2 : RowPanel
 		base.OnMouseDown(e);
 		if (e.Button == MouseButtons.Left)
 		{
-			DropDownForm cdp = _cdp.OwnerDropDown.RibbonDropDown;
-			var root = _cdp.HostControl as XView;
+			DropDownForm cdp = _pane.OwnerDropDown.RibbonDropDown;
+			var root = _pane.HostControl as XView;
 
 			if (cdp != null && root != null)
 			{
@@ -29,7 +29,7 @@ internal class ResizeGripPanel2 : RowPanel
 				_dropDownTop = cdp.Top;
 				_dropDownHeight = cdp.Height;
 				_rootHeightStart = root.Height;
-				_eletHeightStart = _cdp.ScrollStack.Height;
+				_eletHeightStart = _pane.ScrollStack.Height;
 				cdp.IsRepositioning = true;
 
 				_isResizing = true;
@@ -42,7 +42,7 @@ internal class ResizeGripPanel2 : RowPanel
 		base.OnMouseUp(e);
 		if (e.Button == MouseButtons.Left)
 		{
-			DropDownForm cdp = _cdp.OwnerDropDown.RibbonDropDown;
+			DropDownForm cdp = _pane.OwnerDropDown.RibbonDropDown;
 			if (cdp != null)
 			{
 				cdp.IsRepositioning = false;
@@ -62,29 +62,29 @@ internal class ResizeGripPanel2 : RowPanel
 		base.OnMouseMove(e);
 		if (_isResizing)
 		{
-			DropDownForm cdp = _cdp.OwnerDropDown.RibbonDropDown;
-			var root = _cdp.HostControl as XView;
+			DropDownForm cdp = _pane.OwnerDropDown.RibbonDropDown;
+			var root = _pane.HostControl as XView;
 
 			if (cdp != null && root != null)
 			{
 				Point yCurr = root.PointToScreen(e.Location);
 				int delta = yCurr.Y - _absYStart.Y;
 
-				if (_cdp.GripOnTop)
+				if (_pane.GripOnTop)
 				{
-					if (_rootHeightStart - delta < _cdp.MinimumHeight)
-						delta = _rootHeightStart - _cdp.MinimumHeight;
+					if (_rootHeightStart - delta < _pane.MinimumHeight)
+						delta = _rootHeightStart - _pane.MinimumHeight;
 					cdp.SetBounds(0, _dropDownTop + delta, 0, _dropDownHeight - delta, BoundsSpecified.Y | BoundsSpecified.Height);
 					root.Height = _rootHeightStart - delta;
-					_cdp.ScrollStack.Height = _eletHeightStart - delta;
+					_pane.ScrollStack.Height = _eletHeightStart - delta;
 				}
 				else
 				{
-					if (_rootHeightStart + delta < _cdp.MinimumHeight)
-						delta = _cdp.MinimumHeight - _rootHeightStart;
+					if (_rootHeightStart + delta < _pane.MinimumHeight)
+						delta = _pane.MinimumHeight - _rootHeightStart;
 					cdp.Height = _dropDownHeight + delta;
 					root.Height = _rootHeightStart + delta;
-					_cdp.ScrollStack.Height = _eletHeightStart + delta;
+					_pane.ScrollStack.Height = _eletHeightStart + delta;
 				}
 			}
 		}
@@ -92,7 +92,7 @@ internal class ResizeGripPanel2 : RowPanel
 
 	#region Private Fields
 
-	private readonly ComboDropDownPane _cdp;
+	private readonly ComboDropDownPane _pane;
 
 	// for resizing
 	private Point _absYStart;

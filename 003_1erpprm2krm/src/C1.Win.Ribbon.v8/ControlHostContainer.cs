@@ -10,7 +10,7 @@ using C1.Win.Ribbon;
 /// </summary>
 internal class ControlHostContainer : XRibbonElement
 {
-	private HostPanelElement _sp;
+	private HostPanelElement _hostPanel;
 	private XView _xv;
     private bool _lazyUpdateAutoHeight;
     private int _defH;
@@ -28,8 +28,8 @@ internal class ControlHostContainer : XRibbonElement
 	protected override void Initialize()
 	{
 		base.Initialize();
-		_sp = new HostPanelElement(this);
-		Children.Add(_sp);
+		_hostPanel = new HostPanelElement(this);
+		Children.Add(_hostPanel);
 	}
 
 	internal override void Dispose()
@@ -41,7 +41,7 @@ internal class ControlHostContainer : XRibbonElement
 			HostedControl = null;
 			c.Parent = null;
 			c.Dispose();
-			_sp.ReleasePanel();
+			_hostPanel.ReleasePanel();
 		}
 
 		base.Dispose();
@@ -62,27 +62,27 @@ internal class ControlHostContainer : XRibbonElement
     {
         get
         {
-            return _sp.Control.AccessibilityObject;
+            return _hostPanel.Control.AccessibilityObject;
         }
     }
 
     internal ControlHostElement HostElement
 	{
 		get
-        { return _sp; }
+        { return _hostPanel; }
     }
 
 	internal Control HostedControl
 	{
         set
         {
-            Control c = _sp.Control;
+            Control c = _hostPanel.Control;
             if (c != null)
             {
                 c.ParentChanged -= Control_ParentChanged;
             }
 
-            _sp.Control = value;
+            _hostPanel.Control = value;
 
             if (value != null)
             {
@@ -91,7 +91,7 @@ internal class ControlHostContainer : XRibbonElement
         }
         get
         {
-            return _sp.Control;
+            return _hostPanel.Control;
         }
 	}
 
@@ -145,21 +145,21 @@ internal class ControlHostContainer : XRibbonElement
 	{
 		if (forceUpdate)
 		{
-			if (_sp.AutoSize)
+			if (_hostPanel.AutoSize)
 			{
-				var r = _sp.ContentBounds;
+				var r = _hostPanel.ContentBounds;
 				r.Size = HostedControl.Size;
-				if (_sp.AutoHeight)
-					_sp.SetHeight(r.Height);
-				if (_sp.AutoWidth)
-					_sp.SetWidth(r.Width);
+				if (_hostPanel.AutoHeight)
+					_hostPanel.SetHeight(r.Height);
+				if (_hostPanel.AutoWidth)
+					_hostPanel.SetWidth(r.Width);
 			}
 			if (dh != -1)
 			{
-				if (_sp.AutoHeight)
-					_sp.SetHeight(dh);
+				if (_hostPanel.AutoHeight)
+					_hostPanel.SetHeight(dh);
                 else
-					_sp.Height = dh;
+					_hostPanel.Height = dh;
 			}
 
 			_lazyUpdateAutoHeight = false;
@@ -191,7 +191,7 @@ internal class ControlHostContainer : XRibbonElement
 			if (CompactMode == false && IsQat == true)
 			{
 				if (_storedHeight == -1)
-					_storedHeight = _sp.AutoHeight ? _sp.Height : HostedControl.Size.Height;
+					_storedHeight = _hostPanel.AutoHeight ? _hostPanel.Height : HostedControl.Size.Height;
 				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.MediumItemHeight]) - 2 * ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.SimplifiedEditPadding]);
 
 				if (IsDropDown == false)

@@ -13,8 +13,8 @@ namespace C1.Win.Ribbon
 	{
 		#region fields
 
-		private IRibbonItem _ri;
-		private AccessibleWrapperElement _te;
+		private IRibbonItem _ribbonItem;
+		private AccessibleWrapperElement _textElement;
 		private ContextualTabGroupPanel _line;
 
 		private RibbonTabColor _color = RibbonTabColor.Orange;
@@ -31,12 +31,12 @@ namespace C1.Win.Ribbon
 		{
 			HitTestable = true;
 
-			_ri = ri;
+			_ribbonItem = ri;
 
-			_te = new AccessibleWrapperElement(null);
+			_textElement = new AccessibleWrapperElement(null);
 			_line = new ContextualTabGroupPanel(this);
 
-			Children.Add(_te);
+			Children.Add(_textElement);
 		}
 
 		#endregion ctors
@@ -54,7 +54,7 @@ namespace C1.Win.Ribbon
 
 
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public TextElement TextElement { get { return _te; } }
+		public TextElement TextElement { get { return _textElement; } }
 
 		internal ContextualTabGroupPanel TabBorder { get { return _line; } }
 
@@ -106,24 +106,24 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		public IRibbonItem RibbonItem { get { return _ri; } }
+		public IRibbonItem RibbonItem { get { return _ribbonItem; } }
 
 		internal string Text
 		{
 			get
 			{
-				return _te.Text;
+				return _textElement.Text;
 			}
 			set
 			{
 				if (value == null)
 					value = string.Empty;
 
-				if (_te.Text != value)
+				if (_textElement.Text != value)
 				{
-					_te.Text = value;
+					_textElement.Text = value;
 
-					var rc = _ri.RibbonControl;
+					var rc = _ribbonItem.RibbonControl;
 					if (rc != null && Visible)
 						rc.Update(false, true);
 				}
@@ -151,7 +151,7 @@ namespace C1.Win.Ribbon
 
 		internal bool IsInDesignMode()
 		{
-			var rc = _ri.RibbonControl;
+			var rc = _ribbonItem.RibbonControl;
 			return rc != null && rc.DesignMode;
 		}
 
@@ -159,7 +159,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-			    var rc = _ri.RibbonControl;
+			    var rc = _ribbonItem.RibbonControl;
 				return rc != null ? rc.RibbonStyle : null;
             }
 		}
@@ -277,8 +277,8 @@ namespace C1.Win.Ribbon
 				ts = ts.Clone();
 				ts.Font = _font;
 			}
-			_te.Style = ts;
-			_te.Height = -1;
+			_textElement.Style = ts;
+			_textElement.Height = -1;
 
             var tc = RibbonItem.RibbonControl as C1Ribbon;
             if (tc != null)
@@ -296,7 +296,7 @@ namespace C1.Win.Ribbon
 
 		private void Invalidate()
 		{
-			var rc = _ri.RibbonControl;
+			var rc = _ribbonItem.RibbonControl;
 			if (rc != null)
 			{
 				if (Visible)
@@ -308,7 +308,7 @@ namespace C1.Win.Ribbon
 
 		private void Invalidate2()
 		{
-			var rc = _ri.RibbonControl;
+			var rc = _ribbonItem.RibbonControl;
 			if (rc != null && !rc.Initializing)
 			{
 				rc.Update(false);
@@ -320,7 +320,7 @@ namespace C1.Win.Ribbon
 
 		internal void ActivateGroup()
 		{
-			var rt = (RibbonContextualTabGroup)_ri;
+			var rt = (RibbonContextualTabGroup)_ribbonItem;
 			var r = rt.Ribbon;
 			if (r != null)
 			{
@@ -410,7 +410,7 @@ namespace C1.Win.Ribbon
 
 		internal void SyncTabHotState()
 		{
-			var tab = _ri as RibbonTab;
+			var tab = _ribbonItem as RibbonTab;
 			if (tab != null)
 			{
 				if (IsHot)

@@ -199,8 +199,8 @@ namespace C1.Win.Ribbon
 		[Localizable(true)]
 		public string KeyTip
 		{
-			get { return this.BackstageViewTabSharedItemData.WordWrap; }
-			set { this.BackstageViewTabSharedItemData.WordWrap = value; }
+			get { return this.BackstageViewTabSharedItemData.KeyTip; }
+			set { this.BackstageViewTabSharedItemData.KeyTip = value; }
 		}
 		#endregion
 

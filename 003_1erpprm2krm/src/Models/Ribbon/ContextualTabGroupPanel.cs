@@ -7,13 +7,13 @@ namespace C1.Win.Ribbon
 {
     internal class ContextualTabGroupPanel : RowPanel
     {
-        private C1.Win.Ribbon.XRibbonContextualTabGroup _ctg;
+        private C1.Win.Ribbon.XRibbonContextualTabGroup _tabGroup;
         internal ContextualTabGroupPanel(XRibbonContextualTabGroup owner)
         {
-            this._ctg = owner;
+            this._tabGroup = owner;
         }
 
-        internal XRibbonContextualTabGroup ContextualTabGroup { get { return this._ctg; } }
+        internal XRibbonContextualTabGroup ContextualTabGroup { get { return this._tabGroup; } }
 
         protected override bool UpdateStyle(DynamicStyle ds, Element e)
         {
@@ -24,7 +24,7 @@ namespace C1.Win.Ribbon
                 ds.Border = new Thickness(0, 0, 0, rs.ConstSet[StyleConst.TabGroupTopLineHeight]);
 
                 var index = StyleBrush.None;
-                switch (this._ctg.TabColor)
+                switch (this._tabGroup.TabColor)
                 {
                     case RibbonTabColor.Blue: index = StyleBrush.TabGroup_Blue; break;
                     case RibbonTabColor.Cyan: index = StyleBrush.TabGroup_Cyan; break;
@@ -35,7 +35,7 @@ namespace C1.Win.Ribbon
                     case RibbonTabColor.Yellow: index = StyleBrush.TabGroup_Yellow; break;
                 }
 
-                ds.BackBrushProvider = rs.BrushSet.CreateClippedProvider(index, this._ctg.GetCombinedBounds(rs));
+                ds.BackBrushProvider = rs.BrushSet.CreateClippedProvider(index, this._tabGroup.GetCombinedBounds(rs));
                 return true;
             }
 

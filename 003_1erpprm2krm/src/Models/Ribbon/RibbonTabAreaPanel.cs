@@ -7,7 +7,7 @@ namespace C1.Win.Ribbon
     internal class RibbonTabAreaPanel : RowPanel
     {
         private C1Ribbon _ribbon;
-        private EmptyRowPanel _sp;
+        private EmptyRowPanel _tabPanel;
         private bool _ctxMouseDown;
 
         internal RibbonTabAreaPanel(C1Ribbon owner) : base()
@@ -15,18 +15,18 @@ namespace C1.Win.Ribbon
             this._ribbon = owner;
             this.HitTestable = true;
 
-            this._sp = new EmptyRowPanel();
-            this.Children.Add(this._sp);
+            this._tabPanel = new EmptyRowPanel();
+            this.Children.Add(this._tabPanel);
         }
 
-        internal EmptyRowPanel TabPanel { get { return this._sp; } }
+        internal EmptyRowPanel TabPanel { get { return this._tabPanel; } }
 
         internal void ApplyStyle(XStyleSet ss)
         {
             this.Style = ss[XRibbonStyles.TabArea];
-            this._sp.Style = ss[XCommonStyles.SpreadContents];
+            this._tabPanel.Style = ss[XCommonStyles.SpreadContents];
 
-            foreach (XRibbonTab ps in this._sp.Children)
+            foreach (XRibbonTab ps in this._tabPanel.Children)
             {
                 ps.ApplyStyles(ss, null);
             }

@@ -10,7 +10,7 @@ using DropDownAlignment = C1.Win.Ribbon.DropDownAlignment;
 internal class GalleryPopup : DropDownForm
 {
 	#region Private
-	private XRibbonGallery _rg;
+	private XRibbonGallery _gallery;
 	private GalleryDropDownPane _galleryPanel;
 	private IGalleryItemsPanel _itemsPanel;
 	private List<XRibbonElement> _items = new List<XRibbonElement>();
@@ -20,7 +20,7 @@ internal class GalleryPopup : DropDownForm
 
 	public GalleryPopup(XRibbonGallery owner) : base(owner)
 	{
-		_rg = owner;
+		_gallery = owner;
 		_galleryPanel = (GalleryDropDownPane)owner.PaneElement;
 
 		AcceptsFocus = true;
@@ -109,7 +109,7 @@ internal class GalleryPopup : DropDownForm
 		_galleryPanel.Width = -1;
 		_galleryPanel.Height = -1;
 
-		_rg.SizeItemsToFit();
+		_gallery.SizeItemsToFit();
 
 		return false;
 	}
@@ -119,7 +119,7 @@ internal class GalleryPopup : DropDownForm
 		ScrollBarPanel scrollPanel = _galleryPanel.ScrollContainer;
 
 		int extraHeight = 0;
-		if (_rg.GroupFilterActive)
+		if (_gallery.GroupFilterActive)
 			extraHeight += _galleryPanel.TopSeparator.Height + _galleryPanel.HeaderRow.Height;
 		if (_galleryPanel.ItemsColumn.HasChildren)
 			extraHeight += _galleryPanel.ItemsSeparator.Height + _galleryPanel.ItemsColumn.Height;
@@ -130,31 +130,31 @@ internal class GalleryPopup : DropDownForm
 		Rectangle screen = Screen.FromRectangle(itemBounds).WorkingArea;
 
 		bool toTop = false;
-		bool rightAligned = _rg.IsRightToLeft;
+		bool rightAligned = _gallery.IsRightToLeft;
 
-		int maxAvailHeight = LogicalToDeviceUnits(_rg.MaxDropDownHeight);
-		int maxHeight = _rg.ContentHeight;
-		int itemHeight = LogicalToDeviceUnits(_rg.ItemSize.Height);
+		int maxAvailHeight = LogicalToDeviceUnits(_gallery.MaxDropDownHeight);
+		int maxHeight = _gallery.ContentHeight;
+		int itemHeight = LogicalToDeviceUnits(_gallery.ItemSize.Height);
 		if(maxHeight < itemHeight)
 			maxHeight = itemHeight;
-		int maxWidth = _rg.ContentWidth;
+		int maxWidth = _gallery.ContentWidth;
 		int margin = LogicalToDeviceUnits(4);
 
 		int scrollX;
 
-		if (_rg.ScrollLayout)
+		if (_gallery.ScrollLayout)
 		{
-			int availHeight = _rg.Height - margin;
-			availHeight -= LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedGalleryPadding]) * 2;
+			int availHeight = _gallery.Height - margin;
+			availHeight -= LogicalToDeviceUnits(_gallery.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedGalleryPadding]) * 2;
 
 			_galleryPanel.MinHeight = extraHeight + Math.Min(maxAvailHeight, availHeight);
 		}
 		else
 		{
-			if(_rg.IsMediumSize)
-				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedMediumGalleryHeight] - 4);
+			if(_gallery.IsMediumSize)
+				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_gallery.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedMediumGalleryHeight] - 4);
 			else
-				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_rg.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedGalleryHeight] - 4);
+				_galleryPanel.MinHeight = extraHeight + LogicalToDeviceUnits(_gallery.StyleSet.CurrentRibbonStyle.ConstSet[StyleConst.ExpandedGalleryHeight] - 4);
 		}
 		height = extraHeight + Math.Min(maxAvailHeight, maxHeight);
 
@@ -171,7 +171,7 @@ internal class GalleryPopup : DropDownForm
 
 		if (_galleryPanel.GripRow.Visible || height - extraHeight - margin < maxHeight)
 		{
-			if (_rg.HasItemsPanel)
+			if (_gallery.HasItemsPanel)
 			{
 				scrollPanel.ForceScrollBars = false;
 				scrollX += scrollPanel.ScrollBarVertical.Width + LogicalToDeviceUnits(1);
@@ -199,7 +199,7 @@ internal class GalleryPopup : DropDownForm
 			IsWidthCached = false;
 		}
 
-		if (_rg.ScrollLayout)
+		if (_gallery.ScrollLayout)
 		{
 			y = itemBounds.Top;
 
@@ -228,7 +228,7 @@ internal class GalleryPopup : DropDownForm
 		}
 		else
 		{
-			if(_rg.IsInPopup)
+			if(_gallery.IsInPopup)
 			{
 				if (!rightAligned)
 				{
@@ -262,7 +262,7 @@ internal class GalleryPopup : DropDownForm
 			}
 			else
 			{
-				switch (_rg.DropDownAlignment)
+				switch (_gallery.DropDownAlignment)
 				{
 					case DropDownAlignment.Default:
 						if (!rightAligned)
@@ -319,7 +319,7 @@ internal class GalleryPopup : DropDownForm
 
 	protected override void NotifyVisible()
 	{
-		IGalleryItemsPanel ip = _rg.DropDownHost?.Control as IGalleryItemsPanel;
+		IGalleryItemsPanel ip = _gallery.DropDownHost?.Control as IGalleryItemsPanel;
 		if (ip != null)
 		{
 			_itemsPanel = ip;
@@ -497,7 +497,7 @@ internal class GalleryPopup : DropDownForm
 	protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
 	{
 		base.SetBoundsCore(x, y, width, height, specified);
-		_rg.UpdatePopupBounds();
+		_gallery.UpdatePopupBounds();
 	}
 
 	void itemsPanel_LastItemLostFocus(object sender, EventArgs e)

@@ -11,7 +11,7 @@ internal class SelectableSharedItem : SharedItem
 
     // basic
     private string _text = string.Empty;
-    private string _acc = string.Empty;
+    private string _keyTip = string.Empty;
 
     // misc
     private bool _checked;
@@ -33,7 +33,7 @@ internal class SelectableSharedItem : SharedItem
         var xt = (BackstageTabItem)xe;
         xt.IsChecked3 = _checked;
         xt.Text = _text;
-        xt.ToolTipText = _acc;
+        xt.ToolTipText = _keyTip;
         xt.HostedControl = _comp;
         base.AddElement(xt);
     }
@@ -63,13 +63,13 @@ internal class SelectableSharedItem : SharedItem
     }
 
     /// <summary>
-    /// Gets/sets the upper-cased tool tip text.
+    /// Gets/sets the upper-cased key tip.
     /// </summary>
-    internal string WordWrap
+    internal string KeyTip
     {
         get
         {
-            return _acc;
+            return _keyTip;
         }
         set
         {
@@ -83,9 +83,9 @@ internal class SelectableSharedItem : SharedItem
                 value = string.Empty;
             }
 
-            if (_acc != value)
+            if (_keyTip != value)
             {
-                _acc = value;
+                _keyTip = value;
 
                 // sync all
                 foreach (XRibbonElement xe in SyncElements)
