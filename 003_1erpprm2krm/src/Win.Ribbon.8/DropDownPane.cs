@@ -70,7 +70,7 @@ internal class DropDownScrollPanel2 : ScrollableStackPanel
 }
 internal class DropDownPane : XRibbonDropDownPane
 {
-    TabArrowPanel2 _scrollable;
+    TabArrowPanel _scrollable;
     public RowPanel GroupPanel { get; private set; }
 
     internal DropDownPane(TabDropDown owner)
@@ -84,7 +84,7 @@ internal class DropDownPane : XRibbonDropDownPane
 
         Children.Add(panel);
         C1Ribbon ribbon = owner.RibbonItem.RibbonControl as C1Ribbon;
-        _scrollable = new TabArrowPanel2(ribbon.Root);
+        _scrollable = new TabArrowPanel(ribbon.Root);
         panel.AddChild(_scrollable, DockStyle.Right);
     }
 

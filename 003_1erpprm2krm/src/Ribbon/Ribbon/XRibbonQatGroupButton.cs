@@ -96,7 +96,7 @@ namespace C1.Win.Ribbon
 
 		internal override DropDownForm CreatePaneController()
 		{
-			return new GroupPopup2(this);
+			return new GroupPopup(this);
 		}
 
 		internal override void RefreshGroupItems()

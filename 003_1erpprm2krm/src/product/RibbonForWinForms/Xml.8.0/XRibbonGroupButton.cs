@@ -142,7 +142,7 @@ namespace C1.Win.Ribbon
 
 		internal override DropDownForm CreateDropDownContent()
 		{
-			return new GroupPopup2(this);
+			return new GroupPopup(this);
 		}
 		#endregion
 

@@ -846,9 +846,9 @@ internal class GalleryPopup : DropDownForm
 }
 
 
-internal class GroupPopup2 : DropDownForm
+internal class GroupPopup : DropDownForm
 {
-	public GroupPopup2(XRibbonDropDownBase owner) : base(owner)
+	public GroupPopup(XRibbonDropDownBase owner) : base(owner)
 	{
 		AcceptsFocus = true;
 		IsEnterBlocked = true;

@@ -78,7 +78,7 @@ partial class RibbonLayoutPanel
 
 			Thickness margins = _ribbon.Root.RibbonStyleSet[XRibbonStyles.TabPagesArea].Margins;
 			int wPrtcWidth = 0;
-			TabArrowPanel2 prtcTabGrp = this.Children.Last as TabArrowPanel2;
+			TabArrowPanel prtcTabGrp = this.Children.Last as TabArrowPanel;
 			if (prtcTabGrp != null)
 			{
 				prtcTabGrp.SetDirty(); // the column gave it the width of the pages: back to its own

@@ -35,7 +35,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 	private ColumnPanel _pnlSimpTabMain;
 	private ColumnPanel _pnlNormalTabPages;
 	private ColumnPanel _pnlSimpTabPages;
-	private TabArrowPanel2 _btnMinimize;
+	private TabArrowPanel _btnMinimize;
 	private BottomToolBarArea _pnlBottomMain;
 	private QatContextMenu _qatContextMenu;
 	private DockPanel _dpQatBottom;
@@ -164,7 +164,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 			_dpTopLeftArea.Visible = false;
 			ShowQatAtBottom();
 		}
-		_btnMinimize = new TabArrowPanel2(this);
+		_btnMinimize = new TabArrowPanel(this);
 		C1BackstageView backV = theRibbon.BackstageView;
 		if (backV != null)
 		{
@@ -178,7 +178,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 
 	#region Properties
 
-	internal TabArrowPanel2.TabArrowButton2 ActiveTabHost
+	internal TabArrowPanel.TabArrowButton ActiveTabHost
 	{
 		get
 		{

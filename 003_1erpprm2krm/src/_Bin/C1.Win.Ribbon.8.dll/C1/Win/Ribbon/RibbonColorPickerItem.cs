@@ -34,7 +34,7 @@ namespace C1.Win.Ribbon
 
         internal override void CreateSharedItem()
         {
-            this.SharedItem = new ColorPickerItem2(XColorPickerItem);
+            this.SharedItem = new ColorPickerItem(XColorPickerItem);
         }
 
         #endregion
@@ -429,11 +429,11 @@ namespace C1.Win.Ribbon
             }
         }
 
-        private ColorPickerItem2 XColorPickerItemShared
+        private ColorPickerItem XColorPickerItemShared
         {
             get
             {
-                return (ColorPickerItem2)this.SharedItem;
+                return (ColorPickerItem)this.SharedItem;
             }
         }
 

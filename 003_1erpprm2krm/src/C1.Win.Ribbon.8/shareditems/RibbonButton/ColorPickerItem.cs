@@ -5,9 +5,9 @@ using C1.Win.Ribbon;
 /// <summary>
 /// Represents a shared properties for RibbonColorLabel.
 /// </summary>
-internal class ColorPickerItem2 : SharedItem
+internal class ColorPickerItem : SharedItem
 {
-    internal ColorPickerItem2(ColorPickerElement xRibbonColorLabel)
+    internal ColorPickerItem(ColorPickerElement xRibbonColorLabel)
         : base(xRibbonColorLabel)
 	{
     }

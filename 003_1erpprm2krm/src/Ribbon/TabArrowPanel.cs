@@ -4,13 +4,13 @@ using System.Drawing;
 
 namespace C1.Win.Ribbon
 {
-	internal class TabArrowPanel2 : ColumnPanel
+	internal class TabArrowPanel : ColumnPanel
 	{
-		TabArrowButton2 arrowButton;
+		TabArrowButton arrowButton;
 
-		public TabArrowPanel2(RibbonLayoutPanel layoutPanel)
+		public TabArrowPanel(RibbonLayoutPanel layoutPanel)
 		{
-			this.arrowButton = new TabArrowButton2(layoutPanel);
+			this.arrowButton = new TabArrowButton(layoutPanel);
 			Children.Add(this.arrowButton);
 		}
 
@@ -20,7 +20,7 @@ namespace C1.Win.Ribbon
 			this.arrowButton.ApplyStyle(s);
 		}
 
-		internal TabArrowButton2 ArrowButton
+		internal TabArrowButton ArrowButton
 		{
 			get
 			{
@@ -28,12 +28,12 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		internal class TabArrowButton2 : ButtonElement
+		internal class TabArrowButton : ButtonElement
 		{
 			RibbonLayoutPanel _owner;
 			Element _arrow;
 
-			internal TabArrowButton2(RibbonLayoutPanel layoutPanel)
+			internal TabArrowButton(RibbonLayoutPanel layoutPanel)
 			{
 				_owner = layoutPanel;
 				_arrow = new Element();
