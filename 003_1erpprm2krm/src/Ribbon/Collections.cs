@@ -946,7 +946,7 @@ namespace C1.Win.Ribbon
 			XRibbonTab xTab = tab.XRibbonTab;
 			((ArrayList)TabElements).Insert(index, xTab);
 
-			// TFS #92019 - RibbonTab added from collection editor is checked even if it's visible
+			// RibbonTab added from collection editor is checked even if it's visible
 			if (!HoldQatItems)
 				xTab.Checked = false;
 
@@ -1240,7 +1240,7 @@ namespace C1.Win.Ribbon
 		{
 			RibbonContextualTabGroup tabGroup = (RibbonContextualTabGroup)value;
 
-			// TFS #92019 - RibbonTab added from collection editor is checked even if it's visible
+			// RibbonTab added from collection editor is checked even if it's visible
 			foreach (object tab in tabGroup.Tabs)
 				((RibbonTab)tab).XRibbonTab.Checked = false;
 
@@ -1270,7 +1270,7 @@ namespace C1.Win.Ribbon
 			((ArrayList)TabGroupElements).RemoveAt(index);
 			((ArrayList)SeparatorElements).RemoveAt(index + 1);
 
-			// TFS #92019 - RibbonTab added from collection editor is checked even if it's visible
+			// RibbonTab added from collection editor is checked even if it's visible
 			foreach (object tab in tabGroup.Tabs)
 				((RibbonTab)tab).XRibbonTab.Checked = false;
 
@@ -1289,13 +1289,13 @@ namespace C1.Win.Ribbon
 				RibbonUtil.RemoveFromQat(Ribbon.Qat, oldTabGroup);
 			((IRibbonItem)oldTabGroup).SetOwner(null, null);
 
-			// TFS #92019 - RibbonTab added from collection editor is checked even if it's visible
+			// RibbonTab added from collection editor is checked even if it's visible
 			foreach (object tab in oldTabGroup.Tabs)
 				((RibbonTab)tab).XRibbonTab.Checked = false;
 
 			RibbonContextualTabGroup newContextualTabGroup = ((RibbonContextualTabGroup)newValue);
 
-			// TFS #92019 - RibbonTab added from collection editor is checked even if it's visible
+			// RibbonTab added from collection editor is checked even if it's visible
 			foreach (object tab in newContextualTabGroup.Tabs)
 				((RibbonTab)tab).XRibbonTab.Checked = false;
 
@@ -1325,7 +1325,7 @@ namespace C1.Win.Ribbon
 
 				xCtxtGroup.RibbonItem.SetOwner(null, null);
 
-				// TFS #92019 - RibbonTab added from collection editor is checked even if it's visible
+				// RibbonTab added from collection editor is checked even if it's visible
 				foreach (object tab in contextualGroup.Tabs)
 					((RibbonTab)tab).XRibbonTab.Checked = false;
 			}
