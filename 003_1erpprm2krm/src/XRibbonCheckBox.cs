@@ -81,28 +81,28 @@ namespace C1.Win.Ribbon
 					{
 						ds.BorderBrush = colors.GetBrush(StyleColor.CheckBoxDisabledBorder);
 						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBoxDisabled);
-						if (IsChecked2)
+						if (IsToggleChecked)
 							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMarkDisabled], false);
 					}
 					else if (IsPressed)
 					{
 						ds.Border = Thickness.Empty;
 						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBoxPressed);
-						if (IsChecked2)
+						if (IsToggleChecked)
 							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMarkPressed], false);
 					}
 					else if (IsHot)
 					{
 						ds.BorderBrush = colors.GetBrush(StyleColor.CheckBoxHotBorder);
 						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBoxHot);
-						if (IsChecked2)
+						if (IsToggleChecked)
 							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMarkHot], false);
 					}
 					else
 					{
 						ds.BorderBrush = colors.GetBrush(StyleColor.CheckBoxBorder);
 						ds.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.CheckBox);
-						if (IsChecked2)
+						if (IsToggleChecked)
 							ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.CheckMark, colors[StyleColor.CheckMark], false);
 					}
 					return true;

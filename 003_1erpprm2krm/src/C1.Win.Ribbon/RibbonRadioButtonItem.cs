@@ -30,7 +30,7 @@ namespace C1.Win.Ribbon
 
         internal override void AddElement(XRibbonElement element)
         {
-            ((XRibbonToggleButton)element).IsChecked2 = _pressed;
+            ((XRibbonToggleButton)element).IsToggleChecked = _pressed;
             base.AddElement(element);
         }
 
@@ -49,7 +49,7 @@ namespace C1.Win.Ribbon
             {
                 _pressed = value;
                 foreach (XRibbonToggleButton el in SyncElements)
-                    el.IsChecked2 = value;
+                    el.IsToggleChecked = value;
             }
         }
     }

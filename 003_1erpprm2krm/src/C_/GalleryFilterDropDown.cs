@@ -182,7 +182,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
             return;
         foreach (GalleryFilterCheckBox filterItem in _filterPane.ContentItems)
         {
-            filterItem.IsChecked2 = filterItem.Tag?.ToString() == groupFilter;
+            filterItem.IsToggleChecked = filterItem.Tag?.ToString() == groupFilter;
         }
     }
 
@@ -216,7 +216,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
                     return true;
                 case "CheckBoxImage":
                     ds.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
-                    if (IsChecked2)
+                    if (IsToggleChecked)
                     {
                         ds.BorderBrush = csetah.GetBrush(StyleColor.CheckBoxBorder);
                         ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.CheckBox);

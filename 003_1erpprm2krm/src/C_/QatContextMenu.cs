@@ -168,7 +168,7 @@ internal class QatContextMenu : XRibbonMenu
         {
             if (visible)
                 _pane.ContentItems.Add(_separator);
-            _minimizeButton.IsChecked2 = RootElement.IsHidden;
+            _minimizeButton.IsToggleChecked = RootElement.IsHidden;
             _pane.ContentItems.Add(_minimizeButton);
         }
         else if (!visible)

@@ -826,11 +826,11 @@ namespace C1.Win.Tests
                 var filter = (GalleryFilterDropDown)Find(gallery.XDropDown.DropDownPane, e => e is GalleryFilterDropDown);
                 XRibbonCheckBox Box(string text) => (XRibbonCheckBox)Find(filter.DropDownPane, e => e is XRibbonCheckBox && Find(e, t => (t as TextElement)?.Text == text) != null);
                 Click(filter.HostElement);
-                Assert.True(Box("All").IsChecked2);
+                Assert.True(Box("All").IsToggleChecked);
                 Click(Box("Cool"));
                 Assert.Equal("Cool", gallery.SelectedGroupName);
                 Click(filter.HostElement);
-                Assert.False(Box("All").IsChecked2);
+                Assert.False(Box("All").IsToggleChecked);
             });
         }
     }

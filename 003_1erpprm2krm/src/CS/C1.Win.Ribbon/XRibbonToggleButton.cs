@@ -37,7 +37,7 @@ namespace C1.Win.Ribbon
 			get
 			{
 				var b = base.AccState;
-				if (IsChecked2)
+				if (IsToggleChecked)
 				{
 					b |= AccessibleStates.Pressed;
 				}
@@ -51,7 +51,7 @@ namespace C1.Win.Ribbon
 			{
 				if (((XRibbonElement)this).@as || this.IsInAppMenu)
 				{
-					if (!this.IsChecked2)
+					if (!this.IsToggleChecked)
 					{
 						return "Check";
 					}
@@ -70,7 +70,7 @@ namespace C1.Win.Ribbon
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public CheckButtonElement CheckButton { get { return (CheckButtonElement)_button; } }
 
-		internal bool IsChecked2
+		internal bool IsToggleChecked
 		{
 			get
 			{
@@ -188,7 +188,7 @@ namespace C1.Win.Ribbon
 				case "MediumButton":
 					if (this.IsHostedInQAT && !IsShownInFormCaption)
 					{
-						if (this.IsChecked2)
+						if (this.IsToggleChecked)
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToggledBorder);
@@ -219,7 +219,7 @@ namespace C1.Win.Ribbon
 					}
 					else
 					{
-						if (this.IsChecked2)
+						if (this.IsToggleChecked)
 						{
 							ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 							ds.BorderBrush = cs.GetBrush(StyleColor.ToggledBorder);
@@ -250,7 +250,7 @@ namespace C1.Win.Ribbon
 					}
 					return true;
 				case "ToolBarButton":
-					if (this.IsChecked2)
+					if (this.IsToggleChecked)
 					{
 						ds.Border = ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 						ds.BorderBrush = cs.GetBrush(StyleColor.ToolBarToggledBorder);
@@ -282,7 +282,7 @@ namespace C1.Win.Ribbon
 				case "ConfigToolBarButton":
 					ds.Border = ScaleToDeviceDPI(rs.ConstSet[StyleConst.ElementBorder]);
 					ds.BorderBrush = cs.GetBrush(StyleColor.ConfigToolBarElementBorder);
-					if (IsChecked2)
+					if (IsToggleChecked)
 					{
 						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.ToolBarToggled);
 						if (IsPressed)
@@ -319,7 +319,7 @@ namespace C1.Win.Ribbon
 						else if (this.IsHot)
 						{
 							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
-							if (IsChecked2)
+							if (IsToggleChecked)
 							{
 								ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
 								ds.BorderBrush = cs.GetBrush(StyleColor.HotToggledBorder);
@@ -334,7 +334,7 @@ namespace C1.Win.Ribbon
 					}
 					return true;
 				case "MenuToggleImageCell":
-					if (IsChecked2 || this.IsPressed)
+					if (IsToggleChecked || this.IsPressed)
 					{
 						var someCheckBoxIsEnabled = true;
 						if (!HasCustomIcon)// want to see a check-mark "V" rather than an image
@@ -354,7 +354,7 @@ namespace C1.Win.Ribbon
 					}
 					return true;
 				case "StatusButton":
-					if (this.IsPressed || this.IsChecked2)
+					if (this.IsPressed || this.IsToggleChecked)
 					{
 						ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.StatusBarPressedItem);
 					}
@@ -412,7 +412,7 @@ namespace C1.Win.Ribbon
 					{
 						args.ForeColor = cs[StyleColor.HotText];
 					}
-					else if (IsChecked2)
+					else if (IsToggleChecked)
 					{
 						args.ForeColor = cs[StyleColor.ToggledText];
 					}
@@ -440,7 +440,7 @@ namespace C1.Win.Ribbon
 					{
 						args.ForeColor = cs[StyleColor.ToolBarHotText];
 					}
-					else if (IsChecked2)
+					else if (IsToggleChecked)
 					{
 						args.ForeColor = cs[StyleColor.ToolBarToggledText];
 					}
@@ -466,7 +466,7 @@ namespace C1.Win.Ribbon
 						{
 							args.ForeColor = cs[StyleColor.DropDownHotText];
 						}
-						else if (IsChecked2)
+						else if (IsToggleChecked)
 						{
 							args.ForeColor = cs[StyleColor.ToggledText];
 						}
@@ -498,7 +498,7 @@ namespace C1.Win.Ribbon
 					{
 						args.ForeColor = cs[StyleColor.HotText];
 					}
-					else if (IsChecked2)
+					else if (IsToggleChecked)
 					{
 						args.ForeColor = cs[StyleColor.ToggledText];
 					}
@@ -519,7 +519,7 @@ namespace C1.Win.Ribbon
 					{
 						args.ForeColor = cs[StyleColor.StatusBarDisabledText];
 					}
-					else if (IsPressed || IsChecked2)
+					else if (IsPressed || IsToggleChecked)
 					{
 						args.ForeColor = cs[StyleColor.StatusBarPressedText];
 					}
@@ -883,7 +883,7 @@ namespace C1.Win.Ribbon
 			var item = RibbonItem as RibbonToggleButton;
 			if (item == null)
 			{
-				IsChecked2 = !IsChecked2;
+				IsToggleChecked = !IsToggleChecked;
 			}
 			else if (!item.Pressed || item.CanDepress)
 			{
@@ -917,19 +917,19 @@ namespace C1.Win.Ribbon
 
 		internal override void ApplySmallIconSize()
 		{
-			_iconElement.State = IsChecked2 ? IconVisualState.Pressed : IconVisualState.Normal;
+			_iconElement.State = IsToggleChecked ? IconVisualState.Pressed : IconVisualState.Normal;
 			base.ApplySmallIconSize();
 		}
 
 		internal override void ApplyMediumIconSize()
 		{
-			_iconElement.State = IsChecked2 ? IconVisualState.Pressed : IconVisualState.Normal;
+			_iconElement.State = IsToggleChecked ? IconVisualState.Pressed : IconVisualState.Normal;
 			base.ApplyMediumIconSize();
 		}
 
 		internal override void ApplyLargeIconSize()
 		{
-			_iconElement.State = IsChecked2 ? IconVisualState.Pressed : IconVisualState.Normal;
+			_iconElement.State = IsToggleChecked ? IconVisualState.Pressed : IconVisualState.Normal;
 			base.ApplyLargeIconSize();
 		}
 	}

@@ -219,12 +219,12 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 				RibbonQatGroupButton rqt = ri as RibbonQatGroupButton;
 				if (rqt != null)
 				{
-					tb.IsChecked2 = qat.Items.Contains(rqt.InnerGroup);
+					tb.IsToggleChecked = qat.Items.Contains(rqt.InnerGroup);
 					tx = UiHelper.RemoveMnemonics(rqt.InnerGroup.Text);
 				}
 				else
 				{
-					tb.IsChecked2 = ((RibbonItemCollectionBase)qat.Items).Contains(ri);
+					tb.IsToggleChecked = ((RibbonItemCollectionBase)qat.Items).Contains(ri);
 
 					PropertyInfo pi = ri.GetType().GetProperty("Label");
 					if (pi == null)
@@ -272,7 +272,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 			XRibbonToggleButton cb = new XRibbonToggleButton(RibbonItem);
 			cb.Click+=new EventHandler(DoMinimize);
 			cb.Text = Strings.RibbonCustomization.MinimizeRibbon;
-			cb.IsChecked2 = RootElement.IsHidden;
+			cb.IsToggleChecked = RootElement.IsHidden;
 			_dropDownPane.ContentItems.Add(cb);
 		}
 		#endregion

@@ -172,7 +172,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
         get
         {
             AccessibleStates states = base.AccState;
-            if (IsChecked3) states |= AccessibleStates.Selected;
+            if (IsSelectedTab) states |= AccessibleStates.Selected;
             return states;
         }
     }
@@ -194,7 +194,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
     {
         get
         {
-            return IsChecked3;
+            return IsSelectedTab;
         }
 
         set
@@ -263,7 +263,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
         set { _manager.Control = value; }
     }
     internal CheckButtonElement CheckButton { get { return (CheckButtonElement)Button; } }
-    internal bool IsChecked3
+    internal bool IsSelectedTab
     {
         get { return (CheckButton.CheckState == CheckState.Checked); }
         set
@@ -420,7 +420,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
             case "MenuItem":
                 if (IsHot)
                     style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppMenuHotItem);
-                else if (IsChecked3)
+                else if (IsSelectedTab)
                     style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppMenuPressedItem);
                 break;
 
@@ -435,7 +435,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
             case "MenuToggleImageCell":
                 return true;
             case "TabBorder":
-                if (IsChecked3)
+                if (IsSelectedTab)
                     style.BackBrushProvider = colSet.CreateProvider(StyleColor.TabCaptionBorder);
                 else if (IsHot)
                     style.BackBrushProvider = colSet.CreateProvider(StyleColor.TabCaptionHotBorder);
@@ -564,7 +564,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
         }
         else
         {
-            IsChecked3 = !IsChecked3;
+            IsSelectedTab = !IsSelectedTab;
         }
     }
     #endregion

@@ -31,7 +31,7 @@ internal class SelectableSharedItem : SharedItem
     internal override void AddElement(XRibbonElement xe)
     {
         var xt = (BackstageTabItem)xe;
-        xt.IsChecked3 = _checked;
+        xt.IsSelectedTab = _checked;
         xt.Text = _text;
         xt.ToolTipText = _keyTip;
         xt.HostedControl = _comp;
@@ -114,7 +114,7 @@ internal class SelectableSharedItem : SharedItem
                 // sync all
                 foreach (XRibbonElement xe in SyncElements)
                 {
-                    ((BackstageTabItem)xe).IsChecked3 = value;
+                    ((BackstageTabItem)xe).IsSelectedTab = value;
                 }
             }
         }
