@@ -66,15 +66,15 @@ namespace C1.Win.Ribbon
 
 		public void SetColor(StyleBrush styleBrush, Color color)
 		{
-			int num = (int)styleBrush;
-			if (this._brushColors[num] != color && num > 0)
+			int index = (int)styleBrush;
+			if (this._brushColors[index] != color && index > 0)
 			{
-				this._brushColors[num] = color;
-				this._brushes[num] = null;
-				Brush brush = this._brushesCache[num];
+				this._brushColors[index] = color;
+				this._brushes[index] = null;
+				Brush brush = this._brushesCache[index];
 				if (brush != null)
 				{
-					this._brushesCache[num] = null;
+					this._brushesCache[index] = null;
 					brush.Dispose();
 				}
 				this._style.NotifyChanged();
@@ -89,17 +89,17 @@ namespace C1.Win.Ribbon
 
 		public void SetBrush(StyleBrush styleBrush, Brush brush)
 		{
-			int num = (int)styleBrush;
-			Brush brush1 = this._brushesCache[num];
-			if (brush1 != brush && num > 0)
+			int index = (int)styleBrush;
+			Brush oldBrush = this._brushesCache[index];
+			if (oldBrush != brush && index > 0)
 			{
 				SolidBrush solidBrush = brush as SolidBrush;
-				this._brushColors[num] = (solidBrush != null ? solidBrush.Color : Color.Empty);
-				this._brushes[num] = null;
-				this._brushesCache[num] = brush;
-				if (brush1 != null)
+				this._brushColors[index] = (solidBrush != null ? solidBrush.Color : Color.Empty);
+				this._brushes[index] = null;
+				this._brushesCache[index] = brush;
+				if (oldBrush != null)
 				{
-					brush1.Dispose();
+					oldBrush.Dispose();
 				}
 				this._style.NotifyChanged();
 			}
@@ -108,17 +108,17 @@ namespace C1.Win.Ribbon
 
 		internal void SetBrushSource(StyleBrush styleBrush, BrushSource brushSource)
 		{
-			int num = (int)styleBrush;
-			if (!BrushSource.SameBrush(this._brushes[num], brushSource))
+			int index = (int)styleBrush;
+			if (!BrushSource.SameBrush(this._brushes[index], brushSource))
 			{
-				this._brushColors[num] = Color.Empty;
-				Brush brush = this._brushesCache[num];
+				this._brushColors[index] = Color.Empty;
+				Brush brush = this._brushesCache[index];
 				if (brush != null)
 				{
-					this._brushesCache[num] = null;
+					this._brushesCache[index] = null;
 					brush.Dispose();
 				}
-				this._brushes[num] = brushSource;
+				this._brushes[index] = brushSource;
 				this._style.NotifyChanged();
 			}
 			return;
@@ -292,14 +292,14 @@ namespace C1.Win.Ribbon
 			}
 			set
 			{
-				int num = (int)styleColor;
-				if (this._colors[num] != value && num > 0)
+				int index = (int)styleColor;
+				if (this._colors[index] != value && index > 0)
 				{
-					this._colors[num] = value;
-					Brush brush = this._brushes[num];
+					this._colors[index] = value;
+					Brush brush = this._brushes[index];
 					if (brush != null)
 					{
-						this._brushes[num] = null;
+						this._brushes[index] = null;
 						brush.Dispose();
 					}
 					this._style.NotifyChanged();
@@ -309,15 +309,15 @@ namespace C1.Win.Ribbon
 
 		public Brush GetBrush(StyleColor styleColor)
 		{
-			int num = (int)styleColor;
-			Brush brush = this._brushes[num];
+			int index = (int)styleColor;
+			Brush brush = this._brushes[index];
 			if (brush == null)
 			{
-				Color color = this._colors[num];
+				Color color = this._colors[index];
 				if (!color.IsEmpty)
 				{
 					brush = new SolidBrush(color);
-					this._brushes[num] = brush;
+					this._brushes[index] = brush;
 				}
 			}
 			return brush;
@@ -423,14 +423,14 @@ namespace C1.Win.Ribbon
 			}
 			set
 			{
-				int num = (int)styleConst;
+				int index = (int)styleConst;
 				if (value < 0)
 				{
 					value = 0;
 				}
-				if (this._constValues[num] != value && num > 0)
+				if (this._constValues[index] != value && index > 0)
 				{
-					this._constValues[num] = value;
+					this._constValues[index] = value;
 					this._style.NotifyChanged();
 				}
 			}
@@ -491,10 +491,10 @@ namespace C1.Win.Ribbon
 			}
 			set
 			{
-				int num = (int)styleFlag;
-				if (this._flags[num] != value && num > 0)
+				int index = (int)styleFlag;
+				if (this._flags[index] != value && index > 0)
 				{
-					this._flags[num] = value;
+					this._flags[index] = value;
 					this._style.NotifyChanged();
 				}
 			}
@@ -1186,27 +1186,27 @@ namespace C1.Win.Ribbon
 
 		public void Update(StyleGlyph styleGlyph, Image img, bool owns)
 		{
-			int num = (int)styleGlyph;
-			if (num > 0)
+			int index = (int)styleGlyph;
+			if (index > 0)
 			{
-				Image image = this._glyphs[num];
-				bool flag = this._owned[num];
-				this._owned[num] = owns && img != null;
+				Image image = this._glyphs[index];
+				bool wasOwned = this._owned[index];
+				this._owned[index] = owns && img != null;
 				if (image != img)
 				{
-					this._glyphs[num] = img;
-					Image image1 = this._sourceGlyphs[num];
-					if (image1 != null)
+					this._glyphs[index] = img;
+					Image oldSourceGlyph = this._sourceGlyphs[index];
+					if (oldSourceGlyph != null)
 					{
-						image1.Dispose();
+						oldSourceGlyph.Dispose();
 					}
-					this._sourceGlyphs[num] = ImageCopier.Copy(img);
+					this._sourceGlyphs[index] = ImageCopier.Copy(img);
 					if (this._colored.Count > 0)
 					{
 						this.RemoveCachedGlyphs();
 					}
-					this._unpacked[num] = null;
-					if (flag)
+					this._unpacked[index] = null;
+					if (wasOwned)
 					{
 						image.Dispose();
 					}
@@ -1218,30 +1218,30 @@ namespace C1.Win.Ribbon
 
 		internal void ScaleForDpi(StyleGlyph styleGlyph, Image img, int dpi, ISupportDpi source)
 		{
-			int num = (int)styleGlyph;
-			if (num > 0)
+			int index = (int)styleGlyph;
+			if (index > 0)
 			{
-				Image image = ImageCopier.Copy(this._sourceGlyphs[num]);
+				Image image = ImageCopier.Copy(this._sourceGlyphs[index]);
 				if (dpi > image.HorizontalResolution)
 				{
 					Bitmap bitmap = (Bitmap)image;
 					source.ScaleBitmapLogicalToDevice(ref bitmap);
 					image = bitmap;
 				}
-				Image image1 = this._glyphs[num];
-				bool flag = this._owned[num];
-				this._owned[num] = this._owned[num] && image != null;
-				if (image1 != image)
+				Image oldGlyph = this._glyphs[index];
+				bool wasOwned = this._owned[index];
+				this._owned[index] = this._owned[index] && image != null;
+				if (oldGlyph != image)
 				{
-					this._glyphs[num] = image;
+					this._glyphs[index] = image;
 					if (this._colored.Count > 0)
 					{
 						this.RemoveCachedGlyphs();
 					}
-					this._unpacked[num] = null;
-					if (flag)
+					this._unpacked[index] = null;
+					if (wasOwned)
 					{
-						image1.Dispose();
+						oldGlyph.Dispose();
 					}
 					this._style.NotifyChanged();
 				}
@@ -1315,29 +1315,29 @@ namespace C1.Win.Ribbon
 		{
 			Image image;
 			int[] numArray;
-			int num = (int)styleGlyph;
+			int index = (int)styleGlyph;
 			int num2 = foreColor.ToArgb() & 16777215;
-			int num3 = num << 24 | num2;
+			int num3 = index << 24 | num2;
 			if (flipRtl)
 			{
 				num3 = -num3;
 			}
 			if (!this._colored.TryGetValue(num3, out image))
 			{
-				image = this._glyphs[num];
+				image = this._glyphs[index];
 				if (image != null)
 				{
-					numArray = this._unpacked[num];
-					if (numArray == null || this._mirror[num] != flipRtl)
+					numArray = this._unpacked[index];
+					if (numArray == null || this._mirror[index] != flipRtl)
 					{
 						int width = image.Width;
 						int height = image.Height;
-						this._sizes[num] = new Size(width, height);
+						this._sizes[index] = new Size(width, height);
 						numArray = StyleGlyphSet.UnpackGlyph(image, width, height, flipRtl);
-						this._unpacked[num] = numArray;
-						this._mirror[num] = flipRtl;
+						this._unpacked[index] = numArray;
+						this._mirror[index] = flipRtl;
 					}
-					image = StyleGlyphSet.RepackGlyph(numArray, num2, this._sizes[num]);
+					image = StyleGlyphSet.RepackGlyph(numArray, num2, this._sizes[index]);
 					this._colored.Add(num3, image);
 				}
 			}
@@ -1346,12 +1346,12 @@ namespace C1.Win.Ribbon
 
 		public Size GetSize(StyleGlyph styleGlyph)
 		{
-			int num = (int)styleGlyph;
-			if (this._unpacked[num] != null)
+			int index = (int)styleGlyph;
+			if (this._unpacked[index] != null)
 			{
-				return this._sizes[num];
+				return this._sizes[index];
 			}
-			Image item = this._glyphs[num];
+			Image item = this._glyphs[index];
 			if (item != null)
 			{
 				return new Size(item.Width, item.Height);
@@ -1365,24 +1365,24 @@ namespace C1.Win.Ribbon
 			{
 				this.RemoveCachedGlyphs();
 			}
-			int num = 1;
+			int index = 1;
 			int num1 = StyleGlyphSet._glyphCount;
-			while (num < num1)
+			while (index < num1)
 			{
-				this._unpacked[num] = null;
-				Image item = this._glyphs[num];
-				this._glyphs[num] = null;
-				if (this._owned[num])
+				this._unpacked[index] = null;
+				Image item = this._glyphs[index];
+				this._glyphs[index] = null;
+				if (this._owned[index])
 				{
 					item.Dispose();
 				}
-				Image image = this._sourceGlyphs[num];
+				Image image = this._sourceGlyphs[index];
 				if (image != null)
 				{
 					image.Dispose();
 				}
-				this._sourceGlyphs[num] = null;
-				num += 1;
+				this._sourceGlyphs[index] = null;
+				index += 1;
 			}
 			this._owned.SetAll(false);
 		}
@@ -1401,8 +1401,8 @@ namespace C1.Win.Ribbon
 
 		private static int[] UnpackGlyph(Image image, int width, int height, bool flipRtl)
 		{
-			int num = width * height;
-			int[] nums = new int[num];
+			int index = width * height;
+			int[] nums = new int[index];
 			Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
 			using (Graphics graphic = Graphics.FromImage(bitmap))
 			{
@@ -1413,10 +1413,10 @@ namespace C1.Win.Ribbon
 				bitmap.RotateFlip(RotateFlipType.RotateNoneFlipX);
 			}
 			BitmapData bitmapDatum = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-			System.Runtime.InteropServices.Marshal.Copy(bitmapDatum.Scan0, nums, 0, num);
+			System.Runtime.InteropServices.Marshal.Copy(bitmapDatum.Scan0, nums, 0, index);
 			bitmap.UnlockBits(bitmapDatum);
 			bitmap.Dispose();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < index; i++)
 			{
 				nums[i] = ~nums[i] << 8;
 			}
