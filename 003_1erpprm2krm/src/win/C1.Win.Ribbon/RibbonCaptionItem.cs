@@ -94,12 +94,12 @@ internal class RibbonCaptionItem : XRibbonElement
 		var ribbon = (C1Ribbon) base.RibbonItem;
 		var ribbonStyle = ribbon.RibbonStyle;
 		base.Style = styles[XFormAreaStyles.WindowCaptionArea];
-		bool flag = false;
+		bool showTitleRow = false;
 		if (ribbon.ShowContextualGroupsHeaders)
 		{
 			if (ribbon.IsFormManaged || (ribbon.Qat.Visible && !ribbon.Qat.BelowRibbon))
 			{
-				flag = true;
+				showTitleRow = true;
 			}
 			else
 			{
@@ -107,13 +107,13 @@ internal class RibbonCaptionItem : XRibbonElement
 				{
 					if (item.Visible)
 					{
-						flag = true;
+						showTitleRow = true;
 						break;
 					}
 				}
 			}
 		}
-		base.Height = flag ? ((ISupportDpi) ribbon).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTitleHeight]) : -1;
+		base.Height = showTitleRow ? ((ISupportDpi) ribbon).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTitleHeight]) : -1;
 		this.contextualGroupsArea.Style = styles[XCommonStyles.SpreadContents];
 		foreach (XRibbonContextualTabGroup item2 in this.contextualGroupsArea.Children)
 		{
@@ -123,18 +123,18 @@ internal class RibbonCaptionItem : XRibbonElement
 
 	protected override void LayoutChildren(Graphics graphics)
 	{
-		bool flag = true;
+		bool notInline = true;
 		if (((C1Ribbon) base.RibbonItem).IsTopBarInline)
 		{
-			flag = false;
+			notInline = false;
 		}
-		if (flag)
+		if (notInline)
 		{
 			base.SetFlags(ElementFlags.Dirty, false);
 			base.SetFlags(ElementFlags.Absolute, false);
 		}
 		base.LayoutChildren(graphics);
-		if (flag)
+		if (notInline)
 		{
 			base.SetFlags(ElementFlags.Dirty, true);
 			base.SetFlags(ElementFlags.Absolute, true);
@@ -145,11 +145,11 @@ internal class RibbonCaptionItem : XRibbonElement
 	{
 		base.RenderContent(graphics, R);
 		var ribbonItem = (C1Ribbon) base.RibbonItem;
-		var flag = ribbonItem.ChildCaptionInSquareBrackets;
+		var inSquareBrackets = ribbonItem.ChildCaptionInSquareBrackets;
 		string text = this.captionText;
 		if (this.documentName.Length > 0)
 		{
-			if (!flag)
+			if (!inSquareBrackets)
 			{
 				text = this.documentName + " - " + text;
 			}
@@ -162,8 +162,8 @@ internal class RibbonCaptionItem : XRibbonElement
 		{
 			var c1RibbonForm = (C1RibbonForm) ribbonItem.ActiveForm;
 			var captionAlignment = ribbonItem.CaptionAlignment;
-			var flag2 = ribbonItem.IsRightToLeftLayout;
-			if (flag2)
+			var rightToLeft = ribbonItem.IsRightToLeftLayout;
+			if (rightToLeft)
 			{
 				if (captionAlignment == HorizontalAlignment.Left)
 				{
@@ -177,47 +177,47 @@ internal class RibbonCaptionItem : XRibbonElement
 			var ribbonStyle = ribbonItem.RibbonStyle;
 			if (this.contextualGroupsArea.Width > 0)
 			{
-				int num = this.rightPanel.Width;
-				num += num >> 2;
-				int num2 = ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(4);
-				if (this.titlePanel.Width > num)
+				int minTitleWidth = this.rightPanel.Width;
+				minTitleWidth += minTitleWidth >> 2;
+				int gap = ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(4);
+				if (this.titlePanel.Width > minTitleWidth)
 				{
-					if (!flag2)
+					if (!rightToLeft)
 					{
-						R.X += num2;
+						R.X += gap;
 					}
 					else
 					{
-						R.X = R.Right - this.titlePanel.Width + num2;
+						R.X = R.Right - this.titlePanel.Width + gap;
 					}
-					R.Width = this.titlePanel.Width - num2 - num2;
+					R.Width = this.titlePanel.Width - gap - gap;
 				}
 				else
 				{
-					if (!flag2)
+					if (!rightToLeft)
 					{
-						R.X += this.titlePanel.Width + this.contextualGroupsArea.Width + num2;
+						R.X += this.titlePanel.Width + this.contextualGroupsArea.Width + gap;
 					}
-					R.Width = this.rightPanel.Width - num2 - num2;
+					R.Width = this.rightPanel.Width - gap - gap;
 				}
 			}
 			else
 			{
-				int num = ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetX]);
-				int num3 = (num + 1) / 2;
+				int offsetX = ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetX]);
+				int halfOffsetX = (offsetX + 1) / 2;
 				switch (captionAlignment)
 				{
 				case HorizontalAlignment.Left:
-					R.X += num;
-					R.Width -= num + num3;
+					R.X += offsetX;
+					R.Width -= offsetX + halfOffsetX;
 					break;
 				case HorizontalAlignment.Center:
-					R.X += num3;
-					R.Width -= num3 + num3;
+					R.X += halfOffsetX;
+					R.Width -= halfOffsetX + halfOffsetX;
 					break;
 				case HorizontalAlignment.Right:
-					R.X += num3;
-					R.Width -= num + num3;
+					R.X += halfOffsetX;
+					R.Width -= offsetX + halfOffsetX;
 					break;
 				}
 			}
@@ -226,9 +226,9 @@ internal class RibbonCaptionItem : XRibbonElement
 				var font = c1RibbonForm.TitleFont;
 				var color = ribbonStyle.ColorSet[c1RibbonForm.IsFormActive ? StyleColor.WindowCaptionTextColor : StyleColor.WindowCaptionInactiveTextColor];
 				var textFormatFlags = TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis;
-				int num4 = ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetY]);
-				R.Height -= num4;
-				R.Y += num4;
+				int offsetY = ((ISupportDpi) ribbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.FormTextOffsetY]);
+				R.Height -= offsetY;
+				R.Y += offsetY;
 				if (captionAlignment == HorizontalAlignment.Center)
 				{
 					textFormatFlags |= TextFormatFlags.HorizontalCenter;
@@ -237,7 +237,7 @@ internal class RibbonCaptionItem : XRibbonElement
 				{
 					textFormatFlags |= TextFormatFlags.Right;
 				}
-				if (flag2)
+				if (rightToLeft)
 				{
 					textFormatFlags |= TextFormatFlags.RightToLeft;
 				}
