@@ -17,7 +17,7 @@ internal static class ValueHelpers
 		return true;
 	}
 
-	internal static bool AreValuesEqual(object first, object second)
+	internal static bool AreValuesDifferent(object first, object second)
 	{
 		bool hasFirst = first != null;
 		bool hasSecond = second != null;

@@ -378,7 +378,7 @@ namespace C1.Win.Input.Base.Editors
 					tmpValue = this.ChangeType(value);
 				}
 
-				bool valueChanged = ValueHelpers.AreValuesEqual(this._value, tmpValue);
+				bool valueChanged = ValueHelpers.AreValuesDifferent(this._value, tmpValue);
 				bool curValueIsNull = ValueHelpers.IsNullOrDbNull(this._currentValue);
 				if (isNull ^ curValueIsNull
 				 || !isNull && (tmpValue != this._currentValue
@@ -2174,7 +2174,7 @@ namespace C1.Win.Input.Base.Editors
 				&& ((int)m.WParam) == 27
 				&& Control.ModifierKeys == Keys.None)
 			{
-				if (ValueHelpers.AreValuesEqual(Value, this._valueBeforeEdit) || this._innerModified ||
+				if (ValueHelpers.AreValuesDifferent(Value, this._valueBeforeEdit) || this._innerModified ||
 					(ValueHelpers.IsNullOrDbNull(Value) && !string.IsNullOrEmpty(this.Text)))
 				{
 					this.ErrorState = false;
