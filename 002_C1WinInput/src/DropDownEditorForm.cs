@@ -157,7 +157,7 @@ internal abstract class DropDownEditorForm : DropDownFormBase
 	{
 		if (element.IsVisible && element.IsEnabled)
 		{
-			// TFS 181843: Apply mnenonic logic also when HotkeyPrefix is Show
+			// Apply mnenonic logic also when HotkeyPrefix is Show
 			if (element is ContentElement content && content.RenderStyle.HotkeyPrefix != System.Drawing.Text.HotkeyPrefix.None &&
 				content.GetValue() is string text && IsMnemonic(mnemonicChar, text))
 			{

@@ -109,7 +109,7 @@ namespace C1.Win.Input.Base.Editors
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
-			//TFS 176769: Enforce the rendering of the text in disabled textbox due to the background.
+			//Enforce the rendering of the text in disabled textbox due to the background.
 			if (!Enabled)
 			{
 				string text = Text;
@@ -152,7 +152,6 @@ namespace C1.Win.Input.Base.Editors
 
 		//Workaround to resolve cross-threading issue due to the rendering in OnPaint
 		//within background thread.
-		//TFS 147898 and TFS 157200
 		private void ApplyDisabledStyle()
 		{
 			bool update = false;
