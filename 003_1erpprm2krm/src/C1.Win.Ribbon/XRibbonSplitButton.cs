@@ -63,7 +63,7 @@ namespace C1.Win.Ribbon
 			_arrowElement = new ImageElement();
 			_text2Element = new TextElement();
 			_bottomCell = new RowPanel();
-			SetHierarchy1();
+			SetDefaultLayout();
 		}
 
 		internal override void Dispose()
@@ -1521,7 +1521,7 @@ namespace C1.Win.Ribbon
 			{
 				if (_isMenuButton)
 				{
-					SetHierarchy1();
+					SetDefaultLayout();
 				}
 				Width = 0;
 			}
@@ -1529,7 +1529,7 @@ namespace C1.Win.Ribbon
 			{
 				if (!_isMenuButton)
 				{
-					SetHierarchy3();
+					SetMenuLayout();
 				}
 				UpdateImages(rs, StyleImagePalette.DropDown);
 				Style = xStyleSet[XMenuStyles.MenuSplit];
@@ -1557,7 +1557,7 @@ namespace C1.Win.Ribbon
 			{
 				if (_isMenuButton)
 				{
-					SetHierarchy1();
+					SetDefaultLayout();
 				}
 				UpdateImages(rs, StyleImagePalette.RibbonItem);
 
@@ -1582,7 +1582,7 @@ namespace C1.Win.Ribbon
 				{
 					if (_isMenuButton)
 					{
-						SetHierarchy1();
+						SetDefaultLayout();
 					}
 					UpdateImages(rs, StyleImagePalette.FormItem);
 					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
@@ -1614,7 +1614,7 @@ namespace C1.Win.Ribbon
 				{
 					if (_isMenuButton)
 					{
-						SetHierarchy1();
+						SetDefaultLayout();
 					}
 					UpdateImages(rs, StyleImagePalette.RibbonItem);
 
@@ -1636,7 +1636,7 @@ namespace C1.Win.Ribbon
 				{
 					if (_isMenuButton)
 					{
-						SetHierarchy1();
+						SetDefaultLayout();
 					}
 					if (IsInConfigToolBar)
 					{
@@ -1669,7 +1669,7 @@ namespace C1.Win.Ribbon
 				{
 					if (!_isAppSubButton)
 					{
-						SetHierarchy5();
+						SetMoreMenuLayout();
 					}
 					UpdateImages(rs, StyleImagePalette.DropDown);
 					_iconElement.SetFlags(ElementFlags.DisableHotTest, true, false);
@@ -1695,7 +1695,7 @@ namespace C1.Win.Ribbon
 				{
 					if (!_isDropDownButton)
 					{
-						SetHierarchy4();
+						SetMenuLayoutWithDescription();
 					}
 					UpdateImages(rs, StyleImagePalette.DropDown);
 					_iconElement.SetFlags(ElementFlags.DisableHotTest, true, false);
@@ -1750,7 +1750,7 @@ namespace C1.Win.Ribbon
 				{
 					if (!_isMenuButton)
 					{
-						SetHierarchy3();
+						SetMenuLayout();
 					}
 					UpdateImages(rs, StyleImagePalette.DropDown);
 
@@ -1776,7 +1776,7 @@ namespace C1.Win.Ribbon
 				{
 					if (_isMenuButton)
 					{
-						SetHierarchy1();
+						SetDefaultLayout();
 					}
 					UpdateImages(rs, StyleImagePalette.FormItem);
 					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
@@ -1801,7 +1801,7 @@ namespace C1.Win.Ribbon
 				{
 					if (!_isStatusBarButton)
 					{
-						SetHierarchy2();
+						SetStatusBarLayout();
 					}
 					UpdateImages(rs,StyleImagePalette.StatusBar);
 					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.StatusBarHeight]);
@@ -1987,7 +1987,7 @@ namespace C1.Win.Ribbon
 			_isAppSubButton = false;
 		}
 
-		private void SetHierarchy1()
+		private void SetDefaultLayout()
 		{
 			AddMainElements();
 			((ArrayList)_dropDownElement.Children).Add(_bottomCell);
@@ -1999,7 +1999,7 @@ namespace C1.Win.Ribbon
 			((ArrayList)_bottomCell.Children).Add(_arrowElement);
 		}
 
-		private void SetHierarchy2()
+		private void SetStatusBarLayout()
 		{
 			AddMainElements();
 			_textCell = new RowPanel();
@@ -2015,7 +2015,7 @@ namespace C1.Win.Ribbon
 			_isStatusBarButton = true;
 		}
 
-		private void SetHierarchy3()
+		private void SetMenuLayout()
 		{
 			AddMainElements();
 			_dockPanel = new DockPanel();
@@ -2040,7 +2040,7 @@ namespace C1.Win.Ribbon
 			_isMenuButton = true;
 		}
 
-		private void SetHierarchy4()
+		private void SetMenuLayoutWithDescription()
 		{
 			AddMainElements();
 			_dockPanel = new DockPanel();
@@ -2071,7 +2071,7 @@ namespace C1.Win.Ribbon
 			_isDropDownButton = true;
 		}
 
-		private void SetHierarchy5()
+		private void SetMoreMenuLayout()
 		{
 			AddMainElements();
 			_dockPanel = new DockPanel();
