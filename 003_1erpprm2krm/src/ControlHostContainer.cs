@@ -176,7 +176,7 @@ internal class ControlHostContainer : XRibbonElement
 
     #region RibbonElement methods
 
-    internal override void ApplyStyle2(XStyleSet ss)
+    internal override void ApplyStyleCore(XStyleSet ss)
 	{
 		RibbonStyle rs = ss.CurrentRibbonStyle;
 		Style = ss[XCommonStyles.SpreadContents];

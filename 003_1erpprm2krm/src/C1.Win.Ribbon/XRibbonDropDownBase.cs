@@ -400,10 +400,10 @@ namespace C1.Win.Ribbon
         internal virtual bool SetModeInLargeGroup(GroupSizing sizing, XStyleSet styleSet) => false;
 
         // The end of the style chain of XRibbonElement goes on with the names of the drop-down subclasses.
-        internal override void ApplyStyle2(XStyleSet styleSet)
+        internal override void ApplyStyleCore(XStyleSet styleSet)
         {
             SetDefaultStyle(styleSet);
-            base.ApplyStyle2(styleSet);
+            base.ApplyStyleCore(styleSet);
         }
 
         internal virtual void SetDefaultStyle(XStyleSet styleSet) => UpdateStyle(styleSet);

@@ -543,10 +543,10 @@ namespace C1.Win.Ribbon
 
         internal virtual void ApplyStyle(XStyleSet styleSet) => ApplyStyles(styleSet);
 
-        internal virtual void ApplyStyles(XStyleSet styleSet) => ApplyStyle2(styleSet);
+        internal virtual void ApplyStyles(XStyleSet styleSet) => ApplyStyleCore(styleSet);
 
         /// <summary>The end of the chain: the element is laid out and drawn again with the new styles.</summary>
-        internal virtual void ApplyStyle2(XStyleSet styleSet)
+        internal virtual void ApplyStyleCore(XStyleSet styleSet)
         {
             SetDirty(true, true);
             Invalidate();
