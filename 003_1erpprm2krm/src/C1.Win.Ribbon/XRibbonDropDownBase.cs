@@ -616,7 +616,7 @@ namespace C1.Win.Ribbon
         // UI Automation: the element follows the mouse and keyboard like its button part.
         internal virtual void DoSelfAccHotTracking() => IsHot = true;
 
-        internal virtual void DoSelfAccHotTracking0() => IsHot = false;
+        internal virtual void DoSelfAccHotTrackingOff() => IsHot = false;
 
         internal virtual void DoSelfAccMouseDown() => ShowPopup();
 
@@ -627,7 +627,7 @@ namespace C1.Win.Ribbon
             DoSelfAccMouseDown();
         }
 
-        internal virtual void DoSelfAccMouseNavigation0() => ResetHotState();
+        internal virtual void DoSelfAccResetHotState() => ResetHotState();
 
         /// <summary>The expand/collapse state changed: repaints, UI Automation clients read the new state when they ask.</summary>
         internal void NotifyAccessibilityChanged() => Invalidate();

@@ -1918,16 +1918,16 @@ namespace C1.Win.Ribbon
 			NotifyPressed();
 		}
 
-		internal override void DoSelfAccHotTracking0()
+		internal override void DoSelfAccHotTrackingOff()
 		{
 			_buttonElement.IsHot = RibbonUtil.IsUnderCursor(_buttonElement);
-			base.DoSelfAccHotTracking0();
+			base.DoSelfAccHotTrackingOff();
 			ApplyControlStyle();
 		}
 
-		internal override void DoSelfAccMouseNavigation0()
+		internal override void DoSelfAccResetHotState()
 		{
-			base.DoSelfAccMouseNavigation0();
+			base.DoSelfAccResetHotState();
 			ApplyControlStyle();
 			NotifyAccessibilityChanged();
 		}
