@@ -172,7 +172,7 @@ namespace C1.Win.Ribbon
             _brushSet.ResetAll();
             _constSet.Reset();
             _flagSet.Reset();
-            _fontSet.Reset2();
+            _fontSet.Reset();
             _glyphSet.ResetAll();
         }
 

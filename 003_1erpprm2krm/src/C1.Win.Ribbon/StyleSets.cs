@@ -556,7 +556,7 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		internal void Reset2()
+		internal void Reset()
 		{
 			for (int i = 0; i < StyleFontSet._fontCount; i++)
 			{
