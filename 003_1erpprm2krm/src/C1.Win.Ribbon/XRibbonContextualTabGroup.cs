@@ -69,7 +69,7 @@ namespace C1.Win.Ribbon
 				if (_color != value)
 				{
 					_color = value;
-					Invalidate2();
+					InvalidateColors();
 				}
 			}
 		}
@@ -101,7 +101,7 @@ namespace C1.Win.Ribbon
 				if (_textColor != value)
 				{
 					_textColor = value;
-					Invalidate2();
+					InvalidateColors();
 				}
 			}
 		}
@@ -306,7 +306,7 @@ namespace C1.Win.Ribbon
             }
 		}
 
-		private void Invalidate2()
+		private void InvalidateColors()
 		{
 			var rc = _ribbonItem.RibbonControl;
 			if (rc != null && !rc.Initializing)
