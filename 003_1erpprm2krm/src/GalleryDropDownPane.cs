@@ -393,10 +393,10 @@ internal class GalleryResizeGrip : RowPanel
 	private int _left;
 	private int _height;
 	private int _width;
-	private int _height2;
-	private int _width2;
-	private int _height1;
-	private int _width1;
+	private int _hostHeight;
+	private int _hostWidth;
+	private int _scrollHeight;
+	private int _scrollWidth;
 	private int _contentWidth;
 	private int _contentHeight;
 	private bool _inDrag;
@@ -423,10 +423,10 @@ internal class GalleryResizeGrip : RowPanel
 				_left = dropDown.Left;
 				_height = dropDown.Height;
 				_width = dropDown.Width;
-				_height2 = host.Height;
-				_width2 = host.Width;
-				_height1 = _galleryPanel.ScrollContainer.Height;
-				_width1 = _galleryPanel.ScrollContainer.Width;
+				_hostHeight = host.Height;
+				_hostWidth = host.Width;
+				_scrollHeight = _galleryPanel.ScrollContainer.Height;
+				_scrollWidth = _galleryPanel.ScrollContainer.Width;
 				_contentWidth = _galleryPanel.ScrollContainer.ContentElement.Width;
 				_contentHeight = _galleryPanel.ScrollContainer.ContentElement.Height;
 				dropDown.IsRepositioning = true;
@@ -479,16 +479,16 @@ internal class GalleryResizeGrip : RowPanel
 					xDelta = -xDelta;
 				}
 
-				if (_width2 + xDelta < _galleryPanel.MinWidth)
+				if (_hostWidth + xDelta < _galleryPanel.MinWidth)
 				{
-					xDelta = _galleryPanel.MinWidth - _width2;
+					xDelta = _galleryPanel.MinWidth - _hostWidth;
 				}
 
 				if (_galleryPanel.GripAtTop)
 				{
-					if (_height2 - yDelta < _galleryPanel.MinHeight)
+					if (_hostHeight - yDelta < _galleryPanel.MinHeight)
 					{
-						yDelta = _height2 - _galleryPanel.MinHeight;
+						yDelta = _hostHeight - _galleryPanel.MinHeight;
 					}
 
 					if (!rtl)
@@ -500,14 +500,14 @@ internal class GalleryResizeGrip : RowPanel
 					{
 						dropDown.SetBounds(_left - xDelta, _top + yDelta, _width + xDelta, _height - yDelta, BoundsSpecified.All);
 					}
-					host.Size = new Size(_width2 + xDelta, _height2 - yDelta);
-					_galleryPanel.ScrollContainer.Height = _height1 - yDelta;
+					host.Size = new Size(_hostWidth + xDelta, _hostHeight - yDelta);
+					_galleryPanel.ScrollContainer.Height = _scrollHeight - yDelta;
 				}
 				else
 				{
-					if (_height2 + yDelta < _galleryPanel.MinHeight)
+					if (_hostHeight + yDelta < _galleryPanel.MinHeight)
 					{
-						yDelta = _galleryPanel.MinHeight - _height2;
+						yDelta = _galleryPanel.MinHeight - _hostHeight;
 					}
 
 					if (rtl)
@@ -516,10 +516,10 @@ internal class GalleryResizeGrip : RowPanel
 					}
 
 					dropDown.Size = new Size(_width + xDelta, _height + yDelta);
-					host.Size = new Size(_width2 + xDelta, _height2 + yDelta);
-					_galleryPanel.ScrollContainer.Height = _height1 + yDelta;
+					host.Size = new Size(_hostWidth + xDelta, _hostHeight + yDelta);
+					_galleryPanel.ScrollContainer.Height = _scrollHeight + yDelta;
 				}
-				_galleryPanel.ScrollContainer.Width = _width1 + xDelta;
+				_galleryPanel.ScrollContainer.Width = _scrollWidth + xDelta;
 
 				_galleryPanel.ScrollContainer.ContentElement.Width = _contentWidth + xDelta;
 				if (_galleryPanel.OwnerGallery.HasItemsPanel)
