@@ -14,7 +14,7 @@ namespace C1.Win.Ribbon
 		#region Members
 		// レイアウト用要素
 		private DockPanel mainPage;
-		private ColumnPanel childarrange1;
+		private ColumnPanel scrollablePanelCell;
 		private ColumnPanel collectionPage;
 		private ScrollBarElement scrollBarElement;
 		private ScrollablePanel scrollablePanel;
@@ -22,7 +22,7 @@ namespace C1.Win.Ribbon
 		private int _galleryIndex;
 
 		// メニュー用レイアウト要素
-		private DockPanel doublePage1;
+		private DockPanel menuDockPanel;
 		private RowPanel textCell;
 		private RowPanel descriptionCell;
 		private ParagraphElement descriptionElement;
@@ -99,11 +99,11 @@ namespace C1.Win.Ribbon
 			scrollablePanel.ContentElement = itemPanel;
 			scrollablePanel.SmoothScrolling = true;
 
-			childarrange1 = new ColumnPanel();
-			childarrange1.Style = new C1.Framework.Style();
-			childarrange1.Style.Padding = new C1.Framework.Thickness(2, 2, 1, 0);
-			childarrange1.Children.Add(scrollablePanel);
-			mainPage.AddChild(childarrange1, DockStyle.Fill);
+			scrollablePanelCell = new ColumnPanel();
+			scrollablePanelCell.Style = new C1.Framework.Style();
+			scrollablePanelCell.Style.Padding = new C1.Framework.Thickness(2, 2, 1, 0);
+			scrollablePanelCell.Children.Add(scrollablePanel);
+			mainPage.AddChild(scrollablePanelCell, DockStyle.Fill);
 
 			iconElement = new IconElementWithStates(RibbonItem);
 			iconElement.Visible = false;
@@ -1452,7 +1452,7 @@ namespace C1.Win.Ribbon
 				SetSmallIconSize();
 
 				ObjectModelPanel.Style = dstRender[XMenuStyles.MenuItem];
-				doublePage1.Style = dstRender[XCommonStyles.SpreadContents];
+				menuDockPanel.Style = dstRender[XCommonStyles.SpreadContents];
 				this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.MoreMenuItemHeight]);
 				this.Height = this.Height + (base.Style.Padding.Height + base.Style.Margins.Height);
 
@@ -1572,7 +1572,7 @@ namespace C1.Win.Ribbon
 					descriptionElement.AddText(Description);
 					_lastDescription = Description;
 				}
-				doublePage1.SetDock(textCell, string.IsNullOrEmpty(Description) ? DockStyle.Fill : DockStyle.Top);
+				menuDockPanel.SetDock(textCell, string.IsNullOrEmpty(Description) ? DockStyle.Fill : DockStyle.Top);
 				ObjectModelPanel.Style = dstRender[XMenuStyles.MenuItem];
 				DropDownHostItem hostItem = RibbonItem.Owner as DropDownHostItem;
 				bool isNarrowDropDown = hostItem != null && hostItem.LargeItemDropDownWidth < ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(100);
@@ -1580,7 +1580,7 @@ namespace C1.Win.Ribbon
 				{
 					ObjectModelPanel.Width = Parent.Width;
 				}
-				doublePage1.Style = dstRender[XCommonStyles.SpreadContents];
+				menuDockPanel.Style = dstRender[XCommonStyles.SpreadContents];
 				ImageCell.Style = dstRender[XMenuStyles.MenuImageCell];
 				int largeIconSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
 				ImageCell.Size = ImageCell.Style.Inflate(largeIconSize, largeIconSize);
@@ -1606,7 +1606,7 @@ namespace C1.Win.Ribbon
 				ReferRefineMentIconSet(theXRibbonBorderRenderer, StyleImagePalette.DropDown);
 				SetSmallIconSize();
 				ObjectModelPanel.Style = dstRender[XMenuStyles.MenuItem];
-				doublePage1.Style = dstRender[XCommonStyles.SpreadContents];
+				menuDockPanel.Style = dstRender[XCommonStyles.SpreadContents];
 				ImageCell.Style = dstRender[XMenuStyles.MenuImageCell];
 				int menuIconSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
 				ImageCell.Size = ImageCell.Style.Inflate(menuIconSize, menuIconSize);
@@ -1845,7 +1845,7 @@ namespace C1.Win.Ribbon
 		{
 			base.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew);
 			scrollBarElement.ButtonSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(21);
-			childarrange1.Style.Padding = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(2, 2, 1, 0);
+			scrollablePanelCell.Style.Padding = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(2, 2, 1, 0);
 		}
 		#endregion Element update
 
@@ -1967,9 +1967,9 @@ namespace C1.Win.Ribbon
 			{
 				textCell.Children.Clear();
 			}
-			if (doublePage1 != null)
+			if (menuDockPanel != null)
 			{
-				doublePage1.Children.Clear();
+				menuDockPanel.Children.Clear();
 			}
 			if (ImageCell != null)
 			{
@@ -2014,39 +2014,39 @@ namespace C1.Win.Ribbon
 		private void CreateLargeMenuLayout()
 		{
 			ClearLayout();
-			doublePage1 = new DockPanel();
+			menuDockPanel = new DockPanel();
 			ImageCell = new RowPanel();
 			textCell = new RowPanel();
 			arrowCell = new RowPanel();
 			descriptionCell = new RowPanel();
 			descriptionElement = new ParagraphElement();
-			ObjectModelPanel.Children.Add(doublePage1);
+			ObjectModelPanel.Children.Add(menuDockPanel);
 			ImageCell.Children.Add(iconElement);
 			textCell.Children.Add(textlabel);
 			descriptionCell.Children.Add(descriptionElement);
 			arrowCell.Children.Add(zoomArrowElement);
-			doublePage1.AddChild(ImageCell, DockStyle.Left);
-			doublePage1.AddChild(arrowCell, DockStyle.Right);
-			doublePage1.AddChild(textCell, DockStyle.Top);
-			doublePage1.AddChild(descriptionCell, DockStyle.Fill);
+			menuDockPanel.AddChild(ImageCell, DockStyle.Left);
+			menuDockPanel.AddChild(arrowCell, DockStyle.Right);
+			menuDockPanel.AddChild(textCell, DockStyle.Top);
+			menuDockPanel.AddChild(descriptionCell, DockStyle.Fill);
 			iconElement.Visible = true;
 			IsLargeMenuLayout = true;
 		}
 		private void CreateMenuLayout()
 		{
 			ClearLayout();
-			doublePage1 = new DockPanel();
+			menuDockPanel = new DockPanel();
 			ImageCell = new RowPanel();
 			textCell = new RowPanel();
 			arrowCell = new RowPanel();
-			ObjectModelPanel.Children.Add(doublePage1);
+			ObjectModelPanel.Children.Add(menuDockPanel);
 			// メニューページのアイコン、テキスト、サブメニュー状態参照パネル
 			ImageCell.Children.Add(iconElement);
 			textCell.Children.Add(textlabel);
 			arrowCell.Children.Add(zoomArrowElement);
-			doublePage1.AddChild(ImageCell, DockStyle.Left);
-			doublePage1.AddChild(arrowCell, DockStyle.Right);
-			doublePage1.AddChild(textCell, DockStyle.Fill);
+			menuDockPanel.AddChild(ImageCell, DockStyle.Left);
+			menuDockPanel.AddChild(arrowCell, DockStyle.Right);
+			menuDockPanel.AddChild(textCell, DockStyle.Fill);
 			iconElement.Visible = true;
 			IsMenuLayout = true;
 		}
