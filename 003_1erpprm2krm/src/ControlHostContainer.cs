@@ -11,7 +11,7 @@ using C1.Win.Ribbon;
 internal class ControlHostContainer : XRibbonElement
 {
 	private HostPanelElement _hostPanel;
-	private XView _xv;
+	private XView _tooltipView;
     private bool _lazyUpdateAutoHeight;
     private int _defH;
     private bool _storedWidth = false;
@@ -108,19 +108,19 @@ internal class ControlHostContainer : XRibbonElement
 				base.ToolTip = value;
 
 				var xv = HostControl as XView;
-				if (xv != _xv && _xv != null)
+				if (xv != _tooltipView && _tooltipView != null)
 				{
 					// remove value from previous control
-					_xv.EffectiveTooltip.SetToolTipInt(HostedControl, null);
-					_xv = null;
+					_tooltipView.EffectiveTooltip.SetToolTipInt(HostedControl, null);
+					_tooltipView = null;
 				}
 				if (xv != null)
 				{
 					xv.EffectiveTooltip.SetToolTipInt(HostedControl, value);
 					if (!string.IsNullOrEmpty(value))
-						_xv = xv;
+						_tooltipView = xv;
 					else
-						_xv = null;
+						_tooltipView = null;
 				}
 			}
 		}
@@ -238,17 +238,17 @@ internal class ControlHostContainer : XRibbonElement
 	{
 		if (ToolTip.Length > 0)
 		{
-			if (_xv != null)
+			if (_tooltipView != null)
 			{
-				_xv.EffectiveTooltip.SetToolTipInt(HostedControl, null);
-				_xv = null;
+				_tooltipView.EffectiveTooltip.SetToolTipInt(HostedControl, null);
+				_tooltipView = null;
 			}
 
 			var xv = HostControl as XView;
 			if (xv != null)
 			{
 				xv.EffectiveTooltip.SetToolTipInt(HostedControl, ToolTip);
-				_xv = xv;
+				_tooltipView = xv;
 			}
 		}
 	}
