@@ -4,7 +4,7 @@ using C1.Win.Ribbon;
 
 internal class MenuHeaderElement : XRibbonElement
 {
-    private TextElement _textLine1;
+    private TextElement _textElement;
 
     internal MenuHeaderElement(IRibbonItem ribbonItem) : base(ribbonItem)
     {
@@ -14,26 +14,26 @@ internal class MenuHeaderElement : XRibbonElement
     {
         base.Initialize();
 
-        _textLine1 = new TextElement();
-        Children.Add(_textLine1);
+        _textElement = new TextElement();
+        Children.Add(_textElement);
     }
 
     internal string Text
     {
         get
         {
-            return _textLine1.Text;
+            return _textElement.Text;
         }
         set
         {
-            _textLine1.Text = value;
-            _textLine1.Visible = value.Length > 0;
+            _textElement.Text = value;
+            _textElement.Visible = value.Length > 0;
         }
     }
 
     public override Rectangle GetTextRect(XView xView)
     {
-        return xView.GetBounds(_textLine1);
+        return xView.GetBounds(_textElement);
     }
 
     protected override bool UpdateStyle(DynamicStyle ds, Element te)
@@ -65,7 +65,7 @@ internal class MenuHeaderElement : XRibbonElement
     internal override void ApplyStyles(XStyleSet xss)
     {
         Style = xss[XMenuStyles.HeaderPanel];
-        _textLine1.Style = xss[XMenuStyles.HeaderText];
-        _textLine1.Height = _textLine1.Style.InflateHeight(xss.MenuHeaderRowHeight);
+        _textElement.Style = xss[XMenuStyles.HeaderText];
+        _textElement.Height = _textElement.Style.InflateHeight(xss.MenuHeaderRowHeight);
     }
 }
