@@ -11,8 +11,8 @@ namespace C1.Win.Ribbon
 		DockPanel panel;
 		PressRepeatButton minusButton;
 		PressRepeatButton plusButton;
-		TrackBarSlider2 trackbar;
-		TrackBarThumb2 thumb;
+		TrackBarSlider trackbar;
+		TrackBarThumb thumb;
 		int _innerWidth = -1;
 
 		internal TrackBarElement(IRibbonItem owner) : base(owner)
@@ -38,8 +38,8 @@ namespace C1.Win.Ribbon
 			this.plusButton.Delay = 500;
 			this.plusButton.Interval = 150;
 
-			this.trackbar = new TrackBarSlider2(this);
-			this.thumb = new TrackBarThumb2(this);
+			this.trackbar = new TrackBarSlider(this);
+			this.thumb = new TrackBarThumb(this);
 
 			Children.Add(this.panel);
 			this.panel.AddChild(this.minusButton, System.Windows.Forms.DockStyle.Left);
@@ -105,7 +105,7 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		private TrackBarSlider2 Track
+		private TrackBarSlider Track
 		{
 			get
 			{
@@ -113,7 +113,7 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		private TrackBarThumb2 Thumb
+		private TrackBarThumb Thumb
 		{
 			get
 			{
@@ -442,12 +442,12 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		private class TrackBarThumb2 : Element
+		private class TrackBarThumb : Element
 		{
 			TrackBarElement _owner;
 			bool _suspendHover;
 
-			internal TrackBarThumb2(TrackBarElement owner)
+			internal TrackBarThumb(TrackBarElement owner)
 			{
 				_owner = owner;
 				HitTestable = true;
@@ -489,11 +489,11 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		private class TrackBarSlider2 : RowPanel
+		private class TrackBarSlider : RowPanel
 		{
 			TrackBarElement _owner;
 
-			internal TrackBarSlider2(TrackBarElement owner)
+			internal TrackBarSlider(TrackBarElement owner)
 			{
 				_owner = owner;
 				HitTestable = true;

@@ -332,7 +332,7 @@ namespace C1.Win.Tests
                 Assert.Equal(1, colorChanges);
                 Assert.False(color.DroppedDown);
 
-                Element track = Find(zoom.XRibbonElement, e => e.GetType().Name == "TrackBarSlider2");
+                Element track = Find(zoom.XRibbonElement, e => e.GetType().Name == "TrackBarSlider");
                 Click(track, new Point(track.Bounds.X + track.Bounds.Width * 3 / 4, track.Bounds.Y + track.Bounds.Height / 2));
                 Assert.InRange(zoom.Value, 70, 80);
                 Assert.Equal(1, valueChanges);
@@ -506,8 +506,8 @@ namespace C1.Win.Tests
                 form.Activate();
                 Pump();
 
-                Element track = Find(zoom.XRibbonElement, e => e.GetType().Name == "TrackBarSlider2");
-                Element thumb = Find(track, e => e.GetType().Name == "TrackBarThumb2");
+                Element track = Find(zoom.XRibbonElement, e => e.GetType().Name == "TrackBarSlider");
+                Element thumb = Find(track, e => e.GetType().Name == "TrackBarThumb");
                 Rectangle r = track.Bounds;
                 using (Bitmap bmp = Draw(ribbon))
                 {
