@@ -121,7 +121,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
         private set { _appMenuInfo = value; }
     }
     // The title bar (caption and window buttons) the backstage shows over the form, and the item of the button.
-    internal WindowButtonsElement2 TitleBar => Pane?.SystemButtons;
+    internal CaptionButtonsElement TitleBar => Pane?.SystemButtons;
     internal RibbonItem RibbonOwner => (RibbonItem)RibbonItem;
 
     ///<summary>Shows the caption parts of the button.</summary>

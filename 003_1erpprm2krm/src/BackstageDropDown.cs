@@ -17,7 +17,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 	private DockPanel _pnlTopArea;
 	private RowPanel _pnlLeftTopPane;
 	private CaptionTextPanel _pnlCaption;
-	private WindowButtonsElement2 _windowButtons;
+	private CaptionButtonsElement _windowButtons;
 	private BackstageLeftPanel _pnlLeft;
 	private StackPanel _pnlRight;
 	private ScrollHost _scrollHost;
@@ -37,7 +37,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 		_pnlTopArea = new DockPanel();
 		_pnlLeftTopPane = new RowPanel();
 		_pnlCaption = new CaptionTextPanel(dropDown);
-		_windowButtons = new WindowButtonsElement2(dropDown.RibbonItem);
+		_windowButtons = new CaptionButtonsElement(dropDown.RibbonItem);
 		_pnlTopArea.AddChild(_pnlLeftTopPane, DockStyle.Left);
 		_pnlTopArea.AddChild(_pnlCaption, DockStyle.Fill);
 		_pnlTopArea.AddChild(_windowButtons, DockStyle.Right);
@@ -97,7 +97,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 		get { return _pnlLeft.AppButton; }
 	}
 
-	internal WindowButtonsElement2 SystemButtons
+	internal CaptionButtonsElement SystemButtons
 	{
 		get { return _windowButtons; }
 	}

@@ -88,7 +88,7 @@ internal class RepeatButtonElement2 : ButtonElement
 		_simplePress = false;
 		if (IsEnabled)
 		{
-			if (IsHot || Parent.Parent is WindowButtonsElement2)
+			if (IsHot || Parent.Parent is CaptionButtonsElement)
 			{
 				IsHot = true;
 				if (e.Button == MouseButtons.Left)

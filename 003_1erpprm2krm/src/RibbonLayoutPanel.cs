@@ -29,7 +29,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 	private RowPanel _pnlTopLeftQat;
 	private QuickAccessElement _tbTopLeftToolbar;
 	private BottomToolBarElement _tbBottomToolBar;
-	private WindowButtonsElement2 _pnlTitleBar;
+	private CaptionButtonsElement _pnlTitleBar;
 	private WindowButtonsElement _pnlWindowButtons;
 	private ColumnPanel _pnlTabMain;
 	private ColumnPanel _pnlSimpTabMain;
@@ -78,7 +78,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 
 		//title row
 		_dpRightTopArea = new DockPanel();
-		_pnlTitleBar = new WindowButtonsElement2(theRibbon);
+		_pnlTitleBar = new CaptionButtonsElement(theRibbon);
 		_dpRightTopArea.AddChild(_pnlTitleBar, DockStyle.Right);
 		_pnlFormIconArea = new RowPanel();
 		_dpRightTopArea.AddChild(_pnlFormIconArea, DockStyle.Left);
@@ -387,7 +387,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 		}
 	}
 
-	internal WindowButtonsElement2 TitleBar
+	internal CaptionButtonsElement TitleBar
 	{
 		get
 		{

@@ -187,7 +187,7 @@ namespace C1.Win.Tests
             using (var form = new C1RibbonForm { IsMdiContainer = true, Text = "Form" })
             {
                 Show(form, ribbon);
-                WindowButtonsElement2 title = ribbon.Root.TitleBar;
+                CaptionButtonsElement title = ribbon.Root.TitleBar;
                 Assert.True(title.MinimizeButton.Visible && title.MaximizeButton.Visible && title.CloseButton.Visible);
                 Assert.NotNull(title.CloseButton.RenderStyle.BackImage); // its glyph
 

@@ -16,7 +16,7 @@ namespace C1.Win.Ribbon
     /// <see cref="WindowButtonsElement"/> holds the buttons of an MDI child in the tab row; this one is the
     /// form's own caption.
     /// </remarks>
-    internal class WindowButtonsElement2 : XRibbonElement
+    internal class CaptionButtonsElement : XRibbonElement
     {
         private const int HTMINBUTTON = 8, HTMAXBUTTON = 9, HTCLOSE = 20, HTHELP = 21;
         private const int WM_SYSCOMMAND = 0x112, SC_CONTEXTHELP = 0xF180;
@@ -26,7 +26,7 @@ namespace C1.Win.Ribbon
         private CaptionButton _pressed;
         private FormWindowState _windowState;
 
-        internal WindowButtonsElement2(IRibbonItem ribbonItem)
+        internal CaptionButtonsElement(IRibbonItem ribbonItem)
             : base(ribbonItem)
         {
         }
