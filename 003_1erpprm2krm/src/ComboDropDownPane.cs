@@ -18,7 +18,7 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 
 		_stack.ScrollablePanel.ScrollPositionChanged += new EventHandler(ScrollablePanel_ScrollPositionChanged);
 		_contentPanel = new ColumnPanel();
-		_resizeGrip = new ResizeGripPanel2(this);
+		_resizeGrip = new ComboResizeGripPanel(this);
 
 		_resizeHandle = new RowPanel();
 		_arrowPrevGlyph = new RowPanel();
@@ -79,7 +79,7 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 	internal int ControlHeight { get => _minHeight; set => _minHeight = value; }
 	internal int PanelHeight { get => _maxHeight; set => _maxHeight = value; }
 
-	internal ResizeGripPanel2 GripPanel
+	internal ComboResizeGripPanel GripPanel
 	{
 		get { return _resizeGrip; }
 	}
@@ -215,7 +215,7 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 	private readonly DropDownScrollPanel _stack;
 	private readonly ColumnPanel _contentPanel;
 
-	private readonly ResizeGripPanel2 _resizeGrip;
+	private readonly ComboResizeGripPanel _resizeGrip;
 
 	private bool _isResizeGripTop;
 	private int _minHeight;

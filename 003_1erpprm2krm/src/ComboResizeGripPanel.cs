@@ -5,9 +5,9 @@ using C1.Win.Ribbon;
 
 #region Resizable Drop-down pane classes
 
-internal class ResizeGripPanel2 : RowPanel
+internal class ComboResizeGripPanel : RowPanel
 {
-	internal ResizeGripPanel2(ComboDropDownPane cdp)
+	internal ComboResizeGripPanel(ComboDropDownPane cdp)
 	{
 		_pane = cdp;
 		HitTestable = true;
