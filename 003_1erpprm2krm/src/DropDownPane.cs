@@ -7,12 +7,12 @@ using C1.Win.Ribbon;
 
 using Enum = System.Enum;
 
-internal class DropDownScrollPanel2 : ScrollableStackPanel
+internal class HorizontalDropDownScrollPanel : ScrollableStackPanel
 {
     XRibbonDropDownBase _owner;
     Element _size;
 
-    internal DropDownScrollPanel2(XRibbonDropDownBase owner)
+    internal HorizontalDropDownScrollPanel(XRibbonDropDownBase owner)
     {
         _owner = owner;
         Orientation = Orientation.Horizontal;

@@ -12,7 +12,7 @@ internal class QatShevronPane : XRibbonDropDownPane
 	{
 		Orientation = Orientation.Horizontal;
 
-		_stack = new DropDownScrollPanel2(downBase);
+		_stack = new HorizontalDropDownScrollPanel(downBase);
 		_stack.ForceScrollButtons = false;
 		_stack.ScrollStep = 25;
 		_stack.ScrollDelay = 200;
@@ -59,7 +59,7 @@ internal class QatShevronPane : XRibbonDropDownPane
 		return tips;
 	}
 
-	internal DropDownScrollPanel2 ShevronScroll
+	internal HorizontalDropDownScrollPanel ShevronScroll
 	{
 		get { return _stack; }
 	}
@@ -166,7 +166,7 @@ internal class QatShevronPane : XRibbonDropDownPane
 
 	#endregion
 
-	private readonly DropDownScrollPanel2 _stack;
+	private readonly HorizontalDropDownScrollPanel _stack;
 	private RowPanel _arrowPrevGlyph;
 	private RowPanel _arrowNextGlyph;
 	private readonly RowPanel _contentPanel;
