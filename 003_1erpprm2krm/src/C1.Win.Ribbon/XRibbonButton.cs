@@ -320,8 +320,8 @@ namespace C1.Win.Ribbon
         {
             set
             {
-                global::RepeatButtonElement2 button =
-                    this._button as global::RepeatButtonElement2;
+                global::RibbonRepeatButtonElement button =
+                    this._button as global::RibbonRepeatButtonElement;
                 if (button != null)
                 {
                     button.Delay = value;
@@ -333,8 +333,8 @@ namespace C1.Win.Ribbon
         {
             set
             {
-                global::RepeatButtonElement2 button =
-                    this._button as global::RepeatButtonElement2;
+                global::RibbonRepeatButtonElement button =
+                    this._button as global::RibbonRepeatButtonElement;
                 if (button != null)
                 {
                     button.RepeatInterval = value;
@@ -509,7 +509,7 @@ namespace C1.Win.Ribbon
         /// </summary>
         protected virtual global::C1.Framework.ButtonElement CreateButton()
         {
-            return new global::RepeatButtonElement2();
+            return new global::RibbonRepeatButtonElement();
         }
 
         /// <summary>

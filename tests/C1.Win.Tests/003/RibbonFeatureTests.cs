@@ -182,7 +182,7 @@ namespace C1.Win.Tests
                 Assert.True(save.Selected && !info.Selected);
                 Assert.True(view.Contains(save.Control) && save.Control.Visible && save.Control.Width > form.ClientSize.Width / 2);
 
-                Click(Find(exit.XRibbonElement, e => e.GetType().Name == "RepeatButtonElement2"));
+                Click(Find(exit.XRibbonElement, e => e.GetType().Name == "RibbonRepeatButtonElement"));
                 Assert.Equal(1, clicks);
                 Assert.False(backstage.DroppedDown);
             }, new C1RibbonForm { Text = "Backstage" });
@@ -262,7 +262,7 @@ namespace C1.Win.Tests
 
                 Click(Find(fruit.XRibbonElement, e => e is ObjectModelPanel));
                 Assert.True(fruit.DroppedDown);
-                Click(Find(fruit.Items[1].XRibbonElement, e => e.IsEnabled && e.GetType().Name == "RepeatButtonElement2"));
+                Click(Find(fruit.Items[1].XRibbonElement, e => e.IsEnabled && e.GetType().Name == "RibbonRepeatButtonElement"));
                 Assert.Equal(1, fruit.SelectedIndex);
                 Assert.Equal("Banana", fruit.Text);
                 Assert.False(fruit.DroppedDown);

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Ribbon;
 
-internal class RepeatButtonElement2 : ButtonElement
+internal class RibbonRepeatButtonElement : ButtonElement
 {
 	// ** consts
 	private const long HoverSuppressTicks = 1500000L;
@@ -18,7 +18,7 @@ internal class RepeatButtonElement2 : ButtonElement
 	private int _repeatInterval = 150;
 
 	// ** ctor
-	public RepeatButtonElement2()
+	public RibbonRepeatButtonElement()
 	{
 	}
 
