@@ -43,7 +43,7 @@ namespace C1.Win.Ribbon
 		
 		protected override TextBox CreateTextBoxControl()
 		{
-			return new RibbonTextBox2();
+			return new EditBoxTextBox();
 		}
 		
 		C1.Framework.Element IAccessibleElement.Element
@@ -259,7 +259,7 @@ namespace C1.Win.Ribbon
 			base.IsHot = false;
 		}
 
-		private class RibbonTextBox2 : TextBoxWithTabHandling
+		private class EditBoxTextBox : TextBoxWithTabHandling
 		{
 		    private const int UiaRootObjectId = -25;
 
