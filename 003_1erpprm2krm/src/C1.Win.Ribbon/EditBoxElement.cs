@@ -203,9 +203,9 @@ namespace C1.Win.Ribbon
 		
 		public override void UpdateControlBounds()
 		{
-			bool flag = base.Control.Parent != null;
+			bool hadParent = base.Control.Parent != null;
 			base.UpdateControlBounds();
-			if (this.owner.Focused && !flag && base.Control.Parent != null)
+			if (this.owner.Focused && !hadParent && base.Control.Parent != null)
 			{
 				base.Control.Focus();
 			}
@@ -216,8 +216,8 @@ namespace C1.Win.Ribbon
 			TextBox textBox = base.TextBox;
 			if (this.owner != null && textBox != null)
 			{
-				bool flag = ((XRibbonElement) this.owner).IsEnabled;
-				if (!flag && textBox.Focused)
+				bool enabled = ((XRibbonElement) this.owner).IsEnabled;
+				if (!enabled && textBox.Focused)
 				{
 					XView xview = ((IRibbonItem) this.owner.RibbonItem).RibbonControl as XView;
 					if (xview != null)
@@ -226,7 +226,7 @@ namespace C1.Win.Ribbon
 						xview.Focus();
 					}
 				}
-				textBox.ReadOnly = (!flag || this.readOnly);
+				textBox.ReadOnly = (!enabled || this.readOnly);
 				textBox.ForeColor = Color.FromArgb(255, GetForeColor(this, false));
 				textBox.BackColor = Color.FromArgb(255, GetBackColor(this));
 				if (!base.SettingFont)
