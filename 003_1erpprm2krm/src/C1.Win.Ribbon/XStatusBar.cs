@@ -62,12 +62,12 @@ namespace C1.Win.Ribbon
         {
             get
             {
-                int num = statusBar.Width;
+                int freeWidth = statusBar.Width;
                 if (gripArea.Visible)
                 {
-                    num -= gripArea.Width;
+                    freeWidth -= gripArea.Width;
                 }
-                return num - separator.Width;
+                return freeWidth - separator.Width;
             }
         }
         internal bool SizingGripVisible => gripArea.Visible;
@@ -120,16 +120,16 @@ namespace C1.Win.Ribbon
             sizingGrip.Size = new Size(-1, -1);
             gripArea.Width = statusBar.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SizingGripAreaWidth]);
             gripArea.Style = styles[XStatusBarStyles.SizingGripArea];
-            foreach (object obj in leftPane.Children)
+            foreach (object child in leftPane.Children)
             {
-                if (obj is XRibbonElement xribbonElement)
+                if (child is XRibbonElement xribbonElement)
                 {
                     xribbonElement.ApplyStyle(styles);
                 }
             }
-            foreach (object obj2 in rightPane.Children)
+            foreach (object child in rightPane.Children)
             {
-                if (obj2 is XRibbonElement xribbonElement)
+                if (child is XRibbonElement xribbonElement)
                 {
                     xribbonElement.ApplyStyle(styles);
                 }
@@ -143,85 +143,85 @@ namespace C1.Win.Ribbon
                 return;
             }
             inLayout = true;
-            bool flag = false;
-            ElementList children = LeftPaneArea.Children;
-            ElementList children2 = RightPaneArea.Children;
-            foreach (object obj in children)
+            bool relayout = false;
+            ElementList leftChildren = LeftPaneArea.Children;
+            ElementList rightChildren = RightPaneArea.Children;
+            foreach (object child in leftChildren)
             {
-                XRibbonElement xribbonElement = (XRibbonElement)obj;
-                flag |= xribbonElement.ResetClip();
+                XRibbonElement element = (XRibbonElement)child;
+                relayout |= element.ResetClip();
             }
-            foreach (object obj2 in children2)
+            foreach (object child in rightChildren)
             {
-                XRibbonElement xribbonElement2 = (XRibbonElement)obj2;
-                flag |= xribbonElement2.ResetClip();
+                XRibbonElement element = (XRibbonElement)child;
+                relayout |= element.ResetClip();
             }
             base.Layout(g);
-            int num = 0;
-            int num2 = 0;
-            int[] array = new int[children.Count];
-            for (int i = 0; i < children.Count; i++)
+            int leftWidth = 0;
+            int rightWidth = 0;
+            int[] leftWidths = new int[leftChildren.Count];
+            for (int i = 0; i < leftChildren.Count; i++)
             {
-                XRibbonElement xribbonElement3 = (XRibbonElement)children[i];
-                array[i] = (xribbonElement3.Visible ? xribbonElement3.Width : 0);
-                num += array[i];
+                XRibbonElement element = (XRibbonElement)leftChildren[i];
+                leftWidths[i] = (element.Visible ? element.Width : 0);
+                leftWidth += leftWidths[i];
             }
-            int[] array2 = new int[children2.Count];
-            for (int j = 0; j < children2.Count; j++)
+            int[] rightWidths = new int[rightChildren.Count];
+            for (int j = 0; j < rightChildren.Count; j++)
             {
-                XRibbonElement xribbonElement4 = (XRibbonElement)children2[j];
-                array2[j] = (xribbonElement4.Visible ? xribbonElement4.Width : 0);
-                num2 += array2[j];
+                XRibbonElement element = (XRibbonElement)rightChildren[j];
+                rightWidths[j] = (element.Visible ? element.Width : 0);
+                rightWidth += rightWidths[j];
             }
-            int width = RightPaneArea.Width;
-            if (num2 > width)
+            int rightPaneWidth = RightPaneArea.Width;
+            if (rightWidth > rightPaneWidth)
             {
-                for (int k = children2.Count - 1; k >= 0; k--)
+                for (int k = rightChildren.Count - 1; k >= 0; k--)
                 {
-                    if (num2 <= width)
+                    if (rightWidth <= rightPaneWidth)
                     {
                         break;
                     }
-                    flag |= ((XRibbonElement)children2[k]).LayoutIfDirty();
-                    num2 -= array2[k];
+                    relayout |= ((XRibbonElement)rightChildren[k]).LayoutIfDirty();
+                    rightWidth -= rightWidths[k];
                 }
                 if (RightPaneArea.AutoWidth || RightPaneArea.Width < statusBar.RightPaneWidth)
                 {
-                    foreach (object obj3 in children)
+                    foreach (object child in leftChildren)
                     {
-                        XRibbonElement xribbonElement5 = (XRibbonElement)obj3;
-                        flag |= xribbonElement5.LayoutIfDirty();
+                        XRibbonElement element = (XRibbonElement)child;
+                        relayout |= element.LayoutIfDirty();
                     }
                 }
             }
             else
             {
-                int width2 = LeftPaneArea.Width;
-                if (num > width2)
+                int leftPaneWidth = LeftPaneArea.Width;
+                if (leftWidth > leftPaneWidth)
                 {
-                    for (int l = children.Count - 1; l >= 0; l--)
+                    for (int l = leftChildren.Count - 1; l >= 0; l--)
                     {
-                        if (num <= width2)
+                        if (leftWidth <= leftPaneWidth)
                         {
                             break;
                         }
-                        XRibbonElement xribbonElement6 = (XRibbonElement)children[l];
-                        num -= array[l];
-                        RibbonItemElement itemElement = xribbonElement6 as RibbonItemElement;
+                        XRibbonElement element = (XRibbonElement)leftChildren[l];
+                        leftWidth -= leftWidths[l];
+                        RibbonItemElement itemElement = element as RibbonItemElement;
 
-                        if (itemElement != null && num <= width2 - statusBar.LogicalToDeviceUnits(30))
+                        if (itemElement != null && leftWidth <= leftPaneWidth - statusBar.LogicalToDeviceUnits(30))
                         {
-                            itemElement.HasCustomImage.TextWidthLimit = width2 - num - statusBar.LogicalToDeviceUnits(6);
-                            flag = true;
+                            itemElement.HasCustomImage.TextWidthLimit = leftPaneWidth - leftWidth - statusBar.LogicalToDeviceUnits(6);
+                            relayout = true;
                         }
                         else
                         {
-                            flag |= xribbonElement6.LayoutIfDirty();
+                            relayout |= element.LayoutIfDirty();
                         }
                     }
                 }
             }
-            if (flag)
+            if (relayout)
             {
                 separator.Width = statusBar.LogicalToDeviceUnits(
                     statusBar.RibbonStyle.ConstSet[StyleConst.StatusBarAreaSeparatorWidth]);
