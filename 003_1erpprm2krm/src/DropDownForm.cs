@@ -1104,7 +1104,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
     /// </param>
     private bool IsFormOrChildOfForm(IntPtr newH)
     {
-        bool flag = false;
+        bool isFormOrChild = false;
         if (newH != IntPtr.Zero)
         {
             Form bestMatch = null;
@@ -1120,7 +1120,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
                     return true;
 
                 if (bestMatch == this)
-                    flag = true; // nothing to do
+                    isFormOrChild = true; // nothing to do
                 else if (bestMatch is DropDownForm ||
                     bestMatch == this.GetRootForm())
                 {
@@ -1142,13 +1142,13 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
                                     if (view.RectangleToScreen(view.GetBounds(element)).Contains(Cursor.Position))
                                     {
                                         IgnoreDeactivate = true;
-                                        flag = true;
+                                        isFormOrChild = true;
                                     }
                                 }
                             }
                         }
 
-                        if (!flag)
+                        if (!isFormOrChild)
                         {
                             if (_dropDown is QatContextMenu && bestMatch is DropDownForm)
                             {
@@ -1161,11 +1161,11 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
                         }
                     }
 
-                    flag = true;
+                    isFormOrChild = true;
                 }
             }
         }
-        return flag;
+        return isFormOrChild;
     }
 
     /// <summary>
@@ -1505,7 +1505,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
         if (IsDisposed)
             return false;
 
-        bool flag = false;
+        bool handled = false;
         if (m.Msg == 0x0201) // WM_LBUTTONDOWN
         {
             IRibbonKeyboardHost service = _dropDown.RibbonItem.RibbonControl as IRibbonKeyboardHost;
@@ -1540,9 +1540,9 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
                     return false;
                 }
             }
-            flag = IsFormOrChildOfForm(m.HWnd);
+            handled = IsFormOrChildOfForm(m.HWnd);
 
-            if (flag == false)
+            if (handled == false)
             {
                 // GA_ROOT, GWL_EXSTYLE
                 int style = Win32.GetWindowLong(Win32.GetAncestor(m.HWnd, 2u), -20);
@@ -1550,11 +1550,11 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
                 if ((style & 0x0008) != 0x0008 || (style & 0x0080) != 0x0080)
                 {
                     HideWholeTree();
-                    flag = true;
+                    handled = true;
                 }
             }
         }
-        if (!flag && DialogResult != DialogResult.None)
+        if (!handled && DialogResult != DialogResult.None)
         {
             CloseChainTo(null, DialogResult == DialogResult.OK || DialogResult == DialogResult.Yes, true);
         }
