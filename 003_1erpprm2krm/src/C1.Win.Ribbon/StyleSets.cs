@@ -1314,31 +1314,31 @@ namespace C1.Win.Ribbon
 		public Image GetColored(StyleGlyph styleGlyph, Color foreColor, bool flipRtl = false)
 		{
 			Image image;
-			int[] numArray;
+			int[] unpacked;
 			int index = (int)styleGlyph;
-			int num2 = foreColor.ToArgb() & 16777215;
-			int num3 = index << 24 | num2;
+			int rgb = foreColor.ToArgb() & 16777215;
+			int cacheKey = index << 24 | rgb;
 			if (flipRtl)
 			{
-				num3 = -num3;
+				cacheKey = -cacheKey;
 			}
-			if (!this._colored.TryGetValue(num3, out image))
+			if (!this._colored.TryGetValue(cacheKey, out image))
 			{
 				image = this._glyphs[index];
 				if (image != null)
 				{
-					numArray = this._unpacked[index];
-					if (numArray == null || this._mirror[index] != flipRtl)
+					unpacked = this._unpacked[index];
+					if (unpacked == null || this._mirror[index] != flipRtl)
 					{
 						int width = image.Width;
 						int height = image.Height;
 						this._sizes[index] = new Size(width, height);
-						numArray = StyleGlyphSet.UnpackGlyph(image, width, height, flipRtl);
-						this._unpacked[index] = numArray;
+						unpacked = StyleGlyphSet.UnpackGlyph(image, width, height, flipRtl);
+						this._unpacked[index] = unpacked;
 						this._mirror[index] = flipRtl;
 					}
-					image = StyleGlyphSet.RepackGlyph(numArray, num2, this._sizes[index]);
-					this._colored.Add(num3, image);
+					image = StyleGlyphSet.RepackGlyph(unpacked, rgb, this._sizes[index]);
+					this._colored.Add(cacheKey, image);
 				}
 			}
 			return image;
@@ -1366,8 +1366,8 @@ namespace C1.Win.Ribbon
 				this.RemoveCachedGlyphs();
 			}
 			int index = 1;
-			int num1 = StyleGlyphSet._glyphCount;
-			while (index < num1)
+			int glyphCount = StyleGlyphSet._glyphCount;
+			while (index < glyphCount)
 			{
 				this._unpacked[index] = null;
 				Image item = this._glyphs[index];
