@@ -59,12 +59,12 @@ namespace C1.Win.Ribbon
     {
       if (base.Visible)
       {
-        foreach (object obj2 in (ArrayList)Children)
+        foreach (object child in (ArrayList)Children)
         {
-          object obj = obj2 is XRibbonElement ? obj2 : (XRibbonElement)null;
-          if (obj != null)
+          object element = child is XRibbonElement ? child : (XRibbonElement)null;
+          if (element != null)
           {
-            ((XRibbonElement)obj).Refresh();
+            ((XRibbonElement)element).Refresh();
           }
         }
       }
