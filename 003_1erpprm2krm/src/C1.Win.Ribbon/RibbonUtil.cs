@@ -86,7 +86,7 @@ namespace C1.Win.Ribbon
 			return s;
 		}
 
-		internal static void CollectVisibleElements(ArrayList array, ElementList childs)
+		internal static void CollectVisibleElements(ArrayList result, ElementList childs)
 		{
 			if (childs != null)
 			{
@@ -97,22 +97,22 @@ namespace C1.Win.Ribbon
 					{
 						if (item is ItemPanelElement || item is CollapsibleGroupElement)
 						{
-							CollectVisibleElements(array, item.Children);
+							CollectVisibleElements(result, item.Children);
 						}
 						else if (!(item is SeparatorItem) && (item.Visible || item.KeepInLayout))
 						{
-							array.Add(item);
+							result.Add(item);
 						}
 					}
 					else if (elem is XRibbonGroup && elem.Visible)
 					{
-						array.Add(elem);
+						result.Add(elem);
 					}
 				}
 			}
 		}
 
-		internal static void CollectVisibleItems(List<IPopupLocator> array, ElementList childs)
+		internal static void CollectVisibleItems(List<IPopupLocator> result, ElementList childs)
 		{
 			if (childs != null)
 			{
@@ -144,11 +144,11 @@ namespace C1.Win.Ribbon
 							}
 						}
 
-						array.Add(item);
+						result.Add(item);
 					}
 					else if (elem is ItemPanelElement || elem is CollapsibleGroupElement)
 					{
-						CollectVisibleItems(array, elem.Children);
+						CollectVisibleItems(result, elem.Children);
 					}
 				}
 			}
