@@ -466,11 +466,11 @@ namespace C1.Win.Ribbon
             }
         }
 
-        internal void SetOwnerDrawn(bool flag)
+        internal void SetOwnerDrawn(bool ownerDrawn)
         {
-            if (this.IsOwnerDrawn != flag)
+            if (this.IsOwnerDrawn != ownerDrawn)
             {
-                this.IsOwnerDrawn = flag;
+                this.IsOwnerDrawn = ownerDrawn;
                 this.Invalidate();
             }
         }
