@@ -14,7 +14,7 @@ internal interface IRibbonFormHost
 
     void ResetLayout();
 
-    void ApplyWindowState(FormWindowState windowState, FormBorderStyle borderStyle, bool flag);
+    void ApplyWindowState(FormWindowState windowState, FormBorderStyle borderStyle, bool visible);
 
     void SetForm(Form form);
 
