@@ -36,27 +36,27 @@ namespace C1.Win.Ribbon
 		{
 			add
 			{
-				EventHandler eventHandler = this.MouseEnter;
-				EventHandler eventHandler2;
+				EventHandler current = this.MouseEnter;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange(ref this.MouseEnter, value2, eventHandler2);
+					expected = current;
+					EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+					current = Interlocked.CompareExchange(ref this.MouseEnter, updated, expected);
 				}
-				while (eventHandler != eventHandler2);
+				while (current != expected);
 			}
 			remove
 			{
-				EventHandler eventHandler = this.MouseEnter;
-				EventHandler eventHandler2;
+				EventHandler current = this.MouseEnter;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange(ref this.MouseEnter, value2, eventHandler2);
+					expected = current;
+					EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+					current = Interlocked.CompareExchange(ref this.MouseEnter, updated, expected);
 				}
-				while (eventHandler != eventHandler2);
+				while (current != expected);
 			}
 		}
 
@@ -67,27 +67,27 @@ namespace C1.Win.Ribbon
 		{
 			add
 			{
-				EventHandler eventHandler = this.MouseLeave;
-				EventHandler eventHandler2;
+				EventHandler current = this.MouseLeave;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange(ref this.MouseLeave, value2, eventHandler2);
+					expected = current;
+					EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+					current = Interlocked.CompareExchange(ref this.MouseLeave, updated, expected);
 				}
-				while (eventHandler != eventHandler2);
+				while (current != expected);
 			}
 			remove
 			{
-				EventHandler eventHandler = this.MouseLeave;
-				EventHandler eventHandler2;
+				EventHandler current = this.MouseLeave;
+				EventHandler expected;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange(ref this.MouseLeave, value2, eventHandler2);
+					expected = current;
+					EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+					current = Interlocked.CompareExchange(ref this.MouseLeave, updated, expected);
 				}
-				while (eventHandler != eventHandler2);
+				while (current != expected);
 			}
 		}
 
