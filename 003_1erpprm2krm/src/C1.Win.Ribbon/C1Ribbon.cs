@@ -2090,12 +2090,12 @@ namespace C1.Win.Ribbon
                         string[] names = value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                         for (int i = 0; i < names.Length; i++)
                         {
-                            Component obj = GetItemByID(names[i].Trim());
+                            Component item = GetItemByID(names[i].Trim());
 
-                            if (obj is RibbonItem)
-                                ((RibbonItemCollectionBase)qatItems).Add((RibbonItem)obj);
-                            else if (obj is RibbonGroup)
-                                qatItems.Add((RibbonGroup)obj);
+                            if (item is RibbonItem)
+                                ((RibbonItemCollectionBase)qatItems).Add((RibbonItem)item);
+                            else if (item is RibbonGroup)
+                                qatItems.Add((RibbonGroup)item);
                         }
                     }
 

@@ -516,9 +516,9 @@ namespace C1.Win.Ribbon
 			do
 			{
 				changed = false;
-				foreach (object obj in container.Components)
+				foreach (object component in container.Components)
 				{
-					if (string.Compare(((IComponent)obj).Site.Name, name, true) == 0)
+					if (string.Compare(((IComponent)component).Site.Name, name, true) == 0)
 					{
 						digit++;
 						name = componentName + digit.ToString();

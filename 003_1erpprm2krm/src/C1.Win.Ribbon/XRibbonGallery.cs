@@ -1417,9 +1417,9 @@ namespace C1.Win.Ribbon
 			itemPanel.Style.ChildSpacing = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_imageCellSpacing);
 			itemPanel.Orientation = Orientation.Horizontal;
 			zoomArrowElement.Image = null;
-			foreach (object obj in ItemList)
+			foreach (object element in ItemList)
 			{
-				var galleryItem = obj as XRibbonElement;
+				var galleryItem = element as XRibbonElement;
 				galleryItem?.ApplyStyleSet(dstRender);
 			}
 			foreach (MenuHeaderElement header in itemPanel.GroupHeaders)
