@@ -127,8 +127,8 @@ class AppMenuPane : XRibbonDropDownPane
 		switch (style.Name)
 		{
 			case "AppMenuTopArea":
-				C1Ribbon ri3 = (C1Ribbon)((XStyleSet)style.Owner).RibbonControl;
-				if (ri3.HideTabHeaderRow && ri3.ActiveForm != null)
+				C1Ribbon ribbon = (C1Ribbon)((XStyleSet)style.Owner).RibbonControl;
+				if (ribbon.HideTabHeaderRow && ribbon.ActiveForm != null)
 				{
 					style.Border = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(0, 0, 1, 1);
 				}
@@ -184,10 +184,10 @@ class AppMenuPane : XRibbonDropDownPane
 		_BottomPane.Style = styleSet[XAppMenuStyles.AppMenuBottomPane];
 		foreach (object c in _BottomPane.Children)
 		{
-			XRibbonElement re2 = c as XRibbonElement;
-			if (re2 != null)
+			XRibbonElement element = c as XRibbonElement;
+			if (element != null)
 			{
-				re2.SetStyle(styleSet);
+				element.SetStyle(styleSet);
 			}
 		}
 

@@ -301,10 +301,10 @@ class DropDownScrollPane : XRibbonDropDownPane
 		_LeftPanel.Style = styleSet[XDropDownStyles.Panel];
 		foreach (object c in ListItems)
 		{
-			XRibbonElement xe4 = c as XRibbonElement;
-			if (xe4 != null)
+			XRibbonElement element = c as XRibbonElement;
+			if (element != null)
 			{
-				xe4.SetStyle(styleSet);
+				element.SetStyle(styleSet);
 			}
 		}
 
@@ -323,10 +323,10 @@ class DropDownScrollPane : XRibbonDropDownPane
 			_SeparatorRow.Visible = true;
 			foreach (object c in ExtraItems)
 			{
-				XRibbonElement xe5 = c as XRibbonElement;
-				if (xe5 != null)
+				XRibbonElement element = c as XRibbonElement;
+				if (element != null)
 				{
-					xe5.SetStyle(styleSet);
+					element.SetStyle(styleSet);
 				}
 			}
 		}
