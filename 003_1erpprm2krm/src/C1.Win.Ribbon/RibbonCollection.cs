@@ -764,10 +764,10 @@ namespace C1.Win.Ribbon
 				owner = owner.Owner;
 			if (owner is RibbonToolBar)
 				owner = owner.Owner;
-			RibbonGroup owner1 = owner as RibbonGroup;
-			if (owner1 != null && owner.Visible)
+			RibbonGroup group = owner as RibbonGroup;
+			if (group != null && owner.Visible)
 			{
-				owner1.XRibbonGroup?.ClearSizeCaches();
+				group.XRibbonGroup?.ClearSizeCaches();
 			}
 			
 			RibbonDropDownBase ownerDropDownBase = Owner as RibbonDropDownBase;
