@@ -1265,44 +1265,44 @@ namespace C1.Win.Ribbon
 				}
 				case StyleGlyph.RestoreButton:
 				{
-					C1PathIcon c1PathIcon1 = new C1PathIcon()
+					C1PathIcon c1PathIcon = new C1PathIcon()
 					{
 						Data = C1IconTemplate.RestoreButton,
 						Size = new Size(10, 10),
 						AllowSmoothing = false
 					};
-					return c1PathIcon1;
+					return c1PathIcon;
 				}
 				case StyleGlyph.MinimizeButton:
 				{
-					C1PathIcon c1PathIcon2 = new C1PathIcon()
+					C1PathIcon c1PathIcon = new C1PathIcon()
 					{
 						Data = C1IconTemplate.MinimizeButton,
 						Size = new Size(10, 10),
 						AllowSmoothing = false
 					};
-					return c1PathIcon2;
+					return c1PathIcon;
 				}
 				case StyleGlyph.MaximizeButton:
 				{
-					C1PathIcon c1PathIcon3 = new C1PathIcon()
+					C1PathIcon c1PathIcon = new C1PathIcon()
 					{
 						Data = C1IconTemplate.MaximizeButton,
 						Size = new Size(10, 10),
 						AllowSmoothing = false
 					};
-					return c1PathIcon3;
+					return c1PathIcon;
 				}
 				case StyleGlyph.HelpButton:
 				{
-					C1PathIcon c1PathIcon4 = new C1PathIcon()
+					C1PathIcon c1PathIcon = new C1PathIcon()
 					{
 						Data = C1IconTemplate.HelpButton,
 						AllowSmoothing = true,
 						Size = new Size(10, 10),
 						ViewBox = new Rectangle(0, 0, 26, 26)
 					};
-					return c1PathIcon4;
+					return c1PathIcon;
 				}
 				default:
 				{
