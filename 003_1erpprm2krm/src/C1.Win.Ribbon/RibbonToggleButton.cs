@@ -185,8 +185,8 @@ namespace C1.Win.Ribbon
         {
           SharedButton.pressed=value;
           ArrayList al=GetGroupButtons();
-          ArrayList al2=new ArrayList();
-          al2.Add(this);
+          ArrayList changedButtons=new ArrayList();
+          changedButtons.Add(this);
           if(value && al.Count > 1)
           {
             IRibbonClientDesigner rd=null;
@@ -202,7 +202,7 @@ namespace C1.Win.Ribbon
                 if(itm.SharedItem != SharedItem && itm.SharedButton.pressed==true)
                 {
                   itm.SharedButton.pressed=false;
-                  al2.Add(itm);
+                  changedButtons.Add(itm);
                 }
               }
             }
@@ -217,15 +217,15 @@ namespace C1.Win.Ribbon
                   {
                     itm.SharedButton.pressed=false;
                     rd.ChangeService.OnComponentChanged(itm, _SD_Pressed, true, false);
-                    al2.Add(itm);
+                    changedButtons.Add(itm);
                   }
                 }
               }
             }
           }
-          for(int i=0; i < al2.Count; i++)
+          for(int i=0; i < changedButtons.Count; i++)
           {
-            ((RibbonToggleButton)al2[i]).RaisePressedChanged();
+            ((RibbonToggleButton)changedButtons[i]).RaisePressedChanged();
           }
           RibbonToggleGroup g=GetToggleGroup();
           if(g != null)
@@ -640,10 +640,10 @@ namespace C1.Win.Ribbon
         {
           if(itemOwner is RibbonToggleGroup)
           {
-            ArrayList al2=itms.GetInnerList();
-            for(int i=0; i < al2.Count; i++)
+            ArrayList groupItems=itms.GetInnerList();
+            for(int i=0; i < groupItems.Count; i++)
             {
-              itm=al2[i] as RibbonToggleButton;
+              itm=groupItems[i] as RibbonToggleButton;
               if(itm != null && !FindItem(al, itm))
               {
                 al.Add(itm);
