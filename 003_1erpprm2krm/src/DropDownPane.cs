@@ -10,7 +10,7 @@ using Enum = System.Enum;
 internal class HorizontalDropDownScrollPanel : ScrollableStackPanel
 {
     XRibbonDropDownBase _owner;
-    Element _size;
+    Element _scrollTarget;
 
     internal HorizontalDropDownScrollPanel(XRibbonDropDownBase owner)
     {
@@ -18,9 +18,9 @@ internal class HorizontalDropDownScrollPanel : ScrollableStackPanel
         Orientation = Orientation.Horizontal;
     }
 
-    internal void SetScrollTarget(Element size)
+    internal void SetScrollTarget(Element target)
     {
-        this._size = size;
+        this._scrollTarget = target;
     }
     public override void Layout(Graphics g)
     {
@@ -33,20 +33,20 @@ internal class HorizontalDropDownScrollPanel : ScrollableStackPanel
         var hot = (ButtonPrevious.IsHot || ButtonNext.IsHot);
         base.Layout(g);
 
-        if (_size != null && rightView != null)
+        if (_scrollTarget != null && rightView != null)
         {
             if (da && ButtonPrevious.Visible && ButtonNext.Visible)
             {
-                var w1 = _size.Width;
-                var w2 = this.Width - (ButtonSize * 2);
-                if (w1 <= w2)
+                var targetWidth = _scrollTarget.Width;
+                var availableWidth = this.Width - (ButtonSize * 2);
+                if (targetWidth <= availableWidth)
                 {
                     var pos = this.ScrollablePanel.ScrollPosition;
                     pos.X -= ButtonSize;
                     this.ScrollablePanel.ScrollPosition = pos;
                 }
             }
-            _size = null;
+            _scrollTarget = null;
         }
         if (hot && (rightView != null))
         {
