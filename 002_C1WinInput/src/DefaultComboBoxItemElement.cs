@@ -109,12 +109,12 @@ internal class DefaultComboBoxItemElement : ButtonElementBase, ComboBoxItemEleme
         return _comboBoxItem;
     }
 
-    public event EventHandler HotChanged2;
+    public event EventHandler HotChanged;
 
     private void OnHotChanged()
     {
-        if (HotChanged2 != null)
-            HotChanged2(this, EventArgs.Empty);
+        if (HotChanged != null)
+            HotChanged(this, EventArgs.Empty);
 
     }
 

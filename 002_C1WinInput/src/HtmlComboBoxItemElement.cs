@@ -92,11 +92,11 @@ internal class HtmlComboBoxItemElement : HtmlElement, ComboBoxItemElement, IDisp
         return _item;
     }
 
-    public event EventHandler HotChanged2;
+    public event EventHandler HotChanged;
 
     private void RaiseHotChanged()
     {
-        this.HotChanged2?.Invoke(this, EventArgs.Empty);
+        this.HotChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public event EventHandler Clicked;

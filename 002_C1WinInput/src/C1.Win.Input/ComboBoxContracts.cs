@@ -68,7 +68,7 @@ namespace C1.Win.Input
         bool Visible { get; set; }
         string Text { get; }
         event EventHandler Clicked;
-        event EventHandler HotChanged2;
+        event EventHandler HotChanged;
         ComboBoxItem GetComboBoxItem();
         Element AsElement();
         void RefreshText();

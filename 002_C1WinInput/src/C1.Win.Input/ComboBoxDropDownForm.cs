@@ -161,7 +161,7 @@ namespace C1.Win.Input
       foreach (ComboBoxItemElement element in (ArrayList) this.panel.Items)
       {
         element.Clicked -= new System.EventHandler(this.OnItemClick);
-        element.HotChanged2 -= new System.EventHandler(this.OnItemHighlightChanged);
+        element.HotChanged -= new System.EventHandler(this.OnItemHighlightChanged);
       }
       this.OpenItems.Clear();
     }
@@ -276,7 +276,7 @@ namespace C1.Win.Input
           notLoaded.Add(x);
         x.Visible = true;
         x.Clicked += new System.EventHandler(this.OnItemClick);
-        x.HotChanged2 += new System.EventHandler(this.OnItemHighlightChanged);
+        x.HotChanged += new System.EventHandler(this.OnItemHighlightChanged);
         ((ArrayList) this.panel.Items).Add((Element) x.AsElement());
       }
       if (notLoaded.Count == ((ArrayList) this.panel.Items).Count)
