@@ -844,7 +844,7 @@ namespace C1.Win.Input
         {
             if (_dropDownForm != null)
             {
-                _dropDownForm.TooltipShowing2 -= OnDropDownForm_TooltipShowing;
+                _dropDownForm.TooltipShowing -= OnDropDownForm_TooltipShowing;
             }
 
             base.DestroyForm();
@@ -919,7 +919,7 @@ namespace C1.Win.Input
         protected override IDropDownForm CreateDropDownForm()
         {
             _dropDownForm = new ComboBoxDropDownForm(this, this, this);
-            _dropDownForm.TooltipShowing2 += OnDropDownForm_TooltipShowing;
+            _dropDownForm.TooltipShowing += OnDropDownForm_TooltipShowing;
 
             return _dropDownForm;
         }

@@ -80,7 +80,7 @@ namespace C1.Win.Input
     internal interface IComboDropDown : IDropDownForm
     {
         ComboBoxItem SelectedItem { get; set; }
-        event EventHandler<ItemTooltipShowingEventArgs> TooltipShowing2;
+        event EventHandler<ItemTooltipShowingEventArgs> TooltipShowing;
         void ApplyStyleAndRefresh(BaseStyle style, int dpi);
         Image GetItemImage(ComboBoxItem item);
         void RefreshItems();

@@ -355,11 +355,11 @@ namespace C1.Win.Input
       this.IsPendingSetup = false;
     }
 
-    public event EventHandler<ItemTooltipShowingEventArgs> TooltipShowing2;
+    public event EventHandler<ItemTooltipShowingEventArgs> TooltipShowing;
 
     protected virtual void OnTooltipShowing(ItemTooltipShowingEventArgs e)
     {
-      EventHandler<ItemTooltipShowingEventArgs> handler = this.TooltipShowing2;
+      EventHandler<ItemTooltipShowingEventArgs> handler = this.TooltipShowing;
       if (handler == null)
         return;
       handler((object) this, e);
