@@ -42,7 +42,7 @@ namespace C1.Win.Input
       this.NoPostOnEnter = true;
       this.NoCancelOnEscape = true;
       this.itemsList = this.ContentView as ComboBoxItemsList;
-      this.itemsList.OwnerForm += new System.EventHandler<ItemTooltipShowingEventArgs>(this.OnItemsListTooltipShowing);
+      this.itemsList.TooltipShowing += new System.EventHandler<ItemTooltipShowingEventArgs>(this.OnItemsListTooltipShowing);
       this.Name = "ComboDropDownForm";
     }
 

@@ -37,11 +37,11 @@ namespace C1.Win.Input
       ((System.ComponentModel.CancelEventArgs) e).Cancel = args.Handled;
     }
 
-    public event EventHandler<ItemTooltipShowingEventArgs> OwnerForm;
+    public event EventHandler<ItemTooltipShowingEventArgs> TooltipShowing;
 
     protected virtual void OnTooltipShowing(ItemTooltipShowingEventArgs e)
     {
-      EventHandler<ItemTooltipShowingEventArgs> handler = this.OwnerForm;
+      EventHandler<ItemTooltipShowingEventArgs> handler = this.TooltipShowing;
       if (handler == null)
         return;
       handler((object) this, e);
