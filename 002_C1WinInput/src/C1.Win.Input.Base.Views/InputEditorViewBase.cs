@@ -25,8 +25,8 @@ namespace C1.Win.Input.Base.Views
         private const int UpDownButtonInterval = 1;
         private const int UpDownButtonFirstInterval = 100;
 
-        private const int IncreaseCheckCounter1 = 15;
-        private const int IncreaseCheckCounter2 = 30;
+        private const int SpeedUpCounter = 15;
+        private const int SpeedUpInterval = 30;
         private const int DelayChangeCounter = 125;
 
         private const int DefaultTimerInterval = 10;
@@ -1006,9 +1006,9 @@ namespace C1.Win.Input.Base.Views
                 return;
             }
 
-            if (this._upDownButtonCounter == IncreaseCheckCounter1)
+            if (this._upDownButtonCounter == SpeedUpCounter)
             {
-                this._upDownButtonsCounterTimer.Interval = IncreaseCheckCounter2;
+                this._upDownButtonsCounterTimer.Interval = SpeedUpInterval;
                 return;
             }
 
