@@ -11,7 +11,7 @@ internal abstract class CheckBoxBase : InputEditorPanel, IAppearanceHost, IPress
 {
 	#region fields
 
-	private ContentAlignment _textAlign2;
+	private ContentAlignment _checkAlign;
 	private System.Windows.Forms.Appearance _appearance;
 	private readonly StackPanel _contentPanel;
 
@@ -179,14 +179,14 @@ internal abstract class CheckBoxBase : InputEditorPanel, IAppearanceHost, IPress
 	/// <summary>
 	/// Gets or sets the alignment of the glyph.
 	/// </summary>
-	public ContentAlignment TextAlign2
+	public ContentAlignment CheckAlign
 	{
-		get { return _textAlign2; }
+		get { return _checkAlign; }
 		set
 		{
-			if (_textAlign2 != value)
+			if (_checkAlign != value)
 			{
-				_textAlign2 = value;
+				_checkAlign = value;
 				UpdateContentAlignment(value);
 				SetDirty(true, true);
 			}

@@ -49,7 +49,7 @@ internal interface IAppearanceHost
 {
     Appearance Appearance { get; set; }
     /// <summary>Gets or sets the alignment of the glyph.</summary>
-    ContentAlignment TextAlign2 { get; set; }
+    ContentAlignment CheckAlign { get; set; }
 }
 
 /// <summary>

@@ -210,11 +210,11 @@ namespace C1.Win.Input
         [DefaultValue(ContentAlignment.MiddleLeft)]
         public ContentAlignment CheckAlign
         {
-            get { return _checkBox.TextAlign2; }
+            get { return _checkBox.CheckAlign; }
 
             set
             {
-                _checkBox.TextAlign2 = value;
+                _checkBox.CheckAlign = value;
             }
         }
         #endregion

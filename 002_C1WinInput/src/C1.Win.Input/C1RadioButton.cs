@@ -292,8 +292,8 @@ namespace C1.Win.Input
         [DefaultValue(ContentAlignment.MiddleLeft)]
         public ContentAlignment CheckAlign
         {
-            get { return _nativeEl.TextAlign2; }
-            set { _nativeEl.TextAlign2 = value; }
+            get { return _nativeEl.CheckAlign; }
+            set { _nativeEl.CheckAlign = value; }
         }
 
         /// <summary>
