@@ -14,7 +14,7 @@ namespace C1.Chart
         public AxisRenderer(IAxis axis)
         {
             _axis = axis;
-            _axis2 = axis as AxisBase;
+            _axisBase = axis as AxisBase;
             _convertFunc = ConvertRegular;
         }
 
@@ -22,7 +22,7 @@ namespace C1.Chart
         private List<string> _lbls = new List<string>();
         private List<double> _values = new List<double>();
         private IAxis _axis;
-        private AxisBase _axis2;
+        private AxisBase _axisBase;
         private _Size _annoSize, _szTitle;
         private List<_Rect> _rects = new List<_Rect>();
         private _Rect _plotrect, _axrect;
@@ -2850,7 +2850,7 @@ namespace C1.Chart
         /// <exclude/>
         public string FormatValue(double value)
         {
-            ICustomFormatter formatter = _axis2 == null ? null : _axis2.Formatter;
+            ICustomFormatter formatter = _axisBase == null ? null : _axisBase.Formatter;
             string ret;
             try
             {
@@ -3610,11 +3610,11 @@ namespace C1.Chart
         {
             get
             {
-                if (_axis2 == null)
+                if (_axisBase == null)
                 {
                     return double.NaN;
                 }
-                return _axis2.TitleAngle;
+                return _axisBase.TitleAngle;
             }
         }
 
