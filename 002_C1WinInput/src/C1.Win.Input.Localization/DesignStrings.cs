@@ -38,17 +38,17 @@ namespace C1.Win.Input.Localization
   /// </example>
   public static class DesignStrings
   {
-    private static ResourceManager _rm;
+    private static ResourceManager _resourceManager;
 
-    static private System.Globalization.CultureInfo _ci;
+    static private System.Globalization.CultureInfo _uiCulture;
 
     /// <summary>
     /// <para>Resource Manager. </para>
     /// </summary>
     public static ResourceManager ResourceManager
     {
-      get { return _rm; }
-      set { _rm = value; }
+      get { return _resourceManager; }
+      set { _resourceManager = value; }
     }
 
     /// <summary>
@@ -58,11 +58,11 @@ namespace C1.Win.Input.Localization
     {
       get
       {
-        if (_ci == null)
+        if (_uiCulture == null)
         {
-          _ci = CultureInfo.CurrentUICulture;
+          _uiCulture = CultureInfo.CurrentUICulture;
         }
-        return _ci;
+        return _uiCulture;
       }
     }
 
