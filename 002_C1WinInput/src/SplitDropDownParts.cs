@@ -77,8 +77,6 @@ internal class DropDownElementHost : Element, ElementBase
 	/// <summary>Gets the panel of the item elements.</summary>
 	internal ItemsElement ItemsHost => _items;
 
-	internal long MouseOutTicks => KeyNavigationTicks;
-
 	public Element GetElement() => this;
 
 	/// <summary>Scrolls the list so that an item is in view.</summary>
