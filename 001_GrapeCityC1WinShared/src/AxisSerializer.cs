@@ -55,22 +55,22 @@ class AxisSerializer : ChartSerializerBase
     Deserialize(settings, axis.MinorGridStyle, prefixName + k_MinorGrid);
   }
 
-  // serialize
+  // reset to the defaults
   // all
   internal void ResetAxes(C1.Win.Chart.FlexChart chart)
   {
     chart.BeginUpdate();
-    base.Serialize(chart);
+    base.ResetChartColors(chart);
 
     // and all attached styles
     // AxisX, AxisY
-    Serialize(chart.AxisX);
-    Serialize(chart.AxisY);
+    ResetAxis(chart.AxisX);
+    ResetAxis(chart.AxisY);
 
     chart.EndUpdate();
   }
 
-  static void Serialize(C1.Win.Chart.Axis axis)
+  static void ResetAxis(C1.Win.Chart.Axis axis)
   {
     if (axis.ShouldSerializeTickLength() == false)
     {
@@ -78,10 +78,10 @@ class AxisSerializer : ChartSerializerBase
       axis.ResetTickLength();
     }
 
-    Serialize(axis.Style);
-    Serialize(axis.GroupStyle);
-    Serialize(axis.TitleStyle);
-    Serialize(axis.MajorGridStyle);
-    Serialize(axis.MinorGridStyle);
+    ResetStyle(axis.Style);
+    ResetStyle(axis.GroupStyle);
+    ResetStyle(axis.TitleStyle);
+    ResetStyle(axis.MajorGridStyle);
+    ResetStyle(axis.MinorGridStyle);
   }
 }

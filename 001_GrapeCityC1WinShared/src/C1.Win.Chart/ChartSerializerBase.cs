@@ -18,7 +18,7 @@ namespace C1.Win.Chart
         }
 
         // back to the default chart colours
-        internal void Serialize(FlexChart chart)
+        internal void ResetChartColors(FlexChart chart)
         {
             chart.ResetBackColor();
             chart.ResetForeColor();
@@ -35,7 +35,7 @@ namespace C1.Win.Chart
             style.StrokeWidth = settings.GetInt(prefixName + "StrokeWidth", (int)style.StrokeWidth);
         }
 
-        internal static void Serialize(ChartStyle style)
+        internal static void ResetStyle(ChartStyle style)
         {
             style.Fill = null;
             style.Stroke = null;
