@@ -102,12 +102,12 @@ namespace C1.Win.Input
       this.panel.SetItemHeight(this.comboBox.ItemHeight);
       this.panel.Width = this.comboBox.DropDownWidth;
       this.panel.Layout();
-      int num1 = this.PlainBorders ? this.LogicalToDeviceUnits(4) : 0;
+      int plainBorderPadding = this.PlainBorders ? this.LogicalToDeviceUnits(4) : 0;
       Size size = XViewExtensions.GetSizeWithBorder(this.ContentView, this.panel.Bounds.Size);
-      size.Height += num1;
-      this.ContentView.ScrollSize = new Size(this.panel.Bounds.Width, this.panel.Bounds.Height + num1); // the list's client area is inside its border
-      bool flag = this.comboBox.DropDownWidth == -1;
-      if (flag)
+      size.Height += plainBorderPadding;
+      this.ContentView.ScrollSize = new Size(this.panel.Bounds.Width, this.panel.Bounds.Height + plainBorderPadding); // the list's client area is inside its border
+      bool autoWidth = this.comboBox.DropDownWidth == -1;
+      if (autoWidth)
         this.ContentView.Width = size.Width;
       else
         this.ContentView.Width = this.comboBox.DropDownWidth;
@@ -115,13 +115,13 @@ namespace C1.Win.Input
       width = this.ContentView.Width;
       height = this.ContentView.Height;
       Rectangle rectangle = ownerBounds;
-      int num2 = (Screen.FromHandle(((Control) this.comboBox).Handle).WorkingArea.Height - rectangle.Height) / 2;
+      int maxHeight = (Screen.FromHandle(((Control) this.comboBox).Handle).WorkingArea.Height - rectangle.Height) / 2;
       if (this.comboBox.MaxDropDownItems == 0)
-        height = Math.Min(height, num2);
+        height = Math.Min(height, maxHeight);
       else if (this.comboBox.MaxDropDownItems > 0)
       {
-        int num3 = XViewExtensions.GetHeightWithBorder(this.ContentView, this.panel.GetFirstItemHeight() * this.comboBox.MaxDropDownItems);
-        height = Math.Min(num3, num2);
+        int maxItemsHeight = XViewExtensions.GetHeightWithBorder(this.ContentView, this.panel.GetFirstItemHeight() * this.comboBox.MaxDropDownItems);
+        height = Math.Min(maxItemsHeight, maxHeight);
       }
       if (height < this.ContentView.Height)
       {
@@ -129,7 +129,7 @@ namespace C1.Win.Input
         bool isRightToLeft = this.DropDownOwner.IsRightToLeft;
         if (isRightToLeft)
           this.panel.Width = this.ContentView.ScrollableRectangle.Width;
-        if (flag)
+        if (autoWidth)
         {
           width += verticalScrollBarWidth;
           this.panel.Width += isRightToLeft && !this.PlainBorders ? verticalScrollBarWidth : 0;
@@ -137,7 +137,7 @@ namespace C1.Win.Input
         else
           this.panel.Width -= isRightToLeft && this.PlainBorders || !isRightToLeft ? verticalScrollBarWidth : 0;
       }
-      this.panel.Width -= num1;
+      this.panel.Width -= plainBorderPadding;
       this.panel.SetChildrenDirty(true);
       this.ApplyDropDownAlign(ref x, ref y, ref width, ref height, rectangle);
       return true;
@@ -322,8 +322,8 @@ namespace C1.Win.Input
         element.Visible = true;
         if (!string.IsNullOrEmpty(text))
         {
-          int num = element.GetComboBoxItem().SearchText.IndexOf(text, StringComparison.CurrentCultureIgnoreCase);
-          element.Visible = num == 0 || mode == AutoSuggestMode.Contains && num >= 0;
+          int matchIndex = element.GetComboBoxItem().SearchText.IndexOf(text, StringComparison.CurrentCultureIgnoreCase);
+          element.Visible = matchIndex == 0 || mode == AutoSuggestMode.Contains && matchIndex >= 0;
         }
       }
       this.RefreshBounds();
@@ -336,9 +336,9 @@ namespace C1.Win.Input
     public C1.Win.Input.ComboBoxItem FindItemByPrefix(string text)
     {
       string prefix = text;
-      int num = this.IndexOfHighlighted();
+      int highlightedIndex = this.IndexOfHighlighted();
       IEnumerable<ComboBoxItemElement> elements = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible));
-      ComboBoxItemElement element = elements.Skip<ComboBoxItemElement>(num + 1).FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix))) ?? elements.FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix)));
+      ComboBoxItemElement element = elements.Skip<ComboBoxItemElement>(highlightedIndex + 1).FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix))) ?? elements.FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix)));
       return element == null ? (C1.Win.Input.ComboBoxItem) null : element.GetComboBoxItem();
     }
 
@@ -427,9 +427,9 @@ namespace C1.Win.Input
       int index = 0;
       if (this.selectedItem != null)
       {
-        int num = this.OpenItems.IndexOf(this.selectedItem) + 1;
-        if (num < this.OpenItems.Count)
-          index = num;
+        int nextIndex = this.OpenItems.IndexOf(this.selectedItem) + 1;
+        if (nextIndex < this.OpenItems.Count)
+          index = nextIndex;
       }
       this.SelectedItem = this.OpenItems[index];
     }
@@ -439,9 +439,9 @@ namespace C1.Win.Input
       int index = this.OpenItems.Count - 1;
       if (this.selectedItem != null)
       {
-        int num = this.OpenItems.IndexOf(this.selectedItem) - 1;
-        if (num >= 0)
-          index = num;
+        int previousIndex = this.OpenItems.IndexOf(this.selectedItem) - 1;
+        if (previousIndex >= 0)
+          index = previousIndex;
       }
       this.SelectedItem = this.OpenItems[index];
     }
