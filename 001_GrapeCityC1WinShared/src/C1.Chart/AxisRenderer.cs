@@ -913,10 +913,10 @@ namespace C1.Chart
                 return;
             }
             addedMinLabel = addedMaxLabel = false;
-            int num = vals.Count - 1;
+            int lastIndex = vals.Count - 1;
             if (_axis.LabelMax)
             {
-                if (vals.Count == 0 || _actualMax != vals[num])
+                if (vals.Count == 0 || _actualMax != vals[lastIndex])
                 {
                     vals.Insert(0, _actualMax);
                     lbls.Insert(0, FormatValue(_actualMax));
@@ -3424,12 +3424,11 @@ namespace C1.Chart
                 _binding = binding;
                 _itemsSource = itemsSource;
                 _labels = null;
-                var itemsSource1 = itemsSource;
-                if (itemsSource1 != null)
+                if (itemsSource != null)
                 {
                     string memberPath = binding;
-                    bool flag = itemsSource1 is IList<string>;
-                    if (!string.IsNullOrEmpty(memberPath) && !flag)
+                    bool isStringList = itemsSource is IList<string>;
+                    if (!string.IsNullOrEmpty(memberPath) && !isStringList)
                     {
                         var fp = memberPath.Split(',');
                         if (fp.Length >= 2)
@@ -3440,7 +3439,7 @@ namespace C1.Chart
                             }
                             string fx = fp[0];
                             string fy = fp[1];
-                            foreach (var obj in itemsSource1)
+                            foreach (var obj in itemsSource)
                             {
                                 object val = DataUtils.GetValue(obj, fx);
                                 if(val is DateTime)
@@ -3463,7 +3462,7 @@ namespace C1.Chart
                         if (_labels == null)
                             _labels = new Dictionary<double, string>();
                         int idx = 0;
-                        foreach (var obj in itemsSource1)
+                        foreach (var obj in itemsSource)
                         {
                             _labels.Add(idx++, obj.ToString());
                         }
