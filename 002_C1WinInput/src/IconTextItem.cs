@@ -185,10 +185,10 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
     {
       this.RefreshLayout();
       base.Layout(graphics);
-      int num = this._element.Width - this._element.Columns[0].Width;
-      if (this._isSingleItem && num != this._separator.Width)
+      int separatorWidth = this._element.Width - this._element.Columns[0].Width;
+      if (this._isSingleItem && separatorWidth != this._separator.Width)
       {
-        this._separator.Width = num;
+        this._separator.Width = separatorWidth;
         this.AlignChildren(graphics);
       }
       this.SetDirty(false);

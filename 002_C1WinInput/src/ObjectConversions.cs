@@ -42,10 +42,10 @@ internal static class ObjectConversions
 		{
 			return Convert.ChangeType(((bool)obj) ? 1 : 0, type, culture);
 		}
-		bool flag;
-		if ((type.Equals(typeof(short)) || type.Equals(typeof(int)) || type.Equals(typeof(long))) && obj.GetType().Equals(typeof(string)) && bool.TryParse((string)obj, out flag))
+		bool boolValue;
+		if ((type.Equals(typeof(short)) || type.Equals(typeof(int)) || type.Equals(typeof(long))) && obj.GetType().Equals(typeof(string)) && bool.TryParse((string)obj, out boolValue))
 		{
-			return Convert.ChangeType(flag ? 1 : 0, type, culture);
+			return Convert.ChangeType(boolValue ? 1 : 0, type, culture);
 		}
 		converter = TypeDescriptor.GetConverter(type);
 		if (converter == null)

@@ -23,7 +23,7 @@ internal partial class RangeSliderThumb :
 {
   private RangeSlider _rangeSlider;
   private double _value;
-  private bool _flag;
+  private bool _valueChanged;
   private readonly string _id;
   private C1CompositeIcon _compositeIcon;
 
@@ -54,7 +54,7 @@ internal partial class RangeSliderThumb :
       if (value == _value)
         return;
       _value = value;
-      _flag = true;
+      _valueChanged = true;
       OnValueChanged();
     }
   }
@@ -172,9 +172,9 @@ internal partial class RangeSliderThumb :
   public override void OnMouseUp(MouseEventArgs e)
   {
     base.OnMouseUp(e);
-    if (_flag)
+    if (_valueChanged)
       OnValueChanged();
-    _flag = false;
+    _valueChanged = false;
   }
 
   /// <summary>

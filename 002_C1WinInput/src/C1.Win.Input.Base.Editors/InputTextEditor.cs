@@ -2024,11 +2024,11 @@ namespace C1.Win.Input.Base.Editors
 				e.Handled = true;
 			}
 
-			int num = e.KeyChar;
+			int keyChar = e.KeyChar;
 
 			if (!e.Handled)
 			{
-				switch (num)
+				switch (keyChar)
 				{
 					case 1:
 						this.SelectAll();
