@@ -217,7 +217,7 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
 
   public override void OnMouseEnter(EventArgs e)
   {
-    if (this.GetParentOfType(typeof (DropDownElementHost)) is DropDownElementHost parentOfType && Math.Abs(DateTime.UtcNow.Ticks - parentOfType.KeyNavigationTicks) < 1500000L)
+    if (this.GetParentOfType(typeof (DropDownElementHost)) is DropDownElementHost dropDownHost && Math.Abs(DateTime.UtcNow.Ticks - dropDownHost.KeyNavigationTicks) < 1500000L)
       return;
     base.OnMouseEnter(e);
   }

@@ -68,26 +68,26 @@ internal partial class RangeSliderThumb :
     thumb.ApplyToStyle(Style);
     SetIconAndRange(thumb.ThumbType);
     ScaleToDeviceDPI(Style);
-    Style style1 = CreateStyle("Default");
-    thumb.ApplyToStyle(style1);
-    thumb.Default.ApplyToStyle(style1);
-    ScaleToDeviceDPI(style1);
-    Style style2 = CreateStyle("Hot");
-    thumb.ApplyToStyle(style2);
-    thumb.Hot.ApplyToStyle(style2);
-    ScaleToDeviceDPI(style2);
-    Style style3 = CreateStyle("Pressed");
-    thumb.ApplyToStyle(style3);
-    thumb.Pressed.ApplyToStyle(style3);
-    ScaleToDeviceDPI(style3);
-    Style style4 = CreateStyle("HotPressed");
-    thumb.ApplyToStyle(style4);
-    thumb.HotPressed.ApplyToStyle(style4);
-    ScaleToDeviceDPI(style4);
-    Style style5 = CreateStyle("Disabled");
-    thumb.ApplyToStyle(style5);
-    thumb.Disabled.ApplyToStyle(style5);
-    ScaleToDeviceDPI(style5);
+    Style defaultStyle = CreateStyle("Default");
+    thumb.ApplyToStyle(defaultStyle);
+    thumb.Default.ApplyToStyle(defaultStyle);
+    ScaleToDeviceDPI(defaultStyle);
+    Style hotStyle = CreateStyle("Hot");
+    thumb.ApplyToStyle(hotStyle);
+    thumb.Hot.ApplyToStyle(hotStyle);
+    ScaleToDeviceDPI(hotStyle);
+    Style pressedStyle = CreateStyle("Pressed");
+    thumb.ApplyToStyle(pressedStyle);
+    thumb.Pressed.ApplyToStyle(pressedStyle);
+    ScaleToDeviceDPI(pressedStyle);
+    Style hotPressedStyle = CreateStyle("HotPressed");
+    thumb.ApplyToStyle(hotPressedStyle);
+    thumb.HotPressed.ApplyToStyle(hotPressedStyle);
+    ScaleToDeviceDPI(hotPressedStyle);
+    Style disabledStyle = CreateStyle("Disabled");
+    thumb.ApplyToStyle(disabledStyle);
+    thumb.Disabled.ApplyToStyle(disabledStyle);
+    ScaleToDeviceDPI(disabledStyle);
   }
 
   protected override Style GetActualStyle(string id)
@@ -268,11 +268,11 @@ internal partial class RangeSliderThumb :
       double result;
       if (!double.TryParse(value, out result))
         return;
-      RangeSlider parentOfType = (RangeSlider) GetParentOfType(typeof (RangeSlider));
+      RangeSlider slider = (RangeSlider) GetParentOfType(typeof (RangeSlider));
       if (IsUpper)
-        parentOfType.UpperThumbValue = result;
+        slider.UpperThumbValue = result;
       else
-        parentOfType.LowerThumbValue = result;
+        slider.LowerThumbValue = result;
     }
   }
 

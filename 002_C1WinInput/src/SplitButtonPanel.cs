@@ -73,31 +73,31 @@ internal class SplitButtonPanel :
     this._dropDownButtonElement.Style.VerticalAlignment = Alignment.Center;
     this._dropDownButtonElement.Style.Padding = new Thickness(4, 0, 3, 0);
     ScaleToDeviceDPI(this._dropDownButtonElement.Style);
-    Style style1 = CreateStyle("Default");
-    splitButtonStyles.Default.ApplyToStyle(style1);
-    style1.Border = splitButtonStyles.Border;
-    ScaleToDeviceDPI(style1);
-    Style style2 = CreateStyle("Hot");
+    Style defaultStyle = CreateStyle("Default");
+    splitButtonStyles.Default.ApplyToStyle(defaultStyle);
+    defaultStyle.Border = splitButtonStyles.Border;
+    ScaleToDeviceDPI(defaultStyle);
+    Style hotStyle = CreateStyle("Hot");
     splitButtonStyles.Hot.ApplyToStyle(CreateStyle("Hot"));
-    style2.Border = splitButtonStyles.Border;
-    ScaleToDeviceDPI(style2);
-    Style style3 = CreateStyle("Pressed");
+    hotStyle.Border = splitButtonStyles.Border;
+    ScaleToDeviceDPI(hotStyle);
+    Style pressedStyle = CreateStyle("Pressed");
     splitButtonStyles.Pressed.ApplyToStyle(CreateStyle("Pressed"));
-    style3.Border = splitButtonStyles.Border;
-    ScaleToDeviceDPI(style3);
-    Style style4 = CreateStyle("HotPressed");
+    pressedStyle.Border = splitButtonStyles.Border;
+    ScaleToDeviceDPI(pressedStyle);
+    Style hotPressedStyle = CreateStyle("HotPressed");
     splitButtonStyles.HotPressed.ApplyToStyle(CreateStyle("HotPressed"));
-    style4.Border = splitButtonStyles.Border;
-    ScaleToDeviceDPI(style4);
-    Style style5 = CreateStyle("Disabled");
+    hotPressedStyle.Border = splitButtonStyles.Border;
+    ScaleToDeviceDPI(hotPressedStyle);
+    Style disabledStyle = CreateStyle("Disabled");
     splitButtonStyles.Disabled.ApplyToStyle(CreateStyle("Disabled"));
-    style5.Border = splitButtonStyles.Border;
-    ScaleToDeviceDPI(style5);
-    Style style6 = CreateStyle("IsDefault");
-    splitButtonStyles.Default.ApplyToStyle(style6);
-    ScaleToDeviceDPI(style6);
-    style6.Border = this.GetBorderInset(Style);
-    style6.BorderColor = style2.BorderColor;
+    disabledStyle.Border = splitButtonStyles.Border;
+    ScaleToDeviceDPI(disabledStyle);
+    Style isDefaultStyle = CreateStyle("IsDefault");
+    splitButtonStyles.Default.ApplyToStyle(isDefaultStyle);
+    ScaleToDeviceDPI(isDefaultStyle);
+    isDefaultStyle.Border = this.GetBorderInset(Style);
+    isDefaultStyle.BorderColor = hotStyle.BorderColor;
     this.ApplyFocusedStyle(style);
   }
 
@@ -130,15 +130,15 @@ internal class SplitButtonPanel :
 
   protected override bool UpdateStyle(DynamicStyle style, Element element)
   {
-    Style style1 = GetStyle("FocusedBorder");
+    Style focusedBorderStyle = GetStyle("FocusedBorder");
     Style actualStyle = this.GetActualStyle(style.Name);
     if (style.Name == "Button")
     {
       style.BackBrushProvider = actualStyle.BackBrushProvider;
       style.BackImage = this.HostControl?.BackgroundImage;
-      Style style2 = this.ShowFocusRectangle ? style1 : actualStyle;
-      style.Border = style2.Border;
-      style.BorderBrush = style2.BorderBrush;
+      Style borderStyle = this.ShowFocusRectangle ? focusedBorderStyle : actualStyle;
+      style.Border = borderStyle.Border;
+      style.BorderBrush = borderStyle.BorderBrush;
       return true;
     }
     if (style.Name == "Separator")
@@ -148,8 +148,8 @@ internal class SplitButtonPanel :
       if (this.ShowFocusRectangle)
       {
         style.BorderLeft = actualStyle1.BorderBrush;
-        style.BorderTop = style1.BorderBrush;
-        style.BorderBottom = style1.BorderBrush;
+        style.BorderTop = focusedBorderStyle.BorderBrush;
+        style.BorderBottom = focusedBorderStyle.BorderBrush;
       }
       else
         style.BorderBrush = actualStyle1.BorderBrush;
@@ -167,7 +167,7 @@ internal class SplitButtonPanel :
       Style actualStyle1 = this.GetActualStyle("Button");
       Thickness border = actualStyle1.Border;
       if (this.ShowFocusRectangle)
-        style.BorderBrush = style1.BorderBrush;
+        style.BorderBrush = focusedBorderStyle.BorderBrush;
       else
       {
         Thickness thickness = this.GetStyle("Default").Border;
