@@ -69,9 +69,9 @@ internal static class ObjectConversions
 	internal static bool HasSerializableValues(this object obj)
 	{
 		PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(obj);
-		foreach (object obj2 in properties)
+		foreach (object property in properties)
 		{
-			PropertyDescriptor propertyDescriptor = (PropertyDescriptor)obj2;
+			PropertyDescriptor propertyDescriptor = (PropertyDescriptor)property;
 			if (propertyDescriptor.SerializationVisibility != DesignerSerializationVisibility.Hidden && propertyDescriptor.ShouldSerializeValue(obj))
 			{
 				return true;

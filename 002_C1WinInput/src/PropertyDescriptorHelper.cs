@@ -19,7 +19,7 @@ static class EnumFlagHelper
 		    throw new ArgumentException(string.Format("Enumeration type mismatch.  The flag is of type '{0}', was expecting '{1}'.", value.GetType(), type.GetType()));
 		}
 
-		UInt64 num = Convert.ToUInt64(value);
-		return (Convert.ToUInt64(type) & num) == num;
+		UInt64 flagBits = Convert.ToUInt64(value);
+		return (Convert.ToUInt64(type) & flagBits) == flagBits;
 	}
 }
