@@ -1041,24 +1041,24 @@ internal class TreePieChartRenderer : PieChartRenderer
 
         if (parentItem != null)
         {
-            foreach (TreeItem item1 in parentItem.Items)
+            foreach (TreeItem sibling in parentItem.Items)
             {
-                if (item1 == item)
+                if (sibling == item)
                     break;
 
-                sum += Math.Abs(item1.Value);
+                sum += Math.Abs(sibling.Value);
             }
 
             sum += GetSliceSum(parentItem);
         }
         else 
         {
-            foreach (TreeItem item1 in _renderedItems)
+            foreach (TreeItem sibling in _renderedItems)
             {
-                if (item1 == item)
+                if (sibling == item)
                     break;
 
-                sum += Math.Abs(item1.Value);
+                sum += Math.Abs(sibling.Value);
             }
         }
 

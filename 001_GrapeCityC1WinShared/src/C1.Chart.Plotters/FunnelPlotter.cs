@@ -81,12 +81,12 @@ namespace C1.Chart.Plotters
                 double? ratio=null;
                 for (int i = 0; i < count; i++)
                 {
-                    int index2 = reversedY ? count - i - 1 : i;
-                    double x = xValues != null ? xValues[index2] : index2;
-                    double y = values[index2];
+                    int pointIndex = reversedY ? count - i - 1 : i;
+                    double x = xValues != null ? xValues[pointIndex] : pointIndex;
+                    double y = values[pointIndex];
 
 
-                    setStyle(engine, st, symSt, altStyle, y, index2, selIdx);
+                    setStyle(engine, st, symSt, altStyle, y, pointIndex, selIdx);
 
                     if (DataUtils.IsValid(x) && DataUtils.IsValid(y))
                     {
@@ -101,7 +101,7 @@ namespace C1.Chart.Plotters
                         top += neckHeight;
                         Nw = width;
 
-                        rArea.Tag = new DataPoint(index, index2, x, y);
+                        rArea.Tag = new DataPoint(index, pointIndex, x, y);
                         this.HitTester.Add(rArea, index);
                     }
                 }
