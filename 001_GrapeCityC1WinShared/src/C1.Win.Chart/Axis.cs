@@ -438,16 +438,16 @@ namespace C1.Win.Chart
             }
         }
 
-        int _tickLengthDefault1 = DefaultTickLengthValue;
+        int _defaultTickLength = DefaultTickLengthValue;
         internal int DefaultTickLength
         {
             get
             {
-                return _tickLengthDefault1;
+                return _defaultTickLength;
             }
             set
             {
-                _tickLengthDefault1 = value;
+                _defaultTickLength = value;
             }
         }
 
