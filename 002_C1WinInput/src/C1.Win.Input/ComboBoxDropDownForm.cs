@@ -286,10 +286,10 @@ namespace C1.Win.Input
 
     public int IndexOfHighlighted()
     {
-      List<ComboBoxItemElement> list = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
-      for (int index = 0; index < list.Count; ++index)
+      List<ComboBoxItemElement> visibleItems = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
+      for (int index = 0; index < visibleItems.Count; ++index)
       {
-        if (list[index].IsHot)
+        if (visibleItems[index].IsHot)
           return index;
       }
       return -1;
@@ -297,11 +297,11 @@ namespace C1.Win.Input
 
     public (ComboBoxItemElement Item, int Index) FindHighlighted()
     {
-      List<ComboBoxItemElement> list = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
-      for (int index = 0; index < list.Count; ++index)
+      List<ComboBoxItemElement> visibleItems = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
+      for (int index = 0; index < visibleItems.Count; ++index)
       {
-        if (list[index].IsHot)
-          return (list[index], index);
+        if (visibleItems[index].IsHot)
+          return (visibleItems[index], index);
       }
       return ((ComboBoxItemElement) null, -1);
     }
