@@ -68,7 +68,7 @@ internal class AnnotationRenderer
 
     private void DrawText(IText anno, IRenderEngine engine)
     {
-        _Style selectedStyle = ((IStyleProvider)anno).GetStyle(null);
+        _Style selectedStyle = anno.GetStyle(null);
 
         engine.SetFont(selectedStyle.Font);
         engine.SetFill(selectedStyle.Stroke);
@@ -91,7 +91,7 @@ internal class AnnotationRenderer
 
     private void DrawShape(IShape anno, IRenderEngine engine)
     {
-        _Style selectedStyle = ((IStyleProvider)anno).GetStyle(null);
+        _Style selectedStyle = anno.GetStyle(null);
 
         engine.SetFont(selectedStyle.Font);
         engine.SetFill(selectedStyle.Fill);
@@ -132,7 +132,7 @@ internal class AnnotationRenderer
             engine.DrawRect(center.X - trueSize.Width / 2, center.Y - trueSize.Height / 2, sideLength, sideLength);
         }
 
-        _Style contentStyle = ((IStyleProvider)anno).GetStyle("Content");
+        _Style contentStyle = anno.GetStyle("Content");
         engine.SetFill(contentStyle.Stroke);
         engine.SetFont(contentStyle.Font);
 
@@ -148,7 +148,7 @@ internal class AnnotationRenderer
 
     private void DrawPolygon(IPolygon anno, IRenderEngine engine)
     {
-        _Style selectedStyle = ((IStyleProvider)anno).GetStyle(null);
+        _Style selectedStyle = anno.GetStyle(null);
 
         engine.SetFont(selectedStyle.Font);
         engine.SetFill(selectedStyle.Fill);
@@ -175,7 +175,7 @@ internal class AnnotationRenderer
         double[] yValues = points_raw.Select(x => x.Y).ToArray();
         engine.DrawPolygon(xValues, yValues);
 
-        _Style conStyle = ((IStyleProvider)anno).GetStyle("Content");
+        _Style conStyle = anno.GetStyle("Content");
         engine.SetFill(conStyle.Stroke);
         engine.SetFont(conStyle.Font);
 
@@ -202,7 +202,7 @@ internal class AnnotationRenderer
 
     private void DrawLine(ILine anno, IRenderEngine engine)
     {
-        _Style style = ((IStyleProvider)anno).GetStyle(null);
+        _Style style = anno.GetStyle(null);
 
         engine.SetStrokeThickness(style.StrokeThickness);
         engine.SetStrokePattern(style.StrokePattern);
@@ -226,7 +226,7 @@ internal class AnnotationRenderer
             return;
         }
         _Point center = new _Point((from.X + to.X) / 2, (from.Y + to.Y) / 2);
-        _Style styleContent = ((IStyleProvider)anno).GetStyle("Content");
+        _Style styleContent = anno.GetStyle("Content");
         engine.SetFont(styleContent.Font);
         engine.SetFill(styleContent.Stroke);
         _Size contentSize = engine.MeasureString(anno.Content);

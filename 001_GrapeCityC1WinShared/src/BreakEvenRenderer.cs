@@ -25,10 +25,10 @@ internal class BreakEvenRenderer
             switch (type)
             {
                 case 0:
-                    points[i] = (double)i * maxQuantity / 10.0 * _model.SalesPrice;
+                    points[i] = i * maxQuantity / 10.0 * _model.SalesPrice;
                     break;
                 case 1:
-                    points[i] = (double)i * maxQuantity / 10.0;
+                    points[i] = i * maxQuantity / 10.0;
                     break;
             }
         }

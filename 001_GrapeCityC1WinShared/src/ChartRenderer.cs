@@ -201,8 +201,8 @@ internal class PieChartRenderer : ChartRendererBase
     /// </summary>
     _Style GetStyle()
     {
-        _Style style = ((IStyleProvider)_chartBase).GetStyle(null);
-        _Style headerStyle = ((IStyleProvider)_chartBase).GetStyle("Header");
+        _Style style = _chartBase.GetStyle(null);
+        _Style headerStyle = _chartBase.GetStyle("Header");
 
         if (headerStyle == null)
         {
@@ -275,8 +275,8 @@ internal class PieChartRenderer : ChartRendererBase
         {
             // find number of columns and rows for specified count
             int nrow = (int)Math.Floor((numPies + (n - 1)) / (double)n);
-            int width = (int)Math.Floor((bounds.Width) / (double)n);
-            int height = (int)Math.Floor((bounds.Height) / (double)nrow);
+            int width = (int)Math.Floor((bounds.Width) / n);
+            int height = (int)Math.Floor((bounds.Height) / nrow);
 
             // use smallest dimension
             height -= reserveH;
@@ -506,7 +506,7 @@ internal class PieChartRenderer : ChartRendererBase
             // Get a style and initialize strokes for the "Selected" css class
             if (PieChart.SelectionMode == ChartSelectionMode.Point && i == PieChart.SelectedIndex)
             {
-                var selStyle = ((IStyleProvider)PieChart).GetStyle("Selected");
+                var selStyle = PieChart.GetStyle("Selected");
                 if (selStyle != null)
                 {
                     if (selStyle.Fill != null)
@@ -576,7 +576,7 @@ internal class PieChartRenderer : ChartRendererBase
 
             // initialize slice style over the default style from rendering loop
 
-            var stl = ((IStyleProvider)PieChart).GetStyle("Selected");
+            var stl = PieChart.GetStyle("Selected");
 
             if (stl != null)
             {
@@ -679,7 +679,7 @@ internal class PieChartRenderer : ChartRendererBase
             var apie = RenderUtils.AsMultiPie(PieChart);
 
             hitArea.Tag = (apie != null && apie.NGroups > 1) ?
-                i + pie * apie.GetValues(0).Length : (object)i;
+                i + pie * apie.GetValues(0).Length : i;
             _hitAreas.Add(hitArea);
         }
 
@@ -873,7 +873,7 @@ internal class TreePieChartRenderer : PieChartRenderer
                 engine.SetFill(brush);
                 engine.SetStroke(brush);
 
-                var stl = ((IStyleProvider)PieChart).GetStyle("Selected");
+                var stl = PieChart.GetStyle("Selected");
 
                 if (stl != null)
                 {

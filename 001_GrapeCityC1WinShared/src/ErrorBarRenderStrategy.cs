@@ -235,7 +235,7 @@ internal class ErrorBarRenderer
 		var plus = GetErrorPoint(valueType, isRotated, count, center, top);
 		if (plus != null)
 		{
-			var errorStyle = (_errorBar as IStyleProvider).GetStyle("ErrorBar");
+			var errorStyle = _errorBar.GetStyle("ErrorBar");
 			if (errorStyle != null)
 			{
 				engine.SetStroke(errorStyle.Stroke);

@@ -423,7 +423,7 @@ internal class TreeMapRenderer : ChartRendererBase, IRenderer
             {
                 if (selectedItem != null)
                 {
-                    _Style selectedStyle = ((IStyleProvider)_treemap).GetStyle("Selected");
+                    _Style selectedStyle = _treemap.GetStyle("Selected");
 
                     if (selectedStyle != null)
                     {

@@ -172,10 +172,10 @@ namespace C1.Chart.Plotters
 
 		protected _Style GetStyle(ISeries series)
 		{
-			var s = ((IStyleProvider)series).GetStyle(null);
+			var s = series.GetStyle(null);
 			if (IsSelected(series))
 			{
-				var s1 = ((IStyleProvider)_chart).GetStyle("Selected");
+				var s1 = _chart.GetStyle("Selected");
 				if (s1 != null) s = s1.Combine(s);
 			}
 			return s;
@@ -186,11 +186,11 @@ namespace C1.Chart.Plotters
 			_Style style = null;
 			if (this.Chart.SelectionMode == ChartSelectionMode.Point)
 			{
-				var std = ((IStyleProvider)_chart).GetStyle("Selected");
+				var std = _chart.GetStyle("Selected");
 				if (std != null)
 				{
 
-					style = std.Combine(((IStyleProvider)series).GetStyle("Symbol").Combine(((IStyleProvider)series).GetStyle(null)));
+					style = std.Combine(series.GetStyle("Symbol").Combine(series.GetStyle(null)));
 				}
 			}
 			return style;

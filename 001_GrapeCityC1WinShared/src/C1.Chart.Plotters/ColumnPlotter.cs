@@ -260,7 +260,7 @@ namespace C1.Chart.Plotters
 			var symStyle = GetSelectedSymStyle(series);
 			if (symStyle != null && symStyle.Fill == null) symStyle.Fill = _chart.GetColor(index);
 
-			var _negStyle = (series as IStyleProvider).GetStyle("AltStyle");
+			var _negStyle = series.GetStyle("AltStyle");
 
 			int selIndex = this.Chart.SelectedSeries == series ? this.Chart.SelectedIndex : -1;
 

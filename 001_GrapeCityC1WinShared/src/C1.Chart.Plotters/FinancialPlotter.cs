@@ -150,7 +150,7 @@ namespace C1.Chart.Plotters
             _Style symSt = this.GetSelectedSymStyle(series);
             if (symSt != null && symSt.Fill == null)
                 symSt.Fill = _chart.GetColor(seriesIndex);
-            _Style altStyle = ((IStyleProvider)series).GetStyle("AltStyle");
+            _Style altStyle = series.GetStyle("AltStyle");
 
             object stroke = st.Stroke != null ? st.Stroke : _chart.GetColor(seriesIndex);
             object fill = st.Fill != null ? st.Fill : _chart.GetColor(seriesIndex);
@@ -169,7 +169,7 @@ namespace C1.Chart.Plotters
 
             for (int i = 0; i < len; i++)
             {
-                double x = hasXs ? xs[i] : (double)i;
+                double x = hasXs ? xs[i] : i;
                 if (!DataUtils.IsValid(x) || x < axisXMin || axisXMax < x)
                     continue;
 

@@ -72,7 +72,7 @@ namespace C1.Chart.Plotters
             selIdx = this.Chart.SelectedSeries == series ? this.Chart.SelectedIndex : -1;
 
             _Style symSt = this.GetSelectedSymStyle(series);
-            _Style altStyle = ((IStyleProvider)series).GetStyle("AltStyle");
+            _Style altStyle = series.GetStyle("AltStyle");
             _Style st = this.GetStyle(series);
             if (type == FunnelChartType.Rectangle)
             {

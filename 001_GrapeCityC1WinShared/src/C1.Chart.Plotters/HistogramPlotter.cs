@@ -54,7 +54,7 @@ namespace C1.Chart.Plotters {
     public virtual _Style GetSymbolStyle(ISeries ser, int i, int len) {
       if (ser is IHistogramSeries || ser is IRangedHistogramSeries)
         return null;
-      return ((IStyleProvider)ser).GetStyle("Symbol");
+      return ser.GetStyle("Symbol");
     }
     public override void PlotSeries(IRenderEngine engine, ISeries series) {
       ChartType? chartType = series.ChartType == null && Chart != null ? Chart.ChartType : series.ChartType;
@@ -107,7 +107,7 @@ namespace C1.Chart.Plotters {
       if (selSymStyle != null && selSymStyle.Fill == null)
         selSymStyle.Fill = _chart.GetColor(plotIndex);
 
-      var selStyle = ((IStyleProvider)series).GetStyle("AltStyle");
+      var selStyle = series.GetStyle("AltStyle");
       var selIndex = Chart.SelectedSeries == series ? Chart.SelectedIndex : -1;
       object stroke = style.Stroke, fill = style.Fill;
       if (stroke == null && fill == null) {
@@ -311,7 +311,7 @@ namespace C1.Chart.Plotters {
         }
       }
       if (isFrequency) {
-        var cpoint = GetStyle(series, (IHistogramSeries)hs, "FrequencyPolygon");
+        var cpoint = GetStyle(series, hs, "FrequencyPolygon");
 
         stroke = cpoint.Stroke == null ? this._chart.GetColor(_chart.Series.Count) : cpoint.Stroke;
 
@@ -330,7 +330,7 @@ namespace C1.Chart.Plotters {
       }
 
       if (!isRanged && isHistogram && right > left && bottom > top) {
-        var normalStyle = GetStyle(series, (IHistogramSeries)hs, "NormalCurve");
+        var normalStyle = GetStyle(series, hs, "NormalCurve");
         if (normalStyle != null) {
           engine.SetStroke(normalStyle.Stroke == null ? Chart.GetColor(seriesIndex) : normalStyle.Stroke);
           engine.SetStrokeThickness(normalStyle.StrokeThickness);
@@ -445,20 +445,20 @@ namespace C1.Chart.Plotters {
       if (dyhist != null) {
         if (name == "NormalCurve") {
           if (dyhist.ShowNormalCurve) {
-            var style = ((IStyleProvider)series).GetStyle("AltStyle");
+            var style = series.GetStyle("AltStyle");
             if (style == null)
-              return ((IStyleProvider)series).GetStyle(null);
+              return series.GetStyle(null);
             return style;
           } else
             return null;
         }
         if (name == "FrequencyPolygon") {
-          var style = ((IStyleProvider)series).GetStyle(null);
+          var style = series.GetStyle(null);
           if (style.Stroke == null) style.Stroke = _chart.GetColor(_chart.Series.IndexOf(series));
           return style;
         }
       }
-      return ((IStyleProvider)series).GetStyle(name);
+      return series.GetStyle(name);
     }
   }
 }

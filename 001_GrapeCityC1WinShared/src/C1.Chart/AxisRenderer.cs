@@ -218,7 +218,7 @@ namespace C1.Chart
             if (!String.IsNullOrEmpty(_axis.Title))
             {
                 string title = _axis.Title;
-                _Style titleStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.Title);
+                _Style titleStyle = _axis.GetStyle(RenderElement.Title);
                 double TitleAngle = this.TitleAngle;
                 engine.SetFont(titleStyle.Font);
 
@@ -267,7 +267,7 @@ namespace C1.Chart
             if (_axis.Labels)
             {
                 // estimate label sizes
-                _Style style = ((IStyleProvider)_axis).GetStyle(null);
+                _Style style = _axis.GetStyle(null);
                 engine.SetFont(style.Font);
                 LabelVertical = style.VerticalText;
 
@@ -404,7 +404,7 @@ namespace C1.Chart
             if (_axis.Labels)
             {
                 // estimate label sizes
-                _Style style = ((IStyleProvider)_axis).GetStyle(null);
+                _Style style = _axis.GetStyle(null);
                 engine.SetFont(style.Font);
 
                 if (lbls != null && lbls.Count > 0)
@@ -563,7 +563,7 @@ namespace C1.Chart
 
             // draw axis
             _Style majorGridStyle;
-            _Style legendStyle = ((IStyleProvider)_axis).GetStyle(null);
+            _Style legendStyle = _axis.GetStyle(null);
 
             LabelVertical = legendStyle.VerticalText;
 
@@ -668,7 +668,7 @@ namespace C1.Chart
 
                 int h = GetLabelAlign(isVert);
 
-                majorGridStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.MajorGrid);
+                majorGridStyle = _axis.GetStyle(RenderElement.MajorGrid);
                 if (_axis.Chart is IStyleConverter)
                 {
                     ((IStyleConverter)_axis.Chart).Convert(_axis, majorGridStyle, RenderElement.MajorGrid);
@@ -1282,8 +1282,8 @@ namespace C1.Chart
             bool drawMinorGrid = _axis.MinorGrid;
 
             _Rect gr = _plotrect;
-            _Style legendStyle = ((IStyleProvider)_axis).GetStyle(null);
-            _Style gridStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.MinorGrid);
+            _Style legendStyle = _axis.GetStyle(null);
+            _Style gridStyle = _axis.GetStyle(RenderElement.MinorGrid);
             for (int i = 0; i < count; i++)
             {
                 if (isVert)
@@ -1387,7 +1387,7 @@ namespace C1.Chart
                     if (!string.IsNullOrEmpty(_axis.Title))
                     {
                         _Point titlePt = new _Point(_axrect.Left + _szTitle.Height * 0.5, _axrect.Top + 0.5 * _axrect.Height);
-                        _Style titleStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.Title);
+                        _Style titleStyle = _axis.GetStyle(RenderElement.Title);
                         double TitleAngle = this.TitleAngle;
                         if (double.IsNaN(TitleAngle))
                         {
@@ -1415,7 +1415,7 @@ namespace C1.Chart
                     if (!string.IsNullOrEmpty(_axis.Title))
                     {
                         _Point titlePt = new _Point(_axrect.Right - _szTitle.Height * 0.5, _axrect.Top + 0.5 * _axrect.Height);
-                        _Style titleStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.Title);
+                        _Style titleStyle = _axis.GetStyle(RenderElement.Title);
                         double TitleAngle = this.TitleAngle;
                         if (double.IsNaN(TitleAngle))
                         {
@@ -1446,7 +1446,7 @@ namespace C1.Chart
                     double a = this.TitleAngle;
                     if (!string.IsNullOrEmpty(_axis.Title))
                     {
-                        _Style titleStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.Title);
+                        _Style titleStyle = _axis.GetStyle(RenderElement.Title);
                         engine.SetFill(titleStyle.Stroke);
                         engine.SetFont(titleStyle.Font);
 
@@ -1470,7 +1470,7 @@ namespace C1.Chart
                     double a = this.TitleAngle;
                     if (!string.IsNullOrEmpty(_axis.Title))
                     {
-                        _Style titleStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.Title);
+                        _Style titleStyle = _axis.GetStyle(RenderElement.Title);
                         engine.SetFill(titleStyle.Stroke);
                         engine.SetFont(titleStyle.Font);
 
@@ -1495,7 +1495,7 @@ namespace C1.Chart
             _hitRects.Clear();
 
             var groupStyle = ax.GetGroupStyle();
-            var s = ((IStyleProvider)_axis).GetStyle(null);
+            var s = _axis.GetStyle(null);
             if (groupStyle != null)
             {
                 groupStyle = groupStyle.Combine(s);
@@ -1632,7 +1632,7 @@ namespace C1.Chart
             _hitRects.Clear();
 
             var groupStyle = ax.GetGroupStyle();
-            var s = ((IStyleProvider)_axis).GetStyle(null);
+            var s = _axis.GetStyle(null);
             if (groupStyle != null)
             {
                 groupStyle = groupStyle.Combine(s);
@@ -1778,7 +1778,7 @@ namespace C1.Chart
             var headerProvider = _axis.GroupProvider as IAxisGroupHeaderProvider;
             if (headerProvider != null)
             {
-                _Style titleStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.Title);
+                _Style titleStyle = _axis.GetStyle(RenderElement.Title);
                 engine.SetFont(titleStyle.Font);
                 for (int level = 0; level < _heights.Length; level++)
                 {
@@ -1801,7 +1801,7 @@ namespace C1.Chart
             var showBorder = _axis.GroupSeparator == AxisGroupSeparator.Grid;
 
             //init parameters
-            _Style titleStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.Title);
+            _Style titleStyle = _axis.GetStyle(RenderElement.Title);
             engine.SetFill(titleStyle.Stroke);
             engine.SetFont(titleStyle.Font);
 
@@ -2402,7 +2402,7 @@ namespace C1.Chart
 
             // draw axis
             _Style majorGridStyle;
-            var legendStyle = ((IStyleProvider)_axis).GetStyle(null);
+            var legendStyle = _axis.GetStyle(null);
 
             var radius = radarChart.Radius;
             var center = radarChart.Center;
@@ -2473,7 +2473,7 @@ namespace C1.Chart
                 double tcx = 0.5 * (1 + c) * length;
 
                 int h = GetLabelAlign(isVert);
-                majorGridStyle = ((IStyleProvider)_axis).GetStyle(RenderElement.MajorGrid);
+                majorGridStyle = _axis.GetStyle(RenderElement.MajorGrid);
                 _Style ss = legendStyle;
                 engine.SetFill(legendStyle.Stroke);
                 engine.SetFont(legendStyle.Font);

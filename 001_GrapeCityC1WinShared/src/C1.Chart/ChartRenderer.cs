@@ -304,7 +304,7 @@ namespace C1.Chart
                 ay.UpdateActualLimits(_dataInfo.GetDataTypeY(), dataRect.Top, dataRect.Bottom, null, null);
             }
 
-            _Style st = ((IStyleProvider)chart).GetStyle(null);
+            _Style st = chart.GetStyle(null);
             if (st != null && st.Font != null)
             {
                 engine.SetFont(st.Font);
@@ -458,7 +458,7 @@ namespace C1.Chart
             {
                 ISeries ser = series[i];
 
-                symSize = Math.Max(symSize, (int)(ser.SymbolSize));
+                symSize = Math.Max(symSize, ser.SymbolSize);
 
                 IPlotter sp = plotter;
                 sp = GetPlotter(ser);
@@ -862,7 +862,7 @@ namespace C1.Chart
 
             _plotRect = new _Rect(left, top, w, h);
 
-            _Style style = ((IStyleProvider)_chart).GetStyle("Plot");
+            _Style style = _chart.GetStyle("Plot");
             if (style != null)
             {
                 if (style.Fill != null || style.Stroke != null)
@@ -1162,7 +1162,7 @@ namespace C1.Chart
 
             _Rect r = _plotRect;
 
-            _Style style = ((IStyleProvider)_chart).GetStyle("Plot");
+            _Style style = _chart.GetStyle("Plot");
             if (style != null)
             {
                 if (style.Fill != null || style.Stroke != null)

@@ -835,7 +835,7 @@ namespace C1.Chart
 			{
 				if (this.IsFunnelChart)
 				{
-					style = ((IStyleProvider)ser).GetStyle(null);
+					style = ser.GetStyle(null);
 					if (style != null && style.Fill == null && this.Chart != null)
 					{
 						style.Fill = this.Chart.GetColor(i);
@@ -850,7 +850,7 @@ namespace C1.Chart
 				// Applying selection style
 				if (chart.SelectionMode == ChartSelectionMode.Series && !(ser is IWaterfall) && ser == chart.SelectedSeries)
 				{
-					_Style selectedStyle = ((IStyleProvider)_chart).GetStyle("Selected");
+					_Style selectedStyle = _chart.GetStyle("Selected");
 					if (selectedStyle != null)
 						style = selectedStyle.Combine(style);
 				}
@@ -871,7 +871,7 @@ namespace C1.Chart
 
 					if (pie.SelectionMode == ChartSelectionMode.Point && i == selIndex)
 					{
-						_Style selectedStyle = ((IStyleProvider)_chart).GetStyle("Selected");
+						_Style selectedStyle = _chart.GetStyle("Selected");
 						if (selectedStyle != null)
 							style = selectedStyle;
 					}

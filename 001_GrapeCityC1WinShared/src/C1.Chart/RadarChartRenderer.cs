@@ -54,7 +54,7 @@ namespace C1.Chart
             var plot = PlotRect;
             var ax = _radar.AxisX;
             var ay = _radar.AxisY;
-            var style = ((IStyleProvider)ax).GetStyle(null);
+            var style = ax.GetStyle(null);
             if (style != null)
                 engine.SetFont(style.Font);
             double margin = 2 * engine.MeasureString("0").Height;

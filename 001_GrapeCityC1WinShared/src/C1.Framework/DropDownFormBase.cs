@@ -383,7 +383,7 @@ namespace C1.Framework
             // a click outside closes the drop-down; a nested drop-down taking the focus does not
             // (checked once the activation has settled)
             if (IsHandleCreated)
-                BeginInvoke((Action)CloseUnlessNestedIsActive);
+                BeginInvoke(CloseUnlessNestedIsActive);
         }
 
         private void CloseUnlessNestedIsActive()

@@ -194,7 +194,7 @@ namespace C1.Framework
                 return;
             Color fore = icon.Color.IsEmpty ? RenderStyle.ForeColor : icon.Color;
             C1BitmapIcon.DrawImage(g, img, icon.Padding.Deflate(ContentBounds), Stretch,
-                ShowAsMonochrome ? (fore.IsEmpty ? SystemColors.ControlText : fore) : (Color?)null);
+                ShowAsMonochrome ? (fore.IsEmpty ? SystemColors.ControlText : fore) : null);
         }
     }
 }

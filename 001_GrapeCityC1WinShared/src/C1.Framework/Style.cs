@@ -100,7 +100,7 @@ namespace C1.Framework
         }
 
         /// <summary>Gets or sets the text colour.</summary>
-        public Color ForeColor { get => _foreColor ?? Color.Empty; set => Set(ref _foreColor, value.IsEmpty ? (Color?)null : value); }
+        public Color ForeColor { get => _foreColor ?? Color.Empty; set => Set(ref _foreColor, value.IsEmpty ? null : value); }
 
         /// <summary>Gets or sets the widths of the border.</summary>
         public Thickness Border { get => _border ?? Thickness.Empty; set => Set(ref _border, value, true); }

@@ -55,8 +55,8 @@ namespace C1.Win.Chart.Annotation
 
             _chart = chart;
             _renderer = new AnnotationRenderer(chart);
-            (_chart as FlexChart).Rendering += OnChartRendering;
-            (_chart as FlexChart).Rendered += OnChartRendered;
+            _chart.Rendering += OnChartRendering;
+            _chart.Rendered += OnChartRendered;
             _annotations = new ObservableCollection<IAnnotationBase>();
             Annotations.CollectionChanged += OnAnnotationsChanged;
             _tooltip = new ChartToolTip(chart);
@@ -66,8 +66,8 @@ namespace C1.Win.Chart.Annotation
         /// Remove this AnnotationLayer element.
         public void Remove()
         {
-            (_chart as FlexChart).Rendering -= OnChartRendering;
-            (_chart as FlexChart).Rendered -= OnChartRendered;
+            _chart.Rendering -= OnChartRendering;
+            _chart.Rendered -= OnChartRendered;
             _chart.MouseMove -= ChartMouseMove;
             foreach (var annotation in Annotations)
             {

@@ -47,8 +47,8 @@ namespace C1.Win.Chart.Annotation
 
         _Point? IPolygon.ContentCenter
         {
-            get { return _contentCenter.HasValue ? new _Point(_contentCenter.Value.X, _contentCenter.Value.Y) : (_Point?)null; }
-            set { ContentCenter = value.HasValue ? new PointF((float)value.Value.X, (float)value.Value.Y) : (PointF?)null; }
+            get { return _contentCenter.HasValue ? new _Point(_contentCenter.Value.X, _contentCenter.Value.Y) : null; }
+            set { ContentCenter = value.HasValue ? new PointF((float)value.Value.X, (float)value.Value.Y) : null; }
         }
 
         /// Create a default instance of Polygon class.

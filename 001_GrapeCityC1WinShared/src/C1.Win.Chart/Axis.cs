@@ -1118,7 +1118,7 @@ namespace C1.Win.Chart
             }
             else
             {
-                C1.Chart._Style _c = ((IStyleProvider)Chart).GetStyle(null);
+                C1.Chart._Style _c = Chart.GetStyle(null);
 
                 _s = Style.ToStyle();
 
@@ -1135,15 +1135,15 @@ namespace C1.Win.Chart
                 }
                 else if (p == "MinorGrid")
                 {
-                    _s = MinorGridStyle.ToStyle().Combine(_s).Combine(((IStyleProvider)Chart).GetStyle(null));
+                    _s = MinorGridStyle.ToStyle().Combine(_s).Combine(Chart.GetStyle(null));
                 }
                 else if (p == "Title")
                 {
-                    _s = TitleStyle.ToStyle().Combine(_s).Combine(((IStyleProvider)Chart).GetStyle(null));
+                    _s = TitleStyle.ToStyle().Combine(_s).Combine(Chart.GetStyle(null));
                 }
                 else if (p == null)
                 {
-                    _s = _s.Combine(((IStyleProvider)Chart).GetStyle(null));
+                    _s = _s.Combine(Chart.GetStyle(null));
                 }
             }
             return _s;

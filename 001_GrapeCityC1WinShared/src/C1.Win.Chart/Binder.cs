@@ -254,7 +254,7 @@ internal class PropertyValueReader
       exp = this.FindMember(dataType);
       if (exp != null)
       {
-        o = exp.Property.GetValue(dataItem, (object[])null);
+        o = exp.Property.GetValue(dataItem, null);
         if (o == null)
           continue;
         else
@@ -303,7 +303,7 @@ internal class PropertyValueReader
     {
       foreach (object dataItem in enumerable)
       {
-        vals[++max] = (double)exp.NumericGetter(dataItem);
+        vals[++max] = exp.NumericGetter(dataItem);
       }
     }
     else if (exp.ObjectGetter != null)
@@ -343,7 +343,7 @@ internal class PropertyValueReader
     {
       foreach (object dataItem in enumerable)
       {
-        o = exp.Property.GetValue(dataItem, (object[])null);
+        o = exp.Property.GetValue(dataItem, null);
         if (max < vals.Length - 1)
           vals[++max] = DataUtils.ToDouble(o);
       }

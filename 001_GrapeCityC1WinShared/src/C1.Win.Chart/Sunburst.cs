@@ -210,7 +210,7 @@ namespace C1.Win.Chart
     private TreeItem _FindParent(List<TreeItem> curitems, object item)
     {
       TreeItem var = null;
-      var = curitems.Where(p => p.OriginalItem == item || (object)p.OriginalFlatItems == item).FirstOrDefault();
+      var = curitems.Where(p => p.OriginalItem == item || p.OriginalFlatItems == item).FirstOrDefault();
       if (var == null)
       {
         foreach (TreeItem ci in curitems)
