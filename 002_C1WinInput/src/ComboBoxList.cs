@@ -268,7 +268,7 @@ internal class DropDownListProvider : UiaControl, IRawElementProviderFragmentRoo
         {
             if (child.IsSelected)
             {
-                return child as IRawElementProviderFragment;
+                return child;
             }
         }
 

@@ -244,7 +244,7 @@ internal class DropDownFormProvider : UiaControl, IRawElementProviderFragmentRoo
         var comboBoxChildren = FragmentRoot.GetEmbeddedFragmentRoots();
         int selfIndex = 0;
         for (; selfIndex < comboBoxChildren.Length; selfIndex++)
-            if (comboBoxChildren[selfIndex] == (this as IRawElementProviderSimple))
+            if (comboBoxChildren[selfIndex] == this)
                 break;
         switch (direction)
         {

@@ -78,7 +78,7 @@ internal class DropDownContentView : XView
 	protected override void WndProc(ref Message m)
 	{
 		IRawElementProviderSimple provider;
-		if (m.Msg == (int)NativeMethods.WM_GETOBJECT && m.LParam == NativeMethods.UiaRootObjectId && !DesignMode && (provider = AutomationProvider) != null)
+		if (m.Msg == NativeMethods.WM_GETOBJECT && m.LParam == NativeMethods.UiaRootObjectId && !DesignMode && (provider = AutomationProvider) != null)
 		{
 			m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, provider);
 		}

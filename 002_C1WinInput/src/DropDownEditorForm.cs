@@ -178,7 +178,7 @@ internal abstract class DropDownEditorForm : DropDownFormBase
 	#region AccessibilityImplementation
 	protected override void WndProc(ref Message m)
 	{
-		if (m.Msg == (int)NativeMethods.WM_GETOBJECT && m.LParam == NativeMethods.UiaRootObjectId && !DesignMode)
+		if (m.Msg == NativeMethods.WM_GETOBJECT && m.LParam == NativeMethods.UiaRootObjectId && !DesignMode)
 		{
 			m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, AutomationProvider);
 		}

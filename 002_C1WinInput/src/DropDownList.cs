@@ -42,7 +42,7 @@ internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragment
 
         _childInfos.Clear();
 
-        var targetList = ((Element)(_form.SplitElement.ItemsHost as ItemsElement)).Children;
+        var targetList = _form.SplitElement.ItemsHost.Children;
         for (int i = 0; i < targetList?.Count; i++)
         {
             var childInfo = new SplitButtonItemProvider(targetList[i] as ButtonElementBase, (C1SplitButton)_form.DropDownOwner, i);
@@ -67,7 +67,7 @@ internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragment
         _owner.ControlAdded += OwnerFormList_ControlAdded;
         _owner.ControlRemoved += OwnerFormList_ControlAdded;
 
-        (_form.SplitElement.ItemsHost as ItemsElement).ChildrenChanged += Target_ChildrenChanged;
+        _form.SplitElement.ItemsHost.ChildrenChanged += Target_ChildrenChanged;
 
         base.Initialize();
     }
@@ -88,7 +88,7 @@ internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragment
         _owner.ControlAdded -= OwnerFormList_ControlAdded;
         _owner.ControlRemoved -= OwnerFormList_ControlAdded;
 
-        (_form.SplitElement.ItemsHost as ItemsElement).ChildrenChanged -= Target_ChildrenChanged;
+        _form.SplitElement.ItemsHost.ChildrenChanged -= Target_ChildrenChanged;
 
         foreach (var child in _childInfos)
         {

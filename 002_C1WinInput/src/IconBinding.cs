@@ -39,7 +39,7 @@ internal sealed class IconBinding : IDisposable
 		}
 		set
 		{
-			if ((object)_icon != value)
+			if (_icon != value)
 			{
 				SetImageList(null);
 				_image = null;

@@ -25,10 +25,10 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
   {
     _ownerElement = ownerElement;
     _element = new GridPanel();
-    this.Children.Add((Element) _element);
+    this.Children.Add(_element);
     _element.Rows.Add();
     _panel = new StackPanel();
-    _panel.Style = new Style((Element) _panel) { Name = "IconPanel" };
+    _panel.Style = new Style(_panel) { Name = "IconPanel" };
     _iconContainer = new StackPanel()
     {
       Style = new Style()
@@ -37,10 +37,10 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
         VerticalAlignment = Alignment.Center
       }
     };
-    _iconContainer.Children.Add((Element) _panel);
+    _iconContainer.Children.Add(_panel);
     _element.Columns.Add();
     _element.Columns[0].Width = 22;
-    _element[0, 0].Element = (Element) _iconContainer;
+    _element[0, 0].Element = _iconContainer;
     _text = new TextElement();
     _element.Columns.Add();
     _arrowContainer = new StackPanel()
@@ -53,18 +53,18 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
     };
     C1PathIcon itemStyle = IconLibrary.ArrowRightIcon;
     itemStyle.Size = DefaultSizes.ItemArrowSize;
-    _iconElement = IconElement.CreateElement((C1Icon) itemStyle);
+    _iconElement = IconElement.CreateElement(itemStyle);
     _iconElement.Style = new Style()
     {
       ImageAllowFlip = true
     };
-    _arrowContainer.Children.Add((Element) _iconElement);
+    _arrowContainer.Children.Add(_iconElement);
     _element.Columns.Add();
     _separator = new ColumnPanel()
     {
       Height = 1
     };
-    _separator.Style = new Style((Element) _separator)
+    _separator.Style = new Style(_separator)
     {
       Name = "SeparatorLine",
       Padding = Thickness.Empty
@@ -85,7 +85,7 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
       return;
     if (disposing)
     {
-      _ownerElement = (IItemOwner) null;
+      _ownerElement = null;
       _iconContainer?.Style.Dispose();
       _iconContainer?.Children.Clear();
       _panel?.Style.Dispose();
@@ -93,7 +93,7 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
       _iconElement?.Style.Dispose();
       _arrowContainer?.Style.Dispose();
       _arrowContainer?.Children.Clear();
-      this.Icon = (C1Icon) null;
+      this.Icon = null;
       this.Style?.Dispose();
     }
     _isDisposed = true;
@@ -172,7 +172,7 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
 
   public IItemOwner GetItem() => this._ownerElement;
 
-  public Element GetElement() => (Element) this;
+  public Element GetElement() => this;
 
   /// <summary>Occurs when the value of the IsHot property changes.</summary>
   public event EventHandler HotStateChanged;
@@ -261,14 +261,14 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
     };
     this._element.Columns[2].Width = 0;
     this._separator.Height = this.ScaleToDeviceDPI(1);
-    this._element[0, 1].Element = (Element) this._separator;
-    this._element[0, 2].Element = (Element) null;
+    this._element[0, 1].Element = this._separator;
+    this._element[0, 2].Element = null;
   }
 
   private void CreateSplitButtonItem()
   {
     this.Style?.Dispose();
-    this.Style = new Style((Element) this)
+    this.Style = new Style(this)
     {
       Name = "Item",
       Padding = new Thickness(0, 4),
@@ -276,8 +276,8 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
     };
     this._element.Columns[1].Width = -1;
     this._element.Columns[2].Width = this.ScaleToDeviceDPI(22);
-    this._element[0, 1].Element = (Element) this._text;
-    this._element[0, 2].Element = (Element) this._arrowContainer;
+    this._element[0, 1].Element = this._text;
+    this._element[0, 2].Element = this._arrowContainer;
   }
 
   public void ApplyStyles(SplitButtonStyles styles)
@@ -303,7 +303,7 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
       var element = IconElement.CreateElement(this.Icon);
       if (element != null)
       {
-        this._panel.Children.Add((Element) element);
+        this._panel.Children.Add(element);
         return;
       }
     }
@@ -313,7 +313,7 @@ internal class IconTextItem : ButtonElementBase, IItemElement, IDisposable
         return;
       C1Icon c1Icon = IconLibrary.CheckMarkIcon;
       c1Icon.Size = DefaultSizes.ItemIconSize;
-      this._panel.Children.Add((Element) IconElement.CreateElement(c1Icon));
+      this._panel.Children.Add(IconElement.CreateElement(c1Icon));
     }
   }
 

@@ -163,10 +163,10 @@ internal class ImageTextPanel : BasePanel, IImageTextContent
 		int iconHeight = _iconPanel.Width == 0 ? 0 : _iconPanel.Height;
 		int textHeight = _textElement.Width == 0 ? 0 : _textElement.Height;
 		double extraHeight = (bounds.Height - (iconHeight + textHeight + spacing)) / 2d;
-		int textPartHeight = (int)Math.Max(textHeight + extraHeight, (double)textHeight);
+		int textPartHeight = (int)Math.Max(textHeight + extraHeight, textHeight);
 		int iconPartHeight = bounds.Height - textPartHeight - spacing;
 		double extraWidth = (bounds.Width - (_iconPanel.Width + _textElement.Width + spacing)) / 2d;
-		int textPartWidth = (int)Math.Max(_textElement.Width + extraWidth, (double)_textElement.Width);
+		int textPartWidth = (int)Math.Max(_textElement.Width + extraWidth, _textElement.Width);
 		int iconPartWidth = bounds.Width - textPartWidth - spacing;
 		Alignment textHorizontal = _textElement.RenderStyle.HorizontalAlignment;
 		Alignment iconHorizontal = _iconPanel.RenderStyle.HorizontalAlignment;

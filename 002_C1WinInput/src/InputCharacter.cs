@@ -23,7 +23,7 @@ internal abstract class InputCharacter
 
     public static bool operator ==(InputCharacter left, InputCharacter right)
     {
-        if ((object)left == (object)right)
+        if (left == (object)right)
             return true;
 
         if ((object)left == null || (object)right == null)

@@ -34,8 +34,8 @@ internal abstract class InputEditorPanel : InputPanel, IPressableElement, IImage
 
 	public C1.Framework.Style PanelStyle
 	{
-		get { return ((Element)ContentElement).Style; }
-		set { ((Element)ContentElement).Style = value; }
+		get { return ContentElement.Style; }
+		set { ContentElement.Style = value; }
 	}
 
     public StringTrimming Trimming

@@ -32,7 +32,7 @@ internal partial class RangeSliderThumb :
   protected void OnValueChanged() => ChangeNotified?.Invoke(this, EventArgs.Empty);
   public RangeSliderThumb(bool isUpper = false)
   {
-    AccessibleObject = (AccessibleObject) new ElementAccessibleObject((IAccessibleElement) this);
+    AccessibleObject = new ElementAccessibleObject(this);
     IsUpper = isUpper;
     if (IsUpper)
       _id = "UpperThumb";
@@ -102,7 +102,7 @@ internal partial class RangeSliderThumb :
         return GetStyle("Hot");
       return GetStyle("Default");
     }
-    return (Style) null;
+    return null;
   }
 
   protected override bool UpdateStyle(DynamicStyle style, Element element)
@@ -143,7 +143,7 @@ internal partial class RangeSliderThumb :
   public override void OnMouseMove(MouseEventArgs e)
   {
     RangeSlider rangeSlider = ParentSlider;
-    System.Drawing.Rectangle contentBounds = ((Element) rangeSlider).ContentBounds;
+    System.Drawing.Rectangle contentBounds = rangeSlider.ContentBounds;
     if (IsPressed && e.Button == MouseButtons.Left)
     {
       bool flag = rangeSlider.IsFlipped ^ IsUpper;
@@ -187,7 +187,7 @@ internal partial class RangeSliderThumb :
       RangeSlider rangeSlider = ParentSlider;
       if (rangeSlider != null)
       {
-        TooltipShowingEventArgs eventArgs = new TooltipShowingEventArgs(_id, Value.ToString((IFormatProvider) CultureInfo.InvariantCulture), (object) Value);
+        TooltipShowingEventArgs eventArgs = new TooltipShowingEventArgs(_id, Value.ToString(CultureInfo.InvariantCulture), Value);
         rangeSlider.OnTooltipShowing(eventArgs);
         return eventArgs.Cancel ? string.Empty : eventArgs.ToolTip;
       }
@@ -210,11 +210,11 @@ internal partial class RangeSliderThumb :
           Style actualStyle = GetActualStyle("Thumb");
           int val = Math.Max(actualStyle.Border.Width / 2, actualStyle.Border.Height / 2);
           RectangleF bounds = path.GetBounds();
-          matrix.Translate((float) clipBounds.X, (float) clipBounds.Y);
-          matrix.Scale((float) (clipBounds.Width - val) / bounds.Width, (float) (clipBounds.Height - val) / bounds.Height);
+          matrix.Translate(clipBounds.X, clipBounds.Y);
+          matrix.Scale((clipBounds.Width - val) / bounds.Width, (clipBounds.Height - val) / bounds.Height);
           path.Transform(matrix);
           graphics.FillPath(actualStyle.BackBrushProvider.GetBrush(clipBounds), path);
-          var pen = new System.Drawing.Pen(actualStyle.BorderColor, (float) val);
+          var pen = new System.Drawing.Pen(actualStyle.BorderColor, val);
           try
           {
             graphics.DrawPath(pen, path);
@@ -252,7 +252,7 @@ internal partial class RangeSliderThumb :
     }
   }
 
-  Element IAccessibleElement.Element => (Element) this;
+  Element IAccessibleElement.Element => this;
 
   public AccessibleObject AccessibleObject { get; }
 
@@ -284,14 +284,14 @@ internal partial class RangeSliderThumb :
       if (Focusable)
       {
         accessibleStates |= AccessibleStates.Focusable;
-        if (((Element) ParentSlider).Focused)
+        if (ParentSlider.Focused)
           accessibleStates |= AccessibleStates.Focused;
       }
       return accessibleStates;
     }
   }
 
-  List<IAccessibleElement> IAccessibleElement.Children => (List<IAccessibleElement>) null;
+  List<IAccessibleElement> IAccessibleElement.Children => null;
 
   string IAccessibleElement.DefaultAction => string.Empty;
 

@@ -22,8 +22,8 @@ internal class SplitButtonPanel :
     c1Icon.Size = DefaultSizes.DropDownArrowSize;
     this._dropDownButtonElement = new SplitButtonPanel.DropDownButtonElement();
     this._dropDownButtonElement.Click += new EventHandler(this.DropDownButtonClick);
-    this._dropDownButtonElement.Children.Add((Element) IconElement.CreateElement(c1Icon));
-    this.AddChild((Element) this._dropDownButtonElement, DockStyle.Right);
+    this._dropDownButtonElement.Children.Add(IconElement.CreateElement(c1Icon));
+    this.AddChild(this._dropDownButtonElement, DockStyle.Right);
     this._splitButtonElement = new Element();
     this._splitButtonElement.Width = this.ScaleToDeviceDPI(1);
     this.AddChild(this._splitButtonElement, DockStyle.Right);
@@ -183,7 +183,7 @@ internal class SplitButtonPanel :
     return base.UpdateStyle(style, element);
   }
 
-  public Element GetElement() => (Element) this;
+  public Element GetElement() => this;
 
   /// <summary>Gets or sets a value indicating whether the drop-down is visible.</summary>
   public bool IsDroppedDown

@@ -157,7 +157,7 @@ internal class SplitDropDownForm : DropDownEditorForm, DropDownFormBase2, IDropD
         {
             if (item.Visible && item.Enabled)
             {
-                Items.Add((IItemOwner)item);
+                Items.Add(item);
                 (((IDropDownOwnerExtended)item).ContentElement as IItemElement).HotStateChanged += OnItemHotChanged;
             }
         }

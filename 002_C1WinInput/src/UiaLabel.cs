@@ -79,7 +79,7 @@ internal class LabelProvider : C1.Win.Input.UIAutomation.UiaControl, IValueProvi
 
 	public string Value
 	{
-		get { return ((Control)control).Text; }
+		get { return control.Text; }
 	}
 
 	#endregion

@@ -292,7 +292,7 @@ namespace C1.Framework.Drawing.Gdi
 		{
 			get
 			{
-				return ((int)Math.Abs(_height) * 72) / (float)(Font.DPI);
+				return (Math.Abs(_height) * 72) / (float)(Font.DPI);
 			}
 		}
 

@@ -84,7 +84,7 @@ namespace C1.Framework
         /// <returns></returns>
         public static UInt32 MakeDoubleWord(UInt16 lowWord, UInt16 highWord)
         {
-            return (UInt32)(lowWord | (((UInt32)highWord) << 16));
+            return lowWord | (((UInt32)highWord) << 16);
         }
 
         /// <summary>

@@ -1274,7 +1274,7 @@ namespace C1.Win.Input.Base.Editors
 				case Keys.Up:
 					if (!this.Multiline)
 					{
-						if (((C1.Win.Input.Base.Views.IInputEditorViewBase)this.TextBoxView).ButtonsSettings.UpDownButton.Visible)
+						if (this.TextBoxView.ButtonsSettings.UpDownButton.Visible)
 						{
 							return false;
 						}
@@ -1287,7 +1287,7 @@ namespace C1.Win.Input.Base.Editors
 				case Keys.Down:
 					if (!this.Multiline)
 					{
-						if (((C1.Win.Input.Base.Views.IInputEditorViewBase)this.TextBoxView).ButtonsSettings.UpDownButton.Visible)
+						if (this.TextBoxView.ButtonsSettings.UpDownButton.Visible)
 						{
 							return false;
 						}
@@ -1932,7 +1932,7 @@ namespace C1.Win.Input.Base.Editors
 
 			if (!e.Handled && !this.ReadOnly)
 			{
-				var buttonsSettings = ((C1.Win.Input.Base.Views.IInputEditorViewBase)this.TextBoxView).ButtonsSettings;
+				var buttonsSettings = this.TextBoxView.ButtonsSettings;
 				var bUpDown = buttonsSettings.UpDownButton.Visible;
 				var bModal = buttonsSettings.ModalButton.Visible;
 				var bCustom = buttonsSettings.CustomButton.Visible;
@@ -2445,7 +2445,7 @@ namespace C1.Win.Input.Base.Editors
 		/// <param name="anEvent">Event arguments.</param>
 		protected override void OnMouseWheel(MouseEventArgs anEvent)
 		{
-			if (!((C1.Win.Input.Base.Views.IInputEditorViewBase)this.TextBoxView).ButtonsSettings.UpDownButton.Visible || this.ReadOnly)
+			if (!this.TextBoxView.ButtonsSettings.UpDownButton.Visible || this.ReadOnly)
 			{
 				base.OnMouseWheel(anEvent);
 				return;
@@ -2790,7 +2790,7 @@ namespace C1.Win.Input.Base.Editors
 				{
 					for (int i = 0; i < text.Length; i++)
 					{
-						int c = (int)(text[i]);
+						int c = text[i];
 						if (c != '\r')
 						{
 							Message m = Message.Create(this.Handle, NativeConstants.WM_CHAR, new IntPtr(c), (IntPtr)0);

@@ -374,7 +374,7 @@ namespace C1.Win.Input.Base.Views
 
             set
             {
-                if ((object)this._icon != (object)value)
+                if (this._icon != value)
                 {
                     this._icon = value;
                     this._SetIcons();

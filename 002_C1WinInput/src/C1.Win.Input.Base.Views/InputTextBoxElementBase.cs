@@ -249,7 +249,7 @@ namespace C1.Win.Input.Base.Views
                                     break;
                                 case Alignment.Center:
                                     {
-                                        remainingHeight = (int)(remainingHeight / 2);
+                                        remainingHeight = remainingHeight / 2;
                                         controlBounds.Offset(0, remainingHeight);
                                         controlBounds.Height -= remainingHeight;
                                         break;

@@ -12,7 +12,7 @@ namespace C1.Win.Input.Styles
   /// </summary>
   public class NumericEditStyles : TextBoxStyles
   {
-    internal NumericEditStyles(NumericEditStylesSource provider) : base((BaseThemeProvider)provider)
+    internal NumericEditStyles(NumericEditStylesSource provider) : base(provider)
     {
       this.Root = "C1Input\\C1NumericEdit";
 

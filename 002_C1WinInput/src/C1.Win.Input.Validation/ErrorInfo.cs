@@ -155,7 +155,7 @@ namespace C1.Win.Input.Validation
     /// ErrorProvider object used to indicate error state of the control.
     /// </summary>
     [C1Description("ErrorInfo.ErrorProvider", "ErrorProvider object used to indicate error state of the control.")]
-    [DefaultValue((string)null)]
+    [DefaultValue(null)]
     [RefreshProperties(RefreshProperties.Repaint)]
     public ErrorProvider ErrorProvider
     {
@@ -167,7 +167,7 @@ namespace C1.Win.Input.Validation
     /// C1SuperErrorProvider object used to indicate error state of the control.
     /// </summary>
     [C1Description("ErrorInfo.SuperErrorProvider", "C1SuperErrorProvider object used to indicate error state of the control.")]
-    [DefaultValue((string)null)]
+    [DefaultValue(null)]
     public ISuperErrorProvider C1SuperErrorProvider
     {
       get { return this.ProviderHolder.GetSuperErrorProvider(this.owner); }

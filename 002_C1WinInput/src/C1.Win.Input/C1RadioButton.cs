@@ -208,7 +208,7 @@ namespace C1.Win.Input
         {
             if (MouseButtons == MouseButtons.None)
             {
-                if ((short)Win32.GetKeyState((int)Keys.Tab) >= 0)
+                if (Win32.GetKeyState((int)Keys.Tab) >= 0)
                 {
                     OnClick(e);
                 }

@@ -57,7 +57,7 @@ namespace C1.Win.Input
       base.Dispose(disposing);
     }
 
-    internal override XView CreateContentView() => (XView) new ComboBoxItemsList(this);
+    internal override XView CreateContentView() => new ComboBoxItemsList(this);
 
     protected override Element CreateContentElement()
     {
@@ -235,11 +235,11 @@ namespace C1.Win.Input
     {
       if (item != null)
       {
-        if (((ArrayList) this.panel.Items).Count == 0)
-          ((ArrayList) this.panel.Items).AddRange((ICollection) this.itemViews.GetViews().Select<ComboBoxItemElement, Element>((Func<ComboBoxItemElement, Element>) (x => x.AsElement())).ToArray<Element>());
-        return this.itemViews.GetElement(item) is Element element ? ElementExtensions.FindImage(element) : (Image) null;
+        if (this.panel.Items.Count == 0)
+          this.panel.Items.AddRange(this.itemViews.GetViews().Select<ComboBoxItemElement, Element>(x => x.AsElement()).ToArray<Element>());
+        return this.itemViews.GetElement(item) is Element element ? ElementExtensions.FindImage(element) : null;
       }
-      return (Image) null;
+      return null;
     }
 
     public C1.Win.Input.ComboBoxItem SelectedItem
@@ -261,13 +261,13 @@ namespace C1.Win.Input
         }
         if (this.selectedItem != null)
           return;
-        this.SetHot((Element) null, false);
+        this.SetHot(null, false);
       }
     }
 
     public void RefreshItems()
     {
-      ((ArrayList) this.panel.Items).Clear();
+      this.panel.Items.Clear();
       IEnumerable<ComboBoxItemElement> views = this.itemViews.GetViews();
       List<ComboBoxItemElement> notLoaded = new List<ComboBoxItemElement>();
       foreach (ComboBoxItemElement x in views)
@@ -277,16 +277,16 @@ namespace C1.Win.Input
         x.Visible = true;
         x.Clicked += new System.EventHandler(this.OnItemClick);
         x.HotChanged += new System.EventHandler(this.OnItemHighlightChanged);
-        ((ArrayList) this.panel.Items).Add((Element) x.AsElement());
+        this.panel.Items.Add(x.AsElement());
       }
-      if (notLoaded.Count == ((ArrayList) this.panel.Items).Count)
+      if (notLoaded.Count == this.panel.Items.Count)
         this.panel.SetChildrenDirty(true);
       this.itemsList.ClearHighlight();
     }
 
     public int IndexOfHighlighted()
     {
-      List<ComboBoxItemElement> visibleItems = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
+      List<ComboBoxItemElement> visibleItems = this.panel.Items.Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>(x => x.Visible).ToList<ComboBoxItemElement>();
       for (int index = 0; index < visibleItems.Count; ++index)
       {
         if (visibleItems[index].IsHot)
@@ -297,13 +297,13 @@ namespace C1.Win.Input
 
     public (ComboBoxItemElement Item, int Index) FindHighlighted()
     {
-      List<ComboBoxItemElement> visibleItems = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ToList<ComboBoxItemElement>();
+      List<ComboBoxItemElement> visibleItems = this.panel.Items.Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>(x => x.Visible).ToList<ComboBoxItemElement>();
       for (int index = 0; index < visibleItems.Count; ++index)
       {
         if (visibleItems[index].IsHot)
           return (visibleItems[index], index);
       }
-      return ((ComboBoxItemElement) null, -1);
+      return (null, -1);
     }
 
     public void ShowItem(C1.Win.Input.ComboBoxItem item)
@@ -315,7 +315,7 @@ namespace C1.Win.Input
 
     public void FilterItems(AutoSuggestMode mode, string text)
     {
-      if (((ArrayList) this.panel.Items).Count == 0)
+      if (this.panel.Items.Count == 0)
         return;
       foreach (ComboBoxItemElement element in (ArrayList) this.panel.Items)
       {
@@ -329,17 +329,17 @@ namespace C1.Win.Input
       this.RefreshBounds();
     }
 
-    public int CountVisibleItems() => ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Count<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible));
+    public int CountVisibleItems() => this.panel.Items.Cast<ComboBoxItemElement>().Count<ComboBoxItemElement>(x => x.Visible);
 
-    public C1.Win.Input.ComboBoxItem GetVisibleItemAt(int index) => ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible)).ElementAt<ComboBoxItemElement>(index).GetComboBoxItem();
+    public C1.Win.Input.ComboBoxItem GetVisibleItemAt(int index) => this.panel.Items.Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>(x => x.Visible).ElementAt<ComboBoxItemElement>(index).GetComboBoxItem();
 
     public C1.Win.Input.ComboBoxItem FindItemByPrefix(string text)
     {
       string prefix = text;
       int highlightedIndex = this.IndexOfHighlighted();
-      IEnumerable<ComboBoxItemElement> elements = ((IEnumerable) this.panel.Items).Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => x.Visible));
-      ComboBoxItemElement element = elements.Skip<ComboBoxItemElement>(highlightedIndex + 1).FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix))) ?? elements.FirstOrDefault<ComboBoxItemElement>((Func<ComboBoxItemElement, bool>) (x => ((string) x.Text).StartsWith(prefix)));
-      return element == null ? (C1.Win.Input.ComboBoxItem) null : element.GetComboBoxItem();
+      IEnumerable<ComboBoxItemElement> elements = this.panel.Items.Cast<ComboBoxItemElement>().Where<ComboBoxItemElement>(x => x.Visible);
+      ComboBoxItemElement element = elements.Skip<ComboBoxItemElement>(highlightedIndex + 1).FirstOrDefault<ComboBoxItemElement>(x => x.Text.StartsWith(prefix)) ?? elements.FirstOrDefault<ComboBoxItemElement>(x => x.Text.StartsWith(prefix));
+      return element == null ? null : element.GetComboBoxItem();
     }
 
     public void ReloadItems()
@@ -362,7 +362,7 @@ namespace C1.Win.Input
       EventHandler<ItemTooltipShowingEventArgs> handler = this.TooltipShowing;
       if (handler == null)
         return;
-      handler((object) this, e);
+      handler(this, e);
     }
 
     private void OnItemsListTooltipShowing(object sender, ItemTooltipShowingEventArgs e) => this.OnTooltipShowing(e);
@@ -407,7 +407,7 @@ namespace C1.Win.Input
     {
       if (this.selectedItem != null)
         this.SetHot(this.itemViews.GetElement(this.selectedItem), false);
-      this.selectedItem = (C1.Win.Input.ComboBoxItem) null;
+      this.selectedItem = null;
     }
 
     private void SetHot(Element element, bool hot)
@@ -446,6 +446,6 @@ namespace C1.Win.Input
       this.SelectedItem = this.OpenItems[index];
     }
 
-    protected override C1.Win.Input.UIAutomation.UiaControl CreateUiaControl() => (C1.Win.Input.UIAutomation.UiaControl) new ComboAutomation(this, this.comboBox as C1.Win.Input.C1ComboBox);
+    protected override C1.Win.Input.UIAutomation.UiaControl CreateUiaControl() => new ComboAutomation(this, this.comboBox as C1.Win.Input.C1ComboBox);
   }
 }

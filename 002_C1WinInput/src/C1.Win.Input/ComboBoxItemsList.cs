@@ -34,7 +34,7 @@ namespace C1.Win.Input
       this.OnTooltipShowing(args);
       e.Location = new Point(args.X, args.Y);
       e.Text = args.Text;
-      ((System.ComponentModel.CancelEventArgs) e).Cancel = args.Handled;
+      e.Cancel = args.Handled;
     }
 
     public event EventHandler<ItemTooltipShowingEventArgs> TooltipShowing;
@@ -44,17 +44,17 @@ namespace C1.Win.Input
       EventHandler<ItemTooltipShowingEventArgs> handler = this.TooltipShowing;
       if (handler == null)
         return;
-      handler((object) this, e);
+      handler(this, e);
     }
 
     public void ShowItemTooltip()
     {
       if (!this.ShowToolTips || this.owner.SelectedItem == null)
         return;
-      this.EffectiveTooltip.Show(this.owner.SelectedItem.DisplayText, (Control) this);
+      this.EffectiveTooltip.Show(this.owner.SelectedItem.DisplayText, this);
     }
 
-    public void ClearHighlight() => this.hoveredItem = (ComboBoxItemElement) null;
+    public void ClearHighlight() => this.hoveredItem = null;
 
     protected override void OnMouseMove(MouseEventArgs e)
     {
@@ -72,6 +72,6 @@ namespace C1.Win.Input
 
     internal double GetVerticalScrollSize() => this.GetScrollSize(277);
 
-    protected override UiaControl CreateUiaControl() => (UiaControl) new DropDownListProvider(this, this.owner as ComboBoxDropDownForm);
+    protected override UiaControl CreateUiaControl() => new DropDownListProvider(this, this.owner as ComboBoxDropDownForm);
   }
 }

@@ -112,7 +112,7 @@ namespace C1.Win.Input
         protected override void WndProc(ref Message m)
         {
             // See remarks for WM_GETOBJECT: https://learn.microsoft.com/en-us/windows/win32/winauto/wm-getobject
-            if (m.Msg == (int)WinConstants.WM_GETOBJECT && (int)m.LParam == (int)UiaCoreProviderApi.UiaRootObjectId && !DesignMode)
+            if (m.Msg == WinConstants.WM_GETOBJECT && (int)m.LParam == UiaCoreProviderApi.UiaRootObjectId && !DesignMode)
                 m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, UiaElement);
             else
                 base.WndProc(ref m);
