@@ -88,7 +88,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
         int y;
         RibbonLayoutPanel layout = RootElement;
         if (layout != null && layout.IsSimplifiedView)
-            y = (bounds.Height * 2 / 3) + bounds.Y - ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+            y = (bounds.Height * 2 / 3) + bounds.Y - RibbonItem.LogicalToDeviceUnits(1);
         else
             y = (bounds.Height * 3 / 4) + bounds.Y + 1;
 
@@ -202,7 +202,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
                 else if (IsHot)
                 {
                     style.BackBrushProvider = ribStyle.BrushSet.CreateProvider(StyleBrush.AppButtonHot);
-                    style.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 0, 0, ribStyle.ConstSet[StyleConst.TabLineHeight]);
+                    style.Border = RibbonItem.LogicalToDeviceUnits(0, 0, 0, ribStyle.ConstSet[StyleConst.TabLineHeight]);
                     style.BorderBrush = colSet.GetBrush(StyleColor.TabCaptionHotBorder);
                 }
                 else
@@ -231,7 +231,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
 
     internal override void UpdateIconSize()
     {
-        int size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+        int size = RibbonItem.LogicalToDeviceUnits(16);
         _img.UpdateSize(new Size(size, size));
         UpdateIconVisibility();
     }
@@ -242,7 +242,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
 
     internal virtual void UpdateLargeIconSize()
     {
-        int size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+        int size = RibbonItem.LogicalToDeviceUnits(32);
         _img.UpdateSize(new Size(size, size));
         UpdateIconVisibility();
     }
@@ -291,7 +291,7 @@ internal class AppButtonDropDown : XRibbonDropDownBase
         RibbonStyle ribStyle = styles.CurrentRibbonStyle;
         ApplyIconStyle(ribStyle, StyleImagePalette.RibbonItem);
         C1Ribbon ribbon = (C1Ribbon)this.RibbonItem.RibbonControl;
-        this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribStyle.ConstSet[ribbon.HideTabHeaderRow ? StyleConst.TabHeaderRowHeightNoTabs : StyleConst.TabHeaderRowHeight]);
+        this.Height = RibbonItem.LogicalToDeviceUnits(ribStyle.ConstSet[ribbon.HideTabHeaderRow ? StyleConst.TabHeaderRowHeightNoTabs : StyleConst.TabHeaderRowHeight]);
         base.Style = styles[XCommonStyles.SpreadContents];
 
         _img.Style = styles[XAppMenuStyles.AppButtonImage];

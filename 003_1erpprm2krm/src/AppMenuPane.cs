@@ -130,11 +130,11 @@ class AppMenuPane : XRibbonDropDownPane
 				C1Ribbon ribbon = (C1Ribbon)((XStyleSet)style.Owner).RibbonControl;
 				if (ribbon.HideTabHeaderRow && ribbon.ActiveForm != null)
 				{
-					style.Border = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(0, 0, 1, 1);
+					style.Border = HostRibbonItem.LogicalToDeviceUnits(0, 0, 1, 1);
 				}
 				else
 				{
-					style.Border = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(0, 1, 1, 1);
+					style.Border = HostRibbonItem.LogicalToDeviceUnits(0, 1, 1, 1);
 				}
 				style.BorderBrush = rt.ColorSet.GetBrush(StyleColor.DropDownBorder);
 				return true;
@@ -198,7 +198,7 @@ class AppMenuPane : XRibbonDropDownPane
 		// compact mode support
 		if (IsCompactAppearance)
 		{
-			_TopArea.Height = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(5);
+			_TopArea.Height = HostRibbonItem.LogicalToDeviceUnits(5);
 			foreach (Element e in _TopArea.Children)
 			{
 				e.Visible = false;
@@ -232,7 +232,7 @@ class AppMenuPane : XRibbonDropDownPane
 		if (bi != null)
 		{
 			_AppButtonImage.SetIconSet(IconVisualState.Normal, bi);
-			int sz = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(16);
+			int sz = HostRibbonItem.LogicalToDeviceUnits(16);
 			_AppButtonImage.UpdateSize(new Size(sz, sz));
 		}
 
@@ -256,11 +256,11 @@ class AppMenuPane : XRibbonDropDownPane
 		_ButtonElement.Width = -1;
 
 		// separators
-		_MiddleBorder.Width = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+		_MiddleBorder.Width = HostRibbonItem.LogicalToDeviceUnits(1);
 		_MiddleBorder.Style = styleSet[XAppMenuStyles.AppMenuVerticalBorder];
-		_LeftBorder.Width = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+		_LeftBorder.Width = HostRibbonItem.LogicalToDeviceUnits(1);
 		_LeftBorder.Style = styleSet[XAppMenuStyles.AppMenuVerticalBorder];
-		_RightBorder.Width = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+		_RightBorder.Width = HostRibbonItem.LogicalToDeviceUnits(1);
 		_RightBorder.Style = styleSet[XAppMenuStyles.AppMenuVerticalBorder];
 	}
 

@@ -395,7 +395,7 @@ internal partial class BackstageDropDown : XRibbonDropDownPane
 
 	private void UpdateWidth()
 	{
-		_pnlLeftTopPane.Width = _pnlLeft.Width = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(PaneWidth);
+		_pnlLeftTopPane.Width = _pnlLeft.Width = HostRibbonItem.LogicalToDeviceUnits(PaneWidth);
 	}
 
 	#endregion DpiChange

@@ -399,14 +399,14 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
 
     internal override void UpdateIconSize()
     {
-        int size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+        int size = RibbonItem.LogicalToDeviceUnits(16);
         _img.UpdateSize(new Size(size, size));
         UpdateImageVisibility();
     }
 
     internal virtual void UpdateLargeIconSize()
     {
-        int size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+        int size = RibbonItem.LogicalToDeviceUnits(32);
         _img.UpdateSize(new Size(size, size));
         UpdateImageVisibility();
     }
@@ -487,7 +487,7 @@ internal class BackstageTabItem : XRibbonElement, IMnemonicElement, IPopupLocato
 
         ToggleCell.Style = styles[XMenuStyles.MenuToggleImageCell];
 
-        int size2 = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+        int size2 = RibbonItem.LogicalToDeviceUnits(32);
         ToggleCell.Size = ToggleCell.Style.Inflate(size2, size2);
 
         _img.Style = styles[UseSmallImage ? XMenuStyles.MenuButtonImageFlip : XMenuStyles.MenuButtonImage];

@@ -106,7 +106,7 @@ internal class CollapsibleGroupElement : XRibbonElement
     protected override void OnStateChanged(ElementFlags oldState)
     {
         base.OnStateChanged(oldState);
-        if (IsHot ^ (0 != (int)(oldState & ElementFlags.Hovered)))
+        if (IsHot ^ (0 != (oldState & ElementFlags.Hovered)))
         {
             OnHotStateChanged();
         }

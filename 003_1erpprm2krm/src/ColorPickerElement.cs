@@ -14,7 +14,7 @@ internal class ColorPickerElement : XRibbonElement
 	{
 		_colorGrid = new ColorPalettePanel(this);
 		ColorGrid.Palette = RibbonColorPalette.GetColorPalette(OfficeColorPalette.Highlight);
-		((ArrayList)Children).Add(ColorGrid);
+		Children.Add(ColorGrid);
 	}
 
 	// ** accessibility

@@ -16,9 +16,9 @@ internal class ColorPickerSplitButton : XRibbonSplitButton
 	protected override void UpdateImages(RibbonStyle style, StyleImagePalette palette = StyleImagePalette.RibbonItem)
 	{
 		base.UpdateImages(style, palette);
-		IconSet icons = ((XRibbonElement)this).IconSet;
+		IconSet icons = this.IconSet;
 		RibbonColorPicker picker = RibbonItem as RibbonColorPicker;
-		if (picker != null && icons != null && ((KeyedCollection<Size, C1Icon>)icons).Contains(RibbonConst.Ribbon_SmallImageSize))
+		if (picker != null && icons != null && icons.Contains(RibbonConst.Ribbon_SmallImageSize))
 		{
 			C1CompositeIcon composite = ((KeyedCollection<Size, C1Icon>)icons)[RibbonConst.Ribbon_SmallImageSize] as C1CompositeIcon;
 			if (composite != null && composite.Icons.Count > 1)
@@ -26,7 +26,7 @@ internal class ColorPickerSplitButton : XRibbonSplitButton
 				C1VectorIcon colorBar = composite.Icons[1] as C1VectorIcon;
 				if (colorBar != null)
 				{
-					((C1Icon)colorBar).Color = picker.DefaultColor;
+					colorBar.Color = picker.DefaultColor;
 					if (IsDefaultColorBar(colorBar))
 						colorBar.ViewBox = new Rectangle(0, 0, 24, 24);
 				}
@@ -40,7 +40,7 @@ internal class ColorPickerSplitButton : XRibbonSplitButton
 		C1PathIcon pathIcon = icon as C1PathIcon;
 		if (pathIcon != null)
 		{
-			if (((C1VectorIcon)pathIcon).ViewBox.IsEmpty)
+			if (pathIcon.ViewBox.IsEmpty)
 				return pathIcon.Data == "M-2.7755575615628892e-17,18.89795939167988 h24 v5.142857098579968 h-24 z";
 		}
 		return false;

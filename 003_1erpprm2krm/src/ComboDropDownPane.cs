@@ -132,7 +132,7 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 		{
 			// combo down pane
 			case "StackScrollButton":
-				style.Border = (Thickness)((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+				style.Border = (Thickness)HostRibbonItem.LogicalToDeviceUnits(1);
 				if (sender.IsHot)
 				{
 					style.BorderBrush = cs.GetBrush(StyleColor.ButtonBoxHotBorder);
@@ -181,7 +181,7 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 		// set the button styles
 		_stack.ButtonPrevious.Style = mabPress;
 		_stack.ButtonNext.Style = mabPress;
-		_stack.ButtonSize = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.StackScrollButtonHeight]);
+		_stack.ButtonSize = HostRibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.StackScrollButtonHeight]);
 
 		// set the arrow styles
 		_arrowPrevGlyph.Style = ss[XMenuStyles.StackScrollArrowVPrev];
@@ -198,7 +198,7 @@ internal class ComboDropDownPane : XRibbonDropDownPane
 		_resizeGrip.Style = _isResizeGripTop
 			? ss[XDropDownStyles.ComboGripTopPanel]
 			: ss[XDropDownStyles.ComboGripPanel];
-		_resizeGrip.Height = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.GripPanelHeight]);
+		_resizeGrip.Height = HostRibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.GripPanelHeight]);
 
 		_resizeHandle.Style = ss[XDropDownStyles.ComboGripHandle];
 		_resizeHandle.Size = rs.GlyphSet.GetSize(StyleGlyph.PopupResizeGripper);

@@ -192,7 +192,7 @@ internal class ControlHostContainer : XRibbonElement
 			{
 				if (_storedHeight == -1)
 					_storedHeight = _hostPanel.AutoHeight ? _hostPanel.Height : HostedControl.Size.Height;
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.MediumItemHeight]) - 2 * ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.SimplifiedEditPadding]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.MediumItemHeight]) - 2 * RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.SimplifiedEditPadding]);
 
 				if (IsDropDown == false)
 				{
@@ -220,9 +220,9 @@ internal class ControlHostContainer : XRibbonElement
         if ((rch != null) && (HostElement != null))
         {
             if (rch.Width > 0)
-                HostElement.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rch.Width);
+                HostElement.Width = RibbonItem.LogicalToDeviceUnits(rch.Width);
             if (rch.Height > 0)
-                HostElement.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rch.Height);
+                HostElement.Height = RibbonItem.LogicalToDeviceUnits(rch.Height);
         }
     }
 

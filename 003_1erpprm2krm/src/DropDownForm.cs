@@ -443,7 +443,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
     /// </summary>
     private void Push()
     {
-        Application.AddMessageFilter((IMessageFilter)this);
+        Application.AddMessageFilter(this);
         _current = this;
     }
 
@@ -452,7 +452,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
     /// </summary>
     private void Pop()
     {
-        Application.RemoveMessageFilter((IMessageFilter)this);
+        Application.RemoveMessageFilter(this);
         _current = null;
     }
     #endregion MEs (DropDownForm)
@@ -1811,7 +1811,7 @@ internal abstract class DropDownForm : Form, IMessageFilter, ISupportUia
                 if (_uiaXView != null)
                 {
                     m.Result = System.Windows.Automation.Provider.AutomationInteropProvider.ReturnRawElementProvider(
-                        this.Handle, m.WParam, m.LParam, (System.Windows.Automation.Provider.IRawElementProviderSimple)_uiaXView);
+                        this.Handle, m.WParam, m.LParam, _uiaXView);
                     return;
                 }
             }

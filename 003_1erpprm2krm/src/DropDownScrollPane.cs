@@ -218,7 +218,7 @@ class DropDownScrollPane : XRibbonDropDownPane
 					return true;
 				}
 
-				style.Border = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+				style.Border = HostRibbonItem.LogicalToDeviceUnits(1);
 				StyleColor c2;
 				if (elem.IsPressed)
 				{
@@ -244,7 +244,7 @@ class DropDownScrollPane : XRibbonDropDownPane
 					return true;
 				}
 
-				style.Border = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+				style.Border = HostRibbonItem.LogicalToDeviceUnits(1);
 				StyleColor c3;
 				if (elem.IsPressed)
 				{
@@ -295,7 +295,7 @@ class DropDownScrollPane : XRibbonDropDownPane
 		se.PageUpButton.Style = styleSet[XDropDownStyles.ScrollBarPage];
 		se.PageDownButton.Style = styleSet[XDropDownStyles.ScrollBarPage];
 		se.Thumb.Style = styleSet[XDropDownStyles.ScrollBarThumb];
-		((ImageElement)se.Thumb).Image = null;
+		se.Thumb.Image = null;
 
 		// left panel
 		_LeftPanel.Style = styleSet[XDropDownStyles.Panel];
@@ -319,7 +319,7 @@ class DropDownScrollPane : XRibbonDropDownPane
 			_RightPanel.Style = styleSet[XDropDownStyles.Panel];
 			_RightPanel.Visible = true;
 			_SeparatorRow.Style = styleSet[XDropDownStyles.PanelSeparator];
-			_SeparatorRow.Height = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(3);
+			_SeparatorRow.Height = HostRibbonItem.LogicalToDeviceUnits(3);
 			_SeparatorRow.Visible = true;
 			foreach (object c in ExtraItems)
 			{
@@ -339,7 +339,7 @@ class DropDownScrollPane : XRibbonDropDownPane
 		else
 		{
 			_GripPanel.Style = GripOnTop ? styleSet[XDropDownStyles.ComboGripTopPanel] : styleSet[XDropDownStyles.ComboGripPanel];
-			_GripPanel.Height = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(rt.ConstSet[StyleConst.GripPanelHeight]);
+			_GripPanel.Height = HostRibbonItem.LogicalToDeviceUnits(rt.ConstSet[StyleConst.GripPanelHeight]);
 			_GripHandle.Style = styleSet[XDropDownStyles.ComboGripHandle];
 			_GripHandle.Size = rt.GlyphSet.GetSize(StyleGlyph.PopupResizeGripper);
 			_GripPanel.Visible = true;

@@ -204,7 +204,7 @@ internal class GalleryDropDownPane : XRibbonDropDownPane
 			case "ScrollBarButtonDown":
 				if (elem.IsEnabled)
 				{
-					style.Border = (Thickness)((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+					style.Border = (Thickness)HostRibbonItem.LogicalToDeviceUnits(1);
 					StyleColor color;
 					if (elem.IsPressed)
 					{
@@ -230,7 +230,7 @@ internal class GalleryDropDownPane : XRibbonDropDownPane
 			case "ScrollBarThumb":
 				if (elem.IsEnabled)
 				{
-					style.Border = (Thickness)((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(1);
+					style.Border = (Thickness)HostRibbonItem.LogicalToDeviceUnits(1);
 					StyleColor color;
 					if (elem.IsPressed)
 					{
@@ -302,7 +302,7 @@ internal class GalleryDropDownPane : XRibbonDropDownPane
 			this._header.Style = styleSet[XDropDownStyles.Panel];
 			ItemHost.ApplyStyles(styleSet);
 			this._bottomSepPanel.Style = styleSet[XDropDownStyles.PanelSeparator];
-			this._bottomSepPanel.Height = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(3);
+			this._bottomSepPanel.Height = HostRibbonItem.LogicalToDeviceUnits(3);
 			this._bottomSepPanel.Visible = true;
 		}
 		if (!_extraItemsPanel.HasChildren)
@@ -315,7 +315,7 @@ internal class GalleryDropDownPane : XRibbonDropDownPane
 			_extraItemsPanel.Style = styleSet[XDropDownStyles.Panel];
 			_extraItemsPanel.Visible = true;
 			_topSepPanel.Style = styleSet[XDropDownStyles.PanelSeparator];
-			_topSepPanel.Height = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(3);
+			_topSepPanel.Height = HostRibbonItem.LogicalToDeviceUnits(3);
 			_topSepPanel.Visible = true;
 
 			foreach (Element elem in ExtraItems)

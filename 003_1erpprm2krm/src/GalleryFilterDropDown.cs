@@ -131,7 +131,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
         var gallery = (RibbonGallery)RibbonItem;
 
         var allItem = new GalleryFilterCheckBox(RibbonItem) { Visible = false, Text = Strings.MiscStrings.GalleryFilterAll, Tag = string.Empty };
-        ((Element)allItem).Visible = true;
+        allItem.Visible = true;
         allItem.Click += FilterItemClick;
         _filterPane.ContentItems.Add(allItem);
 
@@ -141,7 +141,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
         foreach (var group in groups)
         {
             var groupItem = new GalleryFilterCheckBox(RibbonItem) { Visible = false, Text = group.Key, Tag = group.Key };
-            ((Element)groupItem).Visible = true;
+            groupItem.Visible = true;
             groupItem.Click += FilterItemClick;
             _filterPane.ContentItems.Add(groupItem);
         }
@@ -167,7 +167,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
     {
         var popup = ((RibbonDropDownBase)RibbonItem).XDropDown.Popup as GalleryPopup;
         popup.IsWidthCached = true;
-        ((DropDownForm)popup).PositionToElement();
+        popup.PositionToElement();
     }
 
     internal void SyncFilterCheckState()
@@ -215,7 +215,7 @@ internal class GalleryFilterDropDown : XRibbonDropDownBase
                         ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.Hot);
                     return true;
                 case "CheckBoxImage":
-                    ds.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+                    ds.Border = (Thickness)RibbonItem.LogicalToDeviceUnits(1);
                     if (IsToggleChecked)
                     {
                         ds.BorderBrush = csetah.GetBrush(StyleColor.CheckBoxBorder);

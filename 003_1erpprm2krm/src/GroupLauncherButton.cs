@@ -321,7 +321,7 @@ internal class QatMoreControlsButton : XRibbonDropDownBase
 
 		Style = xss[XQatStyles.QatDropDownOuter]; // base-class property, background for the ribbon button
 		_launcher.Style = xss[XQatStyles.QatShevron];
-		_launcher.Height = ((ISupportDpi)this.RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+		_launcher.Height = this.RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 		_arrow.Style = xss[XQatStyles.QatDropDownArrow]; // arrow on the right
 		_arrow.Size = rs.GlyphSet.GetSize(StyleGlyph.QatChevron);
 	}

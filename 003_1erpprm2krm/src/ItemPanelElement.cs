@@ -59,7 +59,7 @@ internal class ItemPanelElement : XRibbonElement
             if (Style != null)
             {
                 var t = Style.Margins;
-                Style.Margins = new Thickness(t.Left, ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_captionMargin), t.Right, ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_itemMargin));
+                Style.Margins = new Thickness(t.Left, RibbonItem.LogicalToDeviceUnits(_captionMargin), t.Right, RibbonItem.LogicalToDeviceUnits(_itemMargin));
                 PerformUpdate();
             }
         }
@@ -74,7 +74,7 @@ internal class ItemPanelElement : XRibbonElement
             if (Style != null)
             {
                 var t = Style.Margins;
-                Style.Margins = new Thickness(t.Left, ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_captionMargin), t.Right, ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_itemMargin));
+                Style.Margins = new Thickness(t.Left, RibbonItem.LogicalToDeviceUnits(_captionMargin), t.Right, RibbonItem.LogicalToDeviceUnits(_itemMargin));
                 PerformUpdate();
             }
         }
@@ -115,7 +115,7 @@ internal class ItemPanelElement : XRibbonElement
         Style = styleSet[XCommonStyles.ToolBar].Clone();
         if (!this.IsToolBarSubitem)
         {
-            Style.Margins = new Thickness(0, ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_captionMargin), 0, ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_itemMargin));
+            Style.Margins = new Thickness(0, RibbonItem.LogicalToDeviceUnits(_captionMargin), 0, RibbonItem.LogicalToDeviceUnits(_itemMargin));
         }
         base.ApplyStyleSet(styleSet);
     }
@@ -123,7 +123,7 @@ internal class ItemPanelElement : XRibbonElement
     protected override void OnStateChanged(ElementFlags oldState)
     {
         base.OnStateChanged(oldState);
-        if (IsHot ^ (0 != (int)(oldState & ElementFlags.Hovered)))
+        if (IsHot ^ (0 != (oldState & ElementFlags.Hovered)))
         {
             OnHotStateChanged();
         }

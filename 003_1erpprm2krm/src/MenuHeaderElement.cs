@@ -48,7 +48,7 @@ internal class MenuHeaderElement : XRibbonElement
                 ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.MenuHeader);
                 if (Parent != null && Parent.Children.IndexOf(this) != 0 && csetah[StyleColor.DropDownBackground].Equals(ds.BackBrushProvider.GetBrushColor()))
                 {
-                    ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 1, 0, 0);
+                    ds.Border = RibbonItem.LogicalToDeviceUnits(0, 1, 0, 0);
                     ds.BorderBrush = csetah.GetBrush(StyleColor.DropDownItemSeparator);
                 }
                 break;

@@ -146,7 +146,7 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 				style.ForeColor = colors[StyleColor.CalendarText];
 				return true;
 			case "DayToday":
-				style.Border = (Thickness)((ISupportDpi)this._owner.RibbonItem).LogicalToDeviceUnits(1);
+				style.Border = (Thickness)this._owner.RibbonItem.LogicalToDeviceUnits(1);
 				style.BorderBrush = colors.GetBrush(StyleColor.DayTodayBorder);
 				goto case "Day";
 			case "DayTrail":
@@ -165,7 +165,7 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 				}
 				else if (element.IsHot)
 				{
-					style.Border = (Thickness)((ISupportDpi)this._owner.RibbonItem).LogicalToDeviceUnits(1);
+					style.Border = (Thickness)this._owner.RibbonItem.LogicalToDeviceUnits(1);
 					style.BorderBrush = colors.GetBrush(StyleColor.CalendarHotToggledBorder);
 					style.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.CalendarHotDay);
 				}
@@ -878,7 +878,7 @@ internal class CalendarPanel : GridPanel, IAccessibleElement
 			switch (style.Name)
 			{
 				case "DayToday":
-					style.Border = (Thickness)((ISupportDpi)this._owner.Owner.RibbonItem).LogicalToDeviceUnits(1);
+					style.Border = (Thickness)this._owner.Owner.RibbonItem.LogicalToDeviceUnits(1);
 					style.BorderBrush = colors.GetBrush(StyleColor.DayTodayBorder);
 					return true;
 			}

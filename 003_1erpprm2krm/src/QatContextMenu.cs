@@ -143,7 +143,7 @@ internal class QatContextMenu : XRibbonMenu
                     canBeAdded = ((RibbonQatGroupButton)item).InnerGroup.CanBeAddedToQat;
                 else
                     canBeAdded = ((RibbonItem)item).CanBeAddedToQat;
-                index = ((RibbonItemCollectionBase)qatItemCollection).IndexOf((RibbonItem)item);
+                index = qatItemCollection.IndexOf((RibbonItem)item);
             }
             else if (item is RibbonGroup)
             {
@@ -155,7 +155,7 @@ internal class QatContextMenu : XRibbonMenu
                 _qatItem = qatItemCollection[index];
 
             _qatItemButton.Text = !removeMode ? Strings.RibbonCustomization.AddToQat : Strings.RibbonCustomization.RemoveFromQat;
-            ((Element)_qatItemButton).Enabled = canBeAdded && (_qatItem == null || removeMode);
+            _qatItemButton.Enabled = canBeAdded && (_qatItem == null || removeMode);
             _pane.ContentItems.Add(_qatItemButton);
         }
         else
@@ -277,7 +277,7 @@ internal class QatContextMenu : XRibbonMenu
         }
         else if (_ownerItem is RibbonItem)
         {
-            ((RibbonItemCollectionBase)c1Ribbon.Qat.Items).Add((RibbonItem)_ownerItem);
+            c1Ribbon.Qat.Items.Add((RibbonItem)_ownerItem);
         }
         else if (_ownerItem is RibbonGroup)
         {

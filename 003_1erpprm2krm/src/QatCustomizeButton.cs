@@ -190,7 +190,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 
 		Style = xss[XQatStyles.QatDropDownOuter]; // base-class property, background for the ribbon button
 		_launcher.Style = xss[XQatStyles.QatDropDown];
-		_launcher.Height = ((ISupportDpi)this.RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+		_launcher.Height = this.RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 		_arrow.Style = xss[XQatStyles.QatDropDownArrow]; // arrow on the right
 		_arrow.Size  = rs.GlyphSet.GetSize(StyleGlyph.CustomizeQatArrow);
 
@@ -224,7 +224,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 				}
 				else
 				{
-					tb.IsToggleChecked = ((RibbonItemCollectionBase)qat.Items).Contains(ri);
+					tb.IsToggleChecked = qat.Items.Contains(ri);
 
 					PropertyInfo pi = ri.GetType().GetProperty("Label");
 					if (pi == null)
@@ -283,7 +283,7 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 	private void DoSwitch(object sender, EventArgs e)
 	{
 		RibbonQatItemCollection qatctrls = ((C1Ribbon)RibbonItem.RibbonControl).Qat.Items;
-		RibbonItem rqt = ((XRibbonToggleButton)sender).QATItem as RibbonItem;
+		RibbonItem rqt = ((XRibbonToggleButton)sender).QATItem;
 
 		RibbonQatGroupButton qrbg = rqt as RibbonQatGroupButton;
 		if (qrbg != null)
@@ -300,10 +300,10 @@ internal class QatCustomizeButton : XRibbonDropDownBase, C1.Win.Accessibility.It
 			return;
 		}
 
-		int index = ((RibbonItemCollectionBase)qatctrls).IndexOf(rqt);
+		int index = qatctrls.IndexOf(rqt);
 		if (index < 0)
 		{
-			((RibbonItemCollectionBase)qatctrls).Add(rqt);
+			qatctrls.Add(rqt);
 		}
 		else
 		{

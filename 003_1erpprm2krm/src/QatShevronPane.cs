@@ -130,7 +130,7 @@ internal class QatShevronPane : XRibbonDropDownPane
 		Style = ss[XQatStyles.ShevronPane];
 
 		_stack.Style = ss[XQatStyles.ShevronScrollableStack];
-		int height = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+		int height = HostRibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 		_contentPanel.Height = height;
 		_stack.Height = height;
 		_stack.ScrollablePanel.Height = height;
@@ -154,7 +154,7 @@ internal class QatShevronPane : XRibbonDropDownPane
 		// set the button styles
 		_stack.ButtonPrevious.Style = mabPress;
 		_stack.ButtonNext.Style = mabPress;
-		_stack.ButtonSize = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.StackScrollButtonHeight]);
+		_stack.ButtonSize = HostRibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.StackScrollButtonHeight]);
 
 		// set the arrow styles
 		_arrowPrevGlyph.Style = ss[XMenuStyles.StackScrollArrowHPrev];

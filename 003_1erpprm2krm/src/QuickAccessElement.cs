@@ -38,7 +38,7 @@ internal class QuickAccessElement : XRibbonElement
     internal override void ApplyStyleSet(XStyleSet styleSet)
     {
         Style = styleSet[XRibbonStyles.TopToolBar];
-        Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(styleSet.CurrentRibbonStyle.ConstSet[StyleConst.QatItemHeight]);
+        Height = RibbonItem.LogicalToDeviceUnits(styleSet.CurrentRibbonStyle.ConstSet[StyleConst.QatItemHeight]);
 
         base.ApplyStyleSet(styleSet);
     }
@@ -46,7 +46,7 @@ internal class QuickAccessElement : XRibbonElement
     protected override void OnStateChanged(ElementFlags oldState)
     {
         base.OnStateChanged(oldState);
-        if (IsHot ^ (0 != (int)(oldState & ElementFlags.Hovered)))
+        if (IsHot ^ (0 != (oldState & ElementFlags.Hovered)))
         {
             OnHotStateChanged();
         }

@@ -17,7 +17,7 @@ internal class RibbonCaptionItem : XRibbonElement
 	internal RibbonCaptionItem(IRibbonItem item) : base(item)
 	{
 		this.contextualGroupsArea = ((C1Ribbon) item).PopupLayer;
-		((ArrayList) base.Children).Add(this.dockPanel);
+		Children.Add(this.dockPanel);
 		this.dockPanel.AddChild(this.titlePanel, DockStyle.Left);
 		this.dockPanel.AddChild(this.contextualGroupsArea, DockStyle.Left);
 		this.dockPanel.AddChild(this.rightPanel, DockStyle.Fill);

@@ -45,12 +45,12 @@ internal class RibbonCheckElement : CheckButtonElement
     {
         base.OnStateChanged(oldState);
         var tb = (XRibbonToggleButton)Parent;
-        if (IsPressed ^ (0 != (int)(oldState & ElementFlags.Pressed)))
+        if (IsPressed ^ (0 != (oldState & ElementFlags.Pressed)))
         {
             tb.IsPressed = IsPressed;
             tb.OnPressedChanged();
         }
-        if (IsHot ^ (0 != (int)(oldState & ElementFlags.Hovered)))
+        if (IsHot ^ (0 != (oldState & ElementFlags.Hovered)))
         {
             tb.IsHot = IsHot;
             tb.OnHotStateChanged();

@@ -360,7 +360,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             if (LabelWidth != value)
             {
                 _labelWidth = value;
-                _labelElement.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(value);
+                _labelElement.Width = RibbonItem.LogicalToDeviceUnits(value);
                 AdjustElementWidths();
             }
         }
@@ -388,7 +388,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             if (_editBoxElement.MaxWidth != value)
             {
                 _editBoxElement.MaxWidth = value;
-                _minWidthElement.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(value);
+                _minWidthElement.Width = RibbonItem.LogicalToDeviceUnits(value);
                 AdjustElementWidths();
             }
         }
@@ -838,7 +838,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
         base.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew);
         if (LabelWidth > -1)
         {
-            _labelElement.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(LabelWidth);
+            _labelElement.Width = RibbonItem.LogicalToDeviceUnits(LabelWidth);
         }
     }
 
@@ -893,7 +893,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             UsesDefaultToolTip = true;
         }
         var style = _comboPanel.Style;
-        var margins = showLabel ? new Thickness(((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_panelIndent), 0, 0, 0) : Thickness.Empty;
+        var margins = showLabel ? new Thickness(RibbonItem.LogicalToDeviceUnits(_panelIndent), 0, 0, 0) : Thickness.Empty;
         if (style != null)
         {
             if (style.Margins.Left != margins.Left)
@@ -959,7 +959,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
 
             // For the text panel behind the edit box...
             case "ComboPanel":
-                dynamicStyle.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+                dynamicStyle.Border = (Thickness)RibbonItem.LogicalToDeviceUnits(1);
                 if (!IsEnabled)
                 {
                     dynamicStyle.BorderBrush = colorSet.GetBrush(StyleColor.BoxDisabledBorder);
@@ -967,7 +967,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                 }
                 else if (IsDroppedDown || (IsEditable && HasTextFocus && (!IsInMenuLayout || IsHot)))
                 {
-                    dynamicStyle.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.FlagSet[StyleFlag.BoxBoldBorder] ? 2 : 1);
+                    dynamicStyle.Border = (Thickness)RibbonItem.LogicalToDeviceUnits(ribbonStyle.FlagSet[StyleFlag.BoxBoldBorder] ? 2 : 1);
                     dynamicStyle.BorderBrush = colorSet.GetBrush(StyleColor.BoxFocusedBorder);
                     dynamicStyle.BackBrushProvider = colorSet.CreateProvider(StyleColor.BoxBackground);
                 }
@@ -1005,7 +1005,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                     {
                         if (ribbonStyle.FlagSet[StyleFlag.BoxBoldBorder])
                         {
-                            dynamicStyle.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 1, 1, 1);
+                            dynamicStyle.Border = RibbonItem.LogicalToDeviceUnits(0, 1, 1, 1);
                             dynamicStyle.BorderLeft = colorSet.GetBrush(StyleColor.BoxHotBorder);
                             dynamicStyle.BorderTop = colorSet.GetBrush(StyleColor.BoxFocusedBorder);
                             dynamicStyle.BorderRight = colorSet.GetBrush(StyleColor.BoxFocusedBorder);
@@ -1013,7 +1013,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                         }
                         else
                         {
-                            dynamicStyle.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 0, 0, 0);
+                            dynamicStyle.Border = RibbonItem.LogicalToDeviceUnits(1, 0, 0, 0);
                             dynamicStyle.BorderBrush = colorSet.GetBrush(StyleColor.BoxHotBorder);
                         }
                     }
@@ -1027,7 +1027,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                     }
                     else if (DropDownButton.IsHot)
                     {
-                        dynamicStyle.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 0, 0, 0);
+                        dynamicStyle.Border = RibbonItem.LogicalToDeviceUnits(1, 0, 0, 0);
                         dynamicStyle.BorderBrush = colorSet.GetBrush(StyleColor.BoxHotBorder);
                         dynamicStyle.BackBrushProvider = ribbonStyle.BrushSet.CreateProvider(StyleBrush.Hot);
                     }
@@ -1095,12 +1095,12 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             if (IsInMenuLayout)
                 RemoveImageCell();
             UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
-            Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+            Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
             _labelElement.Style = styleSet[XQatStyles.QatText];
             _labelElement.Height = _labelElement.Style.InflateHeight(styleSet.TextRowHeight);
             Style = styleSet[XComboEditStyles.ComboEdit];
             IconElement.Style = styleSet[IsImageFlipped ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage];
-            _comboPanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+            _comboPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
             _comboPanel.Style = styleSet[XComboEditStyles.ComboPanel];
             SetSmallIconSize();
             return;
@@ -1112,22 +1112,22 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                 CreateImageCell();
             UpdateImages(ribbonStyle, StyleImagePalette.DropDown);
             Style = styleSet[XComboEditStyles.MorePaneComboBox];
-            Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]) + Style.Padding.Height + Style.Margins.Height;
+            Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]) + Style.Padding.Height + Style.Margins.Height;
             _labelElement.Style = styleSet[XCommonStyles.NormalText];
             _labelElement.Height = _labelElement.Style.InflateHeight(styleSet.TextRowHeight);
             _imageCellPanel.Visible = true;
             _imageCellPanel.Style = styleSet[XMenuStyles.MenuImageCell];
-            var mi = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+            var mi = RibbonItem.LogicalToDeviceUnits(16);
             _imageCellPanel.Size = _imageCellPanel.Style.Inflate(mi, mi);
             IconElement.Style = styleSet[IsImageFlipped ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
             style = styleSet[XComboEditStyles.ComboPanel].Clone();
-            var margins = new Thickness(((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_panelIndent), 0, 0, 0);
+            var margins = new Thickness(RibbonItem.LogicalToDeviceUnits(_panelIndent), 0, 0, 0);
             if (style.Margins.Left != margins.Left)
             {
                 style.Margins = margins;
                 _comboPanel.SetDirty();
             }
-            _comboPanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+            _comboPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
             _comboPanel.Style = style;
             SetSmallIconSize();
             return;
@@ -1142,8 +1142,8 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                 UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
                 _labelElement.Style = styleSet[XCommonStyles.NormalText];
                 Height = styleSet.ContentAreaHeight;
-                _comboPanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.MediumItemHeight]);
-                if (IsSimplifiedMode) _comboPanel.Height -= 2 * ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SimplifiedEditPadding]);
+                _comboPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.MediumItemHeight]);
+                if (IsSimplifiedMode) _comboPanel.Height -= 2 * RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SimplifiedEditPadding]);
                 _labelElement.Height = _labelElement.Style.InflateHeight(styleSet.TextRowHeight);
                 Style = styleSet[XComboEditStyles.ComboEdit];
                 IconElement.Style = styleSet[IsImageFlipped ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage];
@@ -1169,8 +1169,8 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
                 UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
                 _labelElement.Style = styleSet[XCommonStyles.NormalText];
             }
-            Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
-            _comboPanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+            Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+            _comboPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
             _labelElement.Height = _labelElement.Style.InflateHeight(styleSet.TextRowHeight);
             Style = styleSet[XComboEditStyles.ComboEdit];
             IconElement.Style = styleSet[IsImageFlipped ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage];
@@ -1189,7 +1189,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             if (IsInMenuLayout)
                 RemoveImageCell();
             UpdateImages(ribbonStyle, StyleImagePalette.StatusBar);
-            Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
+            Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
             var bar = RibbonItem.RibbonControl as C1StatusBar;
             if (bar != null && bar.MnemonicMode)
             {
@@ -1202,7 +1202,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             _labelElement.Height = _labelElement.Style.InflateHeight(styleSet.TextRowHeight);
             Style = styleSet[XComboEditStyles.ComboEdit];
             IconElement.Style = styleSet[IsImageFlipped ? XCommonStyles.OuterButtonImageFlip : XCommonStyles.OuterButtonImage];
-            _comboPanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
+            _comboPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
             _comboPanel.Style = styleSet[XComboEditStyles.ComboPanel];
             SetSmallIconSize();
             return;
@@ -1213,9 +1213,9 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             if (IsInMenuLayout)
                 RemoveImageCell();
             UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
-            Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+            Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
             Style = styleSet[XComboEditStyles.ComboEdit];
-            _comboPanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+            _comboPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
             _comboPanel.Style = styleSet[XComboEditStyles.ComboPanel];
             IconElement.Visible = false;
             _labelElement.Visible = false;
@@ -1232,7 +1232,7 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             if (!IsInMenuLayout)
                 CreateImageCell();
             UpdateImages(ribbonStyle, StyleImagePalette.DropDown);
-            Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+            Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
             Style = styleSet[XComboEditStyles.MenuComboBox];
             _labelElement.Style = styleSet[XCommonStyles.NormalText];
             _labelElement.Height = _labelElement.Style.InflateHeight(styleSet.TextRowHeight);
@@ -1240,25 +1240,25 @@ internal class RibbonComboBoxElement : RibbonElementBase, IFocusableItem
             {
                 _imageCellPanel.Visible = false;
                 style = _labelElement.Style.Clone();
-                style.Margins = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(6, 1, 0, 0);
+                style.Margins = RibbonItem.LogicalToDeviceUnits(6, 1, 0, 0);
                 _labelElement.Style = style;
             }
             else
             {
                 _imageCellPanel.Visible = true;
                 _imageCellPanel.Style = styleSet[XMenuStyles.MenuImageCell];
-                var mi = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+                var mi = RibbonItem.LogicalToDeviceUnits(16);
                 _imageCellPanel.Size = _imageCellPanel.Style.Inflate(mi, mi);
                 IconElement.Style = styleSet[IsImageFlipped ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
             }
             style = styleSet[XComboEditStyles.ComboPanel].Clone();
-            var margins = new Thickness(((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_panelIndent), 0, 0, 0);
+            var margins = new Thickness(RibbonItem.LogicalToDeviceUnits(_panelIndent), 0, 0, 0);
             if (style.Margins.Left != margins.Left)
             {
                 style.Margins = margins;
                 _comboPanel.SetDirty();
             }
-            _comboPanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+            _comboPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
             _comboPanel.Style = style;
             SetSmallIconSize();
             return;

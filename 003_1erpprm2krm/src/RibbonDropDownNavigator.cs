@@ -26,7 +26,7 @@ internal class RibbonDropDownNavigator : DropDownForm
 	public RibbonDropDownNavigator(AppMenuButton r)
 		: base(r)
 	{
-		_pane = (AppMenuPane)((XRibbonDropDownBase)r).PopupItem;
+		_pane = (AppMenuPane)r.PopupItem;
 		AcceptsFocus = true;
 		RestoreOnClose = true;
 		IsEnterBlocked = true;
@@ -457,7 +457,7 @@ internal class RibbonDropDownNavigator : DropDownForm
 
 		if (_pane.LeftPane.Children.Contains(CurrentElement))
 		{
-			Element ch = _pane.LeftPane.Children[0] as Element;
+			Element ch = _pane.LeftPane.Children[0];
 			if (ch is XRibbonButton || ch is XRibbonDropDownBase)
 				CurrentElement = ch;
 			else if (ch is CollapsibleGroupElement)
@@ -476,7 +476,7 @@ internal class RibbonDropDownNavigator : DropDownForm
 		if (_pane.LeftPane.Children.Contains(CurrentElement))
 		{
 			int count = _pane.LeftPane.Children.Count;
-			Element ch = _pane.LeftPane.Children[count - 1] as Element;
+			Element ch = _pane.LeftPane.Children[count - 1];
 			if (ch is XRibbonButton || ch is XRibbonDropDownBase)
 				CurrentElement = ch;
 			else if (ch is CollapsibleGroupElement)
@@ -659,7 +659,7 @@ internal class ApplicationMenuPopup : RibbonDropDownPopup
 
 				g.Dispose();
 
-				((DropDownForm)this).ApplyStyle();
+				this.ApplyStyle();
 
 				g = ContentView.CreateGraphics();
 				sb.Layout(g);
@@ -699,7 +699,7 @@ internal class BackstagePopup : DropDownForm
 	public BackstagePopup(AppButtonDropDown r)
 		: base(r)
 	{
-		_backstage = (BackstageDropDown)((XRibbonDropDownBase)r).PopupItem;
+		_backstage = (BackstageDropDown)r.PopupItem;
 		((BackstageHost)ContentView).Settings = _backstage;
 		AcceptsFocus = true;
 		RestoreOnClose = true;

@@ -798,7 +798,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 			offset = 2;
 			if (_ribbon.ActiveForm != null)
 			{
-				offset = ((ISupportDpi)_rbCtrl).LogicalToDeviceUnits(60);
+				offset = _rbCtrl.LogicalToDeviceUnits(60);
 			}
 			offset -= captionWidth;
 		}
@@ -884,7 +884,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 								int extra = offset / visibleCount;
 								offset -= extra;
 								visibleCount--;
-								tab.ApplyPadding(((ISupportDpi)_rbCtrl).LogicalToDeviceUnits(20) + extra);
+								tab.ApplyPadding(_rbCtrl.LogicalToDeviceUnits(20) + extra);
 							}
 							tabIndex++;
 						}
@@ -923,7 +923,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 
 	private int ShrinkQat(int dd)
 	{
-		int width = _tgQatToggleButton.Visible ? 0 : -((ISupportDpi)_rbCtrl).LogicalToDeviceUnits(RibbonConst.DropDownArrowSize.Width);
+		int width = _tgQatToggleButton.Visible ? 0 : -_rbCtrl.LogicalToDeviceUnits(RibbonConst.DropDownArrowSize.Width);
 		if (dd > 0)
 		{
 			int itemCount = 0;
@@ -1636,7 +1636,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 	{
 		if (_ribbonQat.Visible && !_ribbonQat.IsQatShown)
 		{
-			int indent = ((ISupportDpi)_rbCtrl).LogicalToDeviceUnits(RibbonStyleSet.CurrentRibbonStyle.ConstSet[StyleConst.QatIndent]);
+			int indent = _rbCtrl.LogicalToDeviceUnits(RibbonStyleSet.CurrentRibbonStyle.ConstSet[StyleConst.QatIndent]);
 			if (IsAppMenuInTitleArea)
 				_pnlQatIndentSpacer.Width = indent / 2;
 			else if (FormIconRow.Visible)
@@ -1659,7 +1659,7 @@ internal partial class RibbonLayoutPanel : ColumnPanel
 			{
 				style.BackBrushProvider = current.BrushSet.CreateProvider(StyleBrush.FormInactiveBackground2);
 			}
-			style.Border = ((ISupportDpi)_rbCtrl).LogicalToDeviceUnits(0, 0, 0, 1);
+			style.Border = _rbCtrl.LogicalToDeviceUnits(0, 0, 0, 1);
 			style.BorderBrush = current.ColorSet.GetBrush(StyleColor.TabBorder);
 			if (_ribbon.HeaderWatermark != null)
 			{

@@ -79,7 +79,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 		int w = this.Width;
 		if (w == 0)
 		{
-			int si = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(20);
+			int si = RibbonItem.LogicalToDeviceUnits(20);
 
 			XStyleSet xss = RootElement.RibbonStyleSet;
 			Size sz = xss[XCommonStyles.SpreadContentsIndent].Inflate(si, si);
@@ -175,7 +175,7 @@ internal class RibbonOverflowButton : XRibbonDropDownBase
 		_launcher.Style = xss[XElementStyles.MoreButton];
 		_icon.Style = xss[IsImageFlipped ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage];
 
-		int si = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(20);
+		int si = RibbonItem.LogicalToDeviceUnits(20);
 		_icon.Size = _icon.Style.Inflate(si, si);
 
 		var colorSet = rs.ColorSet;

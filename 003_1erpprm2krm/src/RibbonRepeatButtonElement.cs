@@ -63,19 +63,19 @@ internal class RibbonRepeatButtonElement : ButtonElement
 		XRibbonButton button = (XRibbonButton)Parent;
 		if (button.IsHostedInFloatingForm)
 		{
-			DropDownScrollPane pane = (DropDownScrollPane)((Element)button).GetParentOfType(typeof(DropDownScrollPane));
+			DropDownScrollPane pane = (DropDownScrollPane)button.GetParentOfType(typeof(DropDownScrollPane));
 			if (pane != null && Math.Abs(DateTime.UtcNow.Ticks - pane.ScrollPosition) < HoverSuppressTicks)
 				return;
 		}
 		else if (button.HostChildPanel is RibbonDropDownPopup)
 		{
-			ComboDropDownPane pane = (ComboDropDownPane)((Element)button).GetParentOfType(typeof(ComboDropDownPane));
+			ComboDropDownPane pane = (ComboDropDownPane)button.GetParentOfType(typeof(ComboDropDownPane));
 			if (pane != null && Math.Abs(DateTime.UtcNow.Ticks - pane.StateBits) < HoverSuppressTicks)
 				return;
 		}
 		else if (button.HostChildPanel is GalleryPopup)
 		{
-			GalleryDropDownPane pane = (GalleryDropDownPane)((Element)button).GetParentOfType(typeof(GalleryDropDownPane));
+			GalleryDropDownPane pane = (GalleryDropDownPane)button.GetParentOfType(typeof(GalleryDropDownPane));
 			if (pane != null && Math.Abs(DateTime.UtcNow.Ticks - pane.StateStamp) < HoverSuppressTicks)
 				return;
 		}
@@ -155,32 +155,32 @@ internal class RibbonRepeatButtonElement : ButtonElement
 		{
 			if (IsPressed ^ ((oldFlags & Element.ElementFlags.Pressed) == Element.ElementFlags.Pressed))
 			{
-				((Element)button).IsPressed = IsPressed;
+				button.IsPressed = IsPressed;
 				button.OnPressedChanged();
 			}
 			if (IsHot ^ ((oldFlags & Element.ElementFlags.Hot) == Element.ElementFlags.Hot))
 			{
-				((Element)button).IsHot = IsHot;
+				button.IsHot = IsHot;
 				button.OnHotStateChanged();
 				if (IsHot)
 				{
-					foreach (Element sibling in ((Element)button).Parent.Children)
+					foreach (Element sibling in button.Parent.Children)
 					{
 						if (sibling is XRibbonButton)
 						{
-							if ((object)sibling != (object)button)
-								((Element)((XRibbonButton)sibling).Button).IsHot = false;
+							if (sibling != button)
+								((XRibbonButton)sibling).Button.IsHot = false;
 						}
 						else if (sibling is XRibbonDropDownBase)
 						{
-							((Element)((XRibbonDropDownBase)sibling).DropDownPart).IsHot = false;
+							((XRibbonDropDownBase)sibling).DropDownPart.IsHot = false;
 							if (sibling is XRibbonSplitButton)
-								((Element)((XRibbonSplitButton)sibling).ButtonPanel).IsHot = false;
+								((XRibbonSplitButton)sibling).ButtonPanel.IsHot = false;
 						}
 						else if (sibling is CollapsibleGroupElement)
 						{
 							foreach (object child in sibling.Children)
-								((Element)((XRibbonToggleButton)child).Button).IsHot = false;
+								((XRibbonToggleButton)child).Button.IsHot = false;
 						}
 					}
 				}

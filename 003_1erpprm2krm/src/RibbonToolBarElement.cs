@@ -48,7 +48,7 @@ internal class RibbonToolBarElement : XRibbonElement
 
 	internal override void ApplyStyle(XStyleSet ss)
 	{
-		Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ss.CurrentRibbonStyle.ConstSet[StyleConst.TabAreaHeight]);
+		Height = RibbonItem.LogicalToDeviceUnits(ss.CurrentRibbonStyle.ConstSet[StyleConst.TabAreaHeight]);
 		Style = ss[XRibbonStyles.ConfigToolBar];
 		base.ApplyStyle(ss);
 	}

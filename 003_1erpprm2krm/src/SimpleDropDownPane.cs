@@ -128,7 +128,7 @@ internal class SimpleDropDownPane : XRibbonDropDownPane
 		// set the button styles
 		_stack.ButtonPrevious.Style = mabPress;
 		_stack.ButtonNext.Style = mabPress;
-		_stack.ButtonSize = ((ISupportDpi)HostRibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.StackScrollButtonHeight]);
+		_stack.ButtonSize = HostRibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.StackScrollButtonHeight]);
 
 		// set the arrow styles
 		_arrowPrevGlyph.Style = ss[XMenuStyles.StackScrollArrowVPrev];

@@ -74,7 +74,7 @@ internal class SplitColorPickerItem : RibbonSplitButtonItem
                 xRibbonSplitButtonColorPicker.AutomaticItem.Pressed = _color.IsEmpty;
                 xRibbonSplitButtonColorPicker.PaletteItem.Color = _color;
                 xRibbonSplitButtonColorPicker.StandardItem.Color = _color;
-                ((C1.Framework.Element)element).SetDirty();
+                element.SetDirty();
             }
         }
     }

@@ -107,7 +107,7 @@ namespace C1.Win.Ribbon
         internal void ResetSelectedTab()
         {
             BackstageViewTab first = null;
-            foreach (RibbonItemCollection items in new[] { (RibbonItemCollection)_sharedItems_, _bottomItems })
+            foreach (RibbonItemCollection items in new[] { _sharedItems_, _bottomItems })
             {
                 foreach (RibbonItem item in items)
                 {

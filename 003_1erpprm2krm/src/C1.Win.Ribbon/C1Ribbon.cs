@@ -218,7 +218,7 @@ namespace C1.Win.Ribbon
         bool IExtenderProvider.CanExtend(object extendee)
         {
             RibbonItem item = extendee as RibbonItem;
-            return item != null && (object)item.RibbonControl == this && item.XRibbonElement.CanBeAddedToQat;
+            return item != null && item.RibbonControl == this && item.XRibbonElement.CanBeAddedToQat;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -1243,7 +1243,7 @@ namespace C1.Win.Ribbon
             }
             set
             {
-                if ((object)_ribbonApplicationMenu != value)
+                if (_ribbonApplicationMenu != value)
                 {
                     if (_ribbonApplicationMenu != null)
                     {
@@ -1296,7 +1296,7 @@ namespace C1.Win.Ribbon
             }
             set
             {
-                if ((object)_ribbonQat != value)
+                if (_ribbonQat != value)
                 {
                     if (_ribbonQat != null)
                     {
@@ -1349,7 +1349,7 @@ namespace C1.Win.Ribbon
             }
             set
             {
-                if ((object)_ribbonConfigToolBar != value)
+                if (_ribbonConfigToolBar != value)
                 {
                     if (_ribbonConfigToolBar != null)
                     {
@@ -1402,7 +1402,7 @@ namespace C1.Win.Ribbon
             }
             set
             {
-                if ((object)_ribbonTopToolBar != value)
+                if (_ribbonTopToolBar != value)
                 {
                     if (_ribbonTopToolBar != null)
                     {
@@ -1455,7 +1455,7 @@ namespace C1.Win.Ribbon
             }
             set
             {
-                if ((object)_ribbonBottomToolBar != value)
+                if (_ribbonBottomToolBar != value)
                 {
                     if (_ribbonBottomToolBar != null)
                     {
@@ -2093,7 +2093,7 @@ namespace C1.Win.Ribbon
                             Component item = GetItemByID(names[i].Trim());
 
                             if (item is RibbonItem)
-                                ((RibbonItemCollectionBase)qatItems).Add((RibbonItem)item);
+                                qatItems.Add((RibbonItem)item);
                             else if (item is RibbonGroup)
                                 qatItems.Add((RibbonGroup)item);
                         }
@@ -2131,7 +2131,7 @@ namespace C1.Win.Ribbon
             set
             {
                 C1RibbonForm form = ActiveForm as C1RibbonForm;
-                if (form == null || (object)ActiveForm != _visibleParent)
+                if (form == null || ActiveForm != _visibleParent)
                 {
                     base.Visible = value;
                     return;
@@ -3000,7 +3000,7 @@ namespace C1.Win.Ribbon
             {
                 RibbonUtil.ReserveGutter(2);
                 Control p = this.Parent;
-                while (p != null && (object)p != ActiveForm)
+                while (p != null && p != ActiveForm)
                 {
                     IntPtr hwnd = p.Handle;
                     IntPtr oldProc = Win32.SetWindowLongPtr(hwnd, GWLP_WNDPROC, _hookProcPointer);
@@ -3109,7 +3109,7 @@ namespace C1.Win.Ribbon
                     if (m.LParam == (IntPtr)AutomationInteropProvider.RootObjectId && !DesignMode)
                     {
                         InitUiaControl();
-                        m.Result = AutomationInteropProvider.ReturnRawElementProvider(this.Handle, m.WParam, m.LParam, (IRawElementProviderSimple)UiaProvider);
+                        m.Result = AutomationInteropProvider.ReturnRawElementProvider(this.Handle, m.WParam, m.LParam, UiaProvider);
                         return;
                     }
                     break;
@@ -4252,9 +4252,9 @@ namespace C1.Win.Ribbon
 
             foreach (XRibbonGallery gallery in galleries.Keys)
             {
-                ((XRibbonElement)gallery).LayoutState.DoTemporalResizing = true;
+                gallery.LayoutState.DoTemporalResizing = true;
                 gallery.SetVisibleCount(galleries[gallery], false);
-                ((XRibbonElement)gallery).LayoutState.DoTemporalResizing = false;
+                gallery.LayoutState.DoTemporalResizing = false;
             }
 
             return r;
@@ -4577,14 +4577,14 @@ namespace C1.Win.Ribbon
             }
 
             if (_backstageView != null && _backstageView.Visible)
-                popups.Add((IPopupLocator)root.BackstageView);
+                popups.Add(root.BackstageView);
             if (_ribbonApplicationMenu.Visible)
-                popups.Add((IPopupLocator)root.AppMenuControl);
+                popups.Add(root.AppMenuControl);
             if (_ribbonQat.Visible)
             {
                 RibbonUtil.CollectVisibleItems(popups, root.QuickAccessToolbar.Children);
                 if (root.IsQatOverflowed)
-                    popups.Add((IPopupLocator)root.QatDropDown);
+                    popups.Add(root.QatDropDown);
             }
             if (_ribbonTopToolBar.Visible)
                 RibbonUtil.CollectVisibleItems(popups, root.TopToolBar.Children);
@@ -4606,7 +4606,7 @@ namespace C1.Win.Ribbon
             {
                 XRibbonTab tab = Tabs[i].XRibbonTab;
                 if (tab.Visible)
-                    popups.Add((IPopupLocator)tab);
+                    popups.Add(tab);
             }
 
             for (int i = 0; i < ContextualTabGroups.Count; i++)
@@ -4619,7 +4619,7 @@ namespace C1.Win.Ribbon
                     {
                         XRibbonTab tab = groupTabs[j].XRibbonTab;
                         if (tab.Visible)
-                            popups.Add((IPopupLocator)tab);
+                            popups.Add(tab);
                     }
                 }
             }
@@ -4777,7 +4777,7 @@ namespace C1.Win.Ribbon
                 if (tagElement != null)
                 {
                     XRibbonElement owner = (XRibbonElement)tagElement.GetParentOfType(typeof(XRibbonElement));
-                    if (owner != null && (object)owner.RibbonItem.RibbonControl == this)
+                    if (owner != null && owner.RibbonItem.RibbonControl == this)
                         foreignControl = false;
                 }
             }
@@ -5027,7 +5027,7 @@ namespace C1.Win.Ribbon
                 TopToolBar._uiaPane = pane;
                 res.Add(pane);
                 pane = new UiaPane(UiaProvider, Qat.XRibbonElement, Qat, null, null, null, null, null);
-                ((RibbonItem)Qat)._uiaPane = pane;
+                Qat._uiaPane = pane;
                 res.Add(pane);
                 pane = new UiaPane(UiaProvider, ConfigToolBar.XRibbonElement, ConfigToolBar, null, null, null, null, null);
                 ConfigToolBar._uiaPane = pane;

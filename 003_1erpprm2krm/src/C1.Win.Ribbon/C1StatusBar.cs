@@ -977,7 +977,7 @@ namespace C1.Win.Ribbon
             set
             {
                 C1RibbonForm form = _parentWindow as C1RibbonForm;
-                if (form == null || (object)_parentWindow != _parentControl)
+                if (form == null || _parentWindow != _parentControl)
                     base.Visible = value;
                 else
                 {
@@ -1525,7 +1525,7 @@ namespace C1.Win.Ribbon
                 {
                     _needAdjustFont = false;
                     UpdateStyleSheetStyles();
-                    ((Element)XStatusBar).RightToLeft = IsRightToLeftLayout;
+                    XStatusBar.RightToLeft = IsRightToLeftLayout;
                 }
 
                 if (_needAdjustLayout)
@@ -1588,7 +1588,7 @@ namespace C1.Win.Ribbon
             else if (m.Msg == WM_GETOBJECT && m.LParam.ToInt64() == UiaRootObjectId && !DesignMode)
             {
                 EnsureAccessibilityPane();
-                m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, (IRawElementProviderSimple)AccessibilityPane);
+                m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, AccessibilityPane);
                 return;
             }
             base.WndProc(ref m);
@@ -1607,7 +1607,7 @@ namespace C1.Win.Ribbon
         /// <inheritdoc />
         protected override void OnEnabledChanged(EventArgs e)
         {
-            ((Element)XStatusBar).Enabled = Enabled;
+            XStatusBar.Enabled = Enabled;
             base.OnEnabledChanged(e);
             RequestRedraw(false);
         }
@@ -1644,7 +1644,7 @@ namespace C1.Win.Ribbon
                 _parentControl.VisibleChanged += new EventHandler(OnParentControlVisibleChanged);
                 if (!_wasEndInitCalled && !_initializing)
                 {
-                    ISupportInitialize si = this as ISupportInitialize;
+                    ISupportInitialize si = this;
                     si.BeginInit();
                     si.EndInit();
                 }

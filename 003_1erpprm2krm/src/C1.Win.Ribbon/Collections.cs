@@ -944,7 +944,7 @@ namespace C1.Win.Ribbon
 			((IRibbonItem)tab).SetOwner(_owner, this);
 
 			XRibbonTab xTab = tab.XRibbonTab;
-			((ArrayList)TabElements).Insert(index, xTab);
+			TabElements.Insert(index, xTab);
 
 			// RibbonTab added from collection editor is checked even if it's visible
 			if (!HoldQatItems)
@@ -970,7 +970,7 @@ namespace C1.Win.Ribbon
 			if (!HoldQatItems && !_owner.Initializing)
 				RibbonUtil.RemoveFromQat(Ribbon.Qat, tab);
 			((IRibbonItem)tab).SetOwner(null, null);
-			((ArrayList)TabElements).Remove(tab.XRibbonTab);
+			TabElements.Remove(tab.XRibbonTab);
 
 			if (_owner.Initializing) return;
 
@@ -1002,7 +1002,7 @@ namespace C1.Win.Ribbon
 		/// <inheritdoc/>
 		protected override void OnClearComplete()
 		{
-			ArrayList xTabs = (ArrayList)TabElements;
+			ArrayList xTabs = TabElements;
 			for (int i = 0; i < xTabs.Count; i++)
 			{
 				RibbonTab tab = (RibbonTab)((XRibbonTab)xTabs[i]).RibbonItem;
@@ -1247,9 +1247,9 @@ namespace C1.Win.Ribbon
 			((IRibbonItem)tabGroup).SetOwner(Ribbon, this);
 
 			XRibbonContextualTabGroup xContextualGroup = tabGroup.XTabGroup;
-			((ArrayList)TabGroupElements).Insert(index, xContextualGroup);
+			TabGroupElements.Insert(index, xContextualGroup);
 
-			((ArrayList)SeparatorElements).Insert(index + 1, xContextualGroup.TabBorder);
+			SeparatorElements.Insert(index + 1, xContextualGroup.TabBorder);
 
 			if (Ribbon.Initializing) return;
 
@@ -1267,8 +1267,8 @@ namespace C1.Win.Ribbon
 				RibbonUtil.RemoveFromQat(Ribbon.Qat, tabGroup);
 			((IRibbonItem)tabGroup).SetOwner(null, null);
 
-			((ArrayList)TabGroupElements).RemoveAt(index);
-			((ArrayList)SeparatorElements).RemoveAt(index + 1);
+			TabGroupElements.RemoveAt(index);
+			SeparatorElements.RemoveAt(index + 1);
 
 			// RibbonTab added from collection editor is checked even if it's visible
 			foreach (object tab in tabGroup.Tabs)
@@ -1329,11 +1329,11 @@ namespace C1.Win.Ribbon
 				foreach (object tab in contextualGroup.Tabs)
 					((RibbonTab)tab).XRibbonTab.Checked = false;
 			}
-			((ArrayList)TabGroupElements).Clear();
+			TabGroupElements.Clear();
 
 			Element mainPanel = SeparatorElements[0];
-			((ArrayList)SeparatorElements).Clear();
-			((ArrayList)SeparatorElements).Add(mainPanel);
+			SeparatorElements.Clear();
+			SeparatorElements.Add(mainPanel);
 
 			if (Ribbon.Initializing) return;
 

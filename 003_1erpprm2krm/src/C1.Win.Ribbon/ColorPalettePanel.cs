@@ -235,18 +235,18 @@ namespace C1.Win.Ribbon
                         }
                     }
 
-                    ColorSwatch element = new ColorSwatch(this, entry.Color, toolTip, ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(ColorButtonSize), true, true);
+                    ColorSwatch element = new ColorSwatch(this, entry.Color, toolTip, _owner.RibbonItem.LogicalToDeviceUnits(ColorButtonSize), true, true);
                     AddButton(element, index / colorPerRow, rightToLeft ? (colorPerRow - 1) - (index % colorPerRow) : index % colorPerRow);
                 }
 
                 foreach(GridRow gridRow in _rows)
                 {
-                    gridRow.Height = ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(30);
+                    gridRow.Height = _owner.RibbonItem.LogicalToDeviceUnits(30);
                 }
 
                 foreach (GridColumn gridCol in _cols)
                 {
-                    gridCol.Width = ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(30);
+                    gridCol.Width = _owner.RibbonItem.LogicalToDeviceUnits(30);
                 }
             }
             else
@@ -272,18 +272,18 @@ namespace C1.Win.Ribbon
                         }
                     }
 
-                    ColorSwatch element = new ColorSwatch(this, entry.Color, toolTip, ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(CheckButtonElementSize), true, true);
+                    ColorSwatch element = new ColorSwatch(this, entry.Color, toolTip, _owner.RibbonItem.LogicalToDeviceUnits(CheckButtonElementSize), true, true);
                     AddButton(element, index / colorPerRow, rightToLeft ? (colorPerRow - 1) - (index % colorPerRow) : index % colorPerRow);
                 }
 
                 foreach (GridRow gridRow in _rows)
                 {
-                    gridRow.Height = ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(17);
+                    gridRow.Height = _owner.RibbonItem.LogicalToDeviceUnits(17);
                 }
 
                 foreach (GridColumn gridCol in _cols)
                 {
-                    gridCol.Width = ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(17);
+                    gridCol.Width = _owner.RibbonItem.LogicalToDeviceUnits(17);
                 }
 
                 if (_showShades)
@@ -341,8 +341,8 @@ namespace C1.Win.Ribbon
                         }
                     }
 
-                    ((GridRow)_rows[1]).Height = ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(ColorButtonSize / 8);  // add spacer row
-                    ((GridRow)_rows[_rows.Add()]).Height = ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(ColorButtonSize / 13);    // add last row
+                    ((GridRow)_rows[1]).Height = _owner.RibbonItem.LogicalToDeviceUnits(ColorButtonSize / 8);  // add spacer row
+                    ((GridRow)_rows[_rows.Add()]).Height = _owner.RibbonItem.LogicalToDeviceUnits(ColorButtonSize / 13);    // add last row
                 }
             }
 
@@ -378,7 +378,7 @@ namespace C1.Win.Ribbon
                 }
             }
 
-            ColorSwatch element = new ColorSwatch(this, baseColor.ChangeLightness(percent).ToColor(), toolTip, ((ISupportDpi)_owner.RibbonItem).LogicalToDeviceUnits(CheckButtonElementSize), idx == 1, idx == 5);
+            ColorSwatch element = new ColorSwatch(this, baseColor.ChangeLightness(percent).ToColor(), toolTip, _owner.RibbonItem.LogicalToDeviceUnits(CheckButtonElementSize), idx == 1, idx == 5);
             AddButton(element, idx + 1, row);
         }
 
@@ -497,7 +497,7 @@ namespace C1.Win.Ribbon
                 g.FillRectangle(brush, bounds);
                 brush.Dispose();
 
-                int penWidth = (int)(ScaleToDeviceDPI(1));
+                int penWidth = ScaleToDeviceDPI(1);
                 int offset = (int)(penWidth / 2f);
                 bounds.Width -= penWidth;
                 bounds.Height -= penWidth;
@@ -508,7 +508,7 @@ namespace C1.Win.Ribbon
                 if (IsPressed || IsHot)
                 {
                     // Inner border
-                    pen = new Pen(IsPressed ? _panel.PressedBorderColor : _panel.HotBorderColor, (float)penWidth);
+                    pen = new Pen(IsPressed ? _panel.PressedBorderColor : _panel.HotBorderColor, penWidth);
                     g.DrawRectangle(pen, bounds);
 
                     // Outer border
@@ -518,7 +518,7 @@ namespace C1.Win.Ribbon
                 }
                 else
                 {
-                    pen = new Pen(_panel.BorderColor, (float)penWidth);
+                    pen = new Pen(_panel.BorderColor, penWidth);
 
                     if (_isTop && _isBottom)
                     {

@@ -137,7 +137,7 @@ namespace C1.Win.Ribbon
         {
             if (_iconStates.ContainsKey(state))
             {
-                var actualSize = ((ISupportDpi)_ribbonItem).LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
+                var actualSize = _ribbonItem.LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
                 var icon = GetNextAvailableIcon(state, actualSize);
                 if (icon != null)
                 {
@@ -164,7 +164,7 @@ namespace C1.Win.Ribbon
         {
             if (_iconStates.ContainsKey(state))
             {
-                var largeSize = ((ISupportDpi)_ribbonItem).LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
+                var largeSize = _ribbonItem.LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
                 return _iconStates[state].FirstOrDefault(x => x.Size.Height < largeSize.Height || x.IsFreeScale) != null;
             }
             return false;

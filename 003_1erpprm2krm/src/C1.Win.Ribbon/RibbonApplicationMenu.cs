@@ -352,7 +352,7 @@ namespace C1.Win.Ribbon
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public RibbonItemCollection LeftPaneItems
 		{
-			get { return (RibbonItemCollection)_sharedItems_; }
+			get { return _sharedItems_; }
 		}
 
 		/// <summary>

@@ -198,7 +198,7 @@ namespace C1.Win.Ribbon
         /// </summary>
         [C1Category("Data")]
         [C1Description("RibbonContextualTabGroup.Tag", "User-defined data associated with the contextual tab group.")]
-        [DefaultValue((string)null)]
+        [DefaultValue(null)]
         [TypeConverter(typeof(StringConverter))]
         public object Tag
         {

@@ -51,7 +51,7 @@ namespace C1.Win.Ribbon
                         else if ((this.activeElement is global::RibbonComboBoxElement))
                         {
                             C1.Win.Ribbon.XRibbonElement.SetHot(((C1.Win.Ribbon.XRibbonDropDownBase)(this.activeElement)).DropDownPart, true);
-                            ((C1.Framework.Element)(((global::RibbonComboBoxElement)(this.activeElement)).ImageCellPanel)).IsHot = true;
+                            ((RibbonComboBoxElement)(this.activeElement)).ImageCellPanel.IsHot = true;
                         }
                         else if ((this.activeElement is C1.Win.Ribbon.XRibbonDropDownBase))
                         {
@@ -607,7 +607,7 @@ namespace C1.Win.Ribbon
                     C1.Win.Ribbon.XRibbonElement.SetHot(butt.Button, false);
                     if (butt.IsMenuItemLayout)
                     {
-                        ((C1.Framework.Element)(butt.ImageCell)).IsHot = false;
+                        butt.ImageCell.IsHot = false;
                     }
                 }
                 else if ((this.activeElement is XRibbonSplitButton))
@@ -617,7 +617,7 @@ namespace C1.Win.Ribbon
                     XRibbonElement.SetHot(splitbutt.DropDownPart, false);
                     if (splitbutt.IsMenuItemLayout)
                     {
-                        ((C1.Framework.Element)(splitbutt.ImageCell)).IsHot = false;
+                        splitbutt.ImageCell.IsHot = false;
                     }
                 }
                 else if ((this.activeElement is global::RibbonComboBoxElement))
@@ -627,8 +627,8 @@ namespace C1.Win.Ribbon
                     XRibbonElement.SetHot(dbutt.DropDownPart, false);
                     if (dbutt.IsMenuItemLayout)
                     {
-                        ((C1.Framework.Element)(dbutt.ImageCellPanel)).IsHot = false;
-                        ((C1.Framework.Element)(dbutt.GetItemPanel())).IsHot = false;
+                        dbutt.ImageCellPanel.IsHot = false;
+                        dbutt.GetItemPanel().IsHot = false;
                     }
                 }
                 else if ((this.activeElement is C1.Win.Ribbon.XRibbonMenu))
@@ -637,7 +637,7 @@ namespace C1.Win.Ribbon
                     XRibbonElement.SetHot(dbutt.DropDownPart, false);
                     if (dbutt.IsMenuItemLayout)
                     {
-                        ((C1.Framework.Element)(dbutt.ImageCell)).IsHot = false;
+                        dbutt.ImageCell.IsHot = false;
                     }
                 }
                 else if ((this.activeElement is XRibbonGallery))
@@ -646,7 +646,7 @@ namespace C1.Win.Ribbon
                     XRibbonElement.SetHot(dbutt.DropDownPart, false);
                     if (dbutt.IsMenuItemLayout)
                     {
-                        ((C1.Framework.Element)(dbutt.ImageCell)).IsHot = false;
+                        dbutt.ImageCell.IsHot = false;
                     }
                 }
             }

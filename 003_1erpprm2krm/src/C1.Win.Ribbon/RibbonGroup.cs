@@ -364,12 +364,12 @@ namespace C1.Win.Ribbon
 
 		int ISupportDpi.LogicalToDeviceUnits(int value)
 		{
-			return ((ISupportDpi)_ribbon).LogicalToDeviceUnits(value);
+			return _ribbon.LogicalToDeviceUnits(value);
 		}
 
 		Size ISupportDpi.LogicalToDeviceUnits(Size value)
 		{
-			return ((ISupportDpi)_ribbon).LogicalToDeviceUnits(value);
+			return _ribbon.LogicalToDeviceUnits(value);
 		}
 
 		void ISupportDpi.ScaleBitmapLogicalToDevice(ref Bitmap bitmap)
@@ -379,7 +379,7 @@ namespace C1.Win.Ribbon
 
 		Thickness ISupportDpi.LogicalToDeviceUnits(int left, int top, int right, int bottom)
 		{
-			return ((ISupportDpi)_ribbon).LogicalToDeviceUnits(left, top, right, bottom);
+			return _ribbon.LogicalToDeviceUnits(left, top, right, bottom);
 		}
 
 		Thickness ISupportDpi.LogicalToDeviceThickness(Thickness value)
@@ -451,7 +451,7 @@ namespace C1.Win.Ribbon
 			{
 				ImageIndex = XmlUtil.Read(node, "smallImageIndex", -1),
 				ImageKey = XmlUtil.Read(node, "largeImageKey", String.Empty),
-				Source = (Image)XmlUtil.ReadImage(node, "image")
+				Source = XmlUtil.ReadImage(node, "image")
 			};
 			smallImage.Size = new Size(16, 16);
 			bool imageListUsed = smallImage.ImageIndex != -1 || !string.IsNullOrEmpty(smallImage.ImageKey);

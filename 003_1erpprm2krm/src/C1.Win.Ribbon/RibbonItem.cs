@@ -470,7 +470,7 @@ namespace C1.Win.Ribbon
         /// </summary>
         [C1Category("Data")]
         [C1Description("RibbonItem.Tag", "User-defined data associated with the item.")]
-        [DefaultValue((string)null)]
+        [DefaultValue(null)]
         [TypeConverter(typeof(StringConverter))]
         public object Tag
         {

@@ -245,14 +245,14 @@ namespace C1.Win.Ribbon
 
 		internal void LoadPressedIcons(XmlNode n)
 		{
-			((Collection<C1Icon>)PressedIconSet).Clear();
+			PressedIconSet.Clear();
 			C1BitmapIcon i = new C1BitmapIcon
 			{
 				ImageIndex = XmlUtil.Read(n, "smallPressedImageIndex", -1),
 				ImageKey = XmlUtil.Read(n, "smallPressedImageKey", string.Empty),
 				Source = XmlUtil.ReadImage(n, "pressedImage")
 			};
-			((C1Icon)i).Size = new Size(16, 16);
+			i.Size = new Size(16, 16);
 			bool compatibilityMode = i.ImageIndex != -1 || !string.IsNullOrEmpty(i.ImageKey);
 			if (compatibilityMode)
 			{
@@ -260,7 +260,7 @@ namespace C1.Win.Ribbon
 			}
 			if (compatibilityMode || i.Source != null)
 			{
-				((Collection<C1Icon>)PressedIconSet).Add(i);
+				PressedIconSet.Add(i);
 			}
 			C1BitmapIcon i2 = new C1BitmapIcon
 			{
@@ -268,7 +268,7 @@ namespace C1.Win.Ribbon
 				ImageKey = XmlUtil.Read(n, "largePressedImageKey", string.Empty),
 				Source = XmlUtil.ReadImage(n, "largePressedImage")
 			};
-			((C1Icon)i2).Size = new Size(32, 32);
+			i2.Size = new Size(32, 32);
 			bool compatibilityMode2 = i2.ImageIndex != -1 || !string.IsNullOrEmpty(i2.ImageKey);
 			if (compatibilityMode2)
 			{
@@ -276,7 +276,7 @@ namespace C1.Win.Ribbon
 			}
 			if (compatibilityMode2 || i2.Source != null)
 			{
-				((Collection<C1Icon>)PressedIconSet).Add(i2);
+				PressedIconSet.Add(i2);
 			}
 			XmlNode smallIconSetPartNode = n.SelectSingleNode("iconSetPressed");
 			if (smallIconSetPartNode != null)
@@ -380,11 +380,11 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return ((RibbonItemSettings)SharedSplitItem).KeyTip;
+				return SharedSplitItem.KeyTip;
 			}
 			set
 			{
-				((RibbonItemSettings)SharedSplitItem).KeyTip = value;
+				SharedSplitItem.KeyTip = value;
 			}
 		}
 
@@ -437,12 +437,12 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return ((RibbonItemSettings)SharedSplitItem).DropDownAlign;
+				return SharedSplitItem.DropDownAlign;
 			}
 
 			set
 			{
-				((RibbonItemSettings)SharedSplitItem).DropDownAlign = value;
+				SharedSplitItem.DropDownAlign = value;
 			}
 		}
 
@@ -743,7 +743,7 @@ namespace C1.Win.Ribbon
 			get
 			{
 				if (!DroppedDown) return ExpandCollapseState.Collapsed;
-				if (((ArrayList)XDropDown.DropDownPane.GetItemList(ItemListType.Items)).Count != MaxDropDownItems)
+				if (XDropDown.DropDownPane.GetItemList(ItemListType.Items).Count != MaxDropDownItems)
 					return ExpandCollapseState.PartiallyExpanded;
 				return ExpandCollapseState.Expanded;
 			}

@@ -233,12 +233,12 @@ namespace C1.Win.Ribbon
 
 		int ISupportDpi.LogicalToDeviceUnits(int value)
 		{
-			return ((ISupportDpi)_ribbon).LogicalToDeviceUnits(value);
+			return _ribbon.LogicalToDeviceUnits(value);
 		}
 
 		System.Drawing.Size ISupportDpi.LogicalToDeviceUnits(System.Drawing.Size value)
 		{
-			return ((ISupportDpi)_ribbon).LogicalToDeviceUnits(value);
+			return _ribbon.LogicalToDeviceUnits(value);
 		}
 
 
@@ -250,7 +250,7 @@ namespace C1.Win.Ribbon
 
 		C1.Framework.Thickness ISupportDpi.LogicalToDeviceUnits(int left, int top, int right, int bottom)
 		{
-			return ((ISupportDpi)_ribbon).LogicalToDeviceUnits(left, top, right, bottom);
+			return _ribbon.LogicalToDeviceUnits(left, top, right, bottom);
 		}
 
 		C1.Framework.Thickness ISupportDpi.LogicalToDeviceThickness(C1.Framework.Thickness t)
@@ -463,7 +463,7 @@ namespace C1.Win.Ribbon
 		[
 		C1.Win.Ribbon.Localization.C1Category("Data"),
 		C1.Win.Ribbon.Localization.C1Description("RibbonTab.Tag", "User-defined data associated with the RibbonTab."),
-		DefaultValue((string)null),
+		DefaultValue(null),
 		TypeConverter(typeof(StringConverter))
 		]
 		public object Tag

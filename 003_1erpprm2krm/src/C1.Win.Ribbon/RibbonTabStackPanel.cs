@@ -48,7 +48,7 @@ namespace C1.Win.Ribbon
 			this.ButtonPrevious.Style = st;
 			this.ButtonNext.Style = st;
 
-			this.ButtonSize = ((ISupportDpi)_ribbon).LogicalToDeviceUnits(style.ConstSet[StyleConst.StackScrollButtonHeight]);
+			this.ButtonSize = _ribbon.LogicalToDeviceUnits(style.ConstSet[StyleConst.StackScrollButtonHeight]);
 			this.ButtonPrevious.Height = this.ButtonNext.Height = this.Height;
 
 			_imgPrev.Style = styleSet[XMenuStyles.StackScrollArrowHPrev];
@@ -85,7 +85,7 @@ namespace C1.Win.Ribbon
 			switch (style.Name)
 			{
 				case nameof(XMenuStyles.StackScrollButton):
-					style.Border = ((ISupportDpi)_ribbon).LogicalToDeviceUnits(1);
+					style.Border = _ribbon.LogicalToDeviceUnits(1);
 					if (element.IsHot)
 					{
 						style.BorderBrush = scs.GetBrush(StyleColor.ButtonBoxHotBorder);

@@ -94,7 +94,7 @@ namespace C1.Win.Ribbon
       this.ToggleGroupName=XmlUtil.Read(node, "toggleGroupName", string.Empty);
       base.LoadImpl(node);
 
-      ((RibbonIconItem)this).LoadFromXmlNode(node);
+      this.LoadFromXmlNode(node);
       this.LoadPressedIconSet(node);
     }
 
@@ -112,7 +112,7 @@ namespace C1.Win.Ribbon
       if(this.ShouldSerializeToggleGroupName())
         writer.WriteAttributeString("toggleGroupName", this.ToggleGroupName);
       this.SaveImpl(writer);
-      ((RibbonIconItem)this).WriteXmlAttributes(writer);
+      this.WriteXmlAttributes(writer);
       this.PressedIconSet.WriteXml(writer, "Pressed");
       writer.WriteEndElement();
     }
@@ -130,7 +130,7 @@ namespace C1.Win.Ribbon
       bool b=(icon.ImageIndex != -1 || !string.IsNullOrEmpty(icon.ImageKey));
       if(b)
       {
-        icon.ImageList=(object)this.Ribbon.SmallImageList;
+        icon.ImageList= this.Ribbon.SmallImageList;
       }
       if(b || icon.Source != null)
       {
@@ -146,7 +146,7 @@ namespace C1.Win.Ribbon
       b=(icon2.ImageIndex != -1 || !string.IsNullOrEmpty(icon2.ImageKey));
       if(b)
       {
-        icon2.ImageList=(object)this.Ribbon.LargeImageList;
+        icon2.ImageList= this.Ribbon.LargeImageList;
       }
       if(b || icon2.Source != null)
       {

@@ -407,7 +407,7 @@ namespace C1.Win.Ribbon
 
 			// item, removed from Items, MenuItems
 			RibbonQatItemCollection list = qat.Items;
-			int idx = ((RibbonItemCollectionBase)list).IndexOf(item);
+			int idx = list.IndexOf(item);
 			if (idx >= 0)
 			{
 				RibbonItem exist = list[idx];
@@ -417,7 +417,7 @@ namespace C1.Win.Ribbon
 			}
 
 			list = qat.MenuItems;
-			idx = ((RibbonItemCollectionBase)list).IndexOf(item);
+			idx = list.IndexOf(item);
 			if (idx >= 0)
 			{
 				RibbonItem exist = list[idx];

@@ -339,7 +339,7 @@ namespace C1.Win.Ribbon
 				AccessibilityItem = new Accessibility.Items.UiaList(
 					(Accessibility.UiaItemContainer)dropDown.UiaElement,
 					HostDropDown,
-					(Accessibility.ISupportUia)HostDropDown,
+					HostDropDown,
 					this,
 					this,
 					null,

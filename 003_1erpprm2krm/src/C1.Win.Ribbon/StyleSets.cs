@@ -877,7 +877,7 @@ namespace C1.Win.Ribbon
 			this.ClearFontSwitcher();
 			StyleFontDelta.ScaleContext scaleContext = new StyleFontDelta.ScaleContext()
 			{
-				scaleFactorFont = (float)deviceDpi / (float)logicalDpi
+				scaleFactorFont = deviceDpi / (float)logicalDpi
 			};
 			if (this.IsSpecified(StyleFontDelta.FontDeltaFlags.SpecificFont2))
 			{

@@ -27,13 +27,13 @@ namespace C1.Win.Ribbon
 			this.panel = new DockPanel();
 
 			this.minusButton = new PressRepeatButton(this, "Minus");
-			((ButtonElement)minusButton).Click += new EventHandler(minusButton_Click);
+			minusButton.Click += new EventHandler(minusButton_Click);
 			this.minusButton.PrimaryMouseUp += new MouseEventHandler(repeatButton_PrimaryMouseUp);
 			this.minusButton.Delay = 500;
 			this.minusButton.Interval = 150;
 			
 			this.plusButton = new PressRepeatButton(this, "Plus");
-			((ButtonElement)plusButton).Click += new EventHandler(plusButton_Click);
+			plusButton.Click += new EventHandler(plusButton_Click);
 			this.plusButton.PrimaryMouseUp += new MouseEventHandler(repeatButton_PrimaryMouseUp);
 			this.plusButton.Delay = 500;
 			this.plusButton.Interval = 150;
@@ -91,7 +91,7 @@ namespace C1.Win.Ribbon
 			set
 			{
 				_innerWidth = value;
-				panel.Width = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(value); // scale from 96
+				panel.Width = RibbonItem.LogicalToDeviceUnits(value); // scale from 96
 				if (minusButton.Style != null)
 				{
 					RibbonStyle style = CurrentRibbonStyle;
@@ -234,12 +234,12 @@ namespace C1.Win.Ribbon
 			
 			if(IsStatusBarItem)
 			{
-				Height = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(style.ConstSet[StyleConst.StatusBarHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(style.ConstSet[StyleConst.StatusBarHeight]);
 				UseStatusBarElementStyles = true;
 			}
 			else
 			{
-				Height = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(style.ConstSet[(UsesLargeButtonHeight ? StyleConst.LargeButtonHeight : StyleConst.MediumButtonHeight)]);
+				Height = RibbonItem.LogicalToDeviceUnits(style.ConstSet[(UsesLargeButtonHeight ? StyleConst.LargeButtonHeight : StyleConst.MediumButtonHeight)]);
 				UseStatusBarElementStyles = false;
 			}
 			
@@ -268,7 +268,7 @@ namespace C1.Win.Ribbon
 			trackbar.Style = s[XElementStyles.TrackBarSlider].Clone();
 
 			thumb.Style = s[XElementStyles.TrackBarThumb];
-			thumb.Size = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(new Size(style.ConstSet[StyleConst.TrackBarThumbWidth], style.ConstSet[StyleConst.TrackBarThumbHeight]));
+			thumb.Size = RibbonItem.LogicalToDeviceUnits(new Size(style.ConstSet[StyleConst.TrackBarThumbWidth], style.ConstSet[StyleConst.TrackBarThumbHeight]));
 		}
 
 		public override void Render(Graphics g, Rectangle clipBounds)
@@ -320,8 +320,8 @@ namespace C1.Win.Ribbon
 			RibbonStyle style = CurrentRibbonStyle;
 			
 			int slotCenter;
-			int slotWidth = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(style.ConstSet[StyleConst.TrackBarTickWidth]);
-			int slotHeight = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(style.ConstSet[StyleConst.TrackBarTickHeight]);
+			int slotWidth = RibbonItem.LogicalToDeviceUnits(style.ConstSet[StyleConst.TrackBarTickWidth]);
+			int slotHeight = RibbonItem.LogicalToDeviceUnits(style.ConstSet[StyleConst.TrackBarTickHeight]);
 			int slotTop = (trackBounds.Height - slotHeight) / 2 + trackBounds.Y;
 
 			if ((int)(pos * rtb.TickFrequency) > slotWidth)
@@ -382,7 +382,7 @@ namespace C1.Win.Ribbon
 
 			if (_innerWidth > -1)
 			{
-				panel.Width = (RibbonItem as ISupportDpi).LogicalToDeviceUnits(_innerWidth);
+				panel.Width = RibbonItem.LogicalToDeviceUnits(_innerWidth);
 
 				if (minusButton.Style != null)
 				{
@@ -557,9 +557,9 @@ namespace C1.Win.Ribbon
 				if (pos > 0)
 				{
 					if (!_owner.ActualRightToLeft)
-						diff = ((double)(x - trackBounds.X - thumbLength)) / pos;
+						diff = (x - trackBounds.X - thumbLength) / pos;
 					else
-						diff = ((double)(trackBounds.Right - thumbLength - x)) / pos;
+						diff = (trackBounds.Right - thumbLength - x) / pos;
 				}
 				else
 					diff = pos;

@@ -41,24 +41,24 @@ namespace C1.Win.Ribbon
 		
 		internal void ShowButtonsFor(Form form)
 		{
-			((ArrayList)(this.Children)).Clear();
+			this.Children.Clear();
 			if (form.ControlBox)
 			{
 				if (form.MinimizeBox)
 				{
-					((ArrayList)(this.Children)).Add(this.minimizeButton);
+					this.Children.Add(this.minimizeButton);
 				}
 				if (form.MaximizeBox)
 				{
-					((ArrayList)(this.Children)).Add(this.restoreButton);
+					this.Children.Add(this.restoreButton);
 				}
-				((ArrayList)(this.Children)).Add(this.closeButton);
+				this.Children.Add(this.closeButton);
 			}
 		}
 		
 		internal void ClearChildren()
 		{
-			((ArrayList)(this.Children)).Clear();
+			this.Children.Clear();
 		}
 		
 		protected override bool UpdateStyle(C1.Framework.DynamicStyle style, C1.Framework.Element element)
@@ -138,10 +138,10 @@ namespace C1.Win.Ribbon
 		{
 			this.ClearImages();
 			RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
-			this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.TabAreaHeight]);
+			this.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.TabAreaHeight]);
 			base.Style = styleSet[
 				XRibbonStyles.ChildButtonArea];
-			Size size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(new Size(
+			Size size = RibbonItem.LogicalToDeviceUnits(new Size(
 				ribbonStyle.ConstSet[StyleConst.MdiChildButtonWidth],
 				ribbonStyle.ConstSet[StyleConst.SmallItemHeight]));
 			this.minimizeButton.Size = size;
@@ -189,7 +189,7 @@ namespace C1.Win.Ribbon
 			private StyleGlyph currentGlyph;
 			
 			internal FormButtonElement(FormButtonStyle style) : 
-				base((C1.Framework.Style)null, (object[])null)
+				base(null, null)
 			{
 				buttonStyle = style;
 			}

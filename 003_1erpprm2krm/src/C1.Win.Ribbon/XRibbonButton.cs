@@ -1564,7 +1564,7 @@ namespace C1.Win.Ribbon
                     System.Drawing.Size size = this.Size;
                     global::C1.Win.Ribbon.RibbonButton rb = this.RibbonItem as global::C1.Win.Ribbon.RibbonButton;
                     global::C1.Win.Ribbon.MeasureItemEventArgs dimensionItem =
-                        new global::C1.Win.Ribbon.MeasureItemEventArgs(g, (RibbonItem)rb, size.Height, size.Width);
+                        new global::C1.Win.Ribbon.MeasureItemEventArgs(g, rb, size.Height, size.Width);
                     rb.OnMeasureItem(dimensionItem);
                     if (size.Height != dimensionItem.ItemHeight)
                     {
@@ -1600,7 +1600,7 @@ namespace C1.Win.Ribbon
                 System.Drawing.Size size = this.Size;
                 global::C1.Win.Ribbon.RibbonButton rb = this.RibbonItem as global::C1.Win.Ribbon.RibbonButton;
                 global::C1.Win.Ribbon.MeasureItemEventArgs dimensionItem =
-                    new global::C1.Win.Ribbon.MeasureItemEventArgs(g, (RibbonItem)rb, size.Height, size.Width);
+                    new global::C1.Win.Ribbon.MeasureItemEventArgs(g, rb, size.Height, size.Width);
                 rb.OnMeasureItem(dimensionItem);
                 if (size.Height != dimensionItem.ItemHeight)
                 {
@@ -1647,7 +1647,7 @@ namespace C1.Win.Ribbon
                 System.Drawing.Font font = global::C1.Framework.Element.GetFont(_textElement);
                 System.Drawing.Color foreColor = global::C1.Framework.Element.GetForeColor(_textElement, false);
                 global::C1.Win.Ribbon.DrawItemEventArgs drawItem =
-                    new global::C1.Win.Ribbon.DrawItemEventArgs(g, r, font, foreColor, (RibbonItem)rb, state);
+                    new global::C1.Win.Ribbon.DrawItemEventArgs(g, r, font, foreColor, rb, state);
                 rb.OnDrawItem(drawItem);
                 return;
             }

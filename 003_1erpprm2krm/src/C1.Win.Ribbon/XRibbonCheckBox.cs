@@ -42,11 +42,11 @@ namespace C1.Win.Ribbon
 			}
 			if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || SupportedGroupSizings != 0)
 			{
-				((Element)_textElement).Visible = true;
+				_textElement.Visible = true;
 			}
 			else
 			{
-				((Element)_textElement).Visible = false;
+				_textElement.Visible = false;
 				if (ToolTip.Length == 0)
 				{
 					ToolTip = UiHelper.RemoveMnemonics(Text);
@@ -76,7 +76,7 @@ namespace C1.Win.Ribbon
 						ds.ForeColor = colors[IsShownInFormCaption ? StyleColor.QatTitleBarText : StyleColor.QatText];
 					return true;
 				case "CheckBoxImage":
-					ds.Border = (Thickness)((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+					ds.Border = (Thickness)RibbonItem.LogicalToDeviceUnits(1);
 					if (!IsEnabled)
 					{
 						ds.BorderBrush = colors.GetBrush(StyleColor.CheckBoxDisabledBorder);
@@ -139,11 +139,11 @@ namespace C1.Win.Ribbon
 		{
 			RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
 			Style = styleSet[XCommonStyles.SpreadContents];
-			((Element)_button).IsPressed = false;
+			_button.IsPressed = false;
 			Element checkImage = CheckButton.CheckboxImageElement;
 			checkImage.Style = styleSet[XElementStyles.CheckBoxImage];
-			checkImage.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Width;
-			checkImage.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Height;
+			checkImage.Width = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Width;
+			checkImage.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + checkImage.Style.Margins.Height;
 			AutoWidth = true;
 			if (IsHidden && !IsInStatusBar)
 			{
@@ -154,23 +154,23 @@ namespace C1.Win.Ribbon
 			{
 				UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
 				_iconElement.Style = styleSet[FlipImageSetting ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage];
-				((Element)_textElement).Style = styleSet[XQatStyles.QatText];
+				_textElement.Style = styleSet[XQatStyles.QatText];
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = true });
-				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
-				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				_textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+				Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+				Button.Style = styleSet[XElementStyles.SmallButton];
 				ApplySmallIconSize();
 				return;
 			}
 			if (IsInMoreMenu)
 			{
 				UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
-				((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
+				_textElement.Style = styleSet[XCommonStyles.NormalText];
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = true });
 				_iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
-				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
-				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+				_textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+				Button.Style = styleSet[XElementStyles.SmallButton];
 				ApplySmallIconSize();
 				return;
 			}
@@ -179,12 +179,12 @@ namespace C1.Win.Ribbon
 				if (!IsInConfigToolBar && IsHidden)
 				{
 					UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
-					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
+					_textElement.Style = styleSet[XCommonStyles.NormalText];
 					RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInGroup = IsInGroup, IsHostedInToolBar = IsInToolBar });
 					_iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 					Height = styleSet.ContentAreaHeight;
-					((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
-					((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+					_textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+					Button.Style = styleSet[XElementStyles.SmallButton];
 					ApplyMediumIconSize();
 					return;
 				}
@@ -194,28 +194,28 @@ namespace C1.Win.Ribbon
 				if (IsInConfigToolBar)
 				{
 					UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
-					((Element)_textElement).Style = styleSet[XCommonStyles.ConfigText];
+					_textElement.Style = styleSet[XCommonStyles.ConfigText];
 				}
 				else
 				{
 					UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
-					((Element)_textElement).Style = styleSet[XCommonStyles.NormalText];
+					_textElement.Style = styleSet[XCommonStyles.NormalText];
 				}
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = IsInToolBar, IsHostedInGroup = IsInGroup });
 				_iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
-				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
-				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+				_textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+				Button.Style = styleSet[XElementStyles.SmallButton];
 				ApplySmallIconSize();
 				return;
 			}
 			if (IsHostedInQAT)
 			{
 				_iconElement.Visible = false;
-				((Element)_textElement).Style = styleSet[XQatStyles.QatText];
-				((Element)_textElement).Height = ((Element)_textElement).Style.InflateHeight(styleSet.TextRowHeight);
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
-				((Element)Button).Style = styleSet[XElementStyles.SmallButton];
+				_textElement.Style = styleSet[XQatStyles.QatText];
+				_textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
+				Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+				Button.Style = styleSet[XElementStyles.SmallButton];
 				return;
 			}
 		}

@@ -166,10 +166,10 @@ namespace C1.Win.Ribbon
 
 		internal Rectangle GetCombinedBounds(RibbonStyle rs)
 		{
-			var bounds = GetBounds((Element)null);
-			var lb = _line.GetBounds((Element)null);
+			var bounds = GetBounds(null);
+			var lb = _line.GetBounds(null);
 
-			var offset = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.TabGroupTopLineHeight]);
+			var offset = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.TabGroupTopLineHeight]);
 			var x = Math.Min(bounds.X, lb.X);
 			var right = Math.Max(bounds.Right, lb.Right);
 
@@ -268,7 +268,7 @@ namespace C1.Win.Ribbon
 			var rs = ss.CurrentRibbonStyle;
 
 			Style = ss[XRibbonStyles.ContextTabGroup];
-			Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.FormTitleHeight]);
+			Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.FormTitleHeight]);
 
 			// apply font
 			var ts = ss[XRibbonStyles.TabGroupText];

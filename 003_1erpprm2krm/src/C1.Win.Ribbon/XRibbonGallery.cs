@@ -291,7 +291,7 @@ namespace C1.Win.Ribbon
 						UnwrapText();
 						if (!ScrollLayout)
 						{
-							((StackPanel)ObjectModelPanel).Orientation = Orientation.Horizontal;
+							ObjectModelPanel.Orientation = Orientation.Horizontal;
 						}
 						useVerticalTextImageRelationLayout = false;
 						return;
@@ -301,7 +301,7 @@ namespace C1.Win.Ribbon
 						ForceNewWrapLayout = true;
 						if (!ScrollLayout)
 						{
-							((StackPanel)ObjectModelPanel).Orientation = Orientation.Vertical;
+							ObjectModelPanel.Orientation = Orientation.Vertical;
 						}
 						useVerticalTextImageRelationLayout = true;
 					}
@@ -648,19 +648,19 @@ namespace C1.Win.Ribbon
 		}
 		internal override void SetSmallIconSize()
 		{
-			int length = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+			int length = RibbonItem.LogicalToDeviceUnits(16);
 			iconElement.UpdateSize(new Size(length, length));
 			SetVisibilityFromImageExistence();
 		}
 		internal void SetMediumIconSize()
 		{
-			int length = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(20);
+			int length = RibbonItem.LogicalToDeviceUnits(20);
 			iconElement.UpdateSize(new Size(length, length));
 			SetVisibilityFromImageExistence();
 		}
 		internal void SetLargeIconSize()
 		{
-			int length = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+			int length = RibbonItem.LogicalToDeviceUnits(32);
 			iconElement.UpdateSize(new Size(length, length));
 			SetVisibilityFromImageExistence();
 		}
@@ -678,7 +678,7 @@ namespace C1.Win.Ribbon
 				ObjectModelPanel.Children.Add(iconElement);
 				ObjectModelPanel.Children.Add(textlabel);
 				ObjectModelPanel.Children.Add(textelementpanel);
-				((StackPanel)ObjectModelPanel).Orientation = Orientation.Horizontal;
+				ObjectModelPanel.Orientation = Orientation.Horizontal;
 				Children.Add(ObjectModelPanel);
 				SetFlags(ElementFlags.IgnoreFontChange, true);
 				return;
@@ -689,7 +689,7 @@ namespace C1.Win.Ribbon
 			ObjectModelPanel.Children.Clear();
 			collectionPage.Children.Add(scrollBarElement);
 			collectionPage.Children.Add(ObjectModelPanel);
-			((StackPanel)ObjectModelPanel).Orientation = Orientation.Vertical;
+			ObjectModelPanel.Orientation = Orientation.Vertical;
 			Children.Add(mainPage);
 		}
 
@@ -702,7 +702,7 @@ namespace C1.Win.Ribbon
 			{
 				canUseLargeImageOnlyMode = false;
 				Size maxIconSize = iconElement.GetMaxSize(IconVisualState.Normal);
-				Size largeImageSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
+				Size largeImageSize = RibbonItem.LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
 				hasLargeImageSizeIcon = maxIconSize.Width >= largeImageSize.Width && maxIconSize.Height >= largeImageSize.Height;
 			}
 
@@ -733,13 +733,13 @@ namespace C1.Win.Ribbon
 			{
 				if (IsMediumSize)
 				{
-					scrollablePanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+					scrollablePanel.Height = RibbonItem.LogicalToDeviceUnits(32);
 					StyleConstSet constSet = xBorderRender.CurrentRibbonStyle.ConstSet;
-					int contentHeight = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(constSet[StyleConst.ExpandedMediumGalleryHeight]);
+					int contentHeight = RibbonItem.LogicalToDeviceUnits(constSet[StyleConst.ExpandedMediumGalleryHeight]);
 					Height = contentHeight;
-					contentHeight -= ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(constSet[StyleConst.ExpandedGalleryPadding]) * 2;
+					contentHeight -= RibbonItem.LogicalToDeviceUnits(constSet[StyleConst.ExpandedGalleryPadding]) * 2;
 					base.Style = xBorderRender[XGalleryStyles.OuterPanel];
-					int buttonWidth = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.GalleryButtonWidth]);
+					int buttonWidth = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.GalleryButtonWidth]);
 					ObjectModelPanel.Style = xBorderRender[XGalleryStyles.DropDownButton];
 					ObjectModelPanel.Width = buttonWidth;
 					ObjectModelPanel.Height = contentHeight;
@@ -750,14 +750,14 @@ namespace C1.Win.Ribbon
 				}
 				else
 				{
-					scrollablePanel.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(60);
+					scrollablePanel.Height = RibbonItem.LogicalToDeviceUnits(60);
 					StyleConstSet constSet = xBorderRender.CurrentRibbonStyle.ConstSet;
-					int galleryHeight = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(constSet[StyleConst.ExpandedGalleryHeight]);
-					Height = galleryHeight + ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(constSet[StyleConst.ExpandedGalleryPadding]) * 2;
+					int galleryHeight = RibbonItem.LogicalToDeviceUnits(constSet[StyleConst.ExpandedGalleryHeight]);
+					Height = galleryHeight + RibbonItem.LogicalToDeviceUnits(constSet[StyleConst.ExpandedGalleryPadding]) * 2;
 					base.Style = xBorderRender[XGalleryStyles.OuterPanel];
-					int rightSideWidth = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.GalleryButtonWidth]);
+					int rightSideWidth = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.GalleryButtonWidth]);
 
-					int elementItemHalfSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ExpandedGalleryHeight]);
+					int elementItemHalfSize = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ExpandedGalleryHeight]);
 					int dividedSize = elementItemHalfSize / 3;
 					scrollBarElement.Visible = true;
 					scrollBarElement.LineUpButton.Style = xBorderRender[XGalleryStyles.UpScrollButton];
@@ -797,7 +797,7 @@ namespace C1.Win.Ribbon
 					IsTextWrapped = false;
 					Height = xBorderRender.ContentAreaHeight;
 					ObjectModelPanel.Style = xBorderRender[XElementStyles.MediumButton];
-					((StackPanel)ObjectModelPanel).Orientation = Orientation.Horizontal;
+					ObjectModelPanel.Orientation = Orientation.Horizontal;
 					textlabel.Style = xBorderRender[XCommonStyles.CenteredText];
 					textlabel.Height = textlabel.Style.InflateHeight(xBorderRender.TextRowHeight);
 					textElement.Style = xBorderRender[XCommonStyles.CenteredText];
@@ -815,12 +815,12 @@ namespace C1.Win.Ribbon
 					SetDirty(true, true);
 					if (TextImageRelation == TextImageRelation.ImageBeforeText)
 					{
-						((StackPanel)ObjectModelPanel).Orientation = Orientation.Horizontal;
+						ObjectModelPanel.Orientation = Orientation.Horizontal;
 						ObjectModelPanel.Style = xBorderRender[XElementStyles.SmallButton];
 					}
 					else
 					{
-						((StackPanel)ObjectModelPanel).Orientation = Orientation.Vertical;
+						ObjectModelPanel.Orientation = Orientation.Vertical;
 						ObjectModelPanel.Style = xBorderRender[XElementStyles.VerticalButton];
 					}
 					textElement.Text = itemText;
@@ -841,8 +841,8 @@ namespace C1.Win.Ribbon
 				else if (hasLargeImageSizeIcon && (!hasSmallImageSizeIcon || !canUseLargeImageOnlyMode))
 				{
 					IsTextWrapped = true;
-					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
-					((StackPanel)ObjectModelPanel).Orientation = Orientation.Vertical;
+					Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
+					ObjectModelPanel.Orientation = Orientation.Vertical;
 					ObjectModelPanel.Style = xBorderRender[XElementStyles.LargeButton];
 					textlabel.Style = xBorderRender[XCommonStyles.CenteredText];
 					textlabel.Height = textlabel.Style.InflateHeight(xBorderRender.TextRowHeight);
@@ -856,7 +856,7 @@ namespace C1.Win.Ribbon
 				else
 				{
 					IsTextWrapped = false;
-					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+					Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
 					ObjectModelPanel.Style = xBorderRender[XElementStyles.SmallButton];
 					textlabel.Style = xBorderRender[XCommonStyles.NormalText];
 					textlabel.Height = textlabel.Style.InflateHeight(xBorderRender.TextRowHeight);
@@ -899,7 +899,7 @@ namespace C1.Win.Ribbon
 				IsHot = IsHot,
 				IsDroppedDown = IsDroppedDown
 			};
-			RibbonStyle ribbonStyle = ((XStyleSet)(object)ds.Owner).CurrentRibbonStyle;
+			RibbonStyle ribbonStyle = ((XStyleSet)ds.Owner).CurrentRibbonStyle;
 			StyleColorSet styleColorSet = ribbonStyle.ColorSet;
 			string name = ds.Name;
 
@@ -971,7 +971,7 @@ namespace C1.Win.Ribbon
 					ds.ForeColor = styleColorSet[StyleColor.StatusBarText];
 					break;
 				case "UpScrollButton":
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 0, 0, 0);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, 0, 0, 0);
 					StyleColor colorTypeArrowButton;
 					if (te.IsEnabled != true)
 					{
@@ -998,7 +998,7 @@ namespace C1.Win.Ribbon
 					ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.SmallArrowUp, styleColorSet[colorTypeArrowButton], ds.RightToLeft);
 					break;
 				case "DownScrollButton":
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 1, 0, 0);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, 1, 0, 0);
 					StyleColor colorTypeScrollButton;
 					if (te.IsEnabled != true)
 					{
@@ -1025,7 +1025,7 @@ namespace C1.Win.Ribbon
 					ds.BackImage = ribbonStyle.GlyphSet.GetColored(StyleGlyph.SmallArrowDown, styleColorSet[colorTypeScrollButton], ds.RightToLeft);
 					break;
 				case "DropDownButton":
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 1, 0, 0);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, 1, 0, 0);
 					StyleColor colorTypeDropDwonButton;
 					if (te.IsEnabled != true)
 					{
@@ -1414,7 +1414,7 @@ namespace C1.Win.Ribbon
 		{
 			RibbonStyle theXRibbonBorderRenderer = dstRender.CurrentRibbonStyle;
 			itemPanel.Style = dstRender[XGalleryStyles.Gallery].Clone();
-			itemPanel.Style.ChildSpacing = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_imageCellSpacing);
+			itemPanel.Style.ChildSpacing = RibbonItem.LogicalToDeviceUnits(_imageCellSpacing);
 			itemPanel.Orientation = Orientation.Horizontal;
 			zoomArrowElement.Image = null;
 			foreach (object element in ItemList)
@@ -1453,12 +1453,12 @@ namespace C1.Win.Ribbon
 
 				ObjectModelPanel.Style = dstRender[XMenuStyles.MenuItem];
 				menuDockPanel.Style = dstRender[XCommonStyles.SpreadContents];
-				this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.MoreMenuItemHeight]);
+				this.Height = RibbonItem.LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.MoreMenuItemHeight]);
 				this.Height = this.Height + (base.Style.Padding.Height + base.Style.Margins.Height);
 
 				ImageCell.Style = dstRender[XMenuStyles.MenuImageCell];
 
-				int menuIconSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+				int menuIconSize = RibbonItem.LogicalToDeviceUnits(16);
 				ImageCell.Size = ImageCell.Style.Inflate(menuIconSize, menuIconSize);
 				iconElement.Style = dstRender[ShowPressedImage ? XMenuStyles.PressedMenuImage : XMenuStyles.MenubitMap];
 				iconElement.Size = iconElement.Style.Inflate(menuIconSize, menuIconSize);
@@ -1502,7 +1502,7 @@ namespace C1.Win.Ribbon
 					CreatePlainLayout();
 				}
 				ReferRefineMentIconSet(theXRibbonBorderRenderer, StyleImagePalette.FormItem);
-				this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.QatItemHeight]);
+				this.Height = RibbonItem.LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.QatItemHeight]);
 				if (IsInFormToolBar)
 				{
 					textlabel.Style = dstRender[XCommonStyles.ConfigText];
@@ -1547,7 +1547,7 @@ namespace C1.Win.Ribbon
 					zoomArrowElement.Style = dstRender[XCommonStyles.DropDownArrow];
 				}
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, textlabel) { IsHostedInToolBar = true });
-				this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.SmallItemHeight]);
+				this.Height = RibbonItem.LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.SmallItemHeight]);
 				iconElement.Style = dstRender[ShowPressedImage ? XCommonStyles.PressedBitmap : XCommonStyles.NormalBitmap];
 				textelementpanel.Style = dstRender[XElementStyles.Text2ArrowCell];
 				textlabel.Height = textlabel.Style.InflateHeight(dstRender.TextRowHeight);
@@ -1575,14 +1575,14 @@ namespace C1.Win.Ribbon
 				menuDockPanel.SetDock(textCell, string.IsNullOrEmpty(Description) ? DockStyle.Fill : DockStyle.Top);
 				ObjectModelPanel.Style = dstRender[XMenuStyles.MenuItem];
 				DropDownHostItem hostItem = RibbonItem.Owner as DropDownHostItem;
-				bool isNarrowDropDown = hostItem != null && hostItem.LargeItemDropDownWidth < ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(100);
+				bool isNarrowDropDown = hostItem != null && hostItem.LargeItemDropDownWidth < RibbonItem.LogicalToDeviceUnits(100);
 				if (Parent is ColumnPanel && !isNarrowDropDown)
 				{
 					ObjectModelPanel.Width = Parent.Width;
 				}
 				menuDockPanel.Style = dstRender[XCommonStyles.SpreadContents];
 				ImageCell.Style = dstRender[XMenuStyles.MenuImageCell];
-				int largeIconSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+				int largeIconSize = RibbonItem.LogicalToDeviceUnits(32);
 				ImageCell.Size = ImageCell.Style.Inflate(largeIconSize, largeIconSize);
 				iconElement.Style = dstRender[ShowPressedImage ? XMenuStyles.PressedLargeMenuImage : XMenuStyles.LargeMenuImage];
 				iconElement.Size = iconElement.Style.Inflate(largeIconSize, largeIconSize);
@@ -1608,7 +1608,7 @@ namespace C1.Win.Ribbon
 				ObjectModelPanel.Style = dstRender[XMenuStyles.MenuItem];
 				menuDockPanel.Style = dstRender[XCommonStyles.SpreadContents];
 				ImageCell.Style = dstRender[XMenuStyles.MenuImageCell];
-				int menuIconSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+				int menuIconSize = RibbonItem.LogicalToDeviceUnits(16);
 				ImageCell.Size = ImageCell.Style.Inflate(menuIconSize, menuIconSize);
 				iconElement.Style = dstRender[ShowPressedImage ? XMenuStyles.PressedMenuImage : XMenuStyles.MenubitMap];
 				iconElement.Size = iconElement.Style.Inflate(menuIconSize, menuIconSize);
@@ -1628,7 +1628,7 @@ namespace C1.Win.Ribbon
 					CreatePlainLayout();
 				}
 				ReferRefineMentIconSet(theXRibbonBorderRenderer, StyleImagePalette.FormItem);
-				this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.QatItemHeight]);
+				this.Height = RibbonItem.LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.QatItemHeight]);
 				ObjectModelPanel.Style = dstRender[XElementStyles.SmallButton];
 				iconElement.Style = dstRender[ShowPressedImage ? XQatStyles.PressedQatBitmap : XQatStyles.QatBitmap];
 				textelementpanel.Style = dstRender[XElementStyles.Text2ArrowCell];
@@ -1653,7 +1653,7 @@ namespace C1.Win.Ribbon
 					CreateStatusLayout();
 				}
 				ReferRefineMentIconSet(theXRibbonBorderRenderer, StyleImagePalette.StatusBar);
-				this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.StatusBarHeight]);
+				this.Height = RibbonItem.LogicalToDeviceUnits(theXRibbonBorderRenderer.ConstSet[StyleConst.StatusBarHeight]);
 				ObjectModelPanel.Style = dstRender[XStatusBarStyles.StatusButton];
 				iconElement.Style = dstRender[ShowPressedImage ? XCommonStyles.PressedOuterBitmap : XCommonStyles.NormalOuterBitmap];
 				textCell.Style = dstRender[XCommonStyles.SpreadContents];
@@ -1844,8 +1844,8 @@ namespace C1.Win.Ribbon
 		protected override void RescaleConstantsForDpi(int deviceDpiOld, int deviceDpiNew)
 		{
 			base.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew);
-			scrollBarElement.ButtonSize = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(21);
-			scrollablePanelCell.Style.Padding = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(2, 2, 1, 0);
+			scrollBarElement.ButtonSize = RibbonItem.LogicalToDeviceUnits(21);
+			scrollablePanelCell.Style.Padding = RibbonItem.LogicalToDeviceUnits(2, 2, 1, 0);
 		}
 		#endregion Element update
 
@@ -1871,8 +1871,8 @@ namespace C1.Win.Ribbon
 				}
 
 				scrollBarElement.Minimum = 0;
-				int spacing = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_imageCellSpacing.Height);
-				int height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_minimumImageCellSize.Height);
+				int spacing = RibbonItem.LogicalToDeviceUnits(_imageCellSpacing.Height);
+				int height = RibbonItem.LogicalToDeviceUnits(_minimumImageCellSize.Height);
 				int max;
 				if (HasItemsPanel)
 				{
@@ -1902,11 +1902,11 @@ namespace C1.Win.Ribbon
 					var item = e as XRibbonGalleryItem;
 					if (item != null)
 					{
-						item.Size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_minimumImageCellSize);
+						item.Size = RibbonItem.LogicalToDeviceUnits(_minimumImageCellSize);
 					}
 				}
 				int columns = _itemColumns;
-				width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_minimumImageCellSize.Width) * columns + ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_imageCellSpacing.Width) * (columns - 1);
+				width = RibbonItem.LogicalToDeviceUnits(_minimumImageCellSize.Width) * columns + RibbonItem.LogicalToDeviceUnits(_imageCellSpacing.Width) * (columns - 1);
 
 				var headers = itemPanel.Children.OfType<MenuHeaderElement>();
 				if (IsDroppedDown && headers.Any())

@@ -97,7 +97,7 @@ namespace C1.Win.Ribbon
 
         protected virtual void UpdateIconElement()
         {
-            var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(_iconElement.GetMaxSize(IconVisualState.Normal));
+            var size = RibbonItem.LogicalToDeviceUnits(_iconElement.GetMaxSize(IconVisualState.Normal));
             _iconElement.UpdateSize(size);
             _iconElement.Visible = this.HasImage;
         }

@@ -104,7 +104,7 @@ namespace C1.Win.Ribbon
         {
             RibbonUtil.CollectVisibleItems(list, this.ContentPanel.Children);
             if (_launcherButton.Visible)
-                list.Add((IPopupLocator)_launcherButton);
+                list.Add(_launcherButton);
         }
 
         internal FlowPanel ContentPanel
@@ -616,9 +616,9 @@ namespace C1.Win.Ribbon
         {
             RibbonStyle ribbonStyle = set.CurrentRibbonStyle;
 
-            int contentAreaHeight = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ContentAreaHeight]);
+            int contentAreaHeight = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ContentAreaHeight]);
             if (GroupSizingByGallerySize)
-                contentAreaHeight = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SimplifiedContentAreaHeight]);
+                contentAreaHeight = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SimplifiedContentAreaHeight]);
             contentAreaHeight -= set[XRibbonStyles.TabContentArea].Padding.Height;
             contentAreaHeight -= set[XRibbonStyles.TabPagesArea].Padding.Height;
             Height = contentAreaHeight;
@@ -629,7 +629,7 @@ namespace C1.Win.Ribbon
                 this.Separator.Visible = false;
             else
             {
-                this.Separator.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+                this.Separator.Width = RibbonItem.LogicalToDeviceUnits(1);
                 this.Separator.Style = set[XGroupStyles.GroupSeparator];
                 Separator.Visible = true;
             }

@@ -212,7 +212,7 @@ namespace C1.Win.Ribbon
 			switch (ds.Name)
 			{
 				case "GroupButtonInner":
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 0, 1, 0);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(0, 0, 1, 0);
 					ds.BorderBrush = colors.GetBrush(StyleColor.GroupSeparator);
 					if (IsEnabled)
 					{
@@ -275,7 +275,7 @@ namespace C1.Win.Ribbon
 			RibbonStyle rs = ss.CurrentRibbonStyle;
 
 			// Counting actual size of this item
-			int itemHeigth = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.ContentAreaHeight]);
+			int itemHeigth = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.ContentAreaHeight]);
             itemHeigth -= ss[XRibbonStyles.TabContentArea].Padding.Height; // deleting border and padding
 			itemHeigth -= ss[XRibbonStyles.TabPagesArea].Padding.Height;
 
@@ -289,15 +289,15 @@ namespace C1.Win.Ribbon
 			if (!_masterStack.Style.Corners.IsEmpty)
 				_roundedStyle = true;
 
-			int size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+			int size = RibbonItem.LogicalToDeviceUnits(16);
 
-			_groupImageBox.Width = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.GroupButtonBoxSize]);
-			_groupImageBox.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.GroupButtonBoxSize]);
+			_groupImageBox.Width = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.GroupButtonBoxSize]);
+			_groupImageBox.Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.GroupButtonBoxSize]);
 			_groupImageBox.Style = ss[XGroupStyles.GroupImageBox];
 
 			if (_imageElement.HasLargeImage(IconVisualState.Normal))
 			{
-				size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+				size = RibbonItem.LogicalToDeviceUnits(32);
 				_groupImageBox.Width = -1;
 				_groupImageBox.Height = -1;
 				_groupImageBox.Style = null;

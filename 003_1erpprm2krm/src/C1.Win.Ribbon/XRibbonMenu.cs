@@ -283,21 +283,21 @@ namespace C1.Win.Ribbon
 
         internal override void BindGlyphStyle()
         {
-            int gl = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+            int gl = RibbonItem.LogicalToDeviceUnits(16);
             _imageElement.UpdateSize(new Size(gl, gl));
             this.RefreshIconVisibility();
         }
 
         internal void BindLargeGlyphStyle()
         {
-            int gl = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(20);
+            int gl = RibbonItem.LogicalToDeviceUnits(20);
             _imageElement.UpdateSize(new Size(gl, gl));
             this.RefreshIconVisibility();
         }
 
         internal void BindClippingGlyphStyle()
         {
-            int gl = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+            int gl = RibbonItem.LogicalToDeviceUnits(32);
             _imageElement.UpdateSize(new Size(gl, gl));
             this.RefreshIconVisibility();
         }
@@ -311,7 +311,7 @@ namespace C1.Win.Ribbon
             {
                 allowLarge = false;
                 Size maxImgSize = _imageElement.GetMaxSize(IconVisualState.Normal);
-                Size cropSizeReq = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
+                Size cropSizeReq = RibbonItem.LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
                 hasLargeImage = maxImgSize.Width >= cropSizeReq.Width && !(maxImgSize.Height < cropSizeReq.Height);
             }
             if (_hasToolTip)
@@ -380,7 +380,7 @@ namespace C1.Win.Ribbon
             else if (hasLargeImage && (!hasSmallImage || !allowLarge))
             {
                 WrapText = true;
-                this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
+                this.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
                 _RibbonContainer.Style = styleSet[XElementStyles.LargeButton];
 
                 _textElement.Style = styleSet[XCommonStyles.CenteredText];
@@ -396,7 +396,7 @@ namespace C1.Win.Ribbon
             {
                 WrapText = false;
 
-                this.Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+                this.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
                 _RibbonContainer.Style = styleSet[XElementStyles.SmallButton];
                 _RibbonContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
                 if (!((allowedSizing & GroupSizing.SmallToCG) != 0 && HasImage && (ForceImageSizeType == SupportedGroupSizing.Any)))
@@ -919,11 +919,11 @@ namespace C1.Win.Ribbon
                 BindGlyphStyle();
                 _RibbonContainer.Style = styleSet[XMenuStyles.MenuItem];
                 _dockPanel.Style = styleSet[XCommonStyles.SpreadContents];
-                Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.MoreMenuItemHeight]);
+                Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.MoreMenuItemHeight]);
                 Height = Height + (base.Style.Padding.Height + base.Style.Margins.Height);
 
                 _imageCell.Style = styleSet[XMenuStyles.MenuImageCell];
-                int ds = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+                int ds = RibbonItem.LogicalToDeviceUnits(16);
                 _imageCell.Size = _imageCell.Style.Inflate(ds, ds);
                 _imageElement.Style = styleSet[IsDefaultImageEnabled ? XMenuStyles.MoreMenuDefaultGlyph : XMenuStyles.MoreMenuGlyph];
                 _imageElement.Size = _imageElement.Style.Inflate(ds, ds);
@@ -967,7 +967,7 @@ namespace C1.Win.Ribbon
                         CreateTextStyle();
                     }
                     SetDefaultImageSizeAndStyle(ribbonStyle, StyleImagePalette.FormItem);
-                    Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+                    Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
                     if (IsHostedInConfigToolBar)
                     {
                         _RibbonContainer.Style = styleSet[XElementStyles.ToolBarButton];
@@ -1010,7 +1010,7 @@ namespace C1.Win.Ribbon
                         _arrowElement.Style = styleSet[XCommonStyles.DropDownArrow];
                     }
                     RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = true});
-                    Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
+                    Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
                     _imageElement.Style = styleSet[IsDefaultImageEnabled ? XCommonStyles.RibbonDefaultGlyph : XCommonStyles.RibbonSmallGlyph];
                     _bottomCell.Style = styleSet[XElementStyles.Text2ArrowCell];
                     _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
@@ -1031,7 +1031,7 @@ namespace C1.Win.Ribbon
                     _RibbonContainer.Style = styleSet[XMenuStyles.MenuItem];
                     _dockPanel.Style = styleSet[XCommonStyles.SpreadContents];
                     _imageCell.Style = styleSet[XMenuStyles.MenuImageCell];
-                    int ds = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+                    int ds = RibbonItem.LogicalToDeviceUnits(32);
                     _imageCell.Size = _imageCell.Style.Inflate(ds, ds);
                     _imageElement.Style = styleSet[IsDefaultImageEnabled ? XMenuStyles.MoreMenuDefaultGlyph : XMenuStyles.MoreMenuGlyph];
                     _imageElement.Size = _imageElement.Style.Inflate(ds, ds);
@@ -1060,20 +1060,20 @@ namespace C1.Win.Ribbon
                     _dockPanel.SetDock(_textCell, string.IsNullOrEmpty(Description) ? DockStyle.Fill : DockStyle.Top);
                     _RibbonContainer.Style = styleSet[XMenuStyles.MenuItem];
                     DropDownHostItem hostItem = RibbonItem.Owner as DropDownHostItem;
-                    bool narrowDropDown = hostItem != null && hostItem.LargeItemDropDownWidth < ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(100);
+                    bool narrowDropDown = hostItem != null && hostItem.LargeItemDropDownWidth < RibbonItem.LogicalToDeviceUnits(100);
                     if (Parent is ColumnPanel && !narrowDropDown)
                     {
                         _RibbonContainer.Width = Parent.Width;
                     }
                     _dockPanel.Style = styleSet[XCommonStyles.SpreadContents];
                     _imageCell.Style = styleSet[XMenuStyles.MenuImageCell];
-                    int ds = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+                    int ds = RibbonItem.LogicalToDeviceUnits(32);
                     _imageCell.Size = _imageCell.Style.Inflate(ds, ds);
                     _imageElement.Style = styleSet[IsDefaultImageEnabled ? XMenuStyles.LargeMenuDefaultGlyph : XMenuStyles.LargeMenuGlyph];
                     _imageElement.Size = _imageElement.Style.Inflate(ds, ds);
                     _textCell.Style = styleSet[XMenuStyles.LargeLabelCell];
                     _textElement.Style = styleSet[XMenuStyles.BoldText];
-                    _textElement.Height = _textElement.Style.InflateHeight(((ISupportDpi)RibbonItem).LogicalToDeviceUnits(styleSet.MenuBoldRowHeight));
+                    _textElement.Height = _textElement.Style.InflateHeight(RibbonItem.LogicalToDeviceUnits(styleSet.MenuBoldRowHeight));
                     _descriptionCell.Style = styleSet[XMenuStyles.DescriptionCell];
                     _descriptionElement.Style = styleSet[XMenuStyles.DescriptionElement];
                     _arrowCell.Style = styleSet[XMenuStyles.SubmenuArrowCell];
@@ -1092,7 +1092,7 @@ namespace C1.Win.Ribbon
                     _RibbonContainer.Style = styleSet[XMenuStyles.MenuItem];
                     _dockPanel.Style = styleSet[XCommonStyles.SpreadContents];
                     _imageCell.Style = styleSet[XMenuStyles.MenuImageCell];
-                    int ds = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+                    int ds = RibbonItem.LogicalToDeviceUnits(16);
                     _imageCell.Size = _imageCell.Style.Inflate(ds, ds);
                     _imageElement.Style = styleSet[IsDefaultImageEnabled ? XMenuStyles.MoreMenuDefaultGlyph : XMenuStyles.MoreMenuGlyph];
                     _imageElement.Size = _imageElement.Style.Inflate(ds, ds);
@@ -1111,7 +1111,7 @@ namespace C1.Win.Ribbon
                         CreateTextStyle();
                     }
                     SetDefaultImageSizeAndStyle(ribbonStyle, StyleImagePalette.FormItem);
-                    Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
+                    Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
                     _RibbonContainer.Style = styleSet[XElementStyles.SmallButton];
                     _imageElement.Style = styleSet[IsDefaultImageEnabled ? XQatStyles.QatDefaultGlyph : XQatStyles.QatGlyph];
                     _bottomCell.Style = styleSet[XElementStyles.Text2ArrowCell];
@@ -1136,7 +1136,7 @@ namespace C1.Win.Ribbon
                         CreateAppStyle();
                     }
                     SetDefaultImageSizeAndStyle(ribbonStyle, StyleImagePalette.StatusBar);
-                    Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
+                    Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
                     _RibbonContainer.Style = styleSet[XStatusBarStyles.StatusButton];
                     _imageElement.Style = styleSet[IsDefaultImageEnabled ? XCommonStyles.QATDefaultGlyph : XCommonStyles.QATMediumGlyph];
                     _textCell.Style = styleSet[XCommonStyles.SpreadContents];

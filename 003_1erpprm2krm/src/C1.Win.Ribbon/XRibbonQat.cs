@@ -61,7 +61,7 @@ namespace C1.Win.Ribbon
       {
         foreach (object child in (ArrayList)Children)
         {
-          object element = child is XRibbonElement ? child : (XRibbonElement)null;
+          object element = child is XRibbonElement ? child : null;
           if (element != null)
           {
             ((XRibbonElement)element).Refresh();
@@ -89,7 +89,7 @@ namespace C1.Win.Ribbon
       int count = Children.Count;
       while (--count >= 0)
       {
-        C1.Framework.Element element = ((C1.Framework.Element)Children[count]);
+        C1.Framework.Element element = Children[count];
         if (element is XRibbonElement)
         {
           C1.Framework.Element element2 = element.HitTest(pt);
@@ -110,7 +110,7 @@ namespace C1.Win.Ribbon
       if (!IsQatShown)
       {
         base.Style = styleSet[XQatStyles.QatOuter];
-        C1.Framework.Style style = ((C1.Framework.Style)styleSet[XQatStyles.QatLeftRightCell]);
+        C1.Framework.Style style = styleSet[XQatStyles.QatLeftRightCell];
         Size size = new Size(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatIndent]), -1);
         C1.Framework.RowPanel rowPanel = layoutPanel.QatIndentRight;
         rowPanel.Size = size;
@@ -133,7 +133,7 @@ namespace C1.Win.Ribbon
       }
       else
       {
-        base.Style = ((C1.Framework.Style)styleSet[XQatStyles.BottomQat]);
+        base.Style = styleSet[XQatStyles.BottomQat];
       }
       base.ApplyStyle(styleSet);
     }
@@ -193,7 +193,7 @@ internal class RadioButtonItem
       ToolTip = string.Empty;
       IsTooltipByGroupSizing = false;
     }
-    if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || (int)SupportedGroupSizings != 0)
+    if ((sizing & GroupSizing.SmallToCG) == 0 || !HasCustomIcon || SupportedGroupSizings != 0)
     {
       _textElement.Visible = true;
     }
@@ -324,11 +324,11 @@ internal class RadioButtonItem
   {
     RibbonStyle ribbonStyle = styleSet.CurrentRibbonStyle;
     Style = styleSet[XCommonStyles.SpreadContents];
-    ((C1.Framework.Element)_button).IsPressed = false;
-    ((C1.Framework.Element)radioPanel).Style = ((C1.Framework.Style)styleSet[XElementStyles.RadioButtonImage]);
-    ((C1.Framework.Element)radioPanel).Width = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + ((C1.Framework.Element)radioPanel).Style.Margins.Width;
-    ((C1.Framework.Element)radioPanel).Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + ((C1.Framework.Element)radioPanel).Style.Margins.Height;
-    radioMark.Style = ((C1.Framework.Style)styleSet[XElementStyles.RadioInnerImage]);
+    _button.IsPressed = false;
+    radioPanel.Style = styleSet[XElementStyles.RadioButtonImage];
+    radioPanel.Width = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + radioPanel.Style.Margins.Width;
+    radioPanel.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.CheckBoxSize]) + radioPanel.Style.Margins.Height;
+    radioMark.Style = styleSet[XElementStyles.RadioInnerImage];
     radioMark.Width = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.RadioMarkSize]) + radioMark.Style.Margins.Width;
     radioMark.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.RadioMarkSize]) + radioMark.Style.Margins.Height;
     AutoWidth = true;
@@ -340,30 +340,30 @@ internal class RadioButtonItem
     if (IsInQuickAccessToolBar)
     {
       UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
-      _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage]);
-      _textElement.Style = ((C1.Framework.Style)styleSet[XQatStyles.QatText]);
+      _iconElement.Style = styleSet[FlipImageSetting ? XQatStyles.QatButtonImageFlip : XQatStyles.QatButtonImage];
+      _textElement.Style = styleSet[XQatStyles.QatText];
       RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
       {
         IsHostedInToolBar = true
       });
       _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
       Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
-      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+      Button.Style = styleSet[XElementStyles.SmallButton];
       ApplySmallIconSize();
       return;
     }
     if (IsInMoreMenu)
     {
       UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
-      _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
+      _textElement.Style = styleSet[XCommonStyles.NormalText];
       RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
       {
         IsHostedInGroup = true
       });
-      _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+      _iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage];
       Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
       _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
-      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+      Button.Style = styleSet[XElementStyles.SmallButton];
       ApplySmallIconSize();
       return;
     }
@@ -372,16 +372,16 @@ internal class RadioButtonItem
       if (!IsInConfigToolBar && IsHidden)
       {
         UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
-        _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
+        _textElement.Style = styleSet[XCommonStyles.NormalText];
         RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
         {
           IsHostedInGroup = IsInGroup,
           IsHostedInToolBar = IsInToolBar
         });
-        _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+        _iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage];
         Height = styleSet.ContentAreaHeight;
         _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
-        Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+        Button.Style = styleSet[XElementStyles.SmallButton];
         ApplyMediumIconSize();
         return;
       }
@@ -391,22 +391,22 @@ internal class RadioButtonItem
       if (IsInConfigToolBar)
       {
         UpdateImages(ribbonStyle, StyleImagePalette.FormItem);
-        _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.ConfigText]);
+        _textElement.Style = styleSet[XCommonStyles.ConfigText];
       }
       else
       {
         UpdateImages(ribbonStyle, StyleImagePalette.RibbonItem);
-        _textElement.Style = ((C1.Framework.Style)styleSet[XCommonStyles.NormalText]);
+        _textElement.Style = styleSet[XCommonStyles.NormalText];
       }
       RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement)
       {
         IsHostedInToolBar = IsInToolBar,
         IsHostedInGroup = IsInGroup
       });
-      _iconElement.Style = ((C1.Framework.Style)styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage]);
+      _iconElement.Style = styleSet[FlipImageSetting ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage];
       Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
       _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
-      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+      Button.Style = styleSet[XElementStyles.SmallButton];
       ApplySmallIconSize();
     }
     else
@@ -416,10 +416,10 @@ internal class RadioButtonItem
         return;
       }
       _iconElement.Visible = false;
-      _textElement.Style = ((C1.Framework.Style)styleSet[XQatStyles.QatText]);
+      _textElement.Style = styleSet[XQatStyles.QatText];
       _textElement.Height = _textElement.Style.InflateHeight(styleSet.TextRowHeight);
       Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
-      Button.Style = ((C1.Framework.Style)styleSet[XElementStyles.SmallButton]);
+      Button.Style = styleSet[XElementStyles.SmallButton];
     }
   }
 }
@@ -486,12 +486,12 @@ internal class SeparatorItem
       size.Height = ribbonGroup != null ? ribbonGroup.XRibbonGroup.ContentPanel.Height : RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.LargeItemHeight]);
       if (!separatorHidden && !IsHidden)
       {
-        style = ((C1.Framework.Style)styleSet[XGroupStyles.GroupItemSeparator]);
+        style = styleSet[XGroupStyles.GroupItemSeparator];
         size.Width = style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ItemSeparatorWidth]));
       }
       else
       {
-        style = ((C1.Framework.Style)styleSet[XGroupStyles.HiddenItemSeparator]);
+        style = styleSet[XGroupStyles.HiddenItemSeparator];
         size.Width = RibbonItem.LogicalToDeviceUnits(1);
       }
       Style = style;
@@ -507,7 +507,7 @@ internal class SeparatorItem
     }
     if (IsHostedInQAT || IsInQuickAccessToolBar)
     {
-      style = ((C1.Framework.Style)styleSet[XQatStyles.Separator]);
+      style = styleSet[XQatStyles.Separator];
       Style = style;
       size.Width = separatorHidden ? 0 : style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ItemSeparatorWidth]));
       size.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.QatItemHeight]);
@@ -517,7 +517,7 @@ internal class SeparatorItem
     }
     if (IsInToolBar)
     {
-      style = ((C1.Framework.Style)styleSet[XCommonStyles.ToolBarSeparator]);
+      style = styleSet[XCommonStyles.ToolBarSeparator];
       Style = style;
       size.Width = separatorHidden ? 0 : style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.ItemSeparatorWidth]));
       size.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.SmallItemHeight]);
@@ -527,7 +527,7 @@ internal class SeparatorItem
     }
     if (IsStatusBarItem)
     {
-      style = ((C1.Framework.Style)styleSet[XStatusBarStyles.ItemSeparator]);
+      style = styleSet[XStatusBarStyles.ItemSeparator];
       Style = style;
       size.Width = separatorHidden ? 0 : style.InflateWidth(RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarSeparatorWidth]));
       size.Height = RibbonItem.LogicalToDeviceUnits(ribbonStyle.ConstSet[StyleConst.StatusBarHeight]);
@@ -561,12 +561,12 @@ internal class SeparatorItem
       }
       if (IsInPopupOutsideMenu)
       {
-        style = ((C1.Framework.Style)styleSet[XDropDownStyles.PanelSeparator]);
+        style = styleSet[XDropDownStyles.PanelSeparator];
         Style = style;
         Height = RibbonItem.LogicalToDeviceUnits(3);
         return;
       }
-      style = ((C1.Framework.Style)styleSet[XMenuStyles.ItemSeparator]);
+      style = styleSet[XMenuStyles.ItemSeparator];
       Style = style;
       Height = RibbonItem.LogicalToDeviceUnits(3);
       return;

@@ -123,7 +123,7 @@ namespace C1.Win.Ribbon
 					{
 						ds.ForeColor = colorSet[StyleColor.DropDownText];
 					}
-					else if (((XRibbonElement)this).TopLevel)
+					else if (this.TopLevel)
 					{
 						ds.ForeColor = colorSet[StyleColor.FormActiveTitleText];
 					}
@@ -133,7 +133,7 @@ namespace C1.Win.Ribbon
 					}
 					break;
 				case "SmallButton":
-					if (((XRibbonElement)this).TopLevel && !IsInQatDropDown)
+					if (this.TopLevel && !IsInQatDropDown)
 					{
 						bool clvs = IsFormColorStrong;
 						if (IsDroppedDown)
@@ -165,7 +165,7 @@ namespace C1.Win.Ribbon
 		{
 			var rs = xss.CurrentRibbonStyle;
 
-			this.Height = ((ISupportDpi)this.RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+			this.Height = this.RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 			base.Style = xss[XCommonStyles.SpreadContents];
 			_launcher.Style = xss[XElementStyles.SmallButton];
 
@@ -192,7 +192,7 @@ namespace C1.Win.Ribbon
 			_iconElem.AllowImageScaling = true;
 			_iconElem.Style = xss[XCommonStyles.ButtonImage];
 			
-			int size = ((ISupportDpi)this.RibbonItem).LogicalToDeviceUnits(16);
+			int size = this.RibbonItem.LogicalToDeviceUnits(16);
 			_iconElem.Size = _iconElem.Style.Inflate(size, size);
 		}
 

@@ -146,7 +146,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				return ((System.Windows.Forms.AccessibleStates)(base.AccState & ~AccessibleStates.HasPopup));
+				return base.AccState & ~AccessibleStates.HasPopup;
 			}
 		}
 
@@ -293,9 +293,9 @@ namespace C1.Win.Ribbon
 					if (!value)
 					{
 						UnwrapText();
-						((ArrayList)_dropDownElement.Children).RemoveAt(0);
-						((ArrayList)_buttonElement.Children).Insert(1, _textElement);
-						((StackPanel)_dropDownElement).Orientation = Orientation.Horizontal;
+						_dropDownElement.Children.RemoveAt(0);
+						_buttonElement.Children.Insert(1, _textElement);
+						_dropDownElement.Orientation = Orientation.Horizontal;
 						Orientation = Orientation.Horizontal;
 						_isVerticalText = false;
 					}
@@ -304,9 +304,9 @@ namespace C1.Win.Ribbon
 						if (!RibbonItem.Initializing && IsContainedInGroup)
 						{
 							LayoutIsDirty = true;
-							((ArrayList)_buttonElement.Children).RemoveAt(1);
-							((ArrayList)_dropDownElement.Children).Insert(0, _textElement);
-							((StackPanel)_dropDownElement).Orientation = Orientation.Vertical;
+							_buttonElement.Children.RemoveAt(1);
+							_dropDownElement.Children.Insert(0, _textElement);
+							_dropDownElement.Orientation = Orientation.Vertical;
 							Orientation = Orientation.Vertical;
 							_isVerticalText = true;
 						}
@@ -415,7 +415,7 @@ namespace C1.Win.Ribbon
 		internal override void ApplyCompactIcon()
 		{
 			_iconElement.State = IsChecked ? IconVisualState.Pressed : IconVisualState.Normal;
-			var w = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+			var w = RibbonItem.LogicalToDeviceUnits(16);
 			_iconElement.UpdateSize(new Size(w, w));
 			SetVisibilityForTextImageRelation();
 		}
@@ -425,7 +425,7 @@ namespace C1.Win.Ribbon
 			if (!GetShowOnlyText())
 				return;
 			_iconElement.State = IsChecked ? IconVisualState.Pressed : IconVisualState.Normal;
-			var w = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(20);
+			var w = RibbonItem.LogicalToDeviceUnits(20);
 			_iconElement.UpdateSize(new Size(w, w));
 			SetVisibilityForTextImageRelation();
 		}
@@ -435,7 +435,7 @@ namespace C1.Win.Ribbon
 			if (!CalcImageSize())
 				return;
 			_iconElement.State = IsChecked ? IconVisualState.Pressed : IconVisualState.Normal;
-			var w = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+			var w = RibbonItem.LogicalToDeviceUnits(32);
 			_iconElement.UpdateSize(new Size(w, w));
 			SetVisibilityForTextImageRelation();
 		}
@@ -449,7 +449,7 @@ namespace C1.Win.Ribbon
 			{
 				bLargeFound = false; // large image only item cannot fit in a medium row.
 				var maxSize = _iconElement.GetMaxSize(IconVisualState.Normal);
-				var sz = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
+				var sz = RibbonItem.LogicalToDeviceUnits(RibbonConst.Ribbon_LargeImageSize);
 				bLargeIconFound = maxSize.Width >= sz.Width && maxSize.Height >= sz.Height;
 			}
 			if (_cancelFullscreenTooltip)
@@ -525,16 +525,16 @@ namespace C1.Win.Ribbon
 			else if (bLargeIconFound && (!bSmallFound || !bLargeFound))
 			{
 				IsVerticalText = true;
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.LargeItemHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.LargeItemHeight]);
 				_iconElement.Style = xStyleSet[UseFlippedImages ? XCommonStyles.InnerButtonImageFlip : XCommonStyles.InnerButtonImage];
-				var s = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+				var s = RibbonItem.LogicalToDeviceUnits(32);
 				ApplyLargeIcon();
 				Style = xStyleSet[XElementStyles.LargeSplit];
 				_buttonElement.Style = xStyleSet[XElementStyles.LargeSplitButton];
 				var rs0 = xStyleSet[XElementStyles.LargeSplitDropDown].Clone();
 				int n = _iconElement.Style.InflateHeight(s);
 				n = _buttonElement.Style.InflateHeight(n);
-				n = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.LargeItemHeight]) - xStyleSet.TextRowHeight * 2 - n - 1;
+				n = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.LargeItemHeight]) - xStyleSet.TextRowHeight * 2 - n - 1;
 				rs0.Padding = new Thickness(rs0.Padding.Left, rs0.Padding.Top, rs0.Padding.Right, n);
 				_dropDownElement.Style = rs0;
 				_textElement.Style = xStyleSet[XCommonStyles.CenteredText];
@@ -547,7 +547,7 @@ namespace C1.Win.Ribbon
 			else // small image
 			{
 				IsVerticalText = false;
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.SmallItemHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.SmallItemHeight]);
 				Style = xStyleSet[XElementStyles.SmallSplit];
 				_buttonElement.Style = xStyleSet[XElementStyles.SmallSplitButton];
 				_dropDownElement.Style = xStyleSet[XElementStyles.SmallSplitDropDown];
@@ -748,7 +748,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 1, 1, 0);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, 1, 1, 0);
 
 					if (_buttonElement.IsPressed || _buttonElement.IsHot)
 					{
@@ -822,7 +822,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 1, 0, 1);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, 1, 0, 1);
 
 					if (_buttonElement.IsPressed || _buttonElement.IsHot)
 					{
@@ -894,7 +894,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 1, 0, 1);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, 1, 0, 1);
 
 					if (_buttonElement.IsPressed || _buttonElement.IsHot)
 					{
@@ -939,7 +939,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, 1, 0, 1);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, 1, 0, 1);
 
 					if (rs.ConstSet[StyleConst.ElementBorder] > 0)
 					{
@@ -988,7 +988,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1, IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(1, IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1);
 
 					if (_dropDownElement.IsHot || IsChecked || IsHot)
 					{
@@ -1032,7 +1032,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1, 1);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1, 1);
 
 					if (_dropDownElement.IsHot || IsChecked || IsHot)
 					{
@@ -1057,7 +1057,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1, 1);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1, 1);
 
 					if (rs.ConstSet[StyleConst.ElementBorder] > 0)
 					{
@@ -1081,7 +1081,7 @@ namespace C1.Win.Ribbon
 					{
 						return true;
 					}
-					ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1, 1);
+					ds.Border = RibbonItem.LogicalToDeviceUnits(IsChecked && !_dropDownElement.IsHot && !IsHot ? 0 : rs.ConstSet[StyleConst.ElementBorder], 1, 1, 1);
 
 					if (_dropDownElement.IsHot || IsChecked || IsHot)
 					{
@@ -1151,7 +1151,7 @@ namespace C1.Win.Ribbon
 						}
 						else
 						{
-							ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+							ds.Border = RibbonItem.LogicalToDeviceUnits(1);
 							ds.BorderBrush = cs.GetBrush(StyleColor.MenuCheckBoxBorder);
 							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.MenuCheckBox);
 						}
@@ -1161,7 +1161,7 @@ namespace C1.Win.Ribbon
 				case "MenuSplitDropDown":
 					if (!IsDroppedDown && IsEnabled)
 					{
-						ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 1, 1, 1);
+						ds.Border = RibbonItem.LogicalToDeviceUnits(0, 1, 1, 1);
 						if (_dropDownElement.IsHot)
 						{
 							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
@@ -1535,11 +1535,11 @@ namespace C1.Win.Ribbon
 				Style = xStyleSet[XMenuStyles.MenuSplit];
 				_buttonElement.Style = xStyleSet[XMenuStyles.MenuSplitButton];
 				_dropDownElement.Style = xStyleSet[XMenuStyles.MenuSplitDropDown];
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.MoreMenuItemHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.MoreMenuItemHeight]);
 				Height += (this.Style.Padding.Height + this.Style.Margins.Height);
 				_dockPanel.Style = xStyleSet[XCommonStyles.SpreadContents];
 				_imageCell.Style = xStyleSet[XMenuStyles.MenuToggleImageCell];
-				int h = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+				int h = RibbonItem.LogicalToDeviceUnits(16);
 				_imageCell.Size = _imageCell.Style.Inflate(h, h);
 				_iconElement.Style = xStyleSet[UseFlippedImages ? XMenuStyles.MenuButtonImageFlip : XMenuStyles.MenuButtonImage];
 				ApplyCompactIcon();
@@ -1585,7 +1585,7 @@ namespace C1.Win.Ribbon
 						SetDefaultLayout();
 					}
 					UpdateImages(rs, StyleImagePalette.FormItem);
-					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+					Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 					if (UseToolBarStyle)
 					{
 						Style = xStyleSet[XElementStyles.ToolBarSplit];
@@ -1625,7 +1625,7 @@ namespace C1.Win.Ribbon
 					_buttonElement.Style = xStyleSet[XElementStyles.MediumSplitButton];
 					_dropDownElement.Style = xStyleSet[XElementStyles.MediumSplitDropDown];
 					_arrowElement.Style = xStyleSet[XCommonStyles.DropDownArrow];
-					Height = _isQuickAccessButton ? xStyleSet.ContentAreaHeight : ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.MediumItemHeight]);
+					Height = _isQuickAccessButton ? xStyleSet.ContentAreaHeight : RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.MediumItemHeight]);
 					_iconElement.Style = xStyleSet[UseFlippedImages ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 					_textElement.Height = _textElement.Style.InflateHeight(xStyleSet.TextRowHeight);
 					_arrowElement.Width = _arrowElement.Style.InflateWidth(rs.GlyphSet.GetSize(StyleGlyph.SmallArrowDown).Width);
@@ -1658,7 +1658,7 @@ namespace C1.Win.Ribbon
 					}
 					RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = true });
 
-					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.SmallItemHeight]);
+					Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.SmallItemHeight]);
 					_iconElement.Style = xStyleSet[UseFlippedImages ? XCommonStyles.ButtonImageFlip : XCommonStyles.ButtonImage];
 					_textElement.Height = _textElement.Style.InflateHeight(xStyleSet.TextRowHeight);
 					_arrowElement.Width = _arrowElement.Style.InflateWidth(rs.GlyphSet.GetSize(StyleGlyph.SmallArrowDown).Width);
@@ -1679,7 +1679,7 @@ namespace C1.Win.Ribbon
 					_dropDownElement.Style = xStyleSet[XMenuStyles.MenuSplitDropDown];
 					_dockPanel.Style = xStyleSet[XCommonStyles.SpreadContents];
 					_imageCell.Style = xStyleSet[XMenuStyles.MenuToggleImageCell];
-					int h = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+					int h = RibbonItem.LogicalToDeviceUnits(32);
 					_imageCell.Size = _imageCell.Style.Inflate(h, h);
 					_iconElement.Style = xStyleSet[UseFlippedImages ? XMenuStyles.MenuButtonImageFlip : XMenuStyles.MenuButtonImage];
 					_iconElement.Size = _iconElement.Style.Inflate(h, h);
@@ -1705,13 +1705,13 @@ namespace C1.Win.Ribbon
 					_dropDownElement.Style = xStyleSet[XMenuStyles.MenuSplitDropDown];
 					if (_description != _descText)
 					{
-						((ArrayList)_descriptionElement.Children).Clear();
+						_descriptionElement.Children.Clear();
 						_descriptionElement.AddText(_description);
 						_descText = _description;
 					}
 					_buttonDockPanel.SetDock(_textCell, string.IsNullOrEmpty(_description) ? DockStyle.Fill : DockStyle.Top);
 					var drp = RibbonItem.Owner as DropDownHostItem;
-					var fill = drp != null && drp.LargeItemDropDownWidth < ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(100);
+					var fill = drp != null && drp.LargeItemDropDownWidth < RibbonItem.LogicalToDeviceUnits(100);
 					if (Parent is ColumnPanel && !fill)
 					{
 						Width = Parent.Width; // make the list box filling the gallery pane.
@@ -1719,14 +1719,14 @@ namespace C1.Win.Ribbon
 					_dockPanel.Style = xStyleSet[XCommonStyles.SpreadContents];
 					_buttonDockPanel.Style = xStyleSet[XCommonStyles.SpreadContents];
 					_imageCell.Style = xStyleSet[XMenuStyles.MenuToggleImageCell];
-					int iw = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+					int iw = RibbonItem.LogicalToDeviceUnits(32);
 					_imageCell.Size = _imageCell.Style.Inflate(iw, iw);
 
 					_iconElement.Style = xStyleSet[UseFlippedImages ? XMenuStyles.AppSubButtonImageFlip : XMenuStyles.AppSubButtonImage];
 					if (IsColorPicker)
 					{
 						// shrink image
-						int ih = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+						int ih = RibbonItem.LogicalToDeviceUnits(16);
 						_iconElement.Size = _iconElement.Style.Inflate(ih,ih);
 						ApplyCompactIcon();
 					}
@@ -1759,7 +1759,7 @@ namespace C1.Win.Ribbon
 					_dropDownElement.Style = xStyleSet[XMenuStyles.MenuSplitDropDown];
 					_dockPanel.Style = xStyleSet[XCommonStyles.SpreadContents];
 					_imageCell.Style = xStyleSet[XMenuStyles.MenuToggleImageCell];
-					int w = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+					int w = RibbonItem.LogicalToDeviceUnits(16);
 					_imageCell.Size = _imageCell.Style.Inflate(w, w);
 					_iconElement.Style = xStyleSet[UseFlippedImages ? XMenuStyles.MenuButtonImageFlip : XMenuStyles.MenuButtonImage];
 					ApplyCompactIcon();
@@ -1779,7 +1779,7 @@ namespace C1.Win.Ribbon
 						SetDefaultLayout();
 					}
 					UpdateImages(rs, StyleImagePalette.FormItem);
-					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+					Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 					Style = xStyleSet[XElementStyles.SmallSplit];
 					_buttonElement.Style = xStyleSet[XElementStyles.SmallSplitButton];
 					_dropDownElement.Style = xStyleSet[XElementStyles.SmallSplitDropDown];
@@ -1804,7 +1804,7 @@ namespace C1.Win.Ribbon
 						SetStatusBarLayout();
 					}
 					UpdateImages(rs,StyleImagePalette.StatusBar);
-					Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.StatusBarHeight]);
+					Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.StatusBarHeight]);
 					Style = xStyleSet[XStatusBarStyles.StatusSplit];
 					_buttonElement.Style = xStyleSet[XStatusBarStyles.StatusSplitButton];
 					_dropDownElement.Style = xStyleSet[XStatusBarStyles.StatusSplitDropDown];
@@ -1953,33 +1953,33 @@ namespace C1.Win.Ribbon
 
 		private void AddMainElements()
 		{
-			((ArrayList)Children).Clear();
-			((ArrayList)_buttonElement.Children).Clear();
-			((ArrayList)_dropDownElement.Children).Clear();
-			((ArrayList)_bottomCell.Children).Clear();
+			Children.Clear();
+			_buttonElement.Children.Clear();
+			_dropDownElement.Children.Clear();
+			_bottomCell.Children.Clear();
 			if (_textCell is not null)
 			{
-				((ArrayList)_textCell.Children).Clear();
+				_textCell.Children.Clear();
 			}
 			if (_dockPanel is not null)
 			{
-				((ArrayList)_dockPanel.Children).Clear();
+				_dockPanel.Children.Clear();
 			}
 			if (_buttonDockPanel is not null)
 			{
-				((ArrayList)_buttonDockPanel.Children).Clear();
+				_buttonDockPanel.Children.Clear();
 			}
 			if (_imageCell is not null)
 			{
-				((ArrayList)_imageCell.Children).Clear();
+				_imageCell.Children.Clear();
 			}
 			if (_descriptionCell is not null)
 			{
-				((ArrayList)_descriptionCell.Children).Clear();
+				_descriptionCell.Children.Clear();
 			}
 			if (_arrowCell is not null)
 			{
-				((ArrayList)_arrowCell.Children).Clear();
+				_arrowCell.Children.Clear();
 			}
 			_isStatusBarButton = false;
 			_isMenuButton = false;
@@ -1990,27 +1990,27 @@ namespace C1.Win.Ribbon
 		private void SetDefaultLayout()
 		{
 			AddMainElements();
-			((ArrayList)_dropDownElement.Children).Add(_bottomCell);
-			((ArrayList)_buttonElement.Children).Add(_iconElement);
-			((ArrayList)_buttonElement.Children).Add(_textElement);
-			((ArrayList)Children).Add(_buttonElement);
-			((ArrayList)Children).Add(_dropDownElement);
-			((ArrayList)_bottomCell.Children).Add(_text2Element);
-			((ArrayList)_bottomCell.Children).Add(_arrowElement);
+			_dropDownElement.Children.Add(_bottomCell);
+			_buttonElement.Children.Add(_iconElement);
+			_buttonElement.Children.Add(_textElement);
+			Children.Add(_buttonElement);
+			Children.Add(_dropDownElement);
+			_bottomCell.Children.Add(_text2Element);
+			_bottomCell.Children.Add(_arrowElement);
 		}
 
 		private void SetStatusBarLayout()
 		{
 			AddMainElements();
 			_textCell = new RowPanel();
-			((ArrayList)Children).Add(_buttonElement);
-			((ArrayList)Children).Add(_dropDownElement);
-			((ArrayList)_dropDownElement.Children).Add(_bottomCell);
-			((ArrayList)_textCell.Children).Add(_textElement);
-			((ArrayList)_bottomCell.Children).Add(_text2Element);
-			((ArrayList)_bottomCell.Children).Add(_arrowElement);
-			((ArrayList)_buttonElement.Children).Add(_iconElement);
-			((ArrayList)_buttonElement.Children).Add(_textCell);
+			Children.Add(_buttonElement);
+			Children.Add(_dropDownElement);
+			_dropDownElement.Children.Add(_bottomCell);
+			_textCell.Children.Add(_textElement);
+			_bottomCell.Children.Add(_text2Element);
+			_bottomCell.Children.Add(_arrowElement);
+			_buttonElement.Children.Add(_iconElement);
+			_buttonElement.Children.Add(_textCell);
 			_iconElement.Visible = false;
 			_isStatusBarButton = true;
 		}
@@ -2022,13 +2022,13 @@ namespace C1.Win.Ribbon
 			_imageCell = new RowPanel();
 			_textCell = new RowPanel();
 			_arrowCell = new RowPanel();
-			((ArrayList)_imageCell.Children).Add(_iconElement);
-			((ArrayList)_textCell.Children).Add(_textElement);
-			((ArrayList)_buttonElement.Children).Add(_imageCell);
-			((ArrayList)_buttonElement.Children).Add(_textCell);
-			((ArrayList)_arrowCell.Children).Add(_arrowElement);
-			((ArrayList)_dropDownElement.Children).Add(_arrowCell);
-			((ArrayList)Children).Add(_dockPanel);
+			_imageCell.Children.Add(_iconElement);
+			_textCell.Children.Add(_textElement);
+			_buttonElement.Children.Add(_imageCell);
+			_buttonElement.Children.Add(_textCell);
+			_arrowCell.Children.Add(_arrowElement);
+			_dropDownElement.Children.Add(_arrowCell);
+			Children.Add(_dockPanel);
 			_dockPanel.AddChild(_dropDownElement, DockStyle.Right);
 			_dockPanel.AddChild(_buttonElement, DockStyle.Fill);
 			_iconElement.Visible = true;
@@ -2050,16 +2050,16 @@ namespace C1.Win.Ribbon
 			_descriptionCell = new RowPanel();
 			_descriptionElement = new ParagraphElement();
 			_buttonDockPanel = new DockPanel();
-			((ArrayList)_imageCell.Children).Add(_iconElement);
-			((ArrayList)_textCell.Children).Add(_textElement);
-			((ArrayList)_descriptionCell.Children).Add(_descriptionElement);
+			_imageCell.Children.Add(_iconElement);
+			_textCell.Children.Add(_textElement);
+			_descriptionCell.Children.Add(_descriptionElement);
 			_buttonDockPanel.AddChild(_imageCell, DockStyle.Left);
 			_buttonDockPanel.AddChild(_textCell, DockStyle.Top);	
 			_buttonDockPanel.AddChild(_descriptionCell, DockStyle.Fill);
-			((ArrayList)_buttonElement.Children).Add(_buttonDockPanel);
-			((ArrayList)_arrowCell.Children).Add(_arrowElement);
-			((ArrayList)_dropDownElement.Children).Add(_arrowCell);
-			((ArrayList)Children).Add(_dockPanel);
+			_buttonElement.Children.Add(_buttonDockPanel);
+			_arrowCell.Children.Add(_arrowElement);
+			_dropDownElement.Children.Add(_arrowCell);
+			Children.Add(_dockPanel);
 			_dockPanel.AddChild(_dropDownElement, DockStyle.Right);
 			_dockPanel.AddChild(_buttonElement, DockStyle.Fill);
 			_iconElement.Visible = true;
@@ -2078,13 +2078,13 @@ namespace C1.Win.Ribbon
 			_imageCell = new RowPanel();
 			_textCell = new RowPanel();
 			_arrowCell = new RowPanel();
-			((ArrayList)_imageCell.Children).Add(_iconElement);
-			((ArrayList)_textCell.Children).Add(_textElement);
-			((ArrayList)_buttonElement.Children).Add(_imageCell);
-			((ArrayList)_buttonElement.Children).Add(_textCell);
-			((ArrayList)_arrowCell.Children).Add(_arrowElement);
-			((ArrayList)_dropDownElement.Children).Add(_arrowCell);
-			((ArrayList)Children).Add(_dockPanel);
+			_imageCell.Children.Add(_iconElement);
+			_textCell.Children.Add(_textElement);
+			_buttonElement.Children.Add(_imageCell);
+			_buttonElement.Children.Add(_textCell);
+			_arrowCell.Children.Add(_arrowElement);
+			_dropDownElement.Children.Add(_arrowCell);
+			Children.Add(_dockPanel);
 			_dockPanel.AddChild(_dropDownElement, DockStyle.Right);
 			_dockPanel.AddChild(_buttonElement, DockStyle.Fill);
 			_iconElement.Visible = true;

@@ -297,7 +297,7 @@ namespace C1.Win.Ribbon
 		{
 			foreach (XRibbonGroupButton xRibbonGroupButton in _visibleGroupButtons)
 			{
-				((Element)xRibbonGroupButton.DropDownContent).Children.Remove(xRibbonGroupButton.Group); // the group may have moved on
+				xRibbonGroupButton.DropDownContent.Children.Remove(xRibbonGroupButton.Group); // the group may have moved on
 			}
 			_visibleGroupButtons.Clear();
 		}
@@ -360,7 +360,7 @@ namespace C1.Win.Ribbon
 			_overflowButton.ClearOverflowGroups();
 			C1Ribbon c1Ribbon = (C1Ribbon)this.RibbonItem.RibbonControl;
 			c1Ribbon.IsInvalidateSuppressed = true;
-			var oldChildren = ((ElementList)ContentElement.Children);
+			var oldChildren = ContentElement.Children;
 			oldChildren.Clear();
 			ClearHiddenGroups();
 			ClearGroupButtons();
@@ -453,9 +453,9 @@ namespace C1.Win.Ribbon
 			Style style = this.Style;
 			if (style is not null)
             {
-				if (width < ((ISupportDpi)this.RibbonItem).LogicalToDeviceUnits(4) * 2)
+				if (width < this.RibbonItem.LogicalToDeviceUnits(4) * 2)
                 {
-					width = ((ISupportDpi)this.RibbonItem).LogicalToDeviceUnits(4) * 2;
+					width = this.RibbonItem.LogicalToDeviceUnits(4) * 2;
                 }
 				var padding = new Thickness(width >> 1, 2, width - (width >> 1), 2);
 				style.Padding = padding;
@@ -493,7 +493,7 @@ namespace C1.Win.Ribbon
 			if (style is not null)
 			{
 				var padding = showText
-					? new Thickness(width, ((ISupportDpi)this.RibbonItem).LogicalToDeviceUnits(2)) :
+					? new Thickness(width, this.RibbonItem.LogicalToDeviceUnits(2)) :
 					RibbonItem.LogicalToDeviceThickness(new Thickness(6, 2));
 				style.Padding = padding;
 				if (style.Owner == null)
@@ -522,14 +522,14 @@ namespace C1.Win.Ribbon
 						{
 							if (IsHot)
 							{
-								ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 0, 0,
+								ds.Border = RibbonItem.LogicalToDeviceUnits(0, 0, 0,
 									ribbonStyle.ConstSet[StyleConst.TabLineHotHeight]);
 								ds.BorderBrush = colorSet.GetBrush(StyleColor.TabCaptionHotBorder);
 							}
 						}
 						else
 						{
-							ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(0, 0, 0,
+							ds.Border = RibbonItem.LogicalToDeviceUnits(0, 0, 0,
 								ribbonStyle.ConstSet[StyleConst.TabLineHeight]);
 							if (gp != null)
 							{
@@ -668,7 +668,7 @@ namespace C1.Win.Ribbon
 		internal void ApplyStyles(XStyleSet s, ElementList elementList)
 		{
 			ApplyImageStyle(s.CurrentRibbonStyle, StyleImagePalette.RibbonItem);
-			Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(s.CurrentRibbonStyle.ConstSet[StyleConst.TabAreaHeight]);
+			Height = RibbonItem.LogicalToDeviceUnits(s.CurrentRibbonStyle.ConstSet[StyleConst.TabAreaHeight]);
 
 			Style = s[XRibbonStyles.Tab].Clone();
 
@@ -681,7 +681,7 @@ namespace C1.Win.Ribbon
 
 			_icon.Style = s[XRibbonStyles.TabImage];
 
-			_icon.Size = _icon.Style.Inflate(((ISupportDpi)RibbonItem).LogicalToDeviceUnits(RibbonConst.Ribbon_SmallImageSize));
+			_icon.Size = _icon.Style.Inflate(RibbonItem.LogicalToDeviceUnits(RibbonConst.Ribbon_SmallImageSize));
 			_icon.UpdateSize(_icon.Size);
 
 			_innerText.Height = -1;

@@ -24,7 +24,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				if (((XRibbonElement)this).@as || IsInAppMenu)
+				if (this.@as || IsInAppMenu)
 				{
 					return AccessibleRole.MenuItem;
 				}
@@ -49,7 +49,7 @@ namespace C1.Win.Ribbon
 		{
 			get
 			{
-				if (((XRibbonElement)this).@as || this.IsInAppMenu)
+				if (this.@as || this.IsInAppMenu)
 				{
 					if (!this.IsToggleChecked)
 					{
@@ -200,7 +200,7 @@ namespace C1.Win.Ribbon
 							}
 							else if (this.IsHot)
 							{
-								ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+								ds.Border = RibbonItem.LogicalToDeviceUnits(1);
 								ds.BorderBrush = cs.GetBrush(StyleColor.FormInactiveGlyph);
 								ds.BackBrushProvider = rs.BrushSet.CreateProvider(IsInMdiChildForm ? StyleBrush.FormPressedButton : StyleBrush.FormHotButton);
 							}
@@ -321,7 +321,7 @@ namespace C1.Win.Ribbon
 							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.DropDownHotItem);
 							if (IsToggleChecked)
 							{
-								ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+								ds.Border = RibbonItem.LogicalToDeviceUnits(1);
 								ds.BorderBrush = cs.GetBrush(StyleColor.HotToggledBorder);
 							}
 						}
@@ -347,7 +347,7 @@ namespace C1.Win.Ribbon
 						}
 						if (someCheckBoxIsEnabled)
 						{
-							ds.Border = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(1);
+							ds.Border = RibbonItem.LogicalToDeviceUnits(1);
 							ds.BorderBrush = cs.GetBrush(StyleColor.MenuCheckBoxBorder);
 							ds.BackBrushProvider = rs.BrushSet.CreateProvider(StyleBrush.MenuCheckBox);
 						}
@@ -566,11 +566,11 @@ namespace C1.Win.Ribbon
 				Button.Style = s[XMenuStyles.MenuItem];// layout mode(left) for image and label and shortcut
 				_dockPanel.Style = s[XCommonStyles.SpreadContents];// layout mode(left) for image and label and shortcut
 				_rightPanel.Style = s[XCommonStyles.SpreadContents];// layout mode(left) for image and label and shortcut
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(s.CurrentRibbonStyle.ConstSet[StyleConst.MoreMenuItemHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(s.CurrentRibbonStyle.ConstSet[StyleConst.MoreMenuItemHeight]);
 				Height += (Style.Padding.Height + Style.Margins.Height);
 
 				_imageCell.Style = s[XMenuStyles.MenuToggleImageCell];
-				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+				var size = RibbonItem.LogicalToDeviceUnits(16);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
 				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
@@ -612,7 +612,7 @@ namespace C1.Win.Ribbon
 
 				UpdateImages(rs, StyleImagePalette.FormItem);
 
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 
 				if (IsInCaptionToolBar)
 				{
@@ -679,7 +679,7 @@ namespace C1.Win.Ribbon
 				}
 				RibbonItem.RibbonControl.RaiseUpdatingItemFont(new UpdatingItemFontEventArgs(RibbonItem as RibbonItem, _textElement) { IsHostedInToolBar = true });
 
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.SmallItemHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.SmallItemHeight]);
 
 				_iconElement.Style = s[FlipImageSetting ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];
 				_textElement.Height = _textElement.Style.InflateHeight(s.TextRowHeight);
@@ -701,7 +701,7 @@ namespace C1.Win.Ribbon
 
 				_dockPanel.Style = s[XCommonStyles.SpreadContents];// style for layout mode
 				_imageCell.Style = s[XMenuStyles.MenuToggleImageCell];// style for layout mode(center) of image
-				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+				var size = RibbonItem.LogicalToDeviceUnits(32);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
 				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
@@ -736,7 +736,7 @@ namespace C1.Win.Ribbon
 				Button.Style = s[XMenuStyles.MenuItem];// layout mode(left)
 
 				var group = RibbonItem.Owner as DropDownHostItem;
-				var small = group != null && group.LargeItemDropDownWidth < ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(100);
+				var small = group != null && group.LargeItemDropDownWidth < RibbonItem.LogicalToDeviceUnits(100);
 				if (Parent is ColumnPanel && !small)
 				{
 					Button.Width = Parent.Width;
@@ -745,7 +745,7 @@ namespace C1.Win.Ribbon
 				_dockPanel.Style = s[XCommonStyles.SpreadContents];// style for layout mode
 				_imagePanel.Style = s[XMenuStyles.LargeImagePanel];
 				_imageCell.Style = s[XMenuStyles.MenuToggleImageCell];// style for layout mode(center) of image
-				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(32);
+				var size = RibbonItem.LogicalToDeviceUnits(32);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
 				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
@@ -763,7 +763,7 @@ namespace C1.Win.Ribbon
 
 				ApplyLargeIconSize();
 			}
-			else if (((XRibbonElement)this).@as)
+			else if (this.@as)
 			{
 				if (!IsMenuItemLayout)
 				{
@@ -777,7 +777,7 @@ namespace C1.Win.Ribbon
 				_rightPanel.Style = s[XCommonStyles.SpreadContents];// layout mode(left) for image and label and shortcut
 
 				_imageCell.Style = s[XMenuStyles.MenuToggleImageCell];// style for layout mode(center) of image
-				var size = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(16);
+				var size = RibbonItem.LogicalToDeviceUnits(16);
 				_imageCell.Size = _imageCell.Style.Inflate(size, size);
 
 				_iconElement.Style = s[FlipImageSetting ? XMenuStyles.LargeMenuImage : XMenuStyles.MenuImage];
@@ -806,7 +806,7 @@ namespace C1.Win.Ribbon
 				}
 				UpdateImages(rs, StyleImagePalette.FormItem);
 
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.QatItemHeight]);
 				Button.Style = s[XElementStyles.SmallButton];
 				ApplySmallIconSize();
 
@@ -829,7 +829,7 @@ namespace C1.Win.Ribbon
 				}
 
 			}
-			else if (((XRibbonElement)this).IsStatusBarItem)
+			else if (this.IsStatusBarItem)
 			{
 				if (!IsStatusBarItemLayout)
 				{
@@ -838,7 +838,7 @@ namespace C1.Win.Ribbon
 
 				UpdateImages(rs, StyleImagePalette.StatusBar);
 
-				Height = ((ISupportDpi)RibbonItem).LogicalToDeviceUnits(rs.ConstSet[StyleConst.StatusBarHeight]);
+				Height = RibbonItem.LogicalToDeviceUnits(rs.ConstSet[StyleConst.StatusBarHeight]);
 				Button.Style = s[XStatusBarStyles.StatusButton];
 
 				_iconElement.Style = s[FlipImageSetting ? XCommonStyles.LargeIcon : XCommonStyles.NormalIcon];

@@ -28,7 +28,7 @@ namespace C1.Win.Ribbon
         internal XStatusBar(C1StatusBar statusBar)
         {
             this.statusBar = statusBar;
-            ((ArrayList)gripArea.Children).Add(sizingGrip);
+            gripArea.Children.Add(sizingGrip);
             AddChild(gripArea, DockStyle.Right);
             AddChild(rightPane, DockStyle.Right);
             AddChild(separator, DockStyle.Right);

@@ -332,7 +332,7 @@ namespace C1.Win.Ribbon
 			_ribbonStyle = style;
 
 			Font baseFont = _parent.Font;
-			int baseFontExtraHeight = ((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			int baseFontExtraHeight = _parent.LogicalToDeviceUnits(2);
 
 			Font textFont = style.FontSet[StyleFont.Text].GetFont(baseFont);
 			bool isTextFontPadded = style.FlagSet[StyleFlag.TextFontPadding];
@@ -352,7 +352,7 @@ namespace C1.Win.Ribbon
 
 			SampleFont = style.FontSet[StyleFont.FontSample].GetFont(baseFont);
 			SampleFontSize = SampleFont.SizeInPoints;
-			ContentAreaHeight = ((ISupportDpi)_parent).LogicalToDeviceUnits(style.ConstSet[StyleConst.SimplifiedContentAreaHeight]);
+			ContentAreaHeight = _parent.LogicalToDeviceUnits(style.ConstSet[StyleConst.SimplifiedContentAreaHeight]);
 
 			C1.Framework.DynamicStyle style4;
 			C1.Framework.Style style2;
@@ -365,7 +365,7 @@ namespace C1.Win.Ribbon
 
 				style2 = new Framework.Style(this);
 				style2.VerticalAlignment = C1.Framework.Alignment.Near;
-				style2.Padding = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(constSet[StyleConst.FormIconOffsetX], constSet[StyleConst.FormIconOffsetY], 0, 0);
+				style2.Padding = RibbonControl.LogicalToDeviceUnits(constSet[StyleConst.FormIconOffsetX], constSet[StyleConst.FormIconOffsetY], 0, 0);
 				this[XFormAreaStyles.FormIconArea] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -400,7 +400,7 @@ namespace C1.Win.Ribbon
 				this[XRibbonStyles.RibbonHeaderArea] = style2;
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(1, 1, 0, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(1, 1, 0, 1);
 				this[XRibbonStyles.RibbonBottomArea] = style2;
 
 				style2 = new Framework.Style(this);
@@ -410,7 +410,7 @@ namespace C1.Win.Ribbon
 				style2.Freeze(style4);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(
+				style2.Padding = _parent.LogicalToDeviceUnits(
 					5,
 					constSet[StyleConst.TabGroupTopLineHeight],
 					5,
@@ -435,8 +435,8 @@ namespace C1.Win.Ribbon
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(12, 2, 12, 2);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(2, 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(12, 2, 12, 2);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(2, 0));
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XRibbonStyles.Tab] = style2;
 
@@ -475,7 +475,7 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 				style2.Corners = (C1.Framework.Corners)constSet[StyleConst.ContentAreaCorners];
 				style2.Margins = _parent.LogicalToDeviceThickness(new C1.Framework.Thickness(
 					constSet[StyleConst.ContentAreaMarginsLeftRight],
@@ -484,9 +484,9 @@ namespace C1.Win.Ribbon
 				style4 = new Framework.DynamicStyle(style2);
 
 				if (style.FlagSet[StyleFlag.ContentAreaBorder])
-					style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(1, 1, 1, 1);
+					style4.Border = _parent.LogicalToDeviceUnits(1, 1, 1, 1);
 				else
-					style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+					style4.Border = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 
 				style4.BorderBrush = colorSet.GetBrush(StyleColor.TabBorder);
 				style4.BackBrushProvider = brushSet.CreateProvider(StyleBrush.TabBackground2);
@@ -511,7 +511,7 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				style2.HorizontalAlignment = C1.Framework.Alignment.Center;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(7, 4, 7, 4);
+				style2.Padding = _parent.LogicalToDeviceUnits(7, 4, 7, 4);
 				style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 				this[XRibbonStyles.TabArrowButton] = style2;
 
@@ -521,7 +521,7 @@ namespace C1.Win.Ribbon
 				this[XRibbonStyles.TabArrow] = style2;
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 3, 0, 0);
+				style2.Padding = _parent.LogicalToDeviceUnits(0, 3, 0, 0);
 				style2.VerticalAlignment = C1.Framework.Alignment.Far;
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				this[XRibbonStyles.TabContentArea] = style2;
@@ -536,7 +536,7 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.Font = textFont;
 				style2.FontPadding = isTextFontPadded;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 3, 0, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(0, 3, 0, 1);
 				style2.Corners = (C1.Framework.Corners)constSet[StyleConst.ContentAreaCorners];
 				style2.Margins = new Framework.Thickness(
 					constSet[StyleConst.ContentAreaMarginsLeftRight],
@@ -547,9 +547,9 @@ namespace C1.Win.Ribbon
 				style4 = new Framework.DynamicStyle(style2);
 
 				if (style.FlagSet[StyleFlag.ContentAreaBorder])
-					style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(1, 1, 1, 1);
+					style4.Border = _parent.LogicalToDeviceUnits(1, 1, 1, 1);
 				else
-					style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+					style4.Border = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 
 				style4.BorderBrush = colorSet.GetBrush(StyleColor.TabBorder);
 				style4.BackBrushProvider = brushSet.CreateProvider(StyleBrush.TabBackground2);
@@ -558,7 +558,7 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.Font = textFont;
 				style2.FontPadding = isTextFontPadded;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(1, 3, 1, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(1, 3, 1, 1);
 				if (style.FlagSet[StyleFlag.DropDownCorners])
 				{
 					style2.Corners = C1.Framework.Corners.Bottom;
@@ -567,7 +567,7 @@ namespace C1.Win.Ribbon
 				style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
 				this[XRibbonStyles.GroupPopup] = style2;
 				style4 = new Framework.DynamicStyle(style2);
-				style4.Border = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+				style4.Border = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 				style4.BorderBrush = colorSet.GetBrush(StyleColor.GroupPopupBorder);
 				style4.BackBrushProvider = brushSet.CreateProvider(StyleBrush.GroupPopupBackground);
 				style2.Freeze(style4);
@@ -579,8 +579,8 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Near;
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, constSet[StyleConst.ContentAreaMarginsTopBottom], 0, 1);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(0, constSet[StyleConst.ContentAreaMarginsTopBottom], 0, 1);
 				this[XRibbonStyles.ConfigToolBar] = style2;
 				style4 = new Framework.DynamicStyle(style2);
 				style4.BackBrushProvider = brushSet.CreateProvider(StyleBrush.ConfigToolBarBackground);
@@ -588,21 +588,21 @@ namespace C1.Win.Ribbon
 
 				style2 = new Framework.Style(this);
 				style2.VerticalAlignment = C1.Framework.Alignment.Near;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 				this[XRibbonStyles.ChildButtonArea] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Near;
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
 				this[XRibbonStyles.TopToolBar] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Near;
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
 				this[XRibbonStyles.BottomToolBar] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -615,19 +615,19 @@ namespace C1.Win.Ribbon
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 1, 0);
+				style2.Padding = _parent.LogicalToDeviceUnits(0, 0, 1, 0);
 				this[XAppMenuStyles.AppMenuArea] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(10, 2, 12, 2);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(2, 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(10, 2, 12, 2);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(2, 0));
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XAppMenuStyles.AppButton] = style2;
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(10, 2, 12, 2);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(2, 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(10, 2, 12, 2);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(2, 0));
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XAppMenuStyles.AppPaneButton] = style2;
 
@@ -637,7 +637,7 @@ namespace C1.Win.Ribbon
 				style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
-				style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 0, 2, 0);
+				style2.Margins = _parent.LogicalToDeviceUnits(4, 0, 2, 0);
 				style2.WordWrap = false;
 				this[XAppMenuStyles.AppButtonText] = style2;
 
@@ -647,7 +647,7 @@ namespace C1.Win.Ribbon
 				style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
-				style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 0, 2, 0);
+				style2.Margins = _parent.LogicalToDeviceUnits(4, 0, 2, 0);
 				style2.WordWrap = false;
 				this[XAppMenuStyles.AppButtonHotText] = style2;
 
@@ -684,14 +684,14 @@ namespace C1.Win.Ribbon
 				style2.Freeze(style4);
 
 				style2 = new Framework.Style(this);
-				style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(constSet[StyleConst.LargeMenuSeparatorLeftPadding], 0, 0, 0);
+				style2.Margins = _parent.LogicalToDeviceUnits(constSet[StyleConst.LargeMenuSeparatorLeftPadding], 0, 0, 0);
 				this[XAppMenuStyles.AppMenuItemSeparator] = style2;
 				style4 = new Framework.DynamicStyle(style2);
 				style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.DropDownBorder);
 				style2.Freeze(style4);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(1, 4, 4, 4);
+				style2.Padding = _parent.LogicalToDeviceUnits(1, 4, 4, 4);
 
 				if (style.FlagSet[StyleFlag.DropDownCorners])
 				{
@@ -702,20 +702,20 @@ namespace C1.Win.Ribbon
 				style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
 				this[XAppMenuStyles.AppMenuBottomArea] = style2;
 				style4 = new Framework.DynamicStyle(style2);
-				style4.Border = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+				style4.Border = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 				style4.BorderBrush = colorSet.GetBrush(StyleColor.DropDownBorder);
 				style2.Freeze(style4);
 
 				style2 = new Framework.Style(this);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
 				this[XAppMenuStyles.AppMenuBottomPane] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 3, 5, 3);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(3, 3, 5, 3);
 				style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 				this[XAppMenuStyles.BottomButton] = style2;
 
@@ -734,15 +734,15 @@ namespace C1.Win.Ribbon
 				style2.Freeze(style4);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(6, 3, 4, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(6, 3, 4, 1);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XAppMenuStyles.ListItemHeaderLabel] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(6, 3, 4, 2);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(4, 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(6, 3, 4, 2);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(4, 0));
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XAppMenuStyles.ListItemLabel] = style2;
@@ -751,9 +751,9 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 1, 0);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 3, 4, 2);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(4, 0));
+				style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 1, 0);
+				style2.Padding = _parent.LogicalToDeviceUnits(4, 3, 4, 2);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(4, 0));
 				this[XAppMenuStyles.ListItemButton] = style2;
 
 
@@ -766,19 +766,19 @@ namespace C1.Win.Ribbon
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(10, 2, 12, 2);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(2, 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(10, 2, 12, 2);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(2, 0));
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XBackStageViewStyles.AppButton] = style2;
 
 				style2 = new Framework.Style(this);
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(10, 2, 12, 2);
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(2, 0));
+				style2.Padding = _parent.LogicalToDeviceUnits(10, 2, 12, 2);
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(2, 0));
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XBackStageViewStyles.AppPaneButton] = style2;
 
 				style2 = new Framework.Style(this);
-				style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(constSet[StyleConst.LargeMenuSeparatorLeftPadding], 0, 0, 0);
+				style2.Margins = _parent.LogicalToDeviceUnits(constSet[StyleConst.LargeMenuSeparatorLeftPadding], 0, 0, 0);
 				this[XBackStageViewStyles.ItemSeparator] = style2;
 				style4 = new Framework.DynamicStyle(style2);
 				style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.AppMenuTabLine);
@@ -854,7 +854,7 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, constSet[StyleConst.QatIndent], 0);
+				style2.Padding = _parent.LogicalToDeviceUnits(0, 0, constSet[StyleConst.QatIndent], 0);
 				this[XQatStyles.BottomQat] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -874,7 +874,7 @@ namespace C1.Win.Ribbon
 
 				style2 = new Framework.Style(this);
 				style2.Padding = _parent.LogicalToDeviceThickness(new C1.Framework.Thickness(1));
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(constSet[StyleConst.QatIndent], 0));
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(constSet[StyleConst.QatIndent], 0));
 				this[XQatStyles.ShevronPane] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -889,7 +889,7 @@ namespace C1.Win.Ribbon
 				this[XQatStyles.Separator] = style2;
 				style4 = new Framework.DynamicStyle(style2);
 				style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.ItemSeparator);
-				style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 0, 3, 1);
+				style4.Border = _parent.LogicalToDeviceUnits(3, 0, 3, 1);
 				style2.Freeze(style4);
 
 				style2 = new Framework.Style(this);
@@ -922,16 +922,16 @@ namespace C1.Win.Ribbon
 				// Groups
 				style2 = new Framework.Style(this);
 				style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 4);
+				style2.Padding = _parent.LogicalToDeviceUnits(0, 1, 0, 4);
 				this[XGroupStyles.GroupButtonOuter] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
 				style2.VerticalAlignment = C1.Framework.Alignment.Near;
 				style2.HorizontalAlignment = C1.Framework.Alignment.Center;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 0, 5, 0);
+				style2.Padding = _parent.LogicalToDeviceUnits(4, 0, 5, 0);
 				style2.Corners = (C1.Framework.Corners)constSet[StyleConst.LargeElementCorners];
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(0, 1));
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(0, 1));
 				this[XGroupStyles.GroupButtonInner] = style2;
 
 				style2 = new Framework.Style(this);
@@ -939,7 +939,7 @@ namespace C1.Win.Ribbon
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
 				this[XGroupStyles.GroupImageBox] = style2;
 				style4 = new Framework.DynamicStyle(style2);
-				style4.Border = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+				style4.Border = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 				style4.BorderBrush = colorSet.GetBrush(StyleColor.GroupButtonBoxBorder);
 				style4.BackBrushProvider = brushSet.CreateProvider(StyleBrush.GroupButtonBox);
 				style2.Freeze(style4);
@@ -952,13 +952,13 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.Font = textFont;
 				style2.FontPadding = isTextFontPadded;
-				style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 4, 0, 0);
+				style2.Margins = _parent.LogicalToDeviceUnits(0, 4, 0, 0);
 				style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
 				style2.WordWrap = false;
 				this[XGroupStyles.GroupButtonText] = style2;
 
 				style2 = new Framework.Style(this);
-				style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 4);
+				style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 4);
 				this[XGroupStyles.GroupSeparator] = style2;
 				style4 = new Framework.DynamicStyle(style2);
 				style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.GroupSeparator);
@@ -982,7 +982,7 @@ namespace C1.Win.Ribbon
 				this[XGroupStyles.GroupItemSeparator] = style2;
 				style4 = new Framework.DynamicStyle(style2);
 				style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.ItemSeparator);
-				style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 7, 4, 7);
+				style4.Border = _parent.LogicalToDeviceUnits(4, 7, 4, 7);
 				style2.Freeze(style4);
 
 				style2 = new Framework.Style(this);
@@ -998,14 +998,14 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 0, 2, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(4, 0, 2, 1);
 				this[XGroupStyles.GroupLabelArea] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Stretch;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 0, 2, 1);
+				style2.Padding = _parent.LogicalToDeviceUnits(4, 0, 2, 1);
 				this[XGroupStyles.TrimmedLabelArea] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1023,7 +1023,7 @@ namespace C1.Win.Ribbon
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 				style2 = new Framework.Style(this);
-				style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(4);
+				style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(4);
 				style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 				style2.BackImageAlignment = C1.Framework.ImageAlignment.Center;
 				style2.BackImageScaling = C1.Framework.ImageScaling.None;
@@ -1063,7 +1063,7 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
 				style2.HorizontalAlignment = C1.Framework.Alignment.Stretch;
-				style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 8, 0, 0);
+				style2.Padding = _parent.LogicalToDeviceUnits(2, 8, 0, 0);
 				this[XStatusBarStyles.SizingGripArea] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1073,8 +1073,8 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.ChildSpacing = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(new Size(3, 0));
-				style2.Padding = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(3, 2, 3, 0);
+				style2.ChildSpacing = RibbonControl.LogicalToDeviceUnits(new Size(3, 0));
+				style2.Padding = RibbonControl.LogicalToDeviceUnits(3, 2, 3, 0);
 				this[XStatusBarStyles.StatusButton] = style2;
 
 				style2 = new Framework.Style(this);
@@ -1085,14 +1085,14 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.Padding = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(3, 2, 3, 0);
-				style2.ChildSpacing = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(new Size(3, 0));
+				style2.Padding = RibbonControl.LogicalToDeviceUnits(3, 2, 3, 0);
+				style2.ChildSpacing = RibbonControl.LogicalToDeviceUnits(new Size(3, 0));
 				this[XStatusBarStyles.StatusSplitButton] = style2;
 
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.Padding = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(2, 2, 3, 0);
+				style2.Padding = RibbonControl.LogicalToDeviceUnits(2, 2, 3, 0);
 				this[XStatusBarStyles.StatusSplitDropDown] = style2;
 
 				style2 = new Framework.Style(this);
@@ -1108,8 +1108,8 @@ namespace C1.Win.Ribbon
 				style2 = new Framework.Style(this);
 				style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 				style2.VerticalAlignment = C1.Framework.Alignment.Center;
-				style2.Padding = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(3, 2, 3, 0);
-				style2.ChildSpacing = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(new Size(3, 0));
+				style2.Padding = RibbonControl.LogicalToDeviceUnits(3, 2, 3, 0);
+				style2.ChildSpacing = RibbonControl.LogicalToDeviceUnits(new Size(3, 0));
 				this[XStatusBarStyles.TextArea] = style2;
 				style2.Freeze(C1.Framework.DynamicStyle.Empty);
 			}
@@ -1130,7 +1130,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Stretch;
 			style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
-			style2.Margins = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(4, 0, 0, 0);
+			style2.Margins = RibbonControl.LogicalToDeviceUnits(4, 0, 0, 0);
 			this[XCommonStyles.SpreadContentsIndent] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1145,7 +1145,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Margins = ((ISupportDpi)RibbonControl).LogicalToDeviceUnits(0, 0, 0, 0);
+			style2.Margins = RibbonControl.LogicalToDeviceUnits(0, 0, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
 			style2.WordWrap = false;
@@ -1172,14 +1172,14 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.ImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.ImageScaling = C1.Framework.ImageScaling.None;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 			this[XCommonStyles.InnerButtonImage] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.ImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.ImageScaling = C1.Framework.ImageScaling.None;
 			style2.ImageAllowFlip = true;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 			this[XCommonStyles.InnerButtonImageFlip] = style2;
 
 			style2 = new Framework.Style(this);
@@ -1221,7 +1221,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(constSet[StyleConst.ToolBarChildSpacing], 0));
 			this[XCommonStyles.ToolBar] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1230,7 +1230,7 @@ namespace C1.Win.Ribbon
 			this[XCommonStyles.ToolBarSeparator] = style2;
 			style4 = new Framework.DynamicStyle(style2);
 			style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.ItemSeparator);
-			style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 0, 4, 1);
+			style4.Border = _parent.LogicalToDeviceUnits(4, 0, 4, 1);
 			style2.Freeze(style4);
 
 
@@ -1238,7 +1238,7 @@ namespace C1.Win.Ribbon
 
 			style2 = new Framework.Style(this);
 			style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			this[XElementStyles.TrackBarOuter] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1263,12 +1263,12 @@ namespace C1.Win.Ribbon
 
 			style2 = new Framework.Style(this);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 1, 2, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 1, 2, 0);
 			this[XElementStyles.ProgressBarOuter] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(constSet[StyleConst.ProgressBarPadding]);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(constSet[StyleConst.ProgressBarPadding]);
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 			this[XElementStyles.ProgressBarInner] = style2;
 
@@ -1279,14 +1279,14 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 3, 3, 1);
+			style2.Padding = _parent.LogicalToDeviceUnits(3, 3, 3, 1);
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.LargeElementCorners];
 			this[XElementStyles.LargeButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
 			style2.Padding = _parent.LogicalToDeviceThickness(new Thickness(8, 3));
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.LargeElementCorners];
 			this[XElementStyles.MediumButton] = style2;
@@ -1294,8 +1294,8 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(3);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(3);
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 			this[XElementStyles.SmallButton] = style2;
 			this[XElementStyles.ToolBarButton] = style2.Clone();
@@ -1305,40 +1305,40 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 1));
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 1));
 			style2.Padding = _parent.LogicalToDeviceThickness(new Thickness(3, 1));
 			this[XElementStyles.VerticalButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(8);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(8);
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.LargeElementCorners];
 			this[XElementStyles.MoreButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
 			this[XElementStyles.Text2ArrowCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
 			style2.BackImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.BackImageScaling = C1.Framework.ImageScaling.None;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(1, 1, 2, 2);
+			style2.Margins = _parent.LogicalToDeviceUnits(1, 1, 2, 2);
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 			this[XElementStyles.CheckBoxImage] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Margins = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			style2.Margins = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(2);
 			style2.Ellipse = true;
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			this[XElementStyles.RadioButtonImage] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Margins = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			style2.Margins = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(2);
 			style2.Ellipse = true;
 			this[XElementStyles.RadioInnerImage] = style2;
 
@@ -1349,7 +1349,7 @@ namespace C1.Win.Ribbon
 
 			if (constSet[StyleConst.ElementBorder] == 0)
 			{
-				style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(0, 1));
+				style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(0, 1));
 			}
 
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.LargeElementCorners];
@@ -1359,15 +1359,15 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 3, 3, 0);
-			style2.Corners = RibbonUtil.LeftTopCorners((int)constSet[StyleConst.LargeElementCorners]);
+			style2.Padding = _parent.LogicalToDeviceUnits(3, 3, 3, 0);
+			style2.Corners = RibbonUtil.LeftTopCorners(constSet[StyleConst.LargeElementCorners]);
 			this[XElementStyles.LargeSplitButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 0, 3, 1);
-			style2.Corners = RibbonUtil.RightBottomCorners((int)constSet[StyleConst.LargeElementCorners]);
+			style2.Padding = _parent.LogicalToDeviceUnits(3, 0, 3, 1);
+			style2.Corners = RibbonUtil.RightBottomCorners(constSet[StyleConst.LargeElementCorners]);
 			this[XElementStyles.LargeSplitDropDown] = style2;
 		
 
@@ -1382,14 +1382,14 @@ namespace C1.Win.Ribbon
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			style2.Padding = _parent.LogicalToDeviceThickness(new Thickness(8, 3));
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
 			style2.Corners = RibbonUtil.HorizontalCorners(constSet[StyleConst.LargeElementCorners]);
 			this[XElementStyles.MediumSplitButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(6, 3, 7, 3);
+			style2.Padding = _parent.LogicalToDeviceUnits(6, 3, 7, 3);
 			style2.Corners = RibbonUtil.VerticalCorners(constSet[StyleConst.LargeElementCorners]);
 			this[XElementStyles.MediumSplitDropDown] = style2;
 
@@ -1398,13 +1398,13 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 1, 3, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(3, 1, 3, 0);
 			this[XElementStyles.VerticalSplitButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 0, 3, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(3, 0, 3, 2);
 			this[XElementStyles.VerticalSplitDropDown] = style2;
 			
 			
@@ -1420,8 +1420,8 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(3);
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(3);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
 			style2.Corners = RibbonUtil.HorizontalCorners(constSet[StyleConst.SmallElementCorners]);
 			this[XElementStyles.SmallSplitButton] = style2;
 			this[XElementStyles.ToolBarSplitButton] = style2.Clone();
@@ -1430,7 +1430,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 3, 3, 3);
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 3, 3, 3);
 			style2.Corners = RibbonUtil.VerticalCorners(constSet[StyleConst.SmallElementCorners]);
 			this[XElementStyles.SmallSplitDropDown] = style2;
 			this[XElementStyles.ToolBarSplitDropDown] = style2.Clone();
@@ -1441,8 +1441,8 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 1, 0);
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(3, 0));
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 0, 1, 0);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(3, 0));
 			this[XComboEditStyles.ComboEdit] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1453,7 +1453,7 @@ namespace C1.Win.Ribbon
 			this[XComboEditStyles.TextBoxPanel] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 			style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
 			this[XComboEditStyles.ComboPanel] = style2;
@@ -1467,25 +1467,25 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(3);
-			style2.Corners = RibbonUtil.VerticalCorners((int)constSet[StyleConst.SmallElementCorners]);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(3);
+			style2.Corners = RibbonUtil.VerticalCorners(constSet[StyleConst.SmallElementCorners]);
 			this[XComboEditStyles.ComboDropDown] = style2;
 
 			style2 = new C1.Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 1, 2, 1);
+			style2.Padding = _parent.LogicalToDeviceUnits(3, 1, 2, 1);
 			this[XComboEditStyles.CalendarDropDown] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.SmallElementCorners];
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			this[XComboEditStyles.UpDownOuterPanel] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(2, 0));
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 0, 0, 0);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(2, 0));
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 0, 0, 0);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			this[XComboEditStyles.UpDownTextPanel] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
@@ -1530,15 +1530,15 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 0, 0, 0);
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(6, 0));
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 0, 0, 0);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(6, 0));
 			this[XComboEditStyles.MenuComboBox] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 1, 0, 1);
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(6, 0));
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 1, 0, 1);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(6, 0));
 			this[XComboEditStyles.MorePaneComboBox] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1582,7 +1582,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 3, 0, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 3, 0, 0);
 			style2.Cursor = System.Windows.Forms.Cursors.SizeNS;
 			this[XDropDownStyles.ComboGripPanel] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
@@ -1590,7 +1590,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 2, 0, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 2, 0, 0);
 			style2.Cursor = System.Windows.Forms.Cursors.SizeNS;
 			this[XDropDownStyles.ComboGripTopPanel] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
@@ -1601,34 +1601,34 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 1, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 0, 1, 0);
 			this[XDropDownStyles.ComboItem] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.None;
 			style2.WordWrap = false;
 			this[XDropDownStyles.ComboItemText] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 4, 3, 4);
+			style2.Padding = _parent.LogicalToDeviceUnits(4, 4, 3, 4);
 			this[XDropDownStyles.OptionalImageCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(3, 2, 2, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(3, 2, 2, 2);
 			this[XDropDownStyles.ComboLabelCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 2, 2, 1);
+			style2.Padding = _parent.LogicalToDeviceUnits(4, 2, 2, 1);
 			this[XDropDownStyles.ComboLabel2Cell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1638,7 +1638,7 @@ namespace C1.Win.Ribbon
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 1);
 			this[XDropDownStyles.PanelSeparator] = style2;
 			style4 = new Framework.DynamicStyle(style2);
 			style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.DropDownItemSeparator);
@@ -1657,7 +1657,7 @@ namespace C1.Win.Ribbon
 			style2.Corners = (C1.Framework.Corners)constSet[StyleConst.LargeElementCorners];
 			this[XGalleryStyles.OuterPanel] = style2;
 			style4 = new Framework.DynamicStyle(style2);
-			style4.Border = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+			style4.Border = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 			style4.BorderBrush = colorSet.GetBrush(StyleColor.BoxBorder);
 			style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.DropDownBackground);
 			style2.Freeze(style4);
@@ -1665,27 +1665,27 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.BackImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.BackImageScaling = C1.Framework.ImageScaling.None;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 1, 0);
-			style2.Corners = RibbonUtil.TopBottomCorners((int)constSet[StyleConst.LargeElementCorners], 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 1, 0);
+			style2.Corners = RibbonUtil.TopBottomCorners(constSet[StyleConst.LargeElementCorners], 0);
 			this[XGalleryStyles.UpScrollButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.BackImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.BackImageScaling = C1.Framework.ImageScaling.None;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 1, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 1, 0);
 			this[XGalleryStyles.DownScrollButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.BackImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.BackImageScaling = C1.Framework.ImageScaling.None;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 1, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 1, 1);
 			style2.Corners = RibbonUtil.TopBottomCorners(0, constSet[StyleConst.LargeElementCorners]);
 			this[XGalleryStyles.DropDownButton] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.BackImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.BackImageScaling = C1.Framework.ImageScaling.None;
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 			this[XGalleryStyles.GripHandle] = style2;
 
 			style2 = new Framework.Style(this);
@@ -1697,7 +1697,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Far;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(1);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(1);
 			this[XGalleryStyles.TopGripPanel] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1709,19 +1709,19 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(2, 0));
-			style2.Margins = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(4);
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(2, 0));
+			style2.Margins = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(4);
 			this[XGalleryStyles.ItemInner] = style2;
 
 			//Calendar
 			style2 = new Framework.Style(this);
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(2);
 			this[XCalendarStyles.PaneGrid] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 3);
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 0, 3);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(2);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			style2.VerticalAlignment = C1.Framework.Alignment.Stretch;
 			this[XCalendarStyles.Header] = style2;
@@ -1740,13 +1740,13 @@ namespace C1.Win.Ribbon
 			style2.Freeze(style4);
 
 			style2 = new Framework.Style(this);
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(5, 5, 6, 5);
+			style2.Padding = _parent.LogicalToDeviceUnits(5, 5, 6, 5);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			this[XCalendarStyles.PrevButton] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(6, 5, 5, 5);
+			style2.Padding = _parent.LogicalToDeviceUnits(6, 5, 5, 5);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			this[XCalendarStyles.NextButton] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
@@ -1759,13 +1759,13 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 1, 4, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(4, 1, 4, 2);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Far;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			style2.WordWrap = false;
 			this[XCalendarStyles.DayHeader] = style2;
 			style4 = new Framework.DynamicStyle(style2);
-			style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+			style4.Border = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 			style4.BorderBrush = colorSet.GetBrush(StyleColor.DropDownItemSeparator);
 			style4.ForeColor = colorSet[StyleColor.CalendarText];
 			style2.Freeze(style4);
@@ -1773,7 +1773,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 2, 4, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 2, 4, 2);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Far;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			style2.WordWrap = false;
@@ -1782,7 +1782,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 2, 4, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 2, 4, 2);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Far;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			style2.WordWrap = false;
@@ -1791,7 +1791,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 2, 4, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 2, 4, 2);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Far;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			style2.WordWrap = false;
@@ -1808,17 +1808,17 @@ namespace C1.Win.Ribbon
 			this[XCalendarStyles.DayCellFocused] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 4, 0, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 4, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Center;
 			this[XCalendarStyles.BottomCell] = style2;
 			style4 = new Framework.DynamicStyle(style2);
-			style4.Border = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style4.Border = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			style4.BorderBrush = colorSet.GetBrush(StyleColor.DropDownItemSeparator);
 			style2.Freeze(style4);
 
 			style2 = new Framework.Style(this);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.ChildSpacing = ((ISupportDpi)_parent).LogicalToDeviceUnits(new Size(6, 0));
+			style2.ChildSpacing = _parent.LogicalToDeviceUnits(new Size(6, 0));
 			this[XCalendarStyles.TodayDemo] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1837,11 +1837,11 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Stretch;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(2);
 			this[XMenuStyles.MenuItem] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(2);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Near;
 			this[XMenuStyles.MenuImageCell] = style2;
@@ -1852,27 +1852,27 @@ namespace C1.Win.Ribbon
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			style2.BackImageAlignment = C1.Framework.ImageAlignment.Center;
 			style2.BackImageScaling = C1.Framework.ImageScaling.None;
-			style2.Padding = (C1.Framework.Thickness)((ISupportDpi)_parent).LogicalToDeviceUnits(2);
+			style2.Padding = (C1.Framework.Thickness)_parent.LogicalToDeviceUnits(2);
 			this[XMenuStyles.MenuToggleImageCell] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(7, 0, 6, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(7, 0, 6, 0);
 			this[XMenuStyles.MenuLabelCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Far;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(8, 0, 2, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(8, 0, 2, 0);
 			style2.WordWrap = false;
 			this[XMenuStyles.MenuShortcutCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(7, 1, 5, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(7, 1, 5, 0);
 			this[XMenuStyles.SubmenuArrowCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -1889,19 +1889,19 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 2, 1, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 2, 1, 2);
 			this[XMenuStyles.MenuSplitButton] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 2, 2, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(0, 2, 2, 2);
 			this[XMenuStyles.MenuSplitDropDown] = style2;
 
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
 			style2.WordWrap = false;
@@ -1910,7 +1910,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = menuNameFont;
 			style2.FontPadding = isMenuNameFontPadded;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
 			style2.WordWrap = false;
@@ -1919,7 +1919,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = textFont;
 			style2.FontPadding = isTextFontPadded;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
 			style2.WordWrap = false;
@@ -1928,7 +1928,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = menuNameFont;
 			style2.FontPadding = isMenuNameFontPadded;
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
 			style2.WordWrap = false;
@@ -1937,16 +1937,16 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.Font = menuTitleFont;
 			style2.FontPadding = isMenuTitleFontPadded;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 3, 0, 1);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 3, 0, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
 			style2.WordWrap = false;
 			this[XMenuStyles.HeaderText] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(5, 2, 4, 2);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+			style2.Padding = _parent.LogicalToDeviceUnits(5, 2, 4, 2);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
 			this[XMenuStyles.HeaderPanel] = style2;
@@ -1963,19 +1963,19 @@ namespace C1.Win.Ribbon
 			this[XMenuStyles.StackScrollButton] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 1, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 1, 0);
 			this[XMenuStyles.StackScrollArrowHPrev] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(1, 0, 0, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(1, 0, 0, 0);
 			this[XMenuStyles.StackScrollArrowHNext] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 0, 0, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 0, 0, 1);
 			this[XMenuStyles.StackScrollArrowVPrev] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(0, 1, 0, 0);
+			style2.Margins = _parent.LogicalToDeviceUnits(0, 1, 0, 0);
 			this[XMenuStyles.StackScrollArrowVNext] = style2;
 
 			style2 = new Framework.Style(this);
@@ -1986,13 +1986,13 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 3, 8, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(4, 3, 8, 2);
 			this[XMenuStyles.LargeLabelCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Near;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(4, 0, 2, 4);
+			style2.Padding = _parent.LogicalToDeviceUnits(4, 0, 2, 4);
 			this[XMenuStyles.DescriptionCell] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
@@ -2004,14 +2004,14 @@ namespace C1.Win.Ribbon
 			this[XMenuStyles.DescriptionElement] = style2;
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(constSet[StyleConst.MenuSeparatorLeftPadding], 1, 0, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(constSet[StyleConst.MenuSeparatorLeftPadding], 1, 0, 1);
 			this[XMenuStyles.ItemSeparator] = style2;
 			style4 = new Framework.DynamicStyle(style2);
 			style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.DropDownItemSeparator);
 			style2.Freeze(style4);
 
 			style2 = new Framework.Style(this);
-			style2.Margins = ((ISupportDpi)_parent).LogicalToDeviceUnits(constSet[StyleConst.LargeMenuSeparatorLeftPadding], 1, 0, 1);
+			style2.Margins = _parent.LogicalToDeviceUnits(constSet[StyleConst.LargeMenuSeparatorLeftPadding], 1, 0, 1);
 			this[XMenuStyles.LargeItemSeparator] = style2;
 			style4 = new Framework.DynamicStyle(style2);
 			style4.BackBrushProvider = colorSet.CreateProvider(StyleColor.DropDownItemSeparator);
@@ -2023,7 +2023,7 @@ namespace C1.Win.Ribbon
 			style2 = new Framework.Style(this);
 			style2.HorizontalAlignment = C1.Framework.Alignment.Stretch;
 			style2.VerticalAlignment = C1.Framework.Alignment.Center;
-			style2.Padding = ((ISupportDpi)_parent).LogicalToDeviceUnits(2, 2, 1, 2);
+			style2.Padding = _parent.LogicalToDeviceUnits(2, 2, 1, 2);
 			this[XMenuStyles.AppSubSplitButton] = style2;
 			style2.Freeze(C1.Framework.DynamicStyle.Empty);
 
