@@ -207,9 +207,9 @@ namespace C1.Win.Chart.Toolbar
 
 			NumericUpDown nud = new NumericUpDown()
 			{
-				Value = (decimal)value,
 				Minimum = (decimal)min,
 				Maximum = (decimal)max,
+				Value = (decimal)value,
 				DecimalPlaces = decimals,
 			};
 			nud.ValueChanged += (s, e) => onChanged((double)nud.Value);

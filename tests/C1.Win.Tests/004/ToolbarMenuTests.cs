@@ -240,6 +240,21 @@ namespace C1.Win.Tests
             Assert.Equal(new[] { last.AddMonths(-1).ToOADate(), last.ToOADate() }, new[] { chart.AxisX.Min, chart.AxisX.Max });
         }
 
+        class NumericMenu : ChartMenuItemBase
+        {
+            public NumericMenu() : base(null, "Numeric") { }
+            public NumericUpDown Add(double value) => AddNumericProperty("Width", value, v => { }, 0, 500);
+        }
+
+        // A numeric property whose value lies within its own range, though past the control's default 0..100
+        [Fact]
+        public void NumericPropertyTakesAValueWithinItsRange()
+        {
+            var menu = new NumericMenu();
+            Assert.Equal(250m, menu.Add(250).Value);
+            Free(menu);
+        }
+
         // Rows of ExpandoObjects with an empty field (null): the toolbar still finds their number fields.
         [Fact]
         public void ChartDataSourceTakesExpandoRowsWithAnEmptyField()
