@@ -236,7 +236,7 @@ namespace C1.Win.Input.Validation
       ei.ErrorMessageCaption = this.strErrorCaption;
       ei.ErrorAction = this.ErrorAction;
       ei.CanLoseFocus = this.CanLoseFocus;
-      ei.ValueOnError = this.valueOnError;
+      ei.valueOnError = this.valueOnError;
       ei.ErrorProvider = this.ErrorProvider;
       ei.DataType = this.DataType;
       return ei;

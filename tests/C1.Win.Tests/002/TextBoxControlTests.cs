@@ -111,6 +111,21 @@ namespace C1.Win.Tests.Input
         }
 
         [Fact]
+        public void RefusedTextTakesTheValueOnErrorWhole()
+        {
+            using (new LicenseState(ActivationState.TrialActivated))
+            using (var form = new Form())
+            {
+                var box = OnForm(form, new C1TextBox { DataType = typeof(DateTime), CultureInfo = new CultureInfo("en-US") });
+                box.ErrorInfo.ShowErrorMessage = false;
+                box.ErrorInfo.ErrorAction = ErrorAction.SetValueOnError;
+                box.ErrorInfo.ValueOnError = new DateTime(2024, 3, 5, 14, 30, 15);
+                TypeAndLeave(box, form.Controls[1], "x");
+                Assert.Equal(new DateTime(2024, 3, 5, 14, 30, 15), box.Value);
+            }
+        }
+
+        [Fact]
         public void MaskedTextBoxTakesOnlyWhatItsMaskAllows()
         {
             using (new LicenseState(ActivationState.TrialActivated))
