@@ -194,7 +194,7 @@ namespace C1.Win.Chart.Annotation
 
         void IStyleProvider.SetStyle(_Style style, string str)
         {
-            if (str == "Anno" && ContentStyle != null)
+            if (str == "Content" && ContentStyle != null)
             {
                 ContentStyle.Font = (Font)style.Font;
                 ContentStyle.Fill = (Brush)style.Fill;

@@ -206,5 +206,15 @@ namespace C1.Win.Tests
             Assert.True(c._trackTooltip);
             form.Dispose();
         }
+
+        [Fact]
+        public void AStyleSetForTheContentGoesToTheContentStyle()
+        {
+            var text = new Text("t");
+            var font = new Font("Arial", 20);
+            ((IStyleProvider)text).SetStyle(new _Style { Font = font, StrokePattern = new double[0] }, "Content");
+            Assert.Same(font, text.ContentStyle.Font);
+            Assert.NotSame(font, text.Style.Font);
+        }
     }
 }
