@@ -35,8 +35,8 @@ namespace C1.Win.Chart
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            base.OnCollectionChanged(e);
             _seriesList = null;
+            base.OnCollectionChanged(e);
         }
 
         public IList<C1.Chart.ISeries> List

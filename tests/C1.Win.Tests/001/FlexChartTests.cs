@@ -121,6 +121,16 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void AHandlerOfTheSeriesChangeSeesTheNewSeriesInTheList()
+        {
+            var c = Chart(ChartType.Line, Items(1, 2), null, "A");
+            int seen = c.Series.List.Count;
+            c.Series.CollectionChanged += (s, e) => seen = c.Series.List.Count;
+            c.Series.Add(new Series { Binding = "B" });
+            Assert.Equal(2, seen);
+        }
+
+        [Fact]
         public void HeaderAndLegendAreHitTested()
         {
             var c = Chart(ChartType.Column, Items(10, 20, 30), null, "A");
