@@ -50,6 +50,7 @@ internal class DonutArea : ArcArea
 
         double ang = Math.Atan2(dy, dx) * 180 / Math.PI;
         double diff = MathUtils.ClampAngle(MidAngle) - (MathUtils.ClampAngle(ang));
+        if (diff > 180) diff -= 360; else if (diff < -180) diff += 360;
 
         if (IsFullCircle || Math.Abs(diff) <= HalfSweep)
         {

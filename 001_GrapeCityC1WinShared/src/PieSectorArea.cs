@@ -60,6 +60,7 @@ internal class ArcArea : IHitArea
         double r2 = dx * dx + dy * dy;
         double ang = Math.Atan2(dy, dx) * 180 / Math.PI;
         double diff = MathUtils.ClampAngle(MidAngle) - (MathUtils.ClampAngle(ang));
+        if (diff > 180) diff -= 360; else if (diff < -180) diff += 360;
 
         if (IsFullCircle || Math.Abs(diff) <= HalfSweep)
         {

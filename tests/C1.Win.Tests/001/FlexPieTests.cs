@@ -140,5 +140,21 @@ namespace C1.Win.Tests
                 Assert.Equal(0, p.HitTest(new Point((int)(c.X + r * Math.Cos(a)), (int)(c.Y + r * Math.Sin(a)))).Distance);
             }
         }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(0.5)]
+        public void APointJustOutsideThePieIsAsFarAsItIsFromTheRim(double innerRadius)
+        {
+            var p = Pie();
+            p.InnerRadius = innerRadius;
+            p.StartAngle = 45; // slice B spans the angle 0, right of the centre
+            p.DrawToBitmap(new Bitmap(300, 260), new Rectangle(0, 0, 300, 260));
+            var c = p._renderer.CenterPoint;
+            double r = p._renderer.Radius + 6, a = 3 * Math.PI / 180;
+            var hti = p.HitTest(new Point((int)(c.X + r * Math.Cos(a)), (int)(c.Y + r * Math.Sin(a))));
+            Assert.Equal(1, hti.PointIndex);
+            Assert.InRange(hti.Distance, 4, 8);
+        }
     }
 }
