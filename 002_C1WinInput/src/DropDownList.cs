@@ -8,7 +8,7 @@ using System.Linq;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 
-internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragmentRoot, IScrollProvider
+internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragmentRoot, ISelectionProvider, IScrollProvider
 {
     private SplitDropDownForm _form;
     private SplitDropDownView _owner;
@@ -216,6 +216,13 @@ internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragment
         }
     }
 
+    #region ** ISelectionProvider methods
+    public IRawElementProviderSimple[] GetSelection()
+    {
+        return this.GetEmbeddedFragmentRoots().Where(child => child is ISelectionItemProvider item && item.IsSelected).ToArray();
+    }
+    #endregion
+
     #region ** IRawElementProviderFragment methods
     public IRawElementProviderFragment ElementProviderFromPoint(double x, double y)
     {
@@ -291,6 +298,10 @@ internal class SplitButtonListProvider : UiaControl, IRawElementProviderFragment
 
     #region ** properties
     public override IRawElementProviderFragmentRoot FragmentRoot => (IRawElementProviderFragmentRoot)((DropDownEditorForm)_form)?.AutomationProvider;
+
+    public bool CanSelectMultiple => false;
+
+    public bool IsSelectionRequired => false;
 
     public double HorizontalScrollPercent => 0;
 

@@ -278,6 +278,8 @@ namespace C1.Win.Tests.Input
                 var view = (DropDownContentView)((DropDownEditorForm)((IDropDownOwner)button).DropDownForm).ContentView;
                 var items = ((IRawElementProviderFragment)view.AutomationProvider).GetEmbeddedFragmentRoots();
                 Assert.Equal("Save as", items[0].GetPropertyValue(AutomationElementIdentifiers.NameProperty.Id));
+                var selection = view.AutomationProvider.GetPatternProvider(SelectionPatternIdentifiers.Pattern.Id);
+                Assert.Empty(((ISelectionProvider)selection).GetSelection()); // its items are invoked, not selected
                 ((IInvokeProvider)items[0]).Invoke();
                 Assert.Equal(1, saved);
                 Assert.False(button.DroppedDown);
