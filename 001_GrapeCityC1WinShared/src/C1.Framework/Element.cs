@@ -824,7 +824,10 @@ namespace C1.Framework
         public override void InsertRange(int index, System.Collections.ICollection c)
         {
             foreach (Element e in new System.Collections.ArrayList(c))
-                InsertItem(index++, e);
+            {
+                InsertItem(index, e);
+                index = IndexOf(e) + 1; // the next goes after it (one taken from before index moved the rest back)
+            }
         }
 
         public override void Remove(object obj)

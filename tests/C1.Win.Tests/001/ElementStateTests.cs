@@ -179,6 +179,8 @@ namespace C1.Win.Tests
             panel.Children.Add(a);
             Assert.Equal(new[] { b, a }, panel.Children);
             Assert.Same(panel, a.Parent);
+            panel.Children.AddRange(new[] { b, a }); // the same children again keep their order
+            Assert.Equal(new[] { b, a }, panel.Children);
         }
 
         [Fact]
