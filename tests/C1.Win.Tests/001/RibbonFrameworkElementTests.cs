@@ -106,6 +106,18 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void StackPanelMeasuresTheSpacingOfTheStyleItIsDrawnWith()
+        {
+            var row = new StackPanel(new Style { Hot = new Style { ChildSpacing = new Size(4, 4) } }, true) { IsHot = true };
+            var items = new[] { new Element { Size = new Size(10, 10) }, new Element { Size = new Size(10, 10) } };
+            row.Children.AddRange(items);
+            using (var g = Graphics.FromImage(new Bitmap(1, 1)))
+                row.Layout(g);
+            Assert.Equal(new Size(24, 10), row.Size);
+            Assert.Equal(new Rectangle(14, 0, 10, 10), items[1].Bounds);
+        }
+
+        [Fact]
         public void ScrollableStackPanelShowsButtonsWhenItsContentIsLongerAndScrollsToAnItem()
         {
             var column = new ColumnPanel();
