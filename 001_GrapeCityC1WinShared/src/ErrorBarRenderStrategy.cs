@@ -54,7 +54,7 @@ internal class ErrorBarRenderer
 
 	private double GetStderr(double[] values)
 	{
-		return GetStdv(values) / Math.Sqrt(values.Length);
+		return GetStdv(values) / Math.Sqrt(values.Count(v => DataUtils.IsValid(v)));
 	}
 
 	public _Point? GetErrorPoint(ErrorValueType valueType, bool isRotated, int count, double center, double top)

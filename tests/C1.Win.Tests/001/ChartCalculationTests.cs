@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using C1.Chart;
+using C1.Win.Chart;
 using Xunit;
 
 namespace C1.Win.Tests
@@ -21,6 +23,16 @@ namespace C1.Win.Tests
             Assert.Equal(new[] { 100.0 }, box.Outliers);
             Assert.Equal(9, box.Max);
             Assert.Equal(14.5, box.Mean);
+        }
+
+        [Fact]
+        public void ErrorBarStandardErrorCountsOnlyTheValidValues()
+        {
+            var e = new ErrorBar { Name = "e", Binding = "V", ErrorAmount = ErrorAmount.StandardError };
+            var c = new FlexChart { DataSource = new[] { 10, double.NaN, 20, 15 }.Select(v => new { V = v }).ToList() };
+            c.Series.Add(e);
+            // the deviation of 10, 20 and 15 is 5, over the root of their count, 3
+            Assert.Equal(15 + 5 / Math.Sqrt(3), e.GetErrorValues(ErrorValueType.Plus)[3], 9);
         }
 
         [Fact]
